@@ -1,0 +1,15 @@
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using BrineVik.GSTR7;
+
+public partial class BrineVik_GSTR7_Compare : System.Web.UI.Page
+{
+
+
+  
+
+}

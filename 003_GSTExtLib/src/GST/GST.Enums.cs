@@ -1,0 +1,10 @@
+namespace GSTExtLib.GST
+{
+    /// <summary>
+    /// Tells whether work was started by a service or by the software.
+    /// </summary>
+    public enum ExecutionSource
+    {
+        Service=1, Software=2
+    }
+}

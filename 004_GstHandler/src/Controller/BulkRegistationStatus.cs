@@ -1,0 +1,12 @@
+using GstHandler.Handler;
+
+namespace GstHandler.Controller
+{
+    public class BulkRegistationStatus : CtrlComman, ICTRLHandler
+    {
+        public void Load()
+        {
+        }
+
+    }
+}
