@@ -1,0 +1,32 @@
+using System;
+using System.Data.SqlClient;
+
+namespace EvraNia
+{
+    /// <summary>Checks on the databases of the configured server.</summary>
+    public static partial class DBConnect
+    {
+        /// <summary>True when the server holds a database of that name (false too when the server
+        /// cannot be reached).</summary>
+        public static bool IsDBAvailable(string dbName)
+        {
+            if (string.IsNullOrEmpty(dbName))
+                return false;
+            try
+            {
+                using (SqlConnection cn = new SqlConnection(EvraNia.Function.Function.ConnectionStringFor(EvraNia.Function.Function.MainDatabaseName)))
+                using (SqlCommand cmd = new SqlCommand("SELECT DB_ID(@name)", cn))
+                {
+                    cmd.Parameters.AddWithValue("@name", dbName);
+                    cn.Open();
+                    object o = cmd.ExecuteScalar();
+                    return o != null && o != DBNull.Value;
+                }
+            }
+            catch (SqlException)
+            {
+                return false;
+            }
+        }
+    }
+}
