@@ -354,7 +354,7 @@ namespace EWayBillSystem
 
         public string WebServiceUrl
         {
-            get { return eWebService; }
+            get { return System.Configuration.ConfigurationManager.AppSettings["EWayBillServiceUrl"] ?? eWebService; }
         }
 
         public util()
@@ -464,14 +464,26 @@ namespace EWayBillSystem
             return Convert.ToBase64String(bData);
         }
 
+        /// <summary>
+        /// AES in ECB mode with PKCS7 padding, as the e-way bill service takes: text (Base64 of the
+        /// payload) is encrypted with the session key sek (Base64) and given back in Base64.
+        /// </summary>
         public String EncryptBySymmetricKey(String text, String sek)
         {
-            return "";
+            IBufferedCipher cipher = CipherUtilities.GetCipher("AES/ECB/PKCS7Padding");
+            cipher.Init(true, new KeyParameter(Convert.FromBase64String(sek)));
+            return Convert.ToBase64String(cipher.DoFinal(Convert.FromBase64String(text)));
         }
 
+        /// <summary>
+        /// The reverse of EncryptBySymmetricKey with the key as bytes; the plain bytes are given
+        /// back in Base64 (the session key from the service, or a Base64 payload).
+        /// </summary>
         public string DecryptBySymmetricKey(string encryptedText, Byte[] key)
         {
-            return "";
+            IBufferedCipher cipher = CipherUtilities.GetCipher("AES/ECB/PKCS7Padding");
+            cipher.Init(false, new KeyParameter(key));
+            return Convert.ToBase64String(cipher.DoFinal(Convert.FromBase64String(encryptedText)));
         }
 
         public string GetAuthToken()
