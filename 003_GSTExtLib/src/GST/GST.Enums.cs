@@ -5,6 +5,8 @@ namespace GSTExtLib.GST
     /// </summary>
     public enum ExecutionSource
     {
-        Service=1, Software=2
+        Service=1, Software=2,
+        /// <summary>The scheduler service (011) imports as the service does.</summary>
+        Scheduler = Service
     }
 }
