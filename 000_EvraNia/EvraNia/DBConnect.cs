@@ -28,5 +28,27 @@ namespace EvraNia
                 return false;
             }
         }
+
+        /// <summary>The name of the main database.</summary>
+        public static string GetDbName()
+        {
+            return EvraNia.Function.Function.MainDatabaseName;
+        }
+
+        /// <summary>True when the database of the soft id and year has been set up on the server
+        /// (tbl_co_AppDatabases names it and it exists).</summary>
+        public static bool IsDBUpdated(int softId, int year)
+        {
+            string name;
+            try
+            {
+                name = new EvraNia.Function.Function().GetDatabaseName(softId, year);
+            }
+            catch (SqlException)
+            {
+                return false;
+            }
+            return IsDBAvailable(name);
+        }
     }
 }

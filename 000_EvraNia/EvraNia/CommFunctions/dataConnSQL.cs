@@ -193,6 +193,52 @@ namespace EvraNia.CommFunctions
             return Run(cmd, ScalarText, "");
         }
 
+        /// <summary>The Enterprise Library database of this connection.</summary>
+        public Microsoft.Practices.EnterpriseLibrary.Data.Database entDb
+        {
+            get { return new Microsoft.Practices.EnterpriseLibrary.Data.Sql.SqlDatabase(ConStrg); }
+        }
+
+        private SqlCommand ParamCommand(string commandText, CommandType commandType, SqlParameter[] parameters)
+        {
+            SqlCommand cmd = new SqlCommand(commandText);
+            cmd.CommandType = commandType;
+            cmd.CommandTimeout = CommandTimeout;
+            if (parameters != null)
+                foreach (SqlParameter p in parameters)
+                    if (p != null) cmd.Parameters.Add(p);
+            return cmd;
+        }
+
+        /// <summary>Runs a query or procedure with SqlParameters; returns the rows affected (-1 on error).</summary>
+        public int ExecuteNonQuery(string commandText, CommandType commandType, params SqlParameter[] parameters)
+        {
+            return Run(ParamCommand(commandText, commandType, parameters), c => c.ExecuteNonQuery(), -1);
+        }
+
+        /// <summary>Runs a query or procedure with SqlParameters; returns its first value (null on error).</summary>
+        public object ExecuteScalar(string commandText, CommandType commandType, params SqlParameter[] parameters)
+        {
+            return Run(ParamCommand(commandText, commandType, parameters), c => c.ExecuteScalar(), null);
+        }
+
+        /// <summary>
+        /// The current master row of a client (deductor) by its code, from pmnam of the main
+        /// database: the latest row not marked changed. Throws when the client is not found, which
+        /// callers catch.
+        /// </summary>
+        public DataRow FillDeductorData(string codeNo)
+        {
+            SqlConnection cn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(0, 0));
+            SqlDataAdapter da = new SqlDataAdapter("SELECT TOP 1 * FROM dbo.pmnam WHERE codeno=@codeno AND ISNULL(changedt,'')='' ORDER BY nameid DESC", cn);
+            da.SelectCommand.Parameters.AddWithValue("@codeno", codeNo ?? "");
+            DataTable dt = new DataTable("Deductor");
+            using (cn)
+            using (da)
+                da.Fill(dt);
+            return dt.Rows[0];
+        }
+
         /// <summary>
         /// Appends one line per database call (time, database, seconds taken, command, parameter
         /// names and values) to ProcessLog_yyyyMMdd.txt in the folder the appSetting
