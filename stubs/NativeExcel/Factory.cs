@@ -1,0 +1,27 @@
+// Stand-in for the NativeExcel library: Factory, the entry point that creates a new workbook or
+// opens one from a file or stream (.xls, .xlsx, or comma-separated text), through NPOI.
+using System.IO;
+
+namespace NativeExcel
+{
+    public static class Factory
+    {
+        /// <summary>A new, empty workbook (no sheets; callers add them with Worksheets.Add()).</summary>
+        public static IWorkbook CreateWorkbook()
+        {
+            return new Workbook(new NPOI.HSSF.UserModel.HSSFWorkbook());
+        }
+
+        public static IWorkbook OpenWorkbook(string file)
+        {
+            return new Workbook(Workbook.Load(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file)));
+        }
+
+        public static IWorkbook OpenWorkbook(Stream stream)
+        {
+            MemoryStream copy = new MemoryStream();
+            stream.CopyTo(copy);
+            return new Workbook(Workbook.Load(copy.ToArray(), "Sheet1"));
+        }
+    }
+}
