@@ -256,7 +256,7 @@ namespace GSTRJson
         /// Each call commits the table with AcceptChanges, so every error row stays Unchanged
         /// rather than Added.
         /// </summary>
-        protected void InsertErrorEntry(string sError, string sTblNm, string sColNm, string sValue, string DataType, string PgPath, string IsEditable)
+        protected void InsertErrorEntry(string sError, string sTblNm, string sColNm, string sValue, string DataType, string PgPath = "", string IsEditable = "")
         {
             DataRow dr = tblError.NewRow();
             dr["ErrorDesc"] = sError;
@@ -271,7 +271,7 @@ namespace GSTRJson
             tblError.AcceptChanges();
         }
 
-        protected void InsertErrorEntry(string sError, string sTblNm, string sColNm, string sValue, string DataType, string PgPath, string IsEditable, string Invid, string inum, string idt, string gstin, string cname)
+        protected void InsertErrorEntry(string sError, string sTblNm, string sColNm, string sValue, string DataType, string PgPath, string IsEditable, string Invid, string inum = "", string idt = "", string gstin = "", string cname = "")
         {
             DataRow dr = tblError.NewRow();
             dr["ErrorDesc"] = sError;

@@ -639,7 +639,7 @@ namespace GSTRJson
                                 dr["pan"] = table.Rows[m][0].ToString();
                                 // Only the exact text "Yes" gives "Y"; any other value gives "N".
                                 dr["rchrg"] = table.Rows[m][1].ToString() == "Yes" ? "Y" : "N";
-                                _pos = this.cNb(table.Rows[m][2]);
+                                string _pos = this.cNb(table.Rows[m][2]);
                                 if (_pos.Length > 2)
                                 {
                                     _pos = _pos.Substring(0, 2);
@@ -687,7 +687,7 @@ namespace GSTRJson
                                 dr["FormType"] = "4X";
                                 // This sheet has no party number or reverse-charge column, so the
                                 // place of supply is column 0.
-                                _pos = this.cNb(table.Rows[n][0]);
+                                string _pos = this.cNb(table.Rows[n][0]);
                                 if (_pos.Length > 2)
                                 {
                                     _pos = _pos.Substring(0, 2);

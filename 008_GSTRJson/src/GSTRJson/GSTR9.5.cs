@@ -42,7 +42,7 @@ namespace GSTRJson
             }
         }
 
-        private void removeColumns(ref DataTable Tbl, int[] Col)
+        private void removeColumns(ref DataTable Tbl, params int[] Col)
         {
             for (int i = 0; i < Col.Length; i++)
             {
@@ -205,7 +205,7 @@ namespace GSTRJson
 
                 // The fallback path reads the whole archive into memory and extracts every entry,
                 // not just the first.
-                using (ZipFile zip = ZipFile.Read(System.IO.File.ReadAllBytes(SourceFilePath_File)))
+                using (ZipFile zip = ZipFile.Read(new MemoryStream(System.IO.File.ReadAllBytes(SourceFilePath_File))))
                 {
                     zip.Password = FilePWD;
                     // here, we extract every entry

@@ -1,6 +1,6 @@
 namespace GSTRJson
 {
-    using GSTExtLibrary;
+    using GSTExtLib;
     using ImportExportLibrary;
     using System.Collections.Generic;
     using System.Web;

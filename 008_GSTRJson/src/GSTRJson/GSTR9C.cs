@@ -1,6 +1,6 @@
 namespace GSTRJson
 {
-    using GSTExtLibrary;
+    using GSTExtLib;
     using ICSharpCode.SharpZipLib.Zip;
     using Ionic.Zip;
     using System.Data.SqlClient;

@@ -1,4 +1,4 @@
-using GSTExtLibrary;
+using GSTExtLib;
 using ImportExportLibrary;
 using System.Web;
 using System.Web.UI;

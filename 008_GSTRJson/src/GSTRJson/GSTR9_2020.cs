@@ -231,7 +231,7 @@ namespace GSTRJson
 
             // Null members in the JSON are ignored, so the matching properties keep their
             // defaults. Section lists that are absent stay null and are skipped below.
-            gstr4XImp.Root objgstri = JsonConvert.DeserializeObject<gstr4XImp.Root>(jsonData, Settings);
+            GSTR4X.Root4X objgstri = JsonConvert.DeserializeObject<GSTR4X.Root4X>(jsonData, Settings);
             
             // Table 0 receives the summary rows and table 1 the detail rows. The column names
             // assigned below must exist in these tables.

@@ -10,10 +10,8 @@ using System.Net.Security;
 using System.Security.Cryptography;
 using Ionic.Zip;
 
-using Objects;
 using EvraNia.CommonObject;
 using EvraNia.dataDLL;
-using ControlLibrary.BaseControls;
 using Newtonsoft.Json.Linq;
 
 namespace GSTRJson
@@ -696,23 +694,7 @@ namespace GSTRJson
         public List<UinDetail> uin_details = new List<UinDetail>();
     }
 
-    public class ItcAvl
-    {
-        public string ty;
-        public decimal iamt;
-        public decimal camt;
-        public decimal samt;
-        public decimal csamt;
-    }
-
-    public class ItcRev
-    {
-        public string ty;
-        public decimal iamt;
-        public decimal camt;
-        public decimal samt;
-        public decimal csamt;
-    }
+    // ItcAvl and ItcRev stand in GSTRJson.2.cs.
     #endregion
 
 

@@ -1,6 +1,5 @@
 using EvraNia.CommFunctions;
 using EvraNia.Function;
-using ImportExport.Business;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -66,7 +66,7 @@ namespace GSTRJson
         private short[] MergeCols2 = new short[1];
         private string strShowShadow = "";
 
-        private EvraNia.clsPrintCommon comanFunc = new clsPrintCommon();
+        private clsPrintCommon comanFunc = new clsPrintCommon();
         private EvraNia.Function.GF Func;
         EvraNia.CommFunctions.frontEndFunctions fns = new EvraNia.CommFunctions.frontEndFunctions();
 

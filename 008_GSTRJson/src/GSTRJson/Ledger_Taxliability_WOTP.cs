@@ -164,7 +164,7 @@ namespace GSTRJson
             jss.NullValueHandling = NullValueHandling.Ignore;
             // Null JSON values are ignored, so absent fields stay null on the model. The null
             // checks below depend on that.
-            RootObject jsondata = JsonConvert.DeserializeObject<RootObject>(Jsonstr, jss);
+            ledgerTaxliability_wotp.RootObject jsondata = JsonConvert.DeserializeObject<ledgerTaxliability_wotp.RootObject>(Jsonstr, jss);
 
             // One file name per client code. Concurrent requests for the same client write to the
             // same file.
@@ -421,7 +421,7 @@ namespace GSTRJson
             JsonSerializerSettings jss = new JsonSerializerSettings();
             jss.Formatting = Formatting.Indented;
             jss.NullValueHandling = NullValueHandling.Ignore;
-            RootObject jsondata = JsonConvert.DeserializeObject<RootObject>(Jsonstr, jss);
+            ledgerTaxliability_wotp.RootObject jsondata = JsonConvert.DeserializeObject<ledgerTaxliability_wotp.RootObject>(Jsonstr, jss);
 
             string path = HttpContext.Current.Server.MapPath("~/BrineVik/JsonFiles/" + codeNo + "_ledger.xls");
             // The .xls file must already exist and must contain a sheet named "Electronic
@@ -958,7 +958,7 @@ namespace GSTRJson
             JsonSerializerSettings jss = new JsonSerializerSettings();
             jss.Formatting = Formatting.Indented;
             jss.NullValueHandling = NullValueHandling.Ignore;
-            RootObject jsondata = JsonConvert.DeserializeObject<RootObject>(Jsonstr, jss);
+            ledgerTaxliability_wotp.RootObject jsondata = JsonConvert.DeserializeObject<ledgerTaxliability_wotp.RootObject>(Jsonstr, jss);
             string prd = "";
             if (jsondata.data.ret_period != null)
             {

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using GSTRJSonClasses;
 using System.Data.OleDb;
 using GSTExtLib;
 

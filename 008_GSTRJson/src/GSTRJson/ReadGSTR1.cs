@@ -6,7 +6,6 @@ using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using GSTIR2BExtLib;
 using EvraNia.Function;
 using EvraNia.CommFunctions;
 

@@ -6,11 +6,11 @@ using System.Data;
 using Newtonsoft.Json;
 using EvraNia.CommFunctions;
 using System.Linq;
-using GSTRJson.GSTR1Import.JSClass;
 using System.Data.SqlClient;
 
 namespace GSTRJson.GSTR1Import
 {
+    using GSTRJson.GSTR1Import.JSClass;
     public partial class Import : Import_comman
     {
         public void Process()

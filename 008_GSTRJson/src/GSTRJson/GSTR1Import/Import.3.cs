@@ -1,7 +1,6 @@
 using System.Data;
 using ICSharpCode.SharpZipLib.Zip;
 using Excel = Microsoft.Office.Interop.Excel;
-using GSTRJson.clsbal;
 using System.Data.SqlClient;
 
 namespace GSTRJson.GSTR1Import

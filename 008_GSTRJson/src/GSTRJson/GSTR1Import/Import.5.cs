@@ -1,9 +1,7 @@
 using EvraNia.CommFunctions;
 using Excel;
-using GstExcelLibNew;
 using GSTRJson.GSTR1Import.JSClass;
 using ICSharpCode.SharpZipLib.Zip;
-using ImportData;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -4,10 +4,10 @@ using System.Data;
 using System.Linq;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
-using GSTRJson.GSTR2Import.JSClass;
 
 namespace GSTRJson.GSTR2Import
 {
+    using GSTRJson.GSTR2Import.JSClass;
     public class Import : Import_comman
     {
         public void Process()
