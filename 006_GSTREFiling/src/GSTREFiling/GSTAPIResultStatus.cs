@@ -9,5 +9,12 @@ namespace GSTREFiling
 		SUCCESS = 1,
 		ERROR = 3,
 		INVALIDOTP = 6,
+		AuthorisationPending = 2,
+		Pending = 4,
+		Success = SUCCESS,
+		Complete = SUCCESS,
+		Error = ERROR,
+		OTPNeeded = OTP_REQUESTED,
+		OTPIncorrect = INVALIDOTP,
 	}
 }

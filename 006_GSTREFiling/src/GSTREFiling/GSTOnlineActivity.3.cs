@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using csExcelExport;
 using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Zip;
 

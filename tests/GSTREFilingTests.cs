@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using GSTREFiling;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// A stand-in for the web app or the GST API service on 127.0.0.1: answers each request with
+    /// what the test's function gives for its path and query, and keeps the requests seen.
+    /// </summary>
+    internal sealed class LocalWebApp : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly Func<HttpListenerRequest, string> answer;
+        public readonly StringBuilder Seen = new StringBuilder();
+        public readonly string Url;
+
+        public LocalWebApp(Func<HttpListenerRequest, string> answer)
+        {
+            this.answer = answer;
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            Url = "http://127.0.0.1:" + port + "/";
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        private void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = listener.GetContext(); } catch { return; }
+                lock (Seen) Seen.AppendLine(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery);
+                byte[] body = Encoding.UTF8.GetBytes(answer(ctx.Request) ?? "");
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+
+    public class GSTREFilingTests
+    {
+        private static string NewDir()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "refiling-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // A queued bulk request whose files are ready: the files are saved under GSTRFiles, the
+        // list goes back to the web app, and the check answers 1 (nothing left to wait for).
+        [Fact]
+        public void CheckAndDownload_SavesReadyFilesAndEnds()
+        {
+            LocalWebApp app = null;
+            app = new LocalWebApp(r =>
+            {
+                if (r.Url.AbsolutePath.EndsWith("saveref.aspx") && r.QueryString["RqType"] == "GETREF")
+                    return "{\"dt\":[{\"refid\":\"TOK1~33GSPTN0661G1ZC~user1\",\"returnperiod\":\"072017\",\"form\":\"1\",\"response\":null}]}";
+                if (r.Url.AbsolutePath.EndsWith("getData.aspx"))
+                    return "{\"urls\":[{\"ul\":\"" + app.Url + "files/part1.tar.gz\",\"ic\":10}],\"ek\":\"KEY\",\"fc\":1}";
+                if (r.Url.AbsolutePath.EndsWith("part1.tar.gz"))
+                    return "FILE-CONTENT";
+                return "SUCCESS";
+            });
+            using (app)
+            {
+                DownloadBatchFiles b = new DownloadBatchFiles();
+                b.sRootPath = NewDir();
+                Assert.Equal(1, b.CheckAndDownload(2017, app.Url));
+                string saved = Path.Combine(b.sRootPath, "GSTRFiles", "33GSPTN0661G1ZC", "072017", "1", "1_part1.tar.gz");
+                Assert.Equal("FILE-CONTENT", File.ReadAllText(saved));
+                Assert.Contains("token=TOK1", app.Seen.ToString());
+                Assert.Contains("POST /BrineVik/GSTApi/saveref.aspx?RqType=SAVERESPONSE&year=2017", app.Seen.ToString());
+            }
+        }
+
+        // While the portal is still preparing the files ({"est":..}) the downloader keeps polling.
+        [Fact]
+        public void CheckAndDownload_KeepsPollingWhileFilesArePrepared()
+        {
+            using (LocalWebApp app = new LocalWebApp(r => r.Url.AbsolutePath.EndsWith("getData.aspx")
+                ? "{\"est\":2,\"token\":\"TOK1\"}"
+                : "{\"dt\":[{\"refid\":\"TOK1~33GSPTN0661G1ZC~user1\",\"returnperiod\":\"072017\",\"form\":\"1\"}]}"))
+            {
+                DownloadBatchFiles b = new DownloadBatchFiles();
+                b.sRootPath = NewDir();
+                Assert.Equal(0, b.CheckAndDownload(2017, app.Url));
+                Assert.Contains("{\"est\":2", File.ReadAllText(Path.Combine(b.sRootPath, "gstdownloaderlog.txt")));
+            }
+        }
+
+        // The OTP is checked with the API service: only its "validated" answer counts.
+        [Fact]
+        public void ValidateOTP_TrustsOnlyTheValidatedAnswer()
+        {
+            using (LocalWebApp api = new LocalWebApp(r => r.QueryString["otp"] == "123456" ? "{\"status\":\"validated\"}" : "error: invalid otp"))
+            {
+                Assert.True(new GSTApiRequest("33GSPTN0661G1ZC", api.Url).ValidateOTP("user1", "33", "123456"));
+                Assert.False(new GSTApiRequest("33GSPTN0661G1ZC", api.Url).ValidateOTP("user1", "33", "000000"));
+            }
+        }
+    }
+}
