@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GstReporting;
 
-
+namespace GstReporting {
 public partial class GstPrinter
 {
     /// <summary>
@@ -893,4 +893,5 @@ public partial class GstPrinter
         // document.
         return comanFunc.CloseRTFweb(ref rtfDocument); 
     }
+}
 }

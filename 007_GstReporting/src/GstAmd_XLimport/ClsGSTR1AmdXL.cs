@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GSTExtLib;
-using GST.AmendmentReporting;
 using Gst_XLimport;
 using EvraNia;
 using System.Data;

@@ -1,5 +1,4 @@
 using EvraNia.Function;
-using EvraNia.Comman;
 using XLimportEcom;
 using Excel;
 using ImportExportLibrary;

@@ -10,7 +10,6 @@ using Microsoft.Office.Interop;
 using RTFDoc;
 using HtmlAgilityPack;
 using System.Web.Script.Serialization;
-using GL;
 
 namespace GstReporting
 {

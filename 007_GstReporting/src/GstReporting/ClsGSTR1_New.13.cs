@@ -5,7 +5,6 @@ using System.Web;
 using System.Data.OleDb;
 using System.Web.UI.WebControls;
 using System.Data.SqlClient;
-using ClsGetSetCookies;
 using System.Linq;
 
 using ICSharpCode.SharpZipLib.Zip;
@@ -17,8 +16,7 @@ using NativeExcel;
 using System.Web.Configuration;
 
 using ImportExportLibrary;
-using GSTEXTLIB.Query;
-using GSTREXTLIB;
+using GSTExtLib;
 using Newtonsoft.Json;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.SqlServer.Server;

@@ -2,13 +2,9 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Data;
-using QueryDispatcher;
-using SpreadSheetLib;
-using Coffice.XlsIO;
 using GSTExtLib;
 using RTFDoc;
 using GSTRJson;
-using GSTRPHTML;
 
 namespace GstReporting
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using Gsp;
 using RTFDoc;
 using Excel;
 using System.Data.SqlClient;

@@ -7,7 +7,6 @@ using System.Web;
 using Excel;
 using NativeExcel;
 using HtmlAgilityPack;
-using GstReporting.Classes;
 using ICSharpCode.SharpZipLib.Zip;
 using ImportExportLibrary;
 using System.Web.UI.WebControls;
@@ -24,64 +23,8 @@ namespace GstReporting
     /// z1..z21 cell strings are fields shared by every generator method, so each method clears them
     /// before it uses them.
     /// </summary>
-    public class ClsGSTR1_New : GSTR
+    public partial class ClsGSTR1_New : GSTR
     {
-        RTF mrtf;
-        Boolean fontbold;
-        byte fb;
-        Boolean TopBorder;
-        Boolean BottomBorder;
-        Boolean LeftBorder;
-        Boolean RightBorder;
-        short MergeRowNo;
-        short CellLeftMargin, CellRightMargin, CellTopMargin, CellBottomMargin;
-        bool inncol = false;
-        byte TopBotBothBorder;
-        bool FontRotateOnMergeRow = false;
-
-        string z1;
-        string z2;
-        string z3;
-        string z4;
-        string z5;
-        string z6;
-        string z7;
-        string z8;
-        string z9;
-        string z10;
-        string z11;
-        string z12;
-        string z13;
-        string z14;
-        string z15;
-        string z16;
-        string z17;
-        string z18;
-        string z19;
-        string z20;
-        string z21;
-
-        double dval = 0;
-        double dtxval = 0;
-        double diamt = 0;
-        double dcamt = 0;
-        double dsamt = 0;
-        double dCessAmt = 0;
-
-        short[] colwidth = null; short[] LeftLineRemove = null; short[] RightLineRemove = null;
-        short[] TopLineDisplay = null; short[] MergeCols1 = null; short[] MergeCols2 = null;
-
-        string fontsize;
-        string FontSize;
-        bool FontBold;
-        short ColumnHeight;
-        string TableAlignment;
-        string ColDataAlignment;
-        bool KeepRowtogether;
-        string MergeValue;
-        string CellAlignment;
-        string strShowShadow;
-        RTFFunctions rtfFunc = new RTFFunctions();
 
         /// <summary>
         /// Section 4C: B2B invoices that carry an e-commerce operator GSTIN (etin), excluding SEZ

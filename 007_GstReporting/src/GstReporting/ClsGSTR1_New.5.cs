@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 
-using ImportExportLibrary.Classes;
-using GSTExtLib.Classes;
 using RTFDoc;
 
 

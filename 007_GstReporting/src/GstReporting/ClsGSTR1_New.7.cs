@@ -1,10 +1,8 @@
 using System;
 using System.Data;
 using Excel;
-using GstReporting.Code;
 using GSTRJson;
 using System.Windows.Forms;
-using coffice;
 using NativeExcel;
 using System.Xml.Xsl;
 using RTFDoc;

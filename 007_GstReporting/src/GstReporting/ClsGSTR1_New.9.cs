@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Script.Serialization;
 
-using Coffice;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using GSTRJson;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Excel;
 using System.Data;
-using Excel.Core;
 using System.Data.OleDb;
 using RTFDoc;
 using ImportExportLibrary;

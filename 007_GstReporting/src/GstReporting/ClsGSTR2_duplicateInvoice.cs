@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using GSTRJson;
 using RTFDoc;
-using Importexport;
+using ImportExportLibrary;
 using GSTExtLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

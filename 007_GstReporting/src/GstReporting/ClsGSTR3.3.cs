@@ -9,7 +9,7 @@ using System.Data.Common;
 using System.Web;
 using RTFDoc;
 using System.Web.Hosting;
-using GSTJSON;
+using GSTRJson;
 using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Zip;
 

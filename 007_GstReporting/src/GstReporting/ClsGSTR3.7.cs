@@ -2,13 +2,10 @@ namespace GstReporting
 {
     #region NameSpaces
 
-    using GSTReportExporter;
     using ImportExportLibrary;
     using NativeExcel;
     using Newtonsoft.Json;
     using RTFDoc;
-    using RTFFooter;
-    using RTFHeader;
     using System.Data;
     using System.Data.SqlClient;
     using System.Drawing.Printing;

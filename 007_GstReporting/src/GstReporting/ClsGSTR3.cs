@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Coffice;
 using RTFDoc;
 using GSTRJson;
 using System.Data;

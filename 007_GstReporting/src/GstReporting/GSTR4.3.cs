@@ -3,7 +3,6 @@ using System.Data;
 using System.Web;
 using System.Linq;
 using System.Xml.XPath;
-using Coffice;
 using ImportExportLibrary;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using NativeExcel;

@@ -1,14 +1,8 @@
 using System.Linq;
-using Gst;
-using Gst.GSTR2B;
-using Gst.GSTR1;
-using Gst.GSTR2B.Items;
-using Gst.GSTR1.Items;
 using EvraNia.Function;
 using RTFDoc;
 using EvraNia;
 
-using EvraNia.Gst;
 using System.Data.SqlClient;
 using GSTRJson;
 

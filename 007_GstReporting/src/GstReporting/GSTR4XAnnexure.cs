@@ -1,19 +1,12 @@
 using System;
 using System.Linq;
-using Gst;
-using Gst.GSTR2B;
-using Gst.GSTR1;
-using Gst.GSTR2B.Items;
-using Gst.GSTR1.Items;
 using EvraNia.Function;
 using RTFDoc;
 using System.IO;
 using EvraNia;
 
 using System.Data;
-using EvraNia.Gst;
 using System.Data.SqlClient;
-using EvraNia.Common;
 
 
 namespace GstReporting

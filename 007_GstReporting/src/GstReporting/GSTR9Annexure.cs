@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using RTFDoc;
 using EvraNia.Function;
-using EvraNia.DataFunctions;
 namespace GstReporting
 {
    /// <summary>

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data;
 using System.IO;
 using RTFDoc;
-using GsEnv;
 
 namespace GstReporting
 {

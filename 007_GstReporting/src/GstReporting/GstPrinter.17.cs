@@ -1,8 +1,6 @@
 using System;
 using System.Web;
 using System.Data;
-using OurUtility;
-using RTFFunc;
 using GSTRJson;
 namespace GstReporting
 {

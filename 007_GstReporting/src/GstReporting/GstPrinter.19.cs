@@ -2,7 +2,6 @@ using System;
 using System.Data ;
 using System.IO ;
 using System.Linq;
-using ExLib ;
 using GSTExtLib;
 using System.Web.Script.Serialization;
 using System.Web;

@@ -9,14 +9,12 @@ using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
 
-using GSTR;
 
 
 using DrawingImage = System.Drawing.Image;
 using RectangleF = System.Drawing.RectangleF;
 using SysExcel = Microsoft.Office.Interop.Excel;
 using ImportExportLibrary;
-using GSTRSession;
 
 
 namespace GstReporting

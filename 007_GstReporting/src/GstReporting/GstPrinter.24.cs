@@ -1,6 +1,5 @@
 namespace GstReporting
 {
-    using ComplianceExtLib;
     using System;
     using System.Data;
     using System.IO;

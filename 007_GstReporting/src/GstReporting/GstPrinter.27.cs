@@ -1,6 +1,5 @@
 using System;
 using System.Data; using System.Data.SqlClient; using System.Data.OleDb;
-using DataControl;
 using RTFDoc;
 using Excel;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 
 using RTFDoc;
-using ImportExportRTF;
 
 namespace GstReporting
 {

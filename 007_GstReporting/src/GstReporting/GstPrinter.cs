@@ -8,11 +8,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using EvraNia.CommFunctions;
-using ProcGst;
-using gsthtml;
 using RTFDoc;
 using Newtonsoft.Json;
-using MSGstProc1;
 using Gst_XLimport;
 #pragma warning disable 666, 649, 168
 namespace GstReporting
@@ -23,7 +20,7 @@ namespace GstReporting
     /// RtfDocument. All table layout settings live in shared fields that every AddTable call
     /// receives, so values set by one method stay in force for the next call on the same instance.
     /// </summary>
-    public class GstPrinter
+    public partial class GstPrinter
     {
         private  short pageorientation = default(short);
         private  bool col136printer;

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using RTF;
-using GSTExcelAppClass;
 namespace GstReporting
 {
     public partial class Report_AllForms : Report_CommonFunction

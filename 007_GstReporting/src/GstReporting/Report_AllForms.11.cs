@@ -17,12 +17,11 @@ using HtmlAgilityPack;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Xml.Schema;
-using gstn;
 using System.Runtime.Serialization.Json;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
 
-using GSTReporting;
+using GstReporting;
 
 namespace GstReporting
 {

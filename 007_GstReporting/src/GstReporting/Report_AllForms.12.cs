@@ -14,15 +14,13 @@ using System.Data.OleDb;
 using NativeExcel;
 using System.Runtime.InteropServices;
 using System.Net.Mail;
-using gstrjson;
+using GSTRJson;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Schema;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using ImportExportLibrary;
-using ImportExportLibrary.ModelProxy;
-using ImportExportLibrary.Logger;
 using System.Data.Common;
 using System.Data.SqlTypes;
 

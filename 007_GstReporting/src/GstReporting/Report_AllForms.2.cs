@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using RTFDoc;
-using GSTROption;
-using GSTRFunctions;
 using EvraNia.CommFunctions;
 using Newtonsoft.Json;
 

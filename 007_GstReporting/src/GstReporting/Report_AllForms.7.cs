@@ -8,7 +8,6 @@ using System.Web.Script.Serialization;
 using GSTRJson;
 using System.Data.Common;
 using Excel = Microsoft.Office.Interop.Excel;
-using RadixUI;
 
 namespace GstReporting
 {

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.Script.Serialization;
-using Coffice;
 using RTFDoc;
 using Excel = NativeExcel;
 using System.Xml.Serialization;

@@ -14,7 +14,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using Excel;
 using Newtonsoft.Json;
 using RTFDoc;
-using Web.Ralmetec.API;
 
 namespace GstReporting
 {
@@ -23,7 +22,7 @@ namespace GstReporting
     /// settings are instance fields passed by ref and kept between calls. Each table must therefore
     /// set or reset what it depends on, and an instance should serve one report at a time.
     /// </summary>
-    public class Report_AllForms : Report_CommonFunction
+    public partial class Report_AllForms : Report_CommonFunction
     {
         byte FontSizeDOS = 12;
         string FontSizeRTF = "8";

@@ -16,7 +16,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GSTExtLib;
 using EvraNia.CommFunctions;
-using RtfDocAPI;
 
 
 

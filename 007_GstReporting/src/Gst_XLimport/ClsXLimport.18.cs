@@ -7,11 +7,9 @@ using System.Web;
 using ICSharpCode.SharpZipLib.Zip;
 using System.IO;
 using System.Web.UI;
-using GstReporting.JSON_GST;
 using System.Text.RegularExpressions;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using GstReporting.JSON_GST_New_V2_0_3;
 
 namespace Gst_XLimport
 {

@@ -6,7 +6,6 @@ using EvraNia.CommFunctions;
 using System.Data.Common;
 using System.Collections.Generic;
 using GSTExtLib;
-using JsonFile;
 namespace Gst_XLimport
 {
     public partial class ClsXLimport

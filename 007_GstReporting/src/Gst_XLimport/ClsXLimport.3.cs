@@ -1,11 +1,9 @@
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using GstAddons;
 using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using GSP;
 using System.Security.Cryptography;
 
 

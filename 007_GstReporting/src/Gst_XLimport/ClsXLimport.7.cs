@@ -16,15 +16,6 @@ namespace Gst_XLimport
     {
 
         /// <summary>
-        /// Doubles single quotes so a value can sit inside a quoted SQL literal; null becomes an
-        /// empty literal.
-        /// </summary>
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
-        /// <summary>
         /// Resets each credit and debit note's Val to the sum of its line items' taxable amount and
         /// all taxes. Vouchers with no matching inventory rows are left unchanged because of the
         /// inner join.

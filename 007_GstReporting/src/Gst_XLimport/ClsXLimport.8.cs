@@ -5,16 +5,13 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using System.IO.Compression;
 
-using GSTRJson.GSTR2_B2B;
 
-using sdkInputOutput;
 using ImportExportLibrary;
 using ICSharpCode.SharpZipLib.Zip;
 using NativeExcel;
 using System.Web.Script.Serialization;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using GenerateReport;
 
 namespace Gst_XLimport
 {

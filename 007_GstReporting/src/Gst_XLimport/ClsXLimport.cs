@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.IO;
 using NativeExcel;
-using GST;
 using System.Net.NetworkInformation;
 using Newtonsoft.Json;
 using System.Web.Script.Serialization;
@@ -19,7 +18,6 @@ using GSTRJson;
 using Newtonsoft.Json.Converters;
 
 using System.Security.Principal;
-using BrineVik.GST;
 
 namespace Gst_XLimport
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using GstReporting;
-using GSTVer1_9;
-using FYB;
 using EvraNia;
 using GSTExtLib;
 using System.Data.SqlClient;
@@ -925,21 +923,4 @@ namespace XLimportEcom
 
     }
 
-    #region CLASS TALLY DATTABLE ECOM
-    /// <summary>
-    /// Holds the voucher, ledger and inventory tables that every marketplace import in one run
-    /// fills before the single bulk load.
-    /// </summary>
-    class ecom_common
-    {
-        public DataTable tblvoucher_multi, tblledger_multi, tblinventory_multi;
-
-        public ecom_common()
-        {
-            tblvoucher_multi = new DataTable();
-            tblledger_multi = new DataTable();
-            tblinventory_multi = new DataTable();
-        }
-    }
-    #endregion
 }

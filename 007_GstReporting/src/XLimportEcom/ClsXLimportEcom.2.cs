@@ -10,8 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using EvraNia.Function;
 using EvraNia;
-using EvraNia.BAL;
-using EvraNia.DAL;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
@@ -30,7 +28,7 @@ namespace XLimportEcom
     /// FinYear, Period, supplyType, ecomtin and ecomname must be set before the call. The method
     /// returns tblError, which holds any errors collected along the way.
     /// </summary>
-    public class ClsXLimportEcom : ClsXLimport
+    public partial class ClsXLimportEcom : ClsXLimport
     {
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using Plugins;
 using GSTExtLib;
 using Excel;
 using EvraNia;

@@ -7,7 +7,6 @@ using EvraNia;
 using System.Data;
 
 
-using tdsLib.Excel;
 
 using Gst_XLimport;
 

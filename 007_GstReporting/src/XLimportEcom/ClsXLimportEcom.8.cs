@@ -9,7 +9,6 @@ using EvraNia;
 using Gst_XLimport;
 using GSTExtLib;
 using Excel;
-using RTFDoc.BinaryFile.Document;
 
 
 namespace XLimportEcom

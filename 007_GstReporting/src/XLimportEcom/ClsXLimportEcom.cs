@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using Gst_XLimport;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using EvraNia.DataAccess;
 using System.Web;
 using System.IO;
 using System.IO.Compression;

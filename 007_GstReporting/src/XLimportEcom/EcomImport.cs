@@ -1,7 +1,5 @@
 using EvraNia;
-using EvraNia.BrineVik;
 using EvraNia.Function;
-using EvraNia.Service;
 using Gst_XLimport;
 using ImportExportLibrary;
 using ICSharpCode.SharpZipLib.Zip;

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Web;
 namespace XLimportEcom
 {
-public class ClsXLimportEcom:Gst_XLimport.ClsXLimport
+public partial class ClsXLimportEcom:Gst_XLimport.ClsXLimport
 {
 /// <summary>
 /// Imports one CSV export of invoice rows (arr) and an optional export of credit/debit note rows

@@ -8,8 +8,6 @@ using System.Web;
 using Newtonsoft.Json.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using EvraNia;
-using EvraNia.GSTR;
-using EvraNia.Metadata;
 using EvraNia.CommFunctions;
 using Newtonsoft.Json;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.Globalization;
 using GSTExtLib;
-using GSTR.ClsDataProvider;
 
 
 

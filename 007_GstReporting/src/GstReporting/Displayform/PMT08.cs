@@ -2,19 +2,12 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using ICSharpCode.SharpZipLib.Zip;
-using ExcelAccess;
 using Excel= ExcelAccess;
 using HtmlAgilityPack;
 using System.Xml.XPath;
-using GSTR2;
-using clsapi;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Data.OleDb;
-using GSTR3B;
-using GSTR9;
-using GSTR1_2;
-using clsGST;
 
 namespace GstReporting.Displayform
 {

@@ -6,10 +6,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using Coffice.Excel;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using Coffice.Word;
 using Newtonsoft.Json.Linq;
 using GstReporting.GSTR7Import;
 using HtmlAgilityPack;
@@ -17,7 +15,6 @@ using System.Net.Sockets;
 using Newtonsoft.Json;
 using System.Numerics;
 using System.Linq;
-using Acl.Data;
 using System.Web.Script.Serialization;
 namespace GstReporting.GSTR8Import
 {

@@ -1,18 +1,10 @@
 using System;
 using System.Linq;
-using GSTExtLib.GSTEwb.Data;
 using ImportExportLibrary;
 using System.Data.SqlClient;
 using System.Data;
-using GSTExtLib.Utils;
-using ImportExportLibrary.Helper;
-using ImportExportLibrary.ImportData;
-using GSTExtLib.Logger;
 using GSTExtLib.Sql;
 using System.Text.RegularExpressions;
-using GSTExtLib.ExcelREader;
-using GSTRJson.Utils;
-using GSTExtLib.ExcelWriter;
 namespace GstReporting.GSTREWBImport
 {
    public class Import : Import_comman

@@ -1,0 +1,26 @@
+using System;
+using GSTRJson;
+
+namespace GstReporting
+{
+    /// <summary>
+    /// The report helpers the GST printers call as clspcommon (missing from the first commit):
+    /// the print helpers of GSTRJson.clsPrintCommon (DArrwid, CheckUncheck, month and quarter
+    /// names, CloseRTFweb, ...) under the name the reports and the web pages use, with the few
+    /// members only they call.
+    /// </summary>
+    public class clspcommon : clsPrintCommon
+    {
+        /// <summary>
+        /// Non-zero makes the unchecked-box writers (uncheck.funcheck) write an empty cell in place
+        /// of the box.
+        /// </summary>
+        public static int StrNo = 0;
+
+        /// <summary>The rupee sign as RTF text, for RTF.WriteRawText.</summary>
+        public static string GetRupeeSign()
+        {
+            return "\\u8377?";
+        }
+    }
+}
