@@ -1,24 +1,24 @@
-using PrideDorExt.Function;
+using COfficeExt.Function;
 
 namespace GstHandler
 {
-    public class ExcelWork : PrideDorExt.Function.ExcelWork
+    public class ExcelWork : COfficeExt.Function.ExcelWork
     {
     }
-    public class ExSheetWithMultiTb : PrideDorExt.Function.ExSheetWithMultiTb {
+    public class ExSheetWithMultiTb : COfficeExt.Function.ExSheetWithMultiTb {
         public ExSheetWithMultiTb()
         {
-            Sheets = new System.Collections.Generic.List<PrideDorExt.Function.ExSheet>();
+            Sheets = new System.Collections.Generic.List<COfficeExt.Function.ExSheet>();
         }
     }
-    public class ExSheet : PrideDorExt.Function.ExSheet {
+    public class ExSheet : COfficeExt.Function.ExSheet {
         public ExSheet()
         {
-            Column = new System.Collections.Generic.List<PrideDorExt.Function.ExSheetColumn>();
+            Column = new System.Collections.Generic.List<COfficeExt.Function.ExSheetColumn>();
         }
     }
 
-    public class ExSheetColumn : PrideDorExt.Function.ExSheetColumn
+    public class ExSheetColumn : COfficeExt.Function.ExSheetColumn
     {
         public ExSheetColumn(double _Width, string _Name, string _field, string _datatype) : base(_Width, _Name, _field, _datatype)
         {

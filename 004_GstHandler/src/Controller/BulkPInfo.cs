@@ -3,9 +3,8 @@ using System.Web;
 using System.Data.OleDb; 
 using System.Data;
 using COfficeExt.Function;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
-using gstnExcRep;
 using NativeExcel;
 
 namespace GstHandler.Controller

@@ -1,4 +1,4 @@
-using GstHandler.Handler;
+using Handler;
 
 namespace GstHandler.Controller
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using COfficeExt.Function;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using EvraNia;
 using EvraNia.CommFunctions;

@@ -9,7 +9,7 @@ using Newtonsoft.Json.Converters;
 using ICSharpCode.SharpZipLib.Zip;
 using GSTExtLib.Sql;
 using GSTExtLib.Objects;
-using GstHandler.Handler;
+using Handler;
 using EvraNia.CommFunctions;
 
 

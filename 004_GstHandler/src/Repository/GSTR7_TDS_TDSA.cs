@@ -9,7 +9,7 @@ using EvraNia.CommFunctions;
 using GstReporting.ReportGenerator;
 using GstReporting.DataFormation;
 using GstReporting.HelperClass;
-using GstHandler.Handler;
+using Handler;
 
 
 namespace GstHandler.Repository

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 using System.Data;
 using Handler;
-using GstHandler.DataAccessLayer;
 using EvraNia.CommFunctions;
 
 namespace GstHandler.Repository

@@ -1,5 +1,5 @@
 using EvraNia.Function;
-using GstHandler.Handler;
+using Handler;
 using GSTExtLib.Sql;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

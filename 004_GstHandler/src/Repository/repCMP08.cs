@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Linq;
 using Handler;
-using GstHandler.DataAccessLayer;
 using GSTExtLib.Sql;
 
 namespace GstHandler.Repository

@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using GSTExtLib.Sql;
 using GstHandler.Controller.EWay;
-using GstHandler.Handler;
+using Handler;
 
 namespace GstHandler.Repository
 {

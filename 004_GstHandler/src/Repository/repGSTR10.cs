@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Linq;
 using Handler;
-using GstHandler.DataAccessLayer;
 using GSTExtLib.Sql;
 using EvraNia.Function;
 using System.Data;

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using GstHandler.Handler;
+using Handler;
 
 namespace GstHandler.Repository
 {

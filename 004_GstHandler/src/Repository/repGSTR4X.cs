@@ -1,7 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using GSTExtLib.Sql;
-using GstHandler.Handler;
+using Handler;
 
 namespace GstHandler.Repository
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using GSTExtLib.Sql;
-using GstHandler.Handler;
+using Handler;
 
 namespace GstHandler.Repository
 {

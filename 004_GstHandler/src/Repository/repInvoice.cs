@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
-using GstHandler.Handler;
+using Handler;
 
 namespace GstHandler.Repository
 {

@@ -1,6 +1,6 @@
 using EvraNia.Function;
 using GSTExtLib.Sql;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using Newtonsoft.Json;
 using System.Data;

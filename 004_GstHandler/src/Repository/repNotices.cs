@@ -1,7 +1,7 @@
 using EvraNia.Function;
 using GSTExtLib;
 using GSTExtLib.Sql;
-using GstHandler.Handler;
+using Handler;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -2,7 +2,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Linq;
 using Handler;
-using GstHandler.DataAccessLayer;
 using EvraNia.CommFunctions;
 
 namespace GstHandler.Repository

@@ -1,10 +1,8 @@
 using System.Data.SqlClient;
 using System.Data;
 using Handler;
-using GstHandler.DataAccessLayer;
 using GSTExtLib.Sql;
 using EvraNia.Function;
-using GstHandler.Company;
 using GSTREFiling;
 
 

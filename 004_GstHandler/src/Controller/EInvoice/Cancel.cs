@@ -1,4 +1,4 @@
-using EISchema;
+using static GstHandler.Controller.EInvoice.EISchema;
 using GstHandler.Repository;
 using Handler;
 using Newtonsoft.Json;

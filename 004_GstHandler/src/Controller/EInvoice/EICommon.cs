@@ -1,5 +1,5 @@
 using GSTExtLib;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using EISchema;
 using Handler;
 using Newtonsoft.Json;
 using System.Data;

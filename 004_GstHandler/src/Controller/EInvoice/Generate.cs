@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using GstHandler;
 using System.Data;
-using Coffice;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 

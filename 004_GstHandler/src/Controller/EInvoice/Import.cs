@@ -153,7 +153,7 @@ namespace GstHandler.Controller.EInvoice
             string filepath = Path.Combine(path, "Imp_EX_" + HandlerCommon.codeno.ToString() + ".xlsm");
             if (!File.Exists(filepath)) File.Delete(filepath);
             HttpContext.Current.Request.Files[0].SaveAs(filepath);
-            ds = PrideDorExt.Function.ExcelWork.ReadExcelFile(filepath, new[] { "eInvoice" });
+            ds = COfficeExt.Function.ExcelWork.ReadExcelFile(filepath, new[] { "eInvoice" });
             // The sheet needs more than three rows. Two leading template rows are removed, and the
             // next row then supplies the column names before it is removed too.
             if (ds.Tables[0].Rows.Count > 3)

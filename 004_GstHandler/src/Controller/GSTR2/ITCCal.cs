@@ -3,7 +3,7 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using GstHandler.Handler;
+using Handler;
 using GSTExtLib.Sql;
 using System.IO;
 using System.Web;

@@ -1,4 +1,4 @@
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,4 @@
-using GstHandler.Handler;
+using Handler;
 using System;
 using System.Collections.Generic;
 

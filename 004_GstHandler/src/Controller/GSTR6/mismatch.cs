@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using System.Web;
 using Handler;
 using System.Data;
-using ZENBEVO.General;
 using System.Collections.Generic;
 
 namespace GstHandler.Controller.GSTR6

@@ -1,5 +1,5 @@
 using GSTREFiling;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using Newtonsoft.Json.Linq;
 using System;

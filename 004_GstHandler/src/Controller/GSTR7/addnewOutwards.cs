@@ -1,5 +1,4 @@
-using GstHandler.Classes;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using Newtonsoft.Json;
 using System;

@@ -1,16 +1,11 @@
 using System;
 using System.Web;
 using System.Data;
-using GstHandler.Common.GstConnection;
 using Handler;
 using System.Data.OleDb;
 using System.IO;
-using Do.ERP.Entity.Master;
 using Newtonsoft.Json;
-using GstHandler.Entity;
-using GstHandler.Common;
 using GstHandler.Repository;
-using Handler.Entity.Services;
 using NativeExcel;
 
 namespace GstHandler.Controller.GSTR7

@@ -4,14 +4,12 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using EvraNia;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Dynamic;
 using EvraNia.CommFunctions;
-using XmlValidation;
-using ValidateGSTR1;
 
 
 namespace GstHandler.Controller.OnLineForms

@@ -1,5 +1,5 @@
 using GstHandler.Repository;
-using GstHandler.Handler;
+using Handler;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Web;

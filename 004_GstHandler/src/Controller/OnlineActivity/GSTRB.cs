@@ -9,7 +9,7 @@ using GSTExtLib;
 using EvraNia;
 using GSTREFiling;
 using EvraNia.CommFunctions;
-using GstHandler.Handler;
+using Handler;
 using GstHandler.Repository;
 
 namespace GstHandler.Controller.OnlineActivity

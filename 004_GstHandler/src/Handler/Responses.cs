@@ -1,0 +1,30 @@
+namespace Handler
+{
+    /// <summary>Outcome of a request: status, message and the data (JSON text) sent back.</summary>
+    public class Responses
+    {
+        public enstatus status = enstatus.success;
+        public string msg = "";
+        public string data = "";
+    }
+
+    public enum enstatus
+    {
+        success,
+        failed,
+        failure,
+        error,
+        Error,
+        warning,
+        Validation
+    }
+
+    /// <summary>Database (software) numbers as Function.GetDatabaseString takes them.</summary>
+    public enum en_Soft
+    {
+        Common = 0,
+        CMS_GST = 16,
+        CMSCI = 21,
+        ProQsys = 99
+    }
+}
