@@ -23,7 +23,7 @@ namespace GstHandler
         /// <returns>Errors</returns> 
 
 
-        public static IList<string> Validate(object o)
+        public static List<string> Validate(object o)
         {
             // A null object here becomes one error with this message instead of an empty list.
             return Validate(o, false, "Object cannot be null");
@@ -34,7 +34,7 @@ namespace GstHandler
         /// </summary> 
         /// <param name="o">Object for validation</param> 
         /// <returns>Errors</returns> 
-        public static IList<string> Validate(object o, bool allowNullObject, string nullMessage)
+        public static List<string> Validate(object o, bool allowNullObject, string nullMessage)
         {
             // Errors build up across nested objects, and the caller gets one flat list.
             List<string> errors = new List<string>();

@@ -9,6 +9,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Web;
+using Handler;
 
 namespace GstHandler.Controller
 {

@@ -8,6 +8,7 @@ using GstHandler;
 using GstHandler.Repository;
 using System.IO;
 using EvraNia;
+using Handler;
 
 namespace GstHandler.Controller
 {

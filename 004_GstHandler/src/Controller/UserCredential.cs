@@ -11,6 +11,7 @@ using System.IO;
 using System.Web;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
+using Handler;
 
 namespace GstHandler.Controller
 {

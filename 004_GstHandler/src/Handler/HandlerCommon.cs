@@ -127,6 +127,30 @@ namespace Handler
             }
         }
 
+        /// <summary>Sends the JSON text to the browser as a file of that name.</summary>
+        public static void CreateJsonfile(string FileName, string json)
+        {
+            HttpResponse res = HttpContext.Current.Response;
+            res.Clear();
+            res.ContentType = "application/json";
+            res.AddHeader("Content-Disposition", "attachment; filename=\"" + FileName + "\"");
+            res.Write(json);
+            res.Flush();
+            res.End();
+        }
+
+        /// <summary>Packs the files (by their own names) into a new zip archive.</summary>
+        public static void CreateZipFile(string[] files, string zipFile)
+        {
+            if (File.Exists(zipFile)) File.Delete(zipFile);
+            using (ICSharpCode.SharpZipLib.Zip.ZipFile zip = ICSharpCode.SharpZipLib.Zip.ZipFile.Create(zipFile))
+            {
+                zip.BeginUpdate();
+                foreach (string f in files) zip.Add(f, Path.GetFileName(f));
+                zip.CommitUpdate();
+            }
+        }
+
         static void AddParameter(SqlCommand cmd, string name, object value)
         {
             string pname = "@" + name;

@@ -8,15 +8,24 @@ namespace Handler
         public string data = "";
     }
 
+    /// <summary>Status of a response, in every spelling the pages and controllers use.</summary>
     public enum enstatus
     {
         success,
+        Success,
+        OK,
         failed,
+        Failed,
         failure,
+        Fail,
         error,
         Error,
         warning,
-        Validation
+        Warning,
+        Alert,
+        Validation,
+        Invalid,
+        missing
     }
 
     /// <summary>Database (software) numbers as Function.GetDatabaseString takes them.</summary>

@@ -9,6 +9,7 @@ using GSTExtLib;
 using System.Web;
 using Newtonsoft.Json.Linq;
 using GstHandler.Controller.EInvoice;
+using Handler;
 
 namespace GstHandler.Repository 
 {

@@ -31,7 +31,7 @@ namespace GstHandler.Repository
         public string CancelInvoice(int Period, int invId, string supply_type)
         {
             string status = "NotCancel";
-            using (SqlConnection conn = new SqlConnection(CtrlComman.connAny(CtrlComman.SoftId, HandlerCommon.Finyear)))
+            using (SqlConnection conn = new SqlConnection(CtrlComman.connAny(SoftId, HandlerCommon.Finyear)))
             {
                 conn.Open();
                 this.InvtblPeriod = Period;

@@ -44,7 +44,7 @@ namespace GstHandler.Controller.EInvoice
             // EWS and EwCH.
             DataTable dtb = JsonConvert.DeserializeObject<DataTable>(data);
 
-            DataSet ds = repPartInfo.GetAddress();
+            DataRow ds = repPartInfo.GetAddress();
 
             List<CDObject> Edo = new List<CDObject>();
             foreach (DataRow dr in dtb.Rows)

@@ -5,6 +5,7 @@ using GstHandler;
 using System.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using Handler;
 
 namespace GstHandler.Controller.EInvoice
 {

@@ -11,6 +11,7 @@ using GSTExtLib.Sql;
 using GstHandler.Repository;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
+using Handler;
 
 namespace GstHandler.Controller.EInvoice
 {
