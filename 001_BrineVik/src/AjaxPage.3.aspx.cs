@@ -20,25 +20,6 @@ using GSTExtLib.Sql;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    private DataTable tbl_frm_AllFormat;
-    private DataTable tbl_frm_AllFormatTabs;
-    private DataTable DtNumBtn;
-    private bool CellTable =false;
-    private int TableInputId;
-    private string[] CellTableItems = null;
-    private decimal TotalColumnsWidth;
-    private string[] ColumnsWidth = null;
-    private int CellTableItemsIndex = 0;
-
-    private bool Block =false;
-    private string[] BlockItems = null;
-    private int ParentTableId;
-    private int ParentBlockId;
-    private int ParentRowDataID;
-    private int TotalTab;
-    private int CurTabIndex;
-    private int SrNo;
-    private int FormId;
 
 
     protected DataSet FillGrid_icegate()

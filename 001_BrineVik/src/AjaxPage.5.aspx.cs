@@ -1,6 +1,5 @@
 using EvraNia.InputServices.GSTR;
 using GSTExtLib;
-using GSTExtLib.FunctionCall;
 using GSTExtLib.Sql;
 using GSTExtLib.Utility;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -13,8 +12,6 @@ using System.Web.UI;
 
 public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
 {
-    private int SrNo;
-    private int FormId;
 
     #region itc01 json fle generation
     private void GetITC01JSON()

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
-using Handler;
 using System.IO;
 using EvraNia;
 using EvraNia.Function;
@@ -14,9 +13,7 @@ using System.Data.Common;
 using EvraNia.GSTLib;
 using CO_DocLib;
 using RTFDoc;
-using GSTExtLib.ExcelReporting;
 using Excel;
-using GSTREFiling.GSTRJson;
 using GSTREFiling;
 using System.Web.Script.Serialization;
 using Newtonsoft.Json;
@@ -28,7 +25,6 @@ using GstReporting;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 {
-    int SrNo, FormId;
 
     /// <summary>
     /// Builds the export refund JSON without tax paid (grid 284, statement "stmt03"). It writes the

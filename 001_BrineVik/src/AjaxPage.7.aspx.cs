@@ -3,31 +3,20 @@ using EvraNia.Function;
 using System.Data;
 using System.Data.Common;
 using EvraNia;
-using GSTExtLib.CommonFunction;
 using GSTExtLib.Sql;
 using GSTREFiling;
-using GSTRProcessor;
 using Newtonsoft.Json;
-using GSTR3B;
-using GSTRJson = GSTRJsonLib.Common;
 using System.Data.SqlClient;
 using iTextSharp.text.pdf;
 using System.Web;
-using GSTExtLib.RefundScheduleLib.ExtraFiles;
 using System.Web.Script.Serialization;
 using Newtonsoft.Json.Linq;
-using GSTRJson.GSTR9C;
 using System.Collections.Specialized;
-using GSTExtLib.RefundScheduleLib;
 using GstHandler;
-using Handler;
-using GstHandler.Gst.Mapping;
-using GstHandler.Gst.Reports;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    int SrNo, FormId;
 
     NameValueCollection requestParams;
 

@@ -10,9 +10,6 @@ using EvraNia.Function;
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     #region Global Declaration
-    private int SrNo;
-    private int FormId;
-    private NameValueCollection requestParams;
     #endregion
 
     #region Get JSON Start

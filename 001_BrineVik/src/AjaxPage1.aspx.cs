@@ -13,7 +13,6 @@ using Newtonsoft.Json;
 using System.Data.Common;
 using System.Collections.Specialized;
 using GSTRJson;
-using GSTRJson.WhatIf;
 using EvraNia.Function;
 using EvraNia.CommFunctions;
 

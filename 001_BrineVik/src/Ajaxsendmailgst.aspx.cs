@@ -5,12 +5,9 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Newtonsoft.Json;
-using COGSTHandler;
-using COGSTFiling;
 
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    NameValueCollection formData = null;
     private void print_turnovercompositiondealer()
     {
         string sRtfVal = "";

@@ -10,13 +10,11 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Collections.Specialized;
-using COBOLTick6_SmartListAPI;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GSTExtLib;
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    NameValueCollection formData = null;
    
     /// <summary>
     /// to print gstr9 Annexture

@@ -15,7 +15,6 @@ using GSTRJson;
 
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    private NameValueCollection formData;
 
     /// <summary>
     /// Builds the pending-returns RTF report for one form type and one period, taken from the query

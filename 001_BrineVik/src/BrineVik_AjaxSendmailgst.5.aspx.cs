@@ -16,7 +16,6 @@ using EvraNia.CommFunctions;
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
 
-    NameValueCollection formData;
 
 
     private void setbulkdata()

@@ -19,12 +19,9 @@ using ImportExportLibrary;
 
 using System.Collections.Specialized;
 using GSTExtLib;
-using GstComn;
-using ImportExportLibrary.Common;
 using Newtonsoft.Json;
 using EvraNia.CoMailer;
 using GSTRJson;
-using GstExcelImport;
 using Newtonsoft.Json.Linq;
 using System.Globalization;
 using System.Dynamic;
@@ -33,7 +30,6 @@ using System.Xml;
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
 
-    NameValueCollection formData = new NameValueCollection();
 
 
 

@@ -13,10 +13,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using Object = System.Object;
 using System.Web.UI.WebControls.WebParts;
 using GstHandler;
-using GstJson;
-using GstJsonFun;
-using GstRepFun;
-using GstRepJson;
 using EvraNia;
 using System.Globalization;
 

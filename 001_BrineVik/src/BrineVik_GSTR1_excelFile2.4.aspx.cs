@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using BrineVik.WebSite;
-using BrineVik.WebSite.GSTR3B;
 using GSTExtLib;
 
 

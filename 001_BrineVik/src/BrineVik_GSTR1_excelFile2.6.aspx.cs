@@ -5,9 +5,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using GSTR1;
 using NativeExcel;
-using GSTConnection;
 using System.Drawing;
 
 public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page

@@ -11,15 +11,6 @@ using System.Net.Mail;
 using System.Web.Mail;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using COTools;
-using COTools.query;
-using COTools.data;
-using COTools.data.api;
-using COTools.data.dsm;
-using COTools.data.impl;
-using COTools.admin;
-using COTools.inifile;
-using COTools.mail;
 using Ionic.Zip;
 
 public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page

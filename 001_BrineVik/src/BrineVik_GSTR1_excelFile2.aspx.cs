@@ -8,8 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.Profile;
-using BrineVik_Session;
-using BrineVik_ReadTxt2;
 using System.Security;
 using System.Data.SqlClient;
 using System.Collections.Specialized;

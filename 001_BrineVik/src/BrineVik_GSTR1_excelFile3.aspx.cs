@@ -22,7 +22,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 
 using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.GZip;
 
 

@@ -3,7 +3,6 @@ using GSTRJson;
 using Ionic.Zip;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Checksums;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;

@@ -12,10 +12,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Web.UI.HtmlControls;
 using NativeExcel;
 using Newtonsoft.Json;
-using GSTR2.Models;
-using GSTR2.Common;
-using GSTR2.Data;
-using GSTR2.Handler;
 
 using System.Net.Mail;
 using System.Xml.XPath;

@@ -16,7 +16,6 @@ using System.Web.Script.Serialization;
 using Ionic.Zip;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using GstReporting;
-using billprinting;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {

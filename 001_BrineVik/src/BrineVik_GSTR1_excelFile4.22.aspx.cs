@@ -9,8 +9,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.CSharp;
 using NativeExcel;
-using rtfpdf36;
-using DalladexAutoXl;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Ionic.Zip;

@@ -12,12 +12,8 @@ using Ionic.Zip;
 using EvraNia;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
-using CommonFunctions;
 using EvraNia.CommFunctions;
 using System.Data;
-using NewFunctions;
-using BrineVik.GSTR4;
-using CompoundingScheme;
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {
 

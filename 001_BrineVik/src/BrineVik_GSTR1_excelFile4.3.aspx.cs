@@ -22,8 +22,6 @@ using Ionic.Zip;
 
 using EWayBillSystem;
 
-using GSTR1_Gen;
-using BrineVik.BAL;
 
     #endregion
 

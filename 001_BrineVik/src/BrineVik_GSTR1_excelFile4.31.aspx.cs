@@ -18,11 +18,7 @@ using RTFDoc;
 using EvraNia.rtf;
 using GSTExtLib;
 using GSTRJson;
-using GSTRJson.BusinessLogic;
 using System.Web.Script.Serialization;
-using GSTRJson.BusinessLogic.GSTR2ALogic;
-using GSTRJson.BusinessLogic.GSTR1;
-using GSTRJson.BusinessLogic.GSTR2A;
 using System.Drawing;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -17,7 +17,6 @@ using System.Net.Mail;
 
 using System.Net.Mime;
 
-using CookieUser;
 
 using Excel;
 
@@ -27,7 +26,6 @@ using NativeExcel;
 
 using System.Data.SqlClient;
 
-using GSTDLL;
 
 using GstReporting;
 

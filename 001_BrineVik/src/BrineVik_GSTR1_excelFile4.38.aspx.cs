@@ -18,7 +18,6 @@ using System.Data.OleDb;
 using GstReporting;
 using System.Net.Http;
 using ICSharpCode.SharpZipLib.GZip;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.Zip;
 
 #endregion

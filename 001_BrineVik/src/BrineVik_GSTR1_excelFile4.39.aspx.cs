@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using GstHandler;
 using GSTExtLib;
 using CO_DocLib;
-using CO_RTFPDF;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {

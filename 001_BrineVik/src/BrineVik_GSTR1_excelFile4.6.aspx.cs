@@ -12,7 +12,6 @@ using EvraNia;
 using System.Web.Configuration;
 using EvraNia.CommFunctions;
 using System.Data.SqlTypes;
-using GstReporting.ReportTemplates;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia.Function;
 using GSTExtLib;

@@ -16,7 +16,6 @@ using System.Net.Mime;
 
 
 using CO_DocLib;
-using billprinting;
 
 using QRCodeEncoderLib;
 

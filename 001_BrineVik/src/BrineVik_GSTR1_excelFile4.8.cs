@@ -1,4 +1,3 @@
-using Data_Access_Layer;
 using System;
 using System.IO;
 using System.Data;

@@ -5,14 +5,12 @@ using System.Runtime.InteropServices;
 using System.IO.Compression;
 using System.IO;
 using System.Web;
-using RenlarelAcc;
 using GSTRJson;
 using System.Web.UI.WebControls;
 using EvraNia;
 using System.Web.UI;
 using NativeExcel;
 using Excel;
-using BrineVikDALAD;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {

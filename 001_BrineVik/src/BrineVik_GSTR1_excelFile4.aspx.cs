@@ -1,4 +1,3 @@
-using COM;
 using NativeExcel;
 using Newtonsoft.Json.Linq;
 using System;

@@ -5,7 +5,6 @@ using System.IO;
 using NativeExcel;
 using System.Net.NetworkInformation;
 using System.Web.SessionState;
-using GSTR2;
 using System.Data.SqlClient;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Practices.EnterpriseLibrary.Data;

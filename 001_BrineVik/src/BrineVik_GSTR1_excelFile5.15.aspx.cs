@@ -19,7 +19,6 @@ using GstReporting;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using ReportGST;
 
 
 using NativeExcel;

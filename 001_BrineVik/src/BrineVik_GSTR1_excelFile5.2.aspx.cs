@@ -8,7 +8,6 @@ using EvraNia.CommFunctions;
 using System.Web.Configuration;
 using System.Data.OleDb;
 using System.Reflection.Emit;
-using GSTReports;
 using System.Drawing;
 using NativeExcel;
 using System.Web;

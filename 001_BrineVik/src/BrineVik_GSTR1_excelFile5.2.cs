@@ -3,7 +3,6 @@ using System.Data;
 using CO_DocLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia;
-using BrineVik.hsndesc;
 using GstReporting;
 using Excel;
 using System.Data.SqlClient;

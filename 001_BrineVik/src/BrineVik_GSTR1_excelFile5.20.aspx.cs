@@ -3,7 +3,6 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using BrineVikSite.ufuncs;
 using System.Drawing;
 using NativeExcel;
 using System.Web.SessionState;

@@ -15,17 +15,12 @@ using System.Web.SessionState;
 
 using Excel = NativeExcel;
 using CO_DocLib;
-using CO_RTFDoc;
-using CoClassLib;
 using GstReporting;
 using Newtonsoft.Json;
 using System.Web.UI.WebControls.WebParts;
 using System.Security;
 
-using GSTReFiling;
 using GSTRJson;
-using GSTExtLib.GstrReturnClasses;
-using RestSharp;
 using System.Net.Http;
 using GstHandler;
 using System.Data.Common;

@@ -10,15 +10,10 @@ using System.Collections.Specialized;
 using EvraNia;
 using System.Web.SessionState;
 
-using Microsoft.Practices.EnterpriseLibrary;
-using Microsoft.Practices.EnterpriseLibrary.Common;
-using Microsoft.Practices.EnterpriseLibrary.Logging.Configuration;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using TalmeTec.Class;
 using NativeExcel;
 using System.IO;
-using decimal_convert;
 
 public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page,IRequiresSessionState
 {

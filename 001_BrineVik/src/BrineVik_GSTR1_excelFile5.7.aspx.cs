@@ -10,7 +10,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
 using Excel = NativeExcel;
-using GSTOpt = GstHandler.cls_gst_setting;
 using ExcelColors = System.Drawing.Color;
 using ImportExportLibrary;
 
@@ -29,7 +28,6 @@ using GSTRJson;
 using Newtonsoft.Json.Linq;
 
 
-using BrineVikClasses;
 
 
 

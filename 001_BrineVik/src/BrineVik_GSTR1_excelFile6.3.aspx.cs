@@ -12,27 +12,11 @@ using System.IO;
 using EvraNia;
 using EvraNia.CoMailer;
 using GstReporting;
-using TalmeTec.SqlDB;
-using TalmeTec.CommonClasses;
-using TalmeTec.Controls;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using NativeExcel;
 public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSessionState
 {
-    protected HiddenField hdnExcelData;
-    private NameValueCollection QueryParams;
-    private bool printxlsxFormat;
-    private string xlsxFormatpath;
-    string sCodeNo
-    {
-        get
-        {
-            // Throws if the session has no "Code" entry, so the mail path needs a logged-in
-            // session.
-            return Session["Code"].ToString();
-        }
-    }
     /// <summary>
     /// Builds one workbook with an invoice sheet and a note sheet for the year, period and status
     /// in the query string, then either prepares it for mail or writes it back as Base64 text.

@@ -7,34 +7,19 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml.Linq;
 
-using ClosedXML.Excel;
 using System.Drawing;
 using GstReporting;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using CrystalDecisions.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
-using java.text;
-using java.util;
-using GSTR3B_GSTR2A;
-using ToTable;
-using TalmeTec;
-using GSTR3B_Reports;
-using GSTR9_GSTR9C;
 
-using HTML2PDF_Documentation;
-using GSTR1_GSTR2_CancelReason;
-using GSTR1_GSTR2_CheckReport;
 using QRCodeEncoderLib;
 using System.Data.OleDb;
-using CrystalDecisions.Shared;
 using EvraNia;
 using COfficeExt;
-using System.IdentityModel.Protocols.WSTrust;
 using Microsoft.SqlServer.Server;
 
-using GST2303_CW;
 using static GstReporting.clspcommon;
 
 

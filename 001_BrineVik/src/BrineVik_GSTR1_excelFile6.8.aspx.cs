@@ -26,12 +26,6 @@ using System.Web.SessionState;
 using System.Data.SqlClient;
 using System.Text;
 using System.Data.SqlTypes;
-using GST_EWayBill_HSN;
-using GST_EWayBill_DocumentNos;
-using GST_EWayBill_IGSTOnIntra;
-using GST_EWayBill_Payload;
-using GST_EWayBill_UploadPayload;
-using Config = GSTExtLib.Config;
 using SqlCommand = System.Data.SqlClient.SqlCommand;
 
 

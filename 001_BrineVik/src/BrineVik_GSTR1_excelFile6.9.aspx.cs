@@ -28,13 +28,11 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
     decimal[] Gntotsamt = new decimal[12];
     decimal[] Gntotcess = new decimal[12];
 
-    string invtype = "", action = "";
 
     Color ColHeadingGridinner = Color.LightYellow;
     Color ColGridTotal = Color.LightGray;
     decimal[] printGrossAmt = new decimal[5];
     decimal[] printNetAmt = new decimal[5];
-    string UtilInstal = "1";
     string Heading2Rows = "";
     string supply_type = "in";
     int maxitemxls = 30000;

@@ -10,7 +10,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using NativeExcel;
 using System.Collections.Specialized;
 using Newtonsoft.Json.Linq;
-using GSTReturn;
 using System.Globalization;
 using System.Linq;
 using EvraNia.CoMailer;

@@ -3,7 +3,6 @@ using System.Web;
 using System.Data;
 using System.Web.UI;
 using EvraNia;
-using APP_String;
 using System.Data.SqlClient;
 using NativeExcel;
 using System.Drawing.Imaging;

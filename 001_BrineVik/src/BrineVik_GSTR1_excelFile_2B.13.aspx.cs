@@ -18,12 +18,9 @@ using System.Data.OleDb;
 using Excel = NativeExcel;
 using EvraNia;
 
-using RTFlib;
-using Excel_Common;
 using System.Web.Script.Serialization;
 using System.Net;
 using GSTRJson;
-using GSTR;
 using System.Net.Mail;
  
 using System.Runtime.Remoting;

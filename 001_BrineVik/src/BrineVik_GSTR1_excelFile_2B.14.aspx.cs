@@ -6,10 +6,8 @@ using System.Web.UI.WebControls;
 using System.Data;
 using System.Drawing;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using CODocLib;
 using RTFDoc;
 using System.Drawing.Imaging;
-using GSTR;
 using Newtonsoft.Json;
 using NativeExcel;
 

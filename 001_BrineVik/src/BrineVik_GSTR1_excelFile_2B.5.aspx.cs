@@ -7,7 +7,6 @@ using System.IO;
 
 using Excel;
 using System.Drawing;
-using gstr1Book.Error;
 using GstReporting;
 using NativeExcel;
 

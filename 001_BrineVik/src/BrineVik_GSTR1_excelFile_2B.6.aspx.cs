@@ -8,10 +8,8 @@ using System.Web.UI.HtmlControls;
 
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using Microsoft.Office.Interop;
 using Excel;
 using DBBackupRestore;
-using GSTR2B; 
 
 
 public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page

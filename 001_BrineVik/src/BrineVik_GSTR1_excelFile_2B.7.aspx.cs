@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using NativeExcel;
 using System.Data.SqlClient;
-using CO_RTFCreator;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
 using System.Web.Security;

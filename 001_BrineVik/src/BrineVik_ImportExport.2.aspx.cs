@@ -15,7 +15,6 @@ using EvraNia;
 using EvraNia.CommFunctions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Newtonsoft.Json.Linq;
-using GSTRefiling;
 using Gst_XLimport;
 using CO_DocLib.XmlDoc;
 

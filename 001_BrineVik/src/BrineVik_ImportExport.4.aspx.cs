@@ -1,15 +1,10 @@
 using Excel;
 using GSTExtLib;
-using GSTExtLib.DB;
-using GSTExtLib.FileUtil;
-using GSTExtLib.Logging;
 using GSTExtLib.Utility;
 using GSTRJson;
 using GstReporting;
 using Gst_XLimport;
-using Gst_XLimport.GSTRClasses;
 using ImportExportLibrary;
-using ImportExportLibrary.Gst;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -7,21 +7,15 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Web.Security;
-using Handler;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia.Function;
-using BrineVik.DBUtility;
 using System.Data.SqlClient;
 using GSTExtLib.Sql;
-using BrineVik.ClassFiles;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    int ParentRowDataID;
-    int SrNo;
-    int FormId;
 
     private DataTable RowsData()
     {

@@ -9,8 +9,6 @@ using Newtonsoft.Json;
 using System.Runtime;
 using EvraNia;
 using GSTRJson;
-using GSTRJson.GetJson;
-using GSTRJson.GSTRSections;
 using System.Data.SqlClient;
 using GSTREFiling;
 using GSTExtLib;

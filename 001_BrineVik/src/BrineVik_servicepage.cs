@@ -13,7 +13,6 @@ using System.Text;
 using System.IO;
 using EvraNia; 
 
-using VBGST;
 
 using GSTREFiling; 
 

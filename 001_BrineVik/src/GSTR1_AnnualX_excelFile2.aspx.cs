@@ -1,5 +1,3 @@
-using ExcelGstLib;
-using GSTR1;
 using NativeExcel;
 using System;
 using System.Data;
@@ -15,9 +13,6 @@ using System.Web.UI.WebControls.WebParts;
 using EvraNia;
 using System.Drawing;
 using GSTRJson;
-using OfficeOpenXml;
-using OfficeOpenXml.Drawing.Chart;
-using ExcelGstReport;
 
 public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
 {

@@ -13,7 +13,6 @@ using System.Web.SessionState;
 using NativeExcel;
 using System.Net.NetworkInformation;
 
-using GSTR2;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

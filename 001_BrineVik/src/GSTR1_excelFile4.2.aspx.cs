@@ -9,9 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 
 using System.Data.SqlClient;
 
-using CommonFun;
 using ICSharpCode.SharpZipLib.Zip;
-using GSP_GSTR1_Return_Filing;
 using NativeExcel;
 using System.Drawing;
 using System.Web.SessionState;

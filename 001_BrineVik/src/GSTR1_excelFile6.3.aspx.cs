@@ -13,15 +13,11 @@ using System.Drawing;
 using NativeExcel;
 using EvraNia;
 using System.Data.SqlClient;
-using co_gstr1;
 using System.Text;
-using ZipUnZip;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using co_doc;
 using EvraNia.CoMailer;
 using GstReporting;
-using CO.common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using EvraNia;
 using GstReporting;
-using GstHandler.clsCommon;
 using System.IO;
 using System.Web.UI.HtmlControls;
 using NativeExcel;

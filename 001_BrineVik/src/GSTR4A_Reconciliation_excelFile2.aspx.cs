@@ -25,10 +25,7 @@ using System.Runtime;
 using NativeExcel;
 using COfficeExt;
 
-using CO_RtfPdf;
-using CO_RtfPdf.ActiveReports;
 using GSTREFiling;
-using GSTREFiling.Engine;
 using System.Xml.Serialization;
 
 
@@ -42,7 +39,6 @@ using EvraNia.CoBackup_upload;
 
 using Ionic.Zlib;
 using Ionic.Zip;
-using billprinting;
 using GSTExtLib;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -17,7 +17,6 @@ using EvraNia.Controls;
 using System.Data.SqlClient;
 using Newtonsoft.Json.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Common;
 using System.Collections.Specialized;
 using Newtonsoft.Json;
 using ion = GSTExtLib;

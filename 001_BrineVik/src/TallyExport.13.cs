@@ -1,8 +1,5 @@
 using Excel;
 using GstHandler;
-using GSTReader;
-using GSTReader.GSTRetrun;
-using GSTReader.GSTXML;
 using ImportExportLibrary;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

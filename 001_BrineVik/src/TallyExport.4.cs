@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using co = COA.COMN;
-using cv = COAConnectionClass.GlobalMethod;
 using System.Data.OleDb;
 using System.Web.UI.WebControls;
 using System.IO.MemoryMappedFiles;

@@ -21,7 +21,6 @@ using System.Web.Script.Serialization;
 
 using System.Drawing.Drawing2D;
 using System.Web.UI.HtmlControls;
-using BLL;
 using System.Data.SqlClient;
 
 using System.Windows;

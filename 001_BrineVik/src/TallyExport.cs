@@ -8,14 +8,13 @@ using System.Xml;
 using System.IO;
 
 using EvraNia.Function;
-using Coffice;
 
 using GSTExtLib.Sql;
 
 using GSTRJson;
 
 
-public class TallyExport
+public partial class TallyExport
 {
     string codeNo;
     int year;

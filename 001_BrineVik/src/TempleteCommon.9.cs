@@ -5,7 +5,7 @@ using Aspose.Words;
 using Aspose.Words.Drawing;
 using GSTExtLib;
 
-public class TempleteCommon
+public partial class TempleteCommon
 {
 
     private void ClearAdvRecvBlankRow(Aspose.Words.Document doc, int clr_countrow)

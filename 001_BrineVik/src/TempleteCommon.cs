@@ -1,5 +1,4 @@
 using EvraNia.Function;
-using QRCodeEncoderLibrary;
 using RTFDoc;
 using System;
 using System.Collections.Generic;
@@ -10,7 +9,7 @@ using System.Drawing;
 using System.IO;
 using System.Web;
 
-public class TempleteCommon
+public partial class TempleteCommon
 {
     private decimal tot_qty = new Decimal(0);
     private decimal tot_amt = new Decimal(0);

@@ -10,7 +10,6 @@ using GstReporting;
 using GstHandler;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
-using GSTR1;
 using Newtonsoft.Json.Linq;
 using System.Web.Script.Serialization;
 using GSTRJson;

@@ -19,7 +19,6 @@ using Ionic.Zip;
 using System.Collections.Specialized;
 using HtmlAgilityPack;
 
-using System.Web.Http;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
@@ -29,7 +28,6 @@ using System.Xml.Serialization;
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 
-using GST_EWaybillSystem;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {
@@ -37,7 +35,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
     protected HtmlInputHidden hdnCheckAX;
     protected HtmlForm form1;
 
-    NameValueCollection queryParams;
     int GlobalIsoptQtr;
 
     
@@ -46,7 +43,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
     private Color ColHeadingBack;
     private Color ColHeading;
     private Color ColHeading3;
-    private Color ColHeadingGrid;
     private Color ColGrossNet;
 
     private Decimal diff1Cumm_3 = 0, diff2Cumm_3 = 0, diff3Cumm_3 = 0, diff4Cumm_3 = 0, diff5Cumm_3 = 0;
@@ -73,7 +69,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
     private bool isNewFormatPrint = false; private int set_id;
     private decimal Netgstrval1, Netgstrval2, Netgstrval3, Netgstrval4, Netgstrval5, Netgstrval6, Netgstrval7, Netgstrval8, Netgstrval9, Netgstrval10, Netgstrval11, Netgstrval12;
     private decimal NetBooks1, NetBooks2, NetBooks3, NetBooks4, NetBooks5, NetBooks6, NetBooks7, NetBooks8, NetBooks9, NetBooks10, NetBooks11, NetBooks12;
-    private decimal Taxable_Value13, Central_Tax13, state_tax13, Integrated_Tax13, Cess13;
     bool printSpaceWithZero = false;
     private string identifier;
     private string sCodeNo

@@ -19,12 +19,9 @@ using System.Security.Cryptography;
 
 public partial class BrineVik_servicepage : System.Web.UI.Page
 {
-    System.Collections.Specialized.NameValueCollection requestParams;
-    string action;
     string errpoint;
     int resultsetcount;
     System.Drawing.Color ColHeadingGrid;
-    GSTREFiling.ClsComnFunAll CommonFunctions;
     protected void Page_Load(object sender, EventArgs e)
     {
         Response.Cache.SetCacheability(HttpCacheability.Server);
