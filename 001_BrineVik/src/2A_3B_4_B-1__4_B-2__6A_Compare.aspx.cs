@@ -6,13 +6,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using DataBaseLayer;
 using System.Data.SqlClient;
-using BaseClass;
 using Microsoft.VisualBasic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using NativeExcel;
-using GSTR2BJsonClass;
 using System.Drawing;
 
 

@@ -7,8 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using GstComFun;
-using BillObjects;
 using System.Data.SqlClient;
 using System.Collections.Specialized;
 using System.IO;

@@ -1,6 +1,5 @@
 using System;
 using EvraNia.CommFunctions;
-using EvraNia.ERPFunctions;
 using GSTExtLib;
 using System.Data;
 using System.Xml;

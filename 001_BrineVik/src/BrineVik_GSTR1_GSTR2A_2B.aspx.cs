@@ -10,7 +10,6 @@ using Newtonsoft.Json.Linq;
 using COTools;
 using COTools.query;
 using EvraNia.CommFunctions;
-using EvraNia.ERPFunctions;
 
 using GSTExtLib;
 using GSTRJson;

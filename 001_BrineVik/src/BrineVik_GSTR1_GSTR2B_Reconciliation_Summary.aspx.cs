@@ -10,7 +10,6 @@ using System.Data.SqlClient;
 using System.Text;
 using System.Collections.Generic;
 using EvraNia;
-using GSTR2;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ExcelLib = Excel;

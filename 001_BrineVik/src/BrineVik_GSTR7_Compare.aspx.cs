@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using BrineVik.GSTR7;
 
 public partial class BrineVik_GSTR7_Compare : System.Web.UI.Page
 {

@@ -10,13 +10,11 @@ using System.Collections.Specialized;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using BrineVik;
-using BrineVik.GSTR8;
 using System.Text;
 using System.IO;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 
-using BrineVik.GSTR7;
 
 
 

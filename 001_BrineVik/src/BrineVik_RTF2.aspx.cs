@@ -15,7 +15,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using CommFunctions;
 
 
 public class BrineVik_RTF2 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -6,7 +6,6 @@ using System.IO;
 using GSTREFiling;
 using EvraNia;
 using EvraNia.CommFunctions;
-using Handler;
 using GstHandler.Controller.OnlineActivity;
 using Newtonsoft.Json;
 

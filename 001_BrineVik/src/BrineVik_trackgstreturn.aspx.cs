@@ -16,13 +16,10 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
-using RenlarelPDF;
-using PDFMerge;
 using System.Drawing.Imaging;
 using System.Drawing;
 using EvraNia;
 using GSTREFiling;
-using CO_KEYS;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia.CommFunctions;
 

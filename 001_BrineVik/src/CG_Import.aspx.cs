@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using GstReporting;
-using BrineVik.Exception;
 using ImportExportLibrary;
 using System.IO;
 using System.Web;
@@ -9,20 +8,13 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Collections.Specialized;
-using BrineVik.Bll;
 using Gst_XLimport;
-using BrineVik.Report;
-using OfflineTool;
-using BrineVik.connect;
-using BrineVik.Bll.BalanceTransfer;
 using Newtonsoft.Json.Linq;
 using System.Xml;
-using GSTDataLib;
 using Excel;
 using Newtonsoft.Json;
 using System.Web.Script.Serialization;
 using QRCodeEncoderLib;
-using BrineVik.BLL.Invoice.Extensions;
 using XLimportEcom;
 using ICSharpCode.SharpZipLib.Core;
 

@@ -1,6 +1,5 @@
 using EvraNia.CommFunctions;
 using EvraNia.Function;
-using GST.Web.GSTDB;
 using GSTExtLib;
 using System;
 using System.Data;

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using EvraNia.CommFunctions;
-using EvraNia.EncryptDecrypt;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using Newtonsoft.Json;

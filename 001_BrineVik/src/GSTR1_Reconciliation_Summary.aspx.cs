@@ -7,12 +7,10 @@ using System.Web.UI;
 using System.Collections.Specialized;
 using EvraNia.Function;
 using EvraNia.CommFunctions;
-using EvraNia.CryptoLib;
 using GSTExtLib;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using EWayBill.Services;
 using System.Collections.Generic;
 
 public partial class BrineVik_GSTR1_GSTR1_Reconciliation_Summary : System.Web.UI.Page

@@ -10,19 +10,15 @@ using System.Web.Security;
 using System.Net.Mail;
 using System;
 using System.Web;
-using GSTReconLib;
 using Newtonsoft.Json;
-using GSTR3B;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using NativeExcel;
 using GSTRJson;
 using Excel = NativeExcel;
-using CO_Report;
 using System.Drawing;
 using Ionic.Zip;
-using GSTR2A;
 #endregion
 
 public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSessionState

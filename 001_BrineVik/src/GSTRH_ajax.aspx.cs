@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 
 using GSTExtLib;
 using ImportExportLibrary;
-using GSTREFiling.GstOnlineActivity;
+using GSTREFiling;
 
 public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
 {

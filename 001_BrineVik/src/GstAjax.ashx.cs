@@ -12,24 +12,19 @@ using Newtonsoft.Json.Linq;
 using EvraNia.CommFunctions;
 using ICSharpCode.SharpZipLib.Zip;
 using GSTRJson;
-using com.ddnatest;
 using Excel;
 using GSTExtLib;
-using CommFunctions;
 using HtmlAgilityPack;
 using EWayBillSystem;
 
 public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
     String responseJSON = string.Empty;
-    NameValueCollection RequestValues;
     string codeNo = string.Empty;
     string _ActionType = string.Empty;
     string content = string.Empty;
     string inv_sol_typ = "2";
     string UtilInstal = "1";
-    DataTable Gstr1Table, Gstr2Table, CHALLAN;
-    DataView GSTR1_view, GSTR2_view;
 
     Dictionary<string, decimal> summary = new Dictionary<string, decimal>();
 

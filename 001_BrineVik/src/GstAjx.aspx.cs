@@ -12,14 +12,11 @@ using System.Net;
 using Newtonsoft.Json;
 using GSTExtLib;
 
-using Handler;
 using GstReporting;
 using GstHandler.Repository;
 using System.IO;
 using GstHandler;
-using GstHandler.Function;
 using EvraNia.Function;
-using GstEwb.Class;
 using Newtonsoft.Json.Linq;
 using EvraNia.CommFunctions;
 

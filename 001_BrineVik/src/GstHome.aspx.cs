@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using EvraNia.CommFunctions;
-using COfficeV2.Common;
 using System.Data.SqlClient;
 using System.Data;
 using Newtonsoft.Json;

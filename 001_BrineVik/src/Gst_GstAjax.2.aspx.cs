@@ -11,11 +11,10 @@ using EvraNia.Function;
 using Newtonsoft;
 using Newtonsoft.Json;
 
-using GSTReFiling;
+using GSTREFiling;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia.ClientCreation;
-using EvraNia.GenClasses;
 using GSTExtLib;
 
 
@@ -24,7 +23,6 @@ using GSTExtLib;
 /// </summary>
 public partial class Gst_GstAjax : System.Web.UI.Page
 {
-    NameValueCollection RequestValues;
 
     private void SaveData7()
     {   

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Web;
 using System.Collections.Specialized;
 using GSTExtLib;
-using CO_GLedger;
 
 using BrineVik;
-using BrineVik.GSTR4;
 
 using Newtonsoft.Json;
 using EvraNia.CommFunctions;
@@ -17,29 +15,15 @@ using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using EvraNia;
-using BrineVik.GSTR5;
 
 
-using BrineVik.GSTR7;
-using BrineVik.GSTR8;
-using BrineVik.GSTR6;
-using BrineVik.GSTR3B;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BrineVikJson;
 
 #endregion
 
 public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    private NameValueCollection RequestValues;
-
-    private DataTable Gstr1Table;
-    private DataTable Gstr2Table;
-    private DataTable CHALLAN;
-
-    private DataView GSTR1_view;
-    private DataView GSTR2_view;
 
 
     private void GetPartnerFromMaster()

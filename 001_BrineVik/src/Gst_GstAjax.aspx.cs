@@ -12,8 +12,6 @@ using GSTRJson;
 
 public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    string codeNo;
-    string UtilInstal;
     private void GetJsonString()
     {
         // Nothing here writes a response. The JSON is only left in Session["DocContent"] for a

@@ -15,14 +15,11 @@ using System.Data.Odbc;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Collections.Specialized;
-using GSTExtLib.Operation.Pan.Business;
 using System.IO;
 using Newtonsoft.Json;
 using GSTExtLib.GST;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
-using GSTExtLib.GST.InputDataFetch.Business;
-using GSTExtLib.GST.InputDataFetch.Business.JobManagers;
 using GSTExtLib.Utility;
 using GSTExtLib;
 

@@ -3,7 +3,6 @@ using System.Web;
 using System.Collections.Specialized;
 using System.IO;
 using GSTExtLib.Utility;
-using Handler;
 using GstHandler;
 
 

@@ -12,8 +12,6 @@ using System.Collections.Specialized;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using EvraNia.Exception;
-using EvraNia.Crypto;
 using EvraNia.Function;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;

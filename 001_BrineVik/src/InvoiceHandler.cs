@@ -5,7 +5,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
-using MideRa.Classes.DAL;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 

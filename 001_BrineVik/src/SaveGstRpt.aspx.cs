@@ -12,8 +12,6 @@ using System.Text;
 using CO_DocLib;
 using EvraNia.CommFunctions;
 using RTFDoc;
-using EvraNia.Report;
-using CO_GSTR4E_Entry;
 using GstHandler;
 using GstReporting;
 using GSTExtLib;

@@ -9,7 +9,6 @@ using EvraNia.CommFunctions;
 using EvraNia.CoMailer;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using EvraNia.EmailImplementation;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 public class SendMailgstLocal

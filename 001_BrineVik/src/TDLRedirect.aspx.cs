@@ -7,7 +7,6 @@ using EvraNia.CommFunctions;
 using System.Data.SqlClient;
 using System.Data;
 using Newtonsoft.Json;
-using GSTExtLib.Controller;
 using Newtonsoft.Json.Linq;
 using System.Threading;
 

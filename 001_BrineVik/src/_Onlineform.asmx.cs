@@ -19,7 +19,6 @@ using EvraNia;
 using EvraNia.Function;
 
 using HtmlAgilityPack;
-using Handler;
 using Excel2 = NativeExcel;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -24,7 +24,6 @@ using Newtonsoft.Json.Linq;
 
 using GstHandler;
 
-using Handler;
 using EvraNia.Function;
 
 public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page

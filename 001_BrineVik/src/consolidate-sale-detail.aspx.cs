@@ -4,7 +4,6 @@ using System.Web;
 using Newtonsoft.Json;
 using System.Web.Profile;
 using System.Collections.Specialized;
-using EvraNia.Common;
 using EvraNia.CommFunctions;
 using EvraNia.Function;
 using System.Web.Security;

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using GSTR1_Excel;
 
 public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
 {

@@ -10,7 +10,6 @@ using System.IO;
 using EvraNia;
 using EvraNia.CommFunctions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using RenlarelDocs;
 
 using HtmlAgilityPack;
 

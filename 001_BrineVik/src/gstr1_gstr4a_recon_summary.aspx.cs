@@ -1,9 +1,5 @@
-using COExcelBridge;
-using TalmeTec.App_Code.Clone;
 using EvraNia.CommFunctions;
 using EvraNia.Function;
-using RenlarelPortalModel;
-using ExcelLibrary.SpreadSheet;
 using GstHandler;
 using GSTExtLib;
 using GstReporting;

@@ -33,7 +33,6 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Drawing;
 using System.IO.Compression;
-using APIIntegration;
 
 public partial class BrineVik_GSTR7_gstr7_ajax : System.Web.UI.Page
 {

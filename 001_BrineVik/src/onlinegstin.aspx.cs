@@ -15,7 +15,6 @@ using Excel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Text.RegularExpressions;
-using EvraNia.Function.Data;
 using System.IO;
 using EvraNia.ClientCreation;
 using System.Data.SqlClient;

@@ -15,9 +15,7 @@ using System.Linq;
 using EvraNia.CommFunctions;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using GSTExtLib.Connections;
 using ImportExportLibrary;
-using RTFLib;
 using GstReporting;
 #endregion
 

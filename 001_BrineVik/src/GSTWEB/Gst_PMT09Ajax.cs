@@ -12,7 +12,6 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
-using EvraNia.Connection.Coffice;
 using EvraNia.CommFunctions;
 using EvraNia.Function;
 using Newtonsoft.Json;
