@@ -1,0 +1,84 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Serves 001_BrineVik/site with its own start.sh (fastcgi-mono-server4 behind nginx)
+    /// on free ports for the tests of this file, and stops it after them.</summary>
+    public class BrineVikSite : IDisposable
+    {
+        public readonly int Port;
+        readonly string script;
+        readonly string run;
+
+        public BrineVikSite()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (dir != null && !File.Exists(Path.Combine(dir, "001_BrineVik", "start.sh")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            script = Path.Combine(dir, "001_BrineVik", "start.sh");
+            Port = FreePort();
+            run = Path.Combine(Path.GetTempPath(), "brinevik-test-" + Port);
+            Assert.Equal(0, Run("start"));
+        }
+
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int p = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return p;
+        }
+
+        int Run(string verb)
+        {
+            var psi = new ProcessStartInfo("/bin/sh", "\"" + script + "\" " + verb) { UseShellExecute = false };
+            psi.EnvironmentVariables["BRINEVIK_PORT"] = Port.ToString();
+            psi.EnvironmentVariables["BRINEVIK_FCGI_PORT"] = FreePort().ToString();
+            psi.EnvironmentVariables["BRINEVIK_RUN"] = run;
+            using (var p = Process.Start(psi))
+            {
+                p.WaitForExit(180000);
+                return p.ExitCode;
+            }
+        }
+
+        /// <summary>GET of a path of the site, redirects not followed.</summary>
+        public HttpWebResponse Get(string path)
+        {
+            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + Port + path);
+            req.AllowAutoRedirect = false;
+            req.Timeout = 120000;
+            try { return (HttpWebResponse)req.GetResponse(); }
+            catch (WebException ex) when (ex.Response != null) { return (HttpWebResponse)ex.Response; }
+        }
+
+        public void Dispose() { Run("stop"); }
+    }
+
+    public class BrineVikTests : IClassFixture<BrineVikSite>
+    {
+        readonly BrineVikSite site;
+        public BrineVikTests(BrineVikSite site) { this.site = site; }
+
+        static string Body(HttpWebResponse r)
+        {
+            using (r) using (var s = new StreamReader(r.GetResponseStream())) return s.ReadToEnd();
+        }
+
+        [Fact]
+        public void PreLoadPage_SetsDemoClientAndSendsToSetupUtility()
+        {
+            using (var r = site.Get("/BrineVik/PreLoadPG.aspx"))
+            {
+                Assert.Equal(HttpStatusCode.Found, r.StatusCode);
+                Assert.EndsWith("Setup/Utility.html?YearId=2018", r.Headers["Location"]);
+            }
+        }
+    }
+}
