@@ -1,4 +1,5 @@
 using EvraNia.Function;
+using QRCodeEncoderLib;
 using RTFDoc;
 using System;
 using System.Collections.Generic;
