@@ -5,9 +5,6 @@ using System.Data;
 using System.Xml;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
-using COTools;
-using COTools.data;
-using COTools.query;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -7,8 +7,6 @@ using System.Collections.Specialized;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using COTools;
-using COTools.query;
 using EvraNia.CommFunctions;
 
 using GSTExtLib;

@@ -8,7 +8,6 @@ using System.Data;
 using EvraNia;
 using EvraNia.CommFunctions;
 using System.Collections.Specialized;
-using CO_DocLib;
 using System.Xml.Serialization;
 using GSTExtLib;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using System.Xml.XPath;
 using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using CO_DocLib.Reports;
 using System.Data.SqlTypes;
 /// <summary>
 /// Builds the report data for one code number, year and period; the constructor values are used

@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Specialized;
 using System.IO;
 using System.Text;
-using CO_DocLib;
 using EvraNia.CommFunctions;
 using RTFDoc;
 using GstHandler;

@@ -11,7 +11,6 @@ using System.Data;
 using System.Text;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using CO_DocLib;
 using GSTRJson;
 using GSTREFiling;
 using GSTExtLib.Sql;

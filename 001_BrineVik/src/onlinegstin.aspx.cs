@@ -21,7 +21,6 @@ using System.Data.SqlClient;
 using EvraNia.ClientCreation.ClientCreation;
 using ImportExportLibrary;
 using ICSharpCode.SharpZipLib.Zip;
-using CO_DocLib;
 using RTFDoc;
 
 public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
