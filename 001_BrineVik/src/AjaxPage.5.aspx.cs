@@ -1,4 +1,3 @@
-using EvraNia.InputServices.GSTR;
 using GSTExtLib;
 using GSTExtLib.Sql;
 using GSTExtLib.Utility;

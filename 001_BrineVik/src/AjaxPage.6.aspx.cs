@@ -10,8 +10,6 @@ using EvraNia.Function;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
-using EvraNia.GSTLib;
-using CO_DocLib;
 using RTFDoc;
 using Excel;
 using GSTREFiling;

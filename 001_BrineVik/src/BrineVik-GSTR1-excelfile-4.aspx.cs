@@ -12,7 +12,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using NativeExcel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using EvraNia.Util.FileUtil;
 using System.IO;
 using Excel=NativeExcel;
 using System.Data.OleDb;

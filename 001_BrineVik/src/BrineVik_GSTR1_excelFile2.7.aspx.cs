@@ -9,7 +9,6 @@ using GSTExtLib;
 using System.Net.Mail;
 using EvraNia;
 using EvraNia.CommFunctions;
-using EvraNia.MessageBox;
 using System.IO;
 using System.Net.Security;
 using System.Xml.XPath;

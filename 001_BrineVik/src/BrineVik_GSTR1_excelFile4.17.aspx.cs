@@ -7,7 +7,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.IO;
 using EvraNia;
-using EvraNia.XLImpExp;
 using System.Globalization;
 using Newtonsoft.Json;
 using System.Data.Sql;

@@ -9,7 +9,6 @@ using EvraNia;
 using GSTREFiling;
 using ICSharpCode.SharpZipLib.Zip;
 using GstReporting;
-using CO_DocLib;
 using System.Web.Security;
 using System.Web;
 using System.Web.SessionState;

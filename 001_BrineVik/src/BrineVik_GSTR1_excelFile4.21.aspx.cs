@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using EvraNia.CommFunctions;
 using NativeExcel;
 using EvraNia.Function;
-using EvraNia.Reports;
 using GSTExtLib;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page

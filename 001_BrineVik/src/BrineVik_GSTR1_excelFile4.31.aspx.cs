@@ -15,7 +15,6 @@ using System.Web.UI.HtmlControls;
 using System.Windows.Forms;
 using GstReporting;
 using RTFDoc;
-using EvraNia.rtf;
 using GSTExtLib;
 using GSTRJson;
 using System.Web.Script.Serialization;

@@ -14,7 +14,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using GstHandler;
 using GSTExtLib;
-using CO_DocLib;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {

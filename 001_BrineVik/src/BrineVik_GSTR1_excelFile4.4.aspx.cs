@@ -12,7 +12,6 @@ using System.Data.OleDb;
 using System.Drawing;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using DBBackupRestore;
 using Ionic.Zip;
 using NativeExcel;
 using System.Security.Cryptography;

@@ -15,7 +15,6 @@ using co_rtfpdf;
 using System.Net.Mime;
 
 
-using CO_DocLib;
 
 using QRCodeEncoderLib;
 

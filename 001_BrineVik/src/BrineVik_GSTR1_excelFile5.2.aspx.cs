@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Data;
 using System.IO;
-using CO_DocLib;
 using Newtonsoft.Json;
 using EvraNia.CommFunctions;
 using System.Web.Configuration;

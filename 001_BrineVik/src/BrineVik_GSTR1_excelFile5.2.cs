@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using CO_DocLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia;
 using GstReporting;

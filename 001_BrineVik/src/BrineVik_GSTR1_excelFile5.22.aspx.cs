@@ -14,7 +14,6 @@ using System.Web.SessionState;
 
 
 using Excel = NativeExcel;
-using CO_DocLib;
 using GstReporting;
 using Newtonsoft.Json;
 using System.Web.UI.WebControls.WebParts;

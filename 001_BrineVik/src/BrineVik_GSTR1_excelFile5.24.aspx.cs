@@ -1,16 +1,13 @@
 using System;
 using System.Data;
 using EvraNia.CommFunctions;
-using EvraNia.Helpview;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
-using EvraNia.HelpExcel;
 using System.Data.OleDb;
-using EvraNia.CommonCls;
 using System.IO;
 
 public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Drawing;
 using System.Drawing.Printing;
-using EvraNia.classes;
 using EvraNia;
 using System.Data.OleDb;
 using GSTREFiling;

@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using GSTExtLib;
 using System.Data.SqlClient;
 using GstHandler;
-using DBBackupRestore;
 using System.IO;
 
 using NativeExcel;

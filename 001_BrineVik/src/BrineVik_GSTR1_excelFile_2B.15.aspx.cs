@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using EvraNia;
 using System.Data.SqlClient;
-using DBBackupRestore;
 using System.Data.OleDb;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;

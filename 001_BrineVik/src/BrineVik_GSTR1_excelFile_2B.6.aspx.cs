@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using Excel;
-using DBBackupRestore;
 
 
 public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page

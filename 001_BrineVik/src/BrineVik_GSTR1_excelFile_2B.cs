@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using NativeExcel;
-using CO_DocLib;
 using ICSharpCode.SharpZipLib.Zip;
 using RTFDoc;
 using EvraNia;

@@ -8,7 +8,6 @@ using System.Runtime.InteropServices;
 using System.Web;
 
 using EvraNia.Function;
-using EvraNia.BAL;
 using EvraNia.CommFunctions;
 
 using GSTExtLib;

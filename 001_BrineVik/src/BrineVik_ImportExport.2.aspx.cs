@@ -16,7 +16,6 @@ using EvraNia.CommFunctions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Newtonsoft.Json.Linq;
 using Gst_XLimport;
-using CO_DocLib.XmlDoc;
 
 public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {

@@ -20,9 +20,6 @@ using Newtonsoft.Json.Linq;
 using Excel;
 using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Core;
-using BackUp = DBBackupRestore.Backup;
-using Restore = DBBackupRestore.Restore;
-using RestoreLib = DBBackupRestore.Restore;
 using System.Security.AccessControl;
 using GstReporting;
 

@@ -7,7 +7,6 @@ using Excel;
 using System.Text.RegularExpressions;
 using System.Security.Principal;
 using System.Web.SessionState;
-using CO_DocLib;
 using EvraNia;
 using Newtonsoft.Json;
 using ICSharpCode.SharpZipLib.Core;

@@ -12,7 +12,6 @@ using System.Web.Script.Serialization;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
 using System.Security.Cryptography;
-using CO_DocLib.Core;
 using System.Runtime.InteropServices.ComTypes;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page,System.Web.SessionState.IRequiresSessionState

@@ -18,7 +18,6 @@ using System.Net.Sockets;
 using System.Xml.XPath;
 using GstHandler;
 using System.Data.OleDb;
-using CO_DocLib;
 using GSTExtLib;
 using EWayBillSystem;
 using QRCodeEncoderLib;

@@ -16,7 +16,6 @@ using NativeExcel;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 using System.Xml.Serialization;
-using iTextSharp.text.pdf.parser;
 using Newtonsoft.Json;
 using co_rtfpdf;
 using System.Web.Hosting;

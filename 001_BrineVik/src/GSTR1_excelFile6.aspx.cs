@@ -7,7 +7,6 @@ using EvraNia;
 using System.Web;
 using GstHandler;
 using Newtonsoft.Json.Linq;
-using CO_DocLib;
 using System.Drawing;
 using NativeExcel;
 using ICSharpCode.SharpZipLib.Zip;

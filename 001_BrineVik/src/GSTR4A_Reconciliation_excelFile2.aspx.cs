@@ -32,7 +32,6 @@ using System.Xml.Serialization;
 
 using ICSharpCode.SharpZipLib.Zip;
 using EvraNia;
-using EvraNia.CoBackup_upload;
 
 
 

@@ -13,7 +13,6 @@ using EvraNia.CommFunctions;
 using GSTREFiling;
 using System.Drawing;
 using NativeExcel;
-using EvraNia.Controls;
 using System.Data.SqlClient;
 using Newtonsoft.Json.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -21,7 +21,6 @@ using Newtonsoft.Json.Linq;
 using EWayBillSystem;
 using GSTExtLib;
 
-using CO_DocLib;
 
 public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using Aspose.Words;
-using Aspose.Words.Tables;
 using System.Data;
 
 public partial class TempleteCommon
