@@ -7,10 +7,7 @@ using System.Collections.Specialized;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using COTools;
-using COTools.query;
 using EvraNia.CommFunctions;
-using EvraNia.ERPFunctions;
 
 using GSTExtLib;
 using GSTRJson;

@@ -11,10 +11,8 @@ using System.Web.UI.HtmlControls;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using CO_DocLib;
 using BrineVik;
 using EvraNia.CommFunctions;
-using DBBackupRestore;
 using Gst_XLimport;
 using System.Data.SqlClient;
 using Newtonsoft.Json.Linq;
@@ -22,7 +20,6 @@ using Newtonsoft.Json;
 using System.Collections.Generic;
 
 using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.GZip;
 
 

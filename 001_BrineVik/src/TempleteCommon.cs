@@ -1,5 +1,5 @@
 using EvraNia.Function;
-using QRCodeEncoderLibrary;
+using QRCodeEncoderLib;
 using RTFDoc;
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ using System.Drawing;
 using System.IO;
 using System.Web;
 
-public class TempleteCommon
+public partial class TempleteCommon
 {
     private decimal tot_qty = new Decimal(0);
     private decimal tot_amt = new Decimal(0);
