@@ -15,9 +15,7 @@ using EvraNia;
 using EvraNia.CommFunctions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Newtonsoft.Json.Linq;
-using GSTRefiling;
 using Gst_XLimport;
-using CO_DocLib.XmlDoc;
 
 public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {

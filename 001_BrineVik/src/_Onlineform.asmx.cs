@@ -11,7 +11,6 @@ using System.Data;
 using System.Text;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using CO_DocLib;
 using GSTRJson;
 using GSTREFiling;
 using GSTExtLib.Sql;
@@ -19,7 +18,6 @@ using EvraNia;
 using EvraNia.Function;
 
 using HtmlAgilityPack;
-using Handler;
 using Excel2 = NativeExcel;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Web;
 using GstHandler;
 using System.Data;
-using Coffice;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using Handler;
 
 namespace GstHandler.Controller.EInvoice
 {
