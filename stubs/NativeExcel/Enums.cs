@@ -16,8 +16,18 @@ namespace NativeExcel
         xlWorkbookNormal = -4143,
         exlWorkbookNormal = -4143,
         xlXLS = 56,
+        xls = 56,
         xlReport = 58,
         ExcelXmlSpreadsheet = 46
+    }
+
+    /// <summary>Excel's constants as plain numbers.</summary>
+    public static class Constants
+    {
+        public const int xlEdgeLeft = 7;
+        public const int xlEdgeTop = 8;
+        public const int xlEdgeBottom = 9;
+        public const int xlEdgeRight = 10;
     }
 
     public enum XlHAlign
@@ -50,12 +60,22 @@ namespace NativeExcel
         xlEdgeBottom = 9,
         xlEdgeRight = 10,
         xlInsideVertical = 11,
-        xlInsideHorizontal = 12
+        xlInsideHorizontal = 12,
+        EdgeLeft = 7,
+        EdgeTop = 8,
+        EdgeBottom = 9,
+        EdgeRight = 10,
+        // The side of every cell of the range, not only the block's edge.
+        xlLeft = -4131,
+        xlTop = -4160,
+        xlRight = -4152,
+        xlBottom = -4107
     }
 
     public enum XlLineStyle
     {
         xlContinuous = 1,
+        Continuous = 1,
         xlDash = -4115,
         xlDashDot = 4,
         xlDashDotDot = 5,
@@ -82,7 +102,8 @@ namespace NativeExcel
     public enum XlDeleteShiftDirection
     {
         xlShiftUp = -4162,
-        xlShiftToLeft = -4159
+        xlShiftToLeft = -4159,
+        xlDeleteShiftToLeft = -4159
     }
 
     public enum XlSheetVisibility

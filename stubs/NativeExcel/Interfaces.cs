@@ -33,8 +33,8 @@ namespace NativeExcel
         IRange UsedRange { get; }
         IRange Selection { get; }
         XlSheetVisibility Visible { get; set; }
-        int SplitRow { get; set; }
-        int SplitColumn { get; set; }
+        double SplitRow { get; set; }
+        double SplitColumn { get; set; }
         bool FreezePanes { get; set; }
         void Activate();
         void Select();

@@ -517,6 +517,10 @@ namespace NativeExcel
                     else if (edge == XlBordersIndex.xlEdgeBottom && r == lastRow) sides.Add(3);
                     else if (edge == XlBordersIndex.xlInsideVertical && c < lastCol) sides.Add(2);
                     else if (edge == XlBordersIndex.xlInsideHorizontal && r < lastRow) sides.Add(3);
+                    else if (edge == XlBordersIndex.xlLeft) sides.Add(0);
+                    else if (edge == XlBordersIndex.xlTop) sides.Add(1);
+                    else if (edge == XlBordersIndex.xlRight) sides.Add(2);
+                    else if (edge == XlBordersIndex.xlBottom) sides.Add(3);
                     if (sides.Count == 0) continue;
                     ICell cell = GetCell(r, c, true);
                     StyleSpec spec = Styles.SpecOf(cell.CellStyle);
@@ -531,9 +535,9 @@ namespace NativeExcel
             {
                 switch (edge)
                 {
-                    case XlBordersIndex.xlEdgeLeft: return 0;
-                    case XlBordersIndex.xlEdgeRight: case XlBordersIndex.xlInsideVertical: return 2;
-                    case XlBordersIndex.xlEdgeBottom: case XlBordersIndex.xlInsideHorizontal: return 3;
+                    case XlBordersIndex.xlEdgeLeft: case XlBordersIndex.xlLeft: return 0;
+                    case XlBordersIndex.xlEdgeRight: case XlBordersIndex.xlRight: case XlBordersIndex.xlInsideVertical: return 2;
+                    case XlBordersIndex.xlEdgeBottom: case XlBordersIndex.xlBottom: case XlBordersIndex.xlInsideHorizontal: return 3;
                     default: return 1;
                 }
             }

@@ -11,7 +11,7 @@ namespace NativeExcel
         internal readonly Workbook Owner;
         internal readonly ISheet Sheet;
         private IRange selection;
-        private int splitRow, splitColumn;
+        private double splitRow, splitColumn;
         private bool frozen;
 
         internal Worksheet(Workbook owner, ISheet sheet)
@@ -96,13 +96,13 @@ namespace NativeExcel
             }
         }
 
-        public int SplitRow
+        public double SplitRow
         {
             get { return splitRow; }
             set { splitRow = value; ApplyPanes(); }
         }
 
-        public int SplitColumn
+        public double SplitColumn
         {
             get { return splitColumn; }
             set { splitColumn = value; ApplyPanes(); }
@@ -117,7 +117,7 @@ namespace NativeExcel
         private void ApplyPanes()
         {
             if (frozen && (splitRow > 0 || splitColumn > 0))
-                Sheet.CreateFreezePane(splitColumn, splitRow);
+                Sheet.CreateFreezePane((int)splitColumn, (int)splitRow);
         }
 
         public void Activate()
