@@ -14,8 +14,6 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using GstHandler;
 using GSTExtLib;
-using CO_DocLib;
-using CO_RTFPDF;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {

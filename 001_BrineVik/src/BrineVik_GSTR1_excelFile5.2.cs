@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using CO_DocLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using EvraNia;
-using BrineVik.hsndesc;
 using GstReporting;
 using Excel;
 using System.Data.SqlClient;

@@ -15,14 +15,12 @@ using Excel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System.Text.RegularExpressions;
-using EvraNia.Function.Data;
 using System.IO;
 using EvraNia.ClientCreation;
 using System.Data.SqlClient;
 using EvraNia.ClientCreation.ClientCreation;
 using ImportExportLibrary;
 using ICSharpCode.SharpZipLib.Zip;
-using CO_DocLib;
 using RTFDoc;
 
 public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
