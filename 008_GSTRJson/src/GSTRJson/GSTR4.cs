@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using EvraNia.BLL;
 
 #endregion Using Directives
 namespace GSTRJson

@@ -3,7 +3,6 @@ using System.Data;
 using System.IO;
 using System.Text;
 using EvraNia.CommFunctions;
-using EvraNia.Tables;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

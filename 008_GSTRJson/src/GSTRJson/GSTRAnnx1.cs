@@ -6,7 +6,6 @@ using System.IO;
 using System.Web;
 using System.Collections.Specialized;
 using System.Data;
-using EvraNia.Class;
 using EvraNia.CommFunctions;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;

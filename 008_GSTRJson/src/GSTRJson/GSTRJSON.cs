@@ -10,8 +10,6 @@ using System.Net.Security;
 using System.Security.Cryptography;
 using Ionic.Zip;
 
-using EvraNia.CommonObject;
-using EvraNia.dataDLL;
 using Newtonsoft.Json.Linq;
 
 namespace GSTRJson
