@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using GSTExtLib;
 using System.Data.SqlClient;
 using GstHandler;
-using DBBackupRestore;
 using System.IO;
 
 using NativeExcel;
@@ -18,12 +17,9 @@ using System.Data.OleDb;
 using Excel = NativeExcel;
 using EvraNia;
 
-using RTFlib;
-using Excel_Common;
 using System.Web.Script.Serialization;
 using System.Net;
 using GSTRJson;
-using GSTR;
 using System.Net.Mail;
  
 using System.Runtime.Remoting;
