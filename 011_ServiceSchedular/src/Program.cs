@@ -360,7 +360,7 @@ namespace ServiceSchedular
                         string ApiCallString = CmsConsultantId + "$" + sGstins;
                         cUtil.WriteLog(_Log2WritePath, "ApiCallString=" + ApiCallString);
                         ApiCallString = Convert.ToBase64String(Encoding.ASCII.GetBytes(ApiCallString));
-                        ApiCallString = "http://otpservice.example/otp?action=get1&data=" + ApiCallString;
+                        ApiCallString = _serverAddress + "/otp?action=get1&data=" + ApiCallString;
                         cUtil.WriteLog(_Log2WritePath, "ApiCallString=" + ApiCallString);
                         WebClient client = new WebClient();
                         // A network error throws here and ends this whole pass through the catch
@@ -880,7 +880,7 @@ namespace ServiceSchedular
         {
             _TaskDetailID = TaskDetailID;
             _YearId = YearID;
-            TallyImport Tally = new TallyImport(CodeNo, YearID, Period, FileName, GSTExtLib.GST.ExecutionSource.Scheduler);
+            TallyImport Tally = new TallyImport(CodeNo, YearID, Period, FileName, GSTExtLib.GST.ExecutionSource.Service);
             GSTExtLib.Utility.Util.LogPath = LogFilePath;
             cUtil.LogFilePath = LogFilePath;
             // Cleared so that a status left over from the previous file on this instance is not
