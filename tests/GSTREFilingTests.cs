@@ -104,6 +104,33 @@ namespace Tests
             }
         }
 
+        // A portal call that asks for an OTP stops the download at the first section.
+        [Fact]
+        public void GetGSTR1Data_StopsWhenThePortalAsksForAnOtp()
+        {
+            using (LocalWebApp api = new LocalWebApp(r => "error: request otp"))
+            {
+                GST1Apis gst = new GST1Apis(new GSTParameters("C1", "2017", "2", "33GSPTN0661G1ZC", "user1"), api.Url);
+                GSTAPIResult result = gst.GetGSTR1Data();
+                Assert.Equal(GSTAPIResultStatus.OTPNeeded, result.Status);
+                Assert.Contains("action2=B2B&form=1&ret_period=022018", api.Seen.ToString());
+                Assert.Single(api.Seen.ToString().Trim().Split('\n'));
+            }
+        }
+
+        // An error on one section is kept per section and the next sections are still asked for.
+        [Fact]
+        public void GetGSTR2Data_RecordsEachSectionsError()
+        {
+            using (LocalWebApp api = new LocalWebApp(r => "error:No Invoices found for the provided Inputs"))
+            {
+                GSTAPIResult result = new GST1Apis(new GSTParameters("C1", "2017", "4", "33GSPTN0661G1ZC", "user1"), api.Url).GetGSTR2Data("2a");
+                Assert.Equal(GSTAPIResultStatus.Error, result.Status);
+                Assert.Equal(10, result.res.Count);
+                Assert.StartsWith("ERROR~", result.res["CDN"]);
+            }
+        }
+
         // The OTP is checked with the API service: only its "validated" answer counts.
         [Fact]
         public void ValidateOTP_TrustsOnlyTheValidatedAnswer()

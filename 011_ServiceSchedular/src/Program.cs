@@ -880,7 +880,7 @@ namespace ServiceSchedular
         {
             _TaskDetailID = TaskDetailID;
             _YearId = YearID;
-            TallyImport Tally = new TallyImport(CodeNo, YearID, Period, FileName, GSTExtLib.GST.ExecutionSource.Service);
+            TallyImport Tally = new TallyImport(CodeNo, YearID, Period, FileName, GSTExtLib.GST.ExecutionSource.Scheduler);
             GSTExtLib.Utility.Util.LogPath = LogFilePath;
             cUtil.LogFilePath = LogFilePath;
             // Cleared so that a status left over from the previous file on this instance is not
