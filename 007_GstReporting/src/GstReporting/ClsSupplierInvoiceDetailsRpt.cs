@@ -1,4 +1,5 @@
 using System;
+using RTFDoc;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using System.Data.Common;

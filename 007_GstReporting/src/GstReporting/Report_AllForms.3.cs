@@ -4,11 +4,6 @@ using System.Linq;
 using GSTExtLib;
 using EvraNia;
 using System.Data;
-using El = RTFDoc.Elements;
-using Star = RTFDoc.Document.Star;
-using Br = RTFDoc.Document.Brush;
-using Ff = RTFDoc.Document.Fonts.Family;
-using Ft = RTFDoc.Document.Fonts.Language;
 using HtmlAgilityPack;
 using System.Data.OleDb;
 

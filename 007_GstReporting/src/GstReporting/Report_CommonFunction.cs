@@ -1,4 +1,5 @@
 using System;
+using RTFDoc;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;

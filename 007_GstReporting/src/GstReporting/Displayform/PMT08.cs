@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using ICSharpCode.SharpZipLib.Zip;
-using Excel= ExcelAccess;
 using HtmlAgilityPack;
 using System.Xml.XPath;
 using Newtonsoft.Json.Linq;
