@@ -1,14 +1,10 @@
 using System;
 using EvraNia.CommFunctions;
-using EvraNia.ERPFunctions;
 using GSTExtLib;
 using System.Data;
 using System.Xml;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
-using COTools;
-using COTools.data;
-using COTools.query;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
