@@ -7,6 +7,7 @@ using Newtonsoft.Json.Linq;
 using System.IO;
 using System.Web;
 using EvraNia.Function;
+using RTFDoc;
 using NativeExcel;
 using ExcelFileFormat = NativeExcel.XlFileFormat;
 namespace GSTRJson

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Web;
 using EvraNia.CommFunctions;
+using RTFDoc;
 using GSTRJson.ledgerTaxliability_wotp;
 using Newtonsoft.Json;
 namespace GSTRJson
