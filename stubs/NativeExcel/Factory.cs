@@ -9,19 +9,19 @@ namespace NativeExcel
         /// <summary>A new, empty workbook (no sheets; callers add them with Worksheets.Add()).</summary>
         public static IWorkbook CreateWorkbook()
         {
-            return new Workbook(new NPOI.HSSF.UserModel.HSSFWorkbook());
+            return new Workbook(new NPOI.HSSF.UserModel.HSSFWorkbook(), true);
         }
 
         public static IWorkbook OpenWorkbook(string file)
         {
-            return new Workbook(Workbook.Load(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file)));
+            return new Workbook(Workbook.Load(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file)), false);
         }
 
         public static IWorkbook OpenWorkbook(Stream stream)
         {
             MemoryStream copy = new MemoryStream();
             stream.CopyTo(copy);
-            return new Workbook(Workbook.Load(copy.ToArray(), "Sheet1"));
+            return new Workbook(Workbook.Load(copy.ToArray(), "Sheet1"), false);
         }
     }
 }

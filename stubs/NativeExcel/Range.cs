@@ -170,8 +170,24 @@ namespace NativeExcel
             }
         }
 
+        /// <summary>The cell's value; a formula's value is worked out afresh (formulas written
+        /// here have no stored result).</summary>
         internal static object CellValue(ICell cell)
         {
+            if (cell.CellType == CellType.Formula)
+            {
+                try
+                {
+                    CellValue v = cell.Sheet.Workbook.GetCreationHelper().CreateFormulaEvaluator().Evaluate(cell);
+                    if (v != null)
+                    {
+                        if (v.CellType == CellType.Numeric) return DateUtil.IsCellDateFormatted(cell) ? (object)DateUtil.GetJavaDate(v.NumberValue) : v.NumberValue;
+                        if (v.CellType == CellType.String) return v.StringValue;
+                        if (v.CellType == CellType.Boolean) return v.BooleanValue;
+                    }
+                }
+                catch (Exception) { }   // a function NPOI cannot work out: the stored result
+            }
             CellType type = cell.CellType == CellType.Formula ? cell.CachedFormulaResultType : cell.CellType;
             switch (type)
             {
@@ -422,7 +438,11 @@ namespace NativeExcel
         /// so cells written later get it too.</summary>
         private void ChangeFont(Action<StyleSpec> change, Action<NPOI.SS.UserModel.IFont> whole)
         {
-            if (WholeRows && WholeColumns) whole(ws.Owner.Book.GetFontAt(0));
+            if (WholeRows && WholeColumns)
+            {
+                whole(ws.Owner.Book.GetFontAt(0));
+                Styles.Clear();   // formats read before the default font changed are stale
+            }
             ChangeStyle(change);
         }
 

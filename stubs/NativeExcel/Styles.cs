@@ -51,11 +51,17 @@ namespace NativeExcel
         private readonly Workbook owner;
         private readonly Dictionary<string, ICellStyle> styles = new Dictionary<string, ICellStyle>();
         private readonly Dictionary<string, NFont> fonts = new Dictionary<string, NFont>();
+        private readonly Dictionary<short, StyleSpec> specs = new Dictionary<short, StyleSpec>();
+        private readonly HashSet<short> paletteInUse = new HashSet<short>();
+        private readonly bool freshPalette;
         private short nextPaletteSlot = 0x3F;
 
-        internal Styles(Workbook owner)
+        /// <summary>freshPalette: the workbook is new, so unused palette entries may be redefined
+        /// (in an opened .xls they may colour the template's cells).</summary>
+        internal Styles(Workbook owner, bool freshPalette)
         {
             this.owner = owner;
+            this.freshPalette = freshPalette;
         }
 
         private NPOI.SS.UserModel.IWorkbook Book { get { return owner.Book; } }
@@ -64,6 +70,7 @@ namespace NativeExcel
         {
             styles.Clear();
             fonts.Clear();
+            specs.Clear();
         }
 
         private static int Rgb(byte[] rgb)
@@ -78,10 +85,22 @@ namespace NativeExcel
             return color == null ? -1 : Rgb(color.RGB);
         }
 
+        /// <summary>The format of a style, as a copy the caller may change.</summary>
         internal StyleSpec SpecOf(ICellStyle style)
         {
+            if (style == null) return new StyleSpec();
+            StyleSpec spec;
+            if (!specs.TryGetValue(style.Index, out spec))
+            {
+                spec = ReadSpec(style);
+                specs[style.Index] = spec;
+            }
+            return spec.Clone();
+        }
+
+        private StyleSpec ReadSpec(ICellStyle style)
+        {
             StyleSpec spec = new StyleSpec();
-            if (style == null) return spec;
             NFont font = style.GetFont(Book);
             spec.FontName = font.FontName;
             spec.FontSize = font.FontHeightInPoints;
@@ -132,10 +151,16 @@ namespace NativeExcel
             HSSFPalette palette = ((HSSFWorkbook)Book).GetCustomPalette();
             byte r = (byte)(rgb >> 16), g = (byte)(rgb >> 8), b = (byte)rgb;
             HSSFColor found = palette.FindColor(r, g, b);
-            if (found != null) return found.Indexed;
-            if (nextPaletteSlot >= 0x28)
+            if (found != null)
+            {
+                paletteInUse.Add(found.Indexed);
+                return found.Indexed;
+            }
+            while (freshPalette && nextPaletteSlot >= 0x28 && paletteInUse.Contains(nextPaletteSlot)) nextPaletteSlot--;
+            if (freshPalette && nextPaletteSlot >= 0x28)
             {
                 palette.SetColorAtIndex(nextPaletteSlot, r, g, b);
+                paletteInUse.Add(nextPaletteSlot);
                 return nextPaletteSlot--;
             }
             return palette.FindSimilarColor(r, g, b).Indexed;

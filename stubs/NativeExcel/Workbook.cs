@@ -17,10 +17,10 @@ namespace NativeExcel
         private readonly Dictionary<ISheet, Worksheet> sheets = new Dictionary<ISheet, Worksheet>();
         private readonly Styles styles;
 
-        internal Workbook(NPOI.SS.UserModel.IWorkbook book)
+        internal Workbook(NPOI.SS.UserModel.IWorkbook book, bool fresh)
         {
             Book = book;
-            styles = new Styles(this);
+            styles = new Styles(this, fresh);
         }
 
         internal Styles Styles { get { return styles; } }
@@ -145,6 +145,8 @@ namespace NativeExcel
             }
             bool xlsx = format == XlFileFormat.xlOpenXMLWorkbook;
             NPOI.SS.UserModel.IWorkbook target = xlsx == IsXlsx ? Book : ConvertTo(xlsx);
+            for (int i = 0; i < target.NumberOfSheets; i++)
+                target.GetSheetAt(i).ForceFormulaRecalculation = true;   // formulas written here have no cached result
             target.Write(stream, true);
             stream.Flush();
         }
@@ -153,7 +155,7 @@ namespace NativeExcel
         /// merges, column widths, row heights, hidden rows/columns, frozen panes.</summary>
         private NPOI.SS.UserModel.IWorkbook ConvertTo(bool xlsx)
         {
-            Workbook target = new Workbook(xlsx ? (NPOI.SS.UserModel.IWorkbook)new XSSFWorkbook() : new HSSFWorkbook());
+            Workbook target = new Workbook(xlsx ? (NPOI.SS.UserModel.IWorkbook)new XSSFWorkbook() : new HSSFWorkbook(), true);
             for (int i = 0; i < Book.NumberOfSheets; i++)
             {
                 ISheet src = Book.GetSheetAt(i);
