@@ -1,4 +1,5 @@
 using System.Data;
+using GSTRJson;
 using GSTRJson.GSTR6JsonGen;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -53,6 +54,62 @@ namespace Tests
             Assert.Equal("10-07-2017", (string)json["isd"]["elglst"][0]["doclst"][0]["docdt"]);
             Assert.Equal("ISDCNUR", (string)json["isd"]["inelglst"][0]["doclst"][0]["isd_docty"]);
             Assert.Equal("12-07-2017", (string)json["isd"]["inelglst"][0]["doclst"][0]["crddt"]);
+        }
+
+        // GSTR-3B return object from the summary rows of the 3B page: 3.1 by id, 3.2 by state
+        // name (turned into its numeric code, 99 written as 97), 4 by mst_id, 5 and 5.1.
+        [Fact]
+        public void Gstr3B_IsBuiltFromTheSummaryRows()
+        {
+            var ds = new DataSet();
+            DataTable states = ds.Tables.Add("statelist");
+            states.Columns.Add("StateName"); states.Columns.Add("StateCodeNum");
+            states.Rows.Add("Maharashtra", "27");
+            states.Rows.Add("Other Territory", "99");
+            DataTable p31 = ds.Tables.Add("point_3_1");
+            foreach (string c in new[] { "id", "tot_txval", "igst", "cgst", "sgst", "cess" }) p31.Columns.Add(c);
+            p31.Rows.Add("1", "1000", "0", "90", "90", "");
+            DataTable p32 = ds.Tables.Add("point_3_2");
+            foreach (string c in new[] { "t3_2id", "pos", "tot_txval", "igst" }) p32.Columns.Add(c);
+            p32.Rows.Add("1", "Maharashtra", "500", "90");
+            p32.Rows.Add("1", "Other Territory", "100", "18");
+            p32.Rows.Add("1", "Atlantis", "100", "18");
+            foreach (string t in new[] { "point_4", "point_5", "point_5_1" })
+            {
+                DataTable dt = ds.Tables.Add(t);
+                foreach (string c in new[] { "mst_id", "id", "igst", "cgst", "sgst", "cess", "inter_s_sup", "intra_s_sup" }) dt.Columns.Add(c);
+            }
+            ds.Tables["point_4"].Rows.Add("3B4_C", "1", "5", "6", "7", "8", "", "");
+
+            GSTR3B r = GSTR3BGenerator.Generate(ds);
+
+            Assert.Equal(1000m, r.sup_details.osup_det.txval);
+            Assert.Equal(0m, r.sup_details.osup_det.csamt);
+            Assert.Equal(new[] { "27", "97" }, r.inter_sup.unreg_details.ConvertAll(u => u.pos).ToArray());
+            Assert.Equal(6m, r.itc_elg.itc_net.camt);
+        }
+
+        // GSTR-1 portal JSON (b2b section) read into the invoice and item tables the importer
+        // bulk-copies: totals per invoice, date as dd-MMM-yyyy, rate split when there is no IGST.
+        [Fact]
+        public void Gstr1_B2bJson_IsReadIntoInvoiceAndItemTables()
+        {
+            string b2b = "{\"b2b\":[{\"ctin\":\"27AAAAA0000A1Z5\",\"cfs\":\"Y\",\"inv\":[{\"chksum\":\"x\",\"inum\":\"INV-1\","
+                + "\"idt\":\"2017-07-05\",\"val\":1180,\"pos\":\"27\",\"rchrg\":\"N\",\"inv_typ\":\"R\",\"itms\":["
+                + "{\"num\":1,\"itm_det\":{\"txval\":1000,\"rt\":18,\"camt\":90,\"samt\":90}},"
+                + "{\"num\":2,\"itm_det\":{\"txval\":100,\"rt\":5,\"camt\":2.5,\"samt\":2.5}}]}]}]}";
+            var reader = new ReadGSTR1(b2b, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "C001", 7, "1",
+                "", "", "", "", "", "", "", "", "", "");
+
+            DataSet ds = reader.GetChkSumDs();
+
+            DataRow inv = ds.Tables["tblinvoice"].Rows[0];
+            Assert.Equal("05-Jul-2017", inv["idt"].ToString());
+            Assert.Equal("27", inv["state_cd"].ToString());
+            Assert.Equal(1100.0, System.Convert.ToDouble(inv["txval"]));
+            Assert.Equal(92.5, System.Convert.ToDouble(inv["camt"]));
+            Assert.Equal(2, ds.Tables["tblitem"].Rows.Count);
+            Assert.Equal("9", ds.Tables["tblitem"].Rows[0]["crt"].ToString());
         }
     }
 }
