@@ -131,6 +131,44 @@ namespace Tests
             }
         }
 
+        // The inward-supply statement is read section by section from the portal (its address the
+        // setting GstPortalUrl); a section the portal gives no answer for is reported in TblError.
+        [Fact]
+        public void GETGSTR2A_ReadsThePortalAtItsSettingAndReportsEmptySections()
+        {
+            using (LocalWebApp portal = new LocalWebApp(r => "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}"))
+            {
+                // The setting comes from the program's config file, so the call runs in a domain
+                // whose config names the stand-in portal.
+                string dir = NewDir();
+                string config = Path.Combine(dir, "portal.config");
+                File.WriteAllText(config, "<configuration><appSettings><add key=\"GstPortalUrl\" value=\"" + portal.Url
+                    + "\" /><add key=\"DBConnectTimeout\" value=\"1\" /></appSettings></configuration>");
+                AppDomain domain = AppDomain.CreateDomain("portal", null, new AppDomainSetup
+                { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                try
+                {
+                    domain.SetData("dir", dir);
+                    domain.DoCallBack(ReadGSTR2A);
+                    Assert.Equal("", domain.GetData("answer"));
+                    Assert.Contains("IMPGSEZ", (string)domain.GetData("errors"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                }
+                Assert.Contains("/returns/auth/api/gstr2a/ctin?rtn_prd=042017&section_name=B2B", portal.Seen.ToString());
+            }
+        }
+
+        private static void ReadGSTR2A()
+        {
+            GstOnlineActivity act = new GstOnlineActivity();
+            act.LogFileFolder = (string)AppDomain.CurrentDomain.GetData("dir") + Path.DirectorySeparatorChar;
+            AppDomain.CurrentDomain.SetData("answer", act.GETGSTR2A("C1", "4", "2017", "2", "33GSPTN0661G1ZC"));
+            AppDomain.CurrentDomain.SetData("errors", string.Join("|", System.Linq.Enumerable.Select(act.TblError.Select(), r => r["Schedule"] + ":" + r["Error"])));
+        }
+
         // The OTP is checked with the API service: only its "validated" answer counts.
         [Fact]
         public void ValidateOTP_TrustsOnlyTheValidatedAnswer()
