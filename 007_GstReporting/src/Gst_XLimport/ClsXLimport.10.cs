@@ -7,7 +7,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Data.OleDb;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using ExcelObj = NativeExcel.ExcelApplication;
 using HtmlAgilityPack;
 using System.Web;
 using System.Net.NetworkInformation;
