@@ -1,5 +1,6 @@
 using System;
 using GSTRJson;
+using RTFDoc;
 
 namespace GstReporting
 {
@@ -16,6 +17,13 @@ namespace GstReporting
         /// of the box.
         /// </summary>
         public static int StrNo = 0;
+
+        /// <summary>CloseRTFweb for the printers that hold their document as an RtfDocument.</summary>
+        public string CloseRTFweb(ref RtfDocument ObjRtf)
+        {
+            RTF rtf = ObjRtf;
+            return CloseRTFweb(ref rtf);
+        }
 
         /// <summary>The rupee sign as RTF text, for RTF.WriteRawText.</summary>
         public static string GetRupeeSign()
