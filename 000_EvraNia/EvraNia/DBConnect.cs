@@ -29,6 +29,22 @@ namespace EvraNia
             }
         }
 
+        /// <summary>True when the database of the soft id and year is named (tbl_co_AppDatabases
+        /// or an appSetting) and exists on the server; false too when the server cannot be reached.</summary>
+        public static bool IsDBAvailable(int softId, int year)
+        {
+            string name;
+            try
+            {
+                name = softId == 0 ? EvraNia.Function.Function.MainDatabaseName : EvraNia.Function.Function.RegisteredDatabaseName(softId, year);
+            }
+            catch (SqlException)
+            {
+                return false;
+            }
+            return IsDBAvailable(name);
+        }
+
         /// <summary>The name of the main database.</summary>
         public static string GetDbName()
         {

@@ -19,11 +19,60 @@ namespace EvraNia
         {
             get { return EvraNia.Function.Function.Setting("IsTMPLApplicable", "false").ToLower() == "true"; }
         }
+
+        /// <summary>
+        /// Reports an event of a soft id (an error, a count) to the maker's service (CMS) for the
+        /// consultant's account: posted to the appSetting CmsReportUrl, or, with none set or the
+        /// service not answering, written to the mail log.
+        /// </summary>
+        public static void sendErrorReportToCMS(string cmsUserId, int softId, string message, DateTime time, string subject, string module)
+        {
+            string url = EvraNia.Function.Function.Setting("CmsReportUrl", "");
+            if (url != "")
+            {
+                try
+                {
+                    System.Collections.Specialized.NameValueCollection v = new System.Collections.Specialized.NameValueCollection();
+                    v.Add("userid", cmsUserId ?? "");
+                    v.Add("softid", softId.ToString());
+                    v.Add("message", message ?? "");
+                    v.Add("time", time.ToString("yyyy-MM-dd HH:mm:ss"));
+                    v.Add("subject", subject ?? "");
+                    v.Add("module", module ?? "");
+                    using (System.Net.WebClient wc = new System.Net.WebClient())
+                        wc.UploadValues(url, v);
+                    return;
+                }
+                catch (System.Net.WebException)
+                {
+                }
+            }
+            EvraNia.CoMailer.Comm.WriteLog("CMS report " + subject + "/" + module + " (" + softId + ", " + cmsUserId + "): " + message);
+        }
     }
 
     /// <summary>Settings of the signed-in user.</summary>
-    public static class CoUserSettings
+    public class CoUserSettings
     {
+        /// <summary>The settings of one user.</summary>
+        public class seTtings
+        {
+            public int UserId;
+
+            /// <summary>The user's association (firm) id; 0 for none.</summary>
+            public int AssId;
+        }
+
+        /// <summary>The settings of the user: the association id is the signed-in user's
+        /// (UserAssociationId), whose id the callers pass.</summary>
+        public seTtings getUserSetting(int userId)
+        {
+            seTtings s = new seTtings();
+            s.UserId = userId;
+            s.AssId = UserAssociationId;
+            return s;
+        }
+
         /// <summary>The user's association id: the session's "UserAssociationId", else the
         /// appSetting of that name, else 0.</summary>
         public static int UserAssociationId
@@ -73,10 +122,10 @@ namespace EvraNia
     public static class UserPermission
     {
         /// <summary>
-        /// Records that the signed-in user opened a client's code in a form (tbl_co_CodeAccessLog
-        /// of the main database); a failure to record does not stop the page.
+        /// Records that the signed-in user opened a client's code (none for a list of clients) in a
+        /// form (tbl_co_CodeAccessLog of the main database); a failure to record does not stop the page.
         /// </summary>
-        public static void AddCodeAccessLog(int formId, int softId, string codeNo)
+        public static void AddCodeAccessLog(int formId, int softId, string codeNo = "")
         {
             HttpContext c = HttpContext.Current;
             string user = c != null && c.Session != null && c.Session["UserId"] != null ? c.Session["UserId"].ToString() : "";

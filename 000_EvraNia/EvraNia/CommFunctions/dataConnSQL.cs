@@ -34,10 +34,10 @@ namespace EvraNia.CommFunctions
         {
         }
 
-        public dataConnSQL(int softId, int year)
+        public dataConnSQL(int DB99, int FinYear)
         {
-            SoftId = softId;
-            Year = year;
+            SoftId = DB99;
+            Year = FinYear;
         }
 
         /// <summary>The connection string, worked out on first use.</summary>
@@ -148,9 +148,20 @@ namespace EvraNia.CommFunctions
         }
 
         /// <summary>Runs a stored procedure and returns its result sets.</summary>
-        public DataSet FillDataset(string procName, string paramNames, params object[] paramValues)
+        public DataSet FillDataset(string procName, string dbKeyword, params object[] objval)
         {
-            return Run(ProcCommand(procName, paramNames, paramValues), Fill, new DataSet());
+            return Run(ProcCommand(procName, dbKeyword, objval), Fill, new DataSet());
+        }
+
+        /// <summary>
+        /// Runs a stored procedure without parameters, or a query when the text holds more than
+        /// one word, and returns its result sets.
+        /// </summary>
+        public DataSet FillDataset(string procOrQuery)
+        {
+            string text = (procOrQuery ?? "").Trim();
+            bool isQuery = text.IndexOfAny(new[] { ' ', '\t', '\r', '\n' }) >= 0;
+            return FillDataset(text, isQuery ? CommandType.Text : CommandType.StoredProcedure);
         }
 
         /// <summary>Runs a query (or a procedure) with SqlParameters and returns its result sets.</summary>
@@ -166,15 +177,15 @@ namespace EvraNia.CommFunctions
         }
 
         /// <summary>Runs a stored procedure; returns the rows affected (-1 on error).</summary>
-        public int ExecNonQry(string procName, string paramNames, params object[] paramValues)
+        public int ExecNonQry(string procName, string dbKeyword, params object[] objval)
         {
-            return Run(ProcCommand(procName, paramNames, paramValues), c => c.ExecuteNonQuery(), -1);
+            return Run(ProcCommand(procName, dbKeyword, objval), c => c.ExecuteNonQuery(), -1);
         }
 
         /// <summary>Runs a stored procedure; returns its first value as text ("" for none).</summary>
-        public string ExecSclrQry(string procName, string paramNames, params object[] paramValues)
+        public string ExecSclrQry(string procName, string dbKeyword, params object[] objval)
         {
-            return Run(ProcCommand(procName, paramNames, paramValues), ScalarText, "");
+            return Run(ProcCommand(procName, dbKeyword, objval), ScalarText, "");
         }
 
         /// <summary>Runs SQL text; returns the rows affected (-1 on error).</summary>

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 
 namespace EvraNia.Function
 {
-    /// <summary>Client master (pmadd) and state master (tblStateMaster) reads of the main database.</summary>
+    /// <summary>Client master (pmadd), state master (tblStateMaster) and auditor reads of the main database.</summary>
     public partial class Function
     {
         internal static DataTable MainTable(string sql, params SqlParameter[] parameters)
@@ -29,6 +29,30 @@ namespace EvraNia.Function
         public DataTable ReturnStateList()
         {
             return MainTable("SELECT * FROM dbo.tblStateMaster ORDER BY StateName");
+        }
+
+        /// <summary>The state name for a state code ("" when unknown).</summary>
+        public string GetStateNameByCode(int stateCode)
+        {
+            DataTable dt = MainTable("SELECT TOP 1 StateName FROM dbo.tblStateMaster WHERE StateCode=@code",
+                new SqlParameter("@code", stateCode));
+            return dt.Rows.Count == 0 ? "" : Convert.ToString(dt.Rows[0][0]).Trim();
+        }
+
+        /// <summary>
+        /// The auditor (firm) row of the id among those usp_Mst_AuditorInfo lists in the main
+        /// database (Name, FirmType, Place, RoadStreet, Address, city, state, pin, ...); null when
+        /// there is none.
+        /// </summary>
+        public DataRow getAuditorInfo(int auditorId)
+        {
+            DataSet ds = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("usp_Mst_AuditorInfo");
+            if (ds.Tables.Count == 0)
+                return null;
+            foreach (DataRow dr in ds.Tables[0].Rows)
+                if (Convert.ToString(dr["AuditorId"]).Trim() == auditorId.ToString())
+                    return dr;
+            return null;
         }
 
         /// <summary>The state code for a state name ("" when unknown).</summary>

@@ -64,6 +64,18 @@ namespace EvraNia.Function
         /// and year; where it names none, the main database is taken.</summary>
         private static string LookUpDatabaseName(int id, int year)
         {
+            string name = RegisteredDatabaseName(id, year);
+            return name == "" ? MainDatabaseName : name;
+        }
+
+        /// <summary>The database an appSetting or tbl_co_AppDatabases names for the soft id and
+        /// year ("" when none does).</summary>
+        internal static string RegisteredDatabaseName(int id, int year)
+        {
+            string setting = ConfigurationManager.AppSettings["DBName_" + id + "_" + year]
+                ?? ConfigurationManager.AppSettings["DBName_" + id];
+            if (!string.IsNullOrEmpty(setting))
+                return setting;
             using (SqlConnection cn = new SqlConnection(ConnectionStringFor(MainDatabaseName)))
             using (SqlCommand cmd = new SqlCommand("SELECT DataBaseNm FROM dbo.tbl_co_AppDatabases WHERE SoftId=@SoftId AND [Year]=@Year", cn))
             {
@@ -71,8 +83,7 @@ namespace EvraNia.Function
                 cmd.Parameters.AddWithValue("@Year", year);
                 cn.Open();
                 object o = cmd.ExecuteScalar();
-                string name = o == null || o == DBNull.Value ? "" : o.ToString().Trim();
-                return name == "" ? MainDatabaseName : name;
+                return o == null || o == DBNull.Value ? "" : o.ToString().Trim();
             }
         }
 
