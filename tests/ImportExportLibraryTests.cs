@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using ImportExportLibrary;
 using Xunit;
 
@@ -115,6 +116,85 @@ namespace Tests
             Assert.Equal(3, read.Rows.Count);
             Assert.Equal("27AAACB1234C1Z5", read.Rows[1][0]);
             Assert.Equal("200", read.Rows[2][1]);
+        }
+
+        [Fact]
+        public void FillExcelInTable_TakesHeadersFromTheFirstRow_SkipsRowFromLessOneRows_AndDropsBlankRows()
+        {
+            string file = NewFile("upload.xls");
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            NativeExcel.IWorksheet sheet = book.Worksheets.Add();
+            sheet.Cells["A1"].Value = "GSTIN";
+            sheet.Cells["B1"].Value = "Value";
+            sheet.Cells["A2"].Value = "(example row)";
+            sheet.Cells["A3"].Value = "27AAACB1234C1Z5";
+            sheet.Cells["B3"].Value = 100;
+            sheet.Cells["A5"].Value = "07AAACC9999D1Z1";
+            book.SaveAs(file);
+
+            DataTable table = new ExcelLib().FillExcelInTable(file, (short)1, (short)2);
+
+            Assert.Equal(new[] { "27AAACB1234C1Z5", "07AAACC9999D1Z1" }, new[] { table.Rows[0]["GSTIN"], table.Rows[1]["GSTIN"] });
+            Assert.Equal("100", table.Rows[0]["Value"]);
+            Assert.Equal(2, table.Rows.Count);
+        }
+
+        [Fact]
+        public void FillExcelInTable_FromAStream_ReadsTheGivenBlockWithoutHeaders()
+        {
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            NativeExcel.IWorksheet sheet = book.Worksheets.Add();
+            sheet.Name = "GSTIN";
+            sheet.Cells[1, 1].Value = "GSTIN";
+            sheet.Cells[2, 1].Value = "27AAACB1234C1Z5";
+            sheet.Cells[2, 2].Value = "Maharashtra";
+            sheet.Cells[2, 4].Value = "outside the block";
+            MemoryStream stream = new MemoryStream();
+            book.SaveAs(stream);
+            stream.Position = 0;
+
+            ExcelLib lib = new ExcelLib();
+            DataTable table = lib.FillExcelInTable(stream, "GSTIN", 2, 1, 10, 3, true);
+            Assert.Null(lib.ErrException);
+
+            Assert.Equal("GSTIN", table.TableName);
+            Assert.Equal(3, table.Columns.Count);
+            Assert.Single(table.Rows.Cast<DataRow>());
+            Assert.Equal("Maharashtra", table.Rows[0][1]);
+        }
+
+        [Fact]
+        public void FillExcelInDs_OfAFile_DropsTheTwoTopRowsAndBlankRowsOfSheetsOneAndTwo()
+        {
+            string file = NewFile("return.xls");
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            for (int n = 1; n <= 2; n++)
+            {
+                NativeExcel.IWorksheet sheet = book.Worksheets.Add();
+                sheet.Cells["A1"].Value = "GSTIN";
+                sheet.Cells["A2"].Value = "Summary";
+                sheet.Cells["A3"].Value = "Help text";
+                sheet.Cells["A4"].Value = "27AAACB1234C1Z5";
+                sheet.Cells["A6"].Value = "07AAACC9999D1Z" + n;
+            }
+            book.SaveAs(file);
+
+            DataSet ds = new ExcelLib().FillExcelInDs(file);
+
+            Assert.Equal(new object[] { "27AAACB1234C1Z5", "07AAACC9999D1Z1" }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => r["GSTIN"]).ToArray());
+            Assert.Equal(new object[] { "27AAACB1234C1Z5", "07AAACC9999D1Z2" }, ds.Tables[1].Rows.Cast<DataRow>().Select(r => r["GSTIN"]).ToArray());
+        }
+
+        [Fact]
+        public void FillExcelInDs_OfAMissingFile_GivesNullAndTheMessage()
+        {
+            ExcelLib lib = new ExcelLib();
+
+            DataSet ds = lib.FillExcelInDs(NewFile("missing.xls"));
+
+            Assert.Null(ds);
+            Assert.IsType<FileNotFoundException>(lib.ErrException);
+            Assert.NotNull(lib.ErrMessage);
         }
     }
 }

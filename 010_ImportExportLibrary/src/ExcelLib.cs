@@ -471,7 +471,7 @@ namespace ImportExportLibrary
 						short skipped = 1;
 						while (skipped <= rowsToSkip)
 						{
-							dataTable.Rows[0].Delete();
+							dataTable.Rows[skipped - 1].Delete();
 							skipped += 1;
 						}
 						dataTable.AcceptChanges();
@@ -544,7 +544,7 @@ namespace ImportExportLibrary
 					}
 					// The two top rows of the merged table are dropped, whatever RowFrom holds.
 					dataTable.Rows[0].Delete();
-					dataTable.Rows[0].Delete();
+					dataTable.Rows[1].Delete();
 					dataTable.AcceptChanges();
 					int lastRow = dataTable.Rows.Count - 1;
 					for (int i = 0; i <= lastRow; i++)
@@ -677,7 +677,7 @@ namespace ImportExportLibrary
 				dataSet.Tables.Add(this.book.Worksheets[1].UsedRange.GetDataTable(true, true));
 				dataSet.Tables[0].TableName = this.book.Worksheets[1].Name;
 				dataSet.Tables[0].Rows[0].Delete();
-				dataSet.Tables[0].Rows[0].Delete();
+				dataSet.Tables[0].Rows[1].Delete();
 				dataSet.Tables[0].AcceptChanges();
 				checked
 				{
@@ -707,7 +707,7 @@ namespace ImportExportLibrary
 					dataSet.Tables.Add(this.book.Worksheets[2].UsedRange.GetDataTable(true, true));
 					dataSet.Tables[1].TableName = this.book.Worksheets[2].Name;
 					dataSet.Tables[1].Rows[0].Delete();
-					dataSet.Tables[1].Rows[0].Delete();
+					dataSet.Tables[1].Rows[1].Delete();
 					dataSet.Tables[1].AcceptChanges();
 					int lastSecondRow = dataSet.Tables[1].Rows.Count - 1;
 					i = 0;
@@ -728,8 +728,6 @@ namespace ImportExportLibrary
 						if (isBlank)
 						{
 							dataSet.Tables[1].Rows[i].Delete();
-							// After a delete, the same index is checked again before moving on.
-							i--;
 						}
 						i++;
 					}

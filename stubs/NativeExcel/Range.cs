@@ -765,6 +765,7 @@ namespace NativeExcel
                 }
                 table.Rows.Add(row);
             }
+            table.AcceptChanges();   // rows come unchanged: Delete() marks them until AcceptChanges
             return table;
         }
 
