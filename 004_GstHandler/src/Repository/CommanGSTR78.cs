@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using ICSharpCode.SharpZipLib.Zip;
 using GSTExtLib.Sql;
-using GSTExtLib.Objects;
 using Handler;
 using EvraNia.CommFunctions;
 

@@ -3,7 +3,6 @@ using COfficeExt.Function;
 using GstHandler.Repository;
 using GstHandler.Controller.EWay;
 using GstHandler.Controller.GSTR2;
-using GSTRJson.Controller;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using System;

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
+using GstHandler;
+using GstHandler.Controller.EWay;
+using Handler;
+using Xunit;
+
+namespace Tests
+{
+    // 004 GstHandler: the controllers' own rules that run without a database or the portals.
+    // One class, so the tests that set the shared request state (HandlerCommon) run one by one.
+    public class GstHandlerTests
+    {
+        // Job: e-way bill generation checks a bill before it is sent; a blank bill is refused
+        // field by field and the supply-type rules are not judged.
+        [Fact]
+        public void EWayBill_BlankBillIsRefusedWithMandatoryFields()
+        {
+            var bill = new EWSchema.EwbDtls { itemList = new List<EWSchema.ItemList>() };
+            List<string> errors = new EWCommon().EWay_Validator(bill);
+            Assert.Contains("Supply Type is Mandetory.", errors);
+            Assert.Contains("Document Number is Mandetory.", errors);
+            Assert.DoesNotContain("subSupplyType is Invalid ...!!!", errors);
+        }
+
+        // Job: GSTR returns are named by form and period: form 4 is CMP-08 from 2019-20 on, and
+        // January to March belong to the next calendar year.
+        [Fact]
+        public void ReturnPeriod_FormNameAndReturnPeriodFollowTheFinancialYear()
+        {
+            HandlerCommon.Finyear = 2019;
+            CtrlComman._formNo = "4";
+            CtrlComman._period = 2;
+            Assert.Equal("CMP08", CtrlComman._formName);
+            Assert.Equal("022020", CtrlComman.FinPeriod);
+            CtrlComman._period = 11;
+            Assert.Equal("112019", CtrlComman.FinPeriod);
+
+            HandlerCommon.Finyear = 2018;
+            Assert.Equal("GSTR4", CtrlComman._formName);
+        }
+
+        // Job: reports are exported as RTF: title, heading row and a serial number per row.
+        [Fact]
+        public void Report_RtfExportHoldsTitleHeadingsAndNumberedRows()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("ctin");
+            dt.Columns.Add("Irn");
+            dt.Rows.Add("27AAAPL1234C1ZV", "abc123");
+            dt.Rows.Add("29AAAPL1234C1ZV", "def456");
+
+            var rtf = new RTFWork { PageType = 1 };
+            var page = new rtfPage { Name = "WorkBook", Title = new[] { "Change E-Invoice Report" } };
+            var table = new rtfTable();
+            table.Column.Add(new rtfTableCol(500, "S.no", "sr", "string", false, "C"));
+            table.Column.Add(new rtfTableCol(1500, "GSTIN", "ctin", "string"));
+            table.Column.Add(new rtfTableCol(2500, "Irn", "Irn", "string"));
+            table.Table = dt;
+            page.tblStrucher.Add(table);
+            rtf.Sheet(page);
+
+            string doc = Encoding.ASCII.GetString(System.Convert.FromBase64String(rtf.toBase64()));
+            Assert.StartsWith("{\\rtf1", doc);
+            Assert.Contains("\\landscape", doc);
+            Assert.Contains("Change E-Invoice Report", doc);
+            Assert.Contains("\\b GSTIN\\b0\\cell", doc);
+            Assert.Contains("\\qc 2\\cell", doc);
+            Assert.Contains("def456\\cell", doc);
+            Assert.Equal(3, doc.Split(new[] { "\\row" }, System.StringSplitOptions.None).Length - 1);
+        }
+
+        // Job: the ICEGATE page hands the browser helper a script of portal steps, one search
+        // per month, each posting its figures back to the service.
+        [Fact]
+        public void Icegate_ScriptHasOneSearchPerMonthPostingBack()
+        {
+            HandlerCommon.nvc = new System.Collections.Specialized.NameValueCollection { { "ActionType", "GetStruct" } };
+            HandlerCommon.codeno = "A001";
+            HandlerCommon.Finyear = 2019;
+            HandlerCommon.Resp = new Responses();
+            new GstHandler.Controller.OnLineForms.ICEGATE().Load();
+
+            var script = Newtonsoft.Json.Linq.JObject.Parse(HandlerCommon.Resp.data);
+            Assert.Equal("Services", (string)script["Menu1"]);
+            var urls = script["bind"].Where(b => b["URL"] != null).Select(b => (string)b["URL"]).ToList();
+            Assert.Equal(12, urls.Count);
+            Assert.Contains("codeno=A001&Finyear=2019&Period=4", urls[3]);
+        }
+    }
+}
