@@ -360,7 +360,7 @@ namespace ServiceSchedular
                         string ApiCallString = CmsConsultantId + "$" + sGstins;
                         cUtil.WriteLog(_Log2WritePath, "ApiCallString=" + ApiCallString);
                         ApiCallString = Convert.ToBase64String(Encoding.ASCII.GetBytes(ApiCallString));
-                        ApiCallString = "http://otpservice.example/otp?action=get1&data=" + ApiCallString;
+                        ApiCallString = _serverAddress + "/otp?action=get1&data=" + ApiCallString;
                         cUtil.WriteLog(_Log2WritePath, "ApiCallString=" + ApiCallString);
                         WebClient client = new WebClient();
                         // A network error throws here and ends this whole pass through the catch
