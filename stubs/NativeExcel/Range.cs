@@ -28,8 +28,12 @@ namespace NativeExcel
         }
 
         private Styles Styles { get { return ws.Owner.Styles; } }
-        private bool WholeColumns { get { return r1 == 1 && r2 >= ws.MaxRow; } }
-        private bool WholeRows { get { return c1 == 1 && c2 >= ws.MaxColumn; } }
+        // A range reaching the sheet's last row/column (of an .xls sheet too, for ranges made
+        // before the workbook became .xlsx) stands for whole columns/rows.
+        private bool ToLastRow { get { return r2 >= Math.Min(65536, ws.MaxRow); } }
+        private bool ToLastColumn { get { return c2 >= Math.Min(256, ws.MaxColumn); } }
+        private bool WholeColumns { get { return r1 == 1 && ToLastRow; } }
+        private bool WholeRows { get { return c1 == 1 && ToLastColumn; } }
 
         // Addressing
 
@@ -116,6 +120,7 @@ namespace NativeExcel
 
         private ICell GetCell(int r, int c, bool create)
         {
+            if (create && (r > 65536 || c > 256)) ws.Owner.UpgradeToXlsx();
             IRow row = ws.Sheet.GetRow(r - 1);
             if (row == null)
             {
@@ -131,8 +136,8 @@ namespace NativeExcel
         /// used cells, so whole rows, columns and the whole sheet can be formatted.</summary>
         private void Bounds(out int lastRow, out int lastCol)
         {
-            lastRow = r2 >= ws.MaxRow ? Math.Max(r1, ws.LastRow) : r2;
-            lastCol = c2 >= ws.MaxColumn ? Math.Max(c1, ws.LastColumn) : c2;
+            lastRow = ToLastRow ? Math.Max(r1, ws.LastRow) : r2;
+            lastCol = ToLastColumn ? Math.Max(c1, ws.LastColumn) : c2;
         }
 
         private void ForEachCell(Action<ICell> action)
@@ -281,7 +286,7 @@ namespace NativeExcel
             get { return ws.Sheet.GetColumnWidth(c1 - 1) / 256.0; }
             set
             {
-                int lastCol = c2 >= ws.MaxColumn ? c1 : c2;
+                int lastCol = ToLastColumn ? c1 : c2;
                 int width = (int)Math.Min(255 * 256, Math.Max(0, value * 256));
                 for (int c = c1; c <= lastCol; c++) ws.Sheet.SetColumnWidth(c - 1, width);
             }
@@ -296,7 +301,7 @@ namespace NativeExcel
             }
             set
             {
-                int lastRow = r2 >= ws.MaxRow ? r1 : r2;
+                int lastRow = ToLastRow ? r1 : r2;
                 for (int r = r1; r <= lastRow; r++)
                 {
                     IRow row = ws.Sheet.GetRow(r - 1) ?? ws.Sheet.CreateRow(r - 1);
@@ -318,12 +323,12 @@ namespace NativeExcel
             {
                 if (kind == Kind.Columns)
                 {
-                    int lastCol = c2 >= ws.MaxColumn ? c1 : c2;
+                    int lastCol = ToLastColumn ? c1 : c2;
                     for (int c = c1; c <= lastCol; c++) ws.Sheet.SetColumnHidden(c - 1, value);
                 }
                 else
                 {
-                    int lastRow = r2 >= ws.MaxRow ? r1 : r2;
+                    int lastRow = ToLastRow ? r1 : r2;
                     for (int r = r1; r <= lastRow; r++)
                     {
                         IRow row = ws.Sheet.GetRow(r - 1) ?? ws.Sheet.CreateRow(r - 1);

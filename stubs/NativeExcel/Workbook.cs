@@ -14,7 +14,7 @@ namespace NativeExcel
     internal sealed class Workbook : IWorkbook, IWorksheets
     {
         internal NPOI.SS.UserModel.IWorkbook Book;
-        private readonly Dictionary<ISheet, Worksheet> sheets = new Dictionary<ISheet, Worksheet>();
+        private readonly Dictionary<int, Worksheet> sheets = new Dictionary<int, Worksheet>();
         private readonly Styles styles;
 
         internal Workbook(NPOI.SS.UserModel.IWorkbook book, bool fresh)
@@ -60,11 +60,12 @@ namespace NativeExcel
         internal Worksheet Wrap(ISheet sheet)
         {
             if (sheet == null) return null;
+            int index = Book.GetSheetIndex(sheet);
             Worksheet ws;
-            if (!sheets.TryGetValue(sheet, out ws))
+            if (!sheets.TryGetValue(index, out ws))
             {
-                ws = new Worksheet(this, sheet);
-                sheets[sheet] = ws;
+                ws = new Worksheet(this, index);
+                sheets[index] = ws;
             }
             return ws;
         }
@@ -80,6 +81,15 @@ namespace NativeExcel
         {
             Book = Load(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file));
             sheets.Clear();
+            styles.Clear();
+        }
+
+        /// <summary>An .xls workbook written past its 65536 rows or 256 columns becomes an .xlsx
+        /// one, as the callers save such big reports in that format.</summary>
+        internal void UpgradeToXlsx()
+        {
+            if (IsXlsx) return;
+            Book = ConvertTo(true);
             styles.Clear();
         }
 

@@ -9,16 +9,18 @@ namespace NativeExcel
     internal sealed class Worksheet : IWorksheet
     {
         internal readonly Workbook Owner;
-        internal readonly ISheet Sheet;
+        private readonly int index;
         private IRange selection;
         private double splitRow, splitColumn;
         private bool frozen;
 
-        internal Worksheet(Workbook owner, ISheet sheet)
+        internal Worksheet(Workbook owner, int index)
         {
             Owner = owner;
-            Sheet = sheet;
+            this.index = index;
         }
+
+        internal ISheet Sheet { get { return Owner.Book.GetSheetAt(index); } }
 
         internal int MaxRow { get { return Owner.IsXlsx ? 1048576 : 65536; } }
         internal int MaxColumn { get { return Owner.IsXlsx ? 16384 : 256; } }
@@ -40,7 +42,7 @@ namespace NativeExcel
             }
         }
 
-        private int Index { get { return Owner.Book.GetSheetIndex(Sheet); } }
+        private int Index { get { return index; } }
 
         public string Name
         {
