@@ -14,6 +14,7 @@ using Newtonsoft.Json.Linq;
 using GSTExtLib;
 using ImportExportLibrary;
 using GSTREFiling;
+using static GSTREFiling.GstOnlineActivity;
 
 public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
 {

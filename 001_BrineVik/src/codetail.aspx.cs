@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
 public partial class Gst_GstAjax : System.Web.UI.Page
 {
-	System.Collections.Specialized.NameValueCollection RequestValues;
 	#region //get company,Partner And Proprietor And catg all data
 	private void GetPinfoData()
 	{
