@@ -139,7 +139,7 @@ namespace GstAmd_XLimport
                 _sStatecode = _sGstinCode.Substring(0, 2);
             }
 
-            TallyImport oImport = new TallyImport(_CodeNo, Convert.ToInt16(_Year), Convert.ToInt16(_Period), GSTExtLib.GST.ExecutionSource.GST);
+            TallyImport oImport = new TallyImport(_CodeNo, Convert.ToInt16(_Year), Convert.ToInt16(_Period), GSTExtLib.GST.ExecutionSource.Software);
             // Each document type gets its own stored-procedure call, and the calls run only after
             // the import has written its rows.
             createmismatchcall("Sales",_sStatecode);
@@ -155,7 +155,7 @@ namespace GstAmd_XLimport
         /// </summary>
         public void matchmismatch()
         {
-            TallyImport oImport = new TallyImport(_CodeNo, Convert.ToInt16(_Year), Convert.ToInt16(_Period), _BranchId, GSTExtLib.GST.ExecutionSource.GST);
+            TallyImport oImport = new TallyImport(_CodeNo, Convert.ToInt16(_Year), Convert.ToInt16(_Period), _BranchId, GSTExtLib.GST.ExecutionSource.Software);
             oImport.CompareTallyData("out","Sales", "08", "E");
             oImport.CompareTallyData("out", "CreditNote", "08", "E");
             CreateMismatchXL(_CodeNo, _Year, _Period, "out", "MisMatchAdvance", "0", "Advance payment invoice pending", "Excel",false);
@@ -197,7 +197,7 @@ namespace GstAmd_XLimport
 
             // The connection is opened against the database for the return's financial year, so
             // _Year must parse as an integer.
-            dcngst = new CommFunctions.dataConnSQL(DB.ID, Convert.ToInt32(_Year));
+            dcngst = new EvraNia.CommFunctions.dataConnSQL(DB.ID, Convert.ToInt32(_Year));
             dcngst.FillDataset(_sProcedure, _sParaKeys, _sParaVals);
         }
     }

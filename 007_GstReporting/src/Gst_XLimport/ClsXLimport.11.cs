@@ -1018,7 +1018,7 @@ namespace Gst_XLimport
         /// Sets VAL to Amount plus all taxes for each voucher. With a type, only numbers starting
         /// "&lt;tbltype&gt;-" are included; an empty type covers every voucher.
         /// </summary>
-        public void setinvoicevalues(DataTable tblvoucher, DataTable tblinventory, string tbltype)
+        public void setinvoicevalues(DataTable tblvoucher, DataTable tblinventory, string tbltype = "")
         {
             decimal amt = 0;
             DataView view = tblvoucher.DefaultView;

@@ -149,6 +149,10 @@ namespace Gst_XLimport
 
 
         #region Function for get/check/ errors
+        public void inserterror(string sheetname, string errorsesc, string errcol)
+        {
+            inserterror(sheetname, errorsesc, errcol, 0);
+        }
         public void inserterror(string sheetname, string errorsesc, string errcol, long err_row)
         {
             inserterror(sheetname, errorsesc, errcol, err_row, "");

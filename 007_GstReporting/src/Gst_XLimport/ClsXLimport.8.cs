@@ -715,7 +715,7 @@ namespace Gst_XLimport
         }
         public DataTable ImportXL_fromGovttemp(string codeNo, string year, string Period, string fileExt, string SupplyType, bool isAmmend, string AmdYear, string AmdPeriod, int AnnPeriod)
         {
-            return ImportXL_fromGovttemp(codeNo, year, Period, fileExt, SupplyType, ExecutionSource.Software, isAmmend, AmdYear, AmdPeriod, AnnPeriod);
+            return ImportXL_fromGovttemp_New(codeNo, year, Period, fileExt, SupplyType, ExecutionSource.Software, isAmmend, AmdYear, AmdPeriod, AnnPeriod);
         }
         public DataTable ImportXL_fromGovttemp(string codeNo, string year, string Period, string fileExt, string SupplyType, ExecutionSource src, bool isAmmend)
         {
@@ -727,7 +727,7 @@ namespace Gst_XLimport
         }
         public DataTable ImportXL_fromGovttemp(string codeNo, string year, string Period, string fileExt, string SupplyType, ExecutionSource src, bool isAmmend, string AmdYear, string AmdPeriod)
         {
-            return ImportXL_fromGovttemp(codeNo, year, Period, fileExt, SupplyType, src, isAmmend, AmdYear, AmdPeriod, 0);
+            return ImportXL_fromGovttemp_New(codeNo, year, Period, fileExt, SupplyType, src, isAmmend, AmdYear, AmdPeriod, 0);
         }
     }
 }

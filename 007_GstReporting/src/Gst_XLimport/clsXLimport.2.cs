@@ -677,7 +677,7 @@ namespace Gst_XLimport
 
                 string stateCode = Convert.ToString(new GSTExtLib.GST.Client.ClientMaster(_CodeNo, Convert.ToInt32(_Year)).GetValue("state_code"));
                 bool flag = true;
-                GSTExtLib.Tally.TallyImport ti = new GSTExtLib.Tally.TallyImport(_CodeNo, Convert.ToInt32(_Year), Convert.ToInt32(_Period), GSTExtLib.GST.ExecutionSource.User);
+                GSTExtLib.Tally.TallyImport ti = new GSTExtLib.Tally.TallyImport(_CodeNo, Convert.ToInt32(_Year), Convert.ToInt32(_Period), GSTExtLib.GST.ExecutionSource.Software);
                 // Comparisons run in a fixed order: Sales for "out", then CreditNote and
                 // DebitNote, Purchase for "in", then DebitNote again. The first false result stops
                 // the chain with "Fail" and skips FinaliseImport.

@@ -604,7 +604,7 @@ namespace XLimportEcom
         /// headers are taken from the column names; otherwise they come from that row. When a
         /// column is not matched, headingrow1 (if above 0) supplies a second header row to try.
         /// </summary>
-        private void createTblstru_FillData(DataTable dtTbl, string colnames, ref DataTable dtsale, int headingrow, int datastrtrow, int headingrow1, char seprator)
+        private void createTblstru_FillData(DataTable dtTbl, string colnames, ref DataTable dtsale, int headingrow, int datastrtrow, int headingrow1, char seprator = ',')
         {
             int rows = dtTbl.Rows.Count;
             int cols = dtTbl.Columns.Count;
