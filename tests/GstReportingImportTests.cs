@@ -1,0 +1,77 @@
+using System;
+using System.Data;
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>GstReporting's import and display-form jobs that run without a database.</summary>
+    public class GstReportingImportTests
+    {
+        /// <summary>
+        /// e-way bill import: the sheet "eWayBill" of a workbook, read as the import page reads it
+        /// (NativeExcel UsedRange.GetDataTable(true, false)), gets its columns named from the
+        /// template's heading row, and the heading row goes.
+        /// </summary>
+        [Fact]
+        public void EwayBillSheetColumnsAreNamedFromTheHeadingRow()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "gstreporting-tests");
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, Guid.NewGuid().ToString("N") + "-ewb.xlsx");
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            NativeExcel.IWorksheet sheet = book.Worksheets.Add();
+            sheet.Name = "eWayBill";
+            sheet.Cells[1, 1].Value = "e-Way Bill bulk upload";
+            string[] heads = { "Supply Type *", "Sub Type *", "Doc Type *", "Doc No *", "Remarks" };
+            for (int c = 0; c < heads.Length; c++) sheet.Cells[2, c + 1].Value = heads[c];
+            string[] data = { "Outward", "Supply", "Tax Invoice", "INV/001", "x" };
+            for (int c = 0; c < data.Length; c++) sheet.Cells[3, c + 1].Value = data[c];
+            book.SaveAs(file);
+
+            DataTable table = NativeExcel.Factory.OpenWorkbook(file).Worksheets["eWayBill"].UsedRange.GetDataTable(true, false);
+            DataSet ds = new DataSet();
+            ds.Tables.Add(table);
+            ds.Tables[0].TableName = "eWayBill";
+
+            var eway = new GstReporting.GSTREWBImport.Import { Contant_ds = ds };
+            eway.mapRowColumn();
+
+            DataTable t = eway.Contant_ds.Tables["eWayBill"];
+            Assert.Equal(new[] { "supplyType", "subSupplyType", "docType", "docNo", "blankrt_4" },
+                new[] { t.Columns[0].ColumnName, t.Columns[1].ColumnName, t.Columns[2].ColumnName, t.Columns[3].ColumnName, t.Columns[4].ColumnName });
+            DataRow[] rows = t.Select();
+            Assert.Single(rows);
+            Assert.Equal("INV/001", rows[0]["docNo"].ToString());
+        }
+
+        /// <summary>GSTR-7 display form: the return's details and deductee rows as RTF.</summary>
+        [Fact]
+        public void Gstr7DisplayFormPrintsTheDeducteeRows()
+        {
+            DataSet ds = new DataSet();
+            DataTable info = ds.Tables.Add("Info");
+            foreach (string c in new[] { "GSTIN", "LegalName", "TradeName", "AuthSignatury", "AuthDesig", "ReturnPlace", "ReturnDate" })
+                info.Columns.Add(c);
+            info.Rows.Add("27AAACB1234C1Z5", "Brine Traders", "Brine", "A. Kumar", "Director", "Pune", "10/02/2019");
+            DataTable tds = ds.Tables.Add("tds");
+            foreach (string c in new[] { "gstin_ded", "amt_ded", "iamt", "camt", "samt" })
+                tds.Columns.Add(c);
+            tds.Rows.Add("07AAACC9999D1Z1", "250000", "0", "2500", "2500");
+            DataTable tdsa = ds.Tables.Add("tdsa");
+            foreach (string c in new[] { "omonth", "ogstin_ded", "oamt_ded", "gstin_ded", "amt_ded", "iamt", "camt", "samt" })
+                tdsa.Columns.Add(c);
+
+            RTFDoc.RTF rtf = new RTFDoc.RTF();
+            GstReporting.Displayform.GSTR7.PrintRTF(rtf, ds, 2018, "2");
+            byte page = 0, copy = 0; bool cutter = false, endLast = false;
+            string text = rtf.closeRTFWeb(ref page, ref copy, ref cutter, ref endLast);
+
+            Assert.StartsWith("{\\rtf", text);
+            Assert.Contains("Form GSTR-7", text);
+            Assert.Contains("07AAACC9999D1Z1", text);
+            Assert.Contains("250000", text);
+            Assert.Contains("Brine Traders", text);
+        }
+    }
+}
