@@ -10,6 +10,7 @@ using System.Web;
 using Newtonsoft.Json.Linq;
 using GstHandler.Controller.EInvoice;
 using Handler;
+using Sql = GSTExtLib.Sql;
 
 namespace GstHandler.Repository 
 {

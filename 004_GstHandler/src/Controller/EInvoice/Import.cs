@@ -11,7 +11,6 @@ using GSTExtLib.Sql;
 using GstHandler.Repository;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
-using Handler;
 
 namespace GstHandler.Controller.EInvoice
 {

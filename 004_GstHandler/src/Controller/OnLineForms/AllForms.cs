@@ -388,7 +388,7 @@ namespace GstHandler.Controller.OnLineForms
                   row["SrNo"] = SrNo.ToString();
               }
 
-              using (SqlBulkCopy s = new SqlBulkCopy(new Function.Function().GetDatabaseString(99, 0)))
+              using (SqlBulkCopy s = new SqlBulkCopy(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
               {
                   s.ColumnMappings.Add("codeno", "codeno");
                   s.ColumnMappings.Add("FormID", "FormID");
