@@ -3,6 +3,7 @@
 page class (<%@ Page Inherits=... %> with the server controls its code declares as fields or looks
 up with FindControl), one .ashx per IHttpHandler class. Pages sit in site/BrineVik/ named after the
 class (less its BrineVik_ prefix), as the code's own links name them (BrineVik/upload.aspx, ...).
+Markup holding <%-- kept --%> is left as it is.
 Run it after the project's file list changes: python3 001_BrineVik/markup.py"""
 import json, os, re, subprocess
 
@@ -91,6 +92,8 @@ for (ns, name), c in sorted(classes.items()):
                 + "".join(s + "\n" for s in inner) + "</form>\n</body>\n</html>\n")
     dest = os.path.join(site, rel)
     os.makedirs(os.path.dirname(dest), exist_ok=True)
+    if os.path.exists(dest) and "<%-- kept --%>" in open(dest).read():
+        continue  # laid out by hand (the controls nested as the code shows/hides them)
     open(dest, "w").write(text)
 # markup of classes no longer compiled goes
 for d, _, fs in os.walk(os.path.join(site, "BrineVik")):

@@ -80,5 +80,38 @@ namespace Tests
                 Assert.EndsWith("Setup/Utility.html?YearId=2018", r.Headers["Location"]);
             }
         }
+
+        // The first page offered is the GST login: it opens a session on the portal (its stand-in
+        // at the GstWebUrl/GstServicesUrl settings, 127.0.0.1:8099) and shows the captcha form.
+        [Fact]
+        public void Root_ShowsGstLoginFormWithCaptcha()
+        {
+            var portal = new HttpListener();
+            portal.Prefixes.Add("http://127.0.0.1:8099/");
+            portal.Start();
+            var seen = new System.Collections.Generic.List<string>();
+            new System.Threading.Thread(() =>
+            {
+                while (portal.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = portal.GetContext(); } catch { return; }
+                    lock (seen) seen.Add(ctx.Request.Url.AbsolutePath);
+                    byte[] b = System.Text.Encoding.UTF8.GetBytes("<html></html>");
+                    ctx.Response.OutputStream.Write(b, 0, b.Length);
+                    ctx.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                string html = Body(site.Get("/"));
+                Assert.Contains("id=\"form1\"", html);
+                Assert.Contains("id=\"txtCaptcha\"", html);
+                Assert.Matches("id=\"imgCaptcha\"[^>]*src=\"GstLogin.aspx\\?Img=0[.,]\\d+", html);
+                Assert.DoesNotContain("id=\"diverr\"", html);
+                lock (seen) Assert.Contains("/services/login", seen);
+            }
+            finally { portal.Close(); }
+        }
     }
 }

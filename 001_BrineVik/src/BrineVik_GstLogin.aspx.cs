@@ -37,7 +37,7 @@ public class BrineVik_GstLogin : System.Web.UI.Page, IRequiresSessionState
             string id = Request.QueryString["Img"];
             cContainer = (CookieContainer)Session["cContainer"];
             string strReferer = Session["LastUrl"].ToString();
-            System.Net.HttpWebRequest searchWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("https://services.gst.gov.in/services/captcha?rnd=" + id);
+            System.Net.HttpWebRequest searchWebRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["GstServicesUrl"] + "/services/captcha?rnd=" + id);
             searchWebRequest.Method = "GET";
             searchWebRequest.Accept = "*/*";
             searchWebRequest.Referer = strReferer;
@@ -73,9 +73,9 @@ public class BrineVik_GstLogin : System.Web.UI.Page, IRequiresSessionState
                 try
                 {
 
-                    string utftConvt = objEfile.GetResponse("https://www.gst.gov.in", "GET", true, null, cContainer, "text/html,application/xhtml+xml,application/xml;q=0.9,image/webp,image/apng,*/*", "Mozilla/5.0 (Windows NT 6.1; Win64; x64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/61.0.3163.100 Safari/537.36");
-                    strResponse = objEfile.GetResponse("https://services.gst.gov.in/services/login", "GET", true, null, cContainer, "text/html, application/xhtml+xml, */*", "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko");
-                    string isresponse = objEfile.GetResponse("https://services.gst.gov.in/lang/languages.json", "GET", true, "https://services.gst.gov.in/services/login", cContainer, "application/json, text/plain, */*", "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko");
+                    string utftConvt = objEfile.GetResponse(System.Configuration.ConfigurationManager.AppSettings["GstWebUrl"], "GET", true, null, cContainer, "text/html,application/xhtml+xml,application/xml;q=0.9,image/webp,image/apng,*/*", "Mozilla/5.0 (Windows NT 6.1; Win64; x64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/61.0.3163.100 Safari/537.36");
+                    strResponse = objEfile.GetResponse(System.Configuration.ConfigurationManager.AppSettings["GstServicesUrl"] + "/services/login", "GET", true, null, cContainer, "text/html, application/xhtml+xml, */*", "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko");
+                    string isresponse = objEfile.GetResponse(System.Configuration.ConfigurationManager.AppSettings["GstServicesUrl"] + "/lang/languages.json", "GET", true, System.Configuration.ConfigurationManager.AppSettings["GstServicesUrl"] + "/services/login", cContainer, "application/json, text/plain, */*", "Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; rv:11.0) like Gecko");
                     Random random = new Random();
                     double scriptKey = random.NextDouble();
                     string sKey = scriptKey.ToString();
