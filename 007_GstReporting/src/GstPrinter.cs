@@ -3,6 +3,7 @@ using System.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GstReporting;
+using RTFDoc;
 
 namespace GstReporting {
 public partial class GstPrinter
