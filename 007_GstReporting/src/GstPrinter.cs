@@ -1,4 +1,5 @@
 using System;
+using RTFDoc;
 using System.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

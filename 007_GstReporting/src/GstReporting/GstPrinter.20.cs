@@ -1,4 +1,5 @@
 using System;
+using RTFDoc;
 using System.Web;
 using System.Data;
 using System.Web.UI;

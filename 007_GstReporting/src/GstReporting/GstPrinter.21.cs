@@ -1,4 +1,5 @@
 using System;
+using RTFDoc;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,6 +1,7 @@
 namespace GstReporting
 {
     using System;
+    using RTFDoc;
     using System.Data;
     using System.IO;
 

@@ -11,6 +11,7 @@ using EvraNia.CommFunctions;
 using RTFDoc;
 using Newtonsoft.Json;
 using Gst_XLimport;
+using Unit = Gst_XLimport.Unit;
 #pragma warning disable 666, 649, 168
 namespace GstReporting
 {
