@@ -13,7 +13,6 @@ using NativeExcel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
-using Excel=NativeExcel;
 using System.Data.OleDb;
 using EWayBillSystem;
 
@@ -48,7 +47,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         {
             w_sendmail = true;
         }
-        Excel.IWorkbook unitsManageinvWorkbook = Factory.CreateWorkbook();
+        NativeExcel.IWorkbook unitsManageinvWorkbook = Factory.CreateWorkbook();
 
         string strTemplatePath = HttpContext.Current.Server.MapPath("~/BrineVik/Format/GSTR-2B IMPGSummary.xls");
         // The file name includes the session id, so two sessions never share a temporary copy. A

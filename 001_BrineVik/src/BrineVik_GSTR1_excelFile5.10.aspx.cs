@@ -7,7 +7,6 @@ using System.Drawing;
 using GstReporting;
 using NativeExcel;
 
-using Excel = NativeExcel;
 
 
 public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
@@ -18,7 +17,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
     /// period pair gets one serial number, and every matching row for that pair is printed under
     /// it.
     /// </summary>
-    private void print_GSTR_2A_Recon_partywise_Format222Detail_Noteratewise(ref Excel.IWorkbook book, string stype, int sheetno, string nature, DataSet ds)
+    private void print_GSTR_2A_Recon_partywise_Format222Detail_Noteratewise(ref NativeExcel.IWorkbook book, string stype, int sheetno, string nature, DataSet ds)
     {
         // The year and period query values must be present and numeric, because int.Parse throws
         // on a missing or non-numeric value.

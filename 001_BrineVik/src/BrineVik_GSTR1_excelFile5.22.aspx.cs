@@ -7,13 +7,11 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using System.Web.UI.DataVisualization.Charting;
 
 
 using System.Web.SessionState;
 
 
-using Excel = NativeExcel;
 using GstReporting;
 using Newtonsoft.Json;
 using System.Web.UI.WebControls.WebParts;
@@ -28,7 +26,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
     #region GSTR2B
     /***********************************************************************/
-    private void print_GSTR2BNewLayout_Detail_p23Invoice(ref Excel.IWorkbook book, ref int sheetno, string id, DataSet ds, DataTable dtmain) {
+    private void print_GSTR2BNewLayout_Detail_p23Invoice(ref NativeExcel.IWorkbook book, ref int sheetno, string id, DataSet ds, DataTable dtmain) {
 
         // The index is raised before the sheet is added, so afterwards it points at the new sheet.
         // This holds only while sheetno equals the number of sheets already in the book and sheet
@@ -77,7 +75,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
         // Row 1 holds the title merged across A to J, and row 2 holds the "Invoice" caption. Both
         // must stay above the band headers written below.
         book.Worksheets[sheetno].Range[rcnt, 1, rcnt, ccnt].Merge();
-        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, ccnt].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, ccnt].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         rcnt = rcnt + 1;
         cel = "A" + rcnt.ToString();
@@ -86,7 +84,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
         book.Worksheets[sheetno].Cells[cel].Font.Bold = true;
 
         book.Worksheets[sheetno].Range[rcnt, 1, rcnt, ccnt].Merge();
-        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, ccnt].HorizontalAlignment = Excel.XlHAlign.xlHAlignLeft;
+        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, ccnt].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignLeft;
 
         int swdigitinformation = 0;
 
@@ -125,7 +123,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
         book.Worksheets[sheetno].Cells.Font.Size = 9;
         book.Worksheets[sheetno].Cells[cel].Value = "As per Records";
         book.Worksheets[sheetno].Cells[cel].Font.Bold = true;
-        book.Worksheets[sheetno].Range[rcnt, 1, rcnt, 18].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Range[rcnt, 1, rcnt, 18].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
         book.Worksheets[sheetno].Range[rcnt, 1, rcnt, 18].Merge();
         book.Worksheets[sheetno].Range[rcnt, 1, rcnt, 18].Interior.Color = swcol;
 
@@ -137,7 +135,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
         book.Worksheets[sheetno].Cells.Font.Size = 9;
         book.Worksheets[sheetno].Cells[cel].Value = "As per GSTR-2B";
         book.Worksheets[sheetno].Cells[cel].Font.Bold = true;
-        book.Worksheets[sheetno].Range[rcnt, 19, rcnt, 33].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Range[rcnt, 19, rcnt, 33].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
         book.Worksheets[sheetno].Range[rcnt, 19, rcnt, 33].Merge();
         book.Worksheets[sheetno].Range[rcnt, 19, rcnt, 33].Interior.Color = grHead;
         book.Worksheets[sheetno].Range[rcnt, 19, rcnt, 33].Font.Color = System.Drawing.Color.White;
@@ -150,7 +148,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
         book.Worksheets[sheetno].Cells.Font.Name = "Arial";
         book.Worksheets[sheetno].Cells.Font.Size = 9;
         book.Worksheets[sheetno].Cells[cel].Value = "Difference";
-        book.Worksheets[sheetno].Range[rcnt, 34, rcnt, 45].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Range[rcnt, 34, rcnt, 45].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
         book.Worksheets[sheetno].Cells[cel].Font.Bold = true;
         book.Worksheets[sheetno].Range[rcnt, 34, rcnt, 45].Merge();
         book.Worksheets[sheetno].Range[rcnt, 34, rcnt, 45].Interior.Color = diffcol;
@@ -242,19 +240,19 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
         cel = "H" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice Date";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "I" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice Value ";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "J" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Taxable Value ";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "K" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "TAX";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "L" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "IGST";
@@ -284,26 +282,26 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
         cel = "T" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice No";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "U" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "POS";
 
         cel = "V" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice Date";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "W" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice Value ";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "X" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Taxable Value ";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "Y" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "TAX";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "Z" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "IGST";
@@ -337,38 +335,38 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
         cel = "AI" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice No";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AJ" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "POS";
 
         cel = "AK" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice Date";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AL" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Invoice Value ";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AM" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "Taxable Value ";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AN" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "TAX";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AO" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "IGST";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AP" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "CGST";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AQ" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "SGST";
-        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[cel].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         cel = "AR" + rcnt.ToString();
         book.Worksheets[sheetno].Cells[cel].Value = "CESS";
@@ -387,10 +385,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
         // Wrapping and borders cover all 45 caption cells, including the hidden ones.
         book.Worksheets[sheetno].Range[rcnt, 1, rcnt, noCol].WrapText = true;
 
-        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[rcnt, 1, rcnt, noCol].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
         rcnt = rcnt + 1;
 
         int cnt_mydata = 0;

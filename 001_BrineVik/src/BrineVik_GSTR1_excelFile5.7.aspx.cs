@@ -9,7 +9,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
 
-using Excel = NativeExcel;
 using ExcelColors = System.Drawing.Color;
 using ImportExportLibrary;
 
@@ -49,7 +48,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
     /// and a totals row. book and sheetno are passed by ref because both can change here, through a
     /// save-and-reopen or a rollover to a new sheet.
     /// </summary>
-    private void print_GSTR_2A_Recon_partywise_Format2Detail(ref Excel.IWorkbook book, string stype, ref int sheetno, string  mpath, string nature, DataSet ds)
+    private void print_GSTR_2A_Recon_partywise_Format2Detail(ref NativeExcel.IWorkbook book, string stype, ref int sheetno, string  mpath, string nature, DataSet ds)
     {
         // Once the current row passes this limit, writing moves to a new sheet. addNewSheet
         // returns the row on that sheet where writing carries on.
@@ -246,8 +245,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             // reference to the old book object held elsewhere is no longer the one written to.
             if (i0 % 50 == 0)
             {
-                book.SaveAs(mpath, Excel.XlFileFormat.xlWorkbookNormal);
-                book = Excel.Factory.OpenWorkbook(mpath);
+                book.SaveAs(mpath, NativeExcel.XlFileFormat.xlWorkbookNormal);
+                book = NativeExcel.Factory.OpenWorkbook(mpath);
             }
             CTIN = CTINS0.Rows[i0]["ctin"].ToString();
             // Vwds0 is pointed at table 1 filtered to this supplier. The invoice rows built later
@@ -579,10 +578,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             // AQ normally, or P under no2a.
             book.Worksheets[sheetno].Cells[t4].Font.Bold = true;
             book.Worksheets[sheetno].Range[r4, 1, r4, TotalColumn].WrapText = true;
-            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[r4, 1, r4, TotalColumn].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
             r4 += 1;
             int a4 = 0;
             int rec_NM = 0;

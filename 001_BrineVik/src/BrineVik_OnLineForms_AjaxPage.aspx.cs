@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls.WebParts;
 using Ionic.Zip;
-using System.Web.UI.DataVisualization.Charting;
 using System.Web.Script.Serialization;
 using Newtonsoft.Json;
 using System.Linq.Expressions;
