@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Net;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using EvraNia.CommFunctions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -13,12 +14,12 @@ namespace EvraNia
     /// The registration details of a GSTIN (the GST portal's taxpayer search). Known GSTINs are
     /// kept in tbl_gst_GSTNoDb and known invalid ones in tbl_gst_InvalidGstin, both of the common
     /// data database (soft id 99, read through usp_gst_GSTNoDb: QType 0 gives the record, then the
-    /// invalid entry). Others are asked of the GSTIN search service at the appSetting
-    /// GSTINServiceUrl (GET ?gstin=..., answering the portal's JSON, or one with "error" or
-    /// "errorCode" for a GSTIN that is not registered). With no address set, or the service not
-    /// answering, a GSTIN not kept answers "error:Verify Again".
+    /// invalid entry). Others are asked of the GSTIN search at the appSetting GstinSearchUrl, with
+    /// {0} standing for the GSTIN (answering the portal's JSON, or one with "error" or "errorCode"
+    /// for a GSTIN that is not registered). With no address set, or the search not answering, a
+    /// GSTIN not kept answers "error:Verify Again".
     /// </summary>
-    public class GSTINDetails
+    public partial class GSTINDetails
     {
         /// <summary>The details as the portal names them (and as tbl_gst_GSTNoDb keeps them).</summary>
         public class gstindetail
@@ -42,15 +43,15 @@ namespace EvraNia
         public const string Invalid = "error:INVALID";
 
         /// <summary>
-        /// The details as JSON; "error:INVALID" for a GSTIN that is not registered, "error:Verify
-        /// Again" when it could not be checked, "error:..." for another refusal. With
-        /// fromStoredFirst a kept record answers without asking the service; else the service is
-        /// asked and the kept record answers only when the service cannot.
+        /// The details as JSON; "error:INVALID" for a GSTIN that is not well formed or not
+        /// registered, "error:Verify Again" when it could not be checked. With fromStoredFirst a
+        /// kept record answers without asking the search; else (as every caller asks) the search
+        /// is asked and the kept record answers only when the search cannot.
         /// </summary>
         public string GetGSTINDetails(string gstin, bool fromStoredFirst)
         {
             gstin = (gstin ?? "").Trim().ToUpper();
-            if (gstin == "")
+            if (!Regex.IsMatch(gstin, "^[0-9]{2}[A-Z0-9]{10}[0-9A-Z]{3}$"))
                 return Invalid;
             if (fromStoredFirst)
             {
@@ -148,13 +149,13 @@ namespace EvraNia
         /// <summary>The service's answer, or null when no address is set or it does not answer.</summary>
         private static string AskService(string gstin)
         {
-            string url = EvraNia.Function.Function.Setting("GSTINServiceUrl", "");
+            string url = EvraNia.Function.Function.Setting("GstinSearchUrl", "");
             if (url == "")
                 return null;
             try
             {
                 using (WebClient wc = new WebClient())
-                    return wc.DownloadString(url + (url.IndexOf('?') < 0 ? "?" : "&") + "gstin=" + Uri.EscapeDataString(gstin));
+                    return wc.DownloadString(string.Format(url, Uri.EscapeDataString(gstin)));
             }
             catch (WebException)
             {

@@ -1,33 +1,29 @@
 namespace EvraNia.CommFunctions
 {
     /// <summary>
-    /// The soft ids of the maker's programs, as dataConnSQL takes them. The names come from the
-    /// callers; each id is the one the same procedures are run against elsewhere with a number:
-    /// the GST database (16: usp_gst_GSTR7/8_*, usp_gst_certificate, tbl_gst_ginfo), the common
-    /// data database (99: usp_Gst_GSTRetTrack) and the main database (0: usp_Mst_GetCodewiseclientRPT).
+    /// Software ids (soft ids) of the databases, as dataConnSQL and Function.GetDatabaseString
+    /// take them: 0 the main (office) database, 16 the GST database of a year, 99 the common
+    /// ProQsys database (state master, API logs, return filing master).
     /// </summary>
     public static class sSoftwares
     {
-        /// <summary>The main database (user, client and CMS masters).</summary>
+        public const int OfficeDB = 0;
+        public const int SOFT_GST = 16;
+        public const int SOFTWARE_GST = 16;
+        public const int SOFTWARE_ID_PRO_QSYS = 99;
+
+        /// <summary>The CMS masters (clients, users, mail lists) of the main database: the pages
+        /// run usp_Mst_GetCodewiseclientRPT on soft id 0.</summary>
         public const int SOFTWARE_CMS = 0;
 
-        /// <summary>The common data database of the main menu (return tracking, GSTIN masters).</summary>
+        /// <summary>The main menu's common data (return tracking: usp_Gst_GSTRetTrack runs on 99).</summary>
         public const int MainMenu = 99;
 
-        /// <summary>The GST software's database of a year.</summary>
-        public const int SOFTWARE_GST = 16;
+        /// <summary>The GSTR returns: the GST database.</summary>
+        public const int SftGSTR = 16;
 
-        public const int SOFT_GST = SOFTWARE_GST;
-
-        public const int SftGSTR = SOFTWARE_GST;
-
-        /// <summary>The GST TDS/TCS returns (GSTR-7/8) and certificates: kept in the GST database.</summary>
-        public const int SOFTWARE_ID_PRO_QSYS = SOFTWARE_GST;
-
-        /// <summary>The office's GST data (GSTR-8 TCS): kept in the GST database.</summary>
-        public const int OfficeDB = SOFTWARE_GST;
-
-        /// <summary>The billing software's GST registration details (tbl_gst_ginfo): kept in the GST database.</summary>
-        public const int BillingSWRetailV3 = SOFTWARE_GST;
+        /// <summary>The billing software's GST registration details (tbl_gst_ginfo of a year): kept
+        /// in the GST database.</summary>
+        public const int BillingSWRetailV3 = 16;
     }
 }
