@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using GstHandler;
+using GstHandler.Controller.EInvoice;
 using GstHandler.Controller.EWay;
 using Handler;
 using Xunit;
@@ -23,6 +24,29 @@ namespace Tests
             Assert.Contains("Supply Type is Mandetory.", errors);
             Assert.Contains("Document Number is Mandetory.", errors);
             Assert.DoesNotContain("subSupplyType is Invalid ...!!!", errors);
+        }
+
+        // Job: e-invoice with e-way bill: transport details by road need a valid vehicle number.
+        [Fact]
+        public void EInvoiceEway_RoadWithBadVehicleNumberIsRefused()
+        {
+            var eway = new EISchema.EwayDtls { Distance = 120, TransMode = "1", VehType = "R", VehNo = "12AB" };
+            List<string> errors = new EICommon().Eway_Validator(eway, "B2B");
+            Assert.Contains(errors, e => e.StartsWith("Invalid vehicle number."));
+            Assert.DoesNotContain(errors, e => e.Contains("Vehicle type is Mandetory"));
+
+            eway.VehNo = "MH12AB1234";
+            eway.TransMode = "1";
+            Assert.Empty(new EICommon().Eway_Validator(eway, "B2B"));
+        }
+
+        // Rule: mode "0" (Part-A only) needs the transporter id instead of vehicle details.
+        [Fact]
+        public void EInvoiceEway_PartAOnlyNeedsTransporterId()
+        {
+            var eway = new EISchema.EwayDtls { Distance = 10, TransMode = "0" };
+            List<string> errors = new EICommon().Eway_Validator(eway, "B2B");
+            Assert.Equal(new[] { "Transporter Id is Mandetory, for generate Part-A~Transport" }, errors);
         }
 
         // Job: GSTR returns are named by form and period: form 4 is CMP-08 from 2019-20 on, and

@@ -6,9 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 using EvraNia.CommFunctions;
-using GstReporting.ReportGenerator;
-using GstReporting.DataFormation;
-using GstReporting.HelperClass;
 using Handler;
 
 
