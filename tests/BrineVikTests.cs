@@ -113,5 +113,13 @@ namespace Tests
             }
             finally { portal.Close(); }
         }
+
+        // The signing page of a return file keeps the file type asked for (upper case) for its script.
+        [Fact]
+        public void FileGstrPage_KeepsFileTypeForSigning()
+        {
+            string html = Body(site.Get("/BrineVik/GSTApi_FileGSTR.aspx?file_type=gstr3b"));
+            Assert.Matches("id=\"hdnFType\"[^>]*value=\"GSTR3B\"|value=\"GSTR3B\"[^>]*id=\"hdnFType\"", html);
+        }
     }
 }
