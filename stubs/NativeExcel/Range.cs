@@ -28,8 +28,12 @@ namespace NativeExcel
         }
 
         private Styles Styles { get { return ws.Owner.Styles; } }
-        private bool WholeColumns { get { return r1 == 1 && r2 >= ws.MaxRow; } }
-        private bool WholeRows { get { return c1 == 1 && c2 >= ws.MaxColumn; } }
+        // A range reaching the sheet's last row/column (of an .xls sheet too, for ranges made
+        // before the workbook became .xlsx) stands for whole columns/rows.
+        private bool ToLastRow { get { return r2 >= Math.Min(65536, ws.MaxRow); } }
+        private bool ToLastColumn { get { return c2 >= Math.Min(256, ws.MaxColumn); } }
+        private bool WholeColumns { get { return r1 == 1 && ToLastRow; } }
+        private bool WholeRows { get { return c1 == 1 && ToLastColumn; } }
 
         // Addressing
 
@@ -116,6 +120,7 @@ namespace NativeExcel
 
         private ICell GetCell(int r, int c, bool create)
         {
+            if (create && (r > 65536 || c > 256)) ws.Owner.UpgradeToXlsx();
             IRow row = ws.Sheet.GetRow(r - 1);
             if (row == null)
             {
@@ -131,8 +136,8 @@ namespace NativeExcel
         /// used cells, so whole rows, columns and the whole sheet can be formatted.</summary>
         private void Bounds(out int lastRow, out int lastCol)
         {
-            lastRow = r2 >= ws.MaxRow ? Math.Max(r1, ws.LastRow) : r2;
-            lastCol = c2 >= ws.MaxColumn ? Math.Max(c1, ws.LastColumn) : c2;
+            lastRow = ToLastRow ? Math.Max(r1, ws.LastRow) : r2;
+            lastCol = ToLastColumn ? Math.Max(c1, ws.LastColumn) : c2;
         }
 
         private void ForEachCell(Action<ICell> action)
@@ -170,8 +175,24 @@ namespace NativeExcel
             }
         }
 
+        /// <summary>The cell's value; a formula's value is worked out afresh (formulas written
+        /// here have no stored result).</summary>
         internal static object CellValue(ICell cell)
         {
+            if (cell.CellType == CellType.Formula)
+            {
+                try
+                {
+                    CellValue v = cell.Sheet.Workbook.GetCreationHelper().CreateFormulaEvaluator().Evaluate(cell);
+                    if (v != null)
+                    {
+                        if (v.CellType == CellType.Numeric) return DateUtil.IsCellDateFormatted(cell) ? (object)DateUtil.GetJavaDate(v.NumberValue) : v.NumberValue;
+                        if (v.CellType == CellType.String) return v.StringValue;
+                        if (v.CellType == CellType.Boolean) return v.BooleanValue;
+                    }
+                }
+                catch (Exception) { }   // a function NPOI cannot work out: the stored result
+            }
             CellType type = cell.CellType == CellType.Formula ? cell.CachedFormulaResultType : cell.CellType;
             switch (type)
             {
@@ -265,7 +286,7 @@ namespace NativeExcel
             get { return ws.Sheet.GetColumnWidth(c1 - 1) / 256.0; }
             set
             {
-                int lastCol = c2 >= ws.MaxColumn ? c1 : c2;
+                int lastCol = ToLastColumn ? c1 : c2;
                 int width = (int)Math.Min(255 * 256, Math.Max(0, value * 256));
                 for (int c = c1; c <= lastCol; c++) ws.Sheet.SetColumnWidth(c - 1, width);
             }
@@ -280,7 +301,7 @@ namespace NativeExcel
             }
             set
             {
-                int lastRow = r2 >= ws.MaxRow ? r1 : r2;
+                int lastRow = ToLastRow ? r1 : r2;
                 for (int r = r1; r <= lastRow; r++)
                 {
                     IRow row = ws.Sheet.GetRow(r - 1) ?? ws.Sheet.CreateRow(r - 1);
@@ -302,12 +323,12 @@ namespace NativeExcel
             {
                 if (kind == Kind.Columns)
                 {
-                    int lastCol = c2 >= ws.MaxColumn ? c1 : c2;
+                    int lastCol = ToLastColumn ? c1 : c2;
                     for (int c = c1; c <= lastCol; c++) ws.Sheet.SetColumnHidden(c - 1, value);
                 }
                 else
                 {
-                    int lastRow = r2 >= ws.MaxRow ? r1 : r2;
+                    int lastRow = ToLastRow ? r1 : r2;
                     for (int r = r1; r <= lastRow; r++)
                     {
                         IRow row = ws.Sheet.GetRow(r - 1) ?? ws.Sheet.CreateRow(r - 1);
@@ -422,7 +443,11 @@ namespace NativeExcel
         /// so cells written later get it too.</summary>
         private void ChangeFont(Action<StyleSpec> change, Action<NPOI.SS.UserModel.IFont> whole)
         {
-            if (WholeRows && WholeColumns) whole(ws.Owner.Book.GetFontAt(0));
+            if (WholeRows && WholeColumns)
+            {
+                whole(ws.Owner.Book.GetFontAt(0));
+                Styles.Clear();   // formats read before the default font changed are stale
+            }
             ChangeStyle(change);
         }
 
@@ -745,6 +770,7 @@ namespace NativeExcel
                 }
                 table.Rows.Add(row);
             }
+            table.AcceptChanges();   // rows come unchanged: Delete() marks them until AcceptChanges
             return table;
         }
 

@@ -14,13 +14,13 @@ namespace NativeExcel
     internal sealed class Workbook : IWorkbook, IWorksheets
     {
         internal NPOI.SS.UserModel.IWorkbook Book;
-        private readonly Dictionary<ISheet, Worksheet> sheets = new Dictionary<ISheet, Worksheet>();
+        private readonly Dictionary<int, Worksheet> sheets = new Dictionary<int, Worksheet>();
         private readonly Styles styles;
 
-        internal Workbook(NPOI.SS.UserModel.IWorkbook book)
+        internal Workbook(NPOI.SS.UserModel.IWorkbook book, bool fresh)
         {
             Book = book;
-            styles = new Styles(this);
+            styles = new Styles(this, fresh);
         }
 
         internal Styles Styles { get { return styles; } }
@@ -60,11 +60,12 @@ namespace NativeExcel
         internal Worksheet Wrap(ISheet sheet)
         {
             if (sheet == null) return null;
+            int index = Book.GetSheetIndex(sheet);
             Worksheet ws;
-            if (!sheets.TryGetValue(sheet, out ws))
+            if (!sheets.TryGetValue(index, out ws))
             {
-                ws = new Worksheet(this, sheet);
-                sheets[sheet] = ws;
+                ws = new Worksheet(this, index);
+                sheets[index] = ws;
             }
             return ws;
         }
@@ -80,6 +81,15 @@ namespace NativeExcel
         {
             Book = Load(File.ReadAllBytes(file), Path.GetFileNameWithoutExtension(file));
             sheets.Clear();
+            styles.Clear();
+        }
+
+        /// <summary>An .xls workbook written past its 65536 rows or 256 columns becomes an .xlsx
+        /// one, as the callers save such big reports in that format.</summary>
+        internal void UpgradeToXlsx()
+        {
+            if (IsXlsx) return;
+            Book = ConvertTo(true);
             styles.Clear();
         }
 
@@ -145,6 +155,8 @@ namespace NativeExcel
             }
             bool xlsx = format == XlFileFormat.xlOpenXMLWorkbook;
             NPOI.SS.UserModel.IWorkbook target = xlsx == IsXlsx ? Book : ConvertTo(xlsx);
+            for (int i = 0; i < target.NumberOfSheets; i++)
+                target.GetSheetAt(i).ForceFormulaRecalculation = true;   // formulas written here have no cached result
             target.Write(stream, true);
             stream.Flush();
         }
@@ -153,7 +165,7 @@ namespace NativeExcel
         /// merges, column widths, row heights, hidden rows/columns, frozen panes.</summary>
         private NPOI.SS.UserModel.IWorkbook ConvertTo(bool xlsx)
         {
-            Workbook target = new Workbook(xlsx ? (NPOI.SS.UserModel.IWorkbook)new XSSFWorkbook() : new HSSFWorkbook());
+            Workbook target = new Workbook(xlsx ? (NPOI.SS.UserModel.IWorkbook)new XSSFWorkbook() : new HSSFWorkbook(), true);
             for (int i = 0; i < Book.NumberOfSheets; i++)
             {
                 ISheet src = Book.GetSheetAt(i);
