@@ -14,7 +14,7 @@ namespace GstReporting
         /// layout; any other value, null included, selects the appendix layout. If no auditor is
         /// found, every detail stays empty and the block still prints with blanks.
         /// </summary>
-        public void printVerification(string codeno,string forappendix)
+        public void printVerification(string codeno,string forappendix = "N")
         {
             int auditorid = 0;
             string sql = "";
