@@ -1,8 +1,10 @@
 using System;
+using RTFDoc;
 using System.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GstReporting;
+using RTFDoc;
 
 namespace GstReporting {
 public partial class GstPrinter
