@@ -9,6 +9,7 @@ using GstHandler;
 using Newtonsoft.Json.Linq;
 using System.Drawing;
 using NativeExcel;
+using HAlign = NativeExcel.XlHAlign;
 using ICSharpCode.SharpZipLib.Zip;
 
 public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
