@@ -701,7 +701,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
     /// </summary>
     private System.Data.DataSet GetDetailsGSTR9(string codeno, string Year)
     {
-        CommFunctions.dataConnSQL dtCon1 = new CommFunctions.dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(Year));
+        EvraNia.CommFunctions.dataConnSQL dtCon1 = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(Year));
 
         DataSet ds;
         // The parameter names are '~'-separated and matched by position to the values array. Keep

@@ -18,7 +18,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
     private DataTable GetData(int dbYear)
     {
         System.Data.DataTable oT = new System.Data.DataTable();
-        CommFunctions.dataConnSQL Conn = new CommFunctions.dataConnSQL(GSTExtLib.DB.ID, dbYear);
+        EvraNia.CommFunctions.dataConnSQL Conn = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, dbYear);
         oT = Conn.FillDataset("usp_gst_TurnOver_compositiondealer", "@crore~@assYear", new object[] { "n", dbYear }).Tables[0];
 
         return oT;
@@ -166,7 +166,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
             int yr = int.Parse(QueryParams["year"]);
             int month = int.Parse(QueryParams["period"]);
-            CommFunctions.dataConnSQL Conn = new CommFunctions.dataConnSQL(GSTExtLib.DB.ID, yr);
+            EvraNia.CommFunctions.dataConnSQL Conn = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, yr);
             // The filter parameter is read with no null check. If it is missing, the exception is
             // caught below and the method returns null instead of a DataSet.
             dsData = Conn.FillDataset("usp_Gst_GSTR2A_Reconciliation_Summary_Recordwise", "@action~@codeno~@nature~@period~@report~@type~@ctin~@cname~@pos~@filter", new object[] { "period", sCodeNo, nature, month, 1, stype, ctin, cname, pos, QueryParams["filter"].ToString() });
@@ -232,7 +232,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             int month = int.Parse(QueryParams["period"]);
             string consiflag = "0";
             if (QueryParams["consiflag"] != null) consiflag = QueryParams["consiflag"].ToString();
-            CommFunctions.dataConnSQL Conn = new CommFunctions.dataConnSQL(GSTExtLib.DB.ID, yr);
+            EvraNia.CommFunctions.dataConnSQL Conn = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, yr);
 
             int periodFrom = 0;
             int periodTo = 0;

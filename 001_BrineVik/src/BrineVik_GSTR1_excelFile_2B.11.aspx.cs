@@ -34,7 +34,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         int xlColIndex = Convert.ToChar("C");
 
         DataSet ds = new DataSet();
-        CommFunctions.dataConnSQL dtCount = new CommFunctions.dataConnSQL(GSTExtLib.DB.ID, iFY);
+        EvraNia.CommFunctions.dataConnSQL dtCount = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, iFY);
         // Tables[0] holds the monthly totals keyed by id, and Tables[1] holds the per-date counts
         // with their target column index.
         ds = dtCount.FillDataset("usp_Gst_GSTR2B_Reconciliation_Report", "@type~@codeno", "cross_match", sCodeNo);

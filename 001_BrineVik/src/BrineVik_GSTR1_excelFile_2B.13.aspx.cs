@@ -188,7 +188,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
     private DataTable get_suppdetail()
     {
         int year = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
-        CommFunctions.dataConnSQL dc = new CommFunctions.dataConnSQL(DB.ID, year);
+        EvraNia.CommFunctions.dataConnSQL dc = new EvraNia.CommFunctions.dataConnSQL(DB.ID, year);
 
 
         String strqry;

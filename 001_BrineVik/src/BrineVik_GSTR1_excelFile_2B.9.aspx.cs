@@ -398,7 +398,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             }
 
             DataSet dd = new DataSet();
-            CommFunctions.dataConnSQL clscon = new CommFunctions.dataConnSQL(DB.ID, lcnoval);
+            EvraNia.CommFunctions.dataConnSQL clscon = new EvraNia.CommFunctions.dataConnSQL(DB.ID, lcnoval);
             // Parameter names are split on "~" and paired by position with the value array, so
             // both lists must stay in the same order.
             dd = clscon.FillDataset(spnm, "@action~@codeno~@period~@filter~@copy", new object[] { "period", sCodeNo, iperiod, filter, QueryParams["ccopy"].ToString() });
@@ -428,7 +428,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             int lcnoval = Int32.Parse(QueryParams["year"]);
             int iperiod = Int32.Parse(QueryParams["period"]);
 
-            CommFunctions.dataConnSQL clscon = new CommFunctions.dataConnSQL(DB.ID, lcnoval);
+            EvraNia.CommFunctions.dataConnSQL clscon = new EvraNia.CommFunctions.dataConnSQL(DB.ID, lcnoval);
             // Reads the copy flag from "copyEE", whereas the overload above reads "ccopy".
             ds = clscon.FillDataset("usp_Gst_GSTR2B_Reconciliation_Summary", "@action~@codeno~@period~@copy", new object[] { "period", sCodeNo, iperiod, QueryParams["copyEE"].ToString() });
             ds.DataSetName = "Resultset";

@@ -595,7 +595,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 
                 #endregion Zip Option
 
-                CoMailer.MailUtil mutl = new EvraNia.CoMailer.MailUtil(this.sCodeNo);
+                EvraNia.CoMailer.MailUtil mutl = new EvraNia.CoMailer.MailUtil(this.sCodeNo);
                 mutl.Subject = getCompname(sCodeNo) + " : Please find GSTR4A Reconciliation Summary Partywise";
                 mutl.Header = "Dear Sir/Madam,";
                 string strbody = " Please Check " + filtlbl + " " + fy;
