@@ -39,22 +39,6 @@ namespace EvraNia.Function
             return dt.Rows.Count == 0 ? "" : Convert.ToString(dt.Rows[0][0]).Trim();
         }
 
-        /// <summary>
-        /// The auditor (firm) row of the id among those usp_Mst_AuditorInfo lists in the main
-        /// database (Name, FirmType, Place, RoadStreet, Address, city, state, pin, ...); null when
-        /// there is none.
-        /// </summary>
-        public DataRow getAuditorInfo(int auditorId)
-        {
-            DataSet ds = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("usp_Mst_AuditorInfo");
-            if (ds.Tables.Count == 0)
-                return null;
-            foreach (DataRow dr in ds.Tables[0].Rows)
-                if (Convert.ToString(dr["AuditorId"]).Trim() == auditorId.ToString())
-                    return dr;
-            return null;
-        }
-
         /// <summary>The state code for a state name ("" when unknown).</summary>
         public string GetStateCodeByName(string stateName)
         {
