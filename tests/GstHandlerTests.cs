@@ -96,6 +96,33 @@ namespace Tests
             Assert.Equal(3, doc.Split(new[] { "\\row" }, System.StringSplitOptions.None).Length - 1);
         }
 
+        // Job: reports are exported as Excel: title line, heading row, then the rows; a period
+        // column shows the month and a decimal column a number.
+        [Fact]
+        public void Report_ExcelExportWritesTitleHeadingAndRows()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("gstin");
+            dt.Columns.Add("period");
+            dt.Columns.Add("amt");
+            dt.Rows.Add("27AAAPL1234C1ZV", "5", "1250.50");
+
+            var xl = new ExcelWork();
+            var sheet = new ExSheet { Name = "WorkBook", Title = new[] { "GSTR-2X Record List" }, Table = dt };
+            sheet.Column.Add(new ExSheetColumn(20, "GSTIN", "gstin", "string"));
+            sheet.Column.Add(new ExSheetColumn(10, "Period", "period", "mon"));
+            sheet.Column.Add(new ExSheetColumn(20, "Amount", "amt", "decimal"));
+            xl.Sheet(sheet);
+
+            var ms = new System.IO.MemoryStream(System.Convert.FromBase64String(xl.toBase64()));
+            var ws = NativeExcel.Factory.OpenWorkbook(ms).Worksheets[1];
+            Assert.Equal("WorkBook", ws.Name);
+            Assert.Equal("GSTR-2X Record List", ws.Cells["A1"].Value.ToString());
+            Assert.Equal("Amount", ws.Cells["C3"].Value.ToString());
+            Assert.Equal("May", ws.Cells["B4"].Value.ToString());
+            Assert.Equal(1250.5, System.Convert.ToDouble(ws.Cells["C4"].Value));
+        }
+
         // Job: the ICEGATE page hands the browser helper a script of portal steps, one search
         // per month, each posting its figures back to the service.
         [Fact]
