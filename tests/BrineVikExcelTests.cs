@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
@@ -25,6 +26,74 @@ namespace Tests
             XElement ledger = xml.Descendants("LEDGER").Single();
             Assert.Equal("Round Off", (string)ledger.Attribute("NAME"));
             Assert.Equal("Duties & Taxes", ledger.Element("PARENT").Value);
+        }
+
+        // GSTR-2B reconciliation download (new layout): the sheet of a table id is named after
+        // it, titled from the table list, and holds one line per invoice of each supplier, the
+        // firm's records beside the portal's.
+        [Fact]
+        public void Gstr2BDetailSheetListsInvoicesOfEachSupplier()
+        {
+            var page = new BrineVik_GSTR1_excelFile5();
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(BrineVik_GSTR1_excelFile5).GetField("QueryParams", flags).SetValue(page,
+                new System.Collections.Specialized.NameValueCollection { { "year", "2023" } });
+            var states = new DataTable();
+            states.Columns.Add("statecodenum");
+            states.Columns.Add("Statename");
+            states.Rows.Add("27", "Maharashtra");
+            typeof(BrineVik_GSTR1_excelFile5).GetField("tblStateList", flags).SetValue(page, states);
+
+            var dtmain = new DataTable();
+            foreach (var c in new[] { "id", "srno", "obser", "particular" }) dtmain.Columns.Add(c);
+            dtmain.Rows.Add("B2B", "3", "", "B2B Invoices");
+            var ds = new DataSet();
+            var parties = ds.Tables.Add();
+            parties.Columns.Add("ctin");
+            parties.Rows.Add("27AAACA1234A1Z5");
+            var inv = ds.Tables.Add();
+            foreach (var c in new[] { "ctin", "cname", "swperiod", "period", "source_year", "inum", "pos", "idt", "val", "txval",
+                "iamt", "camt", "samt", "csamt", "CFS", "rchrg", "remark", "matchlevel_desc", "year",
+                "swperiodGSTN", "source_yearGSTN", "inumGSTN", "posGSTN", "idtGSTN", "valGSTN", "txvalGSTN", "iamtGSTN",
+                "camtGSTN", "samtGSTN", "csamtGSTN", "fldtr1GSTN", "cfs3BGSTN", "rchrgGSTN", "remarkGSTN", "matchlevel_descGSTN" })
+                inv.Columns.Add(c);
+            DataRow r = inv.NewRow();
+            foreach (DataColumn c in inv.Columns) r[c] = "";
+            r["ctin"] = "27AAACA1234A1Z5"; r["cname"] = "Acme Traders"; r["swperiod"] = "4"; r["period"] = "4";
+            r["source_year"] = "2023"; r["inum"] = "INV-1"; r["pos"] = "27"; r["idt"] = "2023-04-05";
+            r["val"] = "118"; r["txval"] = "100"; r["camt"] = "9"; r["samt"] = "9"; r["iamt"] = "0"; r["csamt"] = "0";
+            r["swperiodGSTN"] = "4"; r["source_yearGSTN"] = "2023"; r["inumGSTN"] = "INV-1"; r["posGSTN"] = "27";
+            r["idtGSTN"] = "2023-04-05"; r["valGSTN"] = "118"; r["txvalGSTN"] = "100"; r["camtGSTN"] = "9"; r["samtGSTN"] = "9";
+            r["iamtGSTN"] = "0"; r["csamtGSTN"] = "0";
+            inv.Rows.Add(r);
+            ds.Tables.Add();
+
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            int sheetno = 0;
+            object[] args = { book, sheetno, "B2B", ds, dtmain };
+            typeof(BrineVik_GSTR1_excelFile5).GetMethod("print_GSTR2BNewLayout_Detail_p23", flags).Invoke(page, args);
+
+            NativeExcel.IWorksheet sheet = book.Worksheets[(int)args[1]];
+            Assert.Equal("B2B INVOICE", sheet.Name);
+            Assert.Equal("3 B2B Invoices", sheet.Cells["A1"].Value.ToString());
+            var texts = new System.Collections.Generic.List<string>();
+            for (int row = 1; row <= 10; row++)
+                for (int col = 1; col <= 10; col++)
+                    texts.Add(Convert.ToString(sheet.Cells[row, col].Value));
+            Assert.Contains("Acme Traders", texts);
+            Assert.Contains("INV-1", texts);
+            Assert.Contains("Apr,2023", texts);
+            Assert.Contains("Maharashtra", texts);
+        }
+
+        // Invoice print: the grand total is written out in words, in lakhs and crores, upper case,
+        // whole rupees ending at RUPEE and paise after it.
+        [Fact]
+        public void InvoiceGrandTotalInWords()
+        {
+            var template = new TempleteCommon();
+            Assert.Equal("ONE LAKH FIVE THOUSAND  RUPEE ", template.RupeeInWords(105000m));
+            Assert.Equal("ONE THOUSAND ONE HUNDRED EIGHTY  RUPEE AND FIFTY PAISA", template.RupeeInWords(1180.50m));
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using GSTExtLib;
+using EvraNia.CommFunctions;
 
 
 public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page

@@ -21,6 +21,7 @@ using Newtonsoft.Json.Linq;
 using NativeExcel;
 using System.Web.Services;
 using GSTExtLib;
+using EvraNia.CommFunctions;
 
 
 

@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using System.Web.SessionState;
 using GSTREFiling;
 using EvraNia;
+using EvraNia.CommFunctions;
 
 
 

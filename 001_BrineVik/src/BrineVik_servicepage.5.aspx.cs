@@ -15,6 +15,7 @@ using GSTExtLib;
 using EvraNia.Function;
 using ImportExportLibrary;
 using NativeExcel;
+using EvraNia.CommFunctions;
 
 
 public partial class BrineVik_servicepage : System.Web.UI.Page
