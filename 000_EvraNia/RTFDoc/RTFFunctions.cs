@@ -39,17 +39,20 @@ namespace RTFDoc
         /// switch on bold, italic, underline or strike for the next text only; "\+n" sets font
         /// size n for the next text, after which the size goes back to 8. Any other value is the
         /// text of the next cell; an empty value is an empty cell and turns bold off.
+        /// Returns the number of cells written (some callers discard it as `_ = PrintInTable(...)`).
         /// </summary>
-        public void PrintInTable(ref RTF mrtf, params object[] items)
+        public int PrintInTable(ref RTF mrtf, params object[] items)
         {
-            Print(mrtf, items);
+            int cells = Print(mrtf, items);
             mrtf.MoveNextRow();
+            return cells;
         }
 
-        public void PrintInTable(ref RtfDocument mrtf, params object[] items)
+        public int PrintInTable(ref RtfDocument mrtf, params object[] items)
         {
-            Print(mrtf, items);
+            int cells = Print(mrtf, items);
             mrtf.MoveNextRow();
+            return cells;
         }
 
         /// <summary>The same cell writing as PrintInTable, staying on the row: the caller ends it
@@ -64,8 +67,9 @@ namespace RTFDoc
             Print(mrtf, items);
         }
 
-        private static void Print(RTF mRtf, object[] paramVal)
+        private static int Print(RTF mRtf, object[] paramVal)
         {
+            int cells = 0;
             string fonsiz = "8";
             byte bfonsiz = 0;
             bool bBold = false, bItalic = false, bUline = false, bLine = false, bfs = false;
@@ -77,6 +81,7 @@ namespace RTFDoc
                     bBold = false;
                     mRtf.FontBold(ref bBold);
                     mRtf.TypeTableText(ref p);
+                    cells++;
                     continue;
                 }
                 switch (p)
@@ -105,6 +110,7 @@ namespace RTFDoc
                             break;
                         }
                         mRtf.TypeTableText(ref p);
+                        cells++;
                         if (bBold) { bBold = false; mRtf.FontBold(ref bBold); }
                         if (bItalic) { bItalic = false; mRtf.FontItalic(ref bItalic); }
                         if (bUline) { bUline = false; mRtf.FontUnderline(ref bUline); }
@@ -113,6 +119,7 @@ namespace RTFDoc
                         break;
                 }
             }
+            return cells;
         }
     }
 }

@@ -132,7 +132,7 @@ namespace GstReporting
         /// the base class, which exposes the data used below.
         /// </summary>
         public ClsGSTR2(DataSet ds, int year, string period)
-            : base(ds, GstReporting.ClientDetails.GSTRTYPE.GSTR2)
+            : base(ds, 2)
         {
             iyear = year;
             sPeriod = period;

@@ -739,7 +739,7 @@ namespace GstReporting
                     // name.
                     if (ex.Message.Contains("Received an invalid column length from the bcp client for colid"))
                     {
-                        throw new Exception(new Import_comman().getBcpcolname(ex, myBulkCopy), ex);
+                        throw new Exception(new GSTRJson.Import_comman().getBcpcolname(ex, myBulkCopy), ex);
                     }
                     else
                     {
@@ -814,7 +814,7 @@ namespace GstReporting
                 {
                     if (ex.Message.Contains("Received an invalid column length from the bcp client for colid"))
                     {
-                        throw new Exception(new Import_comman().getBcpcolname(ex, myBulkCopy), ex);
+                        throw new Exception(new GSTRJson.Import_comman().getBcpcolname(ex, myBulkCopy), ex);
                     }
                     else
                     {

@@ -12,6 +12,9 @@ namespace GstReporting
         protected DataSet Rpt;
         protected string B2bTableName;
         protected string FilePath;
+        // The supplier's state code (the first two digits of the GSTIN), set by the report and
+        // compared with each place of supply to split inter- from intra-state tax.
+        protected string SupStateCode;
 
         public GSTRRpt()
         {

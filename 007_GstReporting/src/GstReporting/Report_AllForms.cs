@@ -516,9 +516,9 @@ namespace GstReporting
             objRtf.FontBold(ref bFalse);
 
             bool IsTaxAnnex3 = false;
-            // SetData_AnnexureB reports through IsTaxAnnex3 whether a table is still open. The
+            // SetData_AnnexurA reports through IsTaxAnnex3 whether a table is still open. The
             // table is closed only in that case.
-            SetData_AnnexureB(ds, dtmain, ref IsTaxAnnex3);
+            SetData_AnnexurA(ds, dtmain, ref IsTaxAnnex3);
             if (IsTaxAnnex3)
             { objRtf.EndTable(); IsTaxAnnex3 = false; }
 

@@ -25,6 +25,13 @@ namespace GstReporting
             return CloseRTFweb(ref rtf);
         }
 
+        /// <summary>FormatAmount with zero and empty amounts printed as "" (the form the
+        /// GSTR-10 printer of Report_AllForms calls it in).</summary>
+        public string FormatAmount(object oValue, bool _DecAmt)
+        {
+            return FormatAmount(oValue, _DecAmt, "");
+        }
+
         /// <summary>The rupee sign as RTF text, for RTF.WriteRawText.</summary>
         public static string GetRupeeSign()
         {
