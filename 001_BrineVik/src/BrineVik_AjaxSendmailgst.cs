@@ -75,7 +75,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (Session["GstCodeNo"] != null)
             code = Session["GstCodeNo"].ToString();
 
-        Function.Function objfunc = new Function.Function();
+        EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
         Database db = objfunc.GetDatabaseConnection(99, 0);
         DbCommand dbCmd;
         dbCmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");
@@ -126,7 +126,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (Session["GstCodeNo"] != null)
             code = Session["GstCodeNo"].ToString();
 
-        Function.Function objfunc = new Function.Function();
+        EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
         Database db = objfunc.GetDatabaseConnection(99, 0);
         DbCommand dbCmd;
         dbCmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");
@@ -226,7 +226,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     /// </summary>
     private void SaveFileDetail(string codeno, int AssYear, string FileNm, byte[] CmpLogo)
     {
-        Function.Function objfunc = new Function.Function();
+        EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
         Database db;
         db = objfunc.GetDatabaseConnection(99, 0);
         DbCommand dbCmd;
@@ -666,7 +666,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         {
             intreportType = tmpType + 1;
         }
-        Function.Function function = new Function.Function();
+        EvraNia.Function.Function function = new EvraNia.Function.Function();
         Database database = function.GetDatabaseConnection(16, AssYear);
         DbCommand storedProcCommand = database.GetStoredProcCommand("usp_gst_Report_others");
         database.AddInParameter(storedProcCommand, "@qrytype", DbType.String, qrytype);
@@ -737,7 +737,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     {
         int AssYear = System.Convert.ToInt32(formData["AssYear"]);
         int templateid = System.Convert.ToInt32(formData["templateid"]);
-        Function.Function function = new Function.Function();
+        EvraNia.Function.Function function = new EvraNia.Function.Function();
         Database database = function.GetDatabaseConnection(16, AssYear);
         DbCommand storedProcCommand = database.GetStoredProcCommand("usp_gst_AuditCheckList");
         database.AddInParameter(storedProcCommand, "@QryType", DbType.Int16, 4);
@@ -755,7 +755,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     {
         int AssYear = System.Convert.ToInt32(formData["AssYear"]);
         int templateid = System.Convert.ToInt32(formData["templateid"]);
-        Function.Function function = new Function.Function();
+        EvraNia.Function.Function function = new EvraNia.Function.Function();
         Database database = function.GetDatabaseConnection(16, AssYear);
         DbCommand storedProcCommand = database.GetStoredProcCommand("usp_gst_AuditCheckList");
         database.AddInParameter(storedProcCommand, "@QryType", DbType.Int16, 1);
@@ -878,7 +878,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
 
         #region "GET GST Dbase  User Detail  "
-        Function.Function objfunc = new Function.Function();
+        EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
         Database dbUser;
         dbUser = objfunc.GetDatabaseConnection(GSTExtLib.DB.ID, AssYear);
         DbCommand dbCmd;
@@ -906,7 +906,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         DataTable tblgInfo = dsUser.Tables[0].Copy();
         tblgInfo.TableName = "tblgInfo";
 
-        DataTable tblAddr = new Function.Function().GetClientMultiAdd(codeno).Copy();
+        DataTable tblAddr = new EvraNia.Function.Function().GetClientMultiAdd(codeno).Copy();
         tblAddr.TableName = "pmadd";
         tblAddr.Columns.Add("AddressId_Type");
         for (int I = 0; I < tblAddr.Rows.Count; I++)
@@ -1031,7 +1031,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     {
         var codeno = Session["GstCodeNo"].ToString();
         int AssYear = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
-        Function.Function objfunc = new Function.Function();
+        EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
         Database db;
         db = objfunc.GetDatabaseConnection(DB.ID, AssYear);
         DbCommand sqlCmd = db.GetSqlStringCommand("select * from tbl_gst_SuppliersDtl where codeno = @codeno and is_deleted = 0");
@@ -1046,7 +1046,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     {
         var codeno = Session["GstCodeNo"].ToString();
         int AssYear = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
-        var fnobj = new Function.Function();
+        var fnobj = new EvraNia.Function.Function();
         var db = fnobj.GetDatabaseConnection(DB.ID, AssYear);
         DbCommand sqlCmd = db.GetSqlStringCommand("select isnull(tradename,'') tradename  from tbl_gst_ginfo where codeno = @codeno ");
         db.AddInParameter(sqlCmd, "@codeno", DbType.String, codeno);

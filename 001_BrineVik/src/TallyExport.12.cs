@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using System.IO;
+using GstReporting;
 
 public partial class TallyExport
 {

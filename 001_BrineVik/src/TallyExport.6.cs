@@ -31,6 +31,7 @@ using System.Security.Cryptography;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
 using Excel=Microsoft.Office.Interop.Excel;
+using GstReporting;
 /// <summary>
 /// Summary description for TallyExport
 /// </summary>

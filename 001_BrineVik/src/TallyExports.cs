@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using System.IO;
+using GstReporting;
 
 public partial class TallyExport
 {
