@@ -95,5 +95,43 @@ namespace Tests
             Assert.Equal("ONE LAKH FIVE THOUSAND  RUPEE ", template.RupeeInWords(105000m));
             Assert.Equal("ONE THOUSAND ONE HUNDRED EIGHTY  RUPEE AND FIFTY PAISA", template.RupeeInWords(1180.50m));
         }
+
+        // GSTR-3B against GSTR-1 comparison download: a period's block heads the month and lists
+        // the outward supplies as filed in GSTR-3B and as per GSTR-1, tax by tax.
+        [Fact]
+        public void Gstr3BComparisonBlockListsOutwardSuppliesOfThePeriod()
+        {
+            var page = new BrineVik_GSTR1_excelFile2();
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(BrineVik_GSTR1_excelFile2).GetField("QueryStrings", flags).SetValue(page,
+                new System.Collections.Specialized.NameValueCollection { { "suppy_typ", "out" } });
+            var dtl = new DataTable();
+            foreach (var c in new[] { "period", "src", "id", "descrip", "tot_txval", "igst", "cgst", "sgst", "cess" }) dtl.Columns.Add(c);
+            dtl.Columns["period"].DataType = typeof(int);
+            dtl.Rows.Add(4, "1_3bsw", "1", "Taxable outward supplies", "1000", "0", "90", "90", "0");
+            dtl.Rows.Add(4, "2_g1autocal", "1", "B2B invoices", "1000", "0", "90", "90", "0");
+            dtl.Rows.Add(5, "1_3bsw", "1", "May supplies", "5", "0", "0", "0", "0");
+            var rmk = new DataTable();
+            foreach (var c in new[] { "period", "mst_id", "remark" }) rmk.Columns.Add(c);
+            rmk.Columns["period"].DataType = typeof(int);
+
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            book.Worksheets.Add();
+            object[] args = { 2023, 4, "monthly", 1, dtl, rmk, book, 0 };
+            typeof(BrineVik_GSTR1_excelFile2).GetMethod("Print_G3B_SW_Compr_G1_Yr", flags).Invoke(page, args);
+
+            NativeExcel.IWorksheet sheet = book.Worksheets[1];
+            var texts = new System.Collections.Generic.List<string>();
+            for (int row = 1; row <= (int)args[7]; row++)
+                for (int col = 1; col <= 7; col++)
+                    texts.Add(Convert.ToString(sheet.Cells[row, col].Value));
+            var shown = texts.Where(t => t != "").ToList();
+            Assert.Equal("April", shown[0]);
+            Assert.Contains("Taxable outward supplies", shown);
+            Assert.Contains("B2B invoices", shown);
+            Assert.DoesNotContain("May supplies", shown);
+            // GST total of the 3B line: IGST 0 + CGST 90 + SGST 90 + cess 0.
+            Assert.Equal("180", shown[shown.IndexOf("Taxable outward supplies") + 6]);
+        }
     }
 }
