@@ -151,8 +151,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                     if (dt45.Rows.Count > 15000 || dt55.Rows.Count > 15000)
                     {
                         printxlsxFormat = true;
-                        DataSet ds = print_GSTR_2B_Recon_recordwiseDetailsxlsx(1, "b2b", dsxx);
-                        DataSet ds5 =  print_GSTR_2B_Recon_recordwiseDetailsNotexlsx(2, "cdn", dsxx2);
+                        DataTable ds = print_GSTR_2B_Recon_recordwiseDetailsxlsx(1, "b2b", dsxx);
+                        DataTable ds5 =  print_GSTR_2B_Recon_recordwiseDetailsNotexlsx(2, "cdn", dsxx2);
 
                         print_xlaxFormat(ds, ds5);
                     }
