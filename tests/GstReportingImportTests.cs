@@ -73,5 +73,33 @@ namespace Tests
             Assert.Contains("250000", text);
             Assert.Contains("Brine Traders", text);
         }
+            /// <summary>
+        /// GSTR-9C export (the reconciliation statement page's Excel download): the basic details
+        /// go to sheet Part-I and the table 5 rows of part 2 to sheet Part-II, values as numbers.
+        /// </summary>
+        [Fact]
+        public void Gstr9cExcelExportWritesBasicDetailsAndTable5()
+        {
+            DataSet ds = new DataSet();
+            DataTable info = ds.Tables.Add("gstr9cpdf");
+            foreach (string c in new[] { "GSTIN", "LegalNamePAN", "TradeName" }) info.Columns.Add(c);
+            info.Rows.Add("27AAACB1234C1Z5", "Brine Traders", "Brine");
+            DataTable data = ds.Tables.Add("gstr9cdata");
+            foreach (string c in new[] { "part", "mst_id", "act_name", "liable_to_audit", "snoalfa", "descrip", "shign", "val", "reason" })
+                data.Columns.Add(c);
+            data.Columns["part"].DataType = typeof(int);
+            data.Rows.Add(1, "4", "Companies Act, 2013", "Y", "", "", "", "", "");
+            data.Rows.Add(2, "5", "", "", "A", "Turnover (including exports) as per audited financial statements", "", "125000.50", "");
+
+            NativeExcel.IWorkbook book = new GstReporting.ClsGSTR9C().ExcelExpGstr9CData(ds, 2019);
+
+            NativeExcel.IWorksheet part1 = book.Worksheets["Part-I"];
+            Assert.Equal("Basic Details", part1.Cells["A1"].Value.ToString());
+            Assert.Equal("27AAACB1234C1Z5", part1.Cells["F4"].Value.ToString());
+            Assert.Equal("Companies Act, 2013", part1.Cells["F7"].Value.ToString());
+            NativeExcel.IWorksheet part2 = book.Worksheets["Part-II"];
+            Assert.Equal("A", part2.Cells["A4"].Value.ToString());
+            Assert.Equal(125000.50m, Convert.ToDecimal(part2.Cells["Q4"].Value));
+        }
     }
 }
