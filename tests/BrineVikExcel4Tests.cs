@@ -1,0 +1,47 @@
+using System.Reflection;
+using Xunit;
+
+namespace Tests
+{
+    public class BrineVikExcel4Tests
+    {
+        static object Call(object page, string name, params object[] args)
+        {
+            return page.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(page, args);
+        }
+
+        // GSTR-4A party-wise reconciliation: each line's Status column names the side it is missing
+        // from (the page reconciles inward supplies unless told otherwise), note lines show their
+        // type, and the match level says what agreed.
+        [Fact]
+        public void Gstr4APartywiseLineStatus()
+        {
+            var page = new BrineVik_GSTR1_excelFile4();
+            Assert.Equal("Partly Mat", Call(page, "GetStatusF", "Modify", 1, 1));
+            Assert.Equal("Not in 4A", Call(page, "GetStatusF", "", 0, 1));
+            Assert.Equal("Credit", Call(page, "GetDebitCredit", "c"));
+            Assert.Equal("Inv No, Taxable Value & Tax", Call(page, "fnMatchLevelText", "1A"));
+        }
+
+        // Rate-wise GSTR-3B/books comparison: a month's figures go to its sheet (the financial
+        // year's months from sheet 2; 2017-18 starts in July) and a rate to its row.
+        [Fact]
+        public void RatewiseComparisonSheetAndRow()
+        {
+            var page = new BrineVik_GSTR1_excelFile4();
+            Assert.Equal(2, Call(page, "getSheetnoRatewise", "07", 2017));
+            Assert.Equal(13, Call(page, "getSheetnoRatewise", "3", 2019));
+            Assert.Equal(11, Call(page, "getRownoRatewise", 18m, "B2B"));
+        }
+
+        // GSTR-9 annual return workbook: the source of each total and the period labels.
+        [Fact]
+        public void Gstr9TotalsSourceAndPeriod()
+        {
+            var page = new BrineVik_GSTR1_excelFile4();
+            Assert.Equal("Feeded in GSTR-9", Call(page, "get_TotalAsPer", "DB"));
+            Assert.Equal("Apr,2019", Call(page, "getMonthYearL2", "042019"));
+            Assert.Equal("January ,2020", Call(page, "getPeriodQRMP_selfAss", 2019, "02", 1));
+        }
+    }
+}
