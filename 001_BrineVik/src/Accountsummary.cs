@@ -40,7 +40,7 @@ public class AccountSummary
         summary = null;
         constraintSuccess = null;
 
-        string summaryJSON = GetSavedSummary(_codeNo, _finyear, _period, ClientMaster.BranchId, FormType.GSTR3);
+        string summaryJSON = GetSavedSummary(_codeNo, _finyear, _period, ClientMaster.BranchId, FormType.FORM3);
         if (summaryJSON != null)
         {
             summary = JsonConvert.DeserializeObject<Dictionary<string, decimal>>(summaryJSON);
@@ -179,7 +179,7 @@ public class AccountSummary
         };
         string json = JsonConvert.SerializeObject(summary, settings);
         // The result is saved so that later calls for the same period take the cached path.
-        Update(_codeNo, _finyear, _period, ClientMaster.BranchId, FormType.GSTR3, json);
+        Update(_codeNo, _finyear, _period, ClientMaster.BranchId, FormType.FORM3, json);
     }
 
     /// <summary>

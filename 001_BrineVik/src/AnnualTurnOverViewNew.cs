@@ -13,6 +13,7 @@ using Newtonsoft.Json.Linq;
 using EvraNia.Function;
 using GSTRJson;
 using System.Security.Cryptography;
+using EvraNia.CommFunctions;
 
 public class AnnualTurnOverViewNew : IHttpHandler, System.Web.SessionState.IReadOnlySessionState, System.Web.SessionState.IRequiresSessionState
 {

@@ -66,7 +66,7 @@ public partial class BrineVik_EWDashboard : System.Web.UI.Page
             DataSet ds = objEWInfo.GetInfo();
             DataTable reg = objEWInfo.GetSummary();
             if (isfrist == 1) objEWInfo.FristLoad(period);
-            DataSet stateDs = new GstHandler.GstComFun().GetGstStateList();
+            DataSet stateDs = new GstComFun().GetGstStateList();
             ds.Tables.Add(reg.Copy());
             ds.Tables.Add(stateDs.Tables[0].Copy());
 
@@ -110,7 +110,7 @@ public partial class BrineVik_EWDashboard : System.Web.UI.Page
     private void print_ListofclientRTF()
     {
         string retval = "";
-        GstPrintReport objclsgstprint = new GstPrintReport();
+        GstReporting.GstPrintReport objclsgstprint = new GstReporting.GstPrintReport();
         Int16 srtType = Convert.ToInt16(nvc["sort1"]);
 
         int finyear = Convert.ToInt16(nvc["AssYear"]);

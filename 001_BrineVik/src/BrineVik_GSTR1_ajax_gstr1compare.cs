@@ -10,6 +10,7 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
 using System.Web.Services;
+using EvraNia.CommFunctions;
 
 public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {

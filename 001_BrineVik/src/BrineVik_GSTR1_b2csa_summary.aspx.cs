@@ -6,6 +6,7 @@ using System;
 using System.Collections.Specialized;
 using System.Data;
 using System.Web;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_GSTR1_b2csa_summary : System.Web.UI.Page, System.Web.SessionState.IReadOnlySessionState, System.Web.SessionState.IRequiresSessionState
 {

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using GSTRJson;
 using GSTExtLib;
 using EvraNia.Function;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_GSTR1_sales_history : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {

@@ -175,7 +175,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         serializerSetting.NullValueHandling = NullValueHandling.Include;
         String summaryJSON = JsonConvert.SerializeObject(summary, serializerSetting);
 
-        AccountSummary.Update(codeNo, Year, Period, ClientMaster.BranchId, FormType.GSTR3, summaryJSON);
+        AccountSummary.Update(codeNo, Year, Period, ClientMaster.BranchId, FormType.FORM3, summaryJSON);
 
         string dispText = string.Empty;
         ImportExportHandler ieh = new ImportExportHandler(codeNo, Year, Period);

@@ -124,7 +124,7 @@ public class Gst_DocRequest : System.Web.UI.Page, System.Web.SessionState.IRequi
                             RequestResponse rr = new RequestResponse();
                             url = rr.GenerateRequestFormUrl(CMSSettings.CmsUserId, Convert.ToInt32(year), Code, respFile);
 
-                            CoMailer.MailManagement mm = new CoMailer.MailManagement();
+                            MailManagement mm = new MailManagement();
                             string MailID = q["MailId"];
                             mm.MailToAddress = MailID;
                             mm.MailSubject = "Requirements for GST Enrollment";
@@ -289,7 +289,7 @@ public class Gst_DocRequest : System.Web.UI.Page, System.Web.SessionState.IRequi
 
                 }
                 resFileContent = resFileContent + ";" + filesInfoContent;
-                CoMailer.MailManagement mm = new CoMailer.MailManagement();
+                MailManagement mm = new MailManagement();
                 resFileContent = resFileContent + "; isOutMailExist=" + mm.isOutGoingSettingAvailable.ToString().ToLower() + "";
                 Response.Write(resFileContent);
                 Response.End();

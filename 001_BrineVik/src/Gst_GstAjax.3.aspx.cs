@@ -171,7 +171,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 	private string populateAccountSummary78(int iFormType, int Year, int Period)
     {
         DataSet dsSummary = new DataSet();
-		FormType filingFormType= FormType.GSTR7;
+		FormType filingFormType= FormType.FORM7;
 	    if(iFormType == 7)
         {
             GSTR7_TDS_TDSA objGSTR7_TDS_TDSA = new GSTR7_TDS_TDSA(codeNo, Year, Period);
@@ -179,7 +179,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         }
 	   else if(iFormType == 8)
         {
-            filingFormType = FormType.GSTR8;
+            filingFormType = FormType.FORM8;
             GSTR8_TCS_TCSA objGSTR8_TCS_TCSA = new GSTR8_TCS_TCSA(codeNo, Year, Period);
             dsSummary = objGSTR8_TCS_TCSA.Dashboard();
         }
@@ -316,7 +316,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         settings.NullValueHandling = NullValueHandling.Include;
         string result = Newtonsoft.Json.JsonConvert.SerializeObject(summary, settings);
 
-        AccountSummary.Update(codeNo, Year, Period, ClientMaster.BranchId, FormType.GSTR4, result);
+        AccountSummary.Update(codeNo, Year, Period, ClientMaster.BranchId, FormType.FORM4, result);
         string filingInfo = string.Empty;
 
 
@@ -400,7 +400,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         settings.NullValueHandling = NullValueHandling.Include;
         string result = Newtonsoft.Json.JsonConvert.SerializeObject(summary, settings);
 
-        AccountSummary.Update(codeNo, Year, Period, ClientMaster.BranchId, FormType.GSTR6, result);
+        AccountSummary.Update(codeNo, Year, Period, ClientMaster.BranchId, FormType.FORM6, result);
         string filingInfo = string.Empty;
 
         

@@ -21,8 +21,8 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         // throws.
         int AssYear = Convert.ToInt16(Request.Params["AssYear"]);
 
-        DataSet ds = new GSTExtLib.GstFun().GetPinfoDataForEnrollment(strCodeNo, AssYear);
-        DataSet dsonlineact = new GSTExtLib.GstFun().GetOnlineActData(AssYear, strCodeNo);
+        DataSet ds = new GstFun().GetPinfoDataForEnrollment(strCodeNo, AssYear);
+        DataSet dsonlineact = new GstFun().GetOnlineActData(AssYear, strCodeNo);
 
         // A DataTable can belong to only one DataSet, so the table is copied before it goes into
         // ds. Adding the original would throw.
@@ -46,49 +46,49 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
     }
     private DataSet GetMailReportdata(string fromdate, string todate)
     {
-        return new GSTExtLib.GstFun().GetMailReportData(fromdate, todate);
+        return new GstFun().GetMailReportData(fromdate, todate);
     }
     private DataSet GetRetunrFiledStatus(int AssYear, int rpttp, int ApplicableForm, string fromdate, string todate,int quarter,string alpha)
     {
         // The trailing "0", "0", 0 are fixed values. This caller never sets them.
-        return new GSTExtLib.GstFun().GetReturnFiledStatusData(AssYear, rpttp, ApplicableForm, fromdate, todate, quarter, alpha,"0","0",0);
+        return new GstFun().GetReturnFiledStatusData(AssYear, rpttp, ApplicableForm, fromdate, todate, quarter, alpha,"0","0",0);
     }
     private DataSet GetRetunrStatus(int AssYear, int rpttp, int ApplicableForm, string fromdate, string todate,string returnperiod, string alpha, string mflag,int quarter)
     {
-        return new GSTExtLib.GstFun().GetReturnStatusData(AssYear, rpttp, ApplicableForm, fromdate, todate, returnperiod, alpha, mflag,quarter);
+        return new GstFun().GetReturnStatusData(AssYear, rpttp, ApplicableForm, fromdate, todate, returnperiod, alpha, mflag,quarter);
     }
     private DataSet GetRetunrPendingStatus(int AssYear, int rpttp, int ApplicableForm, string fromdate, string todate,int quarter,string alpha)
     {
         // The trailing arguments are fixed defaults. Only the first seven come from the request.
-        return new GSTExtLib.GstFun().GetReturnPendingStatusData(AssYear, rpttp, ApplicableForm, fromdate, todate, quarter, alpha, "0", "0", 0,0,0,"");
+        return new GstFun().GetReturnPendingStatusData(AssYear, rpttp, ApplicableForm, fromdate, todate, quarter, alpha, "0", "0", 0,0,0,"");
     }
     private DataSet GetListofclient(int AssYear, int rpttp)
     {
-        return new GSTExtLib.GstFun().GetListofClientData(AssYear, rpttp);
+        return new GstFun().GetListofClientData(AssYear, rpttp);
     }
     private DataSet GetListofclientBANKONLINE(int AssYear)
     {
-        return new GSTExtLib.GstFun().GetListofClientDataBANKONLINE(AssYear);
+        return new GstFun().GetListofClientDataBANKONLINE(AssYear);
     }
     private DataSet GetListofclientRegCan(int AssYear,int rpttp)
     {
-        return new GSTExtLib.GstFun().GetListofClientDataRegCan(AssYear,rpttp);
+        return new GstFun().GetListofClientDataRegCan(AssYear,rpttp);
     }
     private DataSet GetListofclientQRMP(int AssYear, int rpttp)
     {
-        return new GSTExtLib.GstFun().GetListofClientQRMP(AssYear, rpttp);
+        return new GstFun().GetListofClientQRMP(AssYear, rpttp);
     }
     private DataSet Gethsnlistsearch(int AssYear)
     {
-        return new GSTExtLib.GstFun().GetListofHSNData(AssYear);
+        return new GstFun().GetListofHSNData(AssYear);
     }
     private DataSet GetMismatchedData(int AssYear)
     {
-        return new GSTExtLib.GstFun().GetMismatchedData(AssYear);
+        return new GstFun().GetMismatchedData(AssYear);
     }
     private DataSet GetOnlineActData(int AssYear, string CodeNo)
     {
-        return new GSTExtLib.GstFun().GetOnlineActData(AssYear, CodeNo);
+        return new GstFun().GetOnlineActData(AssYear, CodeNo);
     }
     /// <summary>
     /// Reads the dealer identified by codeNo through the CTD import procedure with query type
@@ -806,7 +806,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         // caller's peridflag.
         if (Request.QueryString["prid"] != null) prid = Convert.ToInt16(Request.QueryString["prid"]);
 
-        DataSet ds = new GSTExtLib.GstFun().GetPinfoData(strCodeNo, AssYear);
+        DataSet ds = new GstFun().GetPinfoData(strCodeNo, AssYear);
 
         DataTable dtonlinect = GetOnlineActData(AssYear, strCodeNo).Tables[0];
         // The online-act table is added under the name "onlineact". The copy is needed because the
@@ -836,7 +836,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         int AssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
       
 
-        DataSet ds = new GSTExtLib.GstFun().GetPinfoData(strCodeNo, AssYear);
+        DataSet ds = new GstFun().GetPinfoData(strCodeNo, AssYear);
 
         DataTable dtonlinect = GetOnlineActData(AssYear, strCodeNo).Tables[0];
         dtonlinect.TableName = "onlineact";
@@ -888,7 +888,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         string dlrcodeno = codeNo;
         int AssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
 
-        DataSet ds = new GSTExtLib.GstFun().GetPinfoData(dlrcodeno, AssYear);
+        DataSet ds = new GstFun().GetPinfoData(dlrcodeno, AssYear);
 
         DataTable dtonlinect = GetOnlineActData(AssYear, dlrcodeno).Tables[0];
         dtonlinect.TableName = "onlineact";
@@ -958,7 +958,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         string dlrcodeno = codeNo;
         int AssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
 
-        DataSet ds = new GSTExtLib.GstFun().GetPinfoData(dlrcodeno, AssYear);
+        DataSet ds = new GstFun().GetPinfoData(dlrcodeno, AssYear);
 
         DataTable dtonlinect = GetOnlineActData(AssYear, dlrcodeno).Tables[0];
         dtonlinect.TableName = "onlineact";

@@ -7,6 +7,7 @@ using System.Data.SqlClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
+using EvraNia.CommFunctions;
 
 public class InvoiceHandler
 {

@@ -38,7 +38,7 @@ public class UpdateReturnFilingDetail
             string DateForChk = "01-Apr-" + (Convert.ToInt16(sYear.Substring(0, 4)) + 1).ToString();
             DateTime dtForCHk = Convert.ToDateTime(DateForChk);
 
-            CommFunctions.dataConnSQL conSql = new CommFunctions.dataConnSQL(CommFunctions.sSoftwares.MainMenu);
+            EvraNia.CommFunctions.dataConnSQL conSql = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.MainMenu);
             DataSet ds = conSql.FillDataset("usp_Gst_GSTRetTrack", "@QType~@GstinNo~@RetYear", 0,
             sGstin,sYear);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
@@ -63,7 +63,7 @@ public class UpdateReturnFilingDetail
             if (obj.EFiledlist.Length > 0)
             {
                 
-                CommFunctions.dataConnSQL conSql = new CommFunctions.dataConnSQL(CommFunctions.sSoftwares.MainMenu);
+                EvraNia.CommFunctions.dataConnSQL conSql = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.MainMenu);
 
                 conSql.ExecNonQry("usp_Gst_GSTRetTrack", "@QType~@GstinNo~@RetYear~@GSTResponse", 1,
                     sGstin, sYear,sResponseFromGstn);                
@@ -110,7 +110,7 @@ public class UpdateReturnFilingDetail
                         {
                             if (aft.rtntype.ToUpper().StartsWith("GSTR1"))
                             {
-                                CommFunctions.dataConnSQL conClass = new CommFunctions.dataConnSQL(CommFunctions.sSoftwares.BillingSWRetailV3, Convert.ToInt32(FilingYear));
+                                EvraNia.CommFunctions.dataConnSQL conClass = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.BillingSWRetailV3, Convert.ToInt32(FilingYear));
                                 DataSet dsclass = conClass.FillDataset("SELECT * FROM tbl_gst_ginfo WHERE Codeno='"
                                         + (sCodeNo ?? "").Replace("'", "''") + "'", CommandType.Text);
                                 if (dsclass != null && dsclass.Tables[0].Rows.Count > 0
@@ -149,7 +149,7 @@ public class UpdateReturnFilingDetail
                     {
                     }
 
-                    CommFunctions.dataConnSQL conFiling = new CommFunctions.dataConnSQL();
+                    EvraNia.CommFunctions.dataConnSQL conFiling = new EvraNia.CommFunctions.dataConnSQL();
                     conFiling.ExecNonQry("InsertFilingEntry",
                         "@CodeNo~@Quarter~@SoftwareId~@ReturnType~@FilingDate~@SNo~@ModeOfFiling~@AssOrderDate~@AssIncome~@AmtRefundRecd~@OrderPassedSection~@FilledUnderSection~" +
                         "@autoReturnId~@FormNo~@OperationType~@Yr~@CPCDate~@RetType~@UserId~@userIp",

@@ -526,7 +526,7 @@ public class BrineVik_Ammedmend_ajax_handler : System.Web.UI.Page, IRequiresSess
                 flag = "Missing";
 
             Gst_XLimport.ClsXLimport xl = new Gst_XLimport.ClsXLimport();
-            DataSet ds = xl.CreateMismatchXL_Amd(Session["gstCodeNo"].ToString(), nvc["year"].ToString(), nvc["period"].ToString(), "out", "DetailMisMatch", nvc["invoiceid"].ToString(), Type, "Excel", Gst_XLimport.ClsXLimport.ExecutionSource.Excel, false, flag);
+            DataSet ds = xl.CreateMismatchXL_Amd(Session["gstCodeNo"].ToString(), nvc["year"].ToString(), nvc["period"].ToString(), "out", "DetailMisMatch", nvc["invoiceid"].ToString(), Type, "Excel", Gst_XLimport.ClsXLimport.ExecutionSource.Software, false, flag);
 
             if(nvc["flag"].ToString()=="2")
             {
@@ -600,7 +600,7 @@ public class BrineVik_Ammedmend_ajax_handler : System.Web.UI.Page, IRequiresSess
         try
         {
             Gst_XLimport.ClsXLimport xl = new Gst_XLimport.ClsXLimport();
-            DataSet ds = xl.CreateMismatchXL_Amd(Session["gstCodeNo"].ToString(), nvc["year"].ToString(), nvc["period"].ToString(), "out", action, "0", Type, "Excel", Gst_XLimport.ClsXLimport.ExecutionSource.Excel, false, nvc["amdYear"].ToString(),"");
+            DataSet ds = xl.CreateMismatchXL_Amd(Session["gstCodeNo"].ToString(), nvc["year"].ToString(), nvc["period"].ToString(), "out", action, "0", Type, "Excel", Gst_XLimport.ClsXLimport.ExecutionSource.Software, false, nvc["amdYear"].ToString(),"");
             ds.Tables[0].TableName = "newInvoice";
             if (ds.Tables.Count > 1)
                 ds.Tables[1].TableName = "missingInvoice";

@@ -11,6 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using GSTExtLib;
+using GSTExtLib.GST.Client;
 using System.Web.Script.Serialization;
 using System.Web.Configuration;
 using System.Data.OleDb;

@@ -382,7 +382,7 @@ public partial class BrineVik_masterDtl_recsupDtlAjax : System.Web.UI.Page
                 SqlManager sqlMgr = new SqlManager(finYear);
                 qry += "IF OBJECT_ID('tempdb.dbo.tblIds') IS NULL BEGIN CREATE TABLE tempdb.dbo.tblIds(id int, codeno varchar(10)) END;";
                 qry += string.Format("IF EXISTS(SELECT * FROM tempdb.dbo.tblIds WHERE codeno = '{0}') BEGIN DELETE FROM tempdb.dbo.tblIds WHERE codeno = '{0}' END;", codeNo);
-                sqlMgr.ExecuteNonQuery(qry);
+                sqlMgr.ExecuteNonQuery(qry, CommandType.Text, null);
 
                 Dictionary<string, string> column_mapping = new Dictionary<string, string>();
                 column_mapping.Add("id", "id");

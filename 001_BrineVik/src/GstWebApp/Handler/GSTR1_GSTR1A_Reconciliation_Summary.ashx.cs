@@ -482,7 +482,7 @@ namespace GstWebApp.Handler
                         cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@isChkMisMatch", SqlDbType.BigInt));
 
                     cmd.CommandTimeout = 300;
-                    new GstHandler.dataConnSQLGST().Fill(cmd, resultset);
+                    new dataConnSQLGST().Fill(cmd, resultset);
 
                     conn.Close();
                 }
