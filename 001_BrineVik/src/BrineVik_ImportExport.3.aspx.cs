@@ -11,6 +11,7 @@ using Newtonsoft.Json.Linq;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Web.Security;
 using System.Data.SqlClient;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {

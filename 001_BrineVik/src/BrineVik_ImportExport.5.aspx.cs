@@ -191,7 +191,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                         if (Convert.ToInt32(RequestParams["period"].ToString()) <= 13)
                         {
                             m.Position = 0;
-                            dt1 = xllib.FillExcelInTable(m, "GSTIN", 1, 1, 10, 3);
+                            dt1 = xllib.FillExcelInTable(m, "GSTIN", 1, 1, 10, 3, false);
                         }
                         m.Position = 0;
                         dsExcelRecords = xllib.FillExcelInDs(m);
@@ -241,7 +241,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                         f.Close();
 
                         m.Position = 0;
-                        dt1 = xllib.FillExcelInTable(m, "GSTIN", 1, 1, 10, 3);
+                        dt1 = xllib.FillExcelInTable(m, "GSTIN", 1, 1, 10, 3, false);
                         m.Position = 0;
                         dsExcelRecords = xllib.FillExcelInDs(m);
                     }

@@ -11,6 +11,7 @@ using System.Xml;
 using Excel;
 using System.Runtime.InteropServices;
 using EvraNia;
+using EvraNia.CommFunctions;
 using System.Web;
 using System.Web.UI;
 using Newtonsoft.Json;
