@@ -20,6 +20,7 @@ using GstHandler;
 using System.Security.Cryptography;
 using System.Net.Security;
 using GstReporting;
+using Handler;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 {

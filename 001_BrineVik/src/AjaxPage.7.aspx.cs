@@ -18,7 +18,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
 
-    NameValueCollection requestParams;
 
     private void GetRFD_Parentid314_JSON()
     {

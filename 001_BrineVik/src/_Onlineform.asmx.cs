@@ -18,6 +18,7 @@ using EvraNia;
 using EvraNia.Function;
 
 using HtmlAgilityPack;
+using Handler;
 using Excel2 = NativeExcel;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
@@ -45,7 +46,6 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
 
     String TableInputCaption = "";
 
-    int SrNo, FormId;
 
     int BlockItemIndex = 1;
     string sHtmlBlock = string.Empty;
