@@ -121,5 +121,18 @@ namespace Tests
             string html = Body(site.Get("/BrineVik/GSTApi_FileGSTR.aspx?file_type=gstr3b"));
             Assert.Matches("id=\"hdnFType\"[^>]*value=\"GSTR3B\"|value=\"GSTR3B\"[^>]*id=\"hdnFType\"", html);
         }
+
+        // The GSTR-2A/2B comparison page answers JSON by the request's dispatch; a request naming
+        // none ends with an empty JSON answer (no database is asked).
+        [Fact]
+        public void Gstr2A2BPage_WithoutDispatch_AnswersEmptyJson()
+        {
+            using (var r = site.Get("/BrineVik/GSTR1_GSTR2A_2B.aspx"))
+            {
+                Assert.Equal(HttpStatusCode.OK, r.StatusCode);
+                Assert.StartsWith("application/json", r.ContentType);
+                Assert.Equal("", Body(r));
+            }
+        }
     }
 }
