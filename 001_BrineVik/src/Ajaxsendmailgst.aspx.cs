@@ -349,7 +349,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (!String.IsNullOrEmpty(formData["supplyfilter"])) supplyfilter = int.Parse(formData["supplyfilter"]);
 
         DataSet InvD = null;
-        EvraNia.Function.ClientMaster objcltM = new EvraNia.Function.ClientMaster(gstcodeno, year);
+        GSTExtLib.GST.Client.ClientMaster objcltM = new GSTExtLib.GST.Client.ClientMaster(gstcodeno, year);
         InvoiceHandler INV = new InvoiceHandler();
         DataTable datatable = null;
 
@@ -527,7 +527,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                 MsDB.AddInParameter(dcmd, "@nOffline", System.Data.DbType.Int16, 0);
             MsDB.AddInParameter(dcmd, "@rtptp", System.Data.DbType.Int16, 0);
             MsDB.AddInParameter(dcmd, "@codeno", System.Data.DbType.String, cno);
-            ds = new COGSTHandler.dataConnSQLGST().FillDataset(MsDB, 0, 0, dcmd);
+            ds = new dataConnSQLGST().FillDataset(MsDB, 0, 0, dcmd);
             string mobile = "";
             if (ds.Tables[0].Rows.Count > 0)
             {
