@@ -1109,7 +1109,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
             float fontSize = 16f;
             iTextSharp.text.pdf.BaseFont baseFont = iTextSharp.text.pdf.BaseFont.CreateFont("Times-Bold", System.Text.Encoding.ASCII.EncodingName, false);
             content.SetFontAndSize(baseFont, fontSize);
-            content.SetColorFill(iTextSharp.text.Color.LIGHT_GRAY);
+            content.SetColorFill(iTextSharp.text.BaseColor.LightGray);
             content.ShowTextAligned(iTextSharp.text.pdf.PdfContentByte.ALIGN_CENTER, sWm, 300f, 470f, 30f);
             content.EndText();
             stamper.Close();
