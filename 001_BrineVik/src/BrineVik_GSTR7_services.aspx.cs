@@ -10,6 +10,8 @@ using System.Collections.Specialized;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using BrineVik;
+using BrineVik.GSTR7;
+using BrineVik.GSTR8;
 using System.Text;
 using System.IO;
 using System.Data.SqlClient;
@@ -772,7 +774,7 @@ public partial class BrineVik_GSTR7_service : System.Web.UI.Page
 
                     GSTR7_TDS clstds = new GSTR7_TDS(codeno, fyear, Period);
 
-                    dt = clstds.SelectById(autoid);
+                    dt = clstds.SelectById(autoid, fyear);
                 }
                 break;
 

@@ -6,6 +6,8 @@ using System.Collections.Specialized;
 using GSTExtLib;
 
 using BrineVik;
+using BrineVik.GSTR7;
+using BrineVik.GSTR8;
 
 using Newtonsoft.Json;
 using EvraNia.CommFunctions;
@@ -117,7 +119,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
             dbase.AddInParameter(cmd, "@prRoad", DbType.String, tblMst.Rows[0]["street"]);
             dbase.AddInParameter(cmd, "@prDin", DbType.String, tblMst.Rows[0]["DIN"]);
             dbase.AddInParameter(cmd, "@prSTD", DbType.String, tblMst.Rows[0]["std"]);
-            prid = new BrineVikJson.dataConnSQLGST().FillDataset(dbase, 0, 0, cmd).Tables[0].Rows[0][0].ToString();
+            prid = new dataConnSQLGST().FillDataset(dbase, 0, 0, cmd).Tables[0].Rows[0][0].ToString();
         }
         
         tblMst.Columns.Add("PRID");

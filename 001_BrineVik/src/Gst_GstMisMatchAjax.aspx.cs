@@ -696,7 +696,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
             var acesPwd = Request.QueryString["acespwd"].ToString();
             GSTSRV.Import_ST1 importST1 = new GSTSRV.Import_ST1(clientId, assYear);
             var retval = "";
-            importST1.ImportDataByExcise(acesUserId, acesPwd, ref retval);
+            importST1.ImportDataByExcise(acesUserId, acesPwd, out retval);
             Response.Write(retval);
             Response.End();
             return;
@@ -709,7 +709,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
             var acesPwd = Request.QueryString["acespwd"].ToString();
             GSTSRV.Import_ST1 importST1 = new GSTSRV.Import_ST1(clientId, assYear);
             var retval = "";
-            importST1.ImportDataByACES(acesUserId, acesPwd, ref retval);
+            importST1.ImportDataByACES(acesUserId, acesPwd, out retval);
             Response.Write(retval);
             Response.End();
             return;

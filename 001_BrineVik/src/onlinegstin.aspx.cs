@@ -1674,8 +1674,8 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                                     try
                                     {
                                         RTF MRtf = new RTF();
-                                        GstHandler.Handler.HandlerCommon.codeno = codeNo;
-                                        GstHandler.Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
+                                        Handler.HandlerCommon.codeno = codeNo;
+                                        Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
                                         GstHandler.Repository.repCMP08 _repCMP08 = new GstHandler.Repository.repCMP08();
                                         DataSet dscmp08 = _repCMP08.Displayform(Convert.ToInt16(formid));
                                         GstReporting.Displayform.CMP08.PrintRTF(MRtf, dscmp08, Convert.ToInt32(dbYear), formid);
@@ -1712,8 +1712,8 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                                 {
                                     try
                                     {
-                                        GstHandler.Handler.HandlerCommon.codeno = codeNo;
-                                        GstHandler.Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
+                                        Handler.HandlerCommon.codeno = codeNo;
+                                        Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
                                         GstHandler.Controller.Home Home = new GstHandler.Controller.Home();
                                         returnrtf = Home.GStR9Display();
                                         File.WriteAllText(Server.MapPath("~/pdata/BrineVik/" + dbYear + "/" + codeNo.Trim() + "/" + FileName), returnrtf);
@@ -1724,8 +1724,8 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                                 {
                                     try
                                     {
-                                        GstHandler.Handler.HandlerCommon.codeno = codeNo;
-                                        GstHandler.Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
+                                        Handler.HandlerCommon.codeno = codeNo;
+                                        Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
                                         GstHandler.Controller.Home Home = new GstHandler.Controller.Home();
                                         returnrtf = Home.GStR9ADisplay();
                                         File.WriteAllText(Server.MapPath("~/pdata/BrineVik/" + dbYear + "/" + codeNo.Trim() + "/" + FileName), returnrtf);
@@ -1737,8 +1737,8 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                                     try
                                     {
                                         RTF MRtf = new RTF();
-                                        GstHandler.Handler.HandlerCommon.codeno = codeNo;
-                                        GstHandler.Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
+                                        Handler.HandlerCommon.codeno = codeNo;
+                                        Handler.HandlerCommon.Finyear = Convert.ToInt32(dbYear);
                                         GstHandler.Repository.repGSTR4X _repGSTR4X = new GstHandler.Repository.repGSTR4X();
                                         DataSet dsGSTR4X = _repGSTR4X.Displayform();
                                         GstReporting.Displayform.GSTR4X.PrintRTF(MRtf, dsGSTR4X, Convert.ToInt32(dbYear));
