@@ -400,20 +400,20 @@ public partial class BrineVik_utilization : System.Web.UI.Page, System.Web.Sessi
                     adap.Fill(dt);
 
                     dr = dt.Select("HeadName = 'Paid_1'")[0];
-                    dr["IGST"] = data.Itc.Paid_1.IGST;
-                    dr["CGST"] = data.Itc.Paid_1.CGST;
-                    dr["SGST"] = data.Itc.Paid_1.SGST;
+                    dr["IGST"] = data.Itc.FullCredit.IGST;
+                    dr["CGST"] = data.Itc.FullCredit.CGST;
+                    dr["SGST"] = data.Itc.FullCredit.SGST;
 
                     dr = dt.Select("HeadName = 'Paid_2'")[0];
-                    dr["IGST"] = data.Itc.Paid_2.IGST;
-                    dr["CGST"] = data.Itc.Paid_2.CGST;
+                    dr["IGST"] = data.Itc.CentralCredit.IGST;
+                    dr["CGST"] = data.Itc.CentralCredit.CGST;
 
                     dr = dt.Select("HeadName = 'Paid_3'")[0];
-                    dr["IGST"] = data.Itc.Paid_3.IGST;
-                    dr["SGST"] = data.Itc.Paid_3.SGST;
+                    dr["IGST"] = data.Itc.StateCredit.IGST;
+                    dr["SGST"] = data.Itc.StateCredit.SGST;
 
                     dr = dt.Select("HeadName = 'Paid_4'")[0];
-                    dr["CESS"] = data.Itc.Paid_4.CESS;
+                    dr["CESS"] = data.Itc.CessCredit.CESS;
 
                     adap.Update(dt);
 
