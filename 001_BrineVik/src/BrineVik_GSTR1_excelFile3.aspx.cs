@@ -40,6 +40,7 @@ public partial class BrineVik_GSTR1_excelFile3 : System.Web.UI.Page
 {
 
 
+    protected System.Web.UI.WebControls.HiddenField hdnExcelData;
     int GlobalIsoptQtr = 0;
     protected Color ColHeadingBack;
     protected Color ColHeading;

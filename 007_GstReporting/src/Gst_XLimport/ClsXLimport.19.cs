@@ -14,6 +14,7 @@ namespace Gst_XLimport
         {
             Exe = 1,
             Software = 2,
+            WithSqlParameters = 3,
         }
 
         public delegate void XLFailed(XLFailedEventArgs e);
