@@ -134,5 +134,47 @@ namespace Tests
                 Assert.Equal("", Body(r));
             }
         }
+
+        // The ITC utilisation page and the Tally day book upload refuse a request naming no action.
+        [Fact]
+        public void UtilizationPage_WithoutAction_RefusesUrl()
+        {
+            Assert.Equal("Invalid use of url !", Body(site.Get("/BrineVik/utilization.aspx")));
+        }
+
+        [Fact]
+        public void FileUploadPage_WithoutDispatch_AnswersFailedJson()
+        {
+            Assert.Equal("{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}", Body(site.Get("/BrineVik/fileupload.aspx")));
+        }
+    }
+
+    public class GstSummaryTests
+    {
+        // The portal's GSTR summary (loadType 1) merged into the books' one: the section takes the
+        // portal totals, its counterparties are matched on GSTIN or added; a later books load
+        // (loadType 2) fills the db side of the same counterparty.
+        [Fact]
+        public void PortalSummaryMergesCounterpartiesByGstin()
+        {
+            var books = new gstSummery2();
+            books.AddSecSum("B2B", "B2B Invoices");
+            var portal = new gstSummery2();
+            portal.section_summary = new[] { new gstSummery2.section_summary1 { sec_nm = "B2B", ttl_val = "100",
+                cpty_sum = new[] { new gstSummery2.cpty_sum1 { ctin = "27AAAAA0000A1Z5", ttl_val = "60" },
+                                   new gstSummery2.cpty_sum1 { ctin = "29BBBBB1111B1Z5", ttl_val = "40" } } } };
+            books.LoadObject(portal, 1);
+            var again = new gstSummery2();
+            again.section_summary = new[] { new gstSummery2.section_summary1 { sec_nm = "B2B", db_ttl_val = "55",
+                cpty_sum = new[] { new gstSummery2.cpty_sum1 { ctin = "27aaaaa0000a1z5", db_ttl_val = "55" } } } };
+            books.LoadObject(again, 2);
+
+            var c = books.section_summary[0].cpty_sum;
+            Assert.Equal("100.00", books.section_summary[0].ttl_val);
+            Assert.Equal(2, c.Length);
+            Assert.Equal("60.00", c[0].ttl_val);
+            Assert.Equal("55.00", c[0].db_ttl_val);
+            Assert.Equal("40.00", c[1].ttl_val);
+        }
     }
 }
