@@ -71,6 +71,11 @@ for (ns, name), c in sorted(classes.items()):
     short = name[len("BrineVik_"):] if name.startswith("BrineVik_") else name
     ext = ".aspx" if c["kind"] == "page" else ".ashx"
     rel = os.path.join("BrineVik", short + ext)
+    if short.startswith("GSTApi_"):
+        # the pages of the GSTApi folder (class BrineVik_GSTApi_<page>): named as their file
+        main_file = next(p for n2, nm, b, bd, p in pieces if (n2, nm) == (ns, name) and ".designer." not in p)
+        page = os.path.basename(main_file).split(".")[0].replace("GSTApi-", "").replace("BrineVik_GSTApi_", "")
+        rel = os.path.join("BrineVik", "GSTApi", page + ext)
     if rel in written:
         rel = os.path.join("BrineVik", full + ext)
     written.add(rel)

@@ -118,7 +118,7 @@ namespace Tests
         [Fact]
         public void FileGstrPage_KeepsFileTypeForSigning()
         {
-            string html = Body(site.Get("/BrineVik/GSTApi_FileGSTR.aspx?file_type=gstr3b"));
+            string html = Body(site.Get("/BrineVik/GSTApi/FileGSTR.aspx?file_type=gstr3b"));
             Assert.Matches("id=\"hdnFType\"[^>]*value=\"GSTR3B\"|value=\"GSTR3B\"[^>]*id=\"hdnFType\"", html);
         }
 

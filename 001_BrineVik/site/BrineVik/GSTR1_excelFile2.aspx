@@ -4,6 +4,8 @@
 <head><title>GSTR1_excelFile2</title></head>
 <body>
 <form id="form1" runat="server">
+    <input type="hidden" id="hdnCheckAX" runat="server" />
+    <asp:HiddenField ID="hdnExcelData" runat="server" />
 </form>
 </body>
 </html>
