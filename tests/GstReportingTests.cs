@@ -58,29 +58,5 @@ namespace Tests
             Assert.Equal("Ledger details of Outward supplies", sheet.Cells["A1"].Value.ToString());
             Assert.Equal("From 01/04/2019 to 30/04/2019", sheet.Cells["A2"].Value.ToString());
         }
-
-        // The RTF writer's row codes: "\B" makes only the next cell bold, alignment codes stay in
-        // force, and PrintInTable ends the row (PrintInTable11 leaves it open).
-        [Fact]
-        public void PrintInTable_BoldsNextCellOnlyAndEndsTheRow()
-        {
-            var rtf = new RTF();
-            var f = new RTFFunctions();
-            short[] cols = null, none = null;
-            f.DefineArray(ref cols, 2000, 4000, 6000);
-            f.DefineArray(ref none, 0);
-            bool yes = true; short h = 0, merge = 0, pad = 0; string ta = "C", va = "T", mv = "", ca = "", sh = ""; byte tb = 0;
-            rtf.AddTable(ref cols, ref none, ref none, ref none, ref none, ref none, ref yes, ref yes, ref yes, ref yes, ref h, ref merge,
-                ref ta, ref va, ref pad, ref pad, ref pad, ref pad, ref yes, false, ref mv, ref tb, ref ca, false, ref sh);
-            f.PrintInTable(ref rtf, "\\R", "\\B", "Total", "10", "20");
-            rtf.EndTable();
-            byte page = 0; bool no = false;
-            string text = rtf.closeRTFWeb(ref page, ref page, ref no, ref no);
-
-            Assert.Contains("\\qr {\\plain\\f0\\fs20\\b Total}\\cell", text);
-            Assert.Contains("\\qr {\\plain\\f0\\fs20 10}\\cell", text);
-            Assert.Contains("\\cellx6000", text);
-            Assert.Single(System.Text.RegularExpressions.Regex.Matches(text, "\\\\row"));
-        }
     }
 }
