@@ -24,5 +24,19 @@ namespace Tests
             Assert.Equal("Pending", sheet.Cells["D2"].Value);
             Assert.True(sheet.Cells["D2"].Font.Bold);
         }
+
+        // GSTR-9C save JSON of the 2020-21 layout: amounts never filled go out as 0, not 0.0.
+        [Fact]
+        public void Gstr9CNewLayoutZeroAmounts()
+        {
+            var page = new BrineVik_GSTR9C_ServicePageGstr9c();
+            var save = new GSTRJson_Save9C_New.Save9CJson_new();
+            save.gstr9cdata.audited_data.table5.turnovr = 1500.5;
+            string json = (string)typeof(BrineVik_GSTR9C_ServicePageGstr9c).GetMethod("setformating_gstr9C_new")
+                .Invoke(page, new object[] { Newtonsoft.Json.Linq.JObject.FromObject(save) });
+            Assert.Contains("\"turnovr\":1500.5,", json);
+            Assert.Contains("\"unbil_rev_beg\":0,", json);
+            Assert.DoesNotContain(":0.0", json);
+        }
     }
 }

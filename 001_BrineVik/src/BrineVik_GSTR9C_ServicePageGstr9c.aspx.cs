@@ -1225,7 +1225,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
 
             if (fillothadddet == "fill_mand_addplace")
             {
-                args = cfa.Reset2DArray<object>(args, new object[1, 2]{{ "query_action", "fill_mandtry_addplace"}});
+                args = cfa.Reset2DArray(args, new object[1, 2]{{ "query_action", "fill_mandtry_addplace"}});
             }
             else if (fillothadddet == "fill_counductby_det")
             {
@@ -1235,10 +1235,10 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
                 object[,] arrParam = new object[3, 2]{  { "query_action", "fill_counductby_fromcompubal" },
 						        	                    { "ApplicableCA", Convert.ToInt32(nvc["ApplicableCA"]) },
                                                         { "audit_date", AuditedDate } };
-                args = cfa.Reset2DArray<object>(args, arrParam);
+                args = cfa.Reset2DArray(args, arrParam);
             }
             else
-                args = cfa.Reset2DArray<object>(args, new object[1, 2]{{ "query_action", "get_cretiaddbyaddtype"}});
+                args = cfa.Reset2DArray(args, new object[1, 2]{{ "query_action", "get_cretiaddbyaddtype"}});
 
             DataSet ds = cfa.FillDataset_Comm("usp_gst_gstr9c", DB.ID, FinYear, args);
 
@@ -1278,7 +1278,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
 
             if (fillothadddet == "fill_mand_addplace")
             {
-                args = cfa.Reset2DArray<object>(args, new object[1, 2]{{ "query_action", "fill_mandtry_addplace"}});
+                args = cfa.Reset2DArray(args, new object[1, 2]{{ "query_action", "fill_mandtry_addplace"}});
             }
             else if (fillothadddet == "fill_counductby_det")
             {
@@ -1288,10 +1288,10 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
                 object[,] arrParam = new object[3, 2]{  { "query_action", "fill_counductby_fromcompubal" },
 						        	                    { "ApplicableCA", Convert.ToInt32(nvc["ApplicableCA"]) },
                                                         { "audit_date", AuditedDate } };
-                args = cfa.Reset2DArray<object>(args, arrParam);
+                args = cfa.Reset2DArray(args, arrParam);
             }
             else
-                args = cfa.Reset2DArray<object>(args, new object[1, 2]{{ "query_action", "get_cretiaddbyaddtype"}});
+                args = cfa.Reset2DArray(args, new object[1, 2]{{ "query_action", "get_cretiaddbyaddtype"}});
 
             DataSet ds = cfa.FillDataset_Comm("usp_gst_gstr9c", DB.ID, FinYear, args);
 
@@ -1704,7 +1704,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
                 return;
             }
 
-            Save9CJson save9cjson = new GSTR9CComman().GetSaveJson9C(codeno, finYear, gstin, ref retVal);
+            Save9CJson save9cjson = new GSTR9CComman().GetSaveJson9C(codeno, finYear, gstin, out retVal);
 
             JsonSerializerSettings jsSettings = new JsonSerializerSettings();
             jsSettings.Formatting = Formatting.None;
@@ -2440,7 +2440,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
             gstin = nvc["gstin"];
             codeno = Session["GstCodeNo"].ToString();
             GSTR9CComman gstCm = new GSTR9CComman();
-            gstCm.Import9cDataReadWirte(codeno, finYear, gstin, Request, fileextn, ref dtexcpt);
+            gstCm.Import9cDataReadWirte(codeno, finYear, gstin, Request, fileextn, out dtexcpt);
 
             if (dtexcpt != null && dtexcpt.Rows.Count > 0)
             {
