@@ -19,10 +19,6 @@ using System.Drawing;
 
 public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    NameValueCollection requestParams;
-    String action;
-
-    GSTREFiling.ClsComnFunAll CommonFunctions;
 
     // this function will send data used to generate GSTR3B OFFSET LIB
     private void GetGSTR3BOffsetLibJson()

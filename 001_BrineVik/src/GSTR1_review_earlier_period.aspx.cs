@@ -16,7 +16,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using NativeExcel;
 using GSTRJson;
-using Excel = NativeExcel;
 using System.Drawing;
 using Ionic.Zip;
 #endregion
@@ -75,7 +74,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
         book.Worksheets[sheetno].Cells.Font.Name = "Arial";
         book.Worksheets[sheetno].Cells[inrG].Value = cy;
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
         // The title spans all eleven columns, so its centring applies across the whole table
         // width.
         book.Worksheets[sheetno].Range[1, 1, 1, 11].Merge();
@@ -97,57 +96,57 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
         inrG = "A" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Period";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "B" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Year";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "C" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Invoice/Note No.";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "D" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Invoice/Note Date";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "E" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Pos.";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "F" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Taxable Value";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "G" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "IGST";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "H" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "CGST";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "I" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "SGST";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "J" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "CESS";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         inrG = "K" + iOffSet.ToString();
         book.Worksheets[sheetno].Cells[inrG].Value = "Type";
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
         System.Drawing.Color color5 = System.Drawing.Color.FromArgb(181, 199, 231);
         book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
@@ -156,10 +155,10 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
         book.Worksheets[sheetno].Range[iOffSet, 1, iOffSet, fel].WrapText = true;
         book.Worksheets[sheetno].Range[iOffSet, 1, iOffSet, fel].Interior.Color = color5;
 
-        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
         
         string s = "", val = "";
         int jSrNo = 0;
@@ -355,50 +354,50 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
         val = "Total";
         print_excelValueMultiplesheet(ref book, inrG, val, 0, true, sheetno);
         // Only the cells E to J of the totals row are given borders. Columns A to D stay plain.
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
         inrG = "F" + iOffSet.ToString();
         val = ftxvalsum.ToString();
         print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
         inrG = "G" + iOffSet.ToString();
         val = fsalestxvalsum.ToString();
         print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
         inrG = "H" + iOffSet.ToString();
         val = salestxvalsum.ToString();
         print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
         inrG = "I" + iOffSet.ToString();
         val = salestxvalsum1.ToString();
         print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
         inrG = "J" + iOffSet.ToString();
         val = exportsum.ToString();
         print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
         //2. Last Year
         dv = dtInv.DefaultView;
@@ -423,7 +422,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
             book.Worksheets[sheetno].Cells[inrG].Value = cy;
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
             // The previous-year title is merged across the same eleven columns as the first
             // block's title, on its own row.
             book.Worksheets[sheetno].Range[iOffSet, 1, iOffSet, 11].Merge();
@@ -432,66 +431,66 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
             inrG = "A" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Period";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "B" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Year";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "C" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Invoice/Note No.";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "D" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Invoice/Note Date";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "E" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Pos.";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "F" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Taxable Value";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "G" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "IGST";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "H" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "CGST";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "I" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "SGST";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "J" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "CESS";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             inrG = "K" + iOffSet.ToString();
             book.Worksheets[sheetno].Cells[inrG].Value = "Type";
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
-            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
+            book.Worksheets[sheetno].Cells[inrG].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             book.Worksheets[sheetno].Cells[inrG].Font.Bold = true;
             book.Worksheets[sheetno].Range[iOffSet, 1, iOffSet, fel].WrapText = true;
             book.Worksheets[sheetno].Range[iOffSet, 1, iOffSet, fel].Interior.Color = color5;
 
-            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[iOffSet, 1, iOffSet, fel].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
             // The totals are cleared here so the previous-year totals row does not include
             // current-year amounts.
@@ -662,50 +661,50 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
             inrG = "E" + iOffSet.ToString();
             val = "Total";
             print_excelValueMultiplesheet(ref book, inrG, val, 0, true, sheetno);
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
             inrG = "F" + iOffSet.ToString();
             val = ftxvalsum.ToString();
             print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
             inrG = "G" + iOffSet.ToString();
             val = fsalestxvalsum.ToString();
             print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
             inrG = "H" + iOffSet.ToString();
             val = salestxvalsum.ToString();
             print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
             inrG = "I" + iOffSet.ToString();
             val = salestxvalsum1.ToString();
             print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
             inrG = "J" + iOffSet.ToString();
             val = exportsum.ToString();
             print_excelValueMultiplesheet(ref book, inrG, val, 1, true, sheetno);
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeBottom].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeTop].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeLeft].LineStyle = Excel.XlLineStyle.xlContinuous;
-            book.Worksheets[sheetno].Cells[inrG].Borders[Excel.XlBordersIndex.xlEdgeRight].LineStyle = Excel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+            book.Worksheets[sheetno].Cells[inrG].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
         }
     }
 
