@@ -553,7 +553,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
                 }
                 else if (qualifiedFormNo == "4a")
                 {
-                    s = gstr4obj.print_GSTR4A
+                    s = gstr4obj.print_GSTR4
                    (Server.MapPath(".\\WordReport") + "\\clt.rtf",
                    clientName, ds_Mismatch1, ds_Mismatch1A, ds_Mismatch1CDN, ds_Mismatch1CDNA, ds_Mismatch1TDS, subtitle, fnyearcap, ds_Mismatch2IMPG);
                 }

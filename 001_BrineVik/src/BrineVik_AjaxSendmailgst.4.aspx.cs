@@ -204,7 +204,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                 obj.setprintGroupwise = true;
                 obj.setprintform3Bfiled = filed3B;
                 obj.setprintformgstr1filed = filedgstr1;
-                obj.setgsr1qtr = periodidint.ToString();
+                obj.Gsr1Quarter = periodidint.ToString();
                 // GSTR-1 and GSTR-3B also need the clients that file yearly only. This table must
                 // be set before the print call reads it.
                 if (formtype == "1" || formtype == "4")
@@ -228,7 +228,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                 obj.setprintGroupwise = false;
                 obj.setprintform3Bfiled = filed3B;
                 obj.setprintformgstr1filed = filedgstr1;
-                obj.setgsr1qtr = periodidint.ToString();
+                obj.Gsr1Quarter = periodidint.ToString();
                 if (formtype == "1" || formtype == "4")
                 {
                     DataSet dtyearly = GetRetunrPendingStatusReportYEARLYonly(assYear, cmslocationflag, Convert.ToInt16(formtype), fdate, tdate, periodidint, alpha, GRPNo, Trnflag);
