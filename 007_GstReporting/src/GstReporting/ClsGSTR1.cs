@@ -151,8 +151,8 @@ namespace GstReporting
 
             // Table 0 holds the taxpayer header. It must have at least one row, or the indexer
             // throws before anything past the title is written.
-            sGSTIN = Rpt.Tables[0].Rows[0]["GSTIN"].ToString();
-            sLegalNameOfTaxPayer = Rpt.Tables[0].Rows[0]["LegalName"].ToString();
+            sGSTIN = data.Tables[0].Rows[0]["GSTIN"].ToString();
+            sLegalNameOfTaxPayer = data.Tables[0].Rows[0]["LegalName"].ToString();
             sPeriodMonth = sPeriod;
             sPeriodYear = iyear.ToString();
 
@@ -1213,8 +1213,8 @@ namespace GstReporting
         {
             string sName = "______________________";
 
-            if (Rpt.Tables[0].Rows[0]["LegalName"].ToString() != "")
-                sName = Rpt.Tables[0].Rows[0]["LegalName"].ToString();
+            if (data.Tables[0].Rows[0]["LegalName"].ToString() != "")
+                sName = data.Tables[0].Rows[0]["LegalName"].ToString();
 
             // Place, date and the name of the person signing are printed empty and left for hand
             // entry.
@@ -1261,7 +1261,7 @@ namespace GstReporting
         {
             // DefaultView belongs to the table and is shared. This method replaces its RowFilter
             // more than once, so any later caller must set its own filter before reading from it.
-            DataView dv = Rpt.Tables[1].DefaultView;
+            DataView dv = data.Tables[1].DefaultView;
             dv.RowFilter = "isnull(nature,'')='b2b'";
             // Passing true to ToTable keeps distinct values only, so each ctin appears once. For
             // example, ten invoices to two buyers give two rows.
@@ -1410,7 +1410,7 @@ namespace GstReporting
         /// </summary>
         private void funGenB2BA(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[11].DefaultView;
+            DataView dv = data.Tables[11].DefaultView;
             dv.RowFilter = "isnull(nature,'')='b2b'";
             DataTable dtcol = dv.ToTable(true, "ctin");
 
@@ -1529,8 +1529,8 @@ namespace GstReporting
         /// </summary>
         private void funGenB2CL(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[1].DefaultView;
-            string RegPosStateCode = Rpt.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
+            DataView dv = data.Tables[1].DefaultView;
+            string RegPosStateCode = data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             dv.RowFilter = "isnull(nature,'')='b2cl'";
             // One group per distinct state_cd. A null state code also forms a group of its own.
             DataTable dtcol = dv.ToTable(true, "state_cd");
@@ -1639,8 +1639,8 @@ namespace GstReporting
         /// </summary>
         private void funGenB2CLA(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[11].DefaultView;
-            string RegPosStateCode = Rpt.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
+            DataView dv = data.Tables[11].DefaultView;
+            string RegPosStateCode = data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             dv.RowFilter = "isnull(nature,'')='b2cl'";
             DataTable dtcol = dv.ToTable(true, "state_cd");
 
@@ -1741,8 +1741,8 @@ namespace GstReporting
         /// </summary>
         private void funGenB2CS(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[1].DefaultView;
-            string RegPosStateCode = Rpt.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
+            DataView dv = data.Tables[1].DefaultView;
+            string RegPosStateCode = data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             dv.RowFilter = "isnull(nature,'')='b2cs'";
 
             if (dv.Count > 0)
@@ -1823,8 +1823,8 @@ namespace GstReporting
         /// </summary>
         private void funGenB2CSA(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[11].DefaultView;
-            string RegPosStateCode = Rpt.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
+            DataView dv = data.Tables[11].DefaultView;
+            string RegPosStateCode = data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             dv.RowFilter = "isnull(nature,'')='b2cs'";
 
             if (dv.Count > 0)
@@ -1900,7 +1900,7 @@ namespace GstReporting
         /// </summary>
         private void funGenCDNR(RTF mrtf)
         {
-            DataTable dt = Rpt.Tables[8];
+            DataTable dt = data.Tables[8];
 
             if (dt.Rows.Count > 0)
             {
@@ -1983,7 +1983,7 @@ namespace GstReporting
         /// </summary>
         private void funGenCDNRA(RTF mrtf)
         {
-            DataTable dt = Rpt.Tables[17];
+            DataTable dt = data.Tables[17];
 
             if (dt.Rows.Count > 0)
             {
@@ -2063,7 +2063,7 @@ namespace GstReporting
         /// </summary>
         private void funGenNIL(RTF mrtf)
         {
-            DataTable dt = Rpt.Tables[3];
+            DataTable dt = data.Tables[3];
 
             if (dt.Rows.Count > 0)
             {
@@ -2110,7 +2110,7 @@ namespace GstReporting
         /// </summary>
         private void funGenEXP(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[1].DefaultView;
+            DataView dv = data.Tables[1].DefaultView;
 
             dv.RowFilter = "isnull(nature,'')='exp'";
             DataTable dtcol = dv.ToTable(true, "ex_tp");
@@ -2231,7 +2231,7 @@ namespace GstReporting
         /// </summary>
         private void funGenEXPA(RTF mrtf)
         {
-            DataView dv = Rpt.Tables[11].DefaultView;
+            DataView dv = data.Tables[11].DefaultView;
 
             dv.RowFilter = "isnull(nature,'')='exp'";
             DataTable dtcol = dv.ToTable(true, "ex_tp");
@@ -2346,7 +2346,7 @@ namespace GstReporting
         /// </summary>
         private void funGenAT(RTF mrtf)
         {
-            DataTable dt = Rpt.Tables[4];
+            DataTable dt = data.Tables[4];
             if (dt.Rows.Count > 0)
             {
                 DataView dv = dt.DefaultView;
@@ -2431,7 +2431,7 @@ namespace GstReporting
         /// </summary>
         private void funGenATA(RTF mrtf)
         {
-            DataTable dt = Rpt.Tables[13];
+            DataTable dt = data.Tables[13];
             DataView dv = dt.DefaultView;
 
             if (dt.Rows.Count > 0)
@@ -2516,7 +2516,7 @@ namespace GstReporting
         /// </summary>
         private void funGenAtpd(RTF mrtf)
         {
-            DataTable dt = Rpt.Tables[6];
+            DataTable dt = data.Tables[6];
             if (dt.Rows.Count > 0)
             {
                 DataView dv = dt.DefaultView;

@@ -10,6 +10,8 @@ namespace GstReporting
     public class GSTRRpt
     {
         protected DataSet Rpt;
+        // The reports read the loaded data set as data (ClsGSTR1).
+        protected DataSet data { get { return Rpt; } }
         protected string B2bTableName;
         protected string FilePath;
         // The supplier's state code (the first two digits of the GSTIN), set by the report and
