@@ -1,7 +1,7 @@
 namespace GstHandler
 {
     /// <summary>
-    /// Values are explicit and run from 0 to 15, so stored numbers stay stable when members move.
+    /// Values are explicit and run from 0 to 19, so stored numbers stay stable when members move.
     /// </summary>
     public enum inv_status
     {
@@ -20,6 +20,10 @@ namespace GstHandler
         ER = 12,
         CE = 13,
         RC = 14,
-        IME = 15
+        IME = 15,
+        EGEN = 16,
+        EGENPRINT = 17,
+        EBillGenerated = 18,
+        EBillModified = 19
     }
 }
