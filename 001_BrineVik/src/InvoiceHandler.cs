@@ -11,6 +11,9 @@ using EvraNia.CommFunctions;
 
 public class InvoiceHandler
 {
+    // @action numbers of usp_gst_Invoice that the ajax handler sends by name; chosen after the
+    // 12004..12006 the code sends, the procedure not being in the repo.
+    public enum Action { SP_AMEND_INVOICE = 12007, SP_GSTDB_AMEND_INVOICE = 12008, OPT_BRANCH_UPDATE = 12009, SP_AMEND_INVOICE_ITEM = 12010, SP_INVOICE_ITEM = 12011 }
     JObject JSearchObject;
     private SqlTransaction sqltransaction;
     private DataSet data = new DataSet();

@@ -17,6 +17,7 @@ using System.Xml.Linq;
 using EvraNia;
 using EvraNia.CommFunctions;
 using GSTExtLib;
+using ClientMaster = GSTExtLib.GST.Client.ClientMaster;
 using GSTRJson;
 
 using Newtonsoft.Json;

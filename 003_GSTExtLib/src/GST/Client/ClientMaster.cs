@@ -16,6 +16,8 @@ namespace GSTExtLib.GST.Client
        
         private Dictionary<string, Object> dictionary = new Dictionary<string, Object>();
         private DataTable tbl_gst_pinfo = new DataTable("tbl_gst_pinfo");
+        /// <summary>The branch chosen in the web session (EvraNia's ClientMaster).</summary>
+        public static int BranchId { get { return EvraNia.CommFunctions.ClientMaster.BranchId; } }
                 
         public ClientMaster(string CodeNo, Int32 Year)
         {
