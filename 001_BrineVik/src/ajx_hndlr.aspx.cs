@@ -11,6 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using EvraNia.Function;
+using GSTExtLib.GST.Client;
 using System.Globalization;
 using System.Text;
 using System.IO;
