@@ -16,6 +16,7 @@ files = [i["FullPath"] for i in json.loads(out)["Items"]["Compile"]]
 CLASS = re.compile(r"\b(?:public\s+|internal\s+)?(?:partial\s+)?class\s+(\w+)\s*(?::\s*([\w.]+))?")
 FIELD = re.compile(r"\b(?:protected|public|internal)\s+(?:global::)?([\w.]+)\s+(\w+)\s*;")
 FIND = re.compile(r'FindControl\("(\w+)"\)')
+CLICK = re.compile(r"\bvoid\s+(\w+)_Click\s*\(\s*object\s+\w+\s*,\s*(?:System\.)?EventArgs\s+\w+\s*\)")
 HTML = {  # HtmlControls class -> markup; {0} is the id
     "HtmlGenericControl": '<div id="{0}" runat="server"></div>',
     "HtmlInputButton": '<input type="button" id="{0}" runat="server" />',
@@ -52,7 +53,7 @@ for path in files:
 classes = {}  # (namespace, name) -> {"kind", "controls": {id: type}}
 for ns, name, base, body, path in pieces:
     if base in ("Page", "System.Web.UI.Page"):
-        classes.setdefault((ns, name), {"kind": "page", "controls": {}})
+        classes.setdefault((ns, name), {"kind": "page", "controls": {}, "clicks": []})
     elif base in ("IHttpHandler", "System.Web.IHttpHandler"):
         classes.setdefault((ns, name), {"kind": "handler", "controls": {}})
 for ns, name, base, body, path in pieces:
@@ -64,6 +65,7 @@ for ns, name, base, body, path in pieces:
                 c["controls"][f] = t
         for f in FIND.findall(body):
             c["controls"].setdefault(f, "HtmlInputHidden")
+        c["clicks"] += CLICK.findall(body)
 
 written = set()
 for (ns, name), c in sorted(classes.items()):
@@ -83,13 +85,16 @@ for (ns, name), c in sorted(classes.items()):
         text = '<%@ WebHandler Language="C#" Class="' + full + '" %>\n'
     else:
         ctl = c["controls"]
+        for x in c["clicks"]:  # a click handler wires the button its name gives
+            ctl.setdefault(x, "Button")
         form = next((f for f, t in ctl.items() if t == "HtmlForm"), "form1")
         head = next((f for f, t in ctl.items() if t == "HtmlHead"), None)
         inner = []
         for f, t in ctl.items():
             if t in ("HtmlForm", "HtmlHead"):
                 continue
-            inner.append("    " + (HTML[t].format(f) if t in HTML else '<asp:%s ID="%s" runat="server" />' % (t, f)))
+            click = ' OnClick="%s_Click"' % f if f in c["clicks"] else ""
+            inner.append("    " + (HTML[t].format(f) if t in HTML else '<asp:%s ID="%s" runat="server"%s />' % (t, f, click)))
         text = ('<%@ Page Language="C#" Inherits="' + full + '" %>\n<!DOCTYPE html>\n<html>\n'
                 + ('<head id="%s" runat="server"><title>%s</title></head>\n' % (head, short) if head
                    else "<head><title>%s</title></head>\n" % short)

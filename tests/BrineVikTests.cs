@@ -12,6 +12,8 @@ namespace Tests
     public class BrineVikSite : IDisposable
     {
         public readonly int Port;
+        /// <summary>The folder served, 001_BrineVik/site.</summary>
+        public string SiteDir { get { return Path.Combine(Path.GetDirectoryName(script), "site"); } }
         readonly string script;
         readonly string run;
 
@@ -48,12 +50,13 @@ namespace Tests
             }
         }
 
-        /// <summary>GET of a path of the site, redirects not followed.</summary>
-        public HttpWebResponse Get(string path)
+        /// <summary>GET of a path of the site, redirects not followed; with cookies, in their session.</summary>
+        public HttpWebResponse Get(string path, CookieContainer cookies = null)
         {
             var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + Port + path);
             req.AllowAutoRedirect = false;
             req.Timeout = 120000;
+            req.CookieContainer = cookies;
             try { return (HttpWebResponse)req.GetResponse(); }
             catch (WebException ex) when (ex.Response != null) { return (HttpWebResponse)ex.Response; }
         }
@@ -82,10 +85,12 @@ namespace Tests
         }
 
         // The first page offered is the GST login: it opens a session on the portal (its stand-in
-        // at the GstWebUrl/GstServicesUrl settings, 127.0.0.1:8099) and shows the captcha form.
+        // at the GstWebUrl/GstServicesUrl settings, 127.0.0.1:8099) and shows the captcha form,
+        // whose image the page fetches from the portal in that session, from its login page.
         [Fact]
         public void Root_ShowsGstLoginFormWithCaptcha()
         {
+            string referer = null;
             var portal = new HttpListener();
             portal.Prefixes.Add("http://127.0.0.1:8099/");
             portal.Start();
@@ -97,21 +102,68 @@ namespace Tests
                     HttpListenerContext ctx;
                     try { ctx = portal.GetContext(); } catch { return; }
                     lock (seen) seen.Add(ctx.Request.Url.AbsolutePath);
-                    byte[] b = System.Text.Encoding.UTF8.GetBytes("<html></html>");
+                    if (ctx.Request.Url.AbsolutePath == "/services/captcha") referer = ctx.Request.Headers["Referer"];
+                    byte[] b = System.Text.Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == "/services/captcha" ? "GIF89a-captcha" : "<html></html>");
                     ctx.Response.OutputStream.Write(b, 0, b.Length);
                     ctx.Response.Close();
                 }
             }) { IsBackground = true }.Start();
             try
             {
-                string html = Body(site.Get("/"));
+                var cookies = new CookieContainer();
+                string html = Body(site.Get("/", cookies));
                 Assert.Contains("id=\"form1\"", html);
                 Assert.Contains("id=\"txtCaptcha\"", html);
                 Assert.Matches("id=\"imgCaptcha\"[^>]*src=\"GstLogin.aspx\\?Img=0[.,]\\d+", html);
                 Assert.DoesNotContain("id=\"diverr\"", html);
                 lock (seen) Assert.Contains("/services/login", seen);
+                Assert.Equal("GIF89a-captcha", Body(site.Get("/BrineVik/GstLogin.aspx?Img=0.5", cookies)));
+                Assert.Equal("http://127.0.0.1:8099/services/login", referer);
             }
             finally { portal.Close(); }
+        }
+
+        // The GST ajax page refuses a caller that is not signed in with its own 401, which reaches
+        // the caller as it is (no redirect to a sign-in page).
+        [Fact]
+        public void GstAjax_NotSignedIn_Answers401()
+        {
+            using (var r = site.Get("/BrineVik/Gst_GstAjax.aspx"))
+            {
+                Assert.Equal(HttpStatusCode.Unauthorized, r.StatusCode);
+                Assert.Null(r.Headers["Location"]);
+            }
+        }
+
+        // The attachment page's import button saves the chosen file beside the site and keeps its
+        // name in the session, which the page then gives back (flag=1).
+        [Fact]
+        public void AttachmentPage_ImportButton_SavesFile()
+        {
+            var cookies = new CookieContainer();
+            string html = Body(site.Get("/BrineVik/frmRepATT.aspx", cookies));
+            string name = "att-" + Guid.NewGuid().ToString("N") + ".txt";
+            string boundary = "b" + Guid.NewGuid().ToString("N");
+            var body = new System.Text.StringBuilder();
+            foreach (string field in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
+            {
+                var m = System.Text.RegularExpressions.Regex.Match(html, "id=\"" + field + "\" value=\"([^\"]*)\"");
+                if (m.Success)
+                    body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field + "\"\r\n\r\n" + m.Groups[1].Value + "\r\n");
+            }
+            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"BtnImport\"\r\n\r\nImport\r\n");
+            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + name + "\"\r\nContent-Type: text/plain\r\n\r\nattached\r\n--" + boundary + "--\r\n");
+            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + "/BrineVik/frmRepATT.aspx");
+            req.Method = "POST";
+            req.CookieContainer = cookies;
+            req.ContentType = "multipart/form-data; boundary=" + boundary;
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(body.ToString());
+            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+            Assert.Contains("window.close()", Body((HttpWebResponse)req.GetResponse()));
+            Assert.Equal(name, Body(site.Get("/BrineVik/frmRepATT.aspx?flag=1", cookies)));
+            string saved = Path.Combine(site.SiteDir, "BrineVik", "Attfile", name);
+            Assert.Equal("attached", File.ReadAllText(saved));
+            File.Delete(saved);
         }
 
         // The signing page of a return file keeps the file type asked for (upper case) for its script.

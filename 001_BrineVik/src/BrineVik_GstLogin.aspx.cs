@@ -81,6 +81,7 @@ public class BrineVik_GstLogin : System.Web.UI.Page, IRequiresSessionState
                     string sKey = scriptKey.ToString();
                     imgCaptcha.ImageUrl = "GstLogin.aspx?Img=" + sKey;
                     Session["cContainer"] = cContainer;
+                    Session["LastUrl"] = System.Configuration.ConfigurationManager.AppSettings["GstServicesUrl"] + "/services/login";
                     Session["cLastHtml"] = strResponse;
                     Session["cLastWebResponse"] = objEfile.LastWebResponse;
                 }

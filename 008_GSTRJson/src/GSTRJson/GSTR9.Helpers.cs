@@ -12,11 +12,11 @@ namespace GSTRJson
         /// @QryTyp numbers of usp_Gst_GSTR9 used by name. get4X_9_8A and point_wise_4X_9 are the
         /// numbers the 8A and 4X comparison pages pass for the same parameter lists (46, 49); the
         /// numbers of the others are not in this program (the procedure is not either) and are
-        /// free numbers here that must match the procedure.
+        /// numbers no code sends to the procedure, which must match it.
         /// </summary>
         public enum Query_Types
         {
-            copy_gstn_to_software_all = 28,
+            copy_gstn_to_software_all = 51,
             auto_populate_1_EM4 = 44,
             TRUNCATE_MST8A_9 = 45,
             get4X_9_8A = 46,
