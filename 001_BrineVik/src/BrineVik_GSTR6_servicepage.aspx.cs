@@ -9,6 +9,7 @@ using Newtonsoft.Json.Linq;
 using System.Data;
 using System.Collections;
 using System.Web;
+using Gstr_6.Common;
 using EvraNia.Function;
 using GSTExtLib;
 using GSTExtLib.Utility;

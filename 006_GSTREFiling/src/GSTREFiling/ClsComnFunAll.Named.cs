@@ -11,6 +11,17 @@ namespace GSTREFiling
         /// </summary>
         public int ExecNonQry_Comm(string procName, int softId, int year, Dictionary<string, object> namedParams)
         {
+            return ExecNonQry_Comm(procName, softId, year, NamedToArray(namedParams));
+        }
+
+        /// <summary>The procedure's tables, its parameters given by name as for ExecNonQry_Comm.</summary>
+        public System.Data.DataSet FillDataset_Comm(string procName, int softId, int year, Dictionary<string, object> namedParams)
+        {
+            return FillDataset_Comm(procName, softId, year, NamedToArray(namedParams));
+        }
+
+        private static object[,] NamedToArray(Dictionary<string, object> namedParams)
+        {
             object[,] arrParams = new object[namedParams.Count, 2];
             int i = 0;
             foreach (KeyValuePair<string, object> p in namedParams)
@@ -20,7 +31,7 @@ namespace GSTREFiling
                 arrParams[i, 1] = jv != null ? jv.Value : p.Value;
                 i++;
             }
-            return ExecNonQry_Comm(procName, softId, year, arrParams);
+            return arrParams;
         }
     }
 }

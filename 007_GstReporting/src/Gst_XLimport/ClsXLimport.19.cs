@@ -15,6 +15,7 @@ namespace Gst_XLimport
             Exe = 1,
             Software = 2,
             WithSqlParameters = 3,
+            Web = 4,
         }
 
         public delegate void XLFailed(XLFailedEventArgs e);
