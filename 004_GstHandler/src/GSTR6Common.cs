@@ -9,6 +9,7 @@ using GstHandler.Controller.GSTR6;
 using GstHandler.Repository;
 using Handler;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GSTREFiling
 {
@@ -121,16 +122,18 @@ namespace GSTREFiling
 
         /// <summary>
         /// The portal's GSTR-6 summary (the step GETGSTR_6 starts from) for the client chosen in the
-        /// web app (Session["GSTIN"]), stored under the tag for GetG6SummaryJson_Ex and answered.
+        /// web app (Session["GSTIN"]), stored under the tag for GetG6SummaryJson_Ex and answered
+        /// (a portal error is answered, not stored).
         /// </summary>
         public string GetG6SummaryWOTP_Ex(string gstJsonTag)
         {
             Use("6", null);
             HttpContext ctx = HttpContext.Current;
             string gstin = ctx == null || ctx.Session == null ? "" : Convert.ToString(ctx.Session["GSTIN"]);
-            string res = new GstOnlineActivity().GSTTraversing("Get_File_Data_6_mainsummary", new GSTBackGround(codeno, gstin, "6", finyear, period).dic, true).ToString(Formatting.None);
-            new repGSTR1JSON().Insert(gstJsonTag, res, period.ToString(), "6");
-            return res;
+            JObject summary = new GstOnlineActivity().GSTTraversing("Get_File_Data_6_mainsummary", new GSTBackGround(codeno, gstin, "6", finyear, period).dic, true);
+            if (summary["error"] == null)
+                new repGSTR1JSON().Insert(gstJsonTag, summary.ToString(Formatting.None), period.ToString(), "6");
+            return summary.ToString(Formatting.None);
         }
 
         /// <summary>The period's GSTR-2B ITC summary, ITC available or not (itcavl).</summary>
