@@ -50,6 +50,23 @@ namespace Tests
         {
             listener.Close();
         }
+
+        /// <summary>
+        /// A new application domain whose config file points the settings named at this stand-in
+        /// (the code reads its hosts from appSettings, so a call runs there).
+        /// </summary>
+        public AppDomain DomainWithSettings(string name, params string[] keys)
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name + "-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string config = Path.Combine(dir, "portal.config");
+            StringBuilder sb = new StringBuilder("<configuration><appSettings>");
+            foreach (string key in keys)
+                sb.Append("<add key=\"" + key + "\" value=\"" + Url + "\" />");
+            File.WriteAllText(config, sb.Append("</appSettings></configuration>").ToString());
+            return AppDomain.CreateDomain(name, null, new AppDomainSetup
+            { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+        }
     }
 
     public class GSTREFilingTests

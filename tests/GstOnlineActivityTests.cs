@@ -26,12 +26,7 @@ namespace Tests
                 return "<html></html>";
             }))
             {
-                string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "online-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                string config = Path.Combine(dir, "portal.config");
-                File.WriteAllText(config, "<configuration><appSettings><add key=\"GstServicesUrl\" value=\"" + portal.Url + "\" /></appSettings></configuration>");
-                AppDomain domain = AppDomain.CreateDomain("services", null, new AppDomainSetup
-                { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                AppDomain domain = portal.DomainWithSettings("services", "GstServicesUrl");
                 try
                 {
                     domain.DoCallBack(SignIn);

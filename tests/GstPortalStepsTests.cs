@@ -32,13 +32,7 @@ namespace Tests
                 return "<html></html>";
             }))
             {
-                string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "steps-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                string config = Path.Combine(dir, "portal.config");
-                File.WriteAllText(config, "<configuration><appSettings><add key=\"GstPortalUrl\" value=\"" + portal.Url + "\" /><add key=\"GstServicesUrl\" value=\""
-                    + portal.Url + "\" /><add key=\"GstRegUrl\" value=\"" + portal.Url + "\" /></appSettings></configuration>");
-                AppDomain domain = AppDomain.CreateDomain("steps", null, new AppDomainSetup
-                { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                AppDomain domain = portal.DomainWithSettings("steps", "GstPortalUrl", "GstServicesUrl", "GstRegUrl");
                 try
                 {
                     domain.DoCallBack(Walk);

@@ -100,8 +100,9 @@ namespace GSTREFiling
         public string GetG6SummaryJson_Ex(string formNo, string gstJsonTag)
         {
             Use(formNo, null);
-            DataSet ds = new dataConnSQL(GSTExtLib.DB.ID, finyear).FillDataset("SELECT * FROM tbl_gst_GSTR1JSON WHERE codeno=@codeno AND period=@period AND form=@formNo", CommandType.Text,
-                new SqlParameter("@codeno", codeno), new SqlParameter("@period", CtrlComman._periodstr), new SqlParameter("@formNo", formNo));
+            dataConnSQL dcn = new dataConnSQL(GSTExtLib.DB.ID, finyear);
+            DataSet ds = Checked(dcn, dcn.FillDataset("SELECT * FROM tbl_gst_GSTR1JSON WHERE codeno=@codeno AND period=@period AND form=@formNo", CommandType.Text,
+                new SqlParameter("@codeno", codeno), new SqlParameter("@period", CtrlComman._periodstr), new SqlParameter("@formNo", formNo)));
             if (ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0 || !ds.Tables[0].Columns.Contains(gstJsonTag) || Convert.ToString(ds.Tables[0].Rows[0][gstJsonTag]) == "")
                 return "{}";
             return Convert.ToString(ds.Tables[0].Rows[0][gstJsonTag]);
@@ -167,8 +168,8 @@ namespace GSTREFiling
         private void Read2BJson(string action, string formno, string src, bool isBulk)
         {
             dataConnSQL dcn = new dataConnSQL(GSTExtLib.DB.ID, finyear);
-            DataSet ds = dcn.FillDataset("SELECT * FROM tbl_gst_GSTR1JSON WHERE codeno=@codeno AND period=@period AND form=@form", CommandType.Text,
-                new SqlParameter("@codeno", codeno), new SqlParameter("@period", period.ToString()), new SqlParameter("@form", formno));
+            DataSet ds = Checked(dcn, dcn.FillDataset("SELECT * FROM tbl_gst_GSTR1JSON WHERE codeno=@codeno AND period=@period AND form=@form", CommandType.Text,
+                new SqlParameter("@codeno", codeno), new SqlParameter("@period", period.ToString()), new SqlParameter("@form", formno)));
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
                 for (int iFile = 1; dr.Table.Columns.Contains(iFile == 1 ? "gstr2b" : "gstr2b" + iFile); iFile++)
@@ -176,11 +177,19 @@ namespace GSTREFiling
                     string sJson = Convert.ToString(dr[iFile == 1 ? "gstr2b" : "gstr2b" + iFile]);
                     foreach (string sFile in isBulk ? sJson.Split('~') : new[] { sJson })
                         if (sFile.Trim() != "")
-                            dcn.ExecNonQry("usp_gst_gstr2B", "@action~@codeno~@period~@src~@mode_2b~@gstjson", action, codeno, period, src, mode_2b, sFile);
+                            Checked(dcn, dcn.ExecNonQry("usp_gst_gstr2B", "@action~@codeno~@period~@src~@mode_2b~@gstjson", action, codeno, period, src, mode_2b, sFile));
                     if (!isBulk)
                         break;
                 }
             }
+        }
+
+        /// <summary>The answer, or the database's error as an exception (dataConnSQL keeps it in LastError).</summary>
+        private static T Checked<T>(dataConnSQL dcn, T answer)
+        {
+            if (!string.IsNullOrEmpty(dcn.LastError))
+                throw new Exception(dcn.LastError);
+            return answer;
         }
     }
 }
