@@ -72,8 +72,6 @@ public partial class ImportExportHandler
     /// <summary>The workbook ExportPendingGSTINParties gives, filled in: each row's GSTIN, type and state set on its party.</summary>
     public void ImportPendingGSTINParties(HttpPostedFile Upload)
     {
-        if (Upload == null || Upload.ContentLength == 0)
-            throw new ArgumentException("No file received to import !");
         ExcelLib lib = new ExcelLib();
         DataSet ds = lib.FillExcelInDs(Upload.InputStream);
         if (ds == null)
