@@ -16,22 +16,12 @@ namespace Tests
         public AjaxHandlerTests(BrineVikSite site)
         {
             this.site = site;
-            Ask("/BrineVik/PreLoadPG.aspx").Dispose();
-        }
-
-        HttpWebResponse Ask(string path)
-        {
-            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + path);
-            req.AllowAutoRedirect = false;
-            req.CookieContainer = session;
-            req.Timeout = 120000;
-            try { return (HttpWebResponse)req.GetResponse(); }
-            catch (WebException ex) when (ex.Response != null) { return (HttpWebResponse)ex.Response; }
+            site.Get("/BrineVik/PreLoadPG.aspx", session).Dispose();
         }
 
         string Body(string path)
         {
-            using (var r = Ask(path))
+            using (var r = site.Get(path, session))
             using (var s = new StreamReader(r.GetResponseStream()))
             {
                 Assert.Equal(HttpStatusCode.OK, r.StatusCode);
@@ -44,7 +34,7 @@ namespace Tests
         [Fact]
         public void InvoiceHandler_GoReturnFiling_SendsToReturnFilingForm()
         {
-            using (var r = Ask("/BrineVik/GSTR1_ajax_handler.aspx?action=goreturnfiling&Form=1&Period=4&Year=2018&ExitForm=x"))
+            using (var r = site.Get("/BrineVik/GSTR1_ajax_handler.aspx?action=goreturnfiling&Form=1&Period=4&Year=2018&ExitForm=x", session))
             {
                 Assert.Equal(HttpStatusCode.Found, r.StatusCode);
                 Assert.EndsWith("/master/OfficeAssistance/ReturnFilingForm.aspx?ExitForm=x", r.Headers["Location"]);

@@ -15,18 +15,10 @@ namespace Tests
         public void UtilityInvoicingExport_DatesOutsideYear_Refused()
         {
             var cookies = new CookieContainer();
-            Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
-            using (var r = Get("/BrineVik/utility.aspx?action=exportinvdata&year=2018&from=2018-03-31&to=2018-05-31&supplytype=out", cookies))
+            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            using (var r = site.Get("/BrineVik/utility.aspx?action=exportinvdata&year=2018&from=2018-03-31&to=2018-05-31&supplytype=out", cookies))
             using (var s = new StreamReader(r.GetResponseStream()))
                 Assert.Equal("{ \"status\":\"failed\", \"data\": \"From/To date must be between selected financial year !\" }", s.ReadToEnd());
-        }
-
-        HttpWebResponse Get(string path, CookieContainer cookies)
-        {
-            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + path);
-            req.AllowAutoRedirect = false;
-            req.CookieContainer = cookies;
-            return (HttpWebResponse)req.GetResponse();
         }
     }
 }

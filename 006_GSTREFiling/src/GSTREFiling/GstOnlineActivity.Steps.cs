@@ -87,9 +87,8 @@ namespace GSTREFiling
 
         private string Step(string sUrl, string sReqType, string sReferer, string sPostData)
         {
-            HttpContext ctx = HttpContext.Current;
-            if (ctx != null && ctx.Session != null && ctx.Session["cContainer"] != null)
-                CcCookies = (CookieContainer)ctx.Session["cContainer"];
+            // the signed-in session's cookies in the web app; elsewhere the object's own
+            CcCookies = HttpContext.Current?.Session?["cContainer"] as CookieContainer ?? CcCookies;
             return GetWebResponse(Last_Url(sUrl), sReqType, Accept, sReferer, CcCookies, sPostData, null, null);
         }
 
