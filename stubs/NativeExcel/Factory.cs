@@ -1,10 +1,12 @@
 // Stand-in for the NativeExcel library: Factory, the entry point that creates a new workbook or
 // opens one from a file or stream (.xls, .xlsx, or comma-separated text), through NPOI.
+// Not static: the pages that load it as NativeExcel2.d__ make an instance of it
+// (FormatterServices.GetUninitializedObject) to call its members by reflection.
 using System.IO;
 
 namespace NativeExcel
 {
-    public static class Factory
+    public class Factory
     {
         /// <summary>A new, empty workbook (no sheets; callers add them with Worksheets.Add()).</summary>
         public static IWorkbook CreateWorkbook()

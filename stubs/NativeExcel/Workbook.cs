@@ -133,11 +133,12 @@ namespace NativeExcel
             else SaveAs(file, IsXlsx ? XlFileFormat.xlOpenXMLWorkbook : XlFileFormat.xlExcel8);
         }
 
-        public void SaveAs(string file, XlFileFormat format)
+        // Parameter names as the library's: a page finds this SaveAs by reflection by them.
+        public void SaveAs(string Filename, XlFileFormat FileFormat)
         {
             MemoryStream data = new MemoryStream();
-            SaveAs(data, format);
-            File.WriteAllBytes(file, data.ToArray());
+            SaveAs(data, FileFormat);
+            File.WriteAllBytes(Filename, data.ToArray());
         }
 
         public void SaveAs(Stream stream)
