@@ -2,8 +2,9 @@
 # Serves the web app (site/, built into site/bin by `dotnet build 001_BrineVik/BrineVik.csproj`)
 # with fastcgi-mono-server4 behind nginx on 127.0.0.1.
 #   start.sh start   starts both (port: BRINEVIK_PORT, default 8080; the FastCGI port:
-#                    BRINEVIK_FCGI_PORT, default port+1) and waits until the site answers
-#   start.sh stop    ends both
+#                    BRINEVIK_FCGI_PORT, default port+1) and waits until the site answers;
+#                    the programs the site starts get its own Xvfb display
+#   start.sh stop    ends both, and the Xvfb
 # The generated nginx conf, pid files and logs live in BRINEVIK_RUN (default /tmp/brinevik-<port>).
 set -e
 here=$(cd "$(dirname "$0")" && pwd)
@@ -16,6 +17,7 @@ export MONO_IOMAP=all
 stop() {
   if [ -f "$run/nginx.pid" ]; then kill "$(cat "$run/nginx.pid")" 2>/dev/null || true; rm -f "$run/nginx.pid"; fi
   if [ -f "$run/mono.pid" ]; then kill "$(cat "$run/mono.pid")" 2>/dev/null || true; rm -f "$run/mono.pid"; fi
+  if [ -f "$run/xvfb.pid" ]; then kill "$(cat "$run/xvfb.pid")" 2>/dev/null || true; rm -f "$run/xvfb.pid"; fi
 }
 
 start() {
@@ -54,6 +56,13 @@ http {
   }
 }
 CONF
+  # The WinForms program the site starts (GSTRDownloader) needs a display: the site's own Xvfb.
+  rm -f "$run/display"
+  nohup Xvfb -displayfd 3 -nolisten tcp 3>"$run/display" > "$run/xvfb.log" 2>&1 &
+  echo $! > "$run/xvfb.pid"
+  i=0
+  while [ ! -s "$run/display" ] && [ $i -lt 100 ]; do i=$((i + 1)); sleep 0.1; done
+  export DISPLAY=":$(cat "$run/display")"
   nohup fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:"$fport" \
     /logfile="$run/mono.log" /loglevels=Standard > "$run/mono.out" 2>&1 &
   echo $! > "$run/mono.pid"
