@@ -61,6 +61,7 @@ namespace Tests
             }
             Assert.Equal("{ \"status\":\"failed\", \"data\":\"There is no row at position 2.\"}", Body((HttpWebResponse)req.GetResponse()));
             File.Delete(Path.Combine(site.SiteDir, "BrineVik", "excelFiles", "govt-template.xlsx"));
+            File.Delete(Path.Combine(site.SiteDir, "BrineVik", "logg.txt"));   // the page's own log
         }
     }
 }
