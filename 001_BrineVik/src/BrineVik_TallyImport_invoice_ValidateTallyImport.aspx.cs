@@ -60,7 +60,7 @@ public partial class BrineVik_TallyImport_invoice_ValidateTallyImport : System.W
 
     private void printTaxReport()
     {
-        GstHandler.ImportExportHandler objimportexporthandler = new GstHandler.ImportExportHandler(codeNo, year, period, GSTExtLib.ClientMaster.BranchId);
+        ImportExportHandler objimportexporthandler = new ImportExportHandler(codeNo, year, period, EvraNia.CommFunctions.ClientMaster.BranchId);
         DataSet ds = objimportexporthandler.GetTaxReport(formno);
         DataTable dtnew = ds.Tables[0];
         RTFDoc.RTF rt = new RTFDoc.RTF();
@@ -83,7 +83,7 @@ public partial class BrineVik_TallyImport_invoice_ValidateTallyImport : System.W
     {
         try
         {
-            GstHandler.ImportExportHandler objimportexporthandler = new GstHandler.ImportExportHandler(codeNo, year, period, GSTExtLib.ClientMaster.BranchId);
+            ImportExportHandler objimportexporthandler = new ImportExportHandler(codeNo, year, period, EvraNia.CommFunctions.ClientMaster.BranchId);
             DataSet ds = objimportexporthandler.GetTaxReport(formno);
             ds.Tables[0].TableName = "TaxMismatch";
             ds.Tables[1].TableName = "UnmappedNotes";
@@ -104,7 +104,7 @@ public partial class BrineVik_TallyImport_invoice_ValidateTallyImport : System.W
         }
         catch (Exception ex)
         {
-            json = "{ \"status\":\"failed\", \"data\":\"" + GstHandler.GstComFun.SimplifyExceptionMessage(ex.Message) + "\" }";
+            json = "{ \"status\":\"failed\", \"data\":\"" + GstComFun.SimplifyExceptionMessage(ex.Message) + "\" }";
         }
 
         WriteToEnd(json);
@@ -115,13 +115,13 @@ public partial class BrineVik_TallyImport_invoice_ValidateTallyImport : System.W
         json = "{ \"status\":\"success\" }";
         try
         {
-            GstHandler.ImportExportHandler objimportexporthandler = new GstHandler.ImportExportHandler(codeNo, year, period, GSTExtLib.ClientMaster.BranchId);
+            ImportExportHandler objimportexporthandler = new ImportExportHandler(codeNo, year, period, EvraNia.CommFunctions.ClientMaster.BranchId);
             objimportexporthandler.ApplyTallyMapping();
 
         }
         catch (Exception ex)
         {
-            json = "{ \"status\":\"failed\", \"data\":\"" + GstHandler.GstComFun.SimplifyExceptionMessage(ex.Message) + "\" }";
+            json = "{ \"status\":\"failed\", \"data\":\"" + GstComFun.SimplifyExceptionMessage(ex.Message) + "\" }";
         }
         WriteToEnd(json);
     }
