@@ -1,0 +1,53 @@
+using System.IO;
+using System.Net;
+using Xunit;
+
+namespace Tests
+{
+    public class TallyValidatePageTests : IClassFixture<BrineVikSite>
+    {
+        readonly BrineVikSite site;
+        public TallyValidatePageTests(BrineVikSite site) { this.site = site; }
+
+        static string Get(BrineVikSite site, string query)
+        {
+            var cookies = new CookieContainer();
+            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            using (var r = site.Get("/BrineVik/TallyImport_invoice_ValidateTallyImport.aspx?" + query, cookies))
+            using (var s = new StreamReader(r.GetResponseStream()))
+            {
+                Assert.Equal(HttpStatusCode.OK, r.StatusCode);
+                return s.ReadToEnd();
+            }
+        }
+
+        // The tax mismatch of the staged vouchers is asked of the database; without one the page
+        // answers the failure of that step.
+        [Fact]
+        public void TaxMismatch_ReachesTheDatabase()
+        {
+            Assert.StartsWith("{ \"status\":\"failed\", \"data\":\"Snix_Connect",
+                Get(site, "dispatch=tax_mismatch&year=2019&period=7&formno=GSTR1"));
+        }
+
+        // With the period's Tally folder empty, the mapping check names the first file missing.
+        [Fact]
+        public void Mapping_EmptyTallyFolder_AccountMasterMissing()
+        {
+            string year = Path.Combine(site.SiteDir, "BrineVik", "TallyFiles", "2019");
+            try
+            {
+                Assert.Equal("{ \"status\":\"failed\", \"data\":\"account master is missing\" }",
+                    Get(site, "dispatch=mapping&year=2019&period=7"));
+            }
+            finally
+            {
+                if (Directory.Exists(year))
+                    Directory.Delete(year, true);
+                string files = Path.GetDirectoryName(year);
+                if (Directory.Exists(files) && Directory.GetFileSystemEntries(files).Length == 0)
+                    Directory.Delete(files);
+            }
+        }
+    }
+}
