@@ -64,6 +64,7 @@ namespace Tests
         public void Dispose() { Run("stop"); }
     }
 
+    [Collection("127.0.0.1:8099")] // the tests that stand in for the portal on that port (the site's portal settings) run one at a time
     public class BrineVikTests : IClassFixture<BrineVikSite>
     {
         readonly BrineVikSite site;

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("127.0.0.1:8099")]
     public class OnlineActivityServicePageTests : IClassFixture<BrineVikSite>
     {
         readonly BrineVikSite site;
