@@ -6,6 +6,7 @@ using System.IO;
 using GSTREFiling;
 using EvraNia;
 using EvraNia.CommFunctions;
+using Handler;
 using GstHandler.Controller.OnlineActivity;
 using Newtonsoft.Json;
 
