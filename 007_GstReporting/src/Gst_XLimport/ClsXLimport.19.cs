@@ -16,6 +16,8 @@ namespace Gst_XLimport
             Software = 2,
             WithSqlParameters = 3,
             Web = 4,
+            EXCEL_GST = 5,
+            serverapplication = 6,
         }
 
         public delegate void XLFailed(XLFailedEventArgs e);
