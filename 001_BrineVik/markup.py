@@ -78,6 +78,9 @@ for (ns, name), c in sorted(classes.items()):
         main_file = next(p for n2, nm, b, bd, p in pieces if (n2, nm) == (ns, name) and ".designer." not in p)
         page = os.path.basename(main_file).split(".")[0].replace("GSTApi-", "").replace("BrineVik_GSTApi_", "")
         rel = os.path.join("BrineVik", "GSTApi", page + ext)
+    if short.startswith("Gstr9_"):
+        # the GSTR-9 handler (class BrineVik_Gstr9_<name>), served from BrineVik/Gstr9/ as its paths need
+        rel = os.path.join("BrineVik", "Gstr9", short[len("Gstr9_"):] + ext)
     if rel in written:
         rel = os.path.join("BrineVik", full + ext)
     written.add(rel)

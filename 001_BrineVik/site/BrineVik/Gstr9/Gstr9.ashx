@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="BrineVik_Gstr9_Gstr9" %>
