@@ -1,4 +1,6 @@
 using System.Data;
+using System.Data.SqlClient;
+using System.Reflection;
 using GSTRJson;
 using GSTRJson.GSTR6JsonGen;
 using Newtonsoft.Json.Linq;
@@ -110,6 +112,39 @@ namespace Tests
             Assert.Equal(92.5, System.Convert.ToDouble(inv["camt"]));
             Assert.Equal(2, ds.Tables["tblitem"].Rows.Count);
             Assert.Equal("9", ds.Tables["tblitem"].Rows[0]["crt"].ToString());
+        }
+
+        // GSTR-9A JSON as GenerateGSTR9A writes it is read back into the rows it is written from
+        // (table5.gt to 5/1's turnover, the tx_trnovr rates to 6/1 as A and B, exmp to 6/2, table7
+        // to 7/1-3), form 9A, before the bulk insert (which has no database here).
+        [Fact]
+        public void Gstr9A_Json_IsReadIntoTheRowsItIsWrittenFrom()
+        {
+            string json = "{\"gstin\":\"27AAAAA0000A1Z5\",\"fp\":\"032025\",\"table5\":{\"gt\":921705.18},\"table6\":{\"tx_trnovr\":["
+                + "{\"rt\":1.0,\"trnovr\":3954.0,\"camt\":19.77,\"samt\":19.77},{\"rt\":5.0,\"trnovr\":1000.0,\"camt\":25.0,\"samt\":25.0}],"
+                + "\"exmp\":{\"trnovr\":50.0,\"camt\":0.0,\"samt\":0.0}},\"table7\":{\"b2b\":{\"txval\":10.0,\"iamt\":1.8,\"camt\":0.0,\"samt\":0.0,\"csamt\":0.0},"
+                + "\"b2bur\":{\"txval\":20.0,\"iamt\":0.0,\"camt\":1.8,\"samt\":1.8,\"csamt\":0.0},\"imps\":{\"txval\":2.0,\"iamt\":15.0,\"csamt\":0.0}}}";
+            var rows = new DataTable("tbl_gst_AnnualGSTR9_json");
+            rows.Columns.Add("mst_id", typeof(int));
+            rows.Columns.Add("RowSrNo", typeof(int));
+            foreach (string c in new[] { "codeno", "rInfo", "pdesc", "FormType", "cSource" })
+                rows.Columns.Add(c);
+            foreach (string c in new[] { "txval", "camt", "samt", "iamt", "csamt", "TaxPayble", "PayCash", "Interest", "Penalty", "LateFees", "trnovr" })
+                rows.Columns.Add(c, typeof(double));
+            MethodInfo read = typeof(GSTR9).GetMethod("ReadJson9A", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            var ex = Assert.Throws<TargetInvocationException>(() => read.Invoke(new GSTR9(1, 2024, "C1"), new object[] { json, rows, new DataTable() }));
+
+            Assert.IsType<SqlException>(ex.InnerException);
+            Assert.Equal(7, rows.Rows.Count);
+            Assert.Equal(921705.18, rows.Select("mst_id=5 and RowSrNo=1")[0]["trnovr"]);
+            DataRow[] rates = rows.Select("mst_id=6 and RowSrNo=1");
+            Assert.Equal(new object[] { "A", "B" }, new[] { rates[0]["rInfo"], rates[1]["rInfo"] });
+            Assert.Equal(new object[] { 3954.0, 19.77, 1000.0, 25.0 }, new[] { rates[0]["trnovr"], rates[0]["camt"], rates[1]["trnovr"], rates[1]["samt"] });
+            Assert.Equal(50.0, rows.Select("mst_id=6 and RowSrNo=2")[0]["trnovr"]);
+            Assert.Equal(1.8, rows.Select("mst_id=7 and RowSrNo=2")[0]["samt"]);
+            Assert.Equal(15.0, rows.Select("mst_id=7 and RowSrNo=3")[0]["iamt"]);
+            Assert.Empty(rows.Select("FormType<>'9A'"));
         }
     }
 }

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The home page every company opens into (GstHome) and the online-activity ajax
-    /// page (GstAjx) on the started site.</summary>
+    /// <summary>The home page every company opens into (GstHome), the online-activity ajax
+    /// page (GstAjx) and the handler of the GSTR-9 screens it opens, on the started site.</summary>
     public class GstHomePagesTests : IClassFixture<BrineVikSite>
     {
         readonly BrineVikSite site;
@@ -41,6 +41,20 @@ namespace Tests
         public void GstAjx_RefreshGstinDetails_AnswersOk()
         {
             Assert.Equal("ok", Body(site.Get("/BrineVik/GstAjx.aspx?RegType=7010&ctin=27AAAAA0000A1Z5")));
+        }
+
+        // The GSTR-9 screens' handler sends the session's company to the filing form of GSTR-9,
+        // which returns to the GSTR-9 screen.
+        [Fact]
+        public void Gstr9Handler_FilingForm_ReturnsToGstr9Screen()
+        {
+            var cookies = new CookieContainer();
+            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            using (var r = site.Get("/BrineVik/Gstr9/Gstr9.ashx?exeType=18&Form=9&year=2024", cookies))
+            {
+                Assert.Equal(HttpStatusCode.Found, r.StatusCode);
+                Assert.EndsWith("/master/OfficeAssistance/ReturnFilingForm.aspx?ExitForm=~/BrineVik/Gstr9/formGstr9.htm", r.Headers["Location"]);
+            }
         }
     }
 }
