@@ -51,7 +51,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         // The year, period and filter query values are parsed with int.Parse, so a missing or
         // non-numeric value throws before any row is built.
         int fy_year = int.Parse(QueryParams["year"]), period_month = int.Parse(QueryParams["period"]);
-        string Client_gstIn = QueryParams["ctin"].ToString(), client_Name = QueryParams["cname"].ToString();
+        string Client_gstIn = "" + QueryParams["ctin"], client_Name = "" + QueryParams["cname"];
         string trcd = "";
         string per1 = trcd, per2 = trcd;
         string idate_soft = trcd, idate_gstn = trcd;
@@ -89,7 +89,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             invid = distinctValues.Rows[i1]["invid"].ToString();
             period = distinctValues.Rows[i1]["period"].ToString();
             //------============== Soft ==============----------------------
-            WhereCondition = "invid = " + invid + " and period = " + period + " and source = 'soft'";
+            if (period.Trim() == "")
+                WhereCondition = "invid = " + invid + " and source = 'soft'";
+            else
+                WhereCondition = "invid = " + invid + " and period = " + period + " and source = 'soft'";
             rows_c = ds.Tables[0].Select(WhereCondition, "");
             // The serial number goes up for every note, even when filter 4 leaves the record row
             // out.
