@@ -219,11 +219,11 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                         // When flag is false this branch reads notenum and notedt with no fallback
                         // to inum and idt. Those columns must therefore exist here.
                         cellname = "p" + rrr.ToString();
-                        sval = dvgstn[i]["notenum"].ToString();
+                        sval = dv1[0]["notenum"].ToString();
                         print_excelValueMultiplesheet(ref book, cellname, sval, 0, false, sheetno);
 
                         cellname = "q" + rrr.ToString();
-                        sval = dvgstn[i]["notedt"].ToString();
+                        sval = dv1[0]["notedt"].ToString();
                         print_excelValueMultiplesheet(ref book, cellname, sval, 0, false, sheetno);
                     }
                     cellname = "r" + rrr.ToString();
@@ -590,15 +590,15 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                     }
                     else
                     {
-                        // When flag is false, notenum and notedt are read from both views with no
-                        // column check or fallback, so both views must have them.
+                        // When flag is false, notenum and notedt are read from dv1 with no
+                        // column check or fallback, so dv1 must have them.
                         cellname = "p" + rrr.ToString();
-                        sval = dvgstn[i]["notenum"].ToString();
+                        sval = dv1[0]["notenum"].ToString();
                         myINV = dv1[0]["notenum"].ToString();
                         print_excelValueMultiplesheet(ref book, cellname, sval, 0, false, sheetno);
 
                         cellname = "q" + rrr.ToString();
-                        sval = dvgstn[i]["notedt"].ToString();
+                        sval = dv1[0]["notedt"].ToString();
                         myInvDate = dv1[0]["notedt"].ToString();
                         print_excelValueMultiplesheet(ref book, cellname, sval, 0, false, sheetno);
                     }
