@@ -130,7 +130,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                     DbCommand dbCommand = db1.GetStoredProcCommand("usp_gst_gstr10");
                     db1.AddInParameter(dbCommand, "@QryType", DbType.String, "selectJson");
-                    db1.AddInParameter(dbCommand, "@codeno", DbType.String, requestParams["codeno"].ToString());
+                    db1.AddInParameter(dbCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
                     db1.AddInParameter(dbCommand, "@bSaveJsonFileName", DbType.Boolean, false);
 
                     ds = SqlManager.GetDataSet(db1, dbCommand);
@@ -151,7 +151,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                     DbCommand dbCommand = db1.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
                     db1.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 4);
-                    db1.AddInParameter(dbCommand, "@codeno", DbType.String, requestParams["codeno"].ToString());
+                    db1.AddInParameter(dbCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
                     db1.AddInParameter(dbCommand, "@FinYear", DbType.Int32, Convert.ToInt32(requestParams["FY"]));
                     db1.AddInParameter(dbCommand, "@PeroidType", DbType.Int32, Convert.ToInt32(requestParams["PTyp"]));
                     db1.AddInParameter(dbCommand, "@PeroidId", DbType.Int32, Convert.ToInt32(requestParams["PId"]));
@@ -195,7 +195,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                         ds.Tables[0].Rows[i].Delete();
                                     else
                                     {
-                                        if (Ids == 49) if (ds.Tables[0].Rows[i]["ED"] == "0" || ds.Tables[0].Rows[i]["ED"] == "")
+                                        if (Ids == 49) if (ds.Tables[0].Rows[i]["ED"].ToString() == "0" || ds.Tables[0].Rows[i]["ED"].ToString() == "")
                                             {
                                                 ds.Tables[0].Rows[i].Delete();
                                                 continue;
@@ -288,7 +288,14 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                 string test6 = JsonConvert.SerializeObject(ds, settings);
 
-                File.AppendAllText(Server.MapPath("logg.txt"), "Uplaod Data fromId : " + requestParams["FId"].ToString() + " at " + DateTime.Now.ToString("dd-MMM-yyyy hh:mm:ss tt") + " => " + Environment.NewLine + test6 + Environment.NewLine);
+                try
+                {
+                    Directory.CreateDirectory(Server.MapPath("~/App_Data"));
+                    File.AppendAllText(Server.MapPath("~/App_Data/logg.txt"), "Uplaod Data fromId : " + requestParams["FId"].ToString() + " at " + DateTime.Now.ToString("dd-MMM-yyyy hh:mm:ss tt") + " => " + Environment.NewLine + test6 + Environment.NewLine);
+                }
+                catch (IOException)
+                {
+                }
 
                 Response.Write(test6);
                 break;
@@ -340,7 +347,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     DbCommand cmd11 = db11.GetStoredProcCommand("usp_gst_forms_General");
 
                     db11.AddInParameter(cmd11, "@QryTyp", DbType.Int32, 6);
-                    db11.AddInParameter(cmd11, "@codeno", DbType.String, requestParams["codeno"].ToString());
+                    db11.AddInParameter(cmd11, "@codeno", DbType.String, qryType == 9 ? Session["GstCodeNo"].ToString() : requestParams["codeno"].ToString());
                     db11.AddInParameter(cmd11, "@FinYear", DbType.Int32, Convert.ToInt32(requestParams["FY"]));
                     db11.AddInParameter(cmd11, "@PeroidType", DbType.Int32, Convert.ToInt32(requestParams["PTyp"]));
                     db11.AddInParameter(cmd11, "@PeroidId", DbType.Int32, Convert.ToInt32(requestParams["PId"]));
@@ -454,7 +461,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 DbCommand cmd6 = db6.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
                 db6.AddInParameter(cmd6, "@QryTyp", DbType.Int32, 8);
-                db6.AddInParameter(cmd6, "@codeno", DbType.String, requestParams["codeno"].ToString());
+                db6.AddInParameter(cmd6, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
                 db6.AddInParameter(cmd6, "@FinYear", DbType.Int32, Convert.ToInt32(requestParams["FY"]));
                 db6.AddInParameter(cmd6, "@PeroidType", DbType.Int32, Convert.ToInt32(requestParams["PTyp"]));
                 db6.AddInParameter(cmd6, "@PeroidId", DbType.Int32, Convert.ToInt32(requestParams["PId"]));
@@ -486,7 +493,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     DbCommand cmd21 = db6.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
                     db6.AddInParameter(cmd21, "@QryTyp", DbType.Int32, 4);
-                    db6.AddInParameter(cmd21, "@codeno", DbType.String, requestParams["codeno"].ToString());
+                    db6.AddInParameter(cmd21, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
                     db6.AddInParameter(cmd21, "@FinYear", DbType.Int32, Convert.ToInt32(requestParams["FY"]));
                     db6.AddInParameter(cmd21, "@PeroidType", DbType.Int32, Convert.ToInt32(requestParams["PTyp"]));
                     db6.AddInParameter(cmd21, "@PeroidId", DbType.Int32, Convert.ToInt32(requestParams["PId"]));
@@ -516,10 +523,10 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 }
 
                 // CSV files Details
-                string csvFolderName = "pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + requestParams["codeno"].ToString() + "/";
+                string csvFolderName = "pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + Session["GstCodeNo"].ToString() + "/";
                 string casId = requestParams["FEX"].ToString();
 
-                string csvFileName = "OF_" + requestParams["codeno"].ToString() + "_" + requestParams["FY"].ToString() + "_" + requestParams["FId"].ToString() + "_" + requestParams["PTyp"].ToString() + "_" + Convert.ToInt16(requestParams["PId"]).ToString() + "_" + requestParams["SNo"].ToString() + "_" + requestParams["PrId"].ToString() + casId;
+                string csvFileName = "OF_" + Session["GstCodeNo"].ToString() + "_" + requestParams["FY"].ToString() + "_" + requestParams["FId"].ToString() + "_" + requestParams["PTyp"].ToString() + "_" + Convert.ToInt16(requestParams["PId"]).ToString() + "_" + requestParams["SNo"].ToString() + "_" + requestParams["PrId"].ToString() + casId;
 
                 string pth = System.Web.HttpContext.Current.Server.MapPath("~/" + csvFolderName + csvFileName);
 
@@ -732,7 +739,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 string uploadRoot = Request.Files.Count > 0 ? Server.MapPath("~/pdata/BrineVik") : "";
                 string uploadFolder = Request.Files.Count > 0 ? Server.MapPath("~/pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + Session["GstCodeNo"].ToString()) : "";
                 string uploadName = Request.Files.Count > 0 ? "OF_" + Session["GstCodeNo"].ToString() + "_" + requestParams["FY"].ToString() + "_" + requestParams["FId"].ToString() + "_" + requestParams["SNo"].ToString() + "_" + requestParams["Id"].ToString() + requestParams["ext"].ToString() : "";
-                if (Request.Files.Count > 0 && uploadName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && IsWithinFolder(uploadRoot, uploadFolder))
+                string[] blockedExt = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".config", ".cshtml", ".vbhtml", ".master", ".shtml", ".shtm", ".stm", ".cer", ".cdx", ".rem", ".soap", ".xamlx", ".php" };
+                if (Request.Files.Count > 0 && uploadName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !blockedExt.Contains(Path.GetExtension(uploadName.TrimEnd('.', ' ')).ToLowerInvariant()) && IsWithinFolder(uploadRoot, uploadFolder))
                 {
                     if (!Directory.Exists(Server.MapPath("~/pdata")))
                         Directory.CreateDirectory(Server.MapPath("~/pdata"));
@@ -842,11 +850,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 else
                 {
 
-                    string folderName3 = "~/pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + requestParams["codeno"].ToString() + "/";
+                    string folderName3 = "~/pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + Session["GstCodeNo"].ToString() + "/";
                     string orgginalPath = Server.MapPath(folderName3);
 
                     string[] fileNames = null;
-                    if (Directory.Exists(orgginalPath))
+                    if (IsWithinFolder(Server.MapPath("~/pdata/BrineVik"), orgginalPath) && Directory.Exists(orgginalPath))
                     {
                         fileNames = Directory.GetFiles(orgginalPath, "*.csv");
 
@@ -878,7 +886,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 DbCommand cmdGSTR9Date = dbGSTR9Date.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
                 dbGSTR9Date.AddInParameter(cmdGSTR9Date, "@QryTyp", DbType.Int32, 55);
-                dbGSTR9Date.AddInParameter(cmdGSTR9Date, "@codeno", DbType.String, requestParams["codeno"].ToString());
+                dbGSTR9Date.AddInParameter(cmdGSTR9Date, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
                 dbGSTR9Date.AddInParameter(cmdGSTR9Date, "@FinYear", DbType.Int32, Convert.ToInt32(requestParams["FY"]));
                 dbGSTR9Date.AddInParameter(cmdGSTR9Date, "@PeroidType", DbType.Int32, Convert.ToInt32(requestParams["PTyp"]));
                 dbGSTR9Date.AddInParameter(cmdGSTR9Date, "@PeroidId", DbType.Int32, Convert.ToInt32(requestParams["PId"]));
@@ -939,17 +947,17 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 if (Convert.ToInt32(requestParams["FId"]) == 14 && Convert.ToInt32(requestParams["Id"]) == 5)
                 {
 
-                    string tot = "<HD Id=\"6\" val=\"" + row["flatno"] + "\" />";
-                    tot += "<HD Id=\"7\" FId=\"Name\" val=\"" + row["hno"] + "\" />";
-                    tot += "<HD Id=\"8\" val=\"" + row["bunm"] + "\" />";
-                    tot += "<HD Id=\"9\" val=\"" + row["street"] + "\" />";
-                    tot += "<HD Id=\"10\" val=\"" + row["city"] + "\" />";
-                    tot += "<HD Id=\"11\" val=\"" + row["state"] + "\" />";
-                    tot += "<HD Id=\"12\" val=\"" + row["district"] + "\" />";
-                    tot += "<HD Id=\"13\" val=\"" + row["pin"] + "\" />";
-                    tot += "<HD Id=\"16\" val=\"" + row["mobile"] + "\" />";
-                    tot += "<HD Id=\"18\" val=\"" + row["mailid1"] + "\" />";
-                    tot += "<HD Id=\"19\" val=\"" + row["fax"] + "\" />";
+                    string tot = "<HD Id=\"6\" val=\"" + XmlVal(row["flatno"]) + "\" />";
+                    tot += "<HD Id=\"7\" FId=\"Name\" val=\"" + XmlVal(row["hno"]) + "\" />";
+                    tot += "<HD Id=\"8\" val=\"" + XmlVal(row["bunm"]) + "\" />";
+                    tot += "<HD Id=\"9\" val=\"" + XmlVal(row["street"]) + "\" />";
+                    tot += "<HD Id=\"10\" val=\"" + XmlVal(row["city"]) + "\" />";
+                    tot += "<HD Id=\"11\" val=\"" + XmlVal(row["state"]) + "\" />";
+                    tot += "<HD Id=\"12\" val=\"" + XmlVal(row["district"]) + "\" />";
+                    tot += "<HD Id=\"13\" val=\"" + XmlVal(row["pin"]) + "\" />";
+                    tot += "<HD Id=\"16\" val=\"" + XmlVal(row["mobile"]) + "\" />";
+                    tot += "<HD Id=\"18\" val=\"" + XmlVal(row["mailid1"]) + "\" />";
+                    tot += "<HD Id=\"19\" val=\"" + XmlVal(row["fax"]) + "\" />";
 
 
                     Database dbc1 = new Function().GetDatabaseConnection(99, 0);
@@ -1142,5 +1150,10 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
     {
         string root = Path.GetFullPath(baseFolder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
         return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+    }
+
+    private static string XmlVal(object value)
+    {
+        return System.Security.SecurityElement.Escape(Convert.ToString(value));
     }
 }
