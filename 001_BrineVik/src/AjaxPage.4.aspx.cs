@@ -803,7 +803,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                         AttachNo++;
                                         ButtonCtrl.Attributes["onClick"] = ButtonCtrl.Attributes["onClick"] + "OpenChild('" + ChildFormId.ToString() + "','" + SrNo + "','" + FormId.ToString() + "','" + AttachNo.ToString() + "','" + Convert.ToString(CurTabIndex) + "'); return false;";
                                     }
-                                    else if (sInputType.Equals("btnattach_print"))
+                                    else if (WithButtonInputType.Equals("btnattach_print"))
                                     {
                                         if (FormId==142 && ParentBlockId_Chld == 926)
                                             ButtonCtrl.Text = "MGT 8";
