@@ -134,7 +134,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                 EntryType = EntryType + "{\"ctin\": \"" + dt.Rows[i]["ctin"] + "\",\"inum\": \"" + dt.Rows[i]["inum"] + "\",\"idt\": \"" + dt.Rows[i]["idt"]
                                     + "\"" + NoteDate + ",\"flag\": \"N\",\"itms\": [#ITMOBJ#]}";
 
-                                itms = "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                itms = "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                     + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"txval\": " + dt.Rows[i]["txval"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                     + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
 
@@ -147,7 +147,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                 if (itms != "")
                                     itms = itms + ",";
 
-                                itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                     + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"txval\": " + dt.Rows[i]["txval"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                     + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
                             }
@@ -309,10 +309,10 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
 
                             if (ds1.Tables[0].Columns.Contains("inum"))
                             {
-                                if (cpty_r != dt.Rows[i]["cpty_r"].ToString() || cpty_ur != dt.Rows[i]["cpty_ur"].ToString())
+                                if (cpty_r != dt.Rows[i]["cpty_r"].ToString() || cpty_ur != dt.Rows[i]["cpty_ur"].ToString() || inum != dt.Rows[i]["inum"].ToString())
                                 {
                                     // When Ginpin And Invice Change
-                                    if (inum != dt.Rows[i]["inum"].ToString())
+                                    if (cpty_r != dt.Rows[i]["cpty_r"].ToString() || cpty_ur != dt.Rows[i]["cpty_ur"].ToString() || inum != dt.Rows[i]["inum"].ToString())
                                     {
                                         if (EntryType != "")
                                         {
@@ -333,7 +333,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                         EntryType = EntryType + "{\"cpty_r\": \"" + dt.Rows[i]["cpty_r"] + "\",\"cpty_ur\": \"" + dt.Rows[i]["cpty_ur"] + "\""
                                             + ",\"inum\": \"" + dt.Rows[i]["inum"] + "\",\"idt\": \"" + dt.Rows[i]["idt"] + "\",\"flag\": \"N\",\"itms\": [#ITMOBJ#]}";
 
-                                        itms = "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                        inum = dt.Rows[i]["inum"].ToString();
+
+                                        itms = "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                             + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"val\": " + dt.Rows[i]["val"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                             + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
 
@@ -346,7 +348,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                         if (itms != "")
                                             itms = itms + ",";
 
-                                        itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                        itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                             + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"val\": " + dt.Rows[i]["val"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                             + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
                                     }
@@ -357,7 +359,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                     if (itms != "")
                                         itms = itms + ",";
 
-                                    itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                    itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                         + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"val\": " + dt.Rows[i]["val"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                         + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
                                 }
@@ -385,7 +387,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
 
                                     EntryType = EntryType + "{\"cpty_r\": \"" + dt.Rows[i]["cpty_r"] + "\",\"cpty_ur\": \"" + dt.Rows[i]["cpty_ur"] + "\",\"flag\": \"N\",\"itms\": [#ITMOBJ#]}";
 
-                                    itms = "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                    itms = "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                         + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"val\": " + dt.Rows[i]["val"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                         + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
 
@@ -398,7 +400,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                     if (itms != "")
                                         itms = itms + ",";
 
-                                    itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + dt.Rows[i]["descs"] + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
+                                    itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
                                         + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"val\": " + dt.Rows[i]["val"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
                                         + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
                                 }
