@@ -124,10 +124,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                 // still produce a realisation entry below.
                                 if (dt.Rows[id]["type"].ToString() != "")
                                 {
-                                    // The separator goes before every entry after the first row.
-                                    // It depends on the row index, not on whether anything has
-                                    // been written yet.
-                                    if (id > 0)
+                                    // The separator goes before every G or S entry once anything
+                                    // has been written to the array.
+                                    if (jsonString != "" && (dt.Rows[id]["type"].ToString() == "G" || dt.Rows[id]["type"].ToString() == "S"))
                                         jsonString += ",";
                                     // Type "G" entries carry the shipping-bill and EGM fields.
                                     // Type "S" entries below carry only invoice number, date,
@@ -211,11 +210,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                     }
                                 }
                                 // A non-empty realisation number adds a separate object to the
-                                // same array. It has its own leading comma and the same sno as the
-                                // invoice on that row.
+                                // same array. It has its own leading comma when the array is not
+                                // empty, and the same sno as the invoice on that row.
                                 if (dt.Rows[id]["brcfircnum"].ToString().Trim() != "")
                                 {
-                                    jsonString = jsonString + ",{\""
+                                    jsonString = jsonString + (jsonString != "" ? "," : "") + "{\""
                                    + "sno"
                                    + "\":" + (id + 1)
                                        + ",\""
@@ -228,7 +227,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                        + (dt.Rows[id]["brcfircdt"])
                                        + "\",\""
                                        + "brcfircval"
-                                       + "\":" + (dt.Rows[id]["brcfircval"])
+                                       + "\":" + obj.TryConvertToDouble(dt.Rows[id]["brcfircval"])
                                        + "}";
                                 }
                             }
@@ -355,10 +354,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                     {
                                         DateTime date_vals;
                                         HandlerCommon.TryParseDateTime(dsDest.Tables[0].Rows[id][cols].ToString(), out date_vals);
-                                        // Unlike the without-tax builder, a failed parse is not
-                                        // blanked here. An unreadable date is written as
-                                        // "01-01-0001".
-                                        dsDest.Tables[0].Rows[id][cols] = date_vals.ToString("dd-MM-yyyy");
+                                        // As in the without-tax builder, a failed parse is blanked.
+                                        if (date_vals.ToString("dd-MM-yyyy") == "01-01-0001")
+                                            dsDest.Tables[0].Rows[id][cols] = DBNull.Value;
+                                        else
+                                            dsDest.Tables[0].Rows[id][cols] = date_vals.ToString("dd-MM-yyyy");
                                     }
                                 }
                             }
@@ -382,7 +382,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                             // its IGST and cess amounts. Both share sno = row position + 1.
                             if (dsDest.Tables[0].TableName == "stmt02" && dt.Rows[id]["brcfircnum"].ToString()!="")
                             {
-                                if (id > 0)
+                                if (jsonString != "")
                                     jsonString += ",";
                                 jsonString = jsonString + "{\""
                                 + "sno"
@@ -535,9 +535,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                     {
                                         DateTime date_vals;
                                         HandlerCommon.TryParseDateTime(dsDest.Tables[0].Rows[id][cols].ToString(), out date_vals);
-                                        // Same as the with-tax builder: no MinValue check, so a
-                                        // failed parse produces "01-01-0001" in the file.
-                                        dsDest.Tables[0].Rows[id][cols] = date_vals.ToString("dd-MM-yyyy");
+                                        // Same as the with-tax builder: a failed parse is blanked.
+                                        if (date_vals.ToString("dd-MM-yyyy") == "01-01-0001")
+                                            dsDest.Tables[0].Rows[id][cols] = DBNull.Value;
+                                        else
+                                            dsDest.Tables[0].Rows[id][cols] = date_vals.ToString("dd-MM-yyyy");
                                     }
                                 }
                             }
@@ -561,7 +563,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                             // come from the rows that follow it.
                             if (dsDest.Tables[0].TableName == "stmt02" && dt.Rows[id]["brcfirc"].ToString() != "")
                             {
-                                if (id > 0)
+                                if (jsonString != "")
                                     jsonString += ",";
                                 // The invoice object is deliberately left open with a trailing
                                 // comma. The "brcfirc" array is appended as its last member below.
@@ -644,8 +646,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                                 }
                                 // This closes both the "brcfirc" array and the invoice object. The
                                 // invoice object was left open with a trailing comma so that the
-                                // array could become its last member.
-                                jsonString += "]" + "}";
+                                // array could become its last member. With no realisation rows,
+                                // that trailing comma is dropped and only the object is closed.
+                                jsonString = (tot_count > 0 ? jsonString + "]" : jsonString.TrimEnd(',')) + "}";
                             }
                         }
                         str_Json = str_Json + "\"" + dr_data["jsonKey"].ToString() + "\":[" + jsonString + "],";
