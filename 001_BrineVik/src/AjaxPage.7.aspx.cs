@@ -76,13 +76,15 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 if (colname != "flag")
                                 {
                                     // Only these four date columns are rewritten as dd-MM-yyyy. If
-                                    // parsing fails, dd stays at DateTime's default and is written
-                                    // as 01-01-0001.
+                                    // parsing fails, the cell is cleared.
                                     if (colname == "idt" || colname == "sbdt" || colname == "egmrefdt" || colname == "brcfircdt")
                                     {
                                         DateTime dd;
                                         Handler.HandlerCommon.TryParseDateTime(DsDBChild.Tables[0].Rows[j][c].ToString(), out dd);
-                                        DsDBChild.Tables[0].Rows[j][c] = dd.ToString("dd-MM-yyyy");
+                                        if (dd.ToString("dd-MM-yyyy") != "01-01-0001")
+                                            DsDBChild.Tables[0].Rows[j][c] = dd.ToString("dd-MM-yyyy");
+                                        else
+                                            DsDBChild.Tables[0].Rows[j][c] = DBNull.Value;
                                     }
                                 }
                             }
@@ -112,7 +114,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     #region for create string
                                     // sno is the row index + 1 over all rows, so rows skipped for
                                     // an empty inum leave gaps in the numbering.
-                                    if (J > 0)
+                                    if (stmt != "")
                                         stmt += ",";
                                     stmt += "{\"sno\":" + (J + 1) + ",\"docType\":\"" + dtNew.Rows[J]["docType"] + "\",\"rGstin\":\"" + dtNew.Rows[J]["rGstin"] + "\",\"inum\":\"" + dtNew.Rows[J]["inum"] + "\",\"idt\":\"" + dtNew.Rows[J]["idt"] + "\",\"val\":" + _GSTR9CCommon.TryConvertToDouble(dtNew.Rows[J]["val"]) + ",\"sbnum\":\"" + dtNew.Rows[J]["sbnum"] + "\",\"sbdt\":\"" + dtNew.Rows[J]["sbdt"] + "\",\"txval\":" + _GSTR9CCommon.TryConvertToDouble(dtNew.Rows[J]["txval"]) + ",\"iamt\":" + _GSTR9CCommon.TryConvertToDouble(dtNew.Rows[J]["iamt"]) + ",\"cess\":" + _GSTR9CCommon.TryConvertToDouble(dtNew.Rows[J]["cess"]) + "}";
                                     #endregion
@@ -274,7 +276,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 if (dtNew.Rows[J]["inum"].ToString() != "")
                                 {
                                     #region for create string
-                                    if (J > 0)
+                                    if (stmt != "")
                                         stmt += ",";
                                     stmt += "{\"sno\":" + (J + 1) + ",\"docType\":\"" + dtNew.Rows[J]["docType"] + "\",\"inum\":\"" + dtNew.Rows[J]["inum"] + "\",\"idt\":\"" + dtNew.Rows[J]["idt"] + "\",\"val\":" + _GSTR9CCommon.TryConvertToDouble(dtNew.Rows[J]["val"]) + ",\"type\":\"" + dtNew.Rows[J]["type"] + "\" ";
                                     // Shipping bill number and date are added only for goods (type
@@ -387,9 +389,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                     // batch is then closed, written, and a fresh header is started.
                     if (cnt_row == 10000)
                     {
-                        // Some rows open no object but still add a comma and then a closing brace:
-                        // an empty istype together with a B2C-Small ostype, when cnt_row > 1. That
-                        // leaves "},}" in the text, and this collapses it back to a single "}".
+                        // Any "},}" left in the text is collapsed back to a single "}".
                         refDocNo = refDocNo.Replace("},}", "}");
                         datajson = datajson + "\"" + drd["jsonKey"].ToString() + "\":" + "[" + refDocNo + "],";
                         datajson = datajson.Substring(0, datajson.Length - 1);
@@ -414,7 +414,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                     #region Databind
                     if (DsDBChild.Tables[0].TableName == "stmt01A")
                     {
-                        if (dt.Rows[j]["istype"].ToString() != "" || dt.Rows[j]["ostype"].ToString() != "")
+                        if (dt.Rows[j]["istype"].ToString() != "" || (dt.Rows[j]["ostype"].ToString() != "" && dt.Rows[j]["ostype"].ToString() != "B2C-Small"))
                         {
 
                             #region for create string Inward section
@@ -459,12 +459,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                             }
                             #endregion
 
+                            // The closing brace and the sno increment happen only for a row that
+                            // opened an object.
+                            refDocNo += "}";
+                            cnt_row += 1;
                         }
-                        // The closing brace and the sno increment happen for every row, even one
-                        // with neither istype nor ostype. Such a row still uses up a sno and
-                        // counts toward the 10000 split.
-                        refDocNo += "}";
-                        cnt_row += 1;
                     }
                     #endregion
                 }
@@ -518,9 +517,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                         // check, so they always land in the last file and can take it past 9999
                         // rows.
                         cnt_row += 1;
-                        // The leading comma depends on dt having rows, not on refDocNo already
-                        // holding text.
-                        if (dt.Rows.Count > 0)
+                        // A leading comma is added only when an entry has already been written.
+                        if (refDocNo != "")
                             refDocNo += ",{";
                         else
                             refDocNo += "{";
