@@ -68,14 +68,13 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     if (strColName == "idt" || strColName == "oidt" || strColName == "egmrefdt" || strColName == "brcfircdt")
                                     {
                                         DateTime dt;
-                                        // The result of the parse is ignored; if it fails, dt
-                                        // holds whatever the helper leaves in it and that is
-                                        // written as the date.
+                                        // If the parse fails, the cell is left as it is.
                                         Handler.HandlerCommon.TryParseDateTime(DataSelectedCell.Tables[0].Rows[i][j].ToString(), out dt);
                                         // Date columns are rewritten in place as dd-MM-yyyy
                                         // strings, so later reads of idt and oidt get that text,
                                         // not the database value.
-                                        DataSelectedCell.Tables[0].Rows[i][j] = dt.ToString("dd-MM-yyyy");
+                                        if (dt != DateTime.MinValue)
+                                            DataSelectedCell.Tables[0].Rows[i][j] = dt.ToString("dd-MM-yyyy");
                                     }
                                     else if (strColName == "val" || strColName == "txVal" || strColName == "iamt" || strColName == "camt" || strColName == "samt" || strColName == "csamt" || strColName == "oiamt" || strColName == "ocamt" || strColName == "osamt" || strColName == "ocsamt")
                                     {
@@ -220,10 +219,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                             if ((B2Ctot + B2Cimptot + B2Cortot + B2Csctot) > 0)
                             {
                                 indno++;
-                                // A leading comma is added whenever the outward table has rows,
-                                // even when every one was skipped. The resulting "[," is left in
-                                // the output.
-                                if (distinctValuesOutWard.Rows.Count > 0) dataTemp += ",{"; else dataTemp += "{";
+                                // A leading comma is added only when an entry has already been
+                                // written.
+                                if (dataTemp != "") dataTemp += ",{"; else dataTemp += "{";
                                 dataTemp += "\"sno\":" + indno.ToString() + ",\"ostype\":\"" + ostypeOutB2C + "\",\"odtype\":\"" + odtype + "\",\"oinum\":\"" + oinumOutB2C + "\",\"oidt\":\"" + aidtOutB2C + "\",\"oval\":" + clscomm.TryConvertToDouble(B2Ctot) + ",\"oiamt\":" + clscomm.TryConvertToDouble(B2Cimptot) + ",\"ocamt\":" + clscomm.TryConvertToDouble(B2Cortot) + ",\"osamt\":" + clscomm.TryConvertToDouble(B2Csctot);
                                 dataTemp += "}";
                             }
@@ -366,7 +364,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     {
                                         DateTime dt;
                                         Handler.HandlerCommon.TryParseDateTime(DataSelectedCell.Tables[0].Rows[i][j].ToString(), out dt);
-                                        DataSelectedCell.Tables[0].Rows[i][j] = dt.ToString("dd-MM-yyyy");
+                                        if (dt != DateTime.MinValue)
+                                            DataSelectedCell.Tables[0].Rows[i][j] = dt.ToString("dd-MM-yyyy");
                                     }
                                     else if (strColName == "txVal" || strColName == "iamt" || strColName == "camt" || strColName == "samt" || strColName == "csamt")
                                     {
@@ -392,9 +391,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                             {
                                 if (distinctValues.Rows[i]["inum"].ToString() != "")
                                 {
-                                    // The comma is keyed on i rather than on rows written, so a
-                                    // skipped first row makes the array start with a comma.
-                                    if (i > 0) dataTemp += ",";
+                                    // The comma is keyed on entries already written, so skipped
+                                    // rows add no comma.
+                                    if (dataTemp != "") dataTemp += ",";
                                     string stin = "";
                                     stin = distinctValues.Rows[i]["stin"].ToString();
                                     dataTemp += "{\"stin\":\"" + stin + "\",\"inum\":\"" + distinctValues.Rows[i]["inum"] + "\",\"idt\":\"" + distinctValues.Rows[i]["idt"] + "\",\"txVal\":" + clscomm.TryConvertToDouble(distinctValues.Rows[i]["txVal"]) + ",\"iamt\":" + clscomm.TryConvertToDouble(distinctValues.Rows[i]["iamt"]) + ",\"camt\":" + clscomm.TryConvertToDouble(distinctValues.Rows[i]["camt"]) + ",\"samt\":" + clscomm.TryConvertToDouble(distinctValues.Rows[i]["samt"]) + ",\"csamt\":" + clscomm.TryConvertToDouble(distinctValues.Rows[i]["csamt"]) + " }";
