@@ -246,7 +246,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         }
         catch (Exception)
         {
-
+            throw;
         }
     }
 
@@ -267,7 +267,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         strsql = " select isnull(max(RowIndex),0) from Tbl_Gst_Forms_AllFormat_data where codeno='" + codeno + "' and formid=" + FormId.ToString()
                + " and PeroidId=" + FTypeId.ToString() + " and srno=" + intsrno.ToString()
                + " and finyear=" + YearId.ToString() + " and " +
-                  " id=415";
+                  " id=434";
 
         dataConnSQL _dConn1 = new dataConnSQL(99, 0);
         long _tmpMaxVal = Convert.ToInt64(_dConn1.ExecSclrQryText(strsql));
@@ -292,7 +292,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,434,'ID_434','" + dr["typdoc_out"].ToString() + "' ";
 
             strsql = strsql + " union ";
-            strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,331,'ID_331','" + dr["inum"].ToString() + "' ";
+            strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,331,'ID_331','" + SqlText(dr["inum"].ToString()) + "' ";
 
             strsql = strsql + " union ";
             strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,332,'ID_332','" + Convert.ToDateTime(dr["idt"].ToString()).ToString("dd/MM/yyyy") + "' ";
@@ -482,7 +482,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         }
         catch (Exception)
         {
-
+            throw;
         }
     }
 
@@ -503,7 +503,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         strsql = " select isnull(max(RowIndex),0) from Tbl_Gst_Forms_AllFormat_data where codeno='" + codeno + "' and formid=" + FormId.ToString()
                + " and PeroidId=" + FTypeId.ToString() + " and srno=" + intsrno.ToString()
                + " and finyear=" + YearId.ToString() + " and " +
-                  " id=415";
+                  " id=315";
 
         dataConnSQL _dConn1 = new dataConnSQL(99, 0);
         long _tmpMaxVal = Convert.ToInt64(_dConn1.ExecSclrQryText(strsql));
@@ -531,7 +531,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,452,'ID_452','" + dr["typdoc_out"].ToString() + "' ";
 
             strsql = strsql + " union ";
-            strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,316,'ID_316','" + dr["inum"].ToString() + "' ";
+            strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,316,'ID_316','" + SqlText(dr["inum"].ToString()) + "' ";
 
             strsql = strsql + " union ";
             strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,317,'ID_317','" + Convert.ToDateTime(dr["idt"].ToString()).ToString("dd/MM/yyyy") + "' ";
@@ -752,6 +752,8 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
 
     private void import_DRC03()
     {
+        try
+        {
         string _ARN = _nC["arn"].ToString();
         string _caseId = _nC["caseId"].ToString();
         string _caseTypeCd = _nC["caseTypeCd"].ToString();
@@ -896,7 +898,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
 
         _query = "select '" + _codeno + "',19," + _perdlist + "," + _srno.ToString() + "," + _GstAssyear.ToString() + ",'" +
             Convert.ToDateTime(_caseCreationDate).ToString("dd/MMM/yyyy") + "','" +
-            Convert.ToDateTime(_caseCreationDate).ToString("dd/MMM/yyyy") + "','" +
+            Convert.ToDateTime(_dateOfFiling).ToString("dd/MMM/yyyy") + "','" +
             SqlText(_ARN) + "' ";
 
         _query = _sql1 + _query;
@@ -974,6 +976,14 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         _query = _sql1 + _query;
         cmd = DbCommon.GetSqlStringCommand(_query);
         DbCommon.ExecuteNonQuery(cmd);
+        json = "{\"status\":\"success\"}";
+        }
+        catch (Exception ex)
+        {
+            json = "{ \"status\":\"failed\", \"data\":\"" + GstComFun.SimplifyExceptionMessage(ex.Message) + "\"}";
+        }
+
+        WriteToEnd(json);
     }
 
     private void importinrfd_GSTR1A()
@@ -1136,7 +1146,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         }
         catch (Exception)
         {
-           
+            throw;
         }
     }
 
@@ -1182,7 +1192,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,415,'ID_415','" + dr["typdoc_out"].ToString() + "' ";
 
             strsql = strsql + " union ";
-            strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,285,'ID_285','" + dr["inum"].ToString() + "' ";
+            strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,285,'ID_285','" + SqlText(dr["inum"].ToString()) + "' ";
 
             strsql = strsql + " union ";
             strsql = strsql + "select '" + codeno + "'," + FormId.ToString() + "," + FTypeId.ToString() + "," + intsrno.ToString() + "," + YearId.ToString() + ",1," + (b + _tmpMaxVal).ToString() + ",0,286,'ID_289','" + Convert.ToDateTime(dr["idt"].ToString()).ToString("dd/MM/yyyy") + "' ";
@@ -1486,7 +1496,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         }
         catch (Exception)
         {
-
+            throw;
         }
     }
 
@@ -1685,6 +1695,9 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             if (i12210week > 0)
                 _dtFrom = _dtFrom.AddMonths(1);
 
+            if (new DateTime(_dtFrom.Year, _dtFrom.Month, 1) > _dtTo)
+                break;
+
             int _mon = _dtFrom.Month;
 
             string _MonVal = _mon.ToString();
@@ -1763,7 +1776,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                     string _is2a = "N";
 
                     matchdv = matchdt.DefaultView;
-                    matchdv.RowFilter = "inum='" + ds.Tables[0].Rows[j]["inum"].ToString() + "' and ctin='" + ds.Tables[0].Rows[j]["ctin"].ToString() + "'";
+                    matchdv.RowFilter = "inum='" + SqlText(ds.Tables[0].Rows[j]["inum"].ToString()) + "' and ctin='" + SqlText(ds.Tables[0].Rows[j]["ctin"].ToString()) + "'";
 
                     if (matchdv.Count > 0)
                         _is2a = "Y";
@@ -1780,11 +1793,11 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                         _eligtype = "Inputs";
 
 
-                    sql = sql + "select '" + SqlText(codeno) + "',21," + _PeroidId.ToString() + "," + intsrno.ToString() + "," + YearId1.ToString() + ",1," + j.ToString() + ",0,3,'ID_3','" + ds.Tables[0].Rows[j]["ctin"].ToString() + "' ";
+                    sql = sql + "select '" + SqlText(codeno) + "',21," + _PeroidId.ToString() + "," + intsrno.ToString() + "," + YearId1.ToString() + ",1," + j.ToString() + ",0,3,'ID_3','" + SqlText(ds.Tables[0].Rows[j]["ctin"].ToString()) + "' ";
                     sql = sql + " union ";
                     sql = sql + "select '" + SqlText(codeno) + "',21," + _PeroidId.ToString() + "," + intsrno.ToString() + "," + YearId1.ToString() + ",1," + j.ToString() + ",0,4,'ID_4','" + ds.Tables[0].Rows[j]["cname"].ToString().Replace("'", "''") + "' ";
                     sql = sql + " union ";
-                    sql = sql + "select '" + SqlText(codeno) + "',21," + _PeroidId.ToString() + "," + intsrno.ToString() + "," + YearId1.ToString() + ",1," + j.ToString() + ",0,6,'ID_6','" + ds.Tables[0].Rows[j]["inum"].ToString() + "' ";
+                    sql = sql + "select '" + SqlText(codeno) + "',21," + _PeroidId.ToString() + "," + intsrno.ToString() + "," + YearId1.ToString() + ",1," + j.ToString() + ",0,6,'ID_6','" + SqlText(ds.Tables[0].Rows[j]["inum"].ToString()) + "' ";
                     sql = sql + " union ";
                     sql = sql + "select '" + SqlText(codeno) + "',21," + _PeroidId.ToString() + "," + intsrno.ToString() + "," + YearId1.ToString() + ",1," + j.ToString() + ",0,7,'ID_7','" + ds.Tables[0].Rows[j]["idt"].ToString() + "' ";
                     sql = sql + " union ";
