@@ -1179,7 +1179,9 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             {
                 nvc["period"] = arr[i];
                 log(GSTIN, "read gstn json: period-" + nvc["period"]);
-                ReadGSTR1JSON();
+                string readResponse = ReadGSTR1JSON();
+                if (!string.IsNullOrEmpty(readResponse))
+                    throw new Exception(readResponse);
                 log(GSTIN, "accept json: period-" + nvc["period"]);
                 Acceptjson(0);
             }
@@ -1208,7 +1210,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
         string response = "";
         try
         {
-            string codeno = "FIIL_TG";
+            string codeno = codeNo;
             var year = int.Parse(nvc["year"]);
             string period = nvc["period"];
             string fileFormat = nvc["FORMNO"].ToLower();
@@ -1453,14 +1455,18 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
                     }
                     bulkCopy.WriteToServer(json.Tables["tblTdsTcsIsd"]);
                     System.Threading.Thread.Sleep(500);
+                    bulkCopy.ColumnMappings.Clear();
 
                     bulkCopy.DestinationTableName = "tbl_gst_hsnsum_json";
                     bulkCopy.WriteToServer(json.Tables["tblhsnsumry"]);
                     System.Threading.Thread.Sleep(500);
                 }
-                bulkCopy.DestinationTableName = "tbl_gst_hsnsum_json";
-                bulkCopy.WriteToServer(json.Tables["tblhsnsumry"]);
-                System.Threading.Thread.Sleep(500);
+                else
+                {
+                    bulkCopy.DestinationTableName = "tbl_gst_hsnsum_json";
+                    bulkCopy.WriteToServer(json.Tables["tblhsnsumry"]);
+                    System.Threading.Thread.Sleep(500);
+                }
                 bulkCopy.Close();
             }
             if (formno == "in")
@@ -1811,7 +1817,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
         if (string.IsNullOrEmpty(log_path))
         {
             log_path = HttpContext.Current.Server.MapPath("~/GstLogFiles");
-            log_path = Path.Combine(log_path, Gstn + ".txt");
+            log_path = Path.Combine(log_path, Path.GetFileName(Gstn ?? "") + ".txt");
         }
         Content = DateTime.Now.ToString("hh:mm:ss tt") + " - " + Content + Environment.NewLine;
         File.AppendAllText(log_path, Content);
