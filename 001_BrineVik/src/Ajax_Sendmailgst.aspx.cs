@@ -299,13 +299,13 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (dt.Rows.Count  != 0)
         {
             // Per the earlier comments, sendtime holds minutes from midnight. Example: 870 gives
-            // hour 14 and minute 30, so the reply is "02:30~1~..." with pm flag 1. Exactly 720
-            // still takes this first branch, so it reads "12:00" with pm flag 0.
+            // hour 14 and minute 30, so the reply is "02:30~1~..." with pm flag 1. Hour 0 reads
+            // as "12" with pm flag 0 and hour 12 as "12" with pm flag 1.
             shh = dt.Rows[0]["sendtime"].ToString();
-            if (Convert.ToInt16(shh) <= (60 * 12))
+            if (Convert.ToInt16(shh) < (60 * 12))
             {
                 shour =Convert.ToInt16(getTimeHr(Convert.ToInt16(shh)));
-                shh = getProperhh(shour) + ":" + getTimeMM(Convert.ToInt16(shh), shour);
+                shh = getProperhh(shour == 0 ? 12 : shour) + ":" + getTimeMM(Convert.ToInt16(shh), shour);
                 spm = "0";
             }
             else
@@ -313,7 +313,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                 shour = Convert.ToInt16(getTimeHr(Convert.ToInt16(shh)));
                 // Twelve is taken off only the hour shown. The minutes are still worked out
                 // against the full 24-hour value, so they stay correct.
-                shh = getProperhh(shour - 12) + ":" + getTimeMM(Convert.ToInt16(shh), shour);
+                shh = getProperhh(shour == 12 ? 12 : shour - 12) + ":" + getTimeMM(Convert.ToInt16(shh), shour);
                 spm = "1";
             }
             // The pieces are split by the caller on "~", so none of them may contain that
@@ -640,7 +640,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             objreport.setsort = setsorttype;
             objreport.setrpttype = 7;
             // A missing or empty periodid fails to parse here, but only when rows came back.
-            objreport.setperidflag = Convert.ToInt16( speriodid);
+            objreport.setperidflag = Convert.ToInt16(speriodid == "" ? "0" : speriodid);
             if (formtype == "11")
                 objreport.setgsrt10flag = 1;
 
@@ -718,9 +718,9 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
         // The range covers one whole day. The end carries 23:59:59 so that filings made late on
         // that day are still included.
-        string datefrom = "10-jun-2020";
+        string datefrom = DateTime.Now.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
-        string dateto =  "10-jun-2020 23:59:59";
+        string dateto =  datefrom + " 23:59:59";
 
         string formtype = "0";
 
@@ -1020,10 +1020,11 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
 
         string sdatenewperiod = "";
+        int[] listotformtypeBase = listotformtype;
         foreach (int f in listotformtype1)
         {
-            // A replacement made inside this loop stays in place for the forms that follow it in
-            // the list.
+            // A replacement made inside this loop applies only to the current form.
+            listotformtype = listotformtypeBase;
             if (f == 6 || f == 7)
                 if (ayear == 2018)
                 {
@@ -1330,7 +1331,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             // Grouping Sort type wise  
             objreport.setsort = setsorttype;
             objreport.setrpttype = 9;
-            objreport.setperidflag = Convert.ToInt16(speriodid);
+            objreport.setperidflag = Convert.ToInt16(speriodid == "" ? "0" : speriodid);
 
 
             // 10/05/2018 for Groupwise or ClientWise
