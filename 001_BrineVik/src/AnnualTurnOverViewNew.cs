@@ -97,7 +97,8 @@ public class AnnualTurnOverViewNew : IHttpHandler, System.Web.SessionState.IRead
     void getAnnualTurnoverOnly()
     {
         string outData = null;
-        codeno = nvc["codeno"];
+        if (String.IsNullOrEmpty(codeno))
+            codeno = nvc["codeno"];
 
         // update any calculation mistakes.
         UpdateCalculation(false);
