@@ -496,28 +496,28 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             rrr++;
             range1 = "A" + rrr.ToString();
 
-            // The remarks area is written to worksheet index 1, whatever sheetno is.
-            book.Worksheets[1].Cells[range1].Font.Name = "Arial";
-            book.Worksheets[1].Cells[range1].Font.Size = 10.0;
-            book.Worksheets[1].Cells[range1].Value = "Remarks :- ";
-            book.Worksheets[1].Cells[range1].Font.Bold = true;
-            book.Worksheets[1].Cells[range1].Font.Underline = (NativeExcel.XlUnderlineStyle)1;
-            book.Worksheets[1].Range[rrr, 1, rrr, 6].Merge();
-            book.Worksheets[1].Cells[range1].Font.Color = System.Drawing.Color.Green;
+            // The remarks area is written to the same worksheet as the tables, sheetno.
+            book.Worksheets[sheetno].Cells[range1].Font.Name = "Arial";
+            book.Worksheets[sheetno].Cells[range1].Font.Size = 10.0;
+            book.Worksheets[sheetno].Cells[range1].Value = "Remarks :- ";
+            book.Worksheets[sheetno].Cells[range1].Font.Bold = true;
+            book.Worksheets[sheetno].Cells[range1].Font.Underline = (NativeExcel.XlUnderlineStyle)1;
+            book.Worksheets[sheetno].Range[rrr, 1, rrr, 6].Merge();
+            book.Worksheets[sheetno].Cells[range1].Font.Color = System.Drawing.Color.Green;
 
             rrr++;
             range1 = "A" + rrr.ToString();
 
-            book.Worksheets[1].Cells[range1].Font.Name = "Arial";
-            book.Worksheets[1].Cells[range1].Font.Size = 10.0;
-            book.Worksheets[1].Cells[range1].Value = "Write your Remarks...";
-            book.Worksheets[1].Cells[range1].Font.Bold = false;
+            book.Worksheets[sheetno].Cells[range1].Font.Name = "Arial";
+            book.Worksheets[sheetno].Cells[range1].Font.Size = 10.0;
+            book.Worksheets[sheetno].Cells[range1].Value = "Write your Remarks...";
+            book.Worksheets[sheetno].Cells[range1].Font.Bold = false;
             // The placeholder cell is merged over two rows, A to F, so the free-text area is
             // visible even when no remark is saved.
-            book.Worksheets[1].Range[rrr, 1, rrr + 1, 6].Merge();
-            book.Worksheets[1].Cells[range1].Font.Color = System.Drawing.Color.DarkGray;
-            book.Worksheets[1].Cells[range1].WrapText = true;
-            book.Worksheets[1].Cells[range1].VerticalAlignment = (NativeExcel.XlVAlign)0;
+            book.Worksheets[sheetno].Range[rrr, 1, rrr + 1, 6].Merge();
+            book.Worksheets[sheetno].Cells[range1].Font.Color = System.Drawing.Color.DarkGray;
+            book.Worksheets[sheetno].Cells[range1].WrapText = true;
+            book.Worksheets[sheetno].Cells[range1].VerticalAlignment = (NativeExcel.XlVAlign)0;
 
             // Only the first saved remark matching this period and key '3B3_1' is used. Any
             // further matches are ignored.
@@ -530,8 +530,8 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             // A null or empty remark leaves the grey placeholder in place.
             if (!String.IsNullOrEmpty(remarkval))
             {
-                book.Worksheets[1].Cells[range1].Value = remarkval;
-                book.Worksheets[1].Cells[range1].Font.Color = System.Drawing.Color.Black;
+                book.Worksheets[sheetno].Cells[range1].Value = remarkval;
+                book.Worksheets[sheetno].Cells[range1].Font.Color = System.Drawing.Color.Black;
 
                 if (remarkval.Contains("\n"))
                 {
@@ -540,7 +540,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                     // next section from overwriting the remark.
                     int addrows = remarkval.Split('\n').Length;
                     rrr = rrr + addrows;
-                    book.Worksheets[1].Range[rrr - addrows, 1, rrr, 6].Merge();
+                    book.Worksheets[sheetno].Range[rrr - addrows, 1, rrr, 6].Merge();
                 }
             }
 
@@ -959,25 +959,25 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             rrr++;
             range1 = "A" + rrr.ToString();
 
-            book.Worksheets[1].Cells[range1].Font.Name = "Arial";
-            book.Worksheets[1].Cells[range1].Font.Size = 10.0;
-            book.Worksheets[1].Cells[range1].Value = "Remarks :- ";
-            book.Worksheets[1].Cells[range1].Font.Bold = true;
-            book.Worksheets[1].Cells[range1].Font.Underline = (NativeExcel.XlUnderlineStyle)1;
-            book.Worksheets[1].Range[rrr, 1, rrr, 6].Merge();
-            book.Worksheets[1].Cells[range1].Font.Color = System.Drawing.Color.Green;
+            book.Worksheets[sheetno].Cells[range1].Font.Name = "Arial";
+            book.Worksheets[sheetno].Cells[range1].Font.Size = 10.0;
+            book.Worksheets[sheetno].Cells[range1].Value = "Remarks :- ";
+            book.Worksheets[sheetno].Cells[range1].Font.Bold = true;
+            book.Worksheets[sheetno].Cells[range1].Font.Underline = (NativeExcel.XlUnderlineStyle)1;
+            book.Worksheets[sheetno].Range[rrr, 1, rrr, 6].Merge();
+            book.Worksheets[sheetno].Cells[range1].Font.Color = System.Drawing.Color.Green;
 
             rrr++;
             range1 = "A" + rrr.ToString();
 
-            book.Worksheets[1].Cells[range1].Font.Name = "Arial";
-            book.Worksheets[1].Cells[range1].Font.Size = 10.0;
-            book.Worksheets[1].Cells[range1].Value = "Write your Remarks...";
-            book.Worksheets[1].Cells[range1].Font.Bold = false;
-            book.Worksheets[1].Range[rrr, 1, rrr + 1, 6].Merge();
-            book.Worksheets[1].Cells[range1].Font.Color = System.Drawing.Color.DarkGray;
-            book.Worksheets[1].Cells[range1].WrapText = true;
-            book.Worksheets[1].Cells[range1].VerticalAlignment = (NativeExcel.XlVAlign)0;
+            book.Worksheets[sheetno].Cells[range1].Font.Name = "Arial";
+            book.Worksheets[sheetno].Cells[range1].Font.Size = 10.0;
+            book.Worksheets[sheetno].Cells[range1].Value = "Write your Remarks...";
+            book.Worksheets[sheetno].Cells[range1].Font.Bold = false;
+            book.Worksheets[sheetno].Range[rrr, 1, rrr + 1, 6].Merge();
+            book.Worksheets[sheetno].Cells[range1].Font.Color = System.Drawing.Color.DarkGray;
+            book.Worksheets[sheetno].Cells[range1].WrapText = true;
+            book.Worksheets[sheetno].Cells[range1].VerticalAlignment = (NativeExcel.XlVAlign)0;
 
             // The ITC remark is stored under key '3B4_' and, as with the 3.1 remark, only the
             // first match is used.
@@ -989,8 +989,8 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                 remarkval = string.Empty;
             if (!String.IsNullOrEmpty(remarkval))
             {
-                book.Worksheets[1].Cells[range1].Value = remarkval;
-                book.Worksheets[1].Cells[range1].Font.Color = System.Drawing.Color.Black;
+                book.Worksheets[sheetno].Cells[range1].Value = remarkval;
+                book.Worksheets[sheetno].Cells[range1].Font.Color = System.Drawing.Color.Black;
 
                 if (remarkval.Contains("\n"))
                 {
@@ -998,7 +998,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                     // starts below the merged remark.
                     int addrows = remarkval.Split('\n').Length;
                     rrr = rrr + addrows;
-                    book.Worksheets[1].Range[rrr - addrows, 1, rrr, 6].Merge();
+                    book.Worksheets[sheetno].Range[rrr - addrows, 1, rrr, 6].Merge();
                 }
             }
         }
