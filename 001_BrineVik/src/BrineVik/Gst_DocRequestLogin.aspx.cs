@@ -53,13 +53,15 @@ namespace BrineVik
                         }
                         Response.Write("OK");
                     }
-                    Response.Write("NA");
+                    else
+                        Response.Write("NA");
                     Response.End();
                 }
                 if (q["ReqType"] == "SendDocRequest")
                 {
                     string strJson = Request.Form[0];
-                    File.WriteAllText(Server.MapPath("json.txt"), strJson);
+                    Directory.CreateDirectory(Server.MapPath("~/App_Data"));
+                    File.WriteAllText(Path.Combine(Server.MapPath("~/App_Data"), strCodeNo + "_json.txt"), strJson);
                     if (IsValidJson(strJson))
                     {
                         strFile = q["JsonFileName"];
