@@ -70,16 +70,16 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
                 if (splittime[1].Trim() == "")
                 {
                     if (ampm == "0")
-                        timeinmin = Convert.ToInt16(splittime[0]) * 60;
+                        timeinmin = (Convert.ToInt16(splittime[0]) % 12) * 60;
                     else
-                        timeinmin = (Convert.ToInt16(splittime[0]) + 12) * 60;
+                        timeinmin = ((Convert.ToInt16(splittime[0]) % 12) + 12) * 60;
                 }
                 else
                 {
                     if (ampm == "0")
-                        timeinmin = (Convert.ToInt16(splittime[0]) * 60) + Convert.ToInt16(splittime[1]);
+                        timeinmin = ((Convert.ToInt16(splittime[0]) % 12) * 60) + Convert.ToInt16(splittime[1]);
                     else
-                        timeinmin = ((Convert.ToInt16(splittime[0]) + 12) * 60) + Convert.ToInt16(splittime[1]);
+                        timeinmin = (((Convert.ToInt16(splittime[0]) % 12) + 12) * 60) + Convert.ToInt16(splittime[1]);
                 }
             }
             string repdays = "1";
@@ -496,7 +496,15 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
                 cmdd.Parameters.AddWithValue("@codeno", code);
                 SqlDataAdapter daa = new SqlDataAdapter(cmdd);
                 DataTable dt1 = new DataTable("invoices");
-                daa.Fill(dt1);
+                try
+                {
+                    daa.Fill(dt1);
+                }
+                finally
+                {
+                    sqltran.Dispose();
+                    conn.Close();
+                }
 
                 s = "0~0";
                 if (dt1.Rows.Count > 0)
@@ -727,6 +735,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
             {
                 s = WFileName();
                 Response.Write(s);
+                return;
             }
             else if (actionvalue == 37)
                 set_datainsessionQRMP();
