@@ -360,7 +360,15 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         cmd.Parameters.AddWithValue("@codeNo", guidid);
         SqlDataAdapter sda = new SqlDataAdapter(cmd);
         DataTable dtable = new DataTable("invoices");
-        sda.Fill(dtable);
+        try
+        {
+            sda.Fill(dtable);
+            trnx.Commit();
+        }
+        finally
+        {
+            cn.Close();
+        }
         if (formData["datefrom"] != null)
             datefrom = formData["datefrom"].ToString();
         if (formData["dateto"] != null)
