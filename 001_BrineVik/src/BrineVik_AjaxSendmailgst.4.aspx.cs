@@ -194,9 +194,8 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
             obj.setsort = sortflag;
             obj.setrpttype = 8;
-            // periodid must parse as a number here, so a request that reaches printing needs a
-            // numeric periodid.
-            obj.setperidflag = Convert.ToInt16(periodid);
+            // An empty periodid prints as 0.
+            obj.setperidflag = Convert.ToInt16(periodid == "" ? "0" : periodid);
             // Sort 4 and 5 print grouped by client group. Every other sort value prints the flat
             // layout.
             if (sortflag == 4 || sortflag == 5)
@@ -547,10 +546,12 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         }
 
 
-        // The per-form adjustments below overwrite formtypet and never restore it. A form that has
-        // no case of its own therefore uses whatever period list the previous form left behind.
+        // The per-form adjustments below overwrite formtypet. Each pass starts again from the
+        // period list built above, so a form that has no case of its own uses that list.
+        int[] formtypetall = formtypet;
         foreach (int i in formtypeforprint)
         {
+            formtypet = formtypetall;
 
         // In 2018, codes 6 and 7 are queried only for periods 14 to 19.
         if (i == 6 || i == 7)
