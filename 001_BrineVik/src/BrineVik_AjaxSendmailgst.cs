@@ -217,7 +217,9 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     /// </summary>
     private static bool IsImageFileName(string fileName)
     {
-        return MimeMapping.GetMimeMapping(fileName ?? "").StartsWith("image/", StringComparison.OrdinalIgnoreCase);
+        string mime = MimeMapping.GetMimeMapping(fileName ?? "");
+        return mime.StartsWith("image/", StringComparison.OrdinalIgnoreCase)
+            && !mime.StartsWith("image/svg", StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>
@@ -975,10 +977,10 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                 }
 
                 ds1.Tables.Add(table3.Copy());
-                // tbl17 and tbl18 stay null when the annexure has no "annexdb" table, and Copy on
-                // them would then throw.
-                ds1.Tables.Add(tbl17.Copy());
-                ds1.Tables.Add(tbl18.Copy());
+                // tbl17 and tbl18 stay null when the annexure has no "annexdb" table; an empty
+                // table then keeps their place, which the print reads by position.
+                ds1.Tables.Add(tbl17 != null ? tbl17.Copy() : new DataTable("tbl17"));
+                ds1.Tables.Add(tbl18 != null ? tbl18.Copy() : new DataTable("tbl18"));
                 strDoc = gstPrint.print_GSTR9(Server.MapPath(".\\WordReport") + "\\clt.rtf", ds1, AssYear, client_name, Codeno);
             }
         }
