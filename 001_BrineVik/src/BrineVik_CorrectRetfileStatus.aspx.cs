@@ -129,9 +129,6 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
                         DataRow rwClientStatus = obCofficeGt.GetClientDetailDro("Name", strgstin, 0);
                         if (rwClientStatus != null)
                         {
-                            //////delete the existing retfie
-                            deleteRetfile(strgstin);
-                            System.IO.File.AppendAllText(Server.MapPath("~/logfile/TrackReturnStatus.txt"), "step : Deleted old return filing details of codeno =" + strgstin + System.Environment.NewLine);
                             if (rwClientStatus["GSTIN"].ToString() != "")
                                 GetandSaveRetfileStatus(strgstin, rwClientStatus["GSTIN"].ToString());
                             strgstin = strgstin + "^" + rwClientStatus["GSTIN"].ToString();
@@ -184,6 +181,7 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
         GSTApiRequest api = new GSTApiRequest(gstin, Referer);
         api.ValidateLOGIN();
         System.IO.File.AppendAllText(Server.MapPath("~/logfile/TrackReturnStatus.txt"), "step : ValidateLOGIN of codeno =" + codeno + " and gstin no=" + gstin + "  " + System.Environment.NewLine);
+        List<string> lstResponses = new List<string>();
         for (int Year = 2017; Year <= 2019; Year++)
         {
             string Yr = (Year).ToString() + "-" + Convert.ToString(Year + 1 - 2000);
@@ -193,7 +191,25 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
             UpdateReturnFilingDetail.ReturnFilingListHolder ELstResponse = new UpdateReturnFilingDetail.ReturnFilingListHolder();
             UpdateReturnFilingDetail filingResponse = new UpdateReturnFilingDetail();
             filingResponse.UpdateFilingDetail(gstin, Yr, sResponseFromGSTN);
-            filingResponse.Update(codeno, sResponseFromGSTN);
+            lstResponses.Add(sResponseFromGSTN);
+        }
+        foreach (string sResp in lstResponses)
+        {
+            UpdateReturnFilingDetail.ReturnFilingResponse objChk = null;
+            try { objChk = JsonConvert.DeserializeObject<UpdateReturnFilingDetail.ReturnFilingResponse>(sResp); } catch { }
+            if (objChk == null || objChk.EFiledlist == null)
+            {
+                System.IO.File.AppendAllText(Server.MapPath("~/logfile/TrackReturnStatus.txt"), "step : return filing details not refreshed of codeno =" + codeno + " and gstin no=" + gstin + "  " + System.Environment.NewLine);
+                return;
+            }
+        }
+        //////delete the existing retfie
+        deleteRetfile(codeno);
+        System.IO.File.AppendAllText(Server.MapPath("~/logfile/TrackReturnStatus.txt"), "step : Deleted old return filing details of codeno =" + codeno + System.Environment.NewLine);
+        UpdateReturnFilingDetail filingUpdate = new UpdateReturnFilingDetail();
+        foreach (string sResp in lstResponses)
+        {
+            filingUpdate.Update(codeno, sResp);
             System.IO.File.AppendAllText(Server.MapPath("~/logfile/TrackReturnStatus.txt"), "step : tracreturn status response saved in software of codeno =" + codeno + " and gstin no=" + gstin + "  " + System.Environment.NewLine);
         }
     }
@@ -246,7 +262,7 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
         {
             UpdateReturnFilingDetail.ReturnFilingResponse objlstTrack = new UpdateReturnFilingDetail.ReturnFilingResponse();
             objlstTrack = JsonConvert.DeserializeObject<UpdateReturnFilingDetail.ReturnFilingResponse>(ResponseFromGstn);
-            if (objlstTrack.EFiledlist.Length > 0)
+            if (objlstTrack != null && objlstTrack.EFiledlist != null && objlstTrack.EFiledlist.Length > 0)
             {
                 for (int i = 0; i < objlstTrack.EFiledlist.Length; i++)
                 {
