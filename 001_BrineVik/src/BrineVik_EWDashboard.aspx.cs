@@ -30,11 +30,7 @@ public partial class BrineVik_EWDashboard : System.Web.UI.Page
         }
         catch (Exception)
         {
-            if (Request.Params["codeno"] != null)
-            {
-                codeNo = Request.Params["codeno"];
-                Session["GstCodeNo"] = codeNo;
-            }
+            codeNo = string.Empty;
         }
 
         switch(_ActionType)
