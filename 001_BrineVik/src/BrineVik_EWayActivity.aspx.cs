@@ -25,11 +25,8 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
         }
         catch
         {
-            if (Request.Params["codeno"] != null)
-            {
-                codeNo = Request.Params["codeno"];
-                Session["GstCodeNo"] = Request.Params["codeno"];
-            }
+            Response.StatusCode = 401;
+            Response.End();
         }
         switch (_ActionType)
         {
