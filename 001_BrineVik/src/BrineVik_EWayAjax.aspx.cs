@@ -57,7 +57,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
         }
         catch (Exception ex)
         {
-            codeNo = nvc["codeNo"];
+            writeToEnd("{\"status\":\"failed\", \"data\":\"Session expired.\"}");
         }
 
         switch (_ActionType)
@@ -411,7 +411,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                         Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik/" + nvc["year"].ToString() + "/" + codeNo.ToString()));
 
                     var physicalPath_1 = Server.MapPath("~/pdata/BrineVik/" + nvc["year"].ToString() + "/" + codeNo.ToString());
-                    var newFileName_0 = @"OF_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_" + nvc["rand"].ToString() + ".txt";
+                    var newFileName_0 = @"OF_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_" + Path.GetFileName(nvc["rand"].ToString()) + ".txt";
                     var fullPath_0 = Path.Combine(physicalPath_1, newFileName_0);
                     var fileToBrowser = @"pdata/BrineVik/" + nvc["year"].ToString() + "/" + codeNo.ToString() + "/" + newFileName_0;
 
@@ -455,7 +455,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik/" + nvc["year"].ToString() + "/" + codeNo.ToString()));
 
             var physicalPath_1 = Server.MapPath("~/pdata/BrineVik/" + nvc["year"].ToString() + "/" + codeNo.ToString());
-            var newFileName_0 = @"OF_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_" + nvc["rand"].ToString() + ".txt";
+            var newFileName_0 = @"OF_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_" + Path.GetFileName(nvc["rand"].ToString()) + ".txt";
             var fullPath_0 = Path.Combine(physicalPath_1, newFileName_0);
             var fileToBrowser = @"pdata/BrineVik/" + nvc["year"].ToString() + "/" + codeNo.ToString() + "/" + newFileName_0;
 
@@ -1245,14 +1245,18 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
             if (Files["fuAddressProof"] != null && Files["fuAddressProof"].FileName != "")
             {
                 string[] fName = Files["fuAddressProof"].FileName.ToString().Split('\\');
-                fDocAddP = "Adr_" + codeNo.ToString() + "_" + fName[fName.Length - 1].ToString();
+                fDocAddP = "Adr_" + codeNo.ToString() + "_" + Path.GetFileName(fName[fName.Length - 1].ToString());
+                if (IsScriptFile(fDocAddP))
+                    throw new Exception("Invalid file type.");
                 filePath = Path.Combine(basepath, fDocAddP);
                 Files["fuAddressProof"].SaveAs(filePath);
             }
             if (Files["fuIDProof"] != null && Files["fuIDProof"].FileName != "")
             {
                 string[] fName = Files["fuIDProof"].FileName.ToString().Split('\\');
-                fDocIdP = "IdP_" + codeNo.ToString() + "_" + fName[fName.Length - 1].ToString();
+                fDocIdP = "IdP_" + codeNo.ToString() + "_" + Path.GetFileName(fName[fName.Length - 1].ToString());
+                if (IsScriptFile(fDocIdP))
+                    throw new Exception("Invalid file type.");
                 filePath = Path.Combine(basepath, fDocIdP);
                 Files["fuIDProof"].SaveAs(filePath);
             }
@@ -1264,6 +1268,12 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
             json = "{ \"status\":\"failed\", \"msg\":\"" + ex + "\"}";
         }
         writeToEnd(json);
+    }
+
+    private static bool IsScriptFile(string name)
+    {
+        string ext = Path.GetExtension(name.TrimEnd('.', ' ')).ToLowerInvariant();
+        return Array.IndexOf(new[] { ".aspx", ".asp", ".ashx", ".asmx", ".asax", ".axd", ".ascx", ".master", ".cshtml", ".vbhtml", ".config", ".svc", ".cer", ".soap", ".rem", ".exe", ".dll", ".bat", ".cmd", ".ps1", ".php", ".htm", ".html", ".shtml", ".stm", ".js", ".svg", ".xml", ".xsl" }, ext) >= 0;
     }
 
     private void Ew_validUptoList()
