@@ -829,7 +829,7 @@ public partial class BrineVik_EWay_services : System.Web.UI.Page, System.Web.Ses
                     bool invVNoAns1 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{2}[0-9]{6}$", RegexOptions.IgnoreCase);
                     bool invVNoAns2 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{1}[0-9]{4}$", RegexOptions.IgnoreCase);
                     bool invVNoAns3 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{2}[0-9]{4}$", RegexOptions.IgnoreCase);
-                    bool invVNoAns4 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{3}[0-9]{3}$", RegexOptions.IgnoreCase);
+                    bool invVNoAns4 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{3}[0-9]{4}$", RegexOptions.IgnoreCase);
                     bool invVNoAns5 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{2}[0-9]{3}[a-zA-Z]{1}[0-9]{4}$", RegexOptions.IgnoreCase);
                     bool invVNoAns6 = Regex.IsMatch(_ewayBill.vehicleNo, "^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{3}[0-9]{4}$", RegexOptions.IgnoreCase);
                     // Numbers starting with DF, TR, BP or NP pass when they are exactly 8
