@@ -310,12 +310,11 @@ public partial class BrineVik_GSTR1_ErrorInJsonUpload : System.Web.UI.Page
 
                         dr["invtype"] = "exp";
                         dr["exp_typ"] = jsonError.error_report.exp[x].exp_typ;
-                        // These invoice fields are read from the b2cl list at the same indexes,
-                        // not from the exp entry.
-                        dr["inum"] = jsonError.error_report.b2cl[x].inv[i].inum;
-                        dr["idt"] = jsonError.error_report.b2cl[x].inv[i].idt;
-                        dr["pos"] = jsonError.error_report.b2cl[x].pos;
-                        dr["flag"] = jsonError.error_report.b2cl[x].inv[i].flag;
+                        // These invoice fields are read from the exp entry's own invoice list.
+                        dr["inum"] = jsonError.error_report.exp[x].inv[i].inum;
+                        dr["idt"] = jsonError.error_report.exp[x].inv[i].idt;
+                        dr["pos"] = "";
+                        dr["flag"] = jsonError.error_report.exp[x].inv[i].flag;
 
                         tblError.Rows.Add(dr);
 
