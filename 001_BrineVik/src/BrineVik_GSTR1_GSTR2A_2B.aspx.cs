@@ -128,6 +128,15 @@ public partial class BrineVik_GSTR1_GSTR2A_2B : System.Web.UI.Page
                                                                         , new SqlParameter("@year", intSrcDB)
                                                                         , new SqlParameter("@Remark", strRemark)
             );
+            if (!String.IsNullOrEmpty(oDB.LastError))
+            {
+                JObject jResult = new JObject();
+                jResult.Add("status", "failed");
+                jResult.Add("error", oDB.LastError);
+
+                Response.Write(JsonConvert.SerializeObject(jResult));
+                return;
+            }
         }
         Response.Write("{ \"status\": \"success\" }");
     }
