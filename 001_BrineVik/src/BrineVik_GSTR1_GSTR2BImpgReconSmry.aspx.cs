@@ -82,7 +82,7 @@ public partial class BrineVik_GSTR1_GSTR2BImpgReconSmry : System.Web.UI.Page
     Response.Clear();
     Response.ContentType = "application/json";
     if (!string.IsNullOrEmpty(dcn.LastError))
-      Response.Write("{ \"status\": \"failed\", \"\" }");
+      Response.Write("{ \"status\": \"failed\", \"data\": " + JsonConvert.ToString(dcn.LastError) + " }");
     else
       Response.Write("{ \"status\": \"success\" }");
     Response.End();
@@ -167,20 +167,35 @@ public partial class BrineVik_GSTR1_GSTR2BImpgReconSmry : System.Web.UI.Page
     // All statement batches run on the connection for the request-level year. Table names carry
     // their own database, so items from other years still reach their own database.
     dcn = new dataConnSQL(16, year);
+    string batchError = string.Empty;
     if (sbSoft.Length > 0)
+    {
       dcn.ExecNonQryText(sbSoft.ToString());
+      if (string.IsNullOrEmpty(batchError) && !string.IsNullOrEmpty(dcn.LastError))
+        batchError = dcn.LastError;
+    }
 
     if (sbGSTN.Length > 0)
+    {
       dcn.ExecNonQryText(sbGSTN.ToString());
+      if (string.IsNullOrEmpty(batchError) && !string.IsNullOrEmpty(dcn.LastError))
+        batchError = dcn.LastError;
+    }
 
     if (sbTemp.Length > 0)
+    {
       dcn.ExecNonQryText(sbTemp.ToString());
+      if (string.IsNullOrEmpty(batchError) && !string.IsNullOrEmpty(dcn.LastError))
+        batchError = dcn.LastError;
+    }
 
     Response.Clear();
     Response.ContentType = "application/json";
-    // Success is reported even if one of the batches failed, because LastError is never checked
-    // after the batches run.
-    Response.Write("{ \"status\": \"success\" }");
+    // LastError is checked after each batch, and the first error found is reported as a failure.
+    if (!string.IsNullOrEmpty(batchError))
+      Response.Write("{ \"status\": \"failed\", \"data\": " + JsonConvert.ToString(batchError) + " }");
+    else
+      Response.Write("{ \"status\": \"success\" }");
     Response.End();
   }
   private void GSTR2BImpgReconSmryDtls()
