@@ -374,12 +374,13 @@ public partial class BrineVik_GSTR1_GSTR2B_Reconciliation_Summary : System.Web.U
                 {
                     try
                     {
-                        SqlCommand command1 = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2B_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period;", conn, transaction)
+                        SqlCommand command1 = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2B_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period AND [type] = @type;", conn, transaction)
                         {
                             CommandType = CommandType.Text,
                             Parameters = {
                                             new SqlParameter("@codeno", codeNo),
-                                            new SqlParameter("@period", period)
+                                            new SqlParameter("@period", period),
+                                            new SqlParameter("@type", type)
                                         }
                         };
                         command1.ExecuteNonQuery();
@@ -484,7 +485,7 @@ public partial class BrineVik_GSTR1_GSTR2B_Reconciliation_Summary : System.Web.U
                     if (type == "invoice")
                         sb.Append("UPDATE [dbo].[tbl_gst_invoice_" + _period.ToString().PadLeft(2, '0') + "] SET [gstr2B_recon_smry_rmk] = " + remark + " WHERE codeno = @codeno AND invid = " + unique_id + " AND supply_type = 'in';");
                     else if (type == "note")
-                        sb.Append("UPDATE [dbo].[tbl_gst_InvoiceDCNote] SET [gstr2a_recon_smry_rmk] = " + remark + " WHERE codeno = @codeno AND period = " + _period + " AND noteid = " + unique_id + " AND supply_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_InvoiceDCNote] SET [gstr2B_recon_smry_rmk] = " + remark + " WHERE codeno = @codeno AND period = " + _period + " AND noteid = " + unique_id + " AND supply_type = 'in';");
                 }
 
                 sb.Append(Environment.NewLine);
@@ -640,7 +641,7 @@ public partial class BrineVik_GSTR1_GSTR2B_Reconciliation_Summary : System.Web.U
             ds.DataSetName = "Resultset";
             ds.Tables[0].TableName = "GSTR2B";
             ds.Tables[1].TableName = "Summary";
-            if (ds.Tables.Count > 4) ds.Tables[5].TableName = "Paging";
+            if (ds.Tables.Count > 5) ds.Tables[5].TableName = "Paging";
 
             JsonSerializerSettings js = new JsonSerializerSettings();
             js.Formatting = Newtonsoft.Json.Formatting.None;
