@@ -776,7 +776,8 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
             }
             f++;
         }
-        ReadGSTR1JSON();
+        try { ReadGSTR1JSON(); }
+        catch (Exception ex) { json = "{ \"status\":\"invalid\", \"data\":\"" + GstComFun.SimplifyExceptionMessage(ex.Message) + "\"}"; }
         this.WriteToEnd(json);
     }
     void WriteToEnd(string Content)
@@ -883,6 +884,8 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
                     at = System.IO.File.ReadAllText(spht + "/at.json");
                 if (System.IO.File.Exists(spht + "/ata.json"))
                     ata = System.IO.File.ReadAllText(spht + "/ata.json");
+                if (System.IO.File.Exists(spht + "/atpd.json"))
+                    txp = System.IO.File.ReadAllText(spht + "/atpd.json");
                 if (System.IO.File.Exists(spht + "/B2bur.json"))
                     b2bural = System.IO.File.ReadAllText(spht + "/B2bur.json");
                 if (System.IO.File.Exists(spht + "/Impg.json"))
@@ -1171,15 +1174,15 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
                 }
                 try
                 {
-                    if (ds.Tables["tblhsnsumry"].Rows.Count > 0)
+                    if (FormNo != "2" && ds.Tables["tblhsnsumry"].Rows.Count > 0)
                     {
-                        System.IO.File.WriteAllText(Server.MapPath("database_" +
-                        sCodeNo + "_" + q["period"].ToString() + ".txt"), ds.GetXml().ToString());
+                        System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileName("database_" +
+                        sCodeNo + "_" + q["period"].ToString() + ".txt")), ds.GetXml().ToString());
                         s.DestinationTableName = "tbl_gst_hsnsum_json";
                         s.WriteToServer(ds.Tables["tblhsnsumry"]);
                     }
                 }
-                catch (Exception ex) { resp1 = GstComFun.SimplifyExceptionMessage(ex.Message + ex.StackTrace); }
+                catch (Exception ex) { resp1 = GstComFun.SimplifyExceptionMessage(ex.Message + ex.StackTrace); throw; }
                 s.Close();
             }
 
@@ -1197,6 +1200,7 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
         {
             resp1 = GstComFun.SimplifyExceptionMessage(ex.Message + ex.StackTrace);
             System.IO.File.WriteAllText(Server.MapPath("responserr.txt"), resp1);
+            if (readfromfile) throw;
         }
     }
     string[] getmap(DataTable tb)
