@@ -34,7 +34,7 @@ public partial class BrineVik_GSTR1_b2csa_summary : System.Web.UI.Page, System.W
 		}
 		else
 		{
-			codeNo = Session["GstCodeNo"].ToString();
+			codeNo = Convert.ToString(Session["GstCodeNo"]);
 		}
 		switch (_action)
 		{
