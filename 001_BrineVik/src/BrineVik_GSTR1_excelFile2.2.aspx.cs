@@ -353,10 +353,9 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                     ffdt = Convert.ToDateTime(dr[0]["nt_dt"].ToString()).ToString("dd/MM/yyyy");
                     fpname = dr[0]["cgstin"].ToString();
 
-                    // The period month comes from the first other-period match, dr1[0], and the
-                    // year from the note date, unlike the invoice section. This needs dr1 to hold
-                    // at least one row, or the index throws.
-                    slab = return_monthFull(Convert.ToInt16(dr1[MSno]["Period"].ToString())) + ", " + Convert.ToDateTime(dr[0]["nt_dt"].ToString()).Year.ToString();
+                    // The period month comes from the current-period note, dr[0], and the year
+                    // from the note date, unlike the invoice section.
+                    slab = return_monthFull(Convert.ToInt16(dr[0]["Period"].ToString())) + ", " + Convert.ToDateTime(dr[0]["nt_dt"].ToString()).Year.ToString();
                     if (fpname.Trim() == "")
                         fpname = dr[0]["cname"].ToString();
 
