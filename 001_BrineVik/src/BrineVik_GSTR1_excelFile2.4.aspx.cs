@@ -999,10 +999,10 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             else
             {
                 #region Create Zip file and Send E-mail
-                // The zip is staged at a fixed path under the site, so two requests running at
-                // once can overwrite or delete each other's file between the write and the read.
+                // The zip is staged under the site with a name unique to this request, and it is
+                // removed once it has been read back.
                 string strPath = Server.MapPath("~/BrineVik");
-                string strFileName = Path.Combine(strPath, "Gstr3B_SW_Compr_G1.zip");
+                string strFileName = Path.Combine(strPath, "Gstr3B_SW_Compr_G1_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(strFileName))
                     File.Delete(strFileName);
 
@@ -1032,6 +1032,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                 // The attachment is read back from the file just written, so the mail carries the
                 // same bytes that were saved to disk.
                 xlVal = File.ReadAllBytes(strFileName);
+                File.Delete(strFileName);
 
                 EvraNia.CoMailer.MailUtil oMail = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 // The default subject names 2A. It is replaced only when the form number is 2B.
