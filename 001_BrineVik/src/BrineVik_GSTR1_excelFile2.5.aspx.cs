@@ -988,9 +988,9 @@ public partial class BrineVik_GSTR1_excelFile2  : System.Web.UI.Page,System.Web.
 
 
                 string fd = Server.MapPath("~/BrineVik");
-                // The zip uses a fixed file name in the application folder, so each call replaces
-                // the previous file.
-                string fil = Path.Combine(fd, "Gstr3B_SW_Compr_G1.zip");
+                // The zip uses a per-request file name in the application folder, so concurrent
+                // calls do not share one file.
+                string fil = Path.Combine(fd, Guid.NewGuid().ToString("N") + "_Gstr3B_SW_Compr_G1.zip");
 
                 // The old file is removed first so a stale archive is never reused.
                 if (File.Exists(fil)) File.Delete(fil);
@@ -1019,6 +1019,7 @@ public partial class BrineVik_GSTR1_excelFile2  : System.Web.UI.Page,System.Web.
                 File.WriteAllBytes(fil, bt);
                 // xlyte now holds the zip bytes, not the workbook, and is what gets attached.
                 xlyte = File.ReadAllBytes(fil);
+                File.Delete(fil);
                 EvraNia.CoMailer.MailUtil clk = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 string strsubjt = suppyTyp == "book" ? "Please find Compare 3B with Books" : "Please find Compare 3B with GSTR-1 & 2A";
                 // The subject starts with the company name, followed by the comparison type.
