@@ -545,9 +545,9 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             }
 
         }
-        // The G cumulative is always rebuilt as the sum of the B to F running figures just before
+        // The G cumulative is always rebuilt as the sum of the C to F running figures just before
         // printing, so any amount added to it separately above does not survive.
-        diff6Cumm_3 = diff1Cumm_3 + diff2Cumm_3 + diff3Cumm_3 + diff4Cumm_3 + diff5Cumm_3;
+        diff6Cumm_3 = diff2Cumm_3 + diff3Cumm_3 + diff4Cumm_3 + diff5Cumm_3;
 
 
         // The cumulative row shows the running figure before this period's difference is applied,
@@ -769,9 +769,9 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
 
                 
             }
-            // As in section 3.1, the G running figure is rebuilt from the B to F figures before it
+            // As in section 3.1, the G running figure is rebuilt from the C to F figures before it
             // is printed.
-            diff6Cumm_4 = diff1Cumm_4 + diff2Cumm_4 + diff3Cumm_4 + diff4Cumm_4 + diff5Cumm_4;
+            diff6Cumm_4 = diff2Cumm_4 + diff3Cumm_4 + diff4Cumm_4 + diff5Cumm_4;
         rrr = rrr + (1);
         celval = "A" + rrr.ToString();
         celval = "Cumulative Difference";
