@@ -564,10 +564,10 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page, System.Web.
             else
             {
                 String path1 = Server.MapPath("~/BrineVik");
-                String filename = Path.Combine(path1, "Gstr3B_SW_Compr_G1.zip");
+                String filename = Path.Combine(path1, "Gstr3B_SW_Compr_G1_" + Guid.NewGuid().ToString("N") + ".zip");
 
-                // The zip has a fixed name inside the BrineVik folder and is replaced on every
-                // mailing request.
+                // The zip has a unique name inside the BrineVik folder, so each mailing request
+                // writes its own file.
                 if (File.Exists(filename))
                     File.Delete(filename);
 
@@ -591,6 +591,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page, System.Web.
                 // The mail attachment is re-read from the file just written, so it is the zipped
                 // workbook, not the raw .xls bytes held earlier.
                 bytes = File.ReadAllBytes(filename);
+                File.Delete(filename);
 
                 MailUtil mailObj = new MailUtil(sCodeNo);
                 string repname = suppy_typ == "book" ? "Please find Compare 3B with Books" : "Please find Compare 3B with GSTR-1 & 2A";
