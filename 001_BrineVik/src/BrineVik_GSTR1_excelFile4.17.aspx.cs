@@ -335,18 +335,21 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 Source_Workbook.Worksheets[1].Cells[((char)cnt).ToString() + "3"].Font.Bold = true;
             }
 
+            tmp = new decimal(0);
             view.RowFilter = "id = 'Gstn-reconCp'";
             if (view.Count > 0)
                 decimal.TryParse(view[0][cc.ToString()].ToString(), out tmp);
             if (tmp != new decimal(0))
                 Source_Workbook.Worksheets[1].Cells[((char)cnt).ToString() + "4"].Value = tmp;
 
+            tmp = new decimal(0);
             view.RowFilter = "id = 'Gstn-reconOp'";
             if (view.Count > 0)
                 decimal.TryParse(view[0][cc.ToString()].ToString(), out tmp);
             if (tmp != new decimal(0))
                 Source_Workbook.Worksheets[1].Cells[((char)cnt).ToString() + "5"].Value = tmp;
 
+            tmp = new decimal(0);
             view.RowFilter = "id = 'B2BA-replaced'";
             if (view.Count > 0)
                 decimal.TryParse(view[0][cc.ToString()].ToString(), out tmp);
