@@ -45,7 +45,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
         else if (set_id == 9)
             sHead = "SNO~Period~GSTIN~Invoice No~Invoice Date~Taxable Value~Rate of tax~IGST~CGST~SGST~CESS~POS";
         else if (set_id == 10)
-            sHead = "SNO~Period~Invoice No~Invoice Date~Taxable Value~Rate of tax~IGST~CGST~SGST~CESS~POS";
+            sHead = "SNO~Period~GSTIN~Party Name~Invoice No~Invoice Date~Taxable Value~Rate of tax~IGST~CGST~SGST~CESS~POS~Invoice Type";
        
         else  sHead = "SNO~Period~GSTIN~Invoice No~Invoice Date~Taxable Value~IGST~CGST~SGST~CESS~POS~Invoice Type";
 
