@@ -204,7 +204,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                             szQry123 = "SELECT SUM(txval) [txval] FROM [dbo].[tbl_gst_InvoiceAT_" + dtFrom.ToString("MM") + "] WHERE codeno = @codeno AND ISNULL(inv_status, '') NOT IN('d','ud') AND supp_type = 'out' AND [pos] IN(" + sPosNames + ");";
                         else
                             szQry123 = "SELECT SUM(txval) [txval] FROM [dbo].[tbl_gst_Invoice_" + dtFrom.ToString("MM") + "] WHERE codeno = @codeno AND ISNULL(inv_status, '') NOT IN('d','ud') AND ISNULL(nature, '') = 'b2cs' AND supply_type = 'out' AND [pos] IN(" + sPosNames + ");";
-                        dd = oConn.ExecSclrQryText(szQry123);
+                        dd = oConn.ExecuteScalar(szQry123, CommandType.Text, new System.Data.SqlClient.SqlParameter("@codeno", sCodeNo));
                         // A null or DBNull result becomes an empty string, TryParse fails and
                         // dTxVal1 stays 0.
                         decimal.TryParse(Convert.ToString(dd), out dTxVal1);
