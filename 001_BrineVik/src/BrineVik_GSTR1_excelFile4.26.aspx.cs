@@ -574,8 +574,10 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
          foreach (int period in periods)
          {
              tmp = Reconciliation_SummaryPartyWiseALL(stype, 0, period);
-             // A failed period comes back as null from Reconciliation_SummaryPartyWiseALL, so this
-             // line throws and no period is returned at all.
+             // A failed period comes back as null from Reconciliation_SummaryPartyWiseALL and is
+             // skipped, so the other periods are still returned.
+             if (tmp == null)
+                 continue;
              DataTable nomatch = tmp.Tables[0];
              // The column is added without a type, so it holds strings ("13", not 13) and sorts as
              // text, with "10" before "4". Columns.Add throws if the procedure already returns a
@@ -612,6 +614,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
          // The first period's table still belongs to the DataSet returned for that period, and a
          // DataTable can sit in only one DataSet, so adding it directly would throw. The copy also
          // keeps the table name GSTR4A from that first result.
+         if (partyWiseNonMatch == null)
+             return null;
          oResult.Tables.Add(partyWiseNonMatch.Copy());
          return oResult;
 
