@@ -396,10 +396,10 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             else
             {
                 #region To zip file
-                // The zip is written to a fixed file name under the site folder. Any earlier copy
-                // is deleted first.
+                // The zip is written to a file with a unique name under the site folder, and is
+                // removed once read back.
                 string dir = Server.MapPath("~/BrineVik");
-                string filePath = Path.Combine(dir, "GSTR_4A_Recordwise.zip");
+                string filePath = Path.Combine(dir, "GSTR_4A_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(filePath))
                     File.Delete(filePath);
                 Stream stream = new MemoryStream();
@@ -432,6 +432,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 // The attachment is read back from the file just written, so it holds the same
                 // bytes as buf.
                 buffer = File.ReadAllBytes(filePath);
+                File.Delete(filePath);
                 MailUtil m1ail = new MailUtil(this.sCodeNo);
                 m1ail.Subject = getCompname(this.sCodeNo) + " : Please find GSTR4A Reconciliation Summary Recordwise";
                 m1ail.Header = "Dear Sir/Madam,";
@@ -623,18 +624,18 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         // One pass per distinct (ctin, cname) pair. A GSTIN stored under two names therefore gets
         // two passes.
         DataTable dtctin = ds.DefaultView.ToTable(true, "ctin", "cname");
+        int Row = 3;
         for (int p = 0; p < dtctin.Rows.Count; p++)
         {
             cname = dtctin.Rows[p]["cname"].ToString();
             ctin=dtctin.Rows[p]["ctin"].ToString();
-            startCell = "A3";
+            startCell = "A" + Row.ToString() + "";
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
             book.Worksheets[sheetno].Cells.Font.Size = 9;
 
             book.Worksheets[sheetno].Cells[startCell].Value = cname + "( " + ctin + " )";
             book.Worksheets[sheetno].Cells[startCell].Font.Bold = true;
 
-            int Row = 3;
             book.Worksheets[sheetno].Range[Row, 1, Row, lastColNo].Merge();
             book.Worksheets[sheetno].Cells[Row, 1, Row, lastColNo].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
             Row++;
@@ -710,8 +711,11 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             book.Worksheets[sheetno].Cells[Row, 1, Row, lastColNo].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
             book.Worksheets[sheetno].Cells[Row, 1, Row, lastColNo].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
 
-            book.Worksheets[sheetno].SplitRow = Row;
-            book.Worksheets[sheetno].FreezePanes = true;
+            if (p == 0)
+            {
+                book.Worksheets[sheetno].SplitRow = Row;
+                book.Worksheets[sheetno].FreezePanes = true;
+            }
             Row++;
 
             int j = 0;
