@@ -248,7 +248,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             // A cell in column J whose text is exactly "0" is cleared, while a value that prints
             // as "0.00" is left as it is.
             ColRng = "J" + h.ToString();
-            if (book.Worksheets[sheetno].Cells[ColRng].Value.ToString() == "0") book.Worksheets[sheetno].Cells[ColRng].Value = "";
+            if (book.Worksheets[sheetno].Cells[ColRng].Value != null && book.Worksheets[sheetno].Cells[ColRng].Value.ToString() == "0") book.Worksheets[sheetno].Cells[ColRng].Value = "";
 
         }
 
