@@ -197,9 +197,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         if (SendMail == true)
         {
             string redirecturl = Server.MapPath("~/BrineVik");
-            // The zip goes to one fixed file name. It is deleted first so that a zip from an
+            // Each request writes the zip to its own file name. It is deleted first so that a zip from an
             // earlier run cannot be attached.
-            string strzipfiles = Path.Combine(redirecturl, "GSTR_4A_PARTYWISE.zip");
+            string strzipfiles = Path.Combine(redirecturl, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
             if (File.Exists(strzipfiles))
                 File.Delete(strzipfiles);
 
@@ -253,6 +253,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             var buf = outputMemStream.GetBuffer();
             File.WriteAllBytes(strzipfiles, buf);
             bt = File.ReadAllBytes(strzipfiles);
+            File.Delete(strzipfiles);
 
             MailUtil mail = new MailUtil(this.sCodeNo);
             mail.Subject = getCompname(this.sCodeNo) + " : Please find GSTR2A Reconciliation Summary Partywise";
@@ -530,7 +531,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             }
             srow = "J" + i.ToString();
             // A zero in the value column is shown as an empty cell.
-            if (book.Worksheets[sheetno].Cells[srow].Value.ToString() == "0")
+            if (Convert.ToString(book.Worksheets[sheetno].Cells[srow].Value) == "0")
                 book.Worksheets[sheetno].Cells[srow].Value = "";
         }
     }
