@@ -474,7 +474,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         if (isSendMail)
         {
             string sCGSTPath = Server.MapPath("~/BrineVik");
-            string expFl = Path.Combine(sCGSTPath, "GSTR_4A_PARTYWISE.zip");
+            string expFl = Path.Combine(sCGSTPath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
             if (File.Exists(expFl))
                 File.Delete(expFl);
             byte[] atch = null;
@@ -531,6 +531,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             File.WriteAllBytes(expFl, bb);
             // The attachment is the zip file just written, read back from disk.
             atch = File.ReadAllBytes(expFl);
+            File.Delete(expFl);
             EvraNia.CoMailer.MailUtil mailObj = new EvraNia.CoMailer.MailUtil(this.sCodeNo);
             mailObj.Subject = getCompname(sCodeNo) + " : Please find GSTR2A Reconciliation Summary Partywise";
             mailObj.Header = "Dear Sir/Madam,";
