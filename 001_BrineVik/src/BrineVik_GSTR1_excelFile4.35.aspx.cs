@@ -759,7 +759,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                             if (k == 0) gstrTax = igstGstr + cgstGstr + sgstGstr + cessGstr;
 
                             cellref = "X" + cellcount.ToString();
-                            str = gstrTax.ToString();
+                            str = (CDec(rdd[k]["iamt"].ToString()) + CDec(rdd[k]["camt"].ToString()) + CDec(rdd[k]["samt"].ToString()) + CDec(rdd[k]["csamt"].ToString())).ToString();
                             print_excelValueMultiplesheet(ref book, cellref, str, 1, false, sheetno);
 
                             cellref = "AC" + cellcount.ToString();
