@@ -499,10 +499,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                     }
 
 
-                    // This path covers invoices with zero or one GSTR-4A row. With none, the
+                    // This path writes the last line of each invoice. With no GSTR-4A row, the
                     // GSTR-4A amounts are 0, so each difference is minus the records amount. For
                     // example, a records value of 11800 gives -11800.
-                    if (!bFlag)
                     {
                         dtaxdiff = dtaxs - dtaxg;
                         dvaldiff = dvals - dvalg;
@@ -559,8 +558,11 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 
                         write_csvfile(strRow, mpath);
                     }
-                    else
-                        write_csvfile(strRow, mpath);
+                }
+                else
+                {
+                    strRow[1] = GetStatusF("", gstrFlag, flagMainRecordExists);
+                    write_csvfile(strRow, mpath);
                 }
             }
 
