@@ -325,10 +325,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             {
                 string FolderPath = Server.MapPath("~/BrineVik");
 
-                string xlpath = Path.Combine(FolderPath, "GSTR_4A_PARTYWISE.zip");
+                string xlpath = Path.Combine(FolderPath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
 
-                // The zip has a fixed name, so each run replaces the file left by the previous
-                // one.
+                // The zip name is unique to this request, so concurrent runs never share the file.
                 if (File.Exists(xlpath)) System.IO.File.Delete(xlpath);
 
                 memStreamspr = new MemoryStream();
@@ -361,6 +360,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 // The attachment is read back from the file just written, so the mail carries the
                 // same bytes as the copy on disk.
                 excelBytespr2 = System.IO.File.ReadAllBytes(xlpath);
+                System.IO.File.Delete(xlpath);
 
                 MailUtil oMail1 = new MailUtil(sCodeNo);
 
