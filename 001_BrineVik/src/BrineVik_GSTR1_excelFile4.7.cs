@@ -649,7 +649,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             }
             else if (IsSendMail) {
                 string comPath = Server.MapPath("~/BrineVik");
-                string filename = Path.Combine(comPath, "GSTR_4A_PARTYWISE.zip");
+                string filename = Path.Combine(comPath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(filename))
                     File.Delete(filename);
                 byte[] b1 = null;
@@ -698,6 +698,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 System.IO.File.WriteAllBytes(filename, bData);
                 // b1 now holds the zip bytes that are attached to the mail.
                 b1 = System.IO.File.ReadAllBytes(filename);
+                File.Delete(filename);
                 EvraNia.CoMailer.MailUtil ce = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 ce.Subject = getCompname(sCodeNo) + " : Please find GSTR4A Reconciliation Summary Partywise";
                 ce.Header = "Dear Sir/Madam,";
