@@ -133,9 +133,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             DataRow[] cdn_m_2b = dtMatched.Select("source='2B' and nature = 'cdn'", "");
             DataRow[] cdn_m_ur = dtMatched.Select("source='UR' and nature = 'cdn'", "");
 
-            DataRow[] cdn_noin2a_2a = dtBoth.Select("source='2A' and nature = 'cdn'", "");
-            DataRow[] cdn_noin2a_2b = dtBoth.Select("source='2B' and nature = 'cdn'", "");
-            DataRow[] cdn_noin2a_ur = dtBoth.Select("source='UR' and nature = 'cdn'", "");
+            DataRow[] cdn_noin2a_2a = dt2BOnly.Select("source='2A' and nature = 'cdn'", "");
+            DataRow[] cdn_noin2a_2b = dt2BOnly.Select("source='2B' and nature = 'cdn'", "");
+            DataRow[] cdn_noin2a_ur = dt2BOnly.Select("source='UR' and nature = 'cdn'", "");
 
             DataRow[] cdn_bothun_2a = dtBoth.Select("source='2A' and nature = 'cdn'", "");
             DataRow[] cdn_bothun_2b = dtBoth.Select("source='2B' and nature = 'cdn'", "");
@@ -322,7 +322,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                     excelbook.Worksheets[1].Cells[colName].Value = (CDec(b2b_noin2a_ur[0]["iamt"].ToString()) + CDec(b2b_noin2a_ur[0]["camt"].ToString()) + CDec(b2b_noin2a_ur[0]["samt"].ToString()) + CDec(b2b_noin2a_ur[0]["csamt"].ToString()));
                 }
             }
-            // Status 3 fills several row groups: row 8 for b2b and rows 14-15 for cdn.
+            // Status 3 fills several row groups: row 8 for b2b and row 15 for cdn.
             if (status == 0 || status == 3)
             {
                 if (b2b_bothun_2a.Length > 0)
@@ -559,7 +559,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 }
             }
 
-            if (status == 0 || status == 3)
+            if (status == 0 || status == 4)
             {
                 if (cdn_noin2a_2a.Length > 0)
                 {
