@@ -38,7 +38,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page {
         // There are 47 columns: 19 records columns (0-18), 16 GSTN columns (19-34) and 12
         // difference columns (35-46).
         int colcnt = 47;
-        if (Int32.Parse(queryParams["filter"]) == 3) colcnt = 18;
+        if (Int32.Parse(queryParams["filter"]) == 3) colcnt = 19;
 
         decimal trn_tax = 0;
         decimal gstr2_tax = 0;
@@ -454,14 +454,13 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page {
                         tmpstr = fnMatchLevelText(k_user);
                     }
                     strarray[46] = tmpstr;
-                    // The status comes from the GSTN-side match description, which stays empty
-                    // when the row has no GSTN data, together with both presence flags.
-                    tmpstr = GetStatusF(strinvmatch, igstr2, igstr1);
-                    strarray[1] = tmpstr;
-
-                    write_csvfile(strarray, mpath);
-
                 }
+                // The status comes from the GSTN-side match description, which stays empty
+                // when the row has no GSTN data, together with both presence flags.
+                tmpstr = GetStatusF(strinvmatch, igstr2, igstr1);
+                strarray[1] = tmpstr;
+
+                write_csvfile(strarray, mpath);
 
             }
 
@@ -877,12 +876,11 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page {
                         tmpstr = fnMatchLevelText(k_user);
                     }
                     strarray[44] = tmpstr;
-                    tmpstr = GetStatusF(strinvmatch, igstr2, igstr1);
-                    strarray[1] = tmpstr;
-
-                    write_csvfile(strarray, mpath);
-
                 }
+                tmpstr = GetStatusF(strinvmatch, igstr2, igstr1);
+                strarray[1] = tmpstr;
+
+                write_csvfile(strarray, mpath);
 
             }
 
