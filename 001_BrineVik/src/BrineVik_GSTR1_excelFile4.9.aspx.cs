@@ -783,8 +783,10 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             // added to another. Copy keeps the table name, so dspinfo gains GSTR9, tbl17 and tbl18
             // next to its own tables.
             dspinfo.Tables.Add(dt17.Copy());
-            dspinfo.Tables.Add(dtAnnex17.Copy());
-            dspinfo.Tables.Add(dtAnnex18.Copy());
+            // A missing annexure table is added empty, so the printers, which take the tables by
+            // position, still find each one in its place.
+            dspinfo.Tables.Add(dtAnnex17 != null ? dtAnnex17.Copy() : new DataTable("tbl17"));
+            dspinfo.Tables.Add(dtAnnex18 != null ? dtAnnex18.Copy() : new DataTable("tbl18"));
             // Every section helper receives the same workbook and the same combined DataSet. Each
             // one writes its own part of the return into the one file that is saved below.
             print_GSTR9POINT4_xls(ref newWorkbook, dspinfo, year, sClientName, codeno);
