@@ -115,8 +115,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 
 
             string fp1 = Server.MapPath("~/BrineVik");
-            string path1 = Path.Combine(fp1, "QRMP_selfAssesment.zip");
-            // The zip has a fixed name under ~/BrineVik and is replaced on each e-mail request.
+            string path1 = Path.Combine(fp1, "QRMP_selfAssesment_" + Guid.NewGuid().ToString("N") + ".zip");
+            // The zip gets a unique name under ~/BrineVik for each e-mail request and is removed after reading.
             if (System.IO.File.Exists(path1)) System.IO.File.Delete(path1);
 
             byte[] writeData = new byte[4096];
@@ -144,6 +144,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             // The zip read back from disk replaces the workbook bytes, so the mail carries the
             // archive and not the plain .xls.
             binaryExcLoc = System.IO.File.ReadAllBytes(path1);
+            System.IO.File.Delete(path1);
 
             string MailSubject = getCompname(sCodeNo) + " : Please find QRMP-Self Assessment for " + sDetails;
             string MailHeader = "Dear Sir/Madam,";
