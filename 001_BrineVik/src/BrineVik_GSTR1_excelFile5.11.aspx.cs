@@ -448,6 +448,7 @@ public partial class BrineVik_GSTR1_excelFile5 : Page, System.Web.SessionState.I
             cnt = od4.ToString("####0.00");
             print_excelValueMultiplesheet(ref book, cr, cnt, 1, true, sheetno);
             book.Worksheets[sheetno].Cells[cr].Interior.Color = cc;
+            intRow = intRow + 1;
         }
     }
 }
