@@ -619,7 +619,7 @@ public partial class BrineVik_GSTR1_excelFile5 :System.Web.UI.Page, System.Web.S
         // Prepared table path. Values are copied as strings under fixed column names, and a
         // missing column throws. Portal and difference cells are written only when filter is not
         // 3.
-        if (cnsflg == "1")
+        if (cnsflg == "1" && csvTab != null)
         {
             for (i = 0; i < csvTab.Rows.Count; i++)
             {
