@@ -164,8 +164,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             else
             {
                 string filepath = Server.MapPath("~");
-                string zipFileName = Path.Combine(filepath, "BrineVik", @"GSTR_2A_PARTYWISE.zip");
-                if (ReportId == "2B") zipFileName = Path.Combine(filepath, "BrineVik", @"GSTR_2B_PARTYWISE.zip");
+                string zipUid = Guid.NewGuid().ToString("N");
+                string zipFileName = Path.Combine(filepath, "BrineVik", "GSTR_2A_PARTYWISE_" + zipUid + ".zip");
+                if (ReportId == "2B") zipFileName = Path.Combine(filepath, "BrineVik", "GSTR_2B_PARTYWISE_" + zipUid + ".zip");
 
                 if (File.Exists(zipFileName)) File.Delete(zipFileName);
 
@@ -216,6 +217,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 byte[] document = returnStream.GetBuffer();
                 File.WriteAllBytes(zipFileName, document);
                 xxbyte = File.ReadAllBytes(zipFileName);
+                if (File.Exists(zipFileName)) File.Delete(zipFileName);
 
                 MailManagement mailManagement = new MailManagement();
                 MailStringBuilder mailstringbuilder = new MailStringBuilder();
