@@ -158,6 +158,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             // sheets 1 and 2, whatever the row count.
             if (int.Parse(QueryParams["filter"]) == 4)
             {
+                isNewFormatPrint = false;
                 if (sTrnsType.Trim().ToLower() == "b2b" || sTrnsType.Trim().ToLower() == "cdn")
                     this.print_GSTR_2A_Recon_partywise_Format222Detail(ref xls, "invoice", 1, "b2b", ds);
                 else
@@ -447,11 +448,11 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             if (smail)
             {
                 String dir3 = Server.MapPath("~/BrineVik");
-                String newfile = Path.Combine(dir3, "GSTR_2A_INVOICE.zip");
+                String newfile = Path.Combine(dir3, "GSTR_2A_INVOICE_" + System.Web.HttpContext.Current.Session.SessionID.ToString() + ".zip");
                 if (this.ReportId.ToUpper() == "2B")
-                    newfile = Path.Combine(dir3, "GSTR_2B_INVOICE.zip");
+                    newfile = Path.Combine(dir3, "GSTR_2B_INVOICE_" + System.Web.HttpContext.Current.Session.SessionID.ToString() + ".zip");
 
-                // The zip path is shared by all users under ~/BrineVik, so it is replaced on each
+                // The zip path is kept for each session under ~/BrineVik, so it is replaced on each
                 // run.
                 if (File.Exists(newfile) == true) File.Delete(newfile);
 
