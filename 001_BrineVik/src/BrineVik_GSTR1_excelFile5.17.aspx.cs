@@ -553,7 +553,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                 outputMemStream.Position = 0;
                 byte[] outputByteArray = outputMemStream.GetBuffer();
                 File.WriteAllBytes(filepath, outputByteArray);
-                buffer1 = System.IO.File.ReadAllBytes(filepath);
+                buffer1 = outputMemStream.ToArray();
 
                 EvraNia.CoMailer.MailManagement mailobj = new EvraNia.CoMailer.MailManagement();
                 EvraNia.CoMailer.MailStringBuilder strbuilder = new EvraNia.CoMailer.MailStringBuilder();
