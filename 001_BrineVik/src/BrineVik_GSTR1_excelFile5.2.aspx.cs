@@ -174,24 +174,25 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
 
 
-                // Columns 1 to 8 of this sub-heading carry their own labels and are merged
-                // vertically below. The sub-labels start at column 9.
+                // Columns 1 to 8 of this sub-heading carry their own labels, and all but Month and
+                // Year are merged vertically below. The sub-labels start at column 9.
                 set_TableHeading2(ref WorkBook, ref RowsCount1, WSheetNo, "S.No.~Date~Refrence Number~Month~Year~Ledger used for Discharge Liability~Description~Transaction Type~Tax~Intrest~Panelty~fess~other~Total~Tax~Intrest~Panelty~fess~other~Total~Tax~Intrest~Panelty~fess~other~Total~Tax~Intrest~Panelty~fess~other~Total~Tax~Intrest~Panelty~fess~other~Total", "6~15~25~25~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15~15");
 
 
 
-                // Columns 1 to 8 are merged across both heading rows, including Ledger,
-                // Description and Transaction Type.
+                // Columns 1 to 3 and 6 to 8 are merged across both heading rows, including Ledger,
+                // Description and Transaction Type. Columns 4 and 5 keep the Tax Period band above
+                // the Month and Year sub-labels.
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 1, RowsCount1, 1].Merge();
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 1, RowsCount1, 1].VerticalAlignment = XlVAlign.xlVAlignCenter;
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 2, RowsCount1, 2].Merge();
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 2, RowsCount1, 2].VerticalAlignment = XlVAlign.xlVAlignCenter;
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 3, RowsCount1, 3].Merge();
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 3, RowsCount1, 3].VerticalAlignment = XlVAlign.xlVAlignCenter;
-                WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 4, RowsCount1, 4].Merge();
-                WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 4, RowsCount1, 4].VerticalAlignment = XlVAlign.xlVAlignCenter;
-                WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 5, RowsCount1, 5].Merge();
-                WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 5, RowsCount1, 5].VerticalAlignment = XlVAlign.xlVAlignCenter;
+                WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 4, RowsCount1 - 1, 5].Merge();
+                WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 4, RowsCount1 - 1, 5].VerticalAlignment = XlVAlign.xlVAlignCenter;
+                WorkBook.Worksheets[WSheetNo].Range[RowsCount1, 4, RowsCount1, 4].VerticalAlignment = XlVAlign.xlVAlignCenter;
+                WorkBook.Worksheets[WSheetNo].Range[RowsCount1, 5, RowsCount1, 5].VerticalAlignment = XlVAlign.xlVAlignCenter;
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 6, RowsCount1, 6].Merge();
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 6, RowsCount1, 6].VerticalAlignment = XlVAlign.xlVAlignCenter;
                 WorkBook.Worksheets[WSheetNo].Range[RowsCount1 - 1, 7, RowsCount1, 7].Merge();
