@@ -580,8 +580,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             DataView dv3 = dv2.ToTable().DefaultView;
             int abc, abc1;
             abc = abc1 = 0;
-            // These comparison keys are reset per party. v2a_pos in particular keeps its value
-            // across the notes of the same party.
+            // These comparison keys are reset per party. v2a_pos is set from each note's reported
+            // place of supply.
             string dt_2A = "", dt_2B = "", dt_rcrd = "", dt_rcrddt = "", dt_2Bv = "", dt_rcrdv = "", rcrd_pos = "",
                    v2a_pos = "";
             for (cnt = 0; cnt < dv3.Count; cnt++)
@@ -709,10 +709,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     print_excelValueMultiplesheet(ref book, scell, str_records, 0, false, sheetno);
 
                     scell = "W" + myrow.ToString(); str_records = gststatenamebygstcode(drc1["posGSTN"].ToString());
-                    // v2a_pos is set only on the first note of a party and is read from the "pos"
-                    // column. Later notes of the party compare against that value.
-                    if (cnt == 0)
-                        v2a_pos = drc1["pos"].ToString();
+                    // v2a_pos is read from the "posGSTN" column of each note and compared with
+                    // that note's records place of supply.
+                    v2a_pos = drc1["posGSTN"].ToString();
                     print_excelValueMultiplesheet(ref book, scell, str_records, 0, false, sheetno);
 
 
