@@ -424,6 +424,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     cell = "AG" + row.ToString(); val2 = dt1sheet.Rows[j]["remarkGSTN"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, val2, 0, false, sheetno);
                     matchalertleveldetail = dt1sheet.Rows[j]["matchlevel_descGSTN"].ToString();
+                    remarksprevious = dt1sheet.Rows[j]["remark"].ToString();
 
                     cell = "c" + row.ToString();
                     val2 = partyname;
