@@ -174,9 +174,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
                 string Msg = Server.MapPath("~/BrineVik");
 
-                string TempFile = System.IO.Path.Combine(Msg, "GSTR_2A_PARTYWISE.zip");
+                string TempFile = System.IO.Path.Combine(Msg, "GSTR_2A_PARTYWISE_" + HttpContext.Current.Session.SessionID + ".zip");
                 if (ReportId == "2B")
-                    TempFile = System.IO.Path.Combine(Msg, "GSTR_2B_PARTYWISE.zip");
+                    TempFile = System.IO.Path.Combine(Msg, "GSTR_2B_PARTYWISE_" + HttpContext.Current.Session.SessionID + ".zip");
 
                 if (System.IO.File.Exists(TempFile))
                     System.IO.File.Delete(TempFile);
@@ -793,13 +793,13 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             }
             else
             {
-                // The zip is written to a fixed file name under the site folder and then read
-                // back. Two sends running at the same moment use the same path.
+                // The zip is written to a per-session file name under the site folder and then
+                // read back. Sends from different sessions use different paths.
                 string Msg = Server.MapPath("~/BrineVik");
 
-                string TempFile = System.IO.Path.Combine(Msg, "GSTR_2A_PARTYWISE.zip");
+                string TempFile = System.IO.Path.Combine(Msg, "GSTR_2A_PARTYWISE_" + HttpContext.Current.Session.SessionID + ".zip");
                 if (ReportId == "2B")
-                    TempFile = System.IO.Path.Combine(Msg, "GSTR_2B_PARTYWISE.zip");
+                    TempFile = System.IO.Path.Combine(Msg, "GSTR_2B_PARTYWISE_" + HttpContext.Current.Session.SessionID + ".zip");
 
                 if (System.IO.File.Exists(TempFile))
                     System.IO.File.Delete(TempFile);
