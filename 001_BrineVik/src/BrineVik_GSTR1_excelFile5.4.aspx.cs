@@ -248,9 +248,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
   
       
                 ds = getGetITCPAID(AssYear);
-                // Only the second table of the returned DataSet is read. The per-code rows and
-                // their column names (desc, txval, hsn_sc, the four amounts and the four used
-                // figures) must come back in Tables[1].
+                // The per-code rows and their column names (desc, txval, hsn_sc, the four amounts
+                // and the four used figures) must come back in Tables[1], and the year's net cash
+                // paid in Tables[5].
                 DataTable dt = ds.Tables[1];
                 int i = 0;
                 decimal totamt = 0;
@@ -298,6 +298,23 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     strText = "i" + rno.ToString();
                     sText = dt.Rows[i]["cessused"].ToString();
                     print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                    // Net cash paid for the year is a single row (Tables[5].Rows[0]), written beside the
+                    // year's first row, as the combined export does.
+                    if (i == 0)
+                    {
+                        strText = "j" + rno.ToString();
+                        sText = ds.Tables[5].Rows[0]["CGST"].ToString();
+                        print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        strText = "k" + rno.ToString();
+                        sText = ds.Tables[5].Rows[0]["SGST"].ToString();
+                        print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        strText = "l" + rno.ToString();
+                        sText = ds.Tables[5].Rows[0]["IGST"].ToString();
+                        print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        strText = "m" + rno.ToString();
+                        sText = ds.Tables[5].Rows[0]["Cess"].ToString();
+                        print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                    }
 
                     rno++;
 
@@ -347,6 +364,23 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         strText = "i" + rno.ToString();
                         sText = dt.Rows[i]["cessused"].ToString();
                         print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        // Net cash paid for the year is a single row (Tables[5].Rows[0]), written beside the
+                        // year's first row, as the combined export does.
+                        if (i == 0)
+                        {
+                            strText = "j" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["CGST"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                            strText = "k" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["SGST"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                            strText = "l" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["IGST"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                            strText = "m" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["Cess"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        }
 
                         rno++;
 
@@ -396,6 +430,23 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         strText = "i" + rno.ToString();
                         sText = dt.Rows[i]["cessused"].ToString();
                         print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        // Net cash paid for the year is a single row (Tables[5].Rows[0]), written beside the
+                        // year's first row, as the combined export does.
+                        if (i == 0)
+                        {
+                            strText = "j" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["CGST"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                            strText = "k" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["SGST"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                            strText = "l" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["IGST"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                            strText = "m" + rno.ToString();
+                            sText = ds.Tables[5].Rows[0]["Cess"].ToString();
+                            print_excelValueMultiplesheet(ref oWb, strText, sText, 1, false, pSheetNo);
+                        }
 
                         rno++;
                     }
