@@ -477,6 +477,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 eForm = tt_val.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
                 book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                iiSno = iiSno + 1;
              
             }
        
