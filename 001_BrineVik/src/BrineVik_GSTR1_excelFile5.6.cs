@@ -585,7 +585,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
         rctincnt = 0;
         // The precomputed path copies ready-made text and values cell by cell. It does no sheet
         // rollover and computes no totals.
-        if (consiflag == "1")
+        if (consiflag == "1" && dtdata2Consiflag != null)
         {
             rctincnt = 0;
             for (rctincnt = 0; rctincnt < dtdata2Consiflag.Rows.Count; rctincnt++)
