@@ -106,6 +106,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             if (ds.Tables[1].Rows.Count < maxitemxls && dsNote.Tables[1].Rows.Count < maxitemxls) isNewFormatPrint = false; else isNewFormatPrint = true;
             if (int.Parse(QueryParams["filter"]) == 4)
             {
+                isNewFormatPrint = false;
                 if ((notetypes.Trim().ToLower() == "b2b") || (notetypes.Trim().ToLower() == "cdn"))
                     print_GSTR_2A_Recon_partywise_Format222Detailratewise(ref workBook, "invoice", 1, "b2b", ds);
                 else
@@ -311,11 +312,11 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             {
                 var FilePath = Server.MapPath("~/BrineVik");
 
-                string strFileNameZip = System.IO.Path.Combine(FilePath, "GSTR_2A_INVOICEWISE.zip");
-                if (ReportId.ToUpper() == "2B") strFileNameZip = System.IO.Path.Combine(FilePath, "GSTR_2B_INVOICEWISE.zip");
+                string strFileNameZip = System.IO.Path.Combine(FilePath, "GSTR_2A_INVOICEWISE_" + Guid.NewGuid().ToString("N") + ".zip");
+                if (ReportId.ToUpper() == "2B") strFileNameZip = System.IO.Path.Combine(FilePath, "GSTR_2B_INVOICEWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                
-                // The zip path is shared by all callers of the same report type, so it is deleted
-                // and rewritten on every mail request.
+                // The zip path is unique to each mail request, and the file is removed once it
+                // has been read back.
                 if (File.Exists(strFileNameZip)) File.Delete(strFileNameZip);
                 byte[] bytes = null;
                 if (!isNewFormatPrint)
@@ -367,6 +368,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                 System.IO.File.WriteAllBytes(strFileNameZip, oByteArray_Output);
 
                 bytes = System.IO.File.ReadAllBytes(strFileNameZip);
+                if (File.Exists(strFileNameZip)) File.Delete(strFileNameZip);
                 var mm = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 if (ReportId.ToUpper() == "2B")
 
