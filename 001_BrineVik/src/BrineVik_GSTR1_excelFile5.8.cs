@@ -93,9 +93,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             {
                 string Targetdir = Server.MapPath("~/BrineVik");
                 string Filename2 = "GSTR_2B_PARTYWISE.zip";
-                String zipfile = Path.Combine(Targetdir, Filename2);
-                // The zip path is fixed and shared, so any old file is removed before writing. Two
-                // requests at once would use the same file.
+                String zipfile = Path.Combine(Targetdir, Path.GetFileNameWithoutExtension(Filename2) + "_" + Guid.NewGuid().ToString("N") + ".zip");
+                // Each request gets its own zip path, and any old file there is removed before
+                // writing.
                 if (File.Exists(zipfile) == true)
                     File.Delete(zipfile);
 
@@ -131,6 +131,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                 // The mail attachment is read back from the file just written, not from msOutput.
                 data = File.ReadAllBytes(zipfile);
+                File.Delete(zipfile);
 
                 EvraNia.CoMailer.MailUtil m = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 m.Subject = getCompname(sCodeNo) + " : Please find GSTR2B Reconciliation Summary Partywise (IMPG) ";
@@ -275,7 +276,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     Filename2 = "GSTR_2B_PARTYWISE.zip";
                 else
                     Filename2 = "GSTR_2A_PARTYWISE.zip";
-                String zipfile = Path.Combine(Targetdir, Filename2);
+                String zipfile = Path.Combine(Targetdir, Path.GetFileNameWithoutExtension(Filename2) + "_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(zipfile) == true)
                     File.Delete(zipfile);
                 Stream stream1 = new MemoryStream();
@@ -309,6 +310,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
 
                 data = File.ReadAllBytes(zipfile);
+                File.Delete(zipfile);
 
                 EvraNia.CoMailer.MailUtil m = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 if (ReportId == "2B")
