@@ -480,10 +480,11 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             {
 
                 string RefreshPath1 = Server.MapPath("~/BrineVik");
-                string rarpathcomp1 = System.IO.Path.Combine(RefreshPath1, "GSTR_2A_PARTYWISE.zip");
-                if (ReportId.ToUpper() == "2B") rarpathcomp1 = System.IO.Path.Combine(RefreshPath1, "GSTR_2B_PARTYWISE.zip");
-                // The zip file is shared by all requests under a fixed name per report type. It is
-                // deleted and then rewritten for each send.
+                string zipSuffix = "_" + Guid.NewGuid().ToString("N") + ".zip";
+                string rarpathcomp1 = System.IO.Path.Combine(RefreshPath1, "GSTR_2A_PARTYWISE" + zipSuffix);
+                if (ReportId.ToUpper() == "2B") rarpathcomp1 = System.IO.Path.Combine(RefreshPath1, "GSTR_2B_PARTYWISE" + zipSuffix);
+                // The zip file gets a unique name per request and report type. It is written for
+                // this send and removed once read back.
                 if (File.Exists(rarpathcomp1)) File.Delete(rarpathcomp1);
 
                 Byte[] buffer = null;
@@ -554,6 +555,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                 // attached.
                 System.IO.File.WriteAllBytes(rarpathcomp1, buffero);
                 buffer = System.IO.File.ReadAllBytes(rarpathcomp1);
+                File.Delete(rarpathcomp1);
 
 
                 EvraNia.CoMailer.MailUtil mailObj = new EvraNia.CoMailer.MailUtil(sCodeNo);
