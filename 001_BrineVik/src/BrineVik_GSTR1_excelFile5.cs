@@ -861,6 +861,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
 
             strTitle = "(c) Details of Zero rated supplies and Deemed exports made ";
+            iAssYear = int.Parse(QueryParams["AssYear"]);
             year = "F.Y.:" + iAssYear.ToString() + "-" + Convert.ToString(iAssYear + 1);
 
 
