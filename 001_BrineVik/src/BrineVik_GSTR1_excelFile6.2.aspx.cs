@@ -466,7 +466,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     string s3 = "";
                     // The 2B period column holds a month number. It is shown as a month name
                     // together with its source year.
-                    if (_1spperiod != "") s3 = Return_MonName2A2B_ingrid(Convert.ToInt32(_1spperiod), Convert.ToInt32(r["source_year2B"].ToString()));
+                    if (match1 == 1) s3 = Return_MonName2A2B_ingrid(Convert.ToInt32(_1spperiod), Convert.ToInt32(r["source_year2B"].ToString()));
                     flds = "C" + inorow.ToString();
                     print_excelValueMultiplesheet(ref book, flds, s3, 0, false, sheetno);
                     flds = "D" + inorow.ToString();
@@ -543,9 +543,6 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                         matchlevel = r["matchlevel2A"].ToString();
                         match = 1;
                         matchfrowno = inorow;
-                        // idt2A must parse as a date whenever period2A is non-empty, or this line
-                        // throws.
-                        int iyr2a = Convert.ToDateTime(r["idt2A"].ToString()).Year;
                         _1speriod = r["period2A"].ToString();
                         flds = "Q" + inorow.ToString();
                         string s2 = Return_MonName2A2B_ingrid(Convert.ToInt32(_1speriod), Convert.ToInt32(r["source_year2A"].ToString()));
@@ -608,10 +605,10 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                         s2 = r["remark2A"].ToString();
                         print_excelValueMultiplesheet(ref book, flds, s2, 0, false, sheetno);
 
-                        // The match status is read from the 2B status column even while the 2A
+                        // The match status is read from the 2A status column while the 2A
                         // side is being filled. Any row with a 2A side therefore passes that
                         // status into the checks below.
-                        s = r["matchstatus2B"].ToString();
+                        s = r["matchstatus2A"].ToString();
                         if (Int32.Parse(QueryParams["status"]) != 4) book.Worksheets[sheetno].Range[inorow, 17, inorow, 31].Interior.Color = ceragrid2a;
                     }
                     if (Int32.Parse(QueryParams["status"]) != 4) book.Worksheets[sheetno].Range[inorow, 17, inorow, 31].Interior.Color = ceragrid2a;
