@@ -116,9 +116,9 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
         if (flag)
         {
             string path = base.Server.MapPath("~/BrineVik");
-            string str7 = System.IO.Path.Combine(path, "GSTR_2A2B_Recordwise.zip");
-            // The zip has a fixed name in a shared folder, so an old copy is removed first and
-            // concurrent requests write to the same path.
+            string str7 = System.IO.Path.Combine(path, Guid.NewGuid().ToString("N") + "_GSTR_2A2B_Recordwise.zip");
+            // The zip gets a name unique to this request in the shared folder, so concurrent
+            // requests do not write to the same path; any old copy is removed first.
             if (File.Exists(str7))
             {
                 File.Delete(str7);
@@ -150,6 +150,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
             // The attachment is read back from the file just written, so it matches what is on
             // disk.
             buffer = File.ReadAllBytes(str7);
+            File.Delete(str7);
             MailUtil util = new MailUtil(this.sCodeNo);
             string str8 = "";
             str8 = this.getCompname(this.sCodeNo) + " : GSTR2A2B Reconciliation Summary Recordwise";
