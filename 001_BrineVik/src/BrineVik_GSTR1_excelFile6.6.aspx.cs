@@ -490,13 +490,10 @@ public partial class BrineVik_GSTR1_excelFile6 : Page, IRequiresSessionState
         period2B = row["period2B"].ToString();
         sCellname1 = "e" + rowNo.ToString();
         cellValue = "";
-        // This test uses the raw period value, not the trimmed one used for in2B. A period of "0"
-        // still reaches the month lookup here.
-        if (period2B != "")
+        // This test uses the in2B presence flag, so a blank or "0" period leaves the period cell
+        // empty and skips the month lookup.
+        if (in2B > 0)
         {
-          // The parsed date is discarded. The only effect of this line is that an unparsable 2B
-          // invoice date throws here, before the period cell is written.
-          Convert.ToDateTime(row["idt2B"].ToString());
           cellValue = this.Return_MonName2A2B_ingrid(Convert.ToInt32(period2B), Convert.ToInt32(row["source_year2B"].ToString()));
         }
         this.print_excelValueMultiplesheet(ref book, sCellname1, cellValue, 0, false, sheetno);
@@ -568,9 +565,6 @@ public partial class BrineVik_GSTR1_excelFile6 : Page, IRequiresSessionState
           in2A = 1;
           diffRow = rowNo;
           period2A = row["period2A"].ToString();
-          // As on the 2B side, this parse only makes a bad 2A date throw before any 2A cell is
-          // written.
-          Convert.ToDateTime(row["idt2A"].ToString());
           sCellname1 = "R" + rowNo.ToString();
           cellValue = this.Return_MonName2A2B_ingrid(Convert.ToInt32(period2A), Convert.ToInt32(row["source_year2A"].ToString()));
           this.print_excelValueMultiplesheet(ref book, sCellname1, cellValue, 0, false, sheetno);
