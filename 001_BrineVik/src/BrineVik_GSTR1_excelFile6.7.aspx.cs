@@ -330,8 +330,10 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
                         else
                         {
                             // Other statuses build the period from the period and source_year
-                            // columns, both of which must parse as integers.
-                            s = Return_MonName2A2B_ingrid(Convert.ToInt32(sperion), Convert.ToInt32(drdet[i1]["source_year" + srp].ToString()));
+                            // columns; a blank period gives a blank label, otherwise both must
+                            // parse as integers.
+                            s = "";
+                            if (sperion.Trim() != "") s = Return_MonName2A2B_ingrid(Convert.ToInt32(sperion), Convert.ToInt32(drdet[i1]["source_year" + srp].ToString()));
                             print_excelValueMultiplesheet(ref book, cell, s, 0, false, sheetno);
                         }
 
