@@ -100,6 +100,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
 
             if ((int.Parse(QueryParams["status"]) == 4) || (int.Parse(QueryParams["status"]) == 3))
             {
+                isNewFormatPrint = false;
                 print_GSTR_2A2B_Recon_partywise_Format222DetailRatewise(ref book, "invoice", 1, "b2b", DS);
 
                 file_path = Path.Combine(tempPath, "tmp_" + System.Web.HttpContext.Current.Session.SessionID.ToString() + ".xls");
@@ -208,7 +209,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
                 if (bSendMail)
                 {
                     string Str_currentpath = Server.MapPath("~/BrineVik");
-                    string filepath = Path.Combine(Str_currentpath, "GSTR_2A2B_INVOICE.zip");
+                    string filepath = Path.Combine(Str_currentpath, "GSTR_2A2B_INVOICE_" + Guid.NewGuid().ToString("N") + ".zip");
                     if (File.Exists(filepath)) File.Delete(filepath);
 
                     byte[] data = null;
@@ -259,6 +260,8 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
                     File.WriteAllBytes(filepath, buffpreview);
 
                     data = File.ReadAllBytes(filepath);
+                    try { File.Delete(filepath); }
+                    catch { }
 
                     EvraNia.CoMailer.MailUtil mailUtil = new EvraNia.CoMailer.MailUtil(sCodeNo);
 
@@ -395,7 +398,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
 
             }
             string Str_currentpath = Server.MapPath("~/BrineVik");
-            string filepath = Path.Combine(Str_currentpath, "GSTR_2A2b_PARTYWISE.zip");
+            string filepath = Path.Combine(Str_currentpath, "GSTR_2A2b_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
             if (File.Exists(filepath)) File.Delete(filepath);
 
             ms = new MemoryStream();
@@ -426,6 +429,8 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
             File.WriteAllBytes(filepath, buffpreview);
 
             data = File.ReadAllBytes(filepath);
+            try { File.Delete(filepath); }
+            catch { }
 
 
             EvraNia.CoMailer.MailUtil mailUtil = new EvraNia.CoMailer.MailUtil(sCodeNo);
