@@ -456,10 +456,10 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, System.Web.
 			}
 			else
 			{
-				// A single fixed zip path under the site folder is shared by all requests. It is
+				// Each request uses its own zip path under the site folder. It is
 				// deleted first so the file written below holds only this workbook.
 				string objFolderPath = Server.MapPath("~/BrineVik");
-				string gstFileName = Path.Combine(objFolderPath, "GSTR_2A2B_Recordwise.zip");
+				string gstFileName = Path.Combine(objFolderPath, "GSTR_2A2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
 				if (File.Exists(gstFileName))
 					File.Delete(gstFileName);
 
@@ -495,6 +495,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, System.Web.
 				// The attachment bytes are read back from the file just written, so they equal the
 				// zip rather than the raw workbook.
 				byData = File.ReadAllBytes(gstFileName);
+				File.Delete(gstFileName);
 				EvraNia.CoMailer.MailUtil objMail = new EvraNia.CoMailer.MailUtil(sCodeNo);
 				string strMailSubject = getCompname(sCodeNo) + " : Please find GSTR-2A vs GSTR-2B Reconciliation Recordwise";
 
@@ -613,7 +614,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, System.Web.
 			else
 			{
 				string objFolderPath = Server.MapPath("~/BrineVik");
-				string gstFileName = Path.Combine(objFolderPath, "GSTR_2A2B_Recordwise.zip");
+				string gstFileName = Path.Combine(objFolderPath, "GSTR_2A2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
 				if (File.Exists(gstFileName))
 					File.Delete(gstFileName);
 
@@ -643,6 +644,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, System.Web.
 				byte[] bData = objMemoryStream.GetBuffer();
 				File.WriteAllBytes(gstFileName, bData);
 				byData = File.ReadAllBytes(gstFileName);
+				File.Delete(gstFileName);
 				EvraNia.CoMailer.MailUtil objMail = new EvraNia.CoMailer.MailUtil(sCodeNo);
 				string strMailSubject = getCompname(sCodeNo) + " : Please find GSTR-2A vs GSTR-2B Reconciliation Recordwise";
 
@@ -900,12 +902,18 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, System.Web.
 				gwise = 0;
 				period = dr[gwise]["period"].ToString();
 				tmpperiod = dr[gwise]["period"].ToString();
-				// idt must parse as a date. Its year is passed with the period so the month label
-				// carries the correct year.
-				DateTime idt = Convert.ToDateTime(dr[gwise]["idt"].ToString());
-				int IdtY = idt.Year;
+				// When idt is present, its year is passed with the period so the month label
+				// carries the correct year; a blank idt gives the month name alone.
 				strxlsCell = "B" + invfromRow.ToString();
-				string prn = Return_MonName2A2B_ingrid(Convert.ToInt32(tmpperiod), Convert.ToInt32(IdtY.ToString()));
+				string prn;
+				if (dr[gwise]["idt"].ToString().Trim() != "")
+				{
+					DateTime idt = Convert.ToDateTime(dr[gwise]["idt"].ToString());
+					int IdtY = idt.Year;
+					prn = Return_MonName2A2B_ingrid(Convert.ToInt32(tmpperiod), Convert.ToInt32(IdtY.ToString()));
+				}
+				else
+					prn = Return_MonName2A2B(Convert.ToInt32(tmpperiod)).ToString();
 				print_excelValueMultiplesheet(ref book, strxlsCell, prn, 0, false, sheetno);
 
 				strxlsCell = "C" + invfromRow.ToString();
