@@ -224,8 +224,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
         int iFY = int.Parse(QueryParams["year"]);
         int iPeriod = int.Parse(QueryParams["period"]);
-        string ownctin = QueryParams["ctin"].ToString();
-        string ownname = QueryParams["cname"].ToString();
+        string ownctin = "" + QueryParams["ctin"];
+        string ownname = "" + QueryParams["cname"];
 
         string vHeading = "GSTR-2A Reconciliation Summary";
         string filtername = "";
@@ -358,6 +358,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                     // serial and source label is added.
                     dt.Rows.Add(nature3, nature2, sPeriod, sinum, stategst, idt, valGst, txvalGst, iamtGst, camtGst, samtGst, csamtGst, cfs, rc, nature1);
                 }
+            else
+                dt.Rows.Add(nature3, nature2, sPeriod, sinum, stategst, idt, valGst, txvalGst, iamtGst, camtGst, samtGst, csamtGst, cfs, rc, nature1);
 
             if (rperiod.Trim() == "")
                 idr = "invid = " + invid + " and source = 'gstn'";
@@ -420,6 +422,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 {
                     dt.Rows.Add(nature3, nature2, sPeriod, sinum, stategst, idt, valGst, txvalGst, iamtGst, camtGst, samtGst, csamtGst, cfs, rc, nature1);
                 }
+            else
+                dt.Rows.Add(nature3, nature2, sPeriod, sinum, stategst, idt, valGst, txvalGst, iamtGst, camtGst, samtGst, csamtGst, cfs, rc, nature1);
             // Differences are portal minus records, for example 1180 on the portal against 1000 in
             // records gives 180. A missing side contributes zero.
             valDiff = valGstn - valSoft;
