@@ -36,7 +36,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 {
     private void getNativeExcel2()
     {
-      string download = "http://downloads.vendor.example/NativeExcel2.zip";
+      string download = "https://downloads.vendor.example/NativeExcel2.zip";
       string download_saveas = Server.MapPath("~/NativeExcel2.zip");
       string extract_filePath = Server.MapPath("~/NativeExcel2.d__");
       string extract_FileName = "NativeExcel2.d__";
