@@ -451,9 +451,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
             inid1 = dts.Rows[i1]["invid"].ToString();
             period1 = dts.Rows[i1]["period"].ToString();
             // The filter is built by string concatenation, so invid and period must be numeric. An
-            // empty period makes this Select expression invalid, unlike the GSTN lookup below,
-            // which drops the period term when it is empty.
-            sSQlDes = "invid = " + inid1 + " and period = " + period1 + " and source = 'soft'";
+            // empty period drops the period term, as the GSTN lookup below
+            // also does when it is empty.
+            if (period1.Trim() == "") sSQlDes = "invid = " + inid1 + " and source = 'soft'"; else sSQlDes = "invid = " + inid1 + " and period = " + period1 + " and source = 'soft'";
             rssoft = ds.Tables[0].Select(sSQlDes, "");
             k1++;
             cellname = "A" + (rw).ToString();
