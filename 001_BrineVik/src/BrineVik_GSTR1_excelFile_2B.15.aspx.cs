@@ -117,10 +117,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
         }
         if (Int32.Parse(QueryParams["filter"].ToString()) != 3)
         {
-            // Q3 is the first cell of the range 3,18..3,32. Cell addresses are written with mixed
-            // letter case in this method ("q3", "Ah3", "k"), and they are used to address the same
+            // R3 is the first cell of the range 3,18..3,32. Cell addresses are written with mixed
+            // letter case in this method ("r3", "Ag3", "k"), and they are used to address the same
             // cells as the upper-case forms.
-            cs = "q3";
+            cs = "r3";
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
             book.Worksheets[sheetno].Cells.Font.Size = 9;
             book.Worksheets[sheetno].Cells[cs].Value = "As per GSTR-2B";
@@ -132,7 +132,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
         }
         if (Int32.Parse(QueryParams["filter"].ToString()) != 3 && Int32.Parse(QueryParams["filter"].ToString()) != 4)
         {
-            cs = "Ah3";
+            cs = "Ag3";
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
             book.Worksheets[sheetno].Cells.Font.Size = 9;
             book.Worksheets[sheetno].Cells[cs].Value = "Difference";
