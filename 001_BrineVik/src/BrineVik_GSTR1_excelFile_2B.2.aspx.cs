@@ -37,8 +37,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         int year = Int32.Parse(QueryParams["year"]);
         int period = Int32.Parse(QueryParams["period"]);
 
-        string sctin = "" + QueryParams["ctin"].ToString();
-        string scname = "" + QueryParams["cname"].ToString();
+        string sctin = "" + QueryParams["ctin"];
+        string scname = "" + QueryParams["cname"];
         string title = "GSTR-2B Reconciliation Summary";
         if (supply_type == "out")
             title = "GSTR-1 Reconciliation Summary";
