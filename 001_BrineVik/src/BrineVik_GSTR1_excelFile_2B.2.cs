@@ -786,13 +786,13 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                             print_excelValueMultiplesheet(ref book, id, sValue, 1, false, sheetno);
 
 
-                            // tax3 is computed only from the first GSTR-2B row. Extra rows print
-                            // and add that same first-row tax, so with 2 rows the tax total gains
-                            // 2 × tax3.
-                            if (iCol == 0) tax3 = iamt3 + camt3 + samt3 + cess3;
+                            // tax3 is computed only from the first GSTR-2B row. Each row prints
+                            // and adds its own tax to the tax total.
+                            decimal rowtax = CDec(orow3["iamt"].ToString()) + CDec(orow3["camt"].ToString()) + CDec(orow3["samt"].ToString()) + CDec(orow3["csamt"].ToString());
+                            if (iCol == 0) tax3 = rowtax;
                             id = "W" + iRow.ToString();
-                            sValue = tax3.ToString();
-                            d2iamt += tax3;
+                            sValue = rowtax.ToString();
+                            d2iamt += rowtax;
                             print_excelValueMultiplesheet(ref book, id, sValue, 1, false, sheetno);
 
                             id = "AB" + iRow.ToString();
