@@ -326,9 +326,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             else
             {
                 string savedir = Server.MapPath("~/BrineVik");
-                string FilenameZip = Path.Combine(savedir, "GSTR_2B_Recordwise.zip");
-                // The zip has a fixed name in one shared folder. Any earlier copy is removed
-                // first, so concurrent requests write to the same path.
+                string FilenameZip = Path.Combine(savedir, "GSTR_2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
+                // The zip has a name unique to this request in one shared folder. Any earlier
+                // copy is removed first, so concurrent requests write to separate paths.
                 if (System.IO.File.Exists(FilenameZip))
                     System.IO.File.Delete(FilenameZip);
 
@@ -366,6 +366,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 // The attachment is read back from the file just written, so it holds the same
                 // bytes as the zip on disk.
                 byteArray = System.IO.File.ReadAllBytes(FilenameZip);
+                System.IO.File.Delete(FilenameZip);
                 EvraNia.CoMailer.MailUtil objCoMailer = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 objCoMailer.Subject = getCompname(sCodeNo) + " : " + "Please find GSTR2B Reconciliation Summary Recordwise";
                 objCoMailer.Header = "Dear Sir/Madam,";
