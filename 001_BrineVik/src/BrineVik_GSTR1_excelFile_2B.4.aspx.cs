@@ -622,13 +622,13 @@ public partial class  BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.W
                 }
             }
 
-            // The zip is staged at a fixed file name under BrineVik, then read back to attach it
-            // to the mail.
+            // The zip is staged at a per-request file name under BrineVik, then read back to
+            // attach it to the mail.
             if (isMail == true)
             {
                 string ziptempPath = Server.MapPath("~/BrineVik");
 
-                string sZipName = Path.Combine(ziptempPath, "GSTR_2B_PARTYWISE.zip");
+                string sZipName = Path.Combine(ziptempPath, "GSTR_2B_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
 
                 if (File.Exists(sZipName)) File.Delete(sZipName);
 
@@ -686,6 +686,7 @@ public partial class  BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.W
                 System.IO.File.WriteAllBytes(sZipName, byt);
 
                 bytes = File.ReadAllBytes(sZipName);
+                File.Delete(sZipName);
 
                 EvraNia.CoMailer.MailUtil objMain = new EvraNia.CoMailer.MailUtil(sCodeNo);
 
