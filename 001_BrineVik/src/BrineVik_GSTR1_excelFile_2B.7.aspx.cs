@@ -197,7 +197,7 @@ else
 if (Email_flag == true)
 {
 string str2 = Server.MapPath("~/BrineVik");
-string str3 = Path.Combine(str2, "GSTR_2B_PARTYWISE.zip");
+string str3 = Path.Combine(str2, "GSTR_2B_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
 // Any earlier archive is removed so that the copy read back below is the one written in this
 // request.
 if (File.Exists(str3))
@@ -250,6 +250,7 @@ stream3.Position = 0;
 byte[] bufferFinal = stream3.GetBuffer();
 File.WriteAllBytes(str3, bufferFinal);
 buffer = File.ReadAllBytes(str3);
+File.Delete(str3);
 
 EvraNia.CoMailer.MailUtil ObjMail = new EvraNia.CoMailer.MailUtil(sCodeNo);
 ObjMail.Subject = getCompname(sCodeNo) + " : Please find GSTR2A Reconciliation Summary Partywise";
