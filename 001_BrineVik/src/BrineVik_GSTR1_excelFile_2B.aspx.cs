@@ -26,8 +26,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         string emailid = ""; if (QueryParams["Emailid"] != null) emailid = QueryParams["Emailid"].ToString();
         int year = int.Parse(QueryParams["year"]);
         int period = int.Parse(QueryParams["period"]);
-        string gstin = QueryParams["ctin"].ToString();
-        string cname = QueryParams["cname"].ToString();
+        string gstin = "" + QueryParams["ctin"];
+        string cname = "" + QueryParams["cname"];
 
         NativeExcel.IWorkbook workbook = NativeExcel.Factory.CreateWorkbook();
         string head = "GSTR-2B Reconciliation Summary";
@@ -175,8 +175,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             if (!sendmail)
             {
 
-                // The xlsx path applies only to download. In mail mode the NativeExcel workbook is
-                // saved and zipped even when the data went to the xlsx file instead.
+                // For download the xlsx file is sent as is. In mail mode the xlsx file is zipped
+                // in place of the NativeExcel workbook when the data went there.
                 if (printxlsxFormat == true)
                 {
                     byte[] bytes = File.ReadAllBytes(xlsxFormatpath);
@@ -251,9 +251,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             else
             {
                 string path = Server.MapPath("~/BrineVik");
-                string fileXls = Path.Combine(path, "GSTR_2B_Recordwise.zip");
-                // A single fixed zip name under the site folder is reused for every request, so
-                // any earlier file is removed before writing.
+                string fileXls = Path.Combine(path, "GSTR_2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
+                // Each request writes its own zip name under the site folder, and any file already
+                // there under that name is removed before writing.
                 if (File.Exists(fileXls)) File.Delete(fileXls);
 
 
@@ -265,6 +265,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 fileData.Read(b, 0, (int)fileData.Length);
 
                 fileData.Close();
+                if (printxlsxFormat == true) b = File.ReadAllBytes(xlsxFormatpath);
 
 
                 byte[] buf = new byte[4096];
@@ -277,7 +278,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 MemoryStream ms2 = new MemoryStream(b);
                 ms2.Position = 0;
 
-                outputStream.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("GSTR_2B_Recordwise.xls"));
+                outputStream.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry(printxlsxFormat == true ? "GSTR_2B_Recordwise.xlsx" : "GSTR_2B_Recordwise.xls"));
 
                 ICSharpCode.SharpZipLib.Core.StreamUtils.Copy(ms2, outputStream, buf);
                 outputStream.CloseEntry();
@@ -293,6 +294,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 File.WriteAllBytes(fileXls, bytes1);
                 // Reread from disk so the attachment matches the file just written.
                 b = File.ReadAllBytes(fileXls);
+                File.Delete(fileXls);
 
                 EvraNia.CoMailer.MailUtil m = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 m.Subject = getCompname(sCodeNo) + " : Please find GSTR2B Reconciliation Summary Recordwise";
