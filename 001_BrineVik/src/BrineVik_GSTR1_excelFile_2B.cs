@@ -376,10 +376,6 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                             DataRow dr1 = dvg[cc1].Row;
 
                             mstr = dr1["period"].ToString();
-                            mmatchlevel = dr1["matchlevel"].ToString();
-                            // period is overwritten with the GSTR-2B row's swperiod. This is the
-                            // value compared with period2.
-                            period = dr1["swperiod"].ToString();
 
 
                             // A row's line is only written when the next row starts, or after the
@@ -468,6 +464,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                                 for (cline = 0; cline < totalline; cline++)
                                     findline[cline] = "";
                             }
+                            mmatchlevel = dr1["matchlevel"].ToString();
+                            // period is overwritten with the GSTR-2B row's swperiod. This is the
+                            // value compared with period2.
+                            period = dr1["swperiod"].ToString();
                             mstr = getMonthshortFirstThree(period) + "," + dr1["source_year"].ToString() + "";
                             findline[19] = mstr;
 
@@ -546,10 +546,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     }
 
 
-                    // found is false when there were zero or one GSTR-2B rows. In that case the
-                    // differences, flags and status are worked out here for the single line still
+                    // found is false when there were zero or one GSTR-2B rows. In every case the
+                    // differences, flags and status are worked out here for the last line still
                     // in findline.
-                    if (!found)
+                    if (!found || m_s2bcount > 1)
                     {
                         mdtottax = gstr_tottax15 - gstr1amt15;
                         mdntval = m2ntval - mtntval;
@@ -960,8 +960,6 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                             DataRow dr1 = dvg[cc1].Row;
 
                             mstr = dr1["period"].ToString();
-                            mmatchlevel = dr1["matchlevel"].ToString();
-                            period = dr1["swperiod"].ToString();
 
 
                             // A row's line is only written when the next row starts, or after the
@@ -1043,6 +1041,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                                 for (cline = 0; cline < totalline; cline++)
                                     findline[cline] = "";
                             }
+                            mmatchlevel = dr1["matchlevel"].ToString();
+                            period = dr1["swperiod"].ToString();
                             mstr = getMonthshortFirstThree(period) + "," + dr1["source_year"].ToString() + "";
                             findline[18] = mstr;
 
@@ -1116,9 +1116,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     }
 
 
-                    // found is false when there were zero or one GSTR-2B rows. The single line
+                    // found is false when there were zero or one GSTR-2B rows. The last line
                     // still in findline gets its differences, flags and status here.
-                    if (!found)
+                    if (!found || m_s2bcount > 1)
                     {
                         mdtottax = gstr_tottax15 - gstr1amt15;
                         mdntval = m2ntval - mtntval;
