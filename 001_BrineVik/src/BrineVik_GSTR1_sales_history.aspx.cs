@@ -257,7 +257,7 @@ public partial class BrineVik_GSTR1_sales_history : System.Web.UI.Page, System.W
             int working_period_u_i = 0;
             int working_year_u_i = 0;
             decimal amendment_Value = 0;
-            DataRow[] drs = table.Select("index < " + index_cnt + " And txval Is Not Null");
+            DataRow[] drs = table.Select("index < " + index_cnt + " And txval Is Not Null", "index Desc");
             if (drs.Length > 0)
             {
                 working_period_u = drs[0]["period"] + "";
