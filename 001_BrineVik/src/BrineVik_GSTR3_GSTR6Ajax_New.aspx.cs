@@ -25,6 +25,8 @@ public partial class BrineVik_GSTR3_GSTR6Ajax_New : System.Web.UI.Page
 		{
 			if (Request.Files.Count <= 0)
 				return;
+			if (Session["Gst3PostedFile"] != null)
+				File.Delete(Session["Gst3PostedFile"].ToString());
 			Session["Gst3PostedFile"] = Path.GetTempFileName();
 			Request.Files[0].SaveAs(Session["Gst3PostedFile"].ToString());
 			Response.Redirect("monthlyReturnSummary.htm");
