@@ -54,8 +54,7 @@ public partial class BrineVik_GSTR7_service : System.Web.UI.Page
         }
         catch
         {
-            if (Request.Params["codeno"] != null)
-                codeno = Request.Params["codeno"];
+            WriteToEnd("{\"status\": \"failed\", \"msg\":\"Session expired...!\"}");
         }
 
 
@@ -388,7 +387,6 @@ public partial class BrineVik_GSTR7_service : System.Web.UI.Page
                     break;
                 case 24: //Jan~Mar
                     _Period = 3;
-                    _year += 1;
                     break;
 
             }
@@ -489,7 +487,9 @@ public partial class BrineVik_GSTR7_service : System.Web.UI.Page
     public void Createlog(string head,  string desc)
     {
         string text = System.Environment.NewLine + ",\"" + head + "\" : " + desc;
-        System.IO.File.AppendAllText(Server.MapPath("logg.txt"), text);
+        string logDir = Server.MapPath("~/App_Data");
+        System.IO.Directory.CreateDirectory(logDir);
+        System.IO.File.AppendAllText(System.IO.Path.Combine(logDir, "logg.txt"), text);
     }
     ///////////////////////////////  M I S M A T C H   S T A R T  //////////////////////
 
