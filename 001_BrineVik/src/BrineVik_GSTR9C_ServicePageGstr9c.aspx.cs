@@ -393,6 +393,16 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
         return value == null ? null : value.Replace("'", "''");
     }
 
+    private static bool IsOwnUploadDoc(int finYear, string codeno, int part, string docName)
+    {
+        DataSet ds = new GSTR9CComman().Get9CUploadDocAll_ex(finYear, codeno, part);
+        if (ds.Tables.Count == 0) return false;
+        foreach (DataRow dr in ds.Tables[0].Rows)
+            if (string.Equals(Convert.ToString(dr["doc_name"]), docName, StringComparison.OrdinalIgnoreCase))
+                return true;
+        return false;
+    }
+
     private static string PathInFolder(string baseDir, string name)
     {
         string basePath = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
@@ -1528,6 +1538,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
 
             string dir_docupld = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/GSTR9C/uploadfiles");
             string saveLocation = PathInFolder(dir_docupld, doc_name);
+            bool ownDoc = IsOwnUploadDoc(finyear, codeno, part, doc_name);
 
             cfa = new ClsComnFunAll();
 
@@ -1543,7 +1554,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
             if (ds.Tables.Count > 0)
                 ds.Tables[0].TableName = "tbl_9cuplddoc";
 
-            if (File.Exists(saveLocation))
+            if (ownDoc && File.Exists(saveLocation))
             {
                 System.IO.File.SetAttributes(saveLocation, System.IO.FileAttributes.Normal);
                 System.IO.File.Delete(saveLocation);
@@ -1977,6 +1988,8 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
             //Read File
             string dir_docupld = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/GSTR9C/uploadfiles");
             string saveLocation = PathInFolder(dir_docupld, filenm);
+            if (!IsOwnUploadDoc(Convert.ToInt32(nvc["finyear"]), Session["GstCodeNo"].ToString(), Convert.ToInt32(nvc["part"]), filenm))
+                throw new Exception("Invalid file name");
 
             Byte[] bytes = File.ReadAllBytes(saveLocation);
             string base64String = Convert.ToBase64String(bytes);
