@@ -48,9 +48,17 @@ public class BrineVik_GstLogin : System.Web.UI.Page, IRequiresSessionState
             System.IO.Stream stream = searchWebResponse.GetResponseStream();
             MemoryStream b = new MemoryStream();
             int intByte = 0;
-            while ((intByte = stream.ReadByte()) != -1)
+            try
             {
-                b.WriteByte((byte)intByte);
+                while ((intByte = stream.ReadByte()) != -1)
+                {
+                    b.WriteByte((byte)intByte);
+                }
+            }
+            finally
+            {
+                stream.Close();
+                searchWebResponse.Close();
             }
             b.Position = 0;
             byte[] data = b.ToArray();
