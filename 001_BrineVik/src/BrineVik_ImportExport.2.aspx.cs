@@ -114,7 +114,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
 
     string JsV(JObject jsnP, string KeyField)
     {
-        return jsnP.Property(KeyField).Value.ToString();
+        return jsnP.Property(KeyField) == null ? null : jsnP.Property(KeyField).Value.ToString();
     }
 
     void SaveAdvanceDetail()
