@@ -39,8 +39,6 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
 
         try
         {
-            str = str.Replace("\\", "\\\\");
-            str = str.Replace("'", "''");
             DataSet mainDataSet = JsonConvert.DeserializeObject<DataSet>(str);
             DataTable newInvoice = mainDataSet.Tables["newInvoice"];
             DataTable missingInvoice = mainDataSet.Tables["missingInvoice"];
