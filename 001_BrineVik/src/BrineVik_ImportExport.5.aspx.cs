@@ -76,6 +76,8 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
             current_timeout = Server.ScriptTimeout;
             Server.ScriptTimeout = Int32.MaxValue;
 
+            int.Parse(RequestParams["period"].ToString());
+            int.Parse(RequestParams["year"].ToString());
             string finalxlname = "";
             string finalname = "";
             if (xlfinename.ToLower().Contains(".xlsx"))
@@ -122,7 +124,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                         System.IO.File.SetAttributes(finalxlname, FileAttributes.Normal);
                         System.IO.File.Delete(finalxlname);
                     }
-                    System.IO.File.Copy(xlfinename, finalxlname);
+                    System.IO.File.Copy(Path.Combine(path, Path.GetFileName(xlfinename)), finalxlname);
                 }
             }
             
@@ -216,7 +218,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                     bool _result = true;
                     for (int i = 0; i < dsExcelRecords.Tables.Count; i++)
                     {
-                        for (int j = 0; j < dsExcelRecords.Tables[i].Rows.Count; j++)
+                        for (int j = dsExcelRecords.Tables[i].Rows.Count - 1; j >= 0; j--)
                         {
                             _result = true;
                             for (int z = 0; z < dsExcelRecords.Tables[i].Columns.Count; z++)
