@@ -17,7 +17,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
     private void processGSTCompubillImport()
     {
 
-        int scriptingtimeOut = 0;
+        int scriptingtimeOut = Server.ScriptTimeout;
         bool OldExcelFile = false;
         string xlfinename = "";
         if (RequestParams["xlfinename"] != null)
@@ -60,10 +60,12 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
 
                 try
                 {
-                    FileStream stream = File.Open(xlpath, FileMode.Open, FileAccess.Read);
-                    IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
-                    dsxlimport = excelReader.AsDataSet();
-                    stream.Close();
+                    using (FileStream stream = File.Open(xlpath, FileMode.Open, FileAccess.Read))
+                    {
+                        IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
+                        dsxlimport = excelReader.AsDataSet();
+                        stream.Close();
+                    }
                 }
                 catch (Exception)
                 {
