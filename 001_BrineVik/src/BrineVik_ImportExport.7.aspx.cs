@@ -88,12 +88,12 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, IRequiresSessio
             }
 
             string _NewXLPath_Format = HttpContext.Current.Server.MapPath("~/BrineVik/Format");
-            string _NewFile = Path.Combine(_NewXLPath_Format, "MisMatchExcel_1.xls");
+            string _NewFile = Path.Combine(_NewXLPath_Format, "MisMatchExcel_" + Guid.NewGuid().ToString("N") + ".xls");
             string _OriginalFile = Path.Combine(_NewXLPath_Format, "MisMatchExcel.xls");
             if (!File.Exists(_OriginalFile)) throw new Exception("Template file is missing !");
 
-            // The template is never written to. Each run starts from a fresh copy at a fixed name,
-            // and the sheets are filled into that copy.
+            // The template is never written to. Each run starts from a fresh copy under its own
+            // name, and the sheets are filled into that copy.
             if (File.Exists(_NewFile)) File.Delete(_NewFile);
             File.Copy(_OriginalFile, _NewFile, true);
 
@@ -595,6 +595,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, IRequiresSessio
                 json = "{ \"status\":\"true\", \"data\":\"../../" + _info + "\" }";
             }
             else json = "{ \"status\":\"failed\", \"data\":\"No Found For Excel\" }";
+            File.Delete(_NewFile);
         }
         catch (Exception ex)
         {
