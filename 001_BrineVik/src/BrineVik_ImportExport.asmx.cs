@@ -43,7 +43,11 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
         {
             codeNo = Session["GstCodeNo"].ToString();
         }
-        catch { codeNo = RequestParams["CodeNo"]; }
+        catch
+        {
+            json = "{ \"status\":\"failed\", \"data\":\"Session expired !\"}";
+            WriteToEnd(json);
+        }
 
         #region Set BranchId value in Session
         try
@@ -412,7 +416,9 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
             {
                 ds.Tables[0].TableName = "tblecom";
                 json = Newtonsoft.Json.JsonConvert.SerializeObject(ds, JsonSetting);
-                File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                string respDir = Server.MapPath("~/App_Data");
+                Directory.CreateDirectory(respDir);
+                File.WriteAllText(Path.Combine(respDir, "responsedata_" + codeNo + ".txt"), json);
                 json = "{\"status\":\"success\", \"data\": " + json + ", \"noofrec\": " + ds.Tables[0].Rows.Count.ToString() + "}";
             }
             else
