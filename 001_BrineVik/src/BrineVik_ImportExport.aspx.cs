@@ -569,7 +569,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                     sDate = new DateTime(2017, 07, 1);
                 // The end is the last day of the month before the requested period, so the current
                 // period itself is never listed.
-                DateTime toDate = new DateTime(fYear, month, 1);
+                DateTime toDate = new DateTime(month <= 3 ? fYear + 1 : fYear, month, 1);
                 toDate = toDate.AddDays(-1);
                 for (; sDate < toDate; sDate = sDate.AddMonths(1)) {
                     int year = sDate.Year;
@@ -604,8 +604,8 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                         sDate = new DateTime(2017, 07, 1);
                     // This loop checks only one quarter. The date is moved to the quarter's last
                     // month, e.g. May becomes June, and the next step of three months reaches the
-                    // end bound. Here the calendar year of that month is passed, without the
-                    // financial-year shift.
+                    // end bound. Here the financial year of that month is passed, so January to
+                    // March use the previous year.
                     DateTime eDate = sDate.AddMonths(3);
                     for (; sDate < eDate; sDate = sDate.AddMonths(3)) {
                         if (sDate.Month == 4 || sDate.Month == 5 || sDate.Month == 6)
@@ -616,7 +616,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                             sDate = new DateTime(sDate.Year, 12, sDate.Day);
                         else if (sDate.Month == 1 || sDate.Month == 2 || sDate.Month == 3)
                             sDate = new DateTime(sDate.Year, 3, sDate.Day);
-                        ImportExportHandler gstObj = new ImportExportHandler(codeNo, sDate.Year, sDate.Month, ClientMaster.BranchId);
+                        ImportExportHandler gstObj = new ImportExportHandler(codeNo, sDate.Month <= 3 ? sDate.Year - 1 : sDate.Year, sDate.Month, ClientMaster.BranchId);
                         GSTExtLib.GST.FilingDetail filingInfo = gstObj.GetFilingInfo("GSTR1");
                         if (filingInfo == null)
                             earlierHistory += "GSTR-1 of " + sDate.ToString("MMM") + ", " + sDate.Year + "\n";
