@@ -199,7 +199,8 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
 
                     sqry = sqry + selQrystr + "; select row_number() OVER (ORDER BY AUTOID) AS SrNo," +
                         "replace(convert(varchar(20),CashDate,106),' ','-') as CashDate,* from #tblLedger" +
-                        " where CashDate>=@frmdt and CashDate<=@todt and ledgerType=@typ ; drop table #tblLedger;";
+                        " where CashDate>=@frmdt and CashDate<=@todt" +
+                        (string.IsNullOrEmpty(nvc["typ"]) ? "" : " and ledgerType=@typ") + " ; drop table #tblLedger;";
                 }
                 else if (!string.IsNullOrEmpty(nvc["typ"]))
                 {
@@ -237,7 +238,7 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
         }
         catch (Exception e)
         {
-            json = "{ \"status\":\"error\", \"data\": " + e.Message + "}";
+            json = "{ \"status\":\"error\", \"data\": " + JsonConvert.ToString(e.Message) + "}";
         }
 
         writeToEnd(json);
@@ -553,7 +554,7 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
         string PeriodsStr = "";
         int mnth = 0, yr = 0, mnth1 = 0, yr1 = 0;
         if (msg.Length == 0)
-            while (dt_fm <= dt_to)
+            while (new DateTime(dt_fm.Year, dt_fm.Month, 1) <= dt_to)
             {
                 mnth = dt_fm.Month; yr = dt_fm.Year;
                 if (mnth >= 1 && mnth <= 3) yr = yr - 1;
@@ -1364,9 +1365,9 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
                         sqry = "insert into tbl_gst_CashLedger(CodeNo,period,ledgerType,lliabilityType,isimp,Description1,TaxPeriod,IGST_tax,CGST_tax,SGST_tax,Cess_tax,CashDate,trantype) values (";
                         sqry = sqry + "@codeNo," + period + ",@ledgerType,@lliabilityType,1,'" + desc1 + "','" + year.ToString() + period.ToString("00") + "',"
                             + drv[0]["iamt"].ToString() + "," + drv[0]["camt"].ToString() + "," + drv[0]["samt"].ToString() + " ," + drv[0]["csamt"].ToString() + ",'" + DateTime.Now.ToString("dd-MMM-yyyy") + "','" + creditdebit + "')";
+                        execLedgerQry(sqlstr, sqry);
                     }
-                    // As above, with no match the last statement in sqry runs again.
-                    execLedgerQry(sqlstr, sqry);
+                    // Unlike above, nothing runs here when no row matches.
 
                 }
             }
