@@ -189,6 +189,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
         strpyear = iperiod + iyear;
         return strpyear;
     }
+
+    private static string JsonText(object value)
+    {
+        return HttpUtility.JavaScriptStringEncode(Convert.ToString(value));
+    }
     private void GetITC04JSON()
     {
         #region Buttongrid
@@ -271,7 +276,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     {
                                         DateTime dtchdt;
                                         Handler.HandlerCommon.TryParseDateTime(dsGrid.Tables[0].Rows[i][j].ToString(), out dtchdt);
-                                        dsGrid.Tables[0].Rows[i][j] = dtchdt.ToString("dd-MM-yyyy");
+                                        if (dtchdt != DateTime.MinValue)
+                                            dsGrid.Tables[0].Rows[i][j] = dtchdt.ToString("dd-MM-yyyy");
                                     }
                                 }
                             }
@@ -304,23 +310,23 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     if (prevChnum == DataSortview.Rows[i]["chnum"].ToString())
                                     {
                                         Str = Str.Substring(0, Str.Length - 3);
-                                        Str = Str + ",{\"goods_ty\":\"" + DataSortview.Rows[i]["goods_ty"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\"" + DataSortview.Rows[i]["uqc"]
+                                        Str = Str + ",{\"goods_ty\":\"" + JsonText(DataSortview.Rows[i]["goods_ty"]) + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\"" + JsonText(DataSortview.Rows[i]["uqc"])
                                             + "\",\"qty\":" + DataSortview.Rows[i]["qty"] + ",\"txval\":" + DataSortview.Rows[i]["val"] + ",\"tx_i\":" + DataSortview.Rows[i]["tx_i"] +
                                             ",\"tx_c\":" + DataSortview.Rows[i]["tx_c"] + ",\"tx_s\":" + DataSortview.Rows[i]["tx_s"] + ",\"tx_cs\":" + DataSortview.Rows[i]["tx_cs"] + "}]},";
                                     }
                                     else if (DataSortview.Rows[i]["ctin"].ToString() != "")
                                     {
-                                        Str = Str + "{\"ctin\":\"" + DataSortview.Rows[i]["ctin"] + "\",\"jw_stcd\":\"" + DataSortview.Rows[i]["jw_stcd"]
-                                            + "\",\"chnum\":\"" + DataSortview.Rows[i]["chnum"] + "\",\"chdt\":\"" + DataSortview.Rows[i]["chdt"] + "\",\"flag\":\"N\""
-                                            + ",\"itms\":[{\"goods_ty\":\"" + DataSortview.Rows[i]["goods_ty"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\"" + DataSortview.Rows[i]["uqc"]
+                                        Str = Str + "{\"ctin\":\"" + JsonText(DataSortview.Rows[i]["ctin"]) + "\",\"jw_stcd\":\"" + JsonText(DataSortview.Rows[i]["jw_stcd"])
+                                            + "\",\"chnum\":\"" + JsonText(DataSortview.Rows[i]["chnum"]) + "\",\"chdt\":\"" + JsonText(DataSortview.Rows[i]["chdt"]) + "\",\"flag\":\"N\""
+                                            + ",\"itms\":[{\"goods_ty\":\"" + JsonText(DataSortview.Rows[i]["goods_ty"]) + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\"" + JsonText(DataSortview.Rows[i]["uqc"])
                                             + "\",\"qty\":" + DataSortview.Rows[i]["qty"] + ",\"txval\":" + DataSortview.Rows[i]["val"] + ",\"tx_i\":" + DataSortview.Rows[i]["tx_i"] +
                                             ",\"tx_c\":" + DataSortview.Rows[i]["tx_c"] + ",\"tx_s\":" + DataSortview.Rows[i]["tx_s"] + ",\"tx_cs\":" + DataSortview.Rows[i]["tx_cs"] + "}]},";
                                     }
                                     else
                                     {
-                                        Str = Str + "{\"jw_stcd\":\"" + DataSortview.Rows[i]["jw_stcd"]
-                                            + "\",\"chnum\":\"" + DataSortview.Rows[i]["chnum"] + "\",\"chdt\":\"" + DataSortview.Rows[i]["chdt"] + "\",\"flag\":\"N\""
-                                            + ",\"itms\":[{\"goods_ty\":\"" + DataSortview.Rows[i]["goods_ty"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\"" + DataSortview.Rows[i]["uqc"]
+                                        Str = Str + "{\"jw_stcd\":\"" + JsonText(DataSortview.Rows[i]["jw_stcd"])
+                                            + "\",\"chnum\":\"" + JsonText(DataSortview.Rows[i]["chnum"]) + "\",\"chdt\":\"" + JsonText(DataSortview.Rows[i]["chdt"]) + "\",\"flag\":\"N\""
+                                            + ",\"itms\":[{\"goods_ty\":\"" + JsonText(DataSortview.Rows[i]["goods_ty"]) + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\"" + JsonText(DataSortview.Rows[i]["uqc"])
                                             + "\",\"qty\":" + DataSortview.Rows[i]["qty"] + ",\"txval\":" + DataSortview.Rows[i]["val"] + ",\"tx_i\":" + DataSortview.Rows[i]["tx_i"] +
                                             ",\"tx_c\":" + DataSortview.Rows[i]["tx_c"] + ",\"tx_s\":" + DataSortview.Rows[i]["tx_s"] + ",\"tx_cs\":" + DataSortview.Rows[i]["tx_cs"] + "}]},";
                                     }
@@ -353,7 +359,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
 
                                 bool sameEnntry = false;
 
-                                if ((DataSortview.Rows[i]["ctin"].ToString() != "" && prevctin == DataSortview.Rows[i]["ctin"].ToString()) || prevjwstcd == DataSortview.Rows[i]["jw_stcd"].ToString())
+                                if (prevctin == DataSortview.Rows[i]["ctin"].ToString() && prevjwstcd == DataSortview.Rows[i]["jw_stcd"].ToString())
                                 {
                                     if (jwch2dt != "" && prevjwchnum == DataSortview.Rows[i]["jw2_chnum"].ToString())
                                     {
@@ -377,7 +383,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     Str = Str.Substring(0, Str.Length - 3);
                                     Str = Str + ",{" + ochdt + jwch2dt;
-                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\""
+                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\""
                                         + DataSortview.Rows[i]["uqc"] + "\"";
                                     Str = Str + ",\"qty\":" + DataSortview.Rows[i]["qty"] + lwuqc + ",\"lwqty\":" + DataSortview.Rows[i]["lwqty"] + "}]},";
                                 }
@@ -385,7 +391,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     Str = Str + "{\"ctin\":\"" + DataSortview.Rows[i]["ctin"] + "\",\"jw_stcd\":\"" + DataSortview.Rows[i]["jw_stcd"] + "\",\"flag\":\"N\"";
                                     Str = Str + ",\"items\":[{" + ochdt + jwch2dt;
-                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\""
+                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\""
                                         + DataSortview.Rows[i]["uqc"] + "\"";
                                     Str = Str + ",\"qty\":" + DataSortview.Rows[i]["qty"] + lwuqc + ",\"lwqty\":" + DataSortview.Rows[i]["lwqty"] + "}]},";
                                 }
@@ -393,7 +399,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     Str = Str + "{\"jw_stcd\":\"" + DataSortview.Rows[i]["jw_stcd"] + "\",\"flag\":\"N\"";
                                     Str = Str + ",\"items\":[{" + ochdt + jwch2dt;
-                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\""
+                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\""
                                         + DataSortview.Rows[i]["uqc"] + "\"";
                                     Str = Str + ",\"qty\":" + DataSortview.Rows[i]["qty"] + lwuqc + ",\"lwqty\":" + DataSortview.Rows[i]["lwqty"] + "}]},";
                                 }
@@ -417,7 +423,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     Str = Str.Substring(0, Str.Length - 3);
                                     Str = Str + ",{\"o_chnum\":\"" + DataSortview.Rows[i]["o_chnum"] + "\",\"o_chdt\":\"" + DataSortview.Rows[i]["o_chdt"] + "\",\"inum\":\"" + DataSortview.Rows[i]["inum"] + "\",\"idt\":\"" + DataSortview.Rows[i]["idt"] + "\"";
-                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\""
+                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\""
                                         + DataSortview.Rows[i]["uqc"] + "\"";
                                     Str = Str + ",\"qty\":" + DataSortview.Rows[i]["qty"] + lwuqc + ",\"lwqty\":" + DataSortview.Rows[i]["lwqty"] + "}]},";
                                 }
@@ -425,7 +431,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     Str = Str + "{\"ctin\":\"" + DataSortview.Rows[i]["ctin"] + "\",\"jw_stcd\":\"" + DataSortview.Rows[i]["jw_stcd"] + "\",\"flag\":\"N\"";
                                     Str = Str + ",\"items\":[{\"o_chnum\":\"" + DataSortview.Rows[i]["o_chnum"] + "\",\"o_chdt\":\"" + DataSortview.Rows[i]["o_chdt"] + "\",\"inum\":\"" + DataSortview.Rows[i]["inum"] + "\",\"idt\":\"" + DataSortview.Rows[i]["idt"] + "\"";
-                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\""
+                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\""
                                         + DataSortview.Rows[i]["uqc"] + "\"";
                                     Str = Str + ",\"qty\":" + DataSortview.Rows[i]["qty"] + lwuqc + ",\"lwqty\":" + DataSortview.Rows[i]["lwqty"] + "}]},";
                                 }
@@ -433,7 +439,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     Str = Str + "{\"jw_stcd\":\"" + DataSortview.Rows[i]["jw_stcd"] + "\",\"flag\":\"N\"";
                                     Str = Str + ",\"items\":[{\"o_chnum\":\"" + DataSortview.Rows[i]["o_chnum"] + "\",\"o_chdt\":\"" + DataSortview.Rows[i]["o_chdt"] + "\",\"inum\":\"" + DataSortview.Rows[i]["inum"] + "\",\"idt\":\"" + DataSortview.Rows[i]["idt"] + "\"";
-                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + DataSortview.Rows[i]["descs"] + "\",\"uqc\":\""
+                                    Str = Str + ",\"nat_jw\":\"" + DataSortview.Rows[i]["nat_jw"] + "\",\"desc\":\"" + JsonText(DataSortview.Rows[i]["descs"]) + "\",\"uqc\":\""
                                         + DataSortview.Rows[i]["uqc"] + "\"";
                                     Str = Str + ",\"qty\":" + DataSortview.Rows[i]["qty"] + lwuqc + ",\"lwqty\":" + DataSortview.Rows[i]["lwqty"] + "}]},";
                                 }
