@@ -23,7 +23,7 @@ public partial class BrineVik_OnlineAct_Ajax : System.Web.UI.Page
         if (string.IsNullOrEmpty(action)) writeToEnd("Invalid use of url !");
 
         try { codeno = Session["GstCodeNo"].ToString(); }
-        catch (Exception) { codeno = nvc["codeNo"]; }
+        catch (Exception) { codeno = null; }
 
         switch (action)
         {
@@ -43,6 +43,7 @@ public partial class BrineVik_OnlineAct_Ajax : System.Web.UI.Page
         string doc_no = "";
         int localInvNum = 0;
         int.TryParse(nvc["finyear"].ToString(), out localInvNum);
+        if (string.IsNullOrEmpty(codeno)) writeToEnd("{ \"status\":\"failed\", \"data\":\"Session expired\" }");
         try
         {
             dataConnSQL DS = new dataConnSQL(GSTExtLib.DB.ID, localInvNum);
