@@ -36,8 +36,9 @@ public class BrineVik_PostFile_FrmSavePostFile : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            if (Request.Params["codeno"] != null)
-                codeNo = Request.Params["codeno"];
+            Response.Clear();
+            Response.Write("Invalid use of url.");
+            Response.End();
         }
         if ((Request.QueryString["typ"] != null))
         {
@@ -1042,7 +1043,7 @@ public class BrineVik_PostFile_FrmSavePostFile : System.Web.UI.Page
             DataTable Tbl1 = new DataTable();
             dt.DefaultView.RowFilter = "C0 <> ''";
             Tbl1 = dt.DefaultView.ToTable();
-            String[] split = Tbl1.Rows[0][0].ToString().Split(new string[] { "@@" }, StringSplitOptions.None);
+            String[] split = Tbl1.Rows.Count > 0 ? Tbl1.Rows[0][0].ToString().Split(new string[] { "@@" }, StringSplitOptions.None) : new String[0];
 
 
             if (split.Length > 0)
