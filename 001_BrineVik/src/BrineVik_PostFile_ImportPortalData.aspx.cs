@@ -28,7 +28,9 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
         }
         catch
         {
-            if (nvc["codeno"] != null) this.CodeNo = nvc["codeno"];
+            Response.Clear();
+            Response.Write("Invalid use of url.");
+            Response.End();
         }
         switch (nvc["typ"])
         {
@@ -123,14 +125,6 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
                 }
             }
         }
-
-        string fil = Server.MapPath("htmlcontent.txt");
-        if (System.IO.File.Exists(fil))
-        {
-            File.SetAttributes(fil, System.IO.FileAttributes.Normal);
-            File.Delete(fil);
-        }
-        System.IO.File.AppendAllText(fil, html);
 
         html = html.Replace("id=\"Table1\"", "");
         html = html.Replace("id=\"grdbank\"", "");
@@ -382,8 +376,8 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
                     foreach (var dr in authorizedPersons.Rows)
                     {
                         var dataRow = (DataRow) dr;
-                        address = dataRow["ResidentialAddress"].ToString();
-                        if (address.Length > 75) address = address.Substring(0, 75);
+                        string prAddress = dataRow["ResidentialAddress"].ToString();
+                        if (prAddress.Length > 75) prAddress = prAddress.Substring(0, 75);
 
                         try
                         {
@@ -394,7 +388,7 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
                             dob = "Null";
                         }
 
-                        sqlStr += string.Format("INSERT INTO tbl_gst_pr(CodeNo, PRid, PRnm, PRPAN, PRAdd, PRState, AssYear, prMobile, prEmail, prDob) VALUES({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, " + dob + ");" + Environment.NewLine, ToParameters(comm2, "@pr" + prNo + "_", this.CodeNo, prNo, dataRow["Name"], dataRow["PAN"], address, 31, yearAss, string.Empty, string.Empty));
+                        sqlStr += string.Format("INSERT INTO tbl_gst_pr(CodeNo, PRid, PRnm, PRPAN, PRAdd, PRState, AssYear, prMobile, prEmail, prDob) VALUES({0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}, " + dob + ");" + Environment.NewLine, ToParameters(comm2, "@pr" + prNo + "_", this.CodeNo, prNo, dataRow["Name"], dataRow["PAN"], prAddress, 31, yearAss, string.Empty, string.Empty));
                         prNo++;
                     }
                     comm2.CommandText = sqlStr;
