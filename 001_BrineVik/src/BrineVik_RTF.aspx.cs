@@ -215,6 +215,8 @@ public partial class BrineVik_RTF : System.Web.UI.Page
             Session.Remove("sXLVal");
         if (Session["ExcelExcel"] != null)
             Session.Remove("ExcelExcel");
+        if (excelFile == null)
+            return;
         Response.Clear();
         Response.ContentType = "application/octet-stream";
         Response.AddHeader("Content-Disposition", "attachment; filename=\"" + sFileName + "\"");
