@@ -181,8 +181,8 @@ public partial class BrineVik_ReportUtilities : System.Web.UI.Page
         DataTable dt = null;
         Function fun = new Function();
         string strConn = fun.GetDatabaseString(GSTExtLib.DB.ID, dbYear);
-        DateTime strt = new DateTime(dbYear, 4, 1);
-        DateTime end = new DateTime(dbYear + 1, 3, 31);
+        DateTime strt = new DateTime(dbYear + (dbPeriod > 0 && dbPeriod < 4 ? 1 : 0), dbPeriod, 1);
+        DateTime end = strt.AddMonths(1);
 
         for (; strt < end; strt = strt.AddMonths(1)) {
             dataConnSQL dscon = new dataConnSQL(GSTExtLib.DB.ID, dbYear);
