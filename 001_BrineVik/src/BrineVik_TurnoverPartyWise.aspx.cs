@@ -122,6 +122,7 @@ public partial class BrineVik_TurnoverPartyWise : System.Web.UI.Page
         decimal _py1 = 0, _py2 = 0, _py = 0;
         foreach (DataRow dr in dt.Rows)
         {
+            if (!validPrint(dr["codeno"].ToString())) continue;
             if (string.IsNullOrEmpty(string.Concat(dr["pan"])) || dr["pan"].ToString() != prevPan)
             {
                 if (color == color1) color = color2;
