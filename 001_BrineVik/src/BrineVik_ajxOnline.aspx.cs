@@ -30,6 +30,8 @@ public partial class BrineVik_ajxOnline : System.Web.UI.Page
         Action2Fire = _nC["Action2Fire"];
         if (_nC["AssYear"] != null)
             AssYear = Convert.ToInt16(_nC["AssYear"]);
+        else if (Session["AssYear"] != null)
+            AssYear = Convert.ToInt32(Session["AssYear"]);
         if (Session["AssYear"] != null)
             Session["AssYear"] = AssYear;
         if (_nC["Period"] != null)
@@ -322,7 +324,7 @@ public partial class BrineVik_ajxOnline : System.Web.UI.Page
                     {
                         var quarterEnd = new DateTime(a1, (a2 - 20) * 3, 1).AddMonths(4).AddDays(-1);
                         if (DateTime.Now > quarterEnd)
-                            _respStr = gonlineact.GETGSTR4A(CodeNo, a2.ToString(), AssYear.ToString(), "4A", row["GSTIN"].ToString());
+                            _respStr = gonlineact.GETGSTR4A(CodeNo, a2.ToString(), a1.ToString(), "4A", row["GSTIN"].ToString());
                     }
                 }
                 try { new GSTApiRequest().GSTDirectLog(row["GSTIN"].ToString(), AssYear.ToString(), "4A", "GET4AJSONFULL", "Sucess"); } catch { }
