@@ -14,7 +14,7 @@ public partial class BrineVik_frmRepMailgst2A : System.Web.UI.Page
     }
     private string WFilePath()
     {
-        string FileNme = "PayMailer_Log\\WMail.txt";
+        string FileNme = "gstMailer_Log\\WMail.txt";
         string currentPath = System.Web.HttpContext.Current.Server.MapPath(FileNme);
         if (File.Exists(currentPath))
             File.Delete(currentPath);
