@@ -446,7 +446,7 @@ public partial class BrineVik_servicepage : Page, IRequiresSessionState
             if (finYear == 2017) sfile = "Consolidated-GSTR-3B-V1.2_2017.xls";
             if (finYear >= 2022) sfile = "Consolidated-GSTR-3B-V1.3.xls";
 
-            strfilename = "Consolidated 3B Offset Summary.xls";
+            strfilename = "Consolidated 3B Offset Summary_" + Guid.NewGuid().ToString("N") + ".xls";
 
             frmPath = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + sfile);
             ToReportFilePath = HttpContext.Current.Server.MapPath("~/BrineVik/excelFiles/" + strfilename);
@@ -508,6 +508,7 @@ public partial class BrineVik_servicepage : Page, IRequiresSessionState
                 Session["Co_Mail"] = mu;
                 mu.Redirect("~/BrineVik/Gstr3breports.htm", "~/BrineVik/Gstr3breports.htm", -1, "");
             }
+            System.IO.File.Delete(ToReportFilePath);
 
         }
         catch (Exception ex)
@@ -653,7 +654,7 @@ public partial class BrineVik_servicepage : Page, IRequiresSessionState
         try
         {
             finyear = Convert.ToInt32(requestParams["finyear"]);
-            if (!string.IsNullOrEmpty(requestParams["codeno"])) codeno = requestParams["codeno"];
+            if (!string.IsNullOrEmpty(requestParams["codeno"]) && Session["GstCodeNo"] == null) codeno = requestParams["codeno"];
             else codeno = Session["GstCodeNo"].ToString();
             retdt = GetGstRegDate_Ex(finyear, codeno);
             json = "{\"status\":\"success\", \"data\":\"" + retdt + "\"}";
@@ -703,7 +704,7 @@ public partial class BrineVik_servicepage : Page, IRequiresSessionState
         {
             finyear = Convert.ToInt32(requestParams["finyear"]);
             perids = requestParams["perids"];
-            if (!string.IsNullOrEmpty(requestParams["codeno"])) codeno = requestParams["codeno"];
+            if (!string.IsNullOrEmpty(requestParams["codeno"]) && Session["GstCodeNo"] == null) codeno = requestParams["codeno"];
             else codeno = Session["GstCodeNo"].ToString();
             retperids1 = GetGstRegDate_Ex(finyear, codeno);
             if (retperids1 != "NA")
@@ -828,6 +829,7 @@ public partial class BrineVik_servicepage : Page, IRequiresSessionState
             codeno = Session["GstCodeNo"].ToString();
 
             remark = new Cls3BCommon1().Get3BUserRemark_Ex(finyear, period, mstid, stype, codeno);
+            remark = HttpUtility.JavaScriptStringEncode(remark);
             remark = remark.Replace("\n", "\\n");
 
             json = "{\"status\":\"success\",\"data\":\"" + remark + "\"}";
