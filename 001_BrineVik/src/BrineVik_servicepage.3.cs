@@ -36,7 +36,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
         try
         {
             finYear = Convert.ToInt32(requestParams["year"]);
-            if (!string.IsNullOrEmpty(requestParams["codeno"])) { codeNo = requestParams["codeno"]; } else { codeNo = Session["GstCodeNo"].ToString(); }
+            if (!string.IsNullOrEmpty(requestParams["codeno"]) && Session["GstCodeNo"] == null) { codeNo = requestParams["codeno"]; } else { codeNo = Session["GstCodeNo"].ToString(); }
             CommonFunctions = new GSTREFiling.ClsComnFunAll();
             object[,] param = { { "action","get_lastgetgstndata" } , {"codeno" , codeNo } };
             DataSet ds = CommonFunctions.FillDataset_Comm("usp_gst_del3Bdata_othcomm", GSTExtLib.DB.ID, finYear, param);
@@ -65,7 +65,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
         try
         {
             finYear = Convert.ToInt32(requestParams["year"]);
-            codeNo = (string.IsNullOrEmpty(requestParams["codeno"])) ? Session["GstCodeNo"].ToString() : requestParams["codeno"];
+            codeNo = (string.IsNullOrEmpty(requestParams["codeno"]) || Session["GstCodeNo"] != null) ? Session["GstCodeNo"].ToString() : requestParams["codeno"];
             CommonFunctions = new GSTREFiling.ClsComnFunAll();
             object[,] param = { { "action", "get_missingdate_regtotillprd" }, { "codeno", codeNo } };
             ds = CommonFunctions.FillDataset_Comm("usp_gst_del3Bdata_othcomm", GSTExtLib.DB.ID, finYear, param);
@@ -94,7 +94,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
         try
         {
             finYear = Convert.ToInt32(requestParams["year"]);
-            codeNo = (string.IsNullOrEmpty(requestParams["codeno"])) ? Session["GstCodeNo"].ToString() : requestParams["codeno"];
+            codeNo = (string.IsNullOrEmpty(requestParams["codeno"]) || Session["GstCodeNo"] != null) ? Session["GstCodeNo"].ToString() : requestParams["codeno"];
             CommonFunctions = new GSTREFiling.ClsComnFunAll();
             object[,] param = { { "action", "get_retstatusyear_regtotillprd" }, { "codeno", codeNo } };
             ds = CommonFunctions.FillDataset_Comm("usp_gst_del3Bdata_othcomm", GSTExtLib.DB.ID, finYear, param);
@@ -750,6 +750,8 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
             string qr = "select count(codeno) from dbo." +
                 tableName + " where codeno='" + CodeNo.Replace("'", "''") + "'";
             if (!IsNullUndefinedEmpty(period)) qr += " and period=" + Convert.ToInt32(period);
+            string cond = @"\s*[A-Za-z0-9_]+\s*(=|<>|!=|<=|>=|<|>)\s*('[^']*'|-?[0-9]+(\.[0-9]+)?)\s*";
+            if (!IsNullUndefinedEmpty(extraFieldWithVal) && !Regex.IsMatch(extraFieldWithVal, "^" + cond + "(and" + cond + ")*$", RegexOptions.IgnoreCase)) throw new ArgumentException("Invalid filter");
             if (!IsNullUndefinedEmpty(extraFieldWithVal)) qr += " and " + extraFieldWithVal;
             CommonFunctions = new GSTREFiling.ClsComnFunAll();
             cnt = CommonFunctions.ExecSclrQryTex_Comm(qr, GSTExtLib.DB.ID, finYear);
@@ -852,7 +854,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
                 newname = "Rule86B_de.xls";
             }
             oldname = Server.MapPath(@"~/BrineVik/Format/" + filename);
-            newname = Server.MapPath("~/BrineVik/excelFiles/" + newname);
+            newname = Server.MapPath("~/BrineVik/excelFiles/" + Guid.NewGuid().ToString("N") + "_" + newname);
             if (File.Exists(newname))
             {
                 File.SetAttributes(newname, FileAttributes.Normal);
@@ -894,6 +896,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
                 Session["Co_Mail"] = mailObj;
                 mailObj.Redirect("~/BrineVik/Gstr3breports.htm", "~/BrineVik/Gstr3breports.htm", -1, "");
             }
+            if (File.Exists(newname)) File.Delete(newname);
         }
         catch (Exception ex)
         {
