@@ -246,7 +246,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
             if (requestParams["sendmail"] != null)
                 sendMailStatus = requestParams["sendmail"];
 
-            if (requestParams["codeno"] == null)
+            if (requestParams["codeno"] == null || Session["GstCodeNo"] != null)
                 codeno = Session["GstCodeNo"].ToString();
             else
                 codeno = requestParams["codeno"].ToString();
