@@ -57,7 +57,7 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
             if (!string.IsNullOrEmpty(nvc["branchId"])) { BranchId = nvc["branchId"].ToString(); Session["BranchId"] = BranchId; }
         }
         if (!Directory.Exists(HttpContext.Current.Server.MapPath("log"))) Directory.CreateDirectory(HttpContext.Current.Server.MapPath("log"));
-        path1 = HttpContext.Current.Server.MapPath("log/logImp_" + codeNo + ".txt");
+        path1 = HttpContext.Current.Server.MapPath("log/logImp_" + Path.GetFileName(codeNo) + ".txt");
 
         string step = nvc["dispatch"].ToLower().Trim();
         try
@@ -236,7 +236,7 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
                 int intRows = strln.Length;
                 int intCols = strln[0].Split(',').Length;
                 if (intRows > 1 && intCols >= 15)
-                    if (strrows[0].ToString().ToLower().Trim().Replace("\"", "") != "Seller Gstin".ToLower() && strrows[1].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Number".ToLower() && strrows[2].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Date".ToLower() && strrows[3].ToString().ToLower().Trim().Replace("\"", "") != "Transaction Type".ToLower() && strrows[9].ToString().ToLower().Trim().Replace("\"", "") != "Quantity".ToLower() && strrows[10].ToString().ToLower().Trim().Replace("\"", "") != "Item Description".ToLower() && strrows[12].ToString().ToLower().Trim().Replace("\"", "") != "Hsn/sac".ToLower())
+                    if (strrows[0].ToString().ToLower().Trim().Replace("\"", "") != "Seller Gstin".ToLower() || strrows[1].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Number".ToLower() || strrows[2].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Date".ToLower() || strrows[3].ToString().ToLower().Trim().Replace("\"", "") != "Transaction Type".ToLower() || strrows[9].ToString().ToLower().Trim().Replace("\"", "") != "Quantity".ToLower() || strrows[10].ToString().ToLower().Trim().Replace("\"", "") != "Item Description".ToLower() || strrows[12].ToString().ToLower().Trim().Replace("\"", "") != "Hsn/sac".ToLower())
                     {
                         json = "{ \"status\":\"failed\", \"data\":\"Please choose correct file in template1 for import !\"}";
                         WriteToEnd(json);
@@ -680,7 +680,7 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
                 int intRows = strln.Length;
                 int intCols = strln[0].Split(',').Length;
                 if (intRows > 1 && intCols >= 15)
-                    if (strrows[0].ToString().ToLower().Trim().Replace("\"", "") != "Seller GSTIN".ToLower() && strrows[1].ToString().ToLower().Trim().Replace("\"", "") != "Order ID".ToLower() && strrows[2].ToString().ToLower().Trim().Replace("\"", "") != "Order Item ID".ToLower())
+                    if (strrows[0].ToString().ToLower().Trim().Replace("\"", "") != "Seller GSTIN".ToLower() || strrows[1].ToString().ToLower().Trim().Replace("\"", "") != "Order ID".ToLower() || strrows[2].ToString().ToLower().Trim().Replace("\"", "") != "Order Item ID".ToLower())
                     {
                         json = "{ \"status\":\"failed\", \"data\":\"Please choose correct file in template1 for import !\"}";
                         WriteToEnd(json);
@@ -719,7 +719,7 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
                 int intRows = strln.Length;
                 int intCols = strln[0].Split(',').Length;
                 if (intRows > 1 && intCols >= 15)
-                    if (strrows[0].ToString().ToLower().Trim().Replace("\"", "") != "RS Name".ToLower() && strrows[1].ToString().ToLower().Trim().Replace("\"", "") != "Transactions".ToLower() && strrows[2].ToString().ToLower().Trim().Replace("\"", "") != "GSTR Format".ToLower())
+                    if (strrows[0].ToString().ToLower().Trim().Replace("\"", "") != "RS Name".ToLower() || strrows[1].ToString().ToLower().Trim().Replace("\"", "") != "Transactions".ToLower() || strrows[2].ToString().ToLower().Trim().Replace("\"", "") != "GSTR Format".ToLower())
                     {
                         json = "{ \"status\":\"failed\", \"data\":\"Please choose correct file in template1 for import !\"}";
                         WriteToEnd(json);
