@@ -20,9 +20,11 @@ public partial class BrineVik_GSTR4_cmp_ajax : System.Web.UI.Page
     {
         q = new NameValueCollection(Request.QueryString);
         
-        if (q["rqby"] == "chrome")
+        if (Session["UserId"] == null)
+            SendResponse("LOGOUT");
+        else if (q["rqby"] == "chrome")
             Session["GstCodeNo"] = q["codeno"];
-        else if (Session["UserId"] == null || Session["GstCodeNo"] == null)
+        else if (Session["GstCodeNo"] == null)
             SendResponse("LOGOUT");
 
         if (q.Count > 0)
