@@ -255,7 +255,7 @@ public class ClsGSTAllForms
                     }
                 // With no authorised person the first listed person is used but Aadhar is left as
                 // found (empty). With no persons at all, the deductor record's signatory fields
-                // are used, which requires dtinfo10 to have a row.
+                // are used when dtinfo10 has a row.
                 if (!IsAuthPerFound)
                     if (dtinfo2.Rows.Count > 0)
                     {
@@ -263,7 +263,7 @@ public class ClsGSTAllForms
                         Prdesign = dtinfo2.Rows[0]["Prdesign"].ToString();
                         Prpan = dtinfo2.Rows[0]["PrPAN"].ToString();
                     }
-                    else
+                    else if (dtinfo10.Rows.Count > 0)
                     {
                         AR_Auth_SignName = dtinfo10.Rows[0]["namert"].ToString();
                         Prdesign = dtinfo10.Rows[0]["desig"].ToString();
