@@ -290,6 +290,7 @@ public class DCNoteHandler
 
 	public DataSet GetDCNote(string CodeNo, int Year, int Period, long DCNoteId, string SupplyType, int AmendMent, string recSupId)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -411,6 +412,7 @@ public class DCNoteHandler
 	/// </summary>
 	public DataSet GetNillTaxableSupplies(string CodeNo, int Year, int Period, string SupplyType)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -439,6 +441,7 @@ public class DCNoteHandler
 	/// </summary>
 	public DataSet GetNillCreditableSupplies(string CodeNo, int Year, int Period, string SupplyType)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -730,6 +733,7 @@ public class DCNoteHandler
 	/// </summary>
 	public DataSet GetSWOIMain(string CodeNo, int Year, int Period, string supply_type, bool Amendment, int entryfilter)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -872,6 +876,7 @@ public class DCNoteHandler
 	/// </summary>
 	public DataSet GetSIIEMain(string CodeNo, int Year, int Period, string supply_type, int entryfilter, bool Amendment)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -1056,6 +1061,7 @@ public class DCNoteHandler
 	/// </summary>
 	public DataSet GetCrdtRecISDList(string CodeNo, int Year, int Period, string ent_type, int entryfilter)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -1082,6 +1088,7 @@ public class DCNoteHandler
 
 	public DataSet GetCrdtRecISDItem(string CodeNo, int Year, int Period, string ent_type, int crdrecid)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -1261,6 +1268,7 @@ public class DCNoteHandler
     /// </summary>
     public DataSet GetPartialITCRecList(string CodeNo, int Year, int Period, int entryfilter)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -1284,6 +1292,7 @@ public class DCNoteHandler
         }
 	public DataSet GetPartialITCRecItem(string CodeNo, int Year, int Period, int PartRecId)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -1437,6 +1446,7 @@ public class DCNoteHandler
     /// </summary>
     public DataSet GetPrvPndngTrnsfr(string CodeNo, int Year, int Period, string supply_type, int isAmendment, int isReturnFiled)
         {
+        data = new DataSet();
         try
             {
             string connectionString = new Function().GetDatabaseString(DB.ID, Year);
@@ -1495,6 +1505,7 @@ public class DCNoteHandler
         }
     private DataSet GetItemList(string EntryTyp, string CodeNo, int Year, int Period, int invId, string Amendment)
             {
+            data = new DataSet();
             try
                 {
                 string connectionString = new Function().GetDatabaseString(DB.ID, Year);
