@@ -228,9 +228,17 @@ public partial class BrineVik_MRL_EditDocAjaxPage1 : System.Web.UI.Page
 
     private void readpostfile_inbytearray()
     {
-        string path = HttpContext.Current.Server.MapPath("~/BrineVik/MRL/format/abc.doc");
-        Request.Files[0].SaveAs(path);
-        btdoc = File.ReadAllBytes(path);
+        string path = HttpContext.Current.Server.MapPath("~/BrineVik/MRL/format/" + Guid.NewGuid().ToString("N") + ".doc");
+        try
+        {
+            Request.Files[0].SaveAs(path);
+            btdoc = File.ReadAllBytes(path);
+        }
+        finally
+        {
+            if (File.Exists(path))
+                File.Delete(path);
+        }
     }
     public void SaveTempleteData()
     {
