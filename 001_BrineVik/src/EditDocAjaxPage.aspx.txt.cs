@@ -228,9 +228,10 @@ public class BrineVik_MRL_EditDocAjaxPage : System.Web.UI.Page
 
     private void readpostfile_inbytearray()
     {
-        string path = HttpContext.Current.Server.MapPath("~/BrineVik/MRL/format/abc.doc");
+        string path = HttpContext.Current.Server.MapPath("~/BrineVik/MRL/format/" + Guid.NewGuid().ToString("N") + ".doc");
         Request.Files[0].SaveAs(path);
         btdoc = File.ReadAllBytes(path);
+        File.Delete(path);
     }
     public void SaveTempleteData()
     {
