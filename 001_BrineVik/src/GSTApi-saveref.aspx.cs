@@ -858,6 +858,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 string fileName = q["fileName"];
                 string tempFile = System.IO.Path.GetTempFileName();
                 System.IO.FileInfo ff = new System.IO.FileInfo(tempFile);
+                System.IO.File.Delete(tempFile);
                 string tempDir = System.IO.Path.GetFullPath(ff.DirectoryName);
                 tempFile = System.IO.Path.GetFullPath(System.IO.Path.Combine(tempDir, fileName));
                 string dirPrefix = tempDir.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()) ? tempDir : tempDir + System.IO.Path.DirectorySeparatorChar;
@@ -927,7 +928,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 if (dt != null && dt.Tables.Count > 0 && dt.Tables[0].Rows.Count > 0)
                 {
                     foreach (DataRow r in dt.Tables[0].Rows)
-                        notes += r["Note"].ToString() + "\r\n </br>";
+                        notes += HttpUtility.HtmlEncode(r["Note"].ToString()) + "\r\n </br>";
                 }
                 Response.Clear();
                 Response.Write(notes);
