@@ -401,20 +401,22 @@ public class GSTApis
                 }
             }
 
-            HttpWebResponse wResp = (HttpWebResponse)wReq.GetResponse();
-            System.IO.Stream s = wResp.GetResponseStream();
-            System.IO.StreamReader sr = new System.IO.StreamReader(s);
-           
-            sOut = sr.ReadToEnd();
-            if (!string.IsNullOrEmpty(wResp.Headers["Encrypted"]) && wResp.Headers["Encrypted"].Equals("1"))
-                sOut = this.Decrypt(sOut, this.GstToken, GSTSault);
-            if (!string.IsNullOrEmpty(wResp.Headers["txn"]))
-                WriteInLog("Txn:" + wResp.Headers["txn"]);
-            if (!string.IsNullOrEmpty(wResp.Headers["error_cd"]))
+            using (HttpWebResponse wResp = (HttpWebResponse)wReq.GetResponse())
+            using (System.IO.Stream s = wResp.GetResponseStream())
+            using (System.IO.StreamReader sr = new System.IO.StreamReader(s))
             {
-                errCodeHeader = wResp.Headers["error_cd"];
-                WriteInLog("error_cd:" + wResp.Headers["error_cd"]);
-                sOut = sOut.Replace("error:", "error:Response From GSTN : ");
+           
+                sOut = sr.ReadToEnd();
+                if (!string.IsNullOrEmpty(wResp.Headers["Encrypted"]) && wResp.Headers["Encrypted"].Equals("1"))
+                    sOut = this.Decrypt(sOut, this.GstToken, GSTSault);
+                if (!string.IsNullOrEmpty(wResp.Headers["txn"]))
+                    WriteInLog("Txn:" + wResp.Headers["txn"]);
+                if (!string.IsNullOrEmpty(wResp.Headers["error_cd"]))
+                {
+                    errCodeHeader = wResp.Headers["error_cd"];
+                    WriteInLog("error_cd:" + wResp.Headers["error_cd"]);
+                    sOut = sOut.Replace("error:", "error:Response From GSTN : ");
+                }
             }
         }
         catch (Exception ex)
