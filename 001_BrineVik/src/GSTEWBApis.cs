@@ -125,7 +125,8 @@ public class GSTEWBApis
         _Method = "validateuser";
         _UrlParemeters = new NameValueCollection();
         _UrlParemeters.Add("uid", GstUid);
-        _UrlParemeters.Add("password", password);
+        // Callers pass the password URL-encoded (Session["GSTEWBPWD"]); GetRequestUrl encodes it.
+        _UrlParemeters.Add("password", HttpUtility.UrlDecode(password));
         string res = GetResponse();
         return res.Equals("VALIDATED");
     }
@@ -211,7 +212,7 @@ public class GSTEWBApis
         {
             for (int i = 0; i < UrlParemeters.Count; i++)
             {
-                url += "&" + UrlParemeters.GetKey(i) + "=" + UrlParemeters.Get(i);
+                url += "&" + Uri.EscapeDataString(UrlParemeters.GetKey(i) ?? "") + "=" + Uri.EscapeDataString(UrlParemeters.Get(i) ?? "");
             }
         }
         if (File.Exists(HttpContext.Current.Server.MapPath("forprod.txt")))
@@ -313,19 +314,21 @@ public class GSTEWBApis
                 }
             }
 
-            HttpWebResponse _Response = (HttpWebResponse)(_Request.GetResponse());
-            _webHeader = _Response.Headers;
-            Stream strem = _Response.GetResponseStream();
-            StreamReader reader = new StreamReader(strem);
-            sData = reader.ReadToEnd();
-            if (!string.IsNullOrEmpty(_Response.Headers["Encrypted"]) && _Response.Headers["Encrypted"].Equals("1"))
-                sData = Decrypt(sData, GstToken, GSTSault);
-            if (!string.IsNullOrEmpty(_Response.Headers["txn"]))
-                WriteInLog("Txn:" + _Response.Headers["txn"]);
-            if (!string.IsNullOrEmpty(_Response.Headers["error"]))
+            using (HttpWebResponse _Response = (HttpWebResponse)(_Request.GetResponse()))
+            using (Stream strem = _Response.GetResponseStream())
+            using (StreamReader reader = new StreamReader(strem))
             {
-                errCodeHeader = _Response.Headers["error"];
-                WriteInLog("error_cd:" + _Response.Headers["error"]);
+                _webHeader = _Response.Headers;
+                sData = reader.ReadToEnd();
+                if (!string.IsNullOrEmpty(_Response.Headers["Encrypted"]) && _Response.Headers["Encrypted"].Equals("1"))
+                    sData = Decrypt(sData, GstToken, GSTSault);
+                if (!string.IsNullOrEmpty(_Response.Headers["txn"]))
+                    WriteInLog("Txn:" + _Response.Headers["txn"]);
+                if (!string.IsNullOrEmpty(_Response.Headers["error"]))
+                {
+                    errCodeHeader = _Response.Headers["error"];
+                    WriteInLog("error_cd:" + _Response.Headers["error"]);
+                }
             }
         }
         catch (Exception ex)
