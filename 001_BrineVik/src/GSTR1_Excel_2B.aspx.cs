@@ -473,7 +473,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
             period = selected.Rows[j]["period"].ToString();
 
             //soft side
-            selcondition = "invid = " + invid + " and period = " + period+ " and source = 'soft'";
+            if (period.Trim() == "")
+                selcondition = "invid = " + invid + " and source = 'soft'";
+            else
+                selcondition = "invid = " + invid + " and period = " + period+ " and source = 'soft'";
             drow2 = dsMatching.Tables[0].Select(selcondition, "");
             // The serial number counts notes, not sheet rows, so the extra rows of a note with
             // several GSTR-2B entries share one number.
