@@ -200,12 +200,13 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         using (var con = new System.Data.SqlClient.SqlConnection(dcn.entDb.ConnectionStringWithoutCredentials))
         {
             con.Open();
+            var tran = con.BeginTransaction();
 
             // Rows for this code and month of claim are replaced as a whole: all old rows are
             // deleted first, then the posted rows are inserted. An empty data array therefore just
             // clears that month.
             var cmdTxt = "Delete From dbo.tbl_gst_gstr2B_b2b_claimDtls Where codeno=@codeno And monthOfClaim=@moc";
-            var cmd = new System.Data.SqlClient.SqlCommand(cmdTxt, con);
+            var cmd = new System.Data.SqlClient.SqlCommand(cmdTxt, con, tran);
             cmd.Parameters.Add(new SqlParameter("@codeno", codeNo));
             cmd.Parameters.Add(new SqlParameter("@moc", moc));
             cmd.ExecuteNonQuery();
@@ -215,7 +216,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
                 if (con.State == ConnectionState.Closed)
                     con.Open();
 
-                using (var sqlBulk = new SqlBulkCopy(con))
+                using (var sqlBulk = new SqlBulkCopy(con, SqlBulkCopyOptions.Default, tran))
                 {
                     sqlBulk.BulkCopyTimeout = 660;
                     // The posted table must contain every mapped column, or WriteToServer throws.
@@ -237,6 +238,8 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
                     sqlBulk.Close();
                 }
             }
+
+            tran.Commit();
         }
 
         // This runs outside any try, so the response ends here on success. Errors above are not
@@ -884,22 +887,31 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
 
         // Saving replaces all lines for this code, period and point. The following bulk copy
-        // writes the new set.
+        // writes the new set, in the same transaction as the delete.
         var cmdTxt = "DELETE FROM tbl_gst_GSTR2B_layout2Dtls WHERE [CodeNo]=@codeno And [Period]=@period And [Point]=@point";
 
         dcn = new dataConnSQL(16, year);
-        dcn.ExecuteNonQuery(cmdTxt, CommandType.Text, new SqlParameter[] {
-            new SqlParameter("@codeno", codeNo), new SqlParameter("@period", jsonData.Property("period").Value.ToObject<int>()), new SqlParameter("@point", point)
-        });
-
-        using (var sqlBulk = new SqlBulkCopy(dcn.ConStrg))
+        using (var con = new SqlConnection(dcn.ConStrg))
         {
-            // Columns are mapped by name, so any column added to dt must exist in the table.
-            foreach (DataColumn col in dt.Columns)
-                sqlBulk.ColumnMappings.Add(col.ColumnName, col.ColumnName);
+            con.Open();
+            var tran = con.BeginTransaction();
+            var cmd = new SqlCommand(cmdTxt, con, tran);
+            cmd.Parameters.AddRange(new SqlParameter[] {
+                new SqlParameter("@codeno", codeNo), new SqlParameter("@period", jsonData.Property("period").Value.ToObject<int>()), new SqlParameter("@point", point)
+            });
+            cmd.ExecuteNonQuery();
 
-            sqlBulk.DestinationTableName = "tbl_gst_GSTR2B_layout2Dtls";
-            sqlBulk.WriteToServer(dt);
+            using (var sqlBulk = new SqlBulkCopy(con, SqlBulkCopyOptions.Default, tran))
+            {
+                // Columns are mapped by name, so any column added to dt must exist in the table.
+                foreach (DataColumn col in dt.Columns)
+                    sqlBulk.ColumnMappings.Add(col.ColumnName, col.ColumnName);
+
+                sqlBulk.DestinationTableName = "tbl_gst_GSTR2B_layout2Dtls";
+                sqlBulk.WriteToServer(dt);
+            }
+
+            tran.Commit();
         }
 
         // Posted lines with no description and every amount null or 0 are dropped after the
