@@ -367,7 +367,7 @@ public partial class BrineVik_GSTR1_GSTR1_Reconciliation_Summary : System.Web.UI
             dataConnSQL db = new dataConnSQL(DB.ID, year);
 
             db.ExecNonQry("usp_Gst_GSTR2A_Reconciliation_Summary",
-                         "@action~@codeno~@gstnUniqueId~@softUniqueId~@gstnPeriod~@softPeriod",
+                         "@action~@codeno~@period~@supp_type~@copy",
                          "name_list", codeNo, period, "out", "0");
 
             json = "{ \"status\":\"success\" }";
@@ -436,10 +436,11 @@ public partial class BrineVik_GSTR1_GSTR1_Reconciliation_Summary : System.Web.UI
                 {
                     try
                     {
-                        SqlCommand cmdDelete = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2A_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period;", cn, tran);
+                        SqlCommand cmdDelete = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2A_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period AND [type] = @type;", cn, tran);
                         cmdDelete.CommandType = CommandType.Text;
                         cmdDelete.Parameters.Add(new SqlParameter("@codeno", codeNo));
                         cmdDelete.Parameters.Add(new SqlParameter("@period", period));
+                        cmdDelete.Parameters.Add(new SqlParameter("@type", (object)type ?? DBNull.Value));
                         cmdDelete.ExecuteNonQuery();
 
                         foreach (Tuple<string, string, string, string> remark in remarks)
@@ -520,16 +521,16 @@ public partial class BrineVik_GSTR1_GSTR1_Reconciliation_Summary : System.Web.UI
                 if (rowof == "gstn")
                 {
                     if (type == "invoice")
-                        sb.Append("UPDATE [dbo].[tbl_gst_invoiceb2b_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + rowperiod + " AND autoid = " + unique_id + " AND supp_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_invoiceb2b_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + rowperiod + " AND autoid = " + unique_id + " AND supp_type = 'out';");
                     else if (type == "note")
-                        sb.Append("UPDATE [dbo].[tbl_gst_cdnr_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + rowperiod + " AND autoid = " + unique_id + " AND supp_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_cdnr_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + rowperiod + " AND autoid = " + unique_id + " AND supp_type = 'out';");
                 }
                 else if (rowof == "soft")
                 {
                     if (type == "invoice")
-                        sb.Append("UPDATE [dbo].[tbl_gst_invoice_" + rowperiod.ToString().PadLeft(2, '0') + "] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND invid = " + unique_id + " AND supply_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_invoice_" + rowperiod.ToString().PadLeft(2, '0') + "] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND invid = " + unique_id + " AND supply_type = 'out';");
                     else if (type == "note")
-                        sb.Append("UPDATE [dbo].[tbl_gst_InvoiceDCNote] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + rowperiod + " AND noteid = " + unique_id + " AND supply_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_InvoiceDCNote] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + rowperiod + " AND noteid = " + unique_id + " AND supply_type = 'out';");
                 }
                 sb.Append(Environment.NewLine);
                 sb.Append("UPDATE [tempdb].[dbo].[tbl_Gst_GSTR2A_Recon] SET [remark] = @mrk WHERE codeno = @codeno AND [unique_id] = " + unique_id + " AND [source] = @rowof AND [type] = @type;");
