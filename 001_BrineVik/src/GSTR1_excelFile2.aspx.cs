@@ -21,7 +21,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page,IRequiresSes
 {
     /// <summary>
     /// Builds two sheets from ds.Tables[0]: "SEZ_withGST" at index sheetno (rows with ex_tp '01')
-    /// and "SEZ_withoutGST" at index 2 (rows with ex_tp '02'). Both sheets share the same client
+    /// and "SEZ_withoutGST" at index sheetno + 1 (rows with ex_tp '02'). Both sheets share the same client
     /// title and period line. Throws if Session["GstCodeNo"] or the AssYear query value is missing.
     /// </summary>
     private void ShowBtBStateRatewiseSEZ_year(DataSet ds, ref IWorkbook book, int sheetno, string periodfrom, string periodto)
@@ -303,10 +303,9 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page,IRequiresSes
         book.Worksheets[sheetno].Cells[rowno, 7, rowno, COLCNT].Borders[XlBordersIndex.xlEdgeRight].LineStyle = XlLineStyle.xlContinuous;
         book.Worksheets[sheetno].Cells[rowno, 7, rowno, COLCNT].Borders[XlBordersIndex.xlEdgeBottom].LineStyle = XlLineStyle.xlContinuous;
 
-        // sheetno is overwritten with 2 no matter what the caller passed, so the second sheet
-        // lands at index 2. This matches the first sheet's index only when the caller passed 1,
-        // and the result also depends on how the workbook indexes sheets after each Add.
-        sheetno = 2;
+        // The second sheet is added right after the first, so it lands at index sheetno + 1.
+        // The result depends on how the workbook indexes sheets after each Add.
+        sheetno = sheetno + 1;
         book.Worksheets.Add();
         strcell = "A1";
         book.Worksheets[sheetno].Name = "SEZ_withoutGST";
