@@ -379,7 +379,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 cell1 = "T" + row1.ToString();
                 book.Worksheets[sheetno].Cells[cell1].Value = "Note No";
                 book.Worksheets[sheetno].Cells[cell1].HorizontalAlignment = XlHAlign.xlHAlignCenter;
-                cell1 = "Y" + row1.ToString();
+                cell1 = "U" + row1.ToString();
                 book.Worksheets[sheetno].Cells[cell1].Value = "POS";
                 cell1 = "V" + row1.ToString();
                 book.Worksheets[sheetno].Cells[cell1].Value = "Note Date";
