@@ -606,9 +606,8 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                 vtext = "";
                 // The Period column is built from period2B and source_year2B, not from the invoice
                 // date.
-                if (c_period0 != "")
+                if (ki3 > 0)
                 {
-                    int yearc = Convert.ToDateTime(nr3["idt2B"].ToString()).Year;
                     vtext = Return_MonName2A2B_ingrid(Convert.ToInt32(c_period0), Convert.ToInt32(nr3["source_year2B"].ToString()));
                 }
                 print_excelValueMultiplesheet(ref book, stP, vtext, 0, false, sheetno);
