@@ -336,15 +336,17 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
 
 
                         // This value is overwritten from the cess column below before it is used.
-                        // The only effect that remains is that a missing or invalid invoice date
+                        // The only effect that remains is that an invalid, non-blank invoice date
                         // throws here.
-                        dt = Convert.ToDateTime(view[m1]["idt" + m2A_m2B].ToString()).Year;
+                        if (view[m1]["idt" + m2A_m2B].ToString().Trim() != "")
+                            dt = Convert.ToDateTime(view[m1]["idt" + m2A_m2B].ToString()).Year;
 
 
                         dr = "B" + r.ToString();
                         // The month label is built from the row's own period and "source_year",
-                        // not from the requested period. Both must parse as integers.
-                        string month2A = Return_MonName2A2B_ingrid(Convert.ToInt32(rowPeriod), Convert.ToInt32(view[m1]["source_year" + m2A_m2B].ToString()));
+                        // not from the requested period. A blank period gives a blank label;
+                        // otherwise both must parse as integers.
+                        string month2A = rowPeriod.Trim() == "" ? "" : Return_MonName2A2B_ingrid(Convert.ToInt32(rowPeriod), Convert.ToInt32(view[m1]["source_year" + m2A_m2B].ToString()));
 
                         print_excelValueMultiplesheet(ref book, dr, month2A, 0, false, sheetno);
                         dr = "C" + r.ToString();
@@ -572,9 +574,10 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
             WriteLogCheck("isNewFormatPrint : " + isNewFormatPrint.ToString());
             WriteLogCheck("Filter : " + QueryParams["status"].ToString());
             // For statuses 3 and 4, the invoice and note sheets are always written by the
-            // Format222Detail routine, whatever the row count.
+            // Format222Detail routine as a workbook, whatever the row count.
             if (int.Parse(QueryParams["status"]) == 4 || int.Parse(QueryParams["status"]) == 3)
             {
+                isNewFormatPrint = false;
                 print_GSTR_2A2B_Recon_partywise_Format222Detail(ref book2, "invoice", 1, "b2b", ds);
                 LogFilePath2_B = System.IO.Path.Combine(tempPath, "tmp_" + System.Web.HttpContext.Current.Session.SessionID.ToString() + ".xls");
                 if (System.IO.File.Exists(LogFilePath2_B))
@@ -707,10 +710,9 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
             {
                 string xmlPath = Server.MapPath("~/BrineVik");
 
-                // The zip is written to one fixed path under ~/BrineVik and then read back. It is
-                // not named per client or per session, so requests running at the same time share
-                // this file.
-                string zipfilepath = System.IO.Path.Combine(xmlPath, "GSTR_2A" + "_INVOICE.zip");
+                // The zip is written to a path under ~/BrineVik named per session and then read
+                // back.
+                string zipfilepath = System.IO.Path.Combine(xmlPath, "GSTR_2A_" + System.Web.HttpContext.Current.Session.SessionID.ToString() + "_INVOICE.zip");
                 if (System.IO.File.Exists(zipfilepath))
                     System.IO.File.Delete(zipfilepath);
 
