@@ -153,7 +153,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     num = num + 1;
 
-                                    if (cc > 0)
+                                    if (Child != "")
                                         Child = Child + ",";
 
                                     if (dt.Rows[cc]["invType"].ToString() == "B2B")
@@ -340,7 +340,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 if (dt.Rows[cc]["inum"].ToString() != "")
                                 {
 
-                                    if (cc > 0)
+                                    if (Child != "")
                                         Child = Child + ",";
 
                                     Child = Child + "{\"inum\":\"" + dt.Rows[cc]["inum"]
