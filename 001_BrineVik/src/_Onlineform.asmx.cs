@@ -122,7 +122,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     {
                                         DateTime Dt;
                                         HandlerCommon.TryParseDateTime(ds2.Tables[0].Rows[i][dtc].ToString(), out Dt);
-                                        ds2.Tables[0].Rows[i][dtc] = Dt.ToString("dd-MM-yyyy");
+                                        if (Dt != DateTime.MinValue)
+                                            ds2.Tables[0].Rows[i][dtc] = Dt.ToString("dd-MM-yyyy");
                                     }
                                     else if (ColumnName == "val" || ColumnName == "txVal" || ColumnName == "bIGST" || ColumnName == "bCGST" || ColumnName == "bSGST"
                                          || ColumnName == "bCess" || ColumnName == "aIGST" || ColumnName == "aCGST" || ColumnName == "aSGST" || ColumnName == "aCess")
@@ -311,7 +312,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                     {
                                         DateTime Dt;
                                         HandlerCommon.TryParseDateTime(ds2.Tables[0].Rows[i][dtc].ToString(), out Dt);
-                                        ds2.Tables[0].Rows[i][dtc] = Dt.ToString("dd-MM-yyyy");
+                                        if (Dt != DateTime.MinValue)
+                                            ds2.Tables[0].Rows[i][dtc] = Dt.ToString("dd-MM-yyyy");
                                     }
                                     else if (ColumnName == "txVal" || ColumnName == "iamt" || ColumnName == "camt" || ColumnName == "samt" || ColumnName == "csamt")
                                     {
