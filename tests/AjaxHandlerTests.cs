@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The invoice, GSTR, GSTR-7 and forms-report ajax pages on the started site, each on
+    /// <summary>The invoice, GSTR, GSTR-7, online-forms and forms-report ajax pages on the started site, each on
     /// a path that needs no database; the session is the demo client PreLoadPG.aspx sets.</summary>
     public class AjaxHandlerTests : IClassFixture<BrineVikSite>
     {
@@ -62,6 +62,36 @@ namespace Tests
         {
             string body = Body("/BrineVik/OnLineForms_AjaxReport.aspx?FId=8&Blankform=1&pdfflag=1");
             Assert.StartsWith("%PDF", Encoding.ASCII.GetString(Convert.FromBase64String(body)));
+        }
+
+        // Clearing the generated CSV files of the online forms (request 17) clears those of the
+        // session's client, whatever client code the request names.
+        [Fact]
+        public void OnlineForms_ClearCsvFiles_ClearsOnlyTheSessionClients()
+        {
+            string year = Path.Combine(site.SiteDir, "pdata", "BrineVik", "2018");
+            string mine = Path.Combine(year, "10000379"), other = Path.Combine(year, "10000380");
+            Directory.CreateDirectory(mine);
+            Directory.CreateDirectory(other);
+            File.WriteAllText(Path.Combine(mine, "OF_1.csv"), "1");
+            File.WriteAllText(Path.Combine(other, "OF_1.csv"), "1");
+            try
+            {
+                Body("/BrineVik/OnLineForms_AjaxPage.aspx?RequestID=17&FY=2018&codeno=10000380");
+                Assert.False(File.Exists(Path.Combine(mine, "OF_1.csv")));
+                Assert.True(File.Exists(Path.Combine(other, "OF_1.csv")));
+            }
+            finally { Directory.Delete(mine, true); Directory.Delete(other, true); }
+        }
+
+        // A DRC-03 import answers its status; without a database that is "failed" with the reason.
+        [Fact]
+        public void OnlineForms_ImportDrc03_AnswersStatus()
+        {
+            string body = Body("/BrineVik/OnLineForms_AjaxPage1.aspx?RequestID=9&arn=AD270418000001A&caseId=1&caseTypeCd=ADJVP"
+                + "&entityNum=1&jsonsite=1&caseFolderId=1&legalNam=Demo&caseCreationDate=01-04-2018&dateOfFiling=02-04-2018"
+                + "&finYear=2018-19&GstAssyear=2018&period=4&srno=1&itemJson=%7B%7D");
+            Assert.StartsWith("{ \"status\":\"failed\"", body);
         }
     }
 }
