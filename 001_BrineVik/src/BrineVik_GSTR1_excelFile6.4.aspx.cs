@@ -548,16 +548,15 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     flg2B = 1;
                     DataRow dr = dv2[ijjj].Row;
 
-                    // A 2B period that is blank or "0" marks the row as having no 2B side.
-                    // Convert.ToInt32 below still runs when the period is "0", so source_year2B
-                    // must then still be numeric.
+                    // A 2B period that is blank or "0" marks the row as having no 2B side, and
+                    // leaves the period cell blank.
                     if (dr["period2B"].ToString().Trim() == "" || dr["period2B"].ToString().Trim() == "0")
                         flg2B = 0;
                     period2B = dr["period2B"].ToString();
 
                     cellRow = "C" + Convert.ToString(loopRow);
                     valstr = "";
-                    if (period2B != "") valstr = Return_MonName2A2B_ingrid(Convert.ToInt32(period2B), Convert.ToInt32(dr["source_year2B"].ToString()));
+                    if (flg2B > 0) valstr = Return_MonName2A2B_ingrid(Convert.ToInt32(period2B), Convert.ToInt32(dr["source_year2B"].ToString()));
                     print_excelValueMultiplesheet(ref book, cellRow, valstr, 0, false, sheetno);
 
                     cellRow = "D" + Convert.ToString(loopRow);
