@@ -890,7 +890,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     ist2b = 0;
 
                 period2b = dr1["period2B"].ToString();
-                if (period2b != "")
+                if (ist2b > 0)
                     exvals[2] = Return_MonName2A2B_ingrid(Convert.ToInt32(period2b), Convert.ToInt32(dr1["source_year2B"].ToString()));
                 else
                     exvals[2] = "";
