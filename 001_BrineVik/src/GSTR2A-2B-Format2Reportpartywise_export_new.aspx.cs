@@ -222,9 +222,9 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
             if (sendmail)
             {
                 string sPhysicalPath = Server.MapPath("~/BrineVik");
-                // The zip goes to one fixed file name under ~/BrineVik, shared by every client and
-                // session. It is deleted first so an earlier zip is never mailed.
-                string zippath = System.IO.Path.Combine(sPhysicalPath, "GSTR_2A2B_PARTYWISE.zip");
+                // The zip goes to a file name under ~/BrineVik unique to this request, and is
+                // removed once read back.
+                string zippath = System.IO.Path.Combine(sPhysicalPath, "GSTR_2A2B_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(zippath))
                     File.Delete(zippath);
 
@@ -289,6 +289,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                 // The zip is read back from disk, so the attachment holds exactly what was written
                 // to zippath.
                 bytes = System.IO.File.ReadAllBytes(zippath);
+                File.Delete(zippath);
 
                 EvraNia.CoMailer.MailUtil oRpt = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 // Unlike mtitle, the subject adds no "Month : All" when period is 0.
@@ -506,7 +507,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
             if (sendmail)
             {
                 string sPhysicalPath = Server.MapPath("~/BrineVik");
-                string zippath = System.IO.Path.Combine(sPhysicalPath, "GSTR_2A2B_PARTYWISE.zip");
+                string zippath = System.IO.Path.Combine(sPhysicalPath, "GSTR_2A2B_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(zippath))
                     File.Delete(zippath);
 
@@ -566,6 +567,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
              
 
                 bytes = System.IO.File.ReadAllBytes(zippath);
+                File.Delete(zippath);
 
 
                 EvraNia.CoMailer.MailUtil oRpt = new EvraNia.CoMailer.MailUtil(sCodeNo);
