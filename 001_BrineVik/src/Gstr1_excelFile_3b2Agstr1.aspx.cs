@@ -1277,9 +1277,9 @@ public class BrineVik_GSTR1_excelFile_3b2Agstr1 : System.Web.UI.Page, System.Web
                 // E-mail path: the .xls is zipped into a single entry, and the zip is queued as a
                 // mail attachment.
                 string ParsedPath = Server.MapPath("~/BrineVik");
-                string zipFile = System.IO.Path.Combine(ParsedPath, "Gstr3B_SW_Compr_G1.zip");
-                // The zip goes to one fixed file name in the BrineVik folder. Any earlier copy is
-                // deleted first, so the file holds only this run's archive.
+                string zipFile = System.IO.Path.Combine(ParsedPath, "Gstr3B_SW_Compr_G1_" + Guid.NewGuid().ToString("N") + ".zip");
+                // The zip goes to a file name in the BrineVik folder unique to this request, and
+                // is removed once read back.
                 if (System.IO.File.Exists(zipFile))
                     System.IO.File.Delete(zipFile);
                 
@@ -1306,6 +1306,7 @@ public class BrineVik_GSTR1_excelFile_3b2Agstr1 : System.Web.UI.Page, System.Web
                 // The attachment bytes are read back from the file just written, so they match
                 // what is on disk.
                 binaryExcel = System.IO.File.ReadAllBytes(zipFile);
+                System.IO.File.Delete(zipFile);
 
                 {
                     EvraNia.CoMailer.MailUtil mailto = new EvraNia.CoMailer.MailUtil(sCodeNo);
