@@ -494,7 +494,6 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     x = dr[k]["period"].ToString();
                     k = 0;
                     prd2B = dr[k]["period"].ToString();
-                    int mYr = Convert.ToDateTime(dr[k]["idt"].ToString()).Year;
                     loc = "C" + rcnt.ToString();
                     x = Return_MonName2A2B_ingrid(Convert.ToInt32(prd2B), Convert.ToInt32(dr[k]["sourcedb"].ToString()));
                     print_excelValueMultiplesheet(ref book, loc, x, 0, false, sheetno);
@@ -583,7 +582,6 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                         geter1A = 1;
                         x = dr[k]["period"].ToString();
                         prd2A = dr[k]["period"].ToString();
-                        int mYr = Convert.ToDateTime(dr[k]["idt"].ToString()).Year;
                         loc = "p" + rcnt.ToString();
                         x = Return_MonName2A2B_ingrid(Convert.ToInt32(prd2A), Convert.ToInt32(dr[k]["sourcedb"].ToString()));
                         print_excelValueMultiplesheet(ref book, loc, x, 0, false, sheetno);
