@@ -259,10 +259,6 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     isData2B = 1;
                     str2B = rows[cntrper]["period"].ToString();
                     period2Bprint = str2B;
-                    // idt must parse as a date, or Convert.ToDateTime throws and the whole sheet
-                    // fails.
-                    DateTime Dsp2B = System.Convert.ToDateTime(rows[cntrper]["idt"].ToString());
-                    int yr = Dsp2B.Year;
                     cellname = "C" + rw.ToString();
 
                     string period1B2A = "";
@@ -367,8 +363,6 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     isData2A = 1;
                     str2A = rows[cntrper]["period"].ToString();
                     period2Aprint = str2A;
-                    DateTime Dsp = System.Convert.ToDateTime(rows[cntrper]["idt"].ToString());
-                    int yrA = Dsp.Year;
                     cellname = "C" + rw.ToString();
                     periodperchaser2A = "";
 
