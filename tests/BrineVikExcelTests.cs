@@ -96,6 +96,77 @@ namespace Tests
             Assert.Equal("ONE THOUSAND ONE HUNDRED EIGHTY  RUPEE AND FIFTY PAISA", template.RupeeInWords(1180.50m));
         }
 
+        // Duplicate-number download, inward notes: a note that is also in another month shows
+        // its own month in the current-period columns, and a repeated note found in no other
+        // month's table leaves the rest of the sheet to be written.
+        [Fact]
+        public void Gstr2DuplicateNoteShowsItsOwnMonth()
+        {
+            var page = new BrineVik_GSTR1_excelFile2();
+            var ds = new DataSet();
+            for (int t = 0; t < 8; t++) ds.Tables.Add();
+            foreach (var c in new[] { "cgstin", "cname", "nt_num", "nt_dt", "Period", "year", "rsn" })
+            {
+                ds.Tables[4].Columns.Add(c);
+                ds.Tables[6].Columns.Add(c);
+            }
+            foreach (var c in new[] { "cgstin", "cname", "nt_num" }) ds.Tables[5].Columns.Add(c);
+            ds.Tables[4].Rows.Add("27AAACA1234A1Z5", "Acme Traders", "CN-1", "2023-05-10", "5", "2023", "Discount");
+            ds.Tables[4].Rows.Add("27AAACA1234A1Z5", "Acme Traders", "CN-2", "2023-05-12", "5", "2023", "Discount");
+            ds.Tables[6].Rows.Add("27AAACA1234A1Z5", "Acme Traders", "CN-1", "2023-04-20", "4", "2023", "Return");
+            ds.Tables[5].Rows.Add("27AAACA1234A1Z5", "Acme Traders", "CN-2");
+            ds.Tables[5].Rows.Add("27AAACA1234A1Z5", "Acme Traders", "CN-1");
+
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            book.Worksheets.Add();
+            typeof(BrineVik_GSTR1_excelFile2).GetMethod("duplicateInvoiceGSTR2", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(page, new object[] { ds, book, 2, "Acme Traders" });
+
+            NativeExcel.IWorksheet sheet = book.Worksheets[2];
+            int row = Enumerable.Range(1, 20).First(r => Convert.ToString(sheet.Cells[r, 2].Value) == "CN-1");
+            Assert.Equal("May, 2023", Convert.ToString(sheet.Cells[row, 3].Value));
+            Assert.Equal("April, 2023", Convert.ToString(sheet.Cells[row, 7].Value));
+        }
+
+        // GSTR-3B against GSTR-1 comparison download, month block: the GST Total column of the
+        // cumulative rows adds the tax heads only, as on every other row, not the taxable value.
+        [Fact]
+        public void Gstr3BMonthCumulativeGstTotalIsTaxOnly()
+        {
+            var page = new BrineVik_GSTR1_excelFile2();
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(BrineVik_GSTR1_excelFile2).GetField("QueryStrings", flags).SetValue(page,
+                new System.Collections.Specialized.NameValueCollection { { "finyear", "2019" }, { "filopt", "monthly" }, { "suppy_typ", "out" } });
+            var dt = new DataTable();
+            foreach (var c in new[] { "period", "pointnm", "mst_id", "tot_txval", "igst", "cgst", "sgst", "cess" }) dt.Columns.Add(c);
+            dt.Columns["period"].DataType = typeof(int);
+            dt.Rows.Add(4, "GSTR3B", "3B3_1", "1000", "0", "90", "90", "0");
+            dt.Rows.Add(4, "GSTR1", "3B3_1", "900", "0", "81", "81", "0");
+            dt.Rows.Add(4, "GSTR3B", "3B4_C", "500", "0", "45", "45", "0");
+            dt.Rows.Add(4, "GSTR1", "3B4_C", "400", "0", "36", "36", "0");
+            // The running figures start from the year's differences, as the page sets them.
+            foreach (var sec in new[] { "_3", "_4" })
+            {
+                typeof(BrineVik_GSTR1_excelFile2).GetField("diff1Cumm" + sec, flags).SetValue(page, 100m);
+                typeof(BrineVik_GSTR1_excelFile2).GetField("diff3Cumm" + sec, flags).SetValue(page, 9m);
+                typeof(BrineVik_GSTR1_excelFile2).GetField("diff4Cumm" + sec, flags).SetValue(page, 9m);
+            }
+
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            book.Worksheets.Add();
+            object[] args = { book, 1, 1, dt, 4, 7 };
+            typeof(BrineVik_GSTR1_excelFile2).GetMethod("print_Gstr3B_SW_Compr_G1Month", flags).Invoke(page, args);
+
+            NativeExcel.IWorksheet sheet = book.Worksheets[1];
+            var rows = Enumerable.Range(1, (int)args[1]).Where(r => Convert.ToString(sheet.Cells[r, 1].Value) == "Cumulative Difference").ToList();
+            Assert.Equal(2, rows.Count);
+            foreach (int r in rows)
+            {
+                Assert.Equal("100", Convert.ToString(sheet.Cells[r, 2].Value));
+                Assert.Equal("18", Convert.ToString(sheet.Cells[r, 7].Value));
+            }
+        }
+
         // GSTR-3B against GSTR-1 comparison download: a period's block heads the month and lists
         // the outward supplies as filed in GSTR-3B and as per GSTR-1, tax by tax.
         [Fact]
