@@ -957,9 +957,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
             else
             {
                 string rpath = Server.MapPath("~/BrineVik"); ;
-                string GST_zip = System.IO.Path.Combine(rpath, "GSTR_2B_PARTYWISE.zip");
-                // The zip path is fixed under the application folder. Two mail requests running at
-                // the same time share this one file.
+                string GST_zip = System.IO.Path.Combine(rpath, "GSTR_2B_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
+                // The zip path is unique under the application folder, so two mail requests running
+                // at the same time do not share one file.
                 if (File.Exists(GST_zip))
                     File.Delete(GST_zip);
                 var xlstream11 = new MemoryStream();
@@ -992,6 +992,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
                 // The attachment bytes are re-read from the file just written, so the mailed copy
                 // is exactly what is on disk.
                 documentbytesLat = File.ReadAllBytes(GST_zip);
+                File.Delete(GST_zip);
 
                 EvraNia.CoMailer.MailUtil obm = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 obm.Subject = getCompname(sCodeNo) + " : Please find GSTR2B Reconciliation Summary Partywise";
