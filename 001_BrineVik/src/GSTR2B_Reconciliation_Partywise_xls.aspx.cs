@@ -499,10 +499,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
                             if (nrow3 == 0) GSTN_CESS = CDec(drs_detail["csamt"].ToString());
                             fcol[26] = txtYr;
 
-                            // totaltax is fixed by the first GSTR-2B row. Later lines in the same
-                            // group print that same total, not their own tax sum.
+                            // totaltax is fixed by the first GSTR-2B row. Each line in the group
+                            // prints its own tax sum.
                             if (nrow3 == 0) totaltax = GSTN_IGST + GSTN_CGST + GSTN_SGST + GSTN_CESS;
-                            txtYr = totaltax.ToString();
+                            txtYr = (CDec(drs_detail["iamt"].ToString()) + CDec(drs_detail["camt"].ToString()) + CDec(drs_detail["samt"].ToString()) + CDec(drs_detail["csamt"].ToString())).ToString();
                             fcol[22] = txtYr;
 
                             txtYr = getYesNo(drs_detail["cfs"].ToString());
