@@ -751,11 +751,11 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                         strvalue = result2[presfirstrow]["csamt"].ToString();
                         if (presfirstrow == 0) pgst_cess_a = CDec(result2[presfirstrow]["csamt"].ToString());
                         print_excelValueMultiplesheet(ref book, startcell, strvalue, 1, false, sheetno);
-                        // pgst_tax_a is computed from the first portal entry only; later rows
-                        // leave it unchanged.
+                        // pgst_tax_a is computed from the first portal entry only; each row shows
+                        // its own tax.
                         if (presfirstrow == 0) pgst_tax_a = (pgst_igst_a + pgst_cgst_a + pgst_sgst_a + pgst_cess_a);
                         startcell = "x" + cs.ToString();
-                        strvalue = pgst_tax_a.ToString();
+                        strvalue = (CDec(result2[presfirstrow]["iamt"].ToString()) + CDec(result2[presfirstrow]["camt"].ToString()) + CDec(result2[presfirstrow]["samt"].ToString()) + CDec(result2[presfirstrow]["csamt"].ToString())).ToString();
                         print_excelValueMultiplesheet(ref book, startcell, strvalue, 1, false, sheetno);
 
                         startcell = "AC" + cs.ToString();
