@@ -795,12 +795,12 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                         if (lri_rows == 0) clvar_gstrcess = CDec(lo_foundRows1[lri_rows]["csamt"].ToString());
                         print_excelValueMultiplesheet(ref book, colno, localdtable, 1, false, sheetno);
 
-                        // The GSTR-4A tax total is computed once from the first row. Later rows of
-                        // the same block write that same total into Z.
+                        // The GSTR-4A tax total is computed once from the first row. Each row of
+                        // the block writes its own tax into Z.
                         if (lri_rows == 0) ldec_gstrtax = clvar_gstriamt + clvar_gstrcamt + clvar_gstrsamt + clvar_gstrcess;
 
                         colno = "Z" + rowno.ToString();
-                        localdtable = ldec_gstrtax.ToString();
+                        localdtable = (CDec(lo_foundRows1[lri_rows]["iamt"].ToString()) + CDec(lo_foundRows1[lri_rows]["camt"].ToString()) + CDec(lo_foundRows1[lri_rows]["samt"].ToString()) + CDec(lo_foundRows1[lri_rows]["csamt"].ToString())).ToString();
                         print_excelValueMultiplesheet(ref book, colno, localdtable, 1, false, sheetno);
 
                         colno = "AE" + rowno.ToString();
