@@ -693,7 +693,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page {
                             if (n == 0) tottottax2 = totiamt2 + totcamt2 + totsamt2 + totcsamt2;
 
                             cellnam = "V" + firstChangeNo.ToString();
-                            cstr = tottottax2.ToString();
+                            cstr = (CDec(drr[n]["iamt"].ToString()) + CDec(drr[n]["camt"].ToString()) + CDec(drr[n]["samt"].ToString()) + CDec(drr[n]["csamt"].ToString())).ToString();
                             print_excelValueMultiplesheet(ref book, cellnam, cstr, 1, false, sheetno);
 
                             cellnam = "AA" + firstChangeNo.ToString();
