@@ -627,10 +627,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                             if (j == 0) gstnCESS = CDec(dr1["csamt"].ToString());
                             rows[28] = s_nly;
 
-                            // After the first row, TAX keeps the first row's total, so later lines
-                            // show that total in column 24 rather than their own.
+                            // gstnTax keeps the first row's total; each line shows its own tax in
+                            // column 24.
                             if (j == 0) gstnTax = gstnIGST + gstnCGST + gstnSGST + gstnCESS;
-                            s_nly = gstnTax.ToString();
+                            s_nly = (CDec(dr1["iamt"].ToString()) + CDec(dr1["camt"].ToString()) + CDec(dr1["samt"].ToString()) + CDec(dr1["csamt"].ToString())).ToString();
                             rows[24] = s_nly;
 
                             s_nly = getYesNo(dr1["cfs"].ToString());
