@@ -556,10 +556,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             }
             else
             {
-                // The zip is written to a single fixed path under the site root and deleted first.
-                // Two requests at the same time would share that one file.
+                // The zip is written to a path of its own under the site root and deleted after it
+                // is read back, so two requests at the same time do not share one file.
                 string path = Server.MapPath("~/BrineVik");
-                string filenameFull = Path.Combine(path, "GSTR_2B_PARTYWISE.zip");
+                string filenameFull = Path.Combine(path, "GSTR_2B_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(filenameFull)) File.Delete(filenameFull);
                 System.IO.Stream saveStream = new System.IO.MemoryStream();
                 mworkBook.SaveAs(saveStream, XlFileFormat.xlWorkbookNormal);
@@ -591,8 +591,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 byte[] output = ms.GetBuffer();
                 System.IO.File.WriteAllBytes(filenameFull, output);
                 // The attachment is read back from disk, so the mailed bytes match what was
-                // written to the fixed path.
+                // written to that path.
                 AttachFile = System.IO.File.ReadAllBytes(filenameFull);
+                System.IO.File.Delete(filenameFull);
                 EvraNia.CoMailer.MailUtil Mail = new EvraNia.CoMailer.MailUtil((string)sCodeNo);
                 Mail.Subject = getCompname((string)sCodeNo) + " : Please find GSTR2B Reconciliation Summary Partywise";
                 Mail.Header = "Dear Sir/Madam,";
