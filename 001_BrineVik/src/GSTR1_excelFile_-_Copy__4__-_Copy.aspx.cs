@@ -384,8 +384,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             else
             {
                 string paths = Server.MapPath("~/BrineVik");
-                string sfilename = System.IO.Path.Combine(paths, "GSTR_4A_Recordwise.zip");
-                // The zip is written to a fixed path, so any earlier copy is removed first.
+                string sfilename = System.IO.Path.Combine(paths, "GSTR_4A_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
+                // The zip is written to a path of its own, so requests do not share one file.
                 if (File.Exists(sfilename)) File.Delete(sfilename);
 
                 Stream stream = new MemoryStream();
@@ -418,6 +418,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 // The attachment bytes are read back from the file just written, not taken from
                 // the stream.
                 blob = File.ReadAllBytes(sfilename);
+                File.Delete(sfilename);
 
                 EvraNia.CoMailer.MailUtil mailutil = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 mailutil.Subject = getCompname(sCodeNo) + " : Please find GSTR4A Reconciliation Summary Recordwise";
