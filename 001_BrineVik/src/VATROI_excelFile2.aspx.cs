@@ -1086,8 +1086,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 return;
             }
             string sPath = Server.MapPath("~/BrineVik");
-            // Any earlier zip at this fixed path is deleted before it is rewritten.
-            string strDocumentFileName = System.IO.Path.Combine(sPath, "GSTR_4A_Recordwise.zip");
+            // Each request writes its zip to a path of its own.
+            string strDocumentFileName = System.IO.Path.Combine(sPath, "GSTR_4A_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
 
             //chk existance of zip and delete
             if (System.IO.File.Exists(strDocumentFileName)) System.IO.File.Delete(strDocumentFileName);
@@ -1132,6 +1132,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
             //send the zipfile as attachment with mail
             binaryData = System.IO.File.ReadAllBytes(strDocumentFileName);
+            System.IO.File.Delete(strDocumentFileName);
 
             // The attachment uses the bytes read back from the file just written, so it matches
             // what is on disk.
