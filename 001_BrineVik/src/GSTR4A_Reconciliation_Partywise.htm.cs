@@ -224,7 +224,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
             if (mail)
             {
                 string exePath = Server.MapPath("~/BrineVik");
-                string mpath1 = Path.Combine(exePath, "GSTR_4A_PARTYWISE.zip");
+                string mpath1 = Path.Combine(exePath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(mpath1))
                     File.Delete(mpath1);
 
@@ -282,6 +282,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
                 File.WriteAllBytes(mpath1, buffer);
                 // The attachment is the zip as read back from mpath1, the same bytes just written.
                 bf = File.ReadAllBytes(mpath1);
+                File.Delete(mpath1);
 
                 EvraNia.CoMailer.MailUtil MU = new EvraNia.CoMailer.MailUtil(sCodeNo);
 
@@ -512,7 +513,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
             if (mail)
             {
                 string exePath = Server.MapPath("~/BrineVik");
-                string mpath1 = Path.Combine(exePath, "GSTR_4A_PARTYWISE.zip");
+                string mpath1 = Path.Combine(exePath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(mpath1))
                     File.Delete(mpath1);
 
@@ -561,6 +562,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
                 byte[] buffer = ms3.GetBuffer();
                 File.WriteAllBytes(mpath1, buffer);
                 bf = File.ReadAllBytes(mpath1);
+                File.Delete(mpath1);
 
                 EvraNia.CoMailer.MailUtil MU = new EvraNia.CoMailer.MailUtil(sCodeNo);
 
