@@ -286,7 +286,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 // IMPORTANT====SEND MAIL WITH Excel file".
 
                 string sRootPath = Server.MapPath("~/BrineVik");
-                string fcPath = Path.Combine(sRootPath, "GSTR_4A_PARTYWISE.zip");
+                string fcPath = Path.Combine(sRootPath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (System.IO.File.Exists(fcPath))
                 {
                     System.IO.File.Delete(fcPath);
@@ -363,6 +363,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
                 // The attachment is read back from the zip file just written.
                 arrByr = File.ReadAllBytes(fcPath);
+                File.Delete(fcPath);
 
                 EvraNia.CoMailer.MailUtil mu = new EvraNia.CoMailer.MailUtil(sCodeNo);
 
