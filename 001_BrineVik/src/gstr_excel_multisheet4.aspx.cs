@@ -542,10 +542,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 #region Zip Option
 
                 string tempPath = Server.MapPath("~/BrineVik");
-                string combPath = System.IO.Path.Combine(tempPath, "GSTR_4A_PARTYWISE.zip");
+                string combPath = System.IO.Path.Combine(tempPath, "GSTR_4A_PARTYWISE_" + Guid.NewGuid().ToString("N") + ".zip");
 
-                // A zip left at this fixed path by an earlier run is removed before the new one is
-                // written.
+                // Each run writes its zip to a path of its own, removed after it is read back.
                 if (System.IO.File.Exists(combPath))
                     System.IO.File.Delete(combPath);
                 stream = new System.IO.MemoryStream();
@@ -592,6 +591,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 System.IO.File.WriteAllBytes(combPath, b_output);
                 // The bytes attached to the mail are the ones read back from combPath.
                 newfiledata = System.IO.File.ReadAllBytes(combPath);
+                System.IO.File.Delete(combPath);
 
                 #endregion Zip Option
 
