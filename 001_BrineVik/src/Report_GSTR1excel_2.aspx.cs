@@ -231,9 +231,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 Response.End();
             } else {
                 string mpath = Server.MapPath("~/BrineVik");
-                string nfile = Path.Combine(mpath, "HSNsummaryoutword.zip");
-                // The zip has a fixed name under ~/BrineVik. Any earlier file of that name is
-                // removed before the new one is written.
+                string nfile = Path.Combine(mpath, "HSNsummaryoutword_" + Guid.NewGuid().ToString("N") + ".zip");
+                // The zip has a name of its own under ~/BrineVik and is removed after it is read
+                // back.
                 if (File.Exists(nfile)) File.Delete(nfile);
 
                 Stream fs = new MemoryStream();
@@ -268,6 +268,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 // The attachment is the zip read back from disk. It replaces the unzipped workbook
                 // bytes held in dbuffer.
                 dbuffer = File.ReadAllBytes(nfile);
+                File.Delete(nfile);
 
                 EvraNia.CoMailer.MailUtil _mailutil = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 _mailutil.Subject = getCompname(sCodeNo) + " : Please find HSN Summary outward";
@@ -359,7 +360,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 Response.End();
             } else {
                 string mpath = Server.MapPath("~/BrineVik");
-                string nfile = Path.Combine(mpath, "HSNsummaryinword.zip");
+                string nfile = Path.Combine(mpath, "HSNsummaryinword_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(nfile)) File.Delete(nfile);
 
                 Stream fs = new MemoryStream();
@@ -389,6 +390,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 byte[] myarray = rs.GetBuffer();
                 File.WriteAllBytes(nfile, myarray);
                 dbuffer = File.ReadAllBytes(nfile);
+                File.Delete(nfile);
 
                 EvraNia.CoMailer.MailUtil _mailutil = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 _mailutil.Subject = getCompname(sCodeNo) + " : Please find HSN Summary inward";
