@@ -405,10 +405,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             #region Sendmail
 
             #region Report save in Byte and Create ZIP File
-            // Every supplier in the loop reuses this single zip path, and the old file is deleted
-            // first so the new archive is not mixed with the last one.
+            // Each request writes its zip to a path of its own, removed after it is read back.
             string HTMDirectory = Server.MapPath(@"~/BrineVik");
-            string pdffilenameb = System.IO.Path.Combine(HTMDirectory, "GSTR_2B_Recordwise.zip");
+            string pdffilenameb = System.IO.Path.Combine(HTMDirectory, "GSTR_2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
             if (File.Exists(pdffilenameb)) File.Delete(pdffilenameb);
             Stream ostream = new MemoryStream();
             oBook.SaveAs(ostream, NativeExcel.XlFileFormat.xlWorkbookNormal);
@@ -419,6 +418,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             ostream.Position = 0;
             ostream.Read(attachExcel, 0, (int)ostream.Length);
             ostream.Close();
+            if (printxlsxFormat == true) attachExcel = File.ReadAllBytes(xlsxFormatpath);
 
 
 
@@ -434,7 +434,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             ms1.Position = 0;
 
 
-            oStream.PutNextEntry(new ZipEntry("GSTR_2B_Recordwise.xls"));
+            oStream.PutNextEntry(new ZipEntry(printxlsxFormat == true ? "GSTR_2B_Recordwise.xlsx" : "GSTR_2B_Recordwise.xls"));
             //appending the file content into created datafile in ZIP format    
             StreamUtils.Copy(ms1, oStream, buffer);
             oStream.CloseEntry();
@@ -452,6 +452,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             File.WriteAllBytes(pdffilenameb, bytesZIP);
 
             Byte[] attachZIP = File.ReadAllBytes(pdffilenameb);
+            File.Delete(pdffilenameb);
 
 
             #endregion
@@ -688,10 +689,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             else
             {
                 #region Report save in Byte and Create ZIP File
-                // Uses the same fixed zip path as the bulk mail, deleting it and writing it again
-                // for this request.
+                // Writes its zip to a path of its own, as the bulk mail does.
                 string HTMDirectory = Server.MapPath(@"~/BrineVik");
-                string pdffilenameb = System.IO.Path.Combine(HTMDirectory, "GSTR_2B_Recordwise.zip");
+                string pdffilenameb = System.IO.Path.Combine(HTMDirectory, "GSTR_2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(pdffilenameb)) File.Delete(pdffilenameb);
                 Stream ostream = new MemoryStream();
                 oBook.SaveAs(ostream, NativeExcel.XlFileFormat.xlWorkbookNormal);
@@ -729,6 +729,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 File.WriteAllBytes(pdffilenameb, bytesZIP);
 
                 Byte[] attachZIP = File.ReadAllBytes(pdffilenameb);
+                File.Delete(pdffilenameb);
                 #endregion
 
                 EvraNia.CoMailer.MailUtil objmail = new EvraNia.CoMailer.MailUtil(sCodeNo);
@@ -863,7 +864,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             {
                 #region Report save in Byte and Create ZIP File
                 string HTMDirectory = Server.MapPath(@"~/BrineVik");
-                string pdffilenameb = System.IO.Path.Combine(HTMDirectory, "GSTR_2B_Recordwise.zip");
+                string pdffilenameb = System.IO.Path.Combine(HTMDirectory, "GSTR_2B_Recordwise_" + Guid.NewGuid().ToString("N") + ".zip");
                 if (File.Exists(pdffilenameb)) File.Delete(pdffilenameb);
                 Stream ostream = new MemoryStream();
                 oBook.SaveAs(ostream, NativeExcel.XlFileFormat.xlWorkbookNormal);
@@ -900,6 +901,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 File.WriteAllBytes(pdffilenameb, bytesZIP);
 
                 Byte[] attachZIP = File.ReadAllBytes(pdffilenameb);
+                File.Delete(pdffilenameb);
                 #endregion
 
                 EvraNia.CoMailer.MailUtil objmail = new EvraNia.CoMailer.MailUtil(sCodeNo);
