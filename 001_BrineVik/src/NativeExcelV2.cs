@@ -25,7 +25,7 @@ public class NativeExcelV2
     }
     private void getNativeExcel2()
     {
-        string downloadUrl = @"http://setup.vendor.example/NativeExcel2.zip";
+        string downloadUrl = @"https://setup.vendor.example/NativeExcel2.zip";
         string _zipPath = HttpContext.Current.Server.MapPath("~/NativeExcel2.zip");
         string _dllFileName = "NativeExcel2.d__";
         WebClient client = new WebClient();
