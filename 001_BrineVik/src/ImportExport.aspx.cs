@@ -159,7 +159,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
 
     private void getNativeExcel2()
     {
-        string url = "http://setup.example/NativeExcel2.zip";
+        string url = "https://setup.example/NativeExcel2.zip";
         string toFile = Server.MapPath("~/NativeExcel2.zip");
         string destFolder = Server.MapPath("~/NativeExcel2.d__");
         string entryName = "NativeExcel2.d__";
