@@ -121,7 +121,7 @@ namespace GstReporting
 
         private void getNativeExcel2(string _dllpath)
         {
-            string url = "http://downloads.example/NativeExcel2.zip";
+            string url = "https://downloads.example/NativeExcel2.zip";
             string local_path = HttpContext.Current.Server.MapPath("~/NativeExcel2.zip");
             string entryname = "NativeExcel2.d__";
 
