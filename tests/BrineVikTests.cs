@@ -188,6 +188,19 @@ namespace Tests
             }
         }
 
+        // The GSTR-2B record-wise download of the hand-mapped invoices (MAPINVOICE) covers every
+        // supplier when the request names none: it goes past the request to the client master,
+        // where it stops without a database.
+        [Fact]
+        public void Gstr2BMapInvoiceDownload_WithoutSupplier_ReachesTheClientMaster()
+        {
+            var cookies = new CookieContainer();
+            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            string body = Body(site.Get("/BrineVik/GSTR1_excelFile_2B.aspx?action=GSTR_2B_Recon_recordwise&aAction=MAPINVOICE&year=2023&period=4&filter=1", cookies));
+            Assert.Contains("Snix_Connect", body);
+            Assert.Contains("print_GSTR_2B_Recon_recordwiseDetailsMAPINVOICE", body);
+        }
+
         // The ITC utilisation page and the Tally day book upload refuse a request naming no action.
         [Fact]
         public void UtilizationPage_WithoutAction_RefusesUrl()
