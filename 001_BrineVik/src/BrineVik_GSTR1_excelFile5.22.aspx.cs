@@ -663,6 +663,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                     // The match description from the GSTR-2B side decides the status text and
                     // whether field mismatches are flagged.
                     swmatchlevel_Desc = myr1["matchlevel_descGSTN"].ToString();
+                    swmatchlevel = myr1["remark"].ToString();
 
                     cel = "c" + rcnt.ToString();
                     wc = cnamepartymaster;
