@@ -386,11 +386,12 @@ public class BrineVik_GSTR1_GSTR2A_Reconciliation_Summary : System.Web.UI.Page
                 {
                     try
                     {
-                        SqlCommand cmd = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2A_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period;", connection, transaction);
-                        if (ReportId == "2B") cmd = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2B_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period;", connection, transaction);
+                        SqlCommand cmd = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2A_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period AND [type] = @type;", connection, transaction);
+                        if (ReportId == "2B") cmd = new SqlCommand("DELETE FROM [dbo].[tbl_gst_GSTR2B_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period AND [type] = @type;", connection, transaction);
                         cmd.CommandType = CommandType.Text;
                         cmd.Parameters.Add(new SqlParameter("@codeno", codeNo));
                         cmd.Parameters.Add(new SqlParameter("@period", period));
+                        cmd.Parameters.Add(new SqlParameter("@type", type));
                         cmd.ExecuteNonQuery();
 
                         foreach (SqlCommand insertCmd in commands)
@@ -714,7 +715,7 @@ public class BrineVik_GSTR1_GSTR2A_Reconciliation_Summary : System.Web.UI.Page
             dsResult.DataSetName = "Resultset";
             dsResult.Tables[0].TableName = "GSTR2A";
             dsResult.Tables[1].TableName = "Summary";
-            if (dsResult.Tables.Count > 4) dsResult.Tables[5].TableName = "Paging";
+            if (dsResult.Tables.Count > 5) dsResult.Tables[5].TableName = "Paging";
 
             JsonSerializerSettings jset = new JsonSerializerSettings();
             jset.Formatting = Newtonsoft.Json.Formatting.None;
