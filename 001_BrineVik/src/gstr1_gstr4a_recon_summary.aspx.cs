@@ -398,10 +398,10 @@ public class BrineVik_GSTR1_GSTR4A_Reconciliation_Summary : System.Web.UI.Page, 
                 try
                 {
                     var sqlStmt = "DELETE FROM [dbo].[tbl_gst_GSTR4A_Reconciliation_Remark] " +
-                        "WHERE [codeno] = @codeno AND [period] = @period;";
+                        "WHERE [codeno] = @codeno AND [period] = @period AND [type] = @type;";
 
                     using (var sqlCmd = new SqlCommand(sqlStmt, myConnection, myTrans) { CommandType = CommandType.Text,
-                        Parameters = { new SqlParameter("@codeno", codeNo), new SqlParameter("@period", period) }})
+                        Parameters = { new SqlParameter("@codeno", codeNo), new SqlParameter("@period", period), new SqlParameter("@type", invType) }})
                         sqlCmd.ExecuteNonQuery();
                     
                     using (var insCmd = new SqlCommand(sbNonQry.ToString(), myConnection, myTrans)
