@@ -206,11 +206,12 @@ namespace GstWebApp.Handler
                     conn.Open();
                     using (SqlTransaction transaction = conn.BeginTransaction()) {
                         try {
-                            SqlCommand comm = new SqlCommand("DELETE FROM [dbo].[tbl_Gst_GSTR1A_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period;", conn, transaction) {
+                            SqlCommand comm = new SqlCommand("DELETE FROM [dbo].[tbl_Gst_GSTR1A_Reconciliation_Remark] WHERE [codeno] = @codeno AND [period] = @period AND [type] = @type;", conn, transaction) {
                                 CommandType = System.Data.CommandType.Text,
                                 Parameters  = {
                                     new SqlParameter("@codeno", codeNo),
-                                    new SqlParameter("@period", period)
+                                    new SqlParameter("@period", period),
+                                    new SqlParameter("@type", type)
                                 }
                             };
                             comm.ExecuteNonQuery();
