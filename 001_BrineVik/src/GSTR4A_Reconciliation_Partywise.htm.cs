@@ -110,9 +110,10 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
             else
                 isNewFormatPrint = true;
             // Filter 4 ("Not in Records") uses the Format222 printers with fixed sheet indices 1
-            // and 2. It always builds a workbook, whatever isNewFormatPrint says.
+            // and 2. It always builds a workbook, so the workbook output is chosen.
             if (int.Parse(queryParams["filter"]) == 4)
             {
+                isNewFormatPrint = false;
                 if (b2b_nature.Trim().ToLower() == "b2b" || b2b_nature.Trim().ToLower() == "cdn")
                     print_GSTR_4A_Recon_partywise_Format222Detailratewise(ref objWorkbook, "invoice", 1, "b2b", oDs);
                 else
