@@ -201,6 +201,42 @@ namespace Tests
             Assert.Contains("print_GSTR_2B_Recon_recordwiseDetailsMAPINVOICE", body);
         }
 
+        static string Post(BrineVikSite site, string path, string json, CookieContainer cookies)
+        {
+            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + path);
+            req.Method = "POST";
+            req.CookieContainer = cookies;
+            req.ContentType = "text/plain";
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(json);
+            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+            try { return Body((HttpWebResponse)req.GetResponse()); }
+            catch (WebException ex) when (ex.Response != null) { return Body((HttpWebResponse)ex.Response); }
+        }
+
+        // Saving remarks on the GSTR-2A/2B comparison page tells the client when the database
+        // did not take them (here: no database answers).
+        [Fact]
+        public void Gstr2A2BPage_RemarkSaveNotStored_AnswersFailed()
+        {
+            var cookies = new CookieContainer();
+            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            string body = Post(site, "/BrineVik/GSTR1_GSTR2A_2B.aspx", "{\"dispatch\":\"remarksave\",\"year\":2023,\"items\":[" +
+                "{\"Id\":1,\"Period\":4,\"SourceDB\":2023,\"RowOf\":\"soft\",\"Nature\":\"B2B\",\"Remark\":\"checked\"}]}", cookies);
+            Assert.Equal("failed", (string)Newtonsoft.Json.Linq.JObject.Parse(body)["status"]);
+        }
+
+        // Matching an IMPG entry by hand answers JSON the client can read, also when the database
+        // refuses the match.
+        [Fact]
+        public void Gstr2BImpgPage_MapMatchedRefused_AnswersFailedJson()
+        {
+            var cookies = new CookieContainer();
+            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            string body = Post(site, "/BrineVik/GSTR1_GSTR2BImpgReconSmry.aspx?action=mapmatched",
+                "{\"year\":2023,\"GSTNUId\":1,\"GSTNPeriod\":4,\"SOFTUId\":2,\"SOFTPeriod\":4}", cookies);
+            Assert.Equal("failed", (string)Newtonsoft.Json.Linq.JObject.Parse(body)["status"]);
+        }
+
         // The ITC utilisation page and the Tally day book upload refuse a request naming no action.
         [Fact]
         public void UtilizationPage_WithoutAction_RefusesUrl()
