@@ -86,7 +86,8 @@ public class Gst_DocRequest : System.Web.UI.Page, System.Web.SessionState.IRequi
 
                     Response.Write("OK");
                 }
-                Response.Write("NA");
+                else
+                    Response.Write("NA");
                 Response.End();
             }
         
@@ -94,7 +95,8 @@ public class Gst_DocRequest : System.Web.UI.Page, System.Web.SessionState.IRequi
             {
 
                 string strVal = Request.Form[0];
-                System.IO.File.WriteAllText(Server.MapPath("json.txt"), strVal);
+                Directory.CreateDirectory(Server.MapPath("~/App_Data"));
+                System.IO.File.WriteAllText(Path.Combine(Server.MapPath("~/App_Data"), Code + "_json.txt"), strVal);
                 if (IsValidJson(strVal))
                 {
                     string Strjsonfilename = q["JsonFileName"];
