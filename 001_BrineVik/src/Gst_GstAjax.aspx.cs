@@ -591,8 +591,8 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         {
             _Gstprint.setsort = isort;
             _Gstprint.setrpttype = 7;
-            // periodid is converted as a number. For example, "04" gives 4.
-            _Gstprint.setperidflag =(int) Convert.ToInt16(periodid);
+            // periodid is converted as a number. For example, "04" gives 4; an empty one gives 0.
+            _Gstprint.setperidflag =(int) Convert.ToInt16(periodid == "" ? "0" : periodid);
             sReturnval = _Gstprint.print_ReturnFiledStatus(Server.MapPath(".\\WordReport") + "\\" + "clt.rtf", ds, AssYear, strdatebet);
 
         }
@@ -662,7 +662,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 
             _Gstprint.setsort = isort;
             _Gstprint.setrpttype = 8;
-            _Gstprint.setperidflag =(int) Convert.ToInt16(periodid);
+            _Gstprint.setperidflag =(int) Convert.ToInt16(periodid == "" ? "0" : periodid);
             sReturnval = _Gstprint.print_ReptunPending(Server.MapPath(".\\WordReport") + "\\" + "clt.rtf", ds, AssYear, strdatebet);
 
         }
@@ -759,7 +759,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         {
             _Gstprint.setsort = isort;
             _Gstprint.setrpttype = 9;
-            _Gstprint.setperidflag =(int) Convert.ToInt16(periodid);
+            _Gstprint.setperidflag =(int) Convert.ToInt16(periodid == "" ? "0" : periodid);
             sReturnval = _Gstprint.print_ReptunStatus(Server.MapPath(".\\WordReport") + "\\" + "clt.rtf", ds, AssYear, strdatebet);
 
         }
