@@ -160,7 +160,7 @@ namespace GstHandler.Controller.EWay
                     System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{2}[0-9]{6}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     System.Text.RegularExpressions.Regex r1 = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{1}[0-9]{4}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     System.Text.RegularExpressions.Regex r2 = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{2}[0-9]{4}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-                    System.Text.RegularExpressions.Regex r3 = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{3}[0-9]{3}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    System.Text.RegularExpressions.Regex r3 = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{3}[0-9]{4}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     System.Text.RegularExpressions.Regex r4 = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{2}[0-9]{3}[a-zA-Z]{1}[0-9]{4}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                     System.Text.RegularExpressions.Regex r5 = new System.Text.RegularExpressions.Regex("^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{3}[0-9]{4}$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
