@@ -423,7 +423,7 @@ namespace GstHandler.Controller.EInvoice
                 bool flag1 = new Regex(@"^[a-zA-Z]{2}[0-9]{6}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
                 bool flag2 = new Regex(@"^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{1}[0-9]{4}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
                 bool flag3 = new Regex(@"^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{2}[0-9]{4}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
-                bool flag4 = new Regex(@"^[a-zA-Z]{3}[0-9]{3}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
+                bool flag4 = new Regex(@"^[a-zA-Z]{3}[0-9]{4}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
                 bool flag5 = new Regex(@"^[a-zA-Z]{2}[0-9]{3}[a-zA-Z]{1}[0-9]{4}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
                 bool flag6 = new Regex(@"^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{3}[0-9]{4}$", RegexOptions.IgnoreCase).IsMatch(o.VehNo);
                 bool flag7 = (o.VehNo.StartsWith("DF") || o.VehNo.StartsWith("TR") || o.VehNo.StartsWith("BP") || o.VehNo.StartsWith("NP")) && (o.VehNo.Length == 8);
