@@ -349,7 +349,7 @@ namespace GstReporting.GSTREWBImport
                   Regex regVeh1 = new Regex(@"^[a-zA-Z]{2}[0-9]{6}$", RegexOptions.IgnoreCase),
                               regVeh2 = new Regex(@"^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{1}[0-9]{4}$", RegexOptions.IgnoreCase),
                               regVeh3 = new Regex(@"^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{2}[0-9]{4}$", RegexOptions.IgnoreCase),
-                              regVeh4 = new Regex(@"^[a-zA-Z]{3}[0-9]{3}$", RegexOptions.IgnoreCase),
+                              regVeh4 = new Regex(@"^[a-zA-Z]{3}[0-9]{4}$", RegexOptions.IgnoreCase),
                               regVeh5 = new Regex(@"^[a-zA-Z]{2}[0-9]{3}[a-zA-Z]{1}[0-9]{4}$", RegexOptions.IgnoreCase),
                               regVeh6 = new Regex(@"^[a-zA-Z]{2}[0-9]{2}[a-zA-Z]{3}[0-9]{4}$", RegexOptions.IgnoreCase);
                   bool regVehhasMatchh = regVeh1.IsMatch(dr["vehicleNo"].ToString()),
