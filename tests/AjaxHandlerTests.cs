@@ -93,5 +93,22 @@ namespace Tests
                 + "&finYear=2018-19&GstAssyear=2018&period=4&srno=1&itemJson=%7B%7D");
             Assert.StartsWith("{ \"status\":\"failed\"", body);
         }
+
+        // The document request page marks the client's answers done and says "OK" only.
+        [Fact]
+        public void DocRequest_SetResponseDone_AnswersOk()
+        {
+            Assert.Equal("OK", Body("/BrineVik/Gst_DocRequestLogin.aspx?ReqType=SetResponseDone&currentResFile=1"));
+        }
+
+        // The mail page's action 36 answers the name of the work file it clears, and nothing
+        // else runs after it (the mail settings save needs the database).
+        [Fact]
+        public void MailAjax_Action36_AnswersWorkFileName()
+        {
+            string body = Body("/BrineVik/AjaxSendmailgst.aspx?Action=36");
+            File.Delete(Path.Combine(site.SiteDir, "BrineVik", body.Substring(0, body.IndexOf(".txt") + 4)));
+            Assert.StartsWith("WGst_", body);
+        }
     }
 }
