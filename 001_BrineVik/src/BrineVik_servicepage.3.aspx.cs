@@ -124,7 +124,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
         finYear = Convert.ToInt32(requestParams["finyear"]);
         quater = Convert.ToInt32(requestParams["period"]);
 
-        if (requestParams["codeno"] != null)
+        if (requestParams["codeno"] != null && Session["GstCodeNo"] == null)
             codeno = requestParams["codeno"];
         else
             codeno = Session["GstCodeNo"].ToString();
@@ -190,7 +190,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
         finYear = Convert.ToInt32(requestParams["finyear"]);
         quater = Convert.ToInt32(requestParams["period"]);
 
-        if (requestParams["codeno"] != null)
+        if (requestParams["codeno"] != null && Session["GstCodeNo"] == null)
             codeno = requestParams["codeno"];
         else
             codeno = Session["GstCodeNo"].ToString();
@@ -337,7 +337,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
             finYear = Convert.ToInt32(requestParams["finyear"]);
             period = Convert.ToInt32(requestParams["period"]);
 
-            if (requestParams["codeno"] != null)
+            if (requestParams["codeno"] != null && Session["GstCodeNo"] == null)
                 codeno = requestParams["codeno"];
             else
                 codeno = Session["GstCodeNo"].ToString();
@@ -384,7 +384,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
             finYear = Convert.ToInt32(requestParams["finyear"]);
             period = Convert.ToInt32(requestParams["period"]);
 
-            if (requestParams["codeno"] != null)
+            if (requestParams["codeno"] != null && Session["GstCodeNo"] == null)
                 codeno = requestParams["codeno"];
             else
                 codeno = Session["GstCodeNo"].ToString();
