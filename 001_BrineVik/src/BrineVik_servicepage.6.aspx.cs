@@ -107,7 +107,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
         {
             finYear = Convert.ToInt32(requestParams["finyear"]);
             period = Convert.ToInt32(requestParams["period"]);
-            if (requestParams["codeno"] != null)
+            if (requestParams["codeno"] != null && Session["GstCodeNo"] == null)
                 codeno = requestParams["codeno"];
             else
                 codeno = Session["GstCodeNo"].ToString();
