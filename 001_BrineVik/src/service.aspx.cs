@@ -57,7 +57,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
                 exlDownNm = "Gstr3B_Full_Year.xls";
 
                 rtPath = Server.MapPath("~/BrineVik/Format/" + exlName);
-                exlPath = Server.MapPath("~/BrineVik/excelFiles/" + exlDownNm);
+                exlPath = Server.MapPath("~/BrineVik/excelFiles/" + Guid.NewGuid().ToString("N") + "_" + exlDownNm);
                 if (File.Exists(exlPath))
                 {
                     File.SetAttributes(exlPath, FileAttributes.Normal);
@@ -152,6 +152,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
                     Session["Co_Mail"] = csctxtmailutil;
                     csctxtmailutil.Redirect("~/BrineVik/Gstr3breports.htm", "~/BrineVik/Gstr3breports.htm", -1, "");
                 }
+                File.Delete(exlPath);
 
             
         }
