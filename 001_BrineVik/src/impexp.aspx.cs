@@ -340,8 +340,8 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                         clsxl.chkmerge = ischeckmerge;
                         dtResp = clsxl.importPaytmdataCSV(allLines);
                     }
-                    else if (f1[0].ToString().ToLower().Trim().Replace("\"", "") != "Seller Gstin".ToLower() && f1[1].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Number".ToLower() && f1[2].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Date".ToLower() && f1[3].ToString().ToLower().Trim().Replace("\"", "") != "Transaction Type".ToLower() &&
-                        f1[9].ToString().ToLower().Trim().Replace("\"", "") != "Quantity".ToLower() && f1[10].ToString().ToLower().Trim().Replace("\"", "") != "Item Description".ToLower() && f1[12].ToString().ToLower().Trim().Replace("\"", "") != "Hsn/sac".ToLower())
+                    else if (f1[0].ToString().ToLower().Trim().Replace("\"", "") != "Seller Gstin".ToLower() || f1[1].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Number".ToLower() || f1[2].ToString().ToLower().Trim().Replace("\"", "") != "Invoice Date".ToLower() || f1[3].ToString().ToLower().Trim().Replace("\"", "") != "Transaction Type".ToLower() ||
+                        f1[9].ToString().ToLower().Trim().Replace("\"", "") != "Quantity".ToLower() || f1[10].ToString().ToLower().Trim().Replace("\"", "") != "Item Description".ToLower() || f1[12].ToString().ToLower().Trim().Replace("\"", "") != "Hsn/sac".ToLower())
                     {
                         json = "{ \"status\":\"failed\", \"data\":\"Please choose correct file for import !\"}";
                         WriteToEnd(json);
@@ -682,9 +682,8 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                 clsxl.isAmazonEcom_Multi = false;
                 if ((lkk > 1) && (l1 >= 15))
                 {
-                    // As above, the file is rejected only when all three headers differ from the
-                    // template.
-                    if (f1[0].ToString().ToLower().Trim().Replace("\"", "") != "RS Name".ToLower() && f1[1].ToString().ToLower().Trim().Replace("\"", "") != "Transactions".ToLower() && f1[2].ToString().ToLower().Trim().Replace("\"", "") != "GSTR Format".ToLower())
+                    // The file is rejected unless all three headers match the template.
+                    if (f1[0].ToString().ToLower().Trim().Replace("\"", "") != "RS Name".ToLower() || f1[1].ToString().ToLower().Trim().Replace("\"", "") != "Transactions".ToLower() || f1[2].ToString().ToLower().Trim().Replace("\"", "") != "GSTR Format".ToLower())
                     {
                         json = "{ \"status\":\"failed\", \"data\":\"Please choose correct file in template1 for import !\"}";
                         WriteToEnd(json);
