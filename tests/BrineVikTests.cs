@@ -136,6 +136,14 @@ namespace Tests
             }
         }
 
+        // The CMP-08 page answers LOGOUT to a caller that is not signed in, whatever client code
+        // the request names.
+        [Fact]
+        public void Cmp08Page_NotSignedIn_AnswersLogout()
+        {
+            Assert.Equal("LOGOUT", Body(site.Get("/BrineVik/GSTR4_cmp_ajax.aspx?rqby=chrome&codeno=10000379&AssYear=2018&Period=4&RqType=GETDATA")));
+        }
+
         // The attachment page's import button saves the chosen file beside the site and keeps its
         // name in the session, which the page then gives back (flag=1).
         [Fact]
