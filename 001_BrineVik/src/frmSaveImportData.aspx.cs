@@ -36,7 +36,9 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            if (Request.Params["codeno"] != null) CodeNo = Request.Params["codeno"];
+            Response.Clear();
+            Response.Write("Invalid use of url.");
+            Response.End();
         }
         if (Request.QueryString["typ"] != null)
         {
