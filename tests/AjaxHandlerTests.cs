@@ -110,5 +110,39 @@ namespace Tests
             File.Delete(Path.Combine(site.SiteDir, "BrineVik", body.Substring(0, body.IndexOf(".txt") + 4)));
             Assert.StartsWith("WGst_", body);
         }
+
+        // The cash ledger report answers a failure (here: no database) as JSON the page can read.
+        [Fact]
+        public void LedgerReport_Failure_AnswersReadableJson()
+        {
+            var answer = Newtonsoft.Json.Linq.JObject.Parse(Body("/BrineVik/Ledger_ajax_handler.aspx?action=ledgerrep"));
+            Assert.Equal("error", (string)answer["status"]);
+            Assert.StartsWith("Snix_Connect", (string)answer["data"]);
+        }
+
+        // A GSTR-1 JSON file whose data cannot be stored (no database here) is answered as not
+        // imported.
+        [Fact]
+        public void Gstr1CompareJsonImport_NotStored_AnswersInvalid()
+        {
+            string boundary = "b" + Guid.NewGuid().ToString("N");
+            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + "/BrineVik/GSTR1_ajax_gstr1compare.aspx?jsonimport=1&codeno=10000380&year=2024&period=04&FORMNO=1");
+            req.Method = "POST";
+            req.ContentType = "multipart/form-data; boundary=" + boundary;
+            byte[] data = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"file1\"; filename=\"b2b.json\"\r\nContent-Type: application/json\r\n\r\n{\"b2b\":[]}\r\n--" + boundary + "--\r\n");
+            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+            try
+            {
+                using (var r = (HttpWebResponse)req.GetResponse())
+                using (var s = new StreamReader(r.GetResponseStream()))
+                    Assert.StartsWith("{ \"status\":\"invalid\", \"data\":\"Snix_Connect", s.ReadToEnd());
+            }
+            finally
+            {
+                string dir = Path.Combine(site.SiteDir, "BrineVik", "JsonFiles", "10000380");
+                if (Directory.Exists(dir)) Directory.Delete(dir, true);
+                File.Delete(Path.Combine(site.SiteDir, "BrineVik", "responserr.txt"));   // the page's own error log
+            }
+        }
     }
 }
