@@ -46,6 +46,8 @@ http {
     root $site;
     # the first page offered is the login
     location = / { rewrite ^ /BrineVik/GstLogin.aspx last; }
+    # App_Data is not served, as under IIS (the pages keep their logs and posted data there)
+    location ~* ^/app_data/ { return 404; }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param PATH_INFO "";
