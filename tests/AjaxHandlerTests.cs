@@ -11,12 +11,12 @@ namespace Tests
     public class AjaxHandlerTests : IClassFixture<BrineVikSite>
     {
         readonly BrineVikSite site;
-        readonly CookieContainer session = new CookieContainer();
+        readonly CookieContainer session;
 
         public AjaxHandlerTests(BrineVikSite site)
         {
             this.site = site;
-            site.Get("/BrineVik/PreLoadPG.aspx", session).Dispose();
+            session = site.DemoSession();
         }
 
         string Body(string path)
@@ -125,17 +125,10 @@ namespace Tests
         [Fact]
         public void Gstr1CompareJsonImport_NotStored_AnswersInvalid()
         {
-            string boundary = "b" + Guid.NewGuid().ToString("N");
-            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + "/BrineVik/GSTR1_ajax_gstr1compare.aspx?jsonimport=1&codeno=10000380&year=2024&period=04&FORMNO=1");
-            req.Method = "POST";
-            req.ContentType = "multipart/form-data; boundary=" + boundary;
-            byte[] data = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"file1\"; filename=\"b2b.json\"\r\nContent-Type: application/json\r\n\r\n{\"b2b\":[]}\r\n--" + boundary + "--\r\n");
-            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
             try
             {
-                using (var r = (HttpWebResponse)req.GetResponse())
-                using (var s = new StreamReader(r.GetResponseStream()))
-                    Assert.StartsWith("{ \"status\":\"invalid\", \"data\":\"Snix_Connect", s.ReadToEnd());
+                Assert.StartsWith("{ \"status\":\"invalid\", \"data\":\"Snix_Connect", BrineVikSite.Body(site.PostForm(
+                    "/BrineVik/GSTR1_ajax_gstr1compare.aspx?jsonimport=1&codeno=10000380&year=2024&period=04&FORMNO=1", null, new[] { "file1", "b2b.json", "{\"b2b\":[]}" })));
             }
             finally
             {

@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using Xunit;
+using static Tests.BrineVikSite;
 
 namespace Tests
 {
@@ -53,12 +55,61 @@ namespace Tests
         /// <summary>GET of a path of the site, redirects not followed; with cookies, in their session.</summary>
         public HttpWebResponse Get(string path, CookieContainer cookies = null)
         {
+            return Send("GET", path, null, null, cookies);
+        }
+
+        /// <summary>POST of data as contentType to a path of the site, as Get answers.</summary>
+        public HttpWebResponse Post(string path, string contentType, byte[] data, CookieContainer cookies = null)
+        {
+            return Send("POST", path, contentType, data, cookies);
+        }
+
+        HttpWebResponse Send(string method, string path, string contentType, byte[] data, CookieContainer cookies)
+        {
             var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + Port + path);
+            req.Method = method;
             req.AllowAutoRedirect = false;
             req.Timeout = 120000;
             req.CookieContainer = cookies;
+            if (data != null)
+            {
+                req.ContentType = contentType;
+                using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
+            }
             try { return (HttpWebResponse)req.GetResponse(); }
             catch (WebException ex) when (ex.Response != null) { return (HttpWebResponse)ex.Response; }
+        }
+
+        /// <summary>POST of a multipart form: each part { name, value } a field, { name, file name,
+        /// content } a file, a value or content text or bytes.</summary>
+        public HttpWebResponse PostForm(string path, CookieContainer cookies, params object[][] parts)
+        {
+            string boundary = "b" + Guid.NewGuid().ToString("N");
+            var body = new MemoryStream();
+            Action<object> write = v => { byte[] b = v as byte[] ?? Encoding.UTF8.GetBytes((string)v); body.Write(b, 0, b.Length); };
+            foreach (object[] part in parts)
+            {
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + part[0] + "\""
+                    + (part.Length > 2 ? "; filename=\"" + part[1] + "\"\r\nContent-Type: application/octet-stream" : "") + "\r\n\r\n");
+                write(part[part.Length - 1]);
+                write("\r\n");
+            }
+            write("--" + boundary + "--\r\n");
+            return Post(path, "multipart/form-data; boundary=" + boundary, body.ToArray(), cookies);
+        }
+
+        /// <summary>The session of the demo client that PreLoadPG.aspx sets.</summary>
+        public CookieContainer DemoSession()
+        {
+            var cookies = new CookieContainer();
+            Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            return cookies;
+        }
+
+        /// <summary>The text of a response, which it closes.</summary>
+        public static string Body(HttpWebResponse r)
+        {
+            using (r) using (var s = new StreamReader(r.GetResponseStream())) return s.ReadToEnd();
         }
 
         public void Dispose() { Run("stop"); }
@@ -69,11 +120,6 @@ namespace Tests
     {
         readonly BrineVikSite site;
         public BrineVikTests(BrineVikSite site) { this.site = site; }
-
-        static string Body(HttpWebResponse r)
-        {
-            using (r) using (var s = new StreamReader(r.GetResponseStream())) return s.ReadToEnd();
-        }
 
         [Fact]
         public void PreLoadPage_SetsDemoClientAndSendsToSetupUtility()
@@ -92,24 +138,13 @@ namespace Tests
         public void Root_ShowsGstLoginFormWithCaptcha()
         {
             string referer = null;
-            var portal = new HttpListener();
-            portal.Prefixes.Add("http://127.0.0.1:8099/");
-            portal.Start();
-            var seen = new System.Collections.Generic.List<string>();
-            new System.Threading.Thread(() =>
+            using (var portal = new LocalWebApp("http://127.0.0.1:8099/", r =>
             {
-                while (portal.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = portal.GetContext(); } catch { return; }
-                    lock (seen) seen.Add(ctx.Request.Url.AbsolutePath);
-                    if (ctx.Request.Url.AbsolutePath == "/services/captcha") referer = ctx.Request.Headers["Referer"];
-                    byte[] b = System.Text.Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == "/services/captcha" ? "GIF89a-captcha" : "<html></html>");
-                    ctx.Response.OutputStream.Write(b, 0, b.Length);
-                    ctx.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-            try
+                if (r.Url.AbsolutePath != "/services/captcha")
+                    return "<html></html>";
+                referer = r.Headers["Referer"];
+                return "GIF89a-captcha";
+            }))
             {
                 var cookies = new CookieContainer();
                 string html = Body(site.Get("/", cookies));
@@ -117,11 +152,10 @@ namespace Tests
                 Assert.Contains("id=\"txtCaptcha\"", html);
                 Assert.Matches("id=\"imgCaptcha\"[^>]*src=\"GstLogin.aspx\\?Img=0[.,]\\d+", html);
                 Assert.DoesNotContain("id=\"diverr\"", html);
-                lock (seen) Assert.Contains("/services/login", seen);
+                Assert.Contains("GET /services/login", portal.Seen.ToString());
                 Assert.Equal("GIF89a-captcha", Body(site.Get("/BrineVik/GstLogin.aspx?Img=0.5", cookies)));
                 Assert.Equal("http://127.0.0.1:8099/services/login", referer);
             }
-            finally { portal.Close(); }
         }
 
         // The GST ajax page refuses a caller that is not signed in with its own 401, which reaches
@@ -152,23 +186,16 @@ namespace Tests
             var cookies = new CookieContainer();
             string html = Body(site.Get("/BrineVik/frmRepATT.aspx", cookies));
             string name = "att-" + Guid.NewGuid().ToString("N") + ".txt";
-            string boundary = "b" + Guid.NewGuid().ToString("N");
-            var body = new System.Text.StringBuilder();
+            var parts = new System.Collections.Generic.List<object[]>();
             foreach (string field in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
             {
                 var m = System.Text.RegularExpressions.Regex.Match(html, "id=\"" + field + "\" value=\"([^\"]*)\"");
                 if (m.Success)
-                    body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field + "\"\r\n\r\n" + m.Groups[1].Value + "\r\n");
+                    parts.Add(new object[] { field, m.Groups[1].Value });
             }
-            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"BtnImport\"\r\n\r\nImport\r\n");
-            body.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"FileUpload1\"; filename=\"" + name + "\"\r\nContent-Type: text/plain\r\n\r\nattached\r\n--" + boundary + "--\r\n");
-            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + "/BrineVik/frmRepATT.aspx");
-            req.Method = "POST";
-            req.CookieContainer = cookies;
-            req.ContentType = "multipart/form-data; boundary=" + boundary;
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(body.ToString());
-            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
-            Assert.Contains("window.close()", Body((HttpWebResponse)req.GetResponse()));
+            parts.Add(new object[] { "BtnImport", "Import" });
+            parts.Add(new object[] { "FileUpload1", name, "attached" });
+            Assert.Contains("window.close()", Body(site.PostForm("/BrineVik/frmRepATT.aspx", cookies, parts.ToArray())));
             Assert.Equal(name, Body(site.Get("/BrineVik/frmRepATT.aspx?flag=1", cookies)));
             string saved = Path.Combine(site.SiteDir, "BrineVik", "Attfile", name);
             Assert.Equal("attached", File.ReadAllText(saved));
@@ -202,23 +229,10 @@ namespace Tests
         [Fact]
         public void Gstr2BMapInvoiceDownload_WithoutSupplier_ReachesTheClientMaster()
         {
-            var cookies = new CookieContainer();
-            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            var cookies = site.DemoSession();
             string body = Body(site.Get("/BrineVik/GSTR1_excelFile_2B.aspx?action=GSTR_2B_Recon_recordwise&aAction=MAPINVOICE&year=2023&period=4&filter=1", cookies));
             Assert.Contains("Snix_Connect", body);
             Assert.Contains("print_GSTR_2B_Recon_recordwiseDetailsMAPINVOICE", body);
-        }
-
-        static string Post(BrineVikSite site, string path, string json, CookieContainer cookies)
-        {
-            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + path);
-            req.Method = "POST";
-            req.CookieContainer = cookies;
-            req.ContentType = "text/plain";
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(json);
-            using (Stream s = req.GetRequestStream()) s.Write(data, 0, data.Length);
-            try { return Body((HttpWebResponse)req.GetResponse()); }
-            catch (WebException ex) when (ex.Response != null) { return Body((HttpWebResponse)ex.Response); }
         }
 
         // Saving remarks on the GSTR-2A/2B comparison page tells the client when the database
@@ -226,10 +240,9 @@ namespace Tests
         [Fact]
         public void Gstr2A2BPage_RemarkSaveNotStored_AnswersFailed()
         {
-            var cookies = new CookieContainer();
-            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
-            string body = Post(site, "/BrineVik/GSTR1_GSTR2A_2B.aspx", "{\"dispatch\":\"remarksave\",\"year\":2023,\"items\":[" +
-                "{\"Id\":1,\"Period\":4,\"SourceDB\":2023,\"RowOf\":\"soft\",\"Nature\":\"B2B\",\"Remark\":\"checked\"}]}", cookies);
+            var cookies = site.DemoSession();
+            string body = Body(site.Post("/BrineVik/GSTR1_GSTR2A_2B.aspx", "text/plain", Encoding.UTF8.GetBytes("{\"dispatch\":\"remarksave\",\"year\":2023,\"items\":[" +
+                "{\"Id\":1,\"Period\":4,\"SourceDB\":2023,\"RowOf\":\"soft\",\"Nature\":\"B2B\",\"Remark\":\"checked\"}]}"), cookies));
             Assert.Equal("failed", (string)Newtonsoft.Json.Linq.JObject.Parse(body)["status"]);
         }
 
@@ -238,10 +251,9 @@ namespace Tests
         [Fact]
         public void Gstr2BImpgPage_MapMatchedRefused_AnswersFailedJson()
         {
-            var cookies = new CookieContainer();
-            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
-            string body = Post(site, "/BrineVik/GSTR1_GSTR2BImpgReconSmry.aspx?action=mapmatched",
-                "{\"year\":2023,\"GSTNUId\":1,\"GSTNPeriod\":4,\"SOFTUId\":2,\"SOFTPeriod\":4}", cookies);
+            var cookies = site.DemoSession();
+            string body = Body(site.Post("/BrineVik/GSTR1_GSTR2BImpgReconSmry.aspx?action=mapmatched", "text/plain",
+                Encoding.UTF8.GetBytes("{\"year\":2023,\"GSTNUId\":1,\"GSTNPeriod\":4,\"SOFTUId\":2,\"SOFTPeriod\":4}"), cookies));
             Assert.Equal("failed", (string)Newtonsoft.Json.Linq.JObject.Parse(body)["status"]);
         }
 

@@ -20,17 +20,25 @@ namespace Tests
         public readonly StringBuilder Seen = new StringBuilder();
         public readonly string Url;
 
-        public LocalWebApp(Func<HttpListenerRequest, string> answer)
+        public LocalWebApp(Func<HttpListenerRequest, string> answer) : this(FreeUrl(), answer) { }
+
+        /// <summary>The stand-in at url, such as the fixed address the site's settings name.</summary>
+        public LocalWebApp(string url, Func<HttpListenerRequest, string> answer)
         {
             this.answer = answer;
+            Url = url;
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        private static string FreeUrl()
+        {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            Url = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            return "http://127.0.0.1:" + port + "/";
         }
 
         private void Serve()

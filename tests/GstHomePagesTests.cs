@@ -48,9 +48,7 @@ namespace Tests
         [Fact]
         public void Gstr9Handler_FilingForm_ReturnsToGstr9Screen()
         {
-            var cookies = new CookieContainer();
-            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
-            using (var r = site.Get("/BrineVik/Gstr9/Gstr9.ashx?exeType=18&Form=9&year=2024", cookies))
+            using (var r = site.Get("/BrineVik/Gstr9/Gstr9.ashx?exeType=18&Form=9&year=2024", site.DemoSession()))
             {
                 Assert.Equal(HttpStatusCode.Found, r.StatusCode);
                 Assert.EndsWith("/master/OfficeAssistance/ReturnFilingForm.aspx?ExitForm=~/BrineVik/Gstr9/formGstr9.htm", r.Headers["Location"]);

@@ -1,8 +1,4 @@
 using System;
-using System.IO;
-using System.Net;
-using System.Text;
-using System.Threading;
 using Handler;
 using Xunit;
 
@@ -21,34 +17,13 @@ namespace Tests
         public void CashLedger_AsksThePaymentHostAndPassesItsAnswerOn()
         {
             const string ledger = "{\"status\":1,\"data\":{\"fr_dt\":\"01/04/2019\",\"to_dt\":\"30/04/2019\",\"tr\":[{\"igst\":{\"tx\":100}}]}}";
-            var seen = new StringBuilder();
-            var portal = new HttpListener();
-            portal.Prefixes.Add("http://127.0.0.1:8099/");
-            portal.Start();
-            new Thread(() =>
+            using (var portal = new LocalWebApp("http://127.0.0.1:8099/", r => r.Url.AbsolutePath == "/payment/auth/api/cashdetls" ? ledger : "<html></html>"))
             {
-                while (portal.IsListening)
-                {
-                    HttpListenerContext ctx;
-                    try { ctx = portal.GetContext(); } catch { return; }
-                    lock (seen) seen.AppendLine(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery);
-                    byte[] b = Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath == "/payment/auth/api/cashdetls" ? ledger : "<html></html>");
-                    ctx.Response.OutputStream.Write(b, 0, b.Length);
-                    ctx.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-            try
-            {
-                using (var r = site.Get("/BrineVik/OnlineActivity_servicepage.aspx?action=get_gstnServCashledgerdata&fromdate=01/04/2019&todate=30/04/2019&islogout=true"))
-                using (var s = new StreamReader(r.GetResponseStream()))
-                    Assert.Equal("{\"status\":\"success\",\"data\":" + ledger + "}", s.ReadToEnd());
-                lock (seen)
-                {
-                    Assert.Contains("GET /payment/auth/api/cashdetls?fdate=01/04/2019&tdate=30/04/2019", seen.ToString());
-                    Assert.Contains("GET /services/logout", seen.ToString());
-                }
+                Assert.Equal("{\"status\":\"success\",\"data\":" + ledger + "}",
+                    BrineVikSite.Body(site.Get("/BrineVik/OnlineActivity_servicepage.aspx?action=get_gstnServCashledgerdata&fromdate=01/04/2019&todate=30/04/2019&islogout=true")));
+                Assert.Contains("GET /payment/auth/api/cashdetls?fdate=01/04/2019&tdate=30/04/2019", portal.Seen.ToString());
+                Assert.Contains("GET /services/logout", portal.Seen.ToString());
             }
-            finally { portal.Close(); }
         }
     }
 

@@ -1,8 +1,7 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Text;
 using Xunit;
+using static Tests.BrineVikSite;
 
 namespace Tests
 {
@@ -12,11 +11,6 @@ namespace Tests
     {
         readonly BrineVikSite site;
         public SiteProgramsTests(BrineVikSite site) { this.site = site; }
-
-        static string Body(HttpWebResponse r)
-        {
-            using (r) using (var s = new StreamReader(r.GetResponseStream())) return s.ReadToEnd();
-        }
 
         // The filing page hands out the signer program (009) in base 64, as it is built.
         [Fact]
@@ -41,25 +35,10 @@ namespace Tests
             var upload = new MemoryStream();
             book.SaveAs(upload, NativeExcel.XlFileFormat.xlOpenXMLWorkbook);
 
-            string boundary = "b" + Guid.NewGuid().ToString("N");
-            var head = new StringBuilder();
-            foreach (string[] f in new[] { new[] { "FormId", "11" }, new[] { "TemplateType", "Govt" }, new[] { "SheetNo", "Table 5" },
-                new[] { "RowStart", "2" }, new[] { "RowEnd", "4" }, new[] { "SrNo", "1" }, new[] { "Id", "1" }, new[] { "PId", "4" },
-                new[] { "PTyp", "1" }, new[] { "SoftIdMap", "1" }, new[] { "ExcelColMap", "A" }, new[] { "year", "2018" }, new[] { "CodeNo", "10000379" } })
-                head.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f[0] + "\"\r\n\r\n" + f[1] + "\r\n");
-            head.Append("--" + boundary + "\r\nContent-Disposition: form-data; name=\"file\"; filename=\"govt-template.xlsx\"\r\nContent-Type: application/octet-stream\r\n\r\n");
-            var req = (HttpWebRequest)WebRequest.Create("http://127.0.0.1:" + site.Port + "/BrineVik/OnLineForms_AjaxAllFormsGrid.aspx?RequestID=4");
-            req.Method = "POST";
-            req.ContentType = "multipart/form-data; boundary=" + boundary;
-            using (Stream s = req.GetRequestStream())
-            {
-                byte[] b = Encoding.UTF8.GetBytes(head.ToString());
-                s.Write(b, 0, b.Length);
-                upload.WriteTo(s);
-                b = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
-                s.Write(b, 0, b.Length);
-            }
-            Assert.Equal("{ \"status\":\"failed\", \"data\":\"There is no row at position 2.\"}", Body((HttpWebResponse)req.GetResponse()));
+            Assert.Equal("{ \"status\":\"failed\", \"data\":\"There is no row at position 2.\"}", Body(site.PostForm("/BrineVik/OnLineForms_AjaxAllFormsGrid.aspx?RequestID=4", null,
+                new[] { "FormId", "11" }, new[] { "TemplateType", "Govt" }, new[] { "SheetNo", "Table 5" }, new[] { "RowStart", "2" }, new[] { "RowEnd", "4" },
+                new[] { "SrNo", "1" }, new[] { "Id", "1" }, new[] { "PId", "4" }, new[] { "PTyp", "1" }, new[] { "SoftIdMap", "1" }, new[] { "ExcelColMap", "A" },
+                new[] { "year", "2018" }, new[] { "CodeNo", "10000379" }, new object[] { "file", "govt-template.xlsx", upload.ToArray() })));
             File.Delete(Path.Combine(site.SiteDir, "BrineVik", "excelFiles", "govt-template.xlsx"));
             File.Delete(Path.Combine(site.SiteDir, "BrineVik", "logg.txt"));   // the page's own log
         }

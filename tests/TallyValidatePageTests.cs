@@ -11,9 +11,7 @@ namespace Tests
 
         static string Get(BrineVikSite site, string query)
         {
-            var cookies = new CookieContainer();
-            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
-            using (var r = site.Get("/BrineVik/TallyImport_invoice_ValidateTallyImport.aspx?" + query, cookies))
+            using (var r = site.Get("/BrineVik/TallyImport_invoice_ValidateTallyImport.aspx?" + query, site.DemoSession()))
             using (var s = new StreamReader(r.GetResponseStream()))
             {
                 Assert.Equal(HttpStatusCode.OK, r.StatusCode);

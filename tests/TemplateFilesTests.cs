@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using Xunit;
+using static Tests.BrineVikSite;
 
 namespace Tests
 {
@@ -9,11 +10,6 @@ namespace Tests
     {
         readonly BrineVikSite site;
         public TemplateFilesTests(BrineVikSite site) { this.site = site; }
-
-        static string Body(HttpWebResponse r)
-        {
-            using (r) using (var s = new StreamReader(r.GetResponseStream())) return s.ReadToEnd();
-        }
 
         // The blank-form print answers the form's RTF from Format/ (no database, no session), and
         // with pdfflag=1 the same form as a PDF in base 64.
@@ -37,8 +33,7 @@ namespace Tests
         [Fact]
         public void Gstr3Summary_ReadsSummaryFileUpToTheDatabase()
         {
-            var cookies = new CookieContainer();
-            site.Get("/BrineVik/PreLoadPG.aspx", cookies).Dispose();
+            var cookies = site.DemoSession();
             using (var r = site.Get("/BrineVik/GSTR3_GSTR3Ajax.aspx?dispatch=getGSTR3&period=4&year=2024", cookies))
             {
                 Assert.Equal(HttpStatusCode.OK, r.StatusCode);
