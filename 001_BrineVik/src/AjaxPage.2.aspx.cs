@@ -739,8 +739,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 string uploadRoot = Request.Files.Count > 0 ? Server.MapPath("~/pdata/BrineVik") : "";
                 string uploadFolder = Request.Files.Count > 0 ? Server.MapPath("~/pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + Session["GstCodeNo"].ToString()) : "";
                 string uploadName = Request.Files.Count > 0 ? "OF_" + Session["GstCodeNo"].ToString() + "_" + requestParams["FY"].ToString() + "_" + requestParams["FId"].ToString() + "_" + requestParams["SNo"].ToString() + "_" + requestParams["Id"].ToString() + requestParams["ext"].ToString() : "";
-                string[] blockedExt = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".config", ".cshtml", ".vbhtml", ".master", ".shtml", ".shtm", ".stm", ".cer", ".cdx", ".rem", ".soap", ".xamlx", ".php" };
-                if (Request.Files.Count > 0 && uploadName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !blockedExt.Contains(Path.GetExtension(uploadName.TrimEnd('.', ' ')).ToLowerInvariant()) && IsWithinFolder(uploadRoot, uploadFolder))
+                if (Request.Files.Count > 0 && uploadName.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && !GstComFun.IsServerScript(uploadName) && IsWithinFolder(uploadRoot, uploadFolder))
                 {
                     if (!Directory.Exists(Server.MapPath("~/pdata")))
                         Directory.CreateDirectory(Server.MapPath("~/pdata"));

@@ -1273,7 +1273,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
     private static bool IsScriptFile(string name)
     {
         string ext = Path.GetExtension(name.TrimEnd('.', ' ')).ToLowerInvariant();
-        return Array.IndexOf(new[] { ".aspx", ".asp", ".ashx", ".asmx", ".asax", ".axd", ".ascx", ".master", ".cshtml", ".vbhtml", ".config", ".svc", ".cer", ".soap", ".rem", ".exe", ".dll", ".bat", ".cmd", ".ps1", ".php", ".htm", ".html", ".shtml", ".stm", ".js", ".svg", ".xml", ".xsl" }, ext) >= 0;
+        return GstComFun.IsServerScript(name) || Array.IndexOf(new[] { ".exe", ".dll", ".bat", ".cmd", ".ps1", ".htm", ".html", ".js", ".svg", ".xml", ".xsl" }, ext) >= 0;
     }
 
     private void Ew_validUptoList()

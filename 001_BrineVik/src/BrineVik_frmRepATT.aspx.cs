@@ -37,8 +37,7 @@ public partial class BrineVik_frmRepATT : System.Web.UI.Page
             path = Path.Combine(path, "Attfile");
             if (!Directory.Exists(path)) Directory.CreateDirectory(path);
             string flnam = FileUpload1.FileName.Trim();
-            string ext = Path.GetExtension(flnam.TrimEnd('.', ' ')).ToLowerInvariant();
-            if (Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".master", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".xamlx", ".rem", ".soap", ".cer", ".shtml", ".shtm", ".stm", ".php" }, ext) >= 0) return;
+            if (GstComFun.IsServerScript(flnam)) return;
             path = Path.Combine(path, flnam);
             FileUpload1.SaveAs(path);
             Session.Add("attfilepath", FileUpload1.PostedFile.FileName);

@@ -305,9 +305,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             int.TryParse(nvc["autoId"], out autoid);
             string fldName = nvc["field_Name"];
             FileInfo fi = new FileInfo(Request.Files[0].FileName);
-            string _ext = fi.Extension.Trim().TrimEnd('.').ToLowerInvariant();
-            string[] _blockedExt = { ".aspx", ".asp", ".asax", ".ascx", ".ashx", ".asmx", ".axd", ".cshtml", ".vbhtml", ".config", ".svc", ".soap", ".rem", ".cer", ".shtml", ".shtm", ".stm", ".master", ".xamlx", ".xoml", ".php" };
-            if (Array.IndexOf(_blockedExt, _ext) >= 0)
+            if (GstComFun.IsServerScript(fi.Name))
                 throw new ArgumentException("Invalid file type.");
 
             string _path = Server.MapPath("~/pdata/BrineVik/" + _fyear.ToString() + "/" + codeno + "");

@@ -47,6 +47,15 @@ public class GstComFun
         return Util.GetGstStateList();
     }
 
+    /// <summary>Whether the web server runs a file of this name when it is requested (an upload
+    /// of such a type is refused).</summary>
+    public static bool IsServerScript(String FileName)
+    {
+        string ext = Path.GetExtension(FileName.TrimEnd('.', ' ')).ToLowerInvariant();
+        return Array.IndexOf(new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".config", ".cshtml", ".vbhtml",
+            ".master", ".shtml", ".shtm", ".stm", ".cer", ".cdx", ".rem", ".soap", ".xamlx", ".xoml", ".php" }, ext) >= 0;
+    }
+
     public static String SimplifyExceptionMessage(String Message)
     {
         // Removing \r and \n first already strips both newline forms, so the last Replace has
