@@ -559,11 +559,11 @@ public partial class BrineVik_GSTR1_excelFile_2B : Page, IRequiresSessionState
                             cellLocation = "n" + row;
                             cellValue = "";
                             print_excelValueMultiplesheet(ref book, cellLocation, cellValue, 0, false, sheetno);
-                            cellLocation = "o" + row;
-                            // The match-level text goes into column O (RC), not P. Its value is
+                            cellLocation = "p" + row;
+                            // The match-level text goes into column P (Remark/Matching Criteria). Its value is
                             // empty unless both sides were found.
                             cellValue = matchLevelText;
-                            print_excelValueMultiplesheet(ref book, cellLocation, cellValue, 1, false, sheetno);
+                            print_excelValueMultiplesheet(ref book, cellLocation, cellValue, 0, false, sheetno);
                             book.Worksheets[sheetno].Cells[cellLocation].Font.Color = Color.Red;
                         }
 
