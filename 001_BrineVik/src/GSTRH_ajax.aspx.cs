@@ -95,7 +95,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
                     break;
                 case "LOADOLD":
                     dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@Period~@autoId~@FromYear", new object[] { 102, sCodeNo, Period, q["AutoId"], q["FromYear"]});
-                    if (dcn.LastError != "")
+                    if (dcn.LastError == "")
                         SendResponse("SUCCESS");
                     else
                         SendResponse("ERROR~" + dcn.LastError);
@@ -103,7 +103,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
 
                 case "DELETEOLD":
                     dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@Period~@autoIds", new object[] { 103, sCodeNo, Period, q["AutoIds"] });
-                        if (dcn.LastError != "")
+                        if (dcn.LastError == "")
                             SendResponse("Deleted Successfully");
                         else
                             SendResponse("ERROR~" + dcn.LastError);
@@ -132,7 +132,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
                     string oldperiod = q["oldperiod"];
                     string amdYear = q["amdYear"];
                     dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@quarter~@period~@FromYear~@omon", new object[] { 105, sCodeNo, oldperiod, currperiod, amdYear, omon });
-                    if (dcn.LastError != "")
+                    if (dcn.LastError == "")
                         SendResponse("SUCCESS");
                     else
                         SendResponse("ERROR~" + dcn.LastError);
@@ -151,7 +151,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
                     string dtt1 = ds1.GetXml();
                     dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@Period~@xmlDt", new object[] { 104, sCodeNo, Period, dtt1 });
                     
-                    if (dcn.LastError != "")
+                    if (dcn.LastError == "")
                         SendResponse("SUCCESS");
                     else
                         SendResponse("ERROR~" + dcn.LastError);
@@ -179,7 +179,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
                     {
                         foreach (DataColumn dc in dsdata.Tables[1].Columns)
                         {
-                            if ("~revisedturnover~cgstrevamount~sgstrevamount~".Contains(("~" + dc.ColumnName + "~")))
+                            if ("~revisedturnover~cgstrevamount~sgstrevamount~".Contains(("~" + dc.ColumnName.ToLower() + "~")))
                             {
                                 if (dr[dc.ColumnName] == "") dr[dc.ColumnName] = "0";
                             }
@@ -187,7 +187,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
                     }
                     string dddd = dsdata.GetXml();
                     dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@Period~@xmlDt", new object[] { 101, sCodeNo, Period, dddd });
-                    if (dcn.LastError != "")
+                    if (dcn.LastError == "")
                         SendResponse("SUCCESS");
                     else
                         SendResponse("ERROR~" + dcn.LastError);
@@ -299,7 +299,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
         {
             filName = "Consolidated GSTR-4.xls";
             destinationPath = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + filName);
-            ExcelFilePath = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/excelFiles/" + filName);
+            ExcelFilePath = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/excelFiles/" + Guid.NewGuid().ToString("N") + "_" + filName);
 
             if (System.IO.File.Exists(ExcelFilePath))
             {
@@ -329,6 +329,7 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
             }
             objExcelLib.FillTableInExcel(ExcelFilePath, dsDt.Tables[0], "Offset Summary", 6, 2);
             bytes = File.ReadAllBytes(ExcelFilePath);
+            File.Delete(ExcelFilePath);
             string base64edString = Convert.ToBase64String(bytes);
             sRes = base64edString;
         }
