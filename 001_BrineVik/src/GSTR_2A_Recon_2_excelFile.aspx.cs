@@ -387,8 +387,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                     }
                 }
-                // For filter 3 no row is written at all, although the header row was set up with
-                // 19 columns.
+                // For filter 3 only the 19 record-side columns are written, in the else branch
+                // below.
                 if (Int32.Parse(QueryParams["filter"]) != 3)
                 {
                     // Every difference is GSTN minus records. For example GSTN IGST 118 against
@@ -447,6 +447,11 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     col[1] = tx2;
 
                     //PRINT ON FILE
+                    write_csvfile(col, mpath);
+                }
+                else
+                {
+                    col[1] = GetStatusF(prev_matchstatus, changeval, u);
                     write_csvfile(col, mpath);
                 }
             }
