@@ -97,11 +97,15 @@ namespace GSTWEB
                 DataSet Ds = JsonConvert.DeserializeObject<DataSet>(strJSONData);
                 Database db = new Function().GetDatabaseConnection(99, 0);
                 dataConnSQLGST dConnSql = new dataConnSQLGST();
+                using (DbConnection conn = db.CreateConnection())
+                {
+                conn.Open();
+                DbTransaction tran = conn.BeginTransaction();
 
                 DbCommand delCmd = db.GetSqlStringCommand("delete from tbl_gst_PMT09_Details where srno=@srno and codeno=@codeno");
                 db.AddInParameter(delCmd, "@srno", System.Data.DbType.Int16, srno);
                 db.AddInParameter(delCmd, "@codeno", System.Data.DbType.String, ccode);
-                dConnSql.ExecuteNonQuery(99, 0, delCmd);
+                db.ExecuteNonQuery(delCmd, tran);
 
                 for (int i = 0; i < Ds.Tables.Count; i++)
                 {
@@ -178,11 +182,13 @@ namespace GSTWEB
 
                         strIns = strInsCol + strInsVal;
                         insCmd.CommandText = strIns;
-                        dConnSql.ExecuteNonQuery(99, 0, insCmd);
+                        db.ExecuteNonQuery(insCmd, tran);
 
 
                     }
 
+                }
+                tran.Commit();
                 }
 
                 strRetResponce = "{ \"status\":\"success\", \"data\":\"done\" }";
