@@ -631,7 +631,11 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
                         var monthsOrder = new int[] { 4, 5, 6, 7, 8, 9, 10, 11, 12, 1, 2, 3 };
                         if (formTyp != null && formTyp.Equals("4"))
                             if (inv_sol_typ != "1")
+                            {
                                 monthsOrder = new int[] { 21, 22, 23, 24 };
+                                if (_ActionType == "DCNOTEINV" || _ActionType == "SIIELINV")
+                                    period = 21 + ((period + 8) % 12) / 3;
+                            }
 
                         var prd = period;
                         for (int year_ = (year - 1); year_ <= (year); year_++)
