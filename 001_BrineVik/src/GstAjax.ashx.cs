@@ -242,9 +242,11 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 
             if (Request.Files[0].FileName.Substring(Request.Files[0].FileName.Length - 4, 4).ToUpper() == "XLSX")
             {
-                FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read);
-                IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);                
-                result = excelReader.AsDataSet();
+                using (FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read))
+                using (IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream))
+                {
+                    result = excelReader.AsDataSet();
+                }
             }
             else
             {
