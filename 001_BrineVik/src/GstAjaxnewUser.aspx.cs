@@ -301,6 +301,13 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         //Filepath
         string filepath = "../../PData/BrineVik/" + fYear + "/" + codeno + "/form9C/" + templateNm + "_" + templateid;
         string extension = Path.GetExtension(file.FileName);
+        if (IsServerScriptExtension(extension))
+        {
+            Response.Clear();
+            Response.Write("{\"status\":\"failed\" }");
+            Response.End();
+            return;
+        }
         string fileName = checkListName + "_" + QuestionId + extension;
         string fullFileName = Path.Combine(filepath, fileName);
         file.SaveAs(Server.MapPath(fullFileName));
@@ -383,6 +390,14 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         string root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
         return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+    }
+
+    private static bool IsServerScriptExtension(string extension)
+    {
+        string ext = (extension ?? "").TrimEnd(' ', '.').ToLowerInvariant();
+        if (ext.Contains(":")) return true;
+        string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cshtml", ".vbhtml", ".svc", ".config", ".master", ".soap", ".rem", ".cer", ".shtml", ".shtm", ".stm", ".php", ".exe", ".dll", ".bat", ".cmd", ".cs", ".vb" };
+        return Array.IndexOf(blocked, ext) >= 0;
     }
 
     private void ReLoadMissingPoint()
