@@ -360,6 +360,8 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
             if (DsGstOnline.Tables["onlineact"].Rows.Count > 0 && DsGstOnline.Tables["onlineact"].Rows[0]["showpassword"].ToString() == "1" && Session["SwRights"] != null && Session["SwRights"].ToString().Length >= 39)
                 DsGstOnline.Tables["onlineact"].Rows[0]["showpassword"] = Session["SwRights"].ToString().Substring(38, 1);
             Session["FormType"] = "3";
+            if (DsGstOnline.Tables[0].Rows.Count > 0)
+            {
             string strCTD = DsGstOnline.Tables[0].Rows[0]["GSTINVDType"].ToString();
             EvraNia.GSTINDetails clgstindetails = new EvraNia.GSTINDetails();
             string gstinJson = clgstindetails.CheckGSTINDBOnlineData(DsGstOnline.Tables[0].Rows[0]["GSTIN"].ToString());
@@ -390,6 +392,7 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
                 Session["FormType"] = "7";
             else if (DsGstOnline.Tables[0].Rows[0]["RegOpt"].ToString() == "TCS")
                 Session["FormType"] = "8";
+            }
 
             if (!string.IsNullOrEmpty(_nC["ftally"]) && _nC["ftally"] == "1")
             {
@@ -583,13 +586,14 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
                     if (Convert.ToInt32(dsPinfoFnwise.Tables[DtTbnames[i]].Rows[j]["statu"].ToString()) != 1)
                         continue;
                 }
-                else if (tbname == "bankdetails" && dr["NotIncludeInEnrollment"].ToString().ToLower() == "true")
+                else if (tbname == "bankdetail" && dr["NotIncludeInEnrollment"].ToString().ToLower() == "true")
                 {
                     string bankid = dr["BankID"].ToString();
                     DataRow[] drb = dsPinfoFnwise.Tables["pmbank"].Select("bankid=" + bankid);
                     for (int b = 0; b < drb.Length; b++)
                         dsPinfoFnwise.Tables["pmbank"].Rows.Remove(drb[b]);
                     dsPinfoFnwise.Tables[DtTbnames[i]].Rows.Remove(dr);
+                    j--;
                     continue;
                 }
                 string path = MapPath("../RenlarelDMS/uploadedFiles");
