@@ -51,7 +51,7 @@ public partial class BrineVik_OnlineActivity_GstCaptchaImg : System.Web.UI.Page
         Exception objErr = Server.GetLastError();
         String err = objErr.Message.ToString();
         Server.ClearError();
-        Response.Write("<center><br/><br/><strong>" + err + "</strong></center>");
+        Response.Write("<center><br/><br/><strong>" + HttpUtility.HtmlEncode(err) + "</strong></center>");
 
     }
 }
