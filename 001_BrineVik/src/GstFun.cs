@@ -1006,10 +1006,9 @@ public class GstFun
         DataSet objDs = objDcn.FillDataset(db, GSTExtLib.DB.ID, AssYear, dbCmd);
         objDs.Tables[0].Columns.Add(new DataColumn("ConstituBuss"));
         string Cons = "";
-        // This reads Rows[0] with no row-count check, so usp_gst_pinfo must return at least one
-        // row in its first table or this throws. A GstStatus with no case here leaves ConstituBuss
+        // An empty first table is treated as having no GstStatus. A GstStatus with no case here leaves ConstituBuss
         // as an empty string.
-        switch (objDs.Tables[0].Rows[0]["GstStatus"].ToString())
+        switch (objDs.Tables[0].Rows.Count > 0 ? objDs.Tables[0].Rows[0]["GstStatus"].ToString() : "")
         {
 
             case "1":
@@ -1061,12 +1060,14 @@ public class GstFun
                 Cons = "OBC";
                 break;
         }
-        objDs.Tables[0].Rows[0]["ConstituBuss"] = Cons;
+        if (objDs.Tables[0].Rows.Count > 0)
+            objDs.Tables[0].Rows[0]["ConstituBuss"] = Cons;
         objDs.Tables[0].Columns.Add(new DataColumn("M_tan"));
         EvraNia.Coffice cofflce = new EvraNia.Coffice();
         DataRow drClintData = cofflce.GetClientDetailDro("Name", codeno, 0);
         
-        objDs.Tables[0].Rows[0]["M_tan"] = drClintData["tan"].ToString();
+        if (objDs.Tables[0].Rows.Count > 0)
+            objDs.Tables[0].Rows[0]["M_tan"] = drClintData["tan"].ToString();
 
         // Each result table is copied because a DataTable can belong to only one DataSet. The
         // originals stay in objDs, and the copies are added to objDs1 below.
