@@ -101,9 +101,6 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
         // Server-side caching, so every branch below that writes a response and ends it depends on
         // this setting being applied first.
         Response.Cache.SetCacheability(HttpCacheability.Server);
-        // Cleared on every load, so the "update already attempted" check in the SetIntial methods
-        // only sees a flag set during this same request.
-        Session["Gst_DB_Updated"] = null;
         nvc = new NameValueCollection(Request.Params);
         // The "app" values take priority over optionId. When optionId is missing or not numeric,
         // TryParse leaves OptionId at 0, and that falls through to the GST branch and the final
@@ -451,7 +448,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
         // If the start-up check for the chosen option did not finish, for example because it
         // registered the database update script, the page renders so that script can run, and no
         // redirect happens.
-        if (Application["Gst_Start"] == null && Application["Invoice_Start"] == null && Application["Eway_Start"] == null)
+        if ((OptionId == 7 && Application["Invoice_Start"] == null) || (OptionId == 8 && Application["Eway_Start"] == null) || (OptionId != 7 && OptionId != 8 && Application["Gst_Start"] == null))
             return;
 
         if (Request.QueryString["Codeno"] != null)
@@ -547,7 +544,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
     /// <summary>
     /// Refreshes synonyms for each yearly database of id 21 that exists and lists the ones that are
     /// missing. The first time, the client is asked to create them through updateDB. If they are
-    /// still missing after that attempt in the same request, an error page is written instead.
+    /// still missing after that attempt, an error page is written instead.
     /// </summary>
     void SetIntialForInvoice()
     {
@@ -593,8 +590,8 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
             updatedDBList += (!string.IsNullOrEmpty(updatedDBList) ? "," : "") + "{ \"ID\": \"21\", \"Year\": \"2024\" }";
         
 
-        // The flag is set below in this same request, so this branch only fires when another
-        // SetIntial call in this request already asked for an update.
+        // The flag is set below when an update is requested, so this branch fires when an earlier
+        // request already asked for an update.
         if (!string.IsNullOrEmpty(updatedDBList) && Session["Gst_DB_Updated"] != null && Session["Gst_DB_Updated"].ToString() == "Y")
         {
             Response.Clear();
@@ -610,6 +607,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
         }
 
         // Set only when every year is present, so later requests skip the check.
+        Session["Gst_DB_Updated"] = null;
         Application["Invoice_Start"] = "OK";
     }
     void SetIntialForEway()
@@ -670,6 +668,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
             return;
         }
 
+        Session["Gst_DB_Updated"] = null;
         Application["Eway_Start"] = "OK";
     }
     /// <summary>
@@ -709,9 +708,9 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
 
         
         string updatedDBList = string.Empty;
-        // For 2016 the test is <=, so a database at exactly version 128 is also listed for update,
-        // unlike 2017.
-        if (olderDBVersion != 0 && olderDBVersion <= GST_DB_MIN_VERSION)
+        // For 2016 the test is <, so a database at exactly version 128 is not listed for update,
+        // like 2017.
+        if (olderDBVersion != 0 && olderDBVersion < GST_DB_MIN_VERSION)
             updatedDBList += (!string.IsNullOrEmpty(updatedDBList) ? "," : "") + "{ \"ID\": \"16\", \"Year\": \"2016\" }";
 
         if (curDBVersion < GST_DB_MIN_VERSION)
@@ -734,6 +733,8 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
             ClientScript.RegisterStartupScript(this.GetType(), "db_update", "$(document).ready(function() { updateDB( " + updatedDBList + " ); });", true);
             return;
         }
+
+        Session["Gst_DB_Updated"] = null;
 
         // An existing 2016 database means its data must be carried across before the GST start is
         // marked done.
