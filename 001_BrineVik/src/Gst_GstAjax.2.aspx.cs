@@ -157,6 +157,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
             catch (Exception ee)
             {
                 Response.Write("{\"Error\":\"" + ee.Message.Replace("\r", "").Replace("\n", "") + "\"}");
+                throw;
             }
 
             Response.Clear();
@@ -494,7 +495,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 
                 destFile = RequestValues["FileType"] + "_" + codeNo + "_" + assYr + UniqueKey + System.IO.Path.GetExtension(Request.Files[idx].FileName);
                 destFile = System.IO.Path.Combine(storeDir, destFile);
-                if (!IsInsideFolder(storeDir, destFile))
+                if (!IsInsideFolder(storeDir, destFile) || IsServerExecutable(destFile))
                 {
                     Response.Clear();
                     Response.Write("error@Invalid file name");
@@ -549,6 +550,13 @@ public partial class Gst_GstAjax : System.Web.UI.Page
     {
         string root = Path.GetFullPath(baseDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
         return Path.GetFullPath(path).StartsWith(root, StringComparison.OrdinalIgnoreCase);
+    }
+
+    private static bool IsServerExecutable(string path)
+    {
+        string ext = (Path.GetExtension(path) ?? string.Empty).Trim().ToLowerInvariant();
+        string[] blocked = new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".asax", ".ascx", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".cer", ".shtml", ".shtm", ".stm", ".php", ".exe", ".dll", ".bat", ".cmd", ".cs", ".vb", ".xamlx" };
+        return Array.IndexOf(blocked, ext) >= 0;
     }
 
     private void SaveFileDetail(string codeno, int AssYear, string FileType, string FileNm, string FileExt, int UniqueId)
