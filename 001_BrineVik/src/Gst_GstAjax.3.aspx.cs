@@ -122,6 +122,13 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
             prid = new dataConnSQLGST().FillDataset(dbase, 0, 0, cmd).Tables[0].Rows[0][0].ToString();
         }
         
+        if (tblMst.Rows.Count == 0)
+        {
+            Response.Clear();
+            Response.Write("{ \"status\":\"failed\" , \"error\":\"Client data not found\" }");
+            Response.End();
+            return;
+        }
         tblMst.Columns.Add("PRID");
         tblMst.Rows[0]["PRID"] = prid;
         tblMst.Columns.Add("gst_statecode");
