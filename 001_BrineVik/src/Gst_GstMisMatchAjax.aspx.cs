@@ -1059,14 +1059,14 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
         {
             if (oValue == "")
                 oValue = null;
-            oQry = "update syn_cd_tbl_gst_pinfo set ServiceTaxRegDate='" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "' where codeno='" + CodeNo + "'";
+            oQry = "update syn_cd_tbl_gst_pinfo set ServiceTaxRegDate=" + (oValue == null ? "null" : "'" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "'") + " where codeno='" + CodeNo + "'";
             iRetval = objConnMst.ExecNonQryText(oQry);
         }
         else if (oField.ToUpper() == "CentralExciseRegDate".ToUpper())
         {
             if (oValue == "")
                 oValue = null;
-            oQry = "update syn_cd_tbl_gst_pinfo set CentralExciseRegDate='" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "' where codeno='" + CodeNo + "'";
+            oQry = "update syn_cd_tbl_gst_pinfo set CentralExciseRegDate=" + (oValue == null ? "null" : "'" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "'") + " where codeno='" + CodeNo + "'";
             iRetval = objConnMst.ExecNonQryText(oQry);
         }
         else if (oField.ToUpper() == "CentralExciseRegDetail".ToUpper())
@@ -1080,14 +1080,14 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
         {
             if (oValue == "")
                 oValue = null;
-            oQry = "update syn_cd_tbl_gst_pinfo set StateVatRegDate='" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "' where codeno='" + CodeNo + "'";
+            oQry = "update syn_cd_tbl_gst_pinfo set StateVatRegDate=" + (oValue == null ? "null" : "'" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "'") + " where codeno='" + CodeNo + "'";
             iRetval = objConnMst.ExecNonQryText(oQry);
         }
         else if (oField.ToUpper() == "CstRegDate".ToUpper())
         {
             if (oValue == "")
                 oValue = null;
-            oQry = "update syn_cd_tbl_gst_pinfo set CstRegDate='" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "' where codeno='" + CodeNo + "'";
+            oQry = "update syn_cd_tbl_gst_pinfo set CstRegDate=" + (oValue == null ? "null" : "'" + Convert.ToDateTime(oValue).ToString("dd/MMM/yyyy") + "'") + " where codeno='" + CodeNo + "'";
             iRetval = objConnMst.ExecNonQryText(oQry);
         }
 
@@ -1221,7 +1221,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
 
                 if (sRowId > 0)
                 {
-                    gstQry = "update tbl_gst_GoodsServices set Rowid=Rowid-1  where codeno='" + CodeNo + "' and rowtype='" + rowType + "'";
+                    gstQry = "update tbl_gst_GoodsServices set Rowid=Rowid-1  where codeno='" + CodeNo + "' and rowtype='" + rowType + "' and Rowid>" + sRowId;
                     sRowId = 0;
                 }
             }
@@ -1239,7 +1239,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
 
             if (sRowId > 0)
             {
-                gstQry = "update tbl_gst_GoodsServices set Rowid=Rowid-1  where codeno='" + CodeNo + "' and rowtype='" + rowType + "'";
+                gstQry = "update tbl_gst_GoodsServices set Rowid=Rowid-1  where codeno='" + CodeNo + "' and rowtype='" + rowType + "' and Rowid>" + sRowId;
                 sRowId = 0;
             }
         }
@@ -2172,7 +2172,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
     }
     private DataSet getDuplicateDataGstr1()
     {
-        string sCodeNo = Session["GstCodeNo"].ToString();
+        string sCodeNo = codeNo;
         int sFinYear = Convert.ToInt16(Request.QueryString["AssYear"]);
         string sPeriod = Request.QueryString["period"].ToString();
 
@@ -2180,7 +2180,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
     }
     private DataSet getDuplicateDataGstr2()
     {
-        string sCodeNo = Session["GstCodeNo"].ToString();
+        string sCodeNo = codeNo;
         int sFinYear = Convert.ToInt16(Request.QueryString["AssYear"]);
         string sPeriod = Request.QueryString["period"].ToString();
 
@@ -2188,7 +2188,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
     }
     private DataSet getGSTR1RptData()
     {
-        string sCodeNo = Session["GstCodeNo"].ToString();
+        string sCodeNo = codeNo;
         int sFinYear = Convert.ToInt16(Request.QueryString["AssYear"]);
         string sPeriod = Request.QueryString["period"].ToString();
 
@@ -2203,7 +2203,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
     }
     private DataSet GetGSTR2RptData(int ReportType)
     {
-        string CodeNo = Session["GstCodeNo"].ToString();
+        string CodeNo = codeNo;
         int iAssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
         int Period = string.IsNullOrEmpty(Request.QueryString["period"]) ? 0 : Convert.ToInt32(Request.QueryString["period"]);
         DCNoteHandler handler = new DCNoteHandler();
