@@ -73,7 +73,8 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
         }
         catch
         {
-            codeNo = nvc["CodeNo"];
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
         }
         switch (nvc["dispatch"].ToLower().Trim())
         {
