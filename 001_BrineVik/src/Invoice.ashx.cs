@@ -872,7 +872,7 @@ public class Invoice : IHttpHandler, System.Web.SessionState.IReadOnlySessionSta
                     cmd.Parameters.Add(new SqlParameter("@amendFromPeriod", int.Parse(documentList[1])));
                     cmd.Parameters.Add(new SqlParameter("@amendFromYear", int.Parse(documentList[2])));
 
-                    doc_id = new dataConnSQLGST().ExecuteScalar(GSTExtLib.DB.ID, this.year, cmd);
+                    doc_id = new dataConnSQLGST().ExecuteScalar(GSTExtLib.DB.ID, year, cmd);
                 } catch (Exception e) {
                     throw e;
                 }
