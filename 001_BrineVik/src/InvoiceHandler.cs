@@ -413,7 +413,7 @@ public class InvoiceHandler
 
     public DataSet GetAmendmentInvoice(string CodeNo, int Year, int Period, int InvoiceId, int SupplierOrReceipentID, string SupplyType, int SupplierOrReceipentDBYear)
     {
-        return GetAmendmentInvoice(CodeNo, Year, Period, Convert.ToInt64(InvoiceId), SupplierOrReceipentID, SupplyType, 0);
+        return GetAmendmentInvoice(CodeNo, Year, Period, Convert.ToInt64(InvoiceId), SupplierOrReceipentID, SupplyType, SupplierOrReceipentDBYear);
     }
     public DataSet GetAmendmentInvoice(string CodeNo, int Year, int Period, long InvoiceId, int SupplierOrReceipentID, string SupplyType, int SupplierOrReceipentDBYear)
     {
