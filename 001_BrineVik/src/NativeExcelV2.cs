@@ -145,7 +145,7 @@ public class NativeExcelV2
                 int _col = 1;
                 for (int i = 0; i < table1.Columns.Count; i++)
                 {
-                    dr["Column" + _col] = table1.Rows[_row][i].ToString();
+                    dr["Column" + _col] = table1.Rows[_row][i];
                     _col++;
                 }
                 ds.Rows.Add(dr);
