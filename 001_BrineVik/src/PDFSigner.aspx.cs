@@ -68,6 +68,9 @@ public partial class BrineVik_GSTR1_Signer_PDFSigner : System.Web.UI.Page
         if (System.IO.File.Exists(wloc_path))
             base_loc = System.IO.File.ReadAllText(wloc_path);
 
+        if (HttpContext.Current.Session["GstCodeNo"] == null)
+            return;
+
         string t = base_loc + xe + "BrineVik/Format/brinevik_" + HttpContext.Current.Session["GstCodeNo"].ToString() + "_" + get_REMOTE_ADDR() + "/zipFiles.xml";
         sb.Append("<object width=\"500\" height=\"400\" mayscript=\"true\" classid=\"clsid:8AD9C840-044E-11D1-B3E9-00805F499D93\">" + Environment.NewLine);
         sb.AppendFormat("<param name=\"{0}\" value=\"{1}\" />{2}", "code", "pdfsigner.PDFSigner", Environment.NewLine);
