@@ -296,9 +296,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                 txinvdate = totaltax.ToString();
                 row[11] = txinvdate;
                 txinvdate = getYesNo(dr["rchrg"].ToString());
-                row[16] = txinvdate;
-                txinvdate = getYesNo(dr["cfs"].ToString());
                 row[17] = txinvdate;
+                txinvdate = getYesNo(dr["cfs"].ToString());
+                row[16] = txinvdate;
                 txinvdate = dr["remark"].ToString();
                 row[18] = txinvdate;
                 compare = dr["matchlevel_desc"].ToString();
@@ -441,6 +441,12 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
 
                     // Status is derived from the portal match level and from which sides are
                     // present. Both flags must be final before this call.
+                    txinvdate = GetStatusF(compare, tabslip, taboriginal);
+                    row[1] = txinvdate;
+                    this.write_csvfile(row, mpath);
+                }
+                else
+                {
                     txinvdate = GetStatusF(compare, tabslip, taboriginal);
                     row[1] = txinvdate;
                     this.write_csvfile(row, mpath);
@@ -698,9 +704,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                 txinvdate = totaltax.ToString();
                 row[10] = txinvdate;
                 txinvdate = getYesNo(dr["rchrg"].ToString());
-                row[15] = txinvdate;
-                txinvdate = getYesNo(dr["cfs"].ToString());
                 row[16] = txinvdate;
+                txinvdate = getYesNo(dr["cfs"].ToString());
+                row[15] = txinvdate;
                 txinvdate = dr["remark"].ToString();
                 row[17] = txinvdate;
                 compare = dr["matchlevel_desc"].ToString();
@@ -823,6 +829,12 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                     row[44] = txinvdate;
 
                     // Status depends on the final compare text and both presence flags.
+                    txinvdate = GetStatusF(compare, tabslip, taboriginal);
+                    row[1] = txinvdate;
+                    this.write_csvfile(row, mpath);
+                }
+                else
+                {
                     txinvdate = GetStatusF(compare, tabslip, taboriginal);
                     row[1] = txinvdate;
                     this.write_csvfile(row, mpath);
