@@ -38,7 +38,7 @@ public partial class SaveGstRpt : System.Web.UI.Page
     {
         nC = Request.QueryString;
 
-        if (nC["PDFCOPY"] != null)
+        if (nC["PDFCOPY"] == null && nC["OneTimePDFCheck"] == null)
             return;
 
         if (nC["OneTimePDFCheck"] != null)
@@ -48,6 +48,8 @@ public partial class SaveGstRpt : System.Web.UI.Page
         }
 
         codeNo = nC["CodeNo"].ToString();
+        if (codeNo.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || codeNo.Contains(".."))
+            return;
         iAssYear =Convert.ToInt32(nC["AssYear"].ToString());
         sPeriod = nC["Period"].ToString();
        
@@ -56,13 +58,13 @@ public partial class SaveGstRpt : System.Web.UI.Page
 
            
         formno = nC["PDFCOPY"].ToString();
-        flname = "GST_" + codeNo + "_" + formno + "_" + sPeriod + "_" + iAssYear.ToString() + ".rtf";
+        flname = "GST_" + codeNo + "_" + formno + "_" + sPeriod + "_" + iAssYear.ToString() + ".pdf";
         if (!Directory.Exists(Server.MapPath("~\\PData\\BrineVik\\" + iAssYear.ToString())))
             Directory.CreateDirectory(Server.MapPath("~\\PData\\BrineVik\\" + iAssYear.ToString()));
         if (!Directory.Exists(Server.MapPath("~\\PData\\BrineVik\\" + iAssYear.ToString() + "\\" + codeNo)))
             Directory.CreateDirectory(Server.MapPath("~\\PData\\BrineVik\\" + iAssYear.ToString() + "\\" + codeNo));
 
-        if (nC["PDFCOPY"] != null)
+        if (nC["PDFCOPY"] == null)
             return;
         switch (formno.ToUpper())
         {
@@ -159,7 +161,7 @@ public partial class SaveGstRpt : System.Web.UI.Page
         DataSet ds = gstR4Rpt.GetGstr4Data_Rpt(codeNo, iAssYear, sPeriod);
         ds = gstR4Rpt.SetDsTableNameRel(ds);
         ds.Tables.Add(gstR4Rpt.dtChallanData());
-        ds.Tables.Add(dtOtherDetails("GSTR2"));
+        ds.Tables.Add(dtOtherDetails("GSTR4"));
         GstReporting.GSTR4 gst4 = new GstReporting.GSTR4(ds, iAssYear, sPeriod);
         gst4.PrintRTF(doc);
         Byte doccount = 0;
