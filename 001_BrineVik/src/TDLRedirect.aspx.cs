@@ -81,6 +81,8 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
         if (Request.Files.Count > 0)
         {
             string fileName = Path.Combine(filesDir, Path.GetFileName(Request.Files[0].FileName));
+            if (!string.Equals(Path.GetExtension(fileName), ".json", StringComparison.OrdinalIgnoreCase))
+                return;
             Request.Files[0].SaveAs(fileName);
         }
     }
@@ -121,7 +123,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
             Response.Write("{ \"status\": \"" + result.Response + "\" }");
         else if (result.Status == GSTREFiling.GSTAPIResultStatus.Success)
         {
-            filePath = Path.GetTempFileName() + ".json";
+            filePath = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "GSTRSaveJson")).FullName, Guid.NewGuid().ToString("N") + ".json");
             File.WriteAllText(filePath, result.Response);
             Response.Write("{ \"status\": \"SUCCESS\", \"file\": \"" + Path.GetFileName(filePath) + "\" }");
         }
@@ -132,7 +134,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
 
     private void GSTRSaveJsonResponse()
     {
-        string file = Path.Combine(Path.GetTempPath(), Path.GetFileName(nvc["file"]));
+        string file = Path.Combine(Path.GetTempPath(), "GSTRSaveJson", Path.GetFileName(nvc["file"]));
         Response.Clear();
         Response.ContentType = "application/json";
         if (File.Exists(file))
