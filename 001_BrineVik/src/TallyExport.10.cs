@@ -73,6 +73,7 @@ public partial class TallyExport
             // has a name.
             if (cname_bname.Trim() == "")
                 cname_bname = party_ctin;
+            cname_bname = System.Security.SecurityElement.Escape(cname_bname);
             pos_state = Convert.ToString(row["pos_StateName"]);
             rgtyp = Convert.ToString(row["ctype"]);
             evoucher_guid = Convert.ToString(row["MannualGuid"]);
@@ -264,6 +265,7 @@ public partial class TallyExport
                     itemname = itemcode + itemunit + igst.ToString("0");
                 else if (itemname.Trim().ToLower() == "others" || itemname.Trim().ToLower() == "other")
                     itemname = itemname + itemunit + igst.ToString("0");
+                itemname = System.Security.SecurityElement.Escape(itemname);
 
                 xml += "<STOCKITEM NAME=\"" + itemname + "\" RESERVEDNAME=\"\">" + Convert.ToChar(13);
                 xml += "<OLDAUDITENTRYIDS.LIST TYPE=\"Number\">" + Convert.ToChar(13);
@@ -463,6 +465,7 @@ public partial class TallyExport
                     itemname = itemcode + Simpleunit + (gstrate - cessrate).ToString("0");
                 else if (itemname.Trim().ToLower() == "others" || itemname.Trim().ToLower() == "other")
                     itemname = itemname + Simpleunit + (gstrate - cessrate).ToString("0");
+                itemname = System.Security.SecurityElement.Escape(itemname);
                 xml += "<ADVANCETAXDETAILS.LIST>" + Convert.ToChar(13);
                 xml += "<STOCKITEMNAME>" + itemname + "</STOCKITEMNAME>" + Convert.ToChar(13);
                 xml += "<ISREVERSECHARGEAPPLICABLE>No</ISREVERSECHARGEAPPLICABLE>" + Convert.ToChar(13);
@@ -739,8 +742,8 @@ public partial class TallyExport
         xml += "</BODY>" + Convert.ToChar(13);
         xml += "</ENVELOPE>" + Convert.ToChar(13);
         AdvRcvblExpXml.Append(xml);
-        // Only an ampersand with a space on each side, and "&SERVICES", are escaped. Names are
-        // inserted raw everywhere above.
+        // Only an ampersand with a space on each side, and "&SERVICES", are escaped. Customer and
+        // item names are already escaped above.
         AdvRcvblExpXml.Replace(" & ", " &amp; ");
         AdvRcvblExpXml.Replace("&SERVICES", " &amp; SERVICES ");
         // The file was deleted earlier, so AppendText creates it fresh here.
