@@ -173,7 +173,7 @@ public partial class TallyExport
 
 			xmldata = xmldata + "<VOUCHERTYPE NAME=\"Journal\" RESERVEDNAME=\"Journal\">" + Convert.ToChar(13);
 			// The voucher type's GUID and the voucher REMOTEID/VCHKEY are derived from the invoice
-			// GUID by adding fixed suffixes. Changing a suffix changes how the objects are keyed.
+			// GUID by adding suffixes. Changing a suffix changes how the objects are keyed.
 			xmldata = xmldata + "<GUID>" + mannualGuid + "-0000000a</GUID>" + Convert.ToChar(13);
 			xmldata = xmldata + "<PARENT>Journal</PARENT>" + Convert.ToChar(13);
 			xmldata = xmldata + "<MAILINGNAME>Jrnl</MAILINGNAME>" + Convert.ToChar(13);
@@ -240,6 +240,7 @@ public partial class TallyExport
 			xmldata = xmldata + "<PRODUCTCODEDETAILS.LIST>      </PRODUCTCODEDETAILS.LIST>" + Convert.ToChar(13);
 			xmldata = xmldata + "</VOUCHERTYPE>" + Convert.ToChar(13);
 
+			int vchidx = 0;
 			foreach (DataRow gstr in itemdetail.Rows)
 			{
 				string advrecno = SecurityElement.Escape(Convert.ToString(gstr["doc_no"]));
@@ -263,10 +264,11 @@ public partial class TallyExport
 				                          samt +
 				                          cessamt;
 
-				// Every voucher written for this invoice gets the same REMOTEID and VCHKEY, since
-				// both come only from mannualGuid.
-				xmldata = xmldata + "<VOUCHER REMOTEID=\"" + mannualGuid + "-0000000a\" VCHKEY=\"" + mannualGuid +
-				          "-0000000a:00000010\" VCHTYPE=\"Journal\" ACTION=\"Create\" OBJVIEW=\"Accounting Voucher View\">" +
+				// Each voucher written for this invoice gets its own REMOTEID and VCHKEY, built from
+				// mannualGuid and the row's position. The first row keeps the -0000000a suffix.
+				string vchsuffix = (0x0a + vchidx++).ToString("x8");
+				xmldata = xmldata + "<VOUCHER REMOTEID=\"" + mannualGuid + "-" + vchsuffix + "\" VCHKEY=\"" + mannualGuid +
+				          "-" + vchsuffix + ":00000010\" VCHTYPE=\"Journal\" ACTION=\"Create\" OBJVIEW=\"Accounting Voucher View\">" +
 				          Convert.ToChar(13);
 				xmldata = xmldata + "<OLDAUDITENTRYIDS.LIST TYPE=\"Number\">" + Convert.ToChar(13);
 				xmldata = xmldata + "<OLDAUDITENTRYIDS>-1</OLDAUDITENTRYIDS>" + Convert.ToChar(13);
@@ -275,7 +277,7 @@ public partial class TallyExport
 				// The voucher is dated on the invoice date. The advance receipt's own date and
 				// number are kept in separate fields.
 				xmldata = xmldata + "<ADVANCERECEIPTDATE>" + advrecdate + "</ADVANCERECEIPTDATE>" + Convert.ToChar(13);
-				xmldata = xmldata + " <GUID>" + mannualGuid + "-0000000a</GUID>" + Convert.ToChar(13);
+				xmldata = xmldata + " <GUID>" + mannualGuid + "-" + vchsuffix + "</GUID>" + Convert.ToChar(13);
 				xmldata = xmldata + "<GSTREGISTRATIONTYPE>" + dic_regcity_reftype_sppltype["regtyp"] +
 				          "</GSTREGISTRATIONTYPE>" + Convert.ToChar(13);
 				xmldata = xmldata + " <PARTYGSTIN>" + SecurityElement.Escape(gstn) + "</PARTYGSTIN>" + Convert.ToChar(13);
