@@ -445,7 +445,7 @@ public partial class TallyExport
         {
             retval = System.Convert.ToDecimal(val);
             if (isAbsulate)
-                retval /= 1;
+                retval = Math.Abs(retval);
         }
         catch
         {
