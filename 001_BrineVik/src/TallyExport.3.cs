@@ -400,12 +400,14 @@ public partial class TallyExport
         k = 0;
         for (k = 0; k < _drtran.Length; k++)
         {
-            // aledname is assigned only from a non-blank LEDGERNAME and is never reset inside the
-            // loop. Once any row supplies a name, later rows with a blank name reuse it.
+            // aledname is reset for every row and assigned only from a non-blank LEDGERNAME, so
+            // a row with a blank name never reuses an earlier row's name.
+            aledname = "";
             if (_drtran[k]["LEDGERNAME"].ToString().Trim() != "")
                 aledname = _drtran[k]["LEDGERNAME"].ToString();
             feet = _drtran[k]["desc"].ToString();
             feet = feet.Replace("&", "&amp;");
+            feet = feet.Replace("%", " ");
             itemrat = _drtran[k]["txval"].ToString();
 
             newXml = newXml + "<LEDGERENTRIES.LIST>" + Convert.ToChar(13);
@@ -417,8 +419,8 @@ public partial class TallyExport
             // source column holds.
             newXml = newXml + "<AMOUNT>" + (itemrat) + "</AMOUNT>" + Convert.ToChar(13);
             newXml = newXml + "<ISPARTYLEDGER>No</ISPARTYLEDGER>" + Convert.ToChar(13);
-            // The else branch runs only while no name has been seen yet. Its generated name also
-            // carries into later rows.
+            // The else branch runs when this row has no name. Its generated name applies to this
+            // row only.
             if (aledname.Trim() != "")
             {
                 newXml = newXml + "<ACCOUNTINGALLOCATIONS.LIST>" + Convert.ToChar(13);
