@@ -63,7 +63,7 @@ public partial class TallyExport
             if (nttyDC.Trim() == "")
             {
                 if (_drtran[i]["LEDGERNAME"].ToString().Trim() != "")
-                    _drtran_ledger_name = _drtran[i]["LEDGERNAME"].ToString();
+                    _drtran_ledger_name = System.Security.SecurityElement.Escape(_drtran[i]["LEDGERNAME"].ToString());
                 else
                     _drtran_ledger_name = "";
                 ty = _drtran[i]["ty"].ToString();
@@ -133,6 +133,7 @@ public partial class TallyExport
                     // string literal.
                     DataRow[] _drgoods = GoodsItemDtl.Select("itemname='" + _drtran[i]["desc"].ToString().Trim().Replace("'", "''") + "'", "");
 
+                    _valtnuom = "";
                     if (_drgoods.Length > 0)
                         _valtnuom = getValidUnit(_drgoods);
 
