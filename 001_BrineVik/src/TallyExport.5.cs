@@ -179,12 +179,12 @@ public partial class TallyExport
                     partyName = gstregistrationtype;
 
                 decimal valroudoff = 0;
-                // These totals are taken over every row of ds.Tables[1], not just the icolla rows
-                // of this invoice.
-                IGSTAmt = subdt1.Compute("sum(Iamt)", "").ToString();
-                CGSTAmt = subdt1.Compute("sum(Camt)", "").ToString();
-                SGSTAmt = subdt1.Compute("sum(Samt)", "").ToString();
-                Taxableamount = subdt1.Compute("sum(txval)", "").ToString();
+                // These totals are taken over the rows of ds.Tables[1] that belong to this
+                // invoice, the same rows as icolla.
+                IGSTAmt = subdt1.Compute("sum(Iamt)", "invid=" + getinids.Rows[j]["invid"].ToString()).ToString();
+                CGSTAmt = subdt1.Compute("sum(Camt)", "invid=" + getinids.Rows[j]["invid"].ToString()).ToString();
+                SGSTAmt = subdt1.Compute("sum(Samt)", "invid=" + getinids.Rows[j]["invid"].ToString()).ToString();
+                Taxableamount = subdt1.Compute("sum(txval)", "invid=" + getinids.Rows[j]["invid"].ToString()).ToString();
                 Amount = subdt.Rows[0]["val"].ToString();
 
                 // The round-off is the invoice value minus taxable value and all three taxes.
