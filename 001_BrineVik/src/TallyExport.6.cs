@@ -69,7 +69,7 @@ public partial class TallyExport
         xmlstr += "<REQUESTDESC>" + Convert.ToChar(13);
         xmlstr += "<REPORTNAME>All Masters</REPORTNAME>" + Convert.ToChar(13);
         xmlstr += "<STATICVARIABLES>" + Convert.ToChar(13);
-        xmlstr += "<SVCURRENTCOMPANY>" + compname + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
+        xmlstr += "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(compname) + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
         xmlstr += "</STATICVARIABLES>" + Convert.ToChar(13);
         xmlstr += "</REQUESTDESC>" + Convert.ToChar(13);
         xmlstr += "<REQUESTDATA>" + Convert.ToChar(13);
@@ -188,11 +188,11 @@ public partial class TallyExport
             // 89.97 + 0 leaves a round-off of 0.36. A negative result is written with its sign
             // kept.
             RoundOffValue = CDec(mib) - (CDec(txval) + CDec(da) + CDec(te) + CDec(ary));
-            // Only the party name is escaped for XML. Other text fields are written as they are.
-            cn = cn.Replace("&", "&amp;");
+            // The party name, reference, company and unit text are escaped for XML.
+            cn = System.Security.SecurityElement.Escape(cn);
                     
 
-            x = inv[drow]["reference"].ToString();
+            x = System.Security.SecurityElement.Escape(inv[drow]["reference"].ToString());
           
 
             if (Ammed)
@@ -248,8 +248,8 @@ public partial class TallyExport
                                 // inside one invoice. The list is reset for every invoice.
                                 if (!unitsDetails.Contains("~" + unitname1 + "~"))
                                 {
-                                    xmlstr += "<UNIT NAME=\"" + unitname1 + "\" RESERVEDNAME=\"\">" + Convert.ToChar(13);
-                                    xmlstr += "<NAME>" + unitval + "</NAME>" + Convert.ToChar(13);
+                                    xmlstr += "<UNIT NAME=\"" + System.Security.SecurityElement.Escape(unitname1) + "\" RESERVEDNAME=\"\">" + Convert.ToChar(13);
+                                    xmlstr += "<NAME>" + System.Security.SecurityElement.Escape(unitval) + "</NAME>" + Convert.ToChar(13);
                                     if (unitsRow.Length > 0)
                                         xmlstr += "<GSTREPUOM>" + unitsRow[0]["val"].ToString() + "-" + unitsRow[0]["key"].ToString() + "</GSTREPUOM>" + Convert.ToChar(13);
                                     xmlstr += "<ISUPDATINGTARGETID>No</ISUPDATINGTARGETID>" + Convert.ToChar(13);
@@ -276,9 +276,9 @@ public partial class TallyExport
                             }
                             else
                             {
-                                xmlstr += "<UNIT NAME=\"" + unitval + "\" RESERVEDNAME=\"\">" + Convert.ToChar(13);
+                                xmlstr += "<UNIT NAME=\"" + System.Security.SecurityElement.Escape(unitval) + "\" RESERVEDNAME=\"\">" + Convert.ToChar(13);
                             }
-                            xmlstr += "<NAME>" + unitval + "</NAME>" + Convert.ToChar(13);
+                            xmlstr += "<NAME>" + System.Security.SecurityElement.Escape(unitval) + "</NAME>" + Convert.ToChar(13);
                             if (unitsRow.Length > 0)
                             {
                                 xmlstr += "<GSTREPUOM>" + unitsRow[0]["val"].ToString() + "-" + unitsRow[0]["key"].ToString() + "</GSTREPUOM>" + Convert.ToChar(13);
