@@ -242,9 +242,9 @@ public partial class TallyExport
                 // 1180.00, taxable 999.60, CGST 89.96, SGST 89.96 gives 1180.00 − 1179.52 = 0.48.
                 _roundozamt = CDec(noteValue) - (CDec(totval) + CDec(sgstamt) + CDec(cgstamt) + CDec(igstamt));
 
-                // Only the party name is escaped for "&". Other text fields go into the XML as
-                // they are.
-                name = name.Replace("&", "&amp;");
+                // The party name is escaped for "&", "<" and ">". Other text fields are escaped
+                // where they are written.
+                name = name.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
                 refInvNum = dt_head.Rows[0]["inum"].ToString();
                 refInvDate = return_xmldate(dt_head.Rows[0]["idt"].ToString());
                 _nntDT = return_xmldate(dt_head.Rows[0]["nt_dt"].ToString());
@@ -340,9 +340,9 @@ public partial class TallyExport
                 
 
 
-                s = s + "<VOUCHERNUMBER>" + noteid + "</VOUCHERNUMBER>" + Convert.ToChar(13);
+                s = s + "<VOUCHERNUMBER>" + System.Security.SecurityElement.Escape(noteid) + "</VOUCHERNUMBER>" + Convert.ToChar(13);
 
-                s = s + "<REFERENCE>" + refInvNum + "</REFERENCE>";
+                s = s + "<REFERENCE>" + System.Security.SecurityElement.Escape(refInvNum) + "</REFERENCE>";
                 s = s + "<REFERENCEDATE>" + refInvDate + "</REFERENCEDATE>";
 
                 s = s + "<PARTYLEDGERNAME>" + name + "</PARTYLEDGERNAME>" + Convert.ToChar(13);
@@ -377,7 +377,7 @@ public partial class TallyExport
 
 
                 s = s + "<STATENAME>" + custState + "</STATENAME>" + Convert.ToChar(13);
-                s = s + "<GSTNATUREOFRETURN>" + rsnDC + "</GSTNATUREOFRETURN>" + Convert.ToChar(13);
+                s = s + "<GSTNATUREOFRETURN>" + System.Security.SecurityElement.Escape(rsnDC) + "</GSTNATUREOFRETURN>" + Convert.ToChar(13);
                 // Only B2CL and B2CS notes get the original-sale-value band. Other natures omit
                 // the tag.
                 if (invNature.Trim().ToUpper() == "B2CL")
@@ -491,14 +491,15 @@ public partial class TallyExport
                 }
 
 
-                // No entry is written for a zero round-off. A negative difference is posted as not
-                // deemed positive with its absolute value. A positive one is deemed positive and
-                // negated; with the 0.48 example the amount is "-0.48".
+                // No entry is written for a zero round-off. On a credit note a negative difference
+                // is posted as not deemed positive with its absolute value, and a positive one is
+                // deemed positive and negated; with the 0.48 example the amount is "-0.48". A
+                // debit note takes the opposite sides.
                 if (_roundozamt != 0)
                 {
                     s = s + "<LEDGERENTRIES.LIST>" + Convert.ToChar(13);
                     s = s + "<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>" + Convert.ToChar(13);
-                    if (_roundozamt < 0)
+                    if ((_roundozamt < 0) != (nttyDC.Trim().ToUpper() == "D"))
                     {
                         s = s + "<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>" + Convert.ToChar(13);
                         s = s + "<LEDGERFROMITEM>No</LEDGERFROMITEM>" + Convert.ToChar(13);
@@ -516,7 +517,7 @@ public partial class TallyExport
                         s = s + "<LEDGERNAME>Round Off A/c.</LEDGERNAME>" + Convert.ToChar(13);
 
                         s = s + "<AMOUNT>-"
-                           + _roundozamt.ToString(mformat) + "</AMOUNT>" + Convert.ToChar(13);
+                           + Math.Abs(_roundozamt).ToString(mformat) + "</AMOUNT>" + Convert.ToChar(13);
                     }
                    
                     s = s + "</LEDGERENTRIES.LIST>" + Convert.ToChar(13);
