@@ -31,7 +31,7 @@ public partial class TallyExport
         strxml = strxml + "<REQUESTDESC>" + Convert.ToChar(13);
         strxml = strxml + "<REPORTNAME>All Masters</REPORTNAME>" + Convert.ToChar(13);
         strxml = strxml + "<STATICVARIABLES>" + Convert.ToChar(13);
-        strxml = strxml + "<SVCURRENTCOMPANY>" + compname + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
+        strxml = strxml + "<SVCURRENTCOMPANY>" + compname.Replace("&", "&amp;") + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
         strxml = strxml + "</STATICVARIABLES>" + Convert.ToChar(13);
         strxml = strxml + "</REQUESTDESC>" + Convert.ToChar(13);
         strxml = strxml + "<REQUESTDATA>" + Convert.ToChar(13);
@@ -413,14 +413,14 @@ public partial class TallyExport
                 strxml = strxml + "</LEDGERENTRIES.LIST>" + Convert.ToChar(13);
             }
 
-            // A zero difference writes no round-off entry. A negative difference is written as a
-            // positive amount with ISDEEMEDPOSITIVE No. A positive difference is written negated
-            // with ISDEEMEDPOSITIVE Yes, so the sign always agrees with the deemed-positive flag.
+            // A zero difference writes no round-off entry. For a credit note a negative difference
+            // is written as a positive amount with ISDEEMEDPOSITIVE No and a positive difference is
+            // written negated with ISDEEMEDPOSITIVE Yes; a debit note takes the opposite sides.
             if (diffamt != 0)
             {
                 strxml = strxml + "<LEDGERENTRIES.LIST>" + Convert.ToChar(13);
                 strxml = strxml + "<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>" + Convert.ToChar(13);
-                if (diffamt < 0)
+                if ((diffamt < 0) != (nttyDC.Trim().ToUpper() == "D"))
                 {
                     strxml = strxml + "<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>" + Convert.ToChar(13);
                     strxml = strxml + "<LEDGERFROMITEM>No</LEDGERFROMITEM>" + Convert.ToChar(13);
@@ -432,7 +432,7 @@ public partial class TallyExport
                     strxml = strxml + "<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>" + Convert.ToChar(13);
                     strxml = strxml + "<LEDGERFROMITEM>No</LEDGERFROMITEM>" + Convert.ToChar(13);
                     strxml = strxml + "<LEDGERNAME>Round Off A/c.</LEDGERNAME>" + Convert.ToChar(13);
-                    strxml = strxml + "<AMOUNT>-" + diffamt.ToString(fmt) + "</AMOUNT>" + Convert.ToChar(13);
+                    strxml = strxml + "<AMOUNT>-" + Math.Abs(diffamt).ToString(fmt) + "</AMOUNT>" + Convert.ToChar(13);
                 }
                 strxml = strxml + "</LEDGERENTRIES.LIST>" + Convert.ToChar(13);
             }
