@@ -56,7 +56,7 @@ public partial class TallyExport
         sxml = sxml + "<REQUESTDESC>" + System.Convert.ToChar(13);
         sxml = sxml + "<REPORTNAME>All Masters</REPORTNAME>" + System.Convert.ToChar(13);
         sxml = sxml + "<STATICVARIABLES>" + System.Convert.ToChar(13);
-        sxml = sxml + "<SVCURRENTCOMPANY>" + compname + "</SVCURRENTCOMPANY>" + System.Convert.ToChar(13);
+        sxml = sxml + "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(compname) + "</SVCURRENTCOMPANY>" + System.Convert.ToChar(13);
         sxml = sxml + "</STATICVARIABLES>" + System.Convert.ToChar(13);
         sxml = sxml + "</REQUESTDESC>" + System.Convert.ToChar(13);
         sxml = sxml + "<REQUESTDATA>" + System.Convert.ToChar(13);
@@ -357,7 +357,7 @@ public partial class TallyExport
         {
             if (drvoucher.Length > 0)
             {
-                int voucherid = Convert.ToInt16(drvoucher[0]["VOUCHER_ID"].ToString());
+                int voucherid = Convert.ToInt32(drvoucher[0]["VOUCHER_ID"].ToString());
                 gvoucher_id = voucherid;
                 DataTable dtLedger = dsTally.Tables["ALLINVENTORYENTRIES.LIST"];
                 DataRow[] drledgers = dtLedger.Select("VOUCHER_ID='" + voucherid + "'", "");
@@ -371,7 +371,7 @@ public partial class TallyExport
         {
             if (drvoucher.Length > 0)
             {
-                int voucherid = Convert.ToInt16(drvoucher[0]["VOUCHER_ID"].ToString());
+                int voucherid = Convert.ToInt32(drvoucher[0]["VOUCHER_ID"].ToString());
                 gvoucher_id = voucherid;
                 DataTable dtLedger = dsTally.Tables["ALLLEDGERENTRIES.LIST"];
                 DataRow[] drledgers = dtLedger.Select("VOUCHER_ID='" + voucherid + "' and ISDEEMEDPOSITIVE = 'No' ", "");
@@ -382,7 +382,7 @@ public partial class TallyExport
                     {
                         string allled_list = drledgers[i]["ALLLEDGERENTRIES.LIST_ID"].ToString();
                         DataTable dtinvold = dsTally.Tables["INVENTORYALLOCATIONS.LIST"];
-                        DataRow[] drinvoalloc = dtinvold.Select("ALLLEDGERENTRIES.LIST_ID=" + allled_list, "");
+                        DataRow[] drinvoalloc = dtinvold.Select("[ALLLEDGERENTRIES.LIST_ID]=" + allled_list, "");
                         if (drinvoalloc.Length > 0)
                             ilen++;
                     }
@@ -403,7 +403,7 @@ public partial class TallyExport
         DataRow[] drvoucher = dtVoucher.Select("voucher_id='" + gvoucher_id + "'", "");
         if (drvoucher.Length > 0)
         {
-            int voucherid = Convert.ToInt16(drvoucher[0]["VOUCHER_ID"].ToString());
+            int voucherid = Convert.ToInt32(drvoucher[0]["VOUCHER_ID"].ToString());
             if (dsTally.Tables.Contains("LEDGERENTRIES.LIST"))
             {
                 DataTable dtLedger = dsTally.Tables["LEDGERENTRIES.LIST"];
