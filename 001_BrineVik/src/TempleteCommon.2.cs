@@ -192,9 +192,10 @@ public partial class TempleteCommon
                 tot_qty = tot_amt = tot_disc = tot_txval = tot_amt1 = tot_amt2 = tot_amt3 = 0;
             }
 
-            // All requests write to the same file name under the web root. The file is then read
-            // back as the return value.
-            string file_name = "invoice.rtf";
+            // Each session writes to its own file name under the web root (servicepage's
+            // printdownloadcdn_templete reads it back). The file is then read back as the return
+            // value.
+            string file_name = "invoice_" + HttpContext.Current.Session.SessionID + ".rtf";
             string o_filepath = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + file_name);
             string rtfstr = CloseRTFweb(ref RtfDocument);
             System.IO.File.WriteAllText(o_filepath, rtfstr);
@@ -471,7 +472,7 @@ public partial class TempleteCommon
         //Remove Blank page
         doc.RemoveChild(doc.FirstChild);
 
-        string file_name = "invoice.rtf";
+        string file_name = "invoice_" + HttpContext.Current.Session.SessionID + ".rtf";
 
         string mydocument_file = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + file_name);
 

@@ -2401,6 +2401,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
             formatName = "CDN.rtf";
         if (printFlag == "ADR")
             formatName = "AdvRecv.rtf";
+        formatName = formatName.Replace(".rtf", "_" + Session.SessionID + ".rtf");
         string formatPath = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + formatName);
         string rtfText = "";
         if (File.Exists(formatPath))
