@@ -246,7 +246,7 @@ public partial class TempleteCommon
                 + ",IGST Amount-" + CDec(ds.Tables[0].Rows[0]["iamt"].ToString()).ToString().Replace(".00", "")
                 + ",CESS Amount-" + CDec(ds.Tables[0].Rows[0]["csamt"].ToString()).ToString().Replace(".00", "")
                 + "&am=" + Invtotamt.ToString().Replace(".00","") 
-                + "&cu=IRN&mode=";
+                + "&cu=INR&mode=";
 
 
                 string UPIQRCode1 = UPIQRCodeData1;
