@@ -318,6 +318,7 @@ public partial class TempleteCommon
         {
             // Without a QR code, two blank paragraphs take its place as the gap between the seller
             // block and the GSTIN line.
+            RtfDocument.EndTable();
             RtfDocument.NewParaGraph();
             RtfDocument.NewParaGraph();
         }
@@ -457,6 +458,8 @@ public partial class TempleteCommon
         // The date of supply is always the invoice date.
         RTFFunc.PrintInTable11(ref RtfDocument, "\\L", "Reverse Charge (Y/N): " + revchrgstatus, "\\L", "Date of Supply: " + inv_dt, "\\L", "Vehicle No.: " + Ew_VehicleNo);
         RtfDocument.MoveNextRow();
+
+        RtfDocument.EndTable();
 
         // Only the first boundary is removed here, so "State:" joins its value, while "Place of
         // Supply" stays a separate cell. Widths total 10800 or 15800.
