@@ -171,7 +171,7 @@ public partial class TempleteCommon
                 // already holds one empty section; appended pages follow it, and leaving it in
                 // place would print a blank leading page.
                 mainDoc.RemoveChild(mainDoc.FirstChild);
-                string fileName = "CDN.rtf";
+                string fileName = "CDN_" + System.Web.HttpContext.Current.Session.SessionID + ".rtf";
                 string path = System.Web.HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + fileName);
                 mainDoc.Save(path, Aspose.Words.SaveFormat.Rtf);
 
