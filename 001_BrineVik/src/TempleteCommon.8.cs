@@ -245,8 +245,9 @@ public partial class TempleteCommon
             // real page.
             doc.RemoveChild(doc.FirstChild);
 
-            string filenm = "AdvRecv.rtf";
-            // The merged document is saved to a fixed file under the site. That file is then read
+            string filenm = "AdvRecv_" + HttpContext.Current.Session.SessionID + ".rtf";
+            // The merged document is saved to a file under the site with a name of this session's
+            // own (servicepage's printdownloadcdn_templete reads it back). That file is then read
             // back as the returned bytes, and null is returned if it is not there.
             string savPath = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + filenm);
             doc.Save(savPath, Aspose.Words.SaveFormat.Rtf);
