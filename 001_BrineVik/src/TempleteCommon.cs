@@ -582,9 +582,9 @@ public partial class TempleteCommon
             sqlConnection2.Close();
         }
         int result = 0;
-        // ds is never null at this point. An empty first table makes Rows[0] throw rather than
-        // fall back to the default bank.
-        if (ds != null)
+        // ds is never null at this point. A missing or empty first table leaves the result at 0,
+        // so the first-bank fallback below applies.
+        if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
         {
             DataTable table = ds.Tables[0];
             int.TryParse(table.Rows[0]["DefaultBankId"].ToString(), out result);
