@@ -78,7 +78,7 @@ public class UpdateReturnFilingDetail
     {
         FilingListResponse obj = new FilingListResponse();
         obj = (FilingListResponse)JsonConvert.DeserializeObject(ResponseFromGstn, typeof(FilingListResponse));
-        if (obj.EFiledlist.Length > 0)
+        if (obj != null && obj.EFiledlist != null && obj.EFiledlist.Length > 0)
         {
             for (int i=0;i<obj.EFiledlist.Length;i++)
             {
