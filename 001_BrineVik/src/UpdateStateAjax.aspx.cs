@@ -59,7 +59,8 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
         }
         catch
         {
-            codeNo = nvc["CodeNo"];
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
         }
         switch (nvc["dispatch"].ToLower().Trim())
         {
@@ -311,51 +312,51 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
 
             offSet = summaryOffset;
             workbook.Worksheets[sheetNo].Cells["A" + offSet].Value = "Total";
-            if (dr["InvValue"] != null)
+            if (!string.IsNullOrEmpty(dr["InvValue"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["B" + offSet].Value = Convert.ToDecimal(dr["InvValue"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["InvTaxValue"] != null)
+            if (!string.IsNullOrEmpty(dr["InvTaxValue"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["C" + offSet].Value = Convert.ToDecimal(dr["InvTaxValue"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["IGST_Amt"] != null)
+            if (!string.IsNullOrEmpty(dr["IGST_Amt"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["D" + offSet].Value = Convert.ToDecimal(dr["IGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["CGST_Amt"] != null)
+            if (!string.IsNullOrEmpty(dr["CGST_Amt"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["E" + offSet].Value = Convert.ToDecimal(dr["CGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["SGST_Amt"] != null)
+            if (!string.IsNullOrEmpty(dr["SGST_Amt"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["F" + offSet].Value = Convert.ToDecimal(dr["SGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["Cess_Amt"] != null)
+            if (!string.IsNullOrEmpty(dr["Cess_Amt"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["G" + offSet].Value = Convert.ToDecimal(dr["Cess_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
 
 
 
             offSet = summaryOffset + 1;
             workbook.Worksheets[sheetNo].Cells["A" + offSet].Value = "Cancel";
-            if (dr["InvValue_Can"] != null)
+            if (!string.IsNullOrEmpty(dr["InvValue_Can"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["B" + offSet].Value = Convert.ToDecimal(dr["InvValue_Can"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["InvTaxValue_Can"] != null)
+            if (!string.IsNullOrEmpty(dr["InvTaxValue_Can"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["C" + offSet].Value = Convert.ToDecimal(dr["InvTaxValue_Can"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["IGST_Amt_Can"] != null)
+            if (!string.IsNullOrEmpty(dr["IGST_Amt_Can"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["D" + offSet].Value = Convert.ToDecimal(dr["IGST_Amt_Can"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["CGST_Amt_Can"] != null)
+            if (!string.IsNullOrEmpty(dr["CGST_Amt_Can"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["E" + offSet].Value = Convert.ToDecimal(dr["CGST_Amt_Can"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["SGST_Amt_Can"] != null)
+            if (!string.IsNullOrEmpty(dr["SGST_Amt_Can"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["F" + offSet].Value = Convert.ToDecimal(dr["SGST_Amt_Can"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["Cess_Amt_Can"] != null)
+            if (!string.IsNullOrEmpty(dr["Cess_Amt_Can"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["G" + offSet].Value = Convert.ToDecimal(dr["Cess_Amt_Can"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
 
 
 
             offSet = summaryOffset + 2;
             workbook.Worksheets[sheetNo].Cells["A" + offSet].Value = "Net";
-            if (dr["InvValue_Net"] != null)
+            if (!string.IsNullOrEmpty(dr["InvValue_Net"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["B" + offSet].Value = Convert.ToDecimal(dr["InvValue_Net"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["InvTaxValue_Net"] != null)
+            if (!string.IsNullOrEmpty(dr["InvTaxValue_Net"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["C" + offSet].Value = Convert.ToDecimal(dr["InvTaxValue_Net"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["IGST_Amt_Net"] != null)
+            if (!string.IsNullOrEmpty(dr["IGST_Amt_Net"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["D" + offSet].Value = Convert.ToDecimal(dr["IGST_Amt_Net"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["CGST_Amt_Net"] != null)
+            if (!string.IsNullOrEmpty(dr["CGST_Amt_Net"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["E" + offSet].Value = Convert.ToDecimal(dr["CGST_Amt_Net"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["SGST_Amt_Net"] != null)
+            if (!string.IsNullOrEmpty(dr["SGST_Amt_Net"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["F" + offSet].Value = Convert.ToDecimal(dr["SGST_Amt_Net"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-            if (dr["Cess_Amt_Net"] != null)
+            if (!string.IsNullOrEmpty(dr["Cess_Amt_Net"].ToString()))
                 workbook.Worksheets[sheetNo].Cells["G" + offSet].Value = Convert.ToDecimal(dr["Cess_Amt_Net"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
 
             workbook.Worksheets[sheetNo].Range[summaryOffset, 2, offSet, endcol].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignRight;
@@ -435,17 +436,17 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
                 decimal.TryParse(dr["Cess_Amt"].ToString(), out dcVal);
                 dcCess_Amt += dcVal;
 
-                if (dr["InvValue"] != null)
+                if (!string.IsNullOrEmpty(dr["InvValue"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["D" + offSet].Value = Convert.ToDecimal(dr["InvValue"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["InvTaxValue"] != null)
+                if (!string.IsNullOrEmpty(dr["InvTaxValue"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["E" + offSet].Value = Convert.ToDecimal(dr["InvTaxValue"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["IGST_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["IGST_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["F" + offSet].Value = Convert.ToDecimal(dr["IGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["CGST_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["CGST_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["G" + offSet].Value = Convert.ToDecimal(dr["CGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["SGST_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["SGST_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["H" + offSet].Value = Convert.ToDecimal(dr["SGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["Cess_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["Cess_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["I" + offSet].Value = Convert.ToDecimal(dr["Cess_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
 
                 workbook.Worksheets[sheetNo].Range[offSet, 4, offSet, endcol].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignRight;
@@ -533,17 +534,17 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
                 dcCess_Amt += dcVal;
 
 
-                if (dr["InvValue"] != null)
+                if (!string.IsNullOrEmpty(dr["InvValue"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["D" + offSet].Value = Convert.ToDecimal(dr["InvValue"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["InvTaxValue"] != null)
+                if (!string.IsNullOrEmpty(dr["InvTaxValue"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["E" + offSet].Value = Convert.ToDecimal(dr["InvTaxValue"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["IGST_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["IGST_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["F" + offSet].Value = Convert.ToDecimal(dr["IGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["CGST_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["CGST_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["G" + offSet].Value = Convert.ToDecimal(dr["CGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["SGST_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["SGST_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["H" + offSet].Value = Convert.ToDecimal(dr["SGST_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
-                if (dr["Cess_Amt"] != null)
+                if (!string.IsNullOrEmpty(dr["Cess_Amt"].ToString()))
                     workbook.Worksheets[sheetNo].Cells["I" + offSet].Value = Convert.ToDecimal(dr["Cess_Amt"]).ToString("#,#0.00", CultureInfo.CreateSpecificCulture("hi-IN"));
 
                 workbook.Worksheets[sheetNo].Range[offSet, 4, offSet, endcol].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignRight;
