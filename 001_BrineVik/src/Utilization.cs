@@ -430,17 +430,17 @@ public class Utilization
                     decimal.TryParse(drRCBalForUtil["SGST"] + "", out otSGST);
                     decimal.TryParse(drRCBalForUtil["CESS"] + "", out otCESS);
 
-                    // Automatic mode stores the cash left after reverse charge minus the outward
-                    // liability. For example, 400 left and a liability of 100 give 300 here and
-                    // 100 in the closing balance below.
+                    // Automatic mode stores the smaller of the cash left after reverse charge and
+                    // the outward liability. For example, 400 left and a liability of 100 give 100
+                    // here and 300 in the closing balance below.
                     if (!ManualEntryForCashUtilization)
                     {
                         drOTUtilized = CashUtilization.Select("HeadName = 'OTUtilized'")[0];
 
-                        drOTUtilized["IGST"] = otIGST - BalLiabilityIGST;
-                        drOTUtilized["CGST"] = otCGST - BalLiabilityCGST;
-                        drOTUtilized["SGST"] = otSGST - BalLiabilitySGST;
-                        drOTUtilized["CESS"] = otCESS - BalLiabilityCESS;
+                        drOTUtilized["IGST"] = (otIGST < BalLiabilityIGST ? otIGST : BalLiabilityIGST);
+                        drOTUtilized["CGST"] = (otCGST < BalLiabilityCGST ? otCGST : BalLiabilityCGST);
+                        drOTUtilized["SGST"] = (otSGST < BalLiabilitySGST ? otSGST : BalLiabilitySGST);
+                        drOTUtilized["CESS"] = (otCESS < BalLiabilityCESS ? otCESS : BalLiabilityCESS);
                     }
 
                     decimal disCashIGST = 0,
