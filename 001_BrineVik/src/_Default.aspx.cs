@@ -45,13 +45,13 @@ public partial class _Default : System.Web.UI.Page
                 switch (nvc["subaction"])
                 {
                     case "to_gst":
-                        writeToEnd("{ \"status\":\"success\", \"data\":\"GstHome.aspx?swId=16&CodeNo=" + codeNo + "&RefCodeNo=" + codeNo + "&YearId=" + nvc["year"] + "&PeriodId=&optionId=1\" }");
+                        writeToEnd("{ \"status\":\"success\", \"data\":\"GstHome.aspx?swId=16&CodeNo=" + HttpUtility.UrlEncode(codeNo) + "&RefCodeNo=" + HttpUtility.UrlEncode(codeNo) + "&YearId=" + HttpUtility.UrlEncode(nvc["year"]) + "&PeriodId=&optionId=1\" }");
                         break;
                     case "to_inv":
-                        writeToEnd("{ \"status\":\"success\", \"data\":\"GstHome.aspx?swId=16&CodeNo=" + codeNo + "&RefCodeNo=" + codeNo + "&YearId=" + nvc["year"] + "&PeriodId=&optionId=7\" }");
+                        writeToEnd("{ \"status\":\"success\", \"data\":\"GstHome.aspx?swId=16&CodeNo=" + HttpUtility.UrlEncode(codeNo) + "&RefCodeNo=" + HttpUtility.UrlEncode(codeNo) + "&YearId=" + HttpUtility.UrlEncode(nvc["year"]) + "&PeriodId=&optionId=7\" }");
                         break;
                     case "to_Eway":
-                        writeToEnd("{ \"status\":\"success\", \"data\":\"GstHome.aspx?swId=16&CodeNo=" + codeNo + "&RefCodeNo=" + codeNo + "&YearId=" + nvc["year"] + "&PeriodId=&optionId=8\" }");
+                        writeToEnd("{ \"status\":\"success\", \"data\":\"GstHome.aspx?swId=16&CodeNo=" + HttpUtility.UrlEncode(codeNo) + "&RefCodeNo=" + HttpUtility.UrlEncode(codeNo) + "&YearId=" + HttpUtility.UrlEncode(nvc["year"]) + "&PeriodId=&optionId=8\" }");
                         break;
                     default:
                         writeToEnd("{ \"status\":\"failed\", \"data\":\"Invalid use of url !\" }");
@@ -142,6 +142,8 @@ public partial class _Default : System.Web.UI.Page
         var dbCommand = dbGst.GetSqlStringCommand(query);
         dbGst.AddInParameter(dbCommand, "@Codeno", DbType.String, Convert.ToString(Session["GstCodeNo"]));
         var ds = dbGst.ExecuteDataSet(dbCommand);
+
+        if (ds.Tables[0].Rows.Count == 0) writeToEnd("{ \"status\":\"failed\", \"data\":\"unidentified resquest\" }");
 
         var dr = ds.Tables[0].Rows[0];
         var jObject = new JObject();
