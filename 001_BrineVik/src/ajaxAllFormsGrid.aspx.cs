@@ -686,7 +686,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                                 string rows = "";
                                 for (int j = 0; j < modified.Columns.Count; j++)
                                 {
-                                    rows = rows + modified.Rows[i][j].ToString();
+                                    rows = rows + CsvField(modified.Rows[i][j].ToString());
                                     if (j < (modified.Columns.Count - 1))
                                         rows = rows + ",";
                                 }
@@ -792,7 +792,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
             System.Data.DataTable tbl;
 
-            string sSourcePath = Path.Combine(destixlfile, "GSTGrdCommon_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_"
+            string sSourcePath = GetUploadPathInFolder(destixlfile, "GSTGrdCommon_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_"
                                                 + nvc["FormId"] + "_" + nvc["SrNo"] + "_" + nvc["Id"] + "_" + nvc["PId"] + "_" + nvc["PTyp"] + ".xls");
 
             if (formId == 11 && nvc["TemplateType"].ToString() == "Govt")
@@ -817,7 +817,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                 {
                     if (nvc["TemplateType"].ToString() == "Govt")
                     {
-                        sSourcePath = Path.Combine(destixlfile, "GSTGrdCommon_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_"
+                        sSourcePath = GetUploadPathInFolder(destixlfile, "GSTGrdCommon_" + codeNo.ToString() + "_" + nvc["year"].ToString() + "_"
                                                             + nvc["FormId"] + "_" + nvc["SrNo"] + "_" + nvc["Id"] + "_" + nvc["PId"] + "_" + nvc["PTyp"] + ".xlsm");
 
 
@@ -875,6 +875,13 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
         if (!string.Equals(Path.GetDirectoryName(fullPath), baseDir, StringComparison.OrdinalIgnoreCase))
             throw new Exception("Invalid file name !");
         return fullPath;
+    }
+
+    private string CsvField(string value)
+    {
+        if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
+        return value;
     }
 
     private string ProcessGridData()
@@ -1167,8 +1174,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
             string server = ".json";
 
-            string dirPath = "pdata/BrineVik/" + nvc["FY"].ToString() + "/" + codeNo + "/";
-            string fileName = "OF_" + codeNo + "_" + nvc["FY"].ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
+            string dirPath = "pdata/BrineVik/" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "/" + codeNo + "/";
+            string fileName = "OF_" + codeNo + "_" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
 
             string sSourcePath = HttpContext.Current.Server.MapPath("~/" + dirPath);
             if (!Directory.Exists(sSourcePath))
