@@ -516,7 +516,7 @@ public class BrineVik_Ammedmend_ajax_handler : System.Web.UI.Page, IRequiresSess
 
             string flag = "";
 
-            if (nvc["flag"].ToString() == "2")
+            if (nvc["flag"].ToString() == "1")
                 flag = "Added";
 
             if (nvc["flag"].ToString() == "2")
