@@ -1543,7 +1543,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
             InvoiceHandler obj = new InvoiceHandler();
             int[] prdList = new int[] { period };
 
-            if (period > 12) // means quarterly
+            if (period > 12 && (period < 21 || period > 24)) // a quarter (21 to 24) is its own period, as in the invoice list
                 prdList = new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 21, 22, 23, 24 };
 
             foreach (int prd in prdList)
@@ -1831,7 +1831,15 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         SqlDataAdapter adapt = new SqlDataAdapter(cmd);
         DataTable dtPartyType = new DataTable("invoices");
 
-        adapt.Fill(dtPartyType);
+        try
+        {
+            adapt.Fill(dtPartyType);
+            trans.Commit();
+        }
+        finally
+        {
+            conn.Close();
+        }
 
         if (nvc["datefrom"] != null) datefrom = nvc["datefrom"].ToString();
         if (nvc["dateto"] != null) dateto = nvc["dateto"].ToString();
@@ -2046,6 +2054,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
 
                 ih.MarkAsEdited(codeNo, year, prd, supply_type);
             }
+            ds = tableInvoiceList.DataSet;
 
 
             tableInvoiceList.TableName = "Invoice";
@@ -2457,6 +2466,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
 
         int prd = 0;
         int.TryParse(period, out prd);
+        period = prd.ToString().PadLeft(2, '0');
 
         string invdt = null;
         if (solution == Solution.einv && invoiceId == 0 && prd > 12)
