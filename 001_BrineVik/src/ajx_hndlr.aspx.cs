@@ -1318,7 +1318,7 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
             if(inv_sol_typ == "1" && InvoiceNoStyle=="2")
             {
                 if(IsAdvNoPending)
-                    objInvHandler.RemoveLastAutomaticInvoiceNumber(supply_type, "note", _invdt);
+                    objInvHandler.RemoveLastAutomaticInvoiceNumber(supply_type, "advance", _invdt);
             }
             json = "{\"status\":\"failed\", \"data\":\"" + ex.Message + "\"}";
         }
@@ -2093,6 +2093,8 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
         SqlDataAdapter da = new SqlDataAdapter(cmd1);
         DataTable invoices = new DataTable("invoices");
         da.Fill(invoices);
+        trans.Commit();
+        cnGstInfo.Close();
 
         if (nvc["datefrom"] != null) _datefrom = nvc["datefrom"].ToString();
         if (nvc["dateto"] != null) _dateto = nvc["dateto"].ToString();
@@ -2372,7 +2374,7 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
         int rowindex = 0;
         if (updateDCNItem.Property("autoid") != null)
             int.TryParse(((JToken)updateDCNItem.Property("autoid")).ToString(), out autoId);
-        int.TryParse(((JToken)updateDCNItem.Property("grd_row")).ToString(), out rowindex);
+        int.TryParse(JsV(updateDCNItem, "grd_row"), out rowindex);
         string period = ((JToken)updateDCNItem.Property("period").Value).ToString();
         string supply_type = ((JToken)updateDCNItem.Property("supply_type").Value).ToString();
 
