@@ -46,7 +46,10 @@ public class Annexure1 : IHttpHandler, System.Web.SessionState.IRequiresSessionS
         if (HttpContext.Current.Session["GstCodeNo"] != null)
             codeno = HttpContext.Current.Session["GstCodeNo"].ToString();
         else
-            codeno = nvc["codeno"];
+        {
+            context.Response.StatusCode = 401;
+            return;
+        }
         switch (nvc["action"])
         {
             case "initialise":
@@ -103,13 +106,6 @@ public class Annexure1 : IHttpHandler, System.Web.SessionState.IRequiresSessionS
         year = int.Parse(jpost.Property("year").Value.ToString());
         period = int.Parse(jpost.Property("period").Value.ToString());
         string sql = "delete from dbo.tbl_ngst_InterestAndLateFeeLiability where codeno=@codeno and period=@period;";
-        using (SqlConnection cn = new SqlConnection(conn))
-        {
-            cn.Open();
-            SqlCommand cmd = new SqlCommand(sql, cn) { CommandType = CommandType.Text, Parameters = { { "@codeno", codeno }, { "@period", period } } };
-            cmd.ExecuteNonQuery();
-            cn.Close();
-        }
         DataTable dt = new DataTable("tbl_ngst_InterestAndLateFeeLiability");
         dt.Columns.AddRange(new DataColumn[] {
             new DataColumn("codeno", typeof(string)),
@@ -134,18 +130,27 @@ public class Annexure1 : IHttpHandler, System.Web.SessionState.IRequiresSessionS
                 DataRow dr = dt.NewRow();
                 dr["schedule"] = schedule;
                 foreach (JProperty jprop in jschedule.Properties())
-                    dr[jprop.Name] = jprop.Value + "";
+                    dr[jprop.Name] = (dt.Columns[jprop.Name].DataType == typeof(decimal) && string.IsNullOrEmpty(jprop.Value + "")) ? (object)DBNull.Value : jprop.Value + "";
                 dt.Rows.Add(dr);
             }
         }
-        using (SqlBulkCopy klass = new SqlBulkCopy(conn))
+        using (SqlConnection cn = new SqlConnection(conn))
         {
-            foreach (DataColumn c in dt.Columns)
-                klass.ColumnMappings.Add(c.ColumnName, c.ColumnName);
-            klass.DestinationTableName = "tbl_ngst_InterestAndLateFeeLiability";
-            klass.BulkCopyTimeout = 1000;
-            klass.WriteToServer(dt);
-            klass.Close();
+            cn.Open();
+            SqlTransaction tran = cn.BeginTransaction();
+            SqlCommand cmd = new SqlCommand(sql, cn, tran) { CommandType = CommandType.Text, Parameters = { { "@codeno", codeno }, { "@period", period } } };
+            cmd.ExecuteNonQuery();
+            using (SqlBulkCopy klass = new SqlBulkCopy(cn, SqlBulkCopyOptions.Default, tran))
+            {
+                foreach (DataColumn c in dt.Columns)
+                    klass.ColumnMappings.Add(c.ColumnName, c.ColumnName);
+                klass.DestinationTableName = "tbl_ngst_InterestAndLateFeeLiability";
+                klass.BulkCopyTimeout = 1000;
+                klass.WriteToServer(dt);
+                klass.Close();
+            }
+            tran.Commit();
+            cn.Close();
         }
         json = "{ \"status\": \"success\" }";
         context.Response.ContentType = "application/json";
