@@ -286,7 +286,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
 
                                 string _FilePattern = "*mismatchreport_" + (ReturnType == "GSTR1" ? "1" : (ReturnType == "GSTR2" ? "2" : "")) + Period.PadLeft(2, '0') + year.ToString().Substring(0, 4) + DR[i]["CodeNo"].ToString() + ".responserequest.json";
                                 FileInfo[] FileArry = DIR.GetFiles(_FilePattern, SearchOption.TopDirectoryOnly);
-                                if (FileArry.Length >= 0)
+                                if (FileArry.Length > 0)
                                 {
                                     dcn.ExecNonQry("usp_gst_TallyMailUpdate", "@QryType~@tId~@TaskStatus", new object[] { 9, DR[i]["tId"].ToString(), "MailReceived" });
                                     DR[i]["taskStatus"] = "MailReceived";
@@ -467,7 +467,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
             UpdateTaskDetailBulkInsert(TblTaskDetails);
             RunServiceShedular("", MapPath("BulkProcess.txt"));
             
-            Response.Write("DONE");
+            writeToEnd("DONE");
         }
         else
         {
