@@ -481,6 +481,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 		Columnname = ColumnValue = "";
 		DataSet ds = Newtonsoft.Json.JsonConvert.DeserializeObject<DataSet>(data);
 
+		bool hasError = false;
 		for(int d=0; d < ds.Tables.Count; d++)
 		{
 
@@ -560,10 +561,11 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 			try
 			{
 				new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, assyear, sqlCmd);
-				Response.Clear(); Response.Write("{\"OK\":1}");
+				if (!hasError) { Response.Clear(); Response.Write("{\"OK\":1}"); }
 			}
 			catch (Exception exdd)
 			{
+				hasError = true;
 				Response.Clear(); Response.Write("{\"Error\":\"" + exdd.Message.Replace("\r", "").Replace("\n", "") + "\"}");
 			}
 		}
@@ -656,6 +658,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 		string CodeNo = codeNo;
 		int assyear = System.Convert.ToInt16(Request.QueryString["AssYear"]);
 		string data1 = Request.QueryString["InfoGoods"].ToString();
+		bool hasError = false;
 
 		new EvraNia.Function.Function().GetDatabaseConnection(GSTExtLib.DB.ID, assyear);
 		string[] strsp = data1.Split(new char[] { '^' });
@@ -667,10 +670,11 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 				string strHSNChapterCode = strsp[i].Substring(0, 4);
 				new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, assyear).ExecNonQry("usp_gst_OnlineadditionalSignatoryDtl", "@qrytype~@CodeNo~@HSNCode~@HSNChapterCode", "G", CodeNo, strHSNChapterCode, strsp[i]);
 
-				Response.Clear(); Response.Write("{\"OK\":1}");
+				if (!hasError) { Response.Clear(); Response.Write("{\"OK\":1}"); }
 			}
 			catch (Exception exdd)
 			{
+				hasError = true;
 				Response.Clear(); Response.Write("{\"Error\":\"" + exdd.Message.Replace("\r", "").Replace("\n", "") + "\"}");
 			}
 		}
@@ -721,6 +725,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 		DataSet tmpBankAdd = Newtonsoft.Json.JsonConvert.DeserializeObject<DataSet>(data);
 
 		Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+		bool hasError = false;
 		for (int k = 0; k < tmpBankAdd.Tables.Count; k++)
 		{
 			DbCommand sqlCmdBank = db.GetStoredProcCommand("UspBank");
@@ -746,10 +751,11 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 			try
 			{
 				db.ExecuteNonQuery(sqlCmdBank);
-				Response.Clear(); Response.Write("{\"OK\":1}");
+				if (!hasError) { Response.Clear(); Response.Write("{\"OK\":1}"); }
 			}
 			catch (Exception exdd)
 			{
+				hasError = true;
 				Response.Clear(); Response.Write("{\"Error\":\"" + exdd.Message.Replace("\r", "").Replace("\n", "") + "\"}");
 			}
 
