@@ -330,7 +330,7 @@ public partial class BrineVik_GSTApi_getDataEwb : System.Web.UI.Page
                 // The bills form field must be present and comma separated. _index tracks which
                 // element of bills is in ewbNo.
                 bills = Request.Form["bills"].Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                _index = 1;
+                _index = 0;
                 q.Add("ewbNo", bills[_index]);
             }
         }
