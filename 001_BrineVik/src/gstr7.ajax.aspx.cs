@@ -256,9 +256,9 @@ public partial class BrineVik_GSTR7_gstr7_ajax : System.Web.UI.Page
         string strUploadFolder = HttpContext.Current.Server.MapPath("~/BrineVik/Format");
         if (!Directory.Exists(strUploadFolder))
             Directory.CreateDirectory(strUploadFolder);
-        // Every upload is saved under the same fixed file name, so two imports running at once
-        // write to the same file.
-        String fileLocation = Path.Combine(strUploadFolder, "copybulkGSTINUpdate.xls");
+        // Every upload is saved under its own file name, so two imports running at once do not
+        // share a file.
+        String fileLocation = Path.Combine(strUploadFolder, "copybulkGSTINUpdate_" + Guid.NewGuid().ToString("N") + ".xls");
         f.SaveAs(fileLocation);
         ImportExportLibrary.ExcelLib xlsLib = new ImportExportLibrary.ExcelLib();
         // Reads the first sheet into columns Column1..Column3. Column1 is then reused as a scratch
@@ -388,13 +388,12 @@ public partial class BrineVik_GSTR7_gstr7_ajax : System.Web.UI.Page
             else
                 dsTableData.Tables.Add("tblbulk");
 
-            // For updType 1 the table must contain srno and gstinStatus; Columns.Remove throws if
-            // a column is missing. The final else branch adds an empty tblbulk, so the updType 1
-            // path would throw there.
+            // For updType 1, srno and gstinStatus are removed when present. The final else branch
+            // adds an empty tblbulk that has neither column.
             if (updType == "1")
             {
-                dsTableData.Tables[0].Columns.Remove("srno");
-                dsTableData.Tables[0].Columns.Remove("gstinStatus");
+                if (dsTableData.Tables[0].Columns.Contains("srno")) dsTableData.Tables[0].Columns.Remove("srno");
+                if (dsTableData.Tables[0].Columns.Contains("gstinStatus")) dsTableData.Tables[0].Columns.Remove("gstinStatus");
             }
             else
             {
