@@ -198,17 +198,18 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                     }
                     if (dsxlt != null && dsxlt.Tables.Count > 0)
                     {
-                        // The second file is always checked against the GSTR1 sheet names,
-                        // whatever supply_type is.
-                        if (dsxlt.Tables["GSTR1 Invoice"] == null && dsxlt.Tables["GSTR1 Credit Debit Note"] == null)
+                        // The second file is checked against the GSTR2 sheet names for inward
+                        // supplies and the GSTR1 sheet names otherwise.
+                        string shpfx = RequestParams["supply_type"].ToString() == "in" ? "GSTR2" : "GSTR1";
+                        if (dsxlt.Tables[shpfx + " Invoice"] == null && dsxlt.Tables[shpfx + " Credit Debit Note"] == null)
                             json = "{ \"status\":\"failed\", \"data\":\"Please choose correct file for import !\"}";
                         else
                         {
-                            if (dsxlt.Tables["GSTR1 Invoice"] != null)
-                                dtsalesInv = dsxlt.Tables["GSTR1 Invoice"];
+                            if (dsxlt.Tables[shpfx + " Invoice"] != null)
+                                dtsalesInv = dsxlt.Tables[shpfx + " Invoice"];
 
-                            if (dsxlt.Tables["GSTR1 Credit Debit Note"] != null)
-                                dtCrDr = dsxlt.Tables["GSTR1 Credit Debit Note"];
+                            if (dsxlt.Tables[shpfx + " Credit Debit Note"] != null)
+                                dtCrDr = dsxlt.Tables[shpfx + " Credit Debit Note"];
                         }
                     }
                     else
