@@ -45,8 +45,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
         }
         catch
         {
-            if (nvc["codeno"] != null)
-                CodeNo = nvc["codeno"];
+            CodeNo = null;
         }
 
         switch (Request.QueryString["ActionType"])
@@ -176,15 +175,11 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
         string pwd = "";
         try
         {
-            if (nvc["codeno"] != null)
-                CodeNo = nvc["codeno"];
-            else
-                CodeNo = Session["GstCodeNo"].ToString();
+            CodeNo = Session["GstCodeNo"].ToString();
         }
         catch
         {
-            if (nvc["codeno"] != null)
-                CodeNo = nvc["codeno"];
+            return;
         }
 
         dataConnSQL conn = new dataConnSQL(0, 0);
