@@ -42,7 +42,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             _ActionType = nvc["ActionType"].ToString();
 
         try { codeNo = Session["GstCodeNo"].ToString(); }
-        catch { if (Request.Params["codeno"] != null) { codeNo = Request.Params["codeno"]; } }
+        catch { Response.Clear(); Response.StatusCode = 401; Response.End(); }
 
         switch (_ActionType)
         {
@@ -239,7 +239,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             }
             else if (new ClsGSTAllForms().IsStrValExist(keyname, new string[] { "anystgst"}))
             {
-                if (valname.ToLower() == "true" || valname == "0")
+                if (valname.ToLower() == "true" || valname == "1")
                     valname = "Y";
                 else if (valname.ToLower() == "false" || valname == "0")
                     valname = "N";
@@ -403,6 +403,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         string valname = "";
         DataSet dsjsonInfo = JsonConvert.DeserializeObject<DataSet>(InfoDirectors);
         Createlog("SaveData3", InfoDirectors);
+        bool failed = false;
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
         {
             Database dbInstance = new Function().GetDatabaseConnection(GSTExtLib.DB.ID, AssYear);
@@ -468,11 +469,15 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             try
             {
                 SqlManager.ExecuteNonQuery(dbInstance, dbCmdtblpr);
-                Response.Clear();
-                Response.Write("{\"OK\":1}");
+                if (!failed)
+                {
+                    Response.Clear();
+                    Response.Write("{\"OK\":1}");
+                }
             }
             catch (Exception exx)
             {
+                failed = true;
                 Response.Clear();
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
             }
@@ -811,6 +816,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             catch (Exception exx)
             {
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
+                throw;
             }
             Response.Clear();
             Response.Write("{\"OK\":1}");
@@ -939,7 +945,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                     {
                         SqlManager.ExecuteNonQuery(new SqlCommand("usp_EW_SupRepData", con) { CommandType = CommandType.StoredProcedure, Parameters = { new SqlParameter("@Qrtyp", "Createtemp"), new SqlParameter("@codeno", codeNo), new SqlParameter("@finyear", AssYear) }, CommandTimeout = 240 });
                     }
-                    catch (Exception ex) { Response.Write("{\"Error\":\"" + ex.Message.Replace("\r", "").Replace("\n", "") + "\"}"); }
+                    catch (Exception ex) { Response.Write("{\"Error\":\"" + ex.Message.Replace("\r", "").Replace("\n", "") + "\"}"); throw; }
                     con.Close();
                 }
                 using (SqlBulkCopy bulkCopy = new SqlBulkCopy(DbConnection))
@@ -965,7 +971,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                     {
                         SqlManager.ExecuteNonQuery(new SqlCommand("usp_EW_SupRepData", con) { CommandType = CommandType.StoredProcedure, Parameters = { new SqlParameter("@Qrtyp", "Insert"), new SqlParameter("@codeno", codeNo), new SqlParameter("@finyear", AssYear) }, CommandTimeout = 240 });
                     }
-                    catch (Exception ex) { Response.Write("{\"Error\":\"" + ex.Message.Replace("\r", "").Replace("\n", "") + "\"}"); }
+                    catch (Exception ex) { Response.Write("{\"Error\":\"" + ex.Message.Replace("\r", "").Replace("\n", "") + "\"}"); throw; }
 
                     con.Close();
                 }
@@ -1993,7 +1999,8 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
     public void Createlog(string head, string desc)
     {
         string mylog = "\r\n" + "\r\n" + ",\"" + head + "\" : " + desc;
-        File.AppendAllText(Server.MapPath("logg.txt"), mylog);
+        Directory.CreateDirectory(Server.MapPath("~/App_Data"));
+        File.AppendAllText(Server.MapPath("~/App_Data/logg.txt"), mylog);
     }
     #endregion
 }
