@@ -381,8 +381,8 @@ public partial class BrineVik_masterDtl_recsupDtlAjax : System.Web.UI.Page
                 string qry = string.Empty;
                 SqlManager sqlMgr = new SqlManager(finYear);
                 qry += "IF OBJECT_ID('tempdb.dbo.tblIds') IS NULL BEGIN CREATE TABLE tempdb.dbo.tblIds(id int, codeno varchar(10)) END;";
-                qry += string.Format("IF EXISTS(SELECT * FROM tempdb.dbo.tblIds WHERE codeno = '{0}') BEGIN DELETE FROM tempdb.dbo.tblIds WHERE codeno = '{0}' END;", codeNo);
-                sqlMgr.ExecuteNonQuery(qry, CommandType.Text, null);
+                qry += "IF EXISTS(SELECT * FROM tempdb.dbo.tblIds WHERE codeno = @codeno) BEGIN DELETE FROM tempdb.dbo.tblIds WHERE codeno = @codeno END;";
+                sqlMgr.ExecuteNonQuery(qry, CommandType.Text, "@codeno", codeNo ?? string.Empty);
 
                 Dictionary<string, string> column_mapping = new Dictionary<string, string>();
                 column_mapping.Add("id", "id");
@@ -410,7 +410,7 @@ public partial class BrineVik_masterDtl_recsupDtlAjax : System.Web.UI.Page
 
             p_action = nvc["subaction"];
             ServicePointManager.Expect100Continue = false;
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
             HttpWebRequest myHttpWebRequest = null;
             HttpWebResponse myHttpWebResponse = null;
             CookieContainer myCookieContainer = null;
