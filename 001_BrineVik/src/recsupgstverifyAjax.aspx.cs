@@ -41,7 +41,7 @@ public partial class BrineVik_masterDtl_recsupgstverifyAjax : System.Web.UI.Page
             GstComFun.ReadParamsFromStream(Request.InputStream, ref nvc);
             codeNo = nvc["codeno"];
         }
-        else if (!string.IsNullOrEmpty(Session["GstCodeNo"].ToString()))
+        else if (!string.IsNullOrEmpty(Convert.ToString(Session["GstCodeNo"])))
             codeNo = Session["GstCodeNo"].ToString();
 
         if (!string.IsNullOrEmpty(nvc["year"])) finYear = int.Parse(nvc["year"]);
@@ -64,11 +64,11 @@ public partial class BrineVik_masterDtl_recsupgstverifyAjax : System.Web.UI.Page
                 resultSet.Tables[0].TableName = "recsupDtl";
                 DataView dv = resultSet.Tables[0].DefaultView;
                 dv.RowFilter = "statustext=''";
-                if (nvc["rType"].ToUpper() == "VALID")
+                if ((nvc["rType"] ?? "").ToUpper() == "VALID")
                     dv.RowFilter = "statustext='VALID'";
-                else if (nvc["rType"].ToUpper() == "INVALID")
+                else if ((nvc["rType"] ?? "").ToUpper() == "INVALID")
                     dv.RowFilter = "statustext='INVALID'";
-                else if (nvc["rType"].ToUpper() == "ALL")
+                else if ((nvc["rType"] ?? "").ToUpper() == "ALL")
                     dv.RowFilter = "";
                
                 var recsupDtl = dv.ToTable();
