@@ -524,9 +524,9 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
                         {
                             string resJson2 = "";
                             if (Convert.ToInt16(prd) >= 1 && Convert.ToInt16(prd) <= 3)
-                                resJson2 = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy) + 1, fcIndex, typ);
+                                resJson2 = obj.GetGSTR2Bdata(prdstr, Convert.ToInt16(fy) + 1, fcIndex, typ);
                             else
-                                resJson2 = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy), fcIndex, typ);
+                                resJson2 = obj.GetGSTR2Bdata(prdstr, Convert.ToInt16(fy), fcIndex, typ);
 
                             if (resJson2.Contains("error"))
                                 throw new Exception("Unable to get data. Please get data from API");
@@ -567,7 +567,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
             }
 
 
-            resStr = "{\"status\":\"success\",\"data\":" + resJson + "}";
+            resStr = "{\"status\":\"success\",\"data\":" + resJson2b + "}";
 
 
 
@@ -631,6 +631,9 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
                         (int.Parse(requestParams["finyear"]), requestParams["period"], Session["GstCodeNo"].ToString(), "2b", "gstr2b", resJson,fcno);
                 }
             }
+
+            resStr = "{\"status\":\"success\",\"data\":\"success\"}";
+            Server.ScriptTimeout = srptTimeOut;
 
 
         }
