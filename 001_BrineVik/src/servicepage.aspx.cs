@@ -79,7 +79,8 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
                     wloc = wloc.Replace(path1, "/");
                     if (wloc.IndexOf("?") != -1)
                         wloc = wloc.Substring(0, wloc.IndexOf("?"));
-                    File.WriteAllText(Server.MapPath("wloc.txt"), wloc);
+                    if (Session["GstCodeNo"] != null)
+                        File.WriteAllText(Server.MapPath("wloc.txt"), wloc);
                 } break;
 
             case "saveurlpath_itc01":
@@ -92,7 +93,8 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
                     if (wloc.IndexOf("?") != -1)
                         wloc = wloc.Substring(0, wloc.IndexOf("?"));
                     wloc = wloc.Replace("BrineVik/onlineforms/AllForms.htm", "");
-                    File.WriteAllText(Server.MapPath("wloc.txt"), wloc);
+                    if (Session["GstCodeNo"] != null)
+                        File.WriteAllText(Server.MapPath("wloc.txt"), wloc);
                 }
                 break;
 
@@ -1355,7 +1357,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
         string clientStateCode = string.Empty;
         finYear = Convert.ToInt32(nvc["finyear"]);
         period = Convert.ToInt32(nvc["period"]);
-        if (nvc["codeno"] != null)
+        if (nvc["codeno"] != null && nvc["codeno"] == Convert.ToString(Session["GstCodeNo"]))
             codeno = nvc["codeno"];
         else
             codeno = Session["GstCodeNo"].ToString();
@@ -1400,7 +1402,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
         try
         {
             int finYear = Convert.ToInt32(nvc["finyear"]);
-            if (!string.IsNullOrEmpty(nvc["codeno"]))
+            if (!string.IsNullOrEmpty(nvc["codeno"]) && nvc["codeno"] == Convert.ToString(Session["GstCodeNo"]))
                 codeno = nvc["codeno"];
             else
                 codeno = Session["GstCodeNo"].ToString();
