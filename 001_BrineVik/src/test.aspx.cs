@@ -382,8 +382,8 @@ public partial class BrineVik_OnLineForms_test : System.Web.UI.Page
 
             if (m_month == "01" || m_month == "02" || m_month == "03")
             {
-                m_year = Year.Substring(5);
-                m_year = (Convert.ToInt16(m_year) + 2000).ToString();
+                m_year = Year.Substring(0, 4);
+                m_year = (Convert.ToInt16(m_year) + 1).ToString();
             }
             else
                 m_year = Year.Substring(0, 4);
