@@ -16,7 +16,8 @@ public partial class BrineVik_upload : System.Web.UI.Page
         if (Request.Files.Count > 0)
         {
             String UserIP = System.Web.HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"].ToString(); ;
-            string userid = UserIP.Split('.')[3].ToString();
+            string[] ipParts = UserIP.Split('.', ':');
+            string userid = ipParts[ipParts.Length - 1].ToString();
             String dirPath = Server.MapPath(@"~/BrineVik/Format/brinevik_" + System.Web.HttpContext.Current.Session["GstCodeNo"].ToString() + "_" + userid);
 
             Request.Files[0].SaveAs(Path.Combine(dirPath, "Bill.zip"));
