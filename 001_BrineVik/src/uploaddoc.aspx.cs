@@ -33,6 +33,10 @@ public partial class BrineVik_GSTApi_uploaddoc : System.Web.UI.Page
                     break;
             }
         }
+        catch (System.Threading.ThreadAbortException)
+        {
+            throw;
+        }
         catch (Exception ex)
         {
             writeToEnd("{ \"status\":\"error\", \"data\":\"" + GstComFun.SimplifyExceptionMessage(ex.Message) + "\" }");
@@ -91,7 +95,7 @@ public partial class BrineVik_GSTApi_uploaddoc : System.Web.UI.Page
         requestString += "\"content\":\"" + HttpUtility.JavaScriptStringEncode(json) + "\",";
         requestString += "\"format\":\"json\"";
         requestString += "}";
-        byte[] requestBytes = System.Text.Encoding.ASCII.GetBytes(requestString);
+        byte[] requestBytes = System.Text.Encoding.UTF8.GetBytes(requestString);
 
         // Basic auth code starts
         byte[] authBytes = System.Text.Encoding.ASCII.GetBytes(CLIENT_ID + ":" + CLIENT_SECRET);
