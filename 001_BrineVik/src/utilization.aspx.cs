@@ -138,7 +138,7 @@ public partial class BrineVik_utilization : System.Web.UI.Page, System.Web.Sessi
                     decimal.TryParse(dr["PaidByCash"] + "", out PaidByCash);
                     hasExcessData = taxAmt > 5000000;
                     decimal cashRatio = taxableTurnover > 0 ? (PaidByCash / taxableTurnover) : 0;
-                    if (hasExcessData && cashRatio < 1) {
+                    if (hasExcessData && cashRatio < 0.01m) {
                         isOnePercentSlabOk = true;
                     }
                 }
