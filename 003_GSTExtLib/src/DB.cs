@@ -62,6 +62,16 @@ namespace GSTExtLib
             // so that synonyms to the soft id 16 database of the same year can take their place.
             if (SoftId == 21)
             {
+                // The (0, 0) connection is the one that holds tbl_co_AppDatabases.
+                cn = new dataConnSQL(0, 0);
+                string DBResult = cn.ExecSclrQryText("SELECT DataBaseNm FROM tbl_co_AppDatabases WHERE SoftId=16 AND [Year]=" + Year);
+
+                if (!string.IsNullOrEmpty(cn.LastError))
+                    throw new Exception(cn.LastError);
+                // With no soft id 16 database listed for the year, the local tables stay as they are.
+                if (string.IsNullOrEmpty(DBResult))
+                    return true;
+
                 cn = new dataConnSQL(SoftId, Year);
                 string[] Tbuld = { "tbl_gst_GoodsItem", "tbl_gst_RecipientsDtl", "tbl_gst_SuppliersDtl", "tbl_gst_EPortalDtl", "tbl_gst_GoodsItem_unused", "tbl_gst_RecipientsDtl_unused", "tbl_gst_SuppliersDtl_unused", "tbl_gst_EPortalDtl_unused" };
                 foreach (string tab in Tbuld)
@@ -74,19 +84,12 @@ namespace GSTExtLib
                 }
 
 
-                // The (0, 0) connection is the one that holds tbl_co_AppDatabases.
-                cn = new dataConnSQL(0, 0);
-                string DBResult = cn.ExecSclrQryText("SELECT DataBaseNm FROM tbl_co_AppDatabases WHERE SoftId=16 AND [Year]=" + Year);
-
-                if (!string.IsNullOrEmpty(cn.LastError))
-                    throw new Exception(cn.LastError);
-
                 cn = new dataConnSQL(SoftId, Year);
 
 
                 XML = "<objects> <object name='tbl_gst_EPortalDtl'/><object name='tbl_gst_GoodsItem'/><object name='tbl_gst_RecipientsDtl'/><object name='tbl_gst_SuppliersDtl'/> </objects>";
-                // If no soft id 16 database is listed for the year, DBResult is empty and the
-                // synonyms are created against that empty name.
+                // DBResult was looked up before the drops and is known to name a listed
+                // soft id 16 database for the year.
                 cn.ExecNonQry("usp_co_CheckSynonyms", "@CO_DB~@ObjXML", DBResult, XML);
 
 
