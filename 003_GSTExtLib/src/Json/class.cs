@@ -43,7 +43,7 @@ namespace GSTExtLib.Json
         /// A double field defaults to 0 and a list field defaults to null. Any field left unset is
         /// still serialized with that default unless the serializer omits defaults.
         /// </summary>
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm> itms;
     }
 
@@ -81,7 +81,7 @@ namespace GSTExtLib.Json
         public string inum;
         public string idt;
         public double val;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm2> itms;
     }
 
@@ -102,7 +102,7 @@ namespace GSTExtLib.Json
     {
         public string typ;
         public string sply_ty;
-        public int diff_percent;
+        public double diff_percent;
         public double rt;
         public string etin;
         public string chksum;
@@ -148,7 +148,7 @@ namespace GSTExtLib.Json
         public string nt_num;
         public string nt_dt;
         public string rchrg;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm3> itms;
         public string rsn;
     }
@@ -188,7 +188,7 @@ namespace GSTExtLib.Json
         public string ntty;
         public string nt_num;
         public string nt_dt;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm4> itms;
     }
 
@@ -238,7 +238,7 @@ namespace GSTExtLib.Json
         public string prs;
         public string od_num;
         public string od_dt;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm5> itms;
     }
 
@@ -267,7 +267,7 @@ namespace GSTExtLib.Json
         public string flag;
         public string pos;
         public string sply_ty;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm6> itms;
     }
 
@@ -304,7 +304,7 @@ namespace GSTExtLib.Json
         public string pos;
         public string rchrg;
         public string inv_typ;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm7> itms;
     }
 
@@ -338,7 +338,7 @@ namespace GSTExtLib.Json
         public string oinum;
         public string oidt;
         public double val;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm8> itms;
     }
 
@@ -371,7 +371,7 @@ namespace GSTExtLib.Json
         public string pos;
         public string opos;
         public string omon;
-        public int diff_percent;
+        public double diff_percent;
         public List<Itm9> itms;
     }
 
