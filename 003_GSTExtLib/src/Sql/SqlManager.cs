@@ -536,10 +536,10 @@ namespace GSTExtLib.Sql
             }
             catch (Exception ex)
             {
-                // On failure with a tempdb table, the whole upload is retried once with DropTable
-                // set. The retry passes true, so it cannot recurse again. Tables already uploaded
+                // On failure with a tempdb table created here, the whole upload is retried once with
+                // DropTable set. The retry passes true, so it cannot recurse again. Tables already uploaded
                 // before the failure are recreated and loaded again.
-                if (!DropTable && _TableName2Upload.ToLower().IndexOf("tempdb.") >= 0)
+                if (!DropTable && CreateTbl && _TableName2Upload.ToLower().IndexOf("tempdb.") >= 0)
                 {
                     BulkDbUpload(SoftId, dbYear, _Tbl2Upload, _TableName2Upload, _SyNmName, CreateTbl, true, IndexSQlQry);
                 }
