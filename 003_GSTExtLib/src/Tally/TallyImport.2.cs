@@ -765,9 +765,9 @@ namespace GSTExtLib.Tally
 
                                 // Blank CessQty strings are set to "0" before the bulk copy, so
                                 // the destination does not have to convert an empty string to a
-                                // number. The Select is case-insensitive for column names, but it
-                                // throws if the APPLICABILITY table has no CESSQTY column.
-                                DataRow[] cessQtyIsBlanks = dsStockGroup.Tables["APPLICABILITY"].Select("CessQty = ''");
+                                // number. The Select is case-insensitive for column names, and it
+                                // runs only when the APPLICABILITY table has a CESSQTY column.
+                                DataRow[] cessQtyIsBlanks = dsStockGroup.Tables["APPLICABILITY"].Columns.Contains("CESSQTY") ? dsStockGroup.Tables["APPLICABILITY"].Select("CessQty = ''") : new DataRow[0];
 
                                 foreach (DataRow cessQtyIsBlank in cessQtyIsBlanks)
                                 {
@@ -1247,11 +1247,12 @@ namespace GSTExtLib.Tally
 
                     sqle.BulkCopy(dicGST, "tempdb.dbo.TALLY_GSTDETAILS", datasetMaster.Tables["GSTDETAILS"]);
 
-                    // HelpId 9 returns ledgers whose staged HSN codes the procedure rejects. Any
-                    // row stops the import and is shown to the user as an HTML table.
+                    // HelpId 9 returns ledgers whose staged HSN codes the procedure rejects. When
+                    // isvalidateHSN is true, any row stops the import and is shown to the user as
+                    // an HTML table.
                     DataSet dsInvalidHSN = sqle.ExecuteDataSet("usp_gst_ImportExportDataHelper", CommandType.StoredProcedure, "HelpId~CodeNo~Period~BranchId~Year", new object[] { 9, _codeNo, _period, _branchId, _year });
 
-                    if (dsInvalidHSN != null && dsInvalidHSN.Tables.Count > 0 && dsInvalidHSN.Tables[0].Rows.Count > 0)
+                    if (isvalidateHSN && dsInvalidHSN != null && dsInvalidHSN.Tables.Count > 0 && dsInvalidHSN.Tables[0].Rows.Count > 0)
                     {
                         string sHTML = string.Empty;
 
@@ -1284,8 +1285,7 @@ namespace GSTExtLib.Tally
                         sHTML += "</table>";
                         sHTML += "</div>";
 
-                        // Thrown even when isvalidateHSN is false. That parameter is not read
-                        // anywhere in this method.
+                        // Thrown only when isvalidateHSN is true.
                         throw new TinyBoxException(sHTML, true);
                     }
                 }
@@ -2311,10 +2311,9 @@ namespace GSTExtLib.Tally
                         newLedRow["AMOUNT"] = amt;
 
                         newLedRow["VOUCHER_id"] = dRow["VOUCHER_id"];
-                        // The voucher type comes from dicVoucher. ToInt16 limits VOUCHER_id to
-                        // 32767, and an id that was never added to the dictionary throws
-                        // KeyNotFoundException.
-                        newLedRow["VOUCHERTYPENAME"] = dicVoucher[System.Convert.ToInt16(dRow["VOUCHER_id"])].VOUCHERTYPENAME;
+                        // The voucher type comes from dicVoucher. An id that was never added to
+                        // the dictionary throws KeyNotFoundException.
+                        newLedRow["VOUCHERTYPENAME"] = dicVoucher[System.Convert.ToInt32(dRow["VOUCHER_id"])].VOUCHERTYPENAME;
 
                         newLedRow["VOUCHERTYPENAME_ORG"] = newLedRow["VOUCHERTYPENAME"];
 
@@ -2407,7 +2406,7 @@ namespace GSTExtLib.Tally
                         newLedRow["AMOUNT"] = amt;
 
                         newLedRow["VOUCHER_id"] = dRow["VOUCHER_id"];
-                        newLedRow["VOUCHERTYPENAME"] = dicVoucher[System.Convert.ToInt16(dRow["VOUCHER_id"])].VOUCHERTYPENAME;
+                        newLedRow["VOUCHERTYPENAME"] = dicVoucher[System.Convert.ToInt32(dRow["VOUCHER_id"])].VOUCHERTYPENAME;
                         newLedRow["VOUCHERTYPENAME_ORG"] = newLedRow["VOUCHERTYPENAME"];
 
                         Dictionary<string, string> dicLedGrp = GetLedgerGroup(dRow["LEDGERNAME"].ToString());
@@ -2464,13 +2463,13 @@ namespace GSTExtLib.Tally
                 {
                     foreach (DataRow accRow in datasetDayBook.Tables["ACCOUNTINGALLOCATIONS.LIST"].Rows)
                     {
-                        int rowC0 = System.Convert.ToInt16(accRow["AllINVENTORYENTRIES.LIST_id"]);
+                        int rowC0 = System.Convert.ToInt32(accRow["AllINVENTORYENTRIES.LIST_id"]);
 
                         DataRow[] foundAllInvRow = datasetDayBook.Tables["ALLINVENTORYENTRIES.LIST"].Select("AllINVENTORYENTRIES.LIST_Id = " + rowC0);
 
                         if (foundAllInvRow.Length > 0)
                         {
-                            int v1 = System.Convert.ToInt16(foundAllInvRow[0]["VOUCHER_id"]);
+                            int v1 = System.Convert.ToInt32(foundAllInvRow[0]["VOUCHER_id"]);
 
                             DataRow[] v0Rows = dsTmp.Tables["tbl_gst_tally_vouchers"].Select("VOUCHER_Id = " + v1);
 
@@ -2488,10 +2487,10 @@ namespace GSTExtLib.Tally
                                 continue;
                             }
 
-                            // ToInt16 of a MAX that has no rows gets DBNull, which throws
+                            // ToInt32 of a MAX that has no rows gets DBNull, which throws
                             // InvalidCastException. This relies on the voucher already having at
                             // least one staged ledger row.
-                            int lid0 = System.Convert.ToInt16(dsTmp.Tables["tbl_gst_tally_ledgers"].Compute("MAX(LIST_Id)", "VOUCHER_id = " + v1));
+                            int lid0 = System.Convert.ToInt32(dsTmp.Tables["tbl_gst_tally_ledgers"].Compute("MAX(LIST_Id)", "VOUCHER_id = " + v1));
                             lid0++;
 
                             DataRow newLedRow = dsTmp.Tables["tbl_gst_tally_ledgers"].NewRow();
@@ -2682,13 +2681,13 @@ namespace GSTExtLib.Tally
                                 newInvRow["QuantityUnit"] = qty.QuantityUnit;
                             }
 
-                            newInvRow["VoucherTypeName"] = dicVoucher[System.Convert.ToInt16(alInvRow["VOUCHER_id"])].VOUCHERTYPENAME;
+                            newInvRow["VoucherTypeName"] = dicVoucher[System.Convert.ToInt32(alInvRow["VOUCHER_id"])].VOUCHERTYPENAME;
 
                             newInvRow["VOUCHERTYPENAME_ORG"] = newInvRow["VoucherTypeName"];
 
                             if (alInvRow.Table.Columns.Contains("ALLINVENTORYENTRIES.LIST_Id"))
                             {
-                                int id0 = System.Convert.ToInt16(alInvRow["ALLINVENTORYENTRIES.LIST_Id"].ToString());
+                                int id0 = System.Convert.ToInt32(alInvRow["ALLINVENTORYENTRIES.LIST_Id"].ToString());
 
                                 if (dvacc != null)
                                 {
@@ -2807,7 +2806,7 @@ namespace GSTExtLib.Tally
 
                             newInvRow["VOUCHERTYPENAME_ORG"] = newInvRow["VoucherTypeName"];
 
-                            int llId = System.Convert.ToInt16(alInoRow["ALLLEDGERENTRIES.LIST_Id"].ToString());
+                            int llId = System.Convert.ToInt32(alInoRow["ALLLEDGERENTRIES.LIST_Id"].ToString());
 
                             if (dvlinfo != null)
                             {
@@ -2956,7 +2955,7 @@ namespace GSTExtLib.Tally
                                     newInvRow["QuantityUnit"] = qtyobj.QuantityUnit;
                                 }
 
-                                newInvRow["VoucherTypeName"] = dicVoucher[System.Convert.ToInt16(ledRow[0]["VOUCHER_id"])].VOUCHERTYPENAME;
+                                newInvRow["VoucherTypeName"] = dicVoucher[System.Convert.ToInt32(ledRow[0]["VOUCHER_id"])].VOUCHERTYPENAME;
 
                                 newInvRow["VOUCHERTYPENAME_ORG"] = newInvRow["VoucherTypeName"];
 
