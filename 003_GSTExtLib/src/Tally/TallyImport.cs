@@ -330,8 +330,8 @@ namespace GSTExtLib.Tally
 
             // The comparisons run in a fixed order: sales, credit notes, purchases, then debit
             // notes. Each one runs only if the one before found no mismatch and raised no error.
-            // The return branches only run after a later check fails, so a failure in the last
-            // comparison falls through to FinaliseImport.
+            // A failure in any comparison, the last one included, returns before
+            // FinaliseImport.
             bool comparisonStatus = true;
             if (comparisonStatus)
             {
@@ -364,6 +364,10 @@ namespace GSTExtLib.Tally
                 comparisonStatus = CompareTallyData("in", "DebitNote", gstStateCode, "T");
             }
             else
+            {
+                return;
+            }
+            if (!comparisonStatus)
             {
                 return;
             }
