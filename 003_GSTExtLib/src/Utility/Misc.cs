@@ -92,8 +92,12 @@ namespace GSTExtLib.Utility
                 nextYearDB
                 );
 
-            // The flag is set even when the stored procedure failed, since its LastError is not
-            // checked.
+            if (!string.IsNullOrEmpty(dcn.LastError))
+            {
+                return;
+            }
+
+            // The flag is set only when the stored procedure succeeded.
             dcn = new dataConnSQL(99, 0);
             dcn.ExecNonQryText("update dbo.tbl_gst_YearWiseInfo set [MasterCopiedFromLastYear] = 1 where [DByear] = " + ToYear);
         }
