@@ -80,7 +80,7 @@ namespace GSTExtLib.Utility
                     while ((theEntry = zipStream.GetNextEntry()) != null)
                     {
                         string fileName = theEntry.Name;
-                        if (zipStream.Length > 0)
+                        if (theEntry.Size != 0)
                         {
                             using (Stream streamWriter = new MemoryStream())
                             {
@@ -205,8 +205,9 @@ namespace GSTExtLib.Utility
         }
 
         /// <summary>
-        /// A shared static, so calls from several threads at once can overwrite each other's value.
+        /// One value per thread, so calls from several threads at once do not overwrite each other's value.
         /// </summary>
+        [ThreadStatic]
         private static DateTime localDateTime;
         /// <summary>
         /// Uses the culture's date parse first, then falls back to yyyyMMdd, so "20170401" gives
