@@ -188,20 +188,27 @@ namespace GstHandler
                     if (!string.IsNullOrEmpty(Parameters))
                     {
                         Log(HandlerCommon.codeno,"Parameters :"+Parameters);
-                        Parameters = this.Encrypt(Parameters, Token, GSTSault);
+                        string payload = this.Encrypt(Parameters, Token, GSTSault);
                         request.Method = "POST";
-                        request.ContentLength = Parameters.Length;
+                        request.ContentLength = payload.Length;
                         using (Stream webStream = request.GetRequestStream())
                         {
-                            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(Parameters);
+                            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(payload);
                             webStream.Write(bytes, 0, bytes.Length);
                         }
                     }
 
-                    string responseStr = new StreamReader(request.GetResponse().GetResponseStream()).ReadToEnd().Trim();
-                    if (responseStr.Contains("request auth") || responseStr.Contains("Invalid Token") || responseStr.Contains("login error"))
+                    string responseStr;
+                    using (WebResponse response = request.GetResponse())
+                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
                     {
+                        responseStr = reader.ReadToEnd().Trim();
+                    }
+                    if (!URI.Contains("action=login") && (responseStr.Contains("request auth") || responseStr.Contains("Invalid Token") || responseStr.Contains("login error")))
+                    {
+                        string oldToken = Token;
                         this.GetToken();
+                        URI = URI.Replace("&token=" + oldToken, "&token=" + Token);
                         continue;
                     }
 
