@@ -470,8 +470,8 @@ namespace GstHandler.Controller.EInvoice
                 dtls.TransDocDt = Invoice["TransDocDt"].ToString() == "" ? null : Invoice["TransDocDt"].ToString();
                 dtls.TransDocNo = Invoice["TransDocNo"].ToString() == "" ? null : Invoice["TransDocNo"].ToString();
                 // Export ship details are read from the raw row columns without blank-to-null
-                // conversion. A blank ship-to pin here throws FormatException, unlike the 0
-                // default used in FillObject.
+                // conversion. A blank ship-to pin here becomes the export pin 999999, as in
+                // FillObject.
                 if (Invoice["SupTyp"].ToString().StartsWith("EXP"))
                 {
                     if (Invoice["pos_gstin"].ToString() != "" || Invoice["pos_name"].ToString() != "")
@@ -480,7 +480,7 @@ namespace GstHandler.Controller.EInvoice
                         dtls.ExpShipDtls.Addr1 = Invoice["PAddr1"].ToString();
                         dtls.ExpShipDtls.Addr2 = Invoice["PAddr2"].ToString();
                         dtls.ExpShipDtls.Loc = Invoice["pos_city"].ToString();
-                        dtls.ExpShipDtls.Pin = Convert.ToInt32(Invoice["pos_pincode"].ToString());
+                        dtls.ExpShipDtls.Pin = BlanktoNull(Invoice["pos_pincode"].ToString()) == null ? 999999 : Convert.ToInt32(Invoice["pos_pincode"].ToString());
                         dtls.ExpShipDtls.Stcd = Invoice["pos_state_cd"].ToString();
                     }
                 }
