@@ -112,8 +112,8 @@ namespace GstHandler.Controller.EInvoice
             // values and only becomes a bracketed array once the closing line is written.
             File.AppendAllText(LogFilePath, "\r\n[");
 
-            // Data starts at the second line, and the last split line is never written.
-            for (var i = 1; i < cslines.Length - 1; i++)
+            // Data starts at the second line and runs to the last split line.
+            for (var i = 1; i < cslines.Length; i++)
             {
                 // A quote followed by a comma is taken as the field separator when present.
                 // Otherwise all commas are. Values are matched to header names by position.
@@ -806,7 +806,7 @@ namespace GstHandler.Controller.EInvoice
                         // A non-blank date must be parseable by Convert.ToDateTime under the
                         // current culture, or the import throws. It is then rewritten as
                         // dd-MMM-yyyy for TryParseDateTime.
-                        if (invdt.Length > 0)
+                        if (!string.IsNullOrEmpty(invdt))
                         {
                             DateTime dt = Convert.ToDateTime(invdt);
                             invdt = dt.ToString("dd-MMM-yyyy");
@@ -1244,7 +1244,7 @@ namespace GstHandler.Controller.EInvoice
                         invdt = BlanktoNull(dr["colDocdate"].ToString());
                         // A non-blank date must parse under the current culture or the import
                         // throws. It is then rewritten as dd-MMM-yyyy.
-                        if (invdt.Length > 0)
+                        if (!string.IsNullOrEmpty(invdt))
                         {
                             DateTime dt = Convert.ToDateTime(invdt);
                             invdt = dt.ToString("dd-MMM-yyyy");
