@@ -289,7 +289,7 @@ namespace GstHandler.Controller
                     rowitem += row["AckDt"].ToString() + ",";
                     rowitem += row["Typ"].ToString() + ",";
                     rowitem += row["ctin"].ToString() + ",";
-                    rowitem += row["cname"].ToString() + ",";
+                    rowitem += "\"" + row["cname"].ToString().Replace("\"", "\"\"") + "\",";
                     rowitem += row["Pos_State"].ToString() + ",";
                     rowitem += row["SupTyp"].ToString() + ",";
                     rowitem += row["No"].ToString() + ",";
@@ -303,7 +303,7 @@ namespace GstHandler.Controller
                     rowitem += row["Ew_billno"].ToString() + ",";
                     rowitem += row["Ew_billDate"].ToString() + ",";
                     rowitem += row["validUpto"].ToString() + ",";
-                    rowitem += row["TransName"].ToString() + ",";
+                    rowitem += "\"" + row["TransName"].ToString().Replace("\"", "\"\"") + "\",";
                     // Every row ends with a trailing comma, which gives an empty column after
                     // Vehicle No.
                     rowitem += row["VehNo"].ToString() + ",";
