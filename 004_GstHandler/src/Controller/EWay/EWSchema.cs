@@ -128,10 +128,11 @@ namespace GstHandler.Controller.EWay
             public string docDate;
 
             /// <summary>
-            /// Two digits then 13 upper-case letters or digits, 15 characters total.
+            /// Two digits then 13 upper-case letters or digits, 15 characters total, or the literal
+            /// "URP" expected in EWay_Validator for imports.
             /// </summary>
             [FieldRequired(Message = "From GSTIN (Supplier or Consignor) is Mandetory.")]
-            [FieldPattern(Pattern = "^([0-9]{2}[0-9A-Z]{13})$", Message = "Invalid From GSTIN (Supplier or Consignor)")]
+            [FieldPattern(Pattern = "^([0-9]{2}[0-9A-Z]{13}|URP)$", Message = "Invalid From GSTIN (Supplier or Consignor)")]
             public string fromGstin;
 
             [FieldNullable(IsNullable = true)]
@@ -171,11 +172,11 @@ namespace GstHandler.Controller.EWay
             public int? fromStateCode;
 
             /// <summary>
-            /// Required and pattern-bound, so the literal "URP" expected in EWay_Validator fails
-            /// this 15-character pattern on the attribute pass.
+            /// Required and pattern-bound; the pattern accepts a 15-character GSTIN or the literal
+            /// "URP" expected in EWay_Validator.
             /// </summary>
             [FieldRequired(Message = "To GSTIN (Consignee or Recipient) is Mandetory.")]
-            [FieldPattern(Pattern = "^([0-9]{2}[0-9A-Z]{13})$", Message = "Invalid To GSTIN (Consignee or Recipient)")]
+            [FieldPattern(Pattern = "^([0-9]{2}[0-9A-Z]{13}|URP)$", Message = "Invalid To GSTIN (Consignee or Recipient)")]
             public string toGstin;
 
             [FieldNullable(IsNullable = true)]
