@@ -387,10 +387,10 @@ namespace GstHandler.Controller.GSTR6
                 }
                 else
                 {
-                    // Math.Round with no mode rounds halves to even. A rate of 18 gives 9 on each
-                    // side, and a rate of 5 gives 2.5, which rounds to 2.
-                    dr["srt"] = Math.Round(Convert.ToDouble(item_det.rt) / 2);
-                    dr["crt"] = Math.Round(Convert.ToDouble(item_det.rt) / 2);
+                    // The rate is split exactly in half. A rate of 18 gives 9 on each
+                    // side, and a rate of 5 gives 2.5.
+                    dr["srt"] = Convert.ToDouble(item_det.rt) / 2;
+                    dr["crt"] = Convert.ToDouble(item_det.rt) / 2;
                     dr["camt"] = Convert.ToDecimal(item_det.camt);
                     dr["samt"] = Convert.ToDecimal(item_det.samt);
                     ca = ca + Convert.ToDecimal(item_det.camt);
