@@ -89,7 +89,7 @@ namespace GstHandler.Controller.GSTR7
                 {
                     var GSTNSummery = JsonConvert.DeserializeObject<SummaryGst8>(rean.Tables["API"].Rows[0]["gstjson"].ToString());
                     summaryObj.LoadSecSum(GSTNSummery, rean.Tables["Soft"]); 
-                    if (string.IsNullOrEmpty(summaryObj.chksum))
+                    if (GSTNSummery == null)
                     {                        
                         summaryObj.GSTNSummeryAvailable = false;
                     }
@@ -304,7 +304,7 @@ namespace GstHandler.Controller.GSTR7
                         item.db_ttl_sgst = r["db_ttl_sgst"].ToString();                            
                         
                     }
-                    if (item.sec_nm == "tds")
+                    if (item.sec_nm == "tds" || (item.sec_nm == "tdsa" && summaryObj.tdsa != null))
                     {
                         item.no_rec = (item.sec_nm == "tds" ? summaryObj.tds.no_rec : summaryObj.tdsa.no_rec);
                         item.ttl_amtDed = (item.sec_nm == "tds" ? summaryObj.tds.ttl_amtDed : summaryObj.tdsa.ttl_amtDed);
