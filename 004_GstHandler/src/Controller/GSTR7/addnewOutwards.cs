@@ -95,9 +95,9 @@ namespace GstHandler.Controller.GSTR7
                     _newA.operiod = Convert.ToInt32(dt.Rows[0]["period"].ToString());
                     _newA.ofp = dt.Rows[0]["fp"].ToString();
                     // The amendment's fp is month padded to two digits plus the year, e.g. Period
-                    // 4 with Finyear 2019 gives "042019". Unlike Save, there is no quarter mapping
-                    // and no year bump here.
-                    _newA.fp = Period.ToString().PadLeft(2, '0') + HandlerCommon.Finyear.ToString();
+                    // 4 with Finyear 2019 gives "042019". As in Save, quarter codes are mapped
+                    // and the year is bumped for months 1 to 3.
+                    _newA.fp = BuildFp();
                     _newA.oamt = Convert.ToDecimal(dt.Rows[0]["amt"].ToString());
                     _newA.inv_src = "M";
 
@@ -145,7 +145,7 @@ namespace GstHandler.Controller.GSTR7
                     _newA.octin = dt.Rows[0]["ctin"].ToString();
                     _newA.operiod = Convert.ToInt32(dt.Rows[0]["period"].ToString());
                     _newA.ofp = dt.Rows[0]["fp"].ToString();
-                    _newA.fp = Period.ToString().PadLeft(2, '0') + HandlerCommon.Finyear.ToString();
+                    _newA.fp = BuildFp();
                     _newA.oamt = Convert.ToDecimal(dt.Rows[0]["amt"].ToString());
                     _newA.inv_src = "M";
 
@@ -164,20 +164,8 @@ namespace GstHandler.Controller.GSTR7
             HandlerCommon.Resp.data = JsonConvert.SerializeObject(dt, settings);
         }
 
-        private void Save()
+        private string BuildFp()
         {
-            Regex reg = new Regex(@"[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Zz1-9A-Ja-j]{1}[0-9a-zA-Z]{1}");
-            string jsonString = string.Empty;
-            using (var reader = new StreamReader(HttpContext.Current.Request.InputStream))
-            {
-                jsonString = reader.ReadToEnd();
-            }
-
-            var settings = new JsonSerializerSettings();
-            settings.Formatting = Newtonsoft.Json.Formatting.Indented;
-            // Nulls are left out of the validation message list.
-            settings.NullValueHandling = NullValueHandling.Ignore;
-
             // Period codes 21 to 24 stand for quarters and are mapped to that quarter's closing
             // month, e.g. 21 becomes 6 and 24 becomes 3.
             int tmp_period = Period;
@@ -192,7 +180,24 @@ namespace GstHandler.Controller.GSTR7
             // Months 1 to 3 fall in the next calendar year of the financial year, so the year is
             // bumped, e.g. period 24 with Finyear 2019 gives fp "032020".
             if (tmp_period <= 3) ttyp++;
-            string tmp_fp = tmp_period.ToString().PadLeft(2, '0') + ttyp.ToString();
+            return tmp_period.ToString().PadLeft(2, '0') + ttyp.ToString();
+        }
+
+        private void Save()
+        {
+            Regex reg = new Regex(@"[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Zz1-9A-Ja-j]{1}[0-9a-zA-Z]{1}");
+            string jsonString = string.Empty;
+            using (var reader = new StreamReader(HttpContext.Current.Request.InputStream))
+            {
+                jsonString = reader.ReadToEnd();
+            }
+
+            var settings = new JsonSerializerSettings();
+            settings.Formatting = Newtonsoft.Json.Formatting.Indented;
+            // Nulls are left out of the validation message list.
+            settings.NullValueHandling = NullValueHandling.Ignore;
+
+            string tmp_fp = BuildFp();
             List<string> _valid = new List<string>();
             var _saveObj = JsonConvert.DeserializeObject<CommanGSTR78.baseObject>(jsonString, settings);
             // fp is always derived here from Period and Finyear, so any fp sent in the request
