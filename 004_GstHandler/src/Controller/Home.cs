@@ -168,7 +168,7 @@ namespace GstHandler.Controller
                 GSTRJson.GSTR9 gstr9 = new GSTRJson.GSTR9(GSTExtLib.DB.ID, HandlerCommon.Finyear, HandlerCommon.codeno);
                 DataSet dsAnnex = gstr9.LoadAnnexure(HandlerCommon.codeno, 17, "1", "", "9");
                 DataSet dsAnnex1 = gstr9.LoadAnnexure(HandlerCommon.codeno, 18, "1", "", "9");
-                DataTable dt17 = null, dt18 = null;
+                DataTable dt17 = new DataTable("tbl17"), dt18 = new DataTable("tbl18");
                 if (dsAnnex.Tables.Contains("annexdb"))
                 {
                     dt17 = dsAnnex.Tables["annexdb"];
