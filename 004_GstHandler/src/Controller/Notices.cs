@@ -233,7 +233,8 @@ namespace GstHandler.Controller
             }
             catch
             {
-                HandlerCommon.Resp.msg = "Done";
+                HandlerCommon.Resp.status = enstatus.Failed;
+                HandlerCommon.Resp.msg = "Save failed";
             }
         }
 
