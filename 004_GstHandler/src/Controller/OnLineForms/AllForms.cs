@@ -97,17 +97,17 @@ namespace GstHandler.Controller.OnLineForms
                   {
                       Dic.Add("20", JoinTwoTable(XDT, "Main~jw2m", "Main~jw2m~itms", "RowId", "PerRowId"));
                   }
-                  // For these sections, only the parent table is checked for null. If the parent
-                  // table exists but its items table does not, Rows throws.
-                  if (XDT.Tables["Main~table5A"] != null && XDT.Tables["Main~table5A~items"].Rows.Count > 0)
+                  // For these sections, both the parent table and its items table must exist
+                  // before Rows is read.
+                  if (XDT.Tables["Main~table5A"] != null && XDT.Tables["Main~table5A~items"] != null && XDT.Tables["Main~table5A~items"].Rows.Count > 0)
                   {
                       Dic.Add("51", JoinTwoTable(XDT, "Main~table5A", "Main~table5A~items", "RowId", "PerRowId"));
                   }
-                  if (XDT.Tables["Main~table5B"] != null && XDT.Tables["Main~table5B~items"].Rows.Count > 0)
+                  if (XDT.Tables["Main~table5B"] != null && XDT.Tables["Main~table5B~items"] != null && XDT.Tables["Main~table5B~items"].Rows.Count > 0)
                   {
                       Dic.Add("64", JoinTwoTable(XDT, "Main~table5B", "Main~table5B~items", "RowId", "PerRowId"));
                   }
-                  if (XDT.Tables["Main~table5C"] != null && XDT.Tables["Main~table5C~items"].Rows.Count > 0)
+                  if (XDT.Tables["Main~table5C"] != null && XDT.Tables["Main~table5C~items"] != null && XDT.Tables["Main~table5C~items"].Rows.Count > 0)
                   {
                       Dic.Add("77", JoinTwoTable(XDT, "Main~table5C", "Main~table5C~items", "RowId", "PerRowId"));
                   }
@@ -162,14 +162,15 @@ namespace GstHandler.Controller.OnLineForms
                   ConvetJsonObject(ref XDT, "Main", 0, JO);
                   XDT.Dispose();
                   Dictionary<string, DataTable> Dic = new Dictionary<string, DataTable>();
-                  if (XDT.Tables["Main"] != null && XDT.Tables["Main"].Rows.Count > 0)
+                  if (XDT.Tables["Main"] != null && XDT.Tables["Main"].Rows.Count > 0 && XDT.Tables["Main~ovtp"] != null)
                   {
                       // JoinTwoTable drops a Main row that has no ovtp child. In that case dtm is
-                      // empty and Rows[0] below throws.
+                      // empty and no "cp" value is set.
                       DataTable dtm = SetDefaultField(JoinTwoTable(XDT, "Main", "Main~ovtp", "RowId", "PerRowId"), "0", objGS);
                       dtm.Columns.Add("cp");
                       dtm.AcceptChanges();
-                      dtm.Rows[0]["cp"] = "Voluntary";
+                      if (dtm.Rows.Count > 0)
+                          dtm.Rows[0]["cp"] = "Voluntary";
                       dtm.AcceptChanges();
                       Dic.Add("0", dtm);
 
