@@ -210,7 +210,7 @@ namespace GstHandler.Controller
                                     case "svtax":
                                         pe.PI.IsServiceTax = 1;
                                         pe.PI.ServiceTaxRegDetail = HandlerCommon.JOVal(ja11, "id", false);
-                                        pe.PI.ServiceTaxRegDetail = HandlerCommon.JOVal(ja11, "dtreg", false);
+                                        pe.PI.ServiceTaxRegDate = HandlerCommon.JOVal(ja11, "dtreg", false);
                                         break;
                                     case "iec":
                                         pe.PI.IsIecReg = 1;
