@@ -74,8 +74,8 @@ namespace GstHandler.Controller
             DataTable dt = repPartInfo.GetEWUidPwd();
             if (dt.Rows.Count > 0)
             {
-                uid = Convert.ToString(dt.Rows[0]["EWayUserId"]).Trim();
-                pwd = Convert.ToString(dt.Rows[0]["EWayPassword"]).Trim();
+                uid = HttpUtility.JavaScriptStringEncode(Convert.ToString(dt.Rows[0]["EWayUserId"]).Trim());
+                pwd = HttpUtility.JavaScriptStringEncode(Convert.ToString(dt.Rows[0]["EWayPassword"]).Trim());
                 GSTIN = Convert.ToString(dt.Rows[0]["GSTIN"]).Trim();
             }
             HandlerCommon.Resp.data = "{\"userid\": \"" + uid + "\",\"password\": \"" + pwd + "\",\"GSTIN\": \"" + GSTIN + "\"}";
@@ -89,8 +89,8 @@ namespace GstHandler.Controller
             DataTable dt = repPartInfo.GetEIUidPwd();
             if (dt.Rows.Count > 0)
             {
-                uid = Convert.ToString(dt.Rows[0]["EIUserId"]).Trim();
-                pwd = Convert.ToString(dt.Rows[0]["EIPassword"]).Trim();
+                uid = HttpUtility.JavaScriptStringEncode(Convert.ToString(dt.Rows[0]["EIUserId"]).Trim());
+                pwd = HttpUtility.JavaScriptStringEncode(Convert.ToString(dt.Rows[0]["EIPassword"]).Trim());
                 GSTIN = Convert.ToString(dt.Rows[0]["GSTIN"]).Trim();
             }
             HandlerCommon.Resp.data = "{\"userid\": \"" + uid + "\",\"password\": \"" + pwd + "\",\"GSTIN\": \"" + GSTIN + "\"}";
