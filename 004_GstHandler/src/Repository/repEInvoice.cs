@@ -695,6 +695,7 @@ namespace GstHandler.Repository
         public void tempdbBulkInsert(DataTable bill, DataTable billitem)
         {
             bool Flag = false;
+            bool billDone = false;
             string TableName = "";
             DataTable dtTemp = new DataTable();
             Dictionary<string, string> ColumnMapping = new Dictionary<string, string>();
@@ -718,6 +719,7 @@ namespace GstHandler.Repository
                         ColumnMapping = new Dictionary<string, string>();
 
                         #region Copying Data to Temp Table
+                        if (!billDone)
                         using (SqlBulkCopy bulkCopy = new SqlBulkCopy(CtrlComman.CIconn))
                         {
                             foreach (DataColumn dc in bill.Columns)
@@ -728,6 +730,7 @@ namespace GstHandler.Repository
                             bulkCopy.DestinationTableName = "tempdb.dbo.trans_EI_bill";
                             bulkCopy.BulkCopyTimeout = 1000;
                             bulkCopy.WriteToServer(bill);
+                            billDone = true;
                             bulkCopy.Close();
                         }
                         #endregion
