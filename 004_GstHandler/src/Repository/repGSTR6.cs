@@ -271,9 +271,9 @@ namespace GstHandler.Repository
             // Expression columns evaluate one constant for every row. String values are wrapped in
             // quotes so that they are read as literals, not as column names.
             dt.Columns["codeno"].Expression = "'" + HandlerCommon.codeno.ToString() + "'";
-            // Period has no quotes, so it is evaluated as a numeric expression. For example "04"
-            // becomes 4. The null-coalesce never applies, because ToString has already run.
-            dt.Columns["period"].Expression = HandlerCommon.nvc["period"].ToString() ?? "";
+            // Period is quoted as well, so a value such as "04" keeps its leading zero. The
+            // null-coalesce never applies, because ToString has already run.
+            dt.Columns["period"].Expression = "'" + (HandlerCommon.nvc["period"].ToString() ?? "") + "'";
             dt.Columns["supply_type"].Expression = "'" + HandlerCommon.nvc["supplytype"].ToString() + "'";
             dt.Columns["formNo"].Expression = "'" + HandlerCommon.nvc["formno"].ToString() + "'";
             dt.Columns["invtype"].Expression = "'" + HandlerCommon.nvc["invtype"].ToString() + "'";
