@@ -118,7 +118,7 @@ namespace GstHandler.Repository
                     "                                    LEFT OUTER JOIN \r\n" +
                     "                                    EvraNia.dbo.tblStateMaster AS b ON a.[state] = b.StateCode_Gst\r\n" +
                     "                                    WHERE codeno=@codeno AND is_deleted=0 ORDER by AutoId", con);
-                    cmd.CommandType = CommandType.StoredProcedure;
+                    cmd.CommandType = CommandType.Text;
                     cmd.Parameters.AddWithValue("@codeno", HandlerCommon.codeno);
                 }
                 return dt;
