@@ -33,8 +33,8 @@ namespace GstHandler.Repository
         }
 
         /// <summary>
-        /// Saves the twelve ICEGATE figures. A missing key throws, and the error is logged, not
-        /// raised, so the caller cannot tell that the save failed.
+        /// Saves the twelve ICEGATE figures. A missing key throws, and the error is logged and
+        /// raised again, so the caller can tell that the save failed.
         /// </summary>
         public void saveICEGATE(JObject objICEgate)
         {
@@ -76,6 +76,7 @@ namespace GstHandler.Repository
             catch (Exception ex)
             {
                 this.Log(Handler.HandlerCommon.codeno, "Error occurd while save ince gate=" + ex.Message);
+                throw;
             }
 
         }
