@@ -61,6 +61,14 @@ namespace GstHandler
                         }
                     }
                 }
+                // Methods marked with the custom database validation attribute run and add their errors.
+                foreach (MethodInfo mInfo in o.GetType().GetMethods())
+                {
+                    foreach (Attribute attribute in mInfo.GetCustomAttributes(typeof(CustomDatabaseValidationAttribute), true))
+                    {
+                        ((CustomDatabaseValidationAttribute)attribute).Validate(o, mInfo, errors);
+                    }
+                }
             }
             else if (!allowNullObject)
             {
