@@ -555,7 +555,7 @@ namespace GSTREFiling
 								// MailAttachment.txt is used, and it is read from the site root.
 								// The attachment is always sent as application/pdf.
 								string[] pathParts = attachmentFiles.Split(new char[] { '\\' });
-								string fileName = pathParts[pathParts.Length - 1];
+								string fileName = pathParts[pathParts.Length - 1].TrimEnd('\r', '\n');
 								MemoryStream attachment = new MemoryStream(File.ReadAllBytes(Path.Combine(rootPath, fileName)));
 								mailManager.AddAttachment(attachment, fileName, "application/pdf");
 							}
