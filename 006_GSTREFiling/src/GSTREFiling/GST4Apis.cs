@@ -75,9 +75,9 @@ namespace GSTREFiling
                     // Section codes in the list are distinct, so Add does not meet a duplicate
                     // key.
                     _return.res.Add(_callpara._apiaction, "SUCCESS~" + _callresult.Response);
-                    // Overwrites any earlier status, so a later success hides an earlier section's
-                    // API error in Status, though res still records it.
-                    _return.Status = GSTAPIResultStatus.SUCCESS;
+                    // An earlier section's API error is kept in Status; res records each section.
+                    if (_return.Status != GSTAPIResultStatus.ERROR)
+                        _return.Status = GSTAPIResultStatus.SUCCESS;
                 }
                 else if (_callresult.Status == GSTApis.CallResultStatus.APIERROR)
                 {
