@@ -159,8 +159,8 @@ namespace GSTREFiling
             }
 
             /// <summary>
-            /// One section summary; totals mix int and double, so fractional values for the int
-            /// fields would fail to deserialize.
+            /// One section summary; the record count is int and the amount totals are double, so
+            /// fractional amounts deserialize without loss.
             /// </summary>
             public class SubSection
             {
@@ -182,12 +182,12 @@ namespace GSTREFiling
                 /// <summary>
                 /// Total Taxable Value
                 /// </summary>
-                public int ttl_tax;
+                public double ttl_tax;
 
                 /// <summary>
                 /// Total Integrated Tax Amount (IGSt)
                 /// </summary>
-                public int ttl_igst;
+                public double ttl_igst;
 
                 /// <summary>
                 /// Total State/UT Tax Amount (SGST)
@@ -202,12 +202,12 @@ namespace GSTREFiling
                 /// <summary>
                 /// Total Transaction Amount (Taxable value + Tax)
                 /// </summary>
-                public int ttl_val;
+                public double ttl_val;
 
                 /// <summary>
                 /// Total Cess Amount
                 /// </summary>
-                public int ttl_cess;
+                public double ttl_cess;
             }
 
 
