@@ -205,7 +205,7 @@ namespace GSTREFiling
                     // Row i of Table-9 belongs to rateArray[i], so the order of this string must
                     // match the order in which the rate rows are stored. The trailing comment
                     // records that each plain rate comes before its reverse-charge row.
-                    if (dtable.Rows.Count > 17)
+                    if (dtable.Rows.Count > 17 + (finYear >= 2020 ? 1 : 0) + (finYear >= 2022 ? 1 : 0))
                     {
                         string rates = "5,5RC,12,12RC,18,18RC,28,28RC,3,0.25,0.10";// row seq as per NIC "12" then "12RC"
                         // From finYear 2022 a "6" rate is inserted after 5RC. That moves every
@@ -236,8 +236,8 @@ namespace GSTREFiling
                             { rate.Add(rateSample); }
                         }
 
-                        // An extra "6" entry with all amounts zero is appended after the loop in
-                        // every year, so it is always the last item in the rate list.
+                        // An extra "6" entry with all amounts zero is appended after the loop when
+                        // the year's rate list has no "6", so it is then the last item in the rate list.
                         var rateSample0 = new GSTRJson_Save9C.Rate();
                         rateSample0.desc = "6";
                         // TryConvertToDouble("0") is used only to produce a zero in the same type
@@ -247,13 +247,18 @@ namespace GSTREFiling
                         rateSample0.sgst = TryConvertToDouble("0");
                         rateSample0.igst = TryConvertToDouble("0");
                         rateSample0.cess = TryConvertToDouble("0");
-                        rate.Add(rateSample0);
+                        if (!rateArray.Contains("6"))
+                        { rate.Add(rateSample0); }
 
 
                         table9.rate = rate;
 
-                        // The adjustment rows of Table-9 sit at fixed positions 11 to 17, after
-                        // the rate rows. Row 17 holds the unreconciled amount.
+                        // Rate rows beyond the first eleven (from 2020 also the "Others" row the
+                        // year's layout stores after the rates) are dropped from this copy, so the
+                        // adjustment rows of Table-9 then sit at positions 11 to 17, after the
+                        // rate rows. Row 17 holds the unreconciled amount.
+                        for (int r = 11; r < rateArray.Length + (finYear >= 2020 ? 1 : 0); r++)
+                        { dtable.Rows.RemoveAt(11); }
                         table9.inter.cgst = TryConvertToDouble(dtable.Rows[11]["cgst"]);
                         table9.inter.sgst = TryConvertToDouble(dtable.Rows[11]["sgst"]);
                         table9.inter.igst = TryConvertToDouble(dtable.Rows[11]["igst"]);
@@ -323,7 +328,7 @@ namespace GSTREFiling
                     rate = new List<GSTRJson_Save9C.Rate>();
                     // Table-11 uses its own rate list without reverse-charge entries, and it
                     // writes "0.1" rather than "0.10". Like Table-9, it maps rows by position.
-                    if (dtable.Rows.Count > 10)
+                    if (dtable.Rows.Count > 10 + (finYear >= 2020 ? 1 : 0) + (finYear >= 2022 ? 1 : 0))
                     {
                         string rates = "5,12,18,28,3,0.25,0.1";
                         if (finYear >= 2022)
@@ -341,7 +346,7 @@ namespace GSTREFiling
                             rate.Add(rateSample);
                         }
 
-                        // A zero "6" entry is appended here as well, in every year.
+                        // A zero "6" entry is appended here as well, when the list has no "6".
                         var rateSample0 = new GSTRJson_Save9C.Rate();
                         rateSample0.desc = "6";
                         rateSample0.tax_val = TryConvertToDouble("0");
@@ -349,12 +354,16 @@ namespace GSTREFiling
                         rateSample0.sgst = TryConvertToDouble("0");
                         rateSample0.igst = TryConvertToDouble("0");
                         rateSample0.cess = TryConvertToDouble("0");
-                        rate.Add(rateSample0);
+                        if (!rateArray.Contains("6"))
+                        { rate.Add(rateSample0); }
 
                         table11.rate = rate;
 
-                        // The interest, late fee, penalty and other rows of Table-11 are at fixed
-                        // positions 7 to 10.
+                        // Rate rows beyond the first seven (from 2020 also the "Others" row after
+                        // the rates) are dropped from this copy, so the interest, late fee,
+                        // penalty and other rows of Table-11 are then at positions 7 to 10.
+                        for (int r = 7; r < rateArray.Length + (finYear >= 2020 ? 1 : 0); r++)
+                        { dtable.Rows.RemoveAt(7); }
                         table11.inter.cgst = TryConvertToDouble(dtable.Rows[7]["cgst"]);
                         table11.inter.sgst = TryConvertToDouble(dtable.Rows[7]["sgst"]);
                         table11.inter.igst = TryConvertToDouble(dtable.Rows[7]["igst"]);
@@ -427,7 +436,7 @@ namespace GSTREFiling
                     GSTRJson_Save9C.Table14 table14 = auditedData.table14;
                     List<GSTRJson_Save9C.Item> items = new List<GSTRJson_Save9C.Item>();
 
-                    if (dtable.Rows.Count > 12)
+                    if (dtable.Rows.Count > 22)
                     {
                         // These twenty expense codes map row by row onto the stored Table-14 rows.
                         // Their order must match the stored order.
@@ -515,7 +524,7 @@ namespace GSTREFiling
                     GSTRJson_Save9C.AddLiab table17 = auditedData.add_liab;
                     List<GSTRJson_Save9C.TaxPay> tax_pay = new List<GSTRJson_Save9C.TaxPay>();
 
-                    if (dtable.Rows.Count > 12)
+                    if (dtable.Rows.Count > 14 + (finYear >= 2020 ? 1 : 0) + (finYear >= 2022 ? 1 : 0))
                     {
                         // The first part of this list holds rate rows and the three-letter codes
                         // after it are non-rate heads. Row i belongs to taxArray[i], and the
@@ -524,6 +533,10 @@ namespace GSTREFiling
                         if (finYear >= 2022)
                         { taxs = "5,6,12,18,28,3,0.25,0.1,INP,INT,LAT,PEN,ANO,ERP,OUD,OTH"; }
                         string[] taxArray = taxs.Split(',');
+                        // From 2020 the "Others" row stored after the rate rows is dropped from
+                        // this copy, so the heads from INP on keep their rows.
+                        if (finYear >= 2020)
+                        { dtable.Rows.RemoveAt(taxArray.Length - 8); }
                         for (int i = 0; i < taxArray.Length; i++)
                         {
                             var taxSample = new GSTRJson_Save9C.TaxPay();
@@ -536,7 +549,7 @@ namespace GSTREFiling
                             tax_pay.Add(taxSample);
                         }
 
-                        // A zero "6" entry is appended after the mapped rows, in every year.
+                        // A zero "6" entry is appended after the mapped rows, when the list has no "6".
                         var taxSample0 = new GSTRJson_Save9C.TaxPay();
                         taxSample0.desc = "6";
                         taxSample0.val = TryConvertToDouble("0");
@@ -544,7 +557,8 @@ namespace GSTREFiling
                         taxSample0.cgst = TryConvertToDouble("0");
                         taxSample0.sgst = TryConvertToDouble("0");
                         taxSample0.cess = TryConvertToDouble("0");
-                        tax_pay.Add(taxSample0);
+                        if (!taxArray.Contains("6"))
+                        { tax_pay.Add(taxSample0); }
 
                         table17.tax_pay = tax_pay;
                     }
