@@ -50,8 +50,8 @@ namespace GSTREFiling
                 }
                 else if (fileextn == "xls")
                 {
-                    // For "xls" no conversion is done and flag stays empty, so manupulated9CDs
-                    // stays an empty dataset when saved.
+                    // For "xls" the file is copied into memory and read, but no 9C layout exists
+                    // for it, so the upload is refused rather than reported as saved.
                     byte[] buffer = new byte[4096];
                     using (MemoryStream memoryStream = new MemoryStream())
                     {
@@ -61,6 +61,7 @@ namespace GSTREFiling
                         memoryStream.Position = 0;
                         exceldataset = objExclib.FillExcelInDs(memoryStream);
                     }
+                    throw new Exception("Please select valid 9c excel file!");
                 }
                 else if (fileextn == "json")
                 {
