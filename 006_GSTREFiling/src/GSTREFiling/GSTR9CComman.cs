@@ -616,10 +616,9 @@ namespace GSTREFiling
                 if (dsRetFilled.Tables.Count > 0 && dsRetFilled.Tables[0].Rows.Count > 0)
                 {
                     DataRowCollection rcRetFilled = dsRetFilled.Tables[0].Rows;
-                    // The filing date is compared with a fixed cutoff parsed from "24/12/2019", so
-                    // the result depends on the current culture reading day before month. An empty
+                    // The filing date is compared with a fixed cutoff of 24 December 2019. An empty
                     // or null FilingDate leaves _Version9c unchanged.
-                    if (!IsNullOrEmpty_comm(rcRetFilled[0]["FilingDate"]) && Convert.ToDateTime(rcRetFilled[0]["FilingDate"]) < Convert.ToDateTime("24/12/2019"))
+                    if (!IsNullOrEmpty_comm(rcRetFilled[0]["FilingDate"]) && Convert.ToDateTime(rcRetFilled[0]["FilingDate"]) < new DateTime(2019, 12, 24))
                     {
                         _Version9c = "0";
                     }
