@@ -109,8 +109,8 @@ namespace GSTREFiling
         private string DOC_ISSUE()
         {
             strResponse = "";
-            // Every exception here is swallowed. Callers get whatever strResponse holds when the
-            // failure happens, starting from the empty string set above.
+            // Every exception here is swallowed. Callers then get an empty string rather than a
+            // partial or raw reply.
             try
             {
                 strResponse = GetWebResponse("https://return.gst.gov.in/returns/auth/api/gstr1/invoice?inum=DOC&rtn_prd=" + _PeriodYear + "&sec_name=DOC", ReqType, Accept, "https://return.gst.gov.in/returns/auth/gstr1/document/summary", CcCookies, null, null, null);
@@ -121,6 +121,7 @@ namespace GSTREFiling
             }
             catch
             {
+                strResponse = "";
             }
             return strResponse;
         }
@@ -154,6 +155,7 @@ namespace GSTREFiling
             }
             catch
             {
+                strResponse = "";
             }
             return strResponse;
         }
@@ -181,6 +183,7 @@ namespace GSTREFiling
             }
             catch
             {
+                strResponse = "";
             }
             return strResponse;
         }
