@@ -207,11 +207,14 @@ namespace GSTREFiling
                             strResponse = GetWebResponse(Last_Url("https://return.gst.gov.in/returns/auth/api/gstr2a/ctin?rtn_prd=" + _PeriodYear + "&section_name=B2B"),
                                 ReqType, Accept, "https://return.gst.gov.in/returns/auth/gstr1", CcCookies
                             );
-                            break;
+                            if (ErrRsp == false && strResponse == "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}")
+                                ErrRsp = true;
+                            else
+                                break;
                         }
 
-                        // ErrRsp is never set to true within the supplier-list loop just above, so
-                        // this check passes on only if that has already happened.
+                        // ErrRsp is set to true in the supplier-list loop just above when the first
+                        // reply is empty, so this check passes on only if the retry was empty too.
                         if (ErrRsp == true && strResponse == "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}")
                         {
                             setError("B2B", "No response received for getting B2B Clients from GSTIN for Period:" + _PeriodYear, _PeriodYear);
@@ -290,10 +293,10 @@ namespace GSTREFiling
                                 for (int i = 0; i < Res.Length; i++)
                                     if (Res[i] != "") strResponse += Res[i] + ",";
 
-                                // Dropping the last character removes the trailing comma after the
-                                // last kept supplier. If every supplier was blanked out, it
-                                // removes the opening bracket instead.
-                                _JsonB2b = strResponse.Substring(0, strResponse.Length - 1) + "]}";
+                                // Trimming the end removes the trailing comma after the last kept
+                                // supplier. If every supplier was blanked out, the array is left
+                                // empty.
+                                _JsonB2b = strResponse.TrimEnd(',') + "]}";
                                 // Portal field names are renamed to the short keys stored
                                 // alongside the offline archive data, so both routes hand the
                                 // procedure the same B2B field names.
@@ -378,7 +381,8 @@ namespace GSTREFiling
                                         setError("B2BA", "No response received from GSTIN for " + ctin.cpty[i].cname + " [ctin=" + ctin.cpty[i].stin + "]", _PeriodYear);
                                         Res[i] = "";
                                     }
-                                    else if (Res[i].IndexOf("\"message\":\"Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s)\"") >= 0)
+                                    else if (Res[i].IndexOf("\"message\":\"Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s)\"") >= 0
+                                            || Res[i].IndexOf("The number of Invoices/Records that can be  shown in a particular table/section has exceeded threshold, please go to Offline Download to view all invoice/records.") >= 0)
                                     {
                                         setError("B2BA", "Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s) " + ctin.cpty[i].cname + " [ctin=" + ctin.cpty[i].stin + "]" + Environment.NewLine +
                                                     "Please try after " + DateTime.Now.AddMinutes(31).ToString("dd-MMM-yyyy hh:mm:ss"), _PeriodYear);
@@ -395,7 +399,7 @@ namespace GSTREFiling
                                 for (int i = 0; i < Res.Length; i++)
                                     if (Res[i] != "") strResponse += Res[i] + ",";
 
-                                _JsonB2bA = strResponse.Substring(0, strResponse.Length - 1) + "]}";
+                                _JsonB2bA = strResponse.TrimEnd(',') + "]}";
                                 dcn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson", new object[] { "UPJSON", sCodeNo, Period, Formno, "B2BA", _JsonB2bA });
                             }
                             else
@@ -500,7 +504,7 @@ namespace GSTREFiling
                                 for (int i = 0; i < Res.Length; i++)
                                     if (Res[i] != "") strResponse += Res[i] + ",";
 
-                                _JsonCdn = strResponse.Substring(0, strResponse.Length - 1) + "]}";
+                                _JsonCdn = strResponse.TrimEnd(',') + "]}";
                                 dcn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson", new object[] { "UPJSON", sCodeNo, Period, Formno, "CDN", _JsonCdn });
                             }
                             else
@@ -573,7 +577,8 @@ namespace GSTREFiling
                                         setError("CDNRA", "No response received from GSTIN for " + ctin.cpty[i].cname + " [ctin=" + ctin.cpty[i].stin + "]", _PeriodYear);
                                         Res[i] = "";
                                     }
-                                    else if (Res[i].IndexOf("\"message\":\"Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s).\"") >= 0)
+                                    else if (Res[i].IndexOf("\"message\":\"Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s).\"") >= 0
+                                            || Res[i].IndexOf("The number of Invoices/Records that can be  shown in a particular table/section has exceeded threshold, please go to Offline Download to view all invoice/records.") >= 0)
                                     {
                                         setError("CDNRA", "Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s) for ctin=" + ctin.cpty[i].stin + Environment.NewLine +
                                                     "Please try after " + DateTime.Now.AddMinutes(31).ToString("dd-MMM-yyyy hh:mm:ss"), _PeriodYear);
@@ -591,7 +596,7 @@ namespace GSTREFiling
                                 for (int i = 0; i < Res.Length; i++)
                                     if (Res[i] != "") strResponse += Res[i] + ",";
 
-                                _JsonCdnA = strResponse.Substring(0, strResponse.Length - 1) + "]}";
+                                _JsonCdnA = strResponse.TrimEnd(',') + "]}";
                                 dcn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson", new object[] { "UPJSON", sCodeNo, Period, Formno, "CDNA", _JsonCdnA });
                             }
                             else
@@ -707,16 +712,35 @@ namespace GSTREFiling
                                 Res[i] = GetWebResponse(Last_Url("https://return.gst.gov.in/returns/auth/api/gstr2a/isd?rtn_prd=" + _PeriodYear + "&ctin=" + ctin.cpty[i].stin),
                                     ReqType, Accept, "https://return.gst.gov.in/returns/auth/gstr2/preview/isdinvoices", CcCookies
                                 );
-                                // ISD responses are not checked for empty or limit replies. A
-                                // reply that is not an object makes the cast throw, and the catch
-                                // below then skips the whole ISD section.
-                                JObject jobject = (JObject)JsonConvert.DeserializeObject(Res[i]);
-                                Res[i] = ((JObject)jobject.First.First.First).ToString();
+                                // Empty, limit and no-invoice replies are reported and blanked so
+                                // they are left out of the array.
+                                if (Res[i] == "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}")
+                                {
+                                    setError("ISD", "No response received from GSTIN for " + ctin.cpty[i].cname + " [ctin=" + ctin.cpty[i].stin + "]", _PeriodYear);
+                                    Res[i] = "";
+                                }
+                                else if (Res[i].IndexOf("Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s)") >= 0
+                                        || Res[i].IndexOf("The number of Invoices/Records that can be  shown in a particular table/section has exceeded threshold, please go to Offline Download to view all invoice/records.") >= 0)
+                                {
+                                    setError("ISD", "Data cannot get without OTP if records in a schedule are more than 500, use API process for particular schedule(s) for ctin=" + ctin.cpty[i].stin + Environment.NewLine +
+                                                "Please try after " + DateTime.Now.AddMinutes(31).ToString("dd-MMM-yyyy hh:mm:ss"), _PeriodYear);
+                                    Res[i] = "";
+                                }
+                                else if (Res[i].IndexOf("No Invoices found for the provided Inputs") >= 0)
+                                {
+                                    setError("ISD", "No Invoices found for the provided Inputs for " + ctin.cpty[i].cname + "[ctin=" + ctin.cpty[i].stin + "]", _PeriodYear);
+                                    Res[i] = "";
+                                }
+                                else
+                                {
+                                    JObject jobject = (JObject)JsonConvert.DeserializeObject(Res[i]);
+                                    Res[i] = ((JObject)jobject.First.First.First).ToString();
+                                }
                             }
                             strResponse = "{\"isd\":[";
                             for (int i = 0; i < Res.Length; i++)
                                 if (Res[i] != "") strResponse += Res[i] + ",";
-                            strResponse = strResponse.Substring(0, strResponse.Length - 1) + "]}";
+                            strResponse = strResponse.TrimEnd(',') + "]}";
                             dcn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson", new object[] { "UPJSON", sCodeNo, Period, Formno, "ISD", strResponse });
                         }
                     }
