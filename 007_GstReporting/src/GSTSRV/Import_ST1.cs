@@ -50,7 +50,7 @@ namespace GSTSRV
             this.AssYear = AssYear;
             dcnM = new EvraNia.CommFunctions.dataConnSQL(0, 0);
             System.Net.ServicePointManager.Expect100Continue = false;
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
         }
 
 
@@ -92,7 +92,7 @@ namespace GSTSRV
                 request.Referer = last_url;
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.Headers.Add("Cookie", C0 + ";" + C1);
-                poststring = "scope=ST&contextName=ST_ASE_NAME_SPACE&userName=" + username + "&password=" + password + "&x=0&y=0";
+                poststring = "scope=ST&contextName=ST_ASE_NAME_SPACE&userName=" + Uri.EscapeDataString(username) + "&password=" + Uri.EscapeDataString(password) + "&x=0&y=0";
 
                 using (System.IO.Stream postStream = request.GetRequestStream())
                 {
@@ -903,7 +903,7 @@ namespace GSTSRV
                 request.Referer = last_url;
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.Headers.Add("Cookie", C0 + ";" + C1);
-                poststring = "scope=CE&contextName=CE_ASE_NAME_SPACE&userName=" + username + "&password=" + password + "&x=0&y=0";
+                poststring = "scope=CE&contextName=CE_ASE_NAME_SPACE&userName=" + Uri.EscapeDataString(username) + "&password=" + Uri.EscapeDataString(password) + "&x=0&y=0";
 
                 using (System.IO.Stream postStream = request.GetRequestStream())
                 {
@@ -991,7 +991,7 @@ namespace GSTSRV
                         String ProvisionalID = "";
                         String ProvisionalPwd = "";
                         ProvisionalID = dtPartner.Rows[0]["c1"].ToString();
-                        ProvisionalPwd = dtPartner.Rows[1]["c1"].ToString();
+                        ProvisionalPwd = dtPartner.Rows.Count > 1 ? dtPartner.Rows[1]["c1"].ToString() : "";
                         if (ProvisionalID.Trim() == "awaited")
                         {
                             ProvisionalID = "";
@@ -1289,6 +1289,8 @@ namespace GSTSRV
                 CenVat_City_Dist_Detail = GetDataFromHTML(strPageOutPut, "MAJOR EXCISABLE GOODS MANUFACTURED, WAREHOUSED OR TRADED (Description &amp; CETSH)</td>", "MAJOR EXCISABLE GOODS USED IN THE MANUFACTURE OF FINAL PRODUCT (Description and CETSH)</td>");
                 if (CenVat_City_Dist_Detail.Length > 0)
                 {
+                    CenVat_City_Dist_Detail = "<TABLE><TR><TD>" + CenVat_City_Dist_Detail + "</TABLE>";
+
                     HtmlAgilityPack.HtmlDocument doc = new HtmlAgilityPack.HtmlDocument();
                     doc.LoadHtml(CenVat_City_Dist_Detail);
 
