@@ -229,8 +229,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
 
 
                 // invid and period are put into the filter without quotes, so both must be
-                // numeric. An empty period would produce an invalid expression.
-                filter = "invid = " + invno + " and period = " + quarter_dt;
+                // numeric. When the period is blank, the period term is left out.
+                if (quarter_dt.Trim() != "") filter = "invid = " + invno + " and period = " + quarter_dt;
+                else filter = "invid = " + invno;
                 soviewDtl.RowFilter = filter;
 
 
@@ -325,7 +326,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    filter = "invid = " + invno + " and period = " + quarter_dt;
+                    if (quarter_dt.Trim() != "") filter = "invid = " + invno + " and period = " + quarter_dt;
+                    else filter = "invid = " + invno;
                     gstnviewDtl.RowFilter = filter;
                     match_level = "";
                     // mc_text is cleared before the GSTR-2B loop. When only records exist, the
