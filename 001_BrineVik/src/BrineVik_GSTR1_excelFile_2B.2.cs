@@ -557,7 +557,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                 // invid and period are concatenated unquoted, so both must be numeric for the
                 // RowFilter expression to parse.
-                strqry = "invid = " + invid + " and period = " + period;
+                strqry = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
                 viewsoft4.RowFilter = strqry;
 
                 recordcnt++;
@@ -698,7 +698,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    strqry = "invid = " + invid + " and period = " + period;
+                    strqry = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
                     viewgstn.RowFilter = strqry;
 
                     Bk = "";

@@ -125,7 +125,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                         // invid and period go into the expression without quotes, so they must be
                         // numeric text for Select to parse them.
-                        query = "invid = " + invid + " and period = " + period
+                        query = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "")
                                + " and source = 'gstn' and ctin = '" + ctin + "'";
 
                         drl = ds.Tables[0].Select(query, "");
