@@ -550,7 +550,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 swperiod = dtinvs.Rows[ri]["period"].ToString();
 
                 //ROW2//INVOICE ROWS
-                string fil_desc_n = "invid = " + invid + " and period = " + swperiod;
+                string fil_desc_n = "invid = " + invid + (swperiod.Trim() != "" ? " and period = " + swperiod : "");
                 dvsoft.RowFilter = fil_desc_n;
 
                 liCntUnmatched = liCntUnmatched + 1;
@@ -635,7 +635,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                 }
                 book.Worksheets[sheetno].Range[intrw, 1, intrw, 19].Interior.Color = headcolor1;
-                fil_desc_n = "invid = " + invid + " and period = " + swperiod;
+                fil_desc_n = "invid = " + invid + (swperiod.Trim() != "" ? " and period = " + swperiod : "");
                 dvgst.RowFilter = fil_desc_n;
 
 
