@@ -386,7 +386,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                 invid = invoicelist.Rows[irow1]["invid"].ToString();
                 period = invoicelist.Rows[irow1]["period"].ToString();
-                mmm = "invid = " + invid + " and period = " + period;
+                mmm = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
                 list1.RowFilter = mmm;
 
                 sn = sn + 1;
@@ -473,7 +473,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    mmm = "invid = " + invid + " and period = " + period;
+                    mmm = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
                     list2.RowFilter = mmm;
                     matchlevel = "";
                     remark = "";
