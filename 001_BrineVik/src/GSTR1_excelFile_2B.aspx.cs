@@ -707,7 +707,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                     // invid and period are placed unquoted in the expression, so both must be
                     // numeric values for the filter to parse.
-                    psearch = "invid = " + invid + " and period = " + period1;
+                    psearch = "invid = " + invid + (period1.Trim() != "" ? " and period = " + period1 : "");
                     dvSoft.RowFilter = psearch;
                     // jj numbers entries across all suppliers on the sheet, not per supplier.
                     jj = jj + 1;
@@ -895,7 +895,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     // entry still reads as one row.
                     book.Worksheets[(sheetno)].Range[row, 1, row, 18].Interior.Color = secColor;
 
-                    psearch = "invid = " + invid + " and period = " + period1;
+                    psearch = "invid = " + invid + (period1.Trim() != "" ? " and period = " + period1 : "");
                     dvGstr2b.RowFilter = psearch;
 
                     remark = "";
