@@ -272,7 +272,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                     invid = dtBooksInvSelect.Rows[_Sr]["invid"].ToString();
                     sPeriod = dtBooksInvSelect.Rows[_Sr]["period"].ToString();
-                    sSelect = "invid = " + invid + " and period = " + sPeriod + " and source = 'soft' and ctin ='" + sctin + "' and cname = '" + scname.Replace("'", "''") + "'";
+                    sSelect = "invid = " + invid + (sPeriod.Trim() != "" ? " and period = " + sPeriod : "") + " and source = 'soft' and ctin ='" + sctin + "' and cname = '" + scname.Replace("'", "''") + "'";
                     // The books side of the pair. Only the first matching row is printed, even if
                     // more rows match.
                     dr = dt.Select(sSelect, "");
@@ -384,7 +384,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                         currentRow++;
                
                     //drildown by invoice and period COMPAREOR DATA
-                    sSelect = "invid = " + invid + " and period = " + sPeriod + " and source = 'gstn' and ctin ='" + sctin + "' and cname = '" + scname.Replace("'", "''") + "'";
+                    sSelect = "invid = " + invid + (sPeriod.Trim() != "" ? " and period = " + sPeriod : "") + " and source = 'gstn' and ctin ='" + sctin + "' and cname = '" + scname.Replace("'", "''") + "'";
                     // The portal side of the same invoice id and period.
                     dr = dt.Select(sSelect, "");
 
