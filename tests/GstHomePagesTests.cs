@@ -35,6 +35,17 @@ namespace Tests
             Assert.Equal("Cannot find table 0.", (string)ribbon["_alert"]);
         }
 
+        // The invoice option asks the browser to create the missing yearly databases once; when
+        // they are still missing on the next load of the same session, the page says the update
+        // failed instead of asking again (no database here, so none is ever found).
+        [Fact]
+        public void InvoiceHome_DatabasesStillMissingOnNextLoad_ShowsUpdateFailed()
+        {
+            var cookies = new CookieContainer();
+            Assert.Contains("updateDB(", Body(site.Get("/BrineVik/GstHome.aspx?optionId=7", cookies)));
+            Assert.Contains("Database update failed", Body(site.Get("/BrineVik/GstHome.aspx?optionId=7", cookies)));
+        }
+
         // The page's own background call to refresh a GSTIN's details (RegType 7010) answers "ok"
         // (the GSTIN search is not set here, so nothing leaves the machine).
         [Fact]
