@@ -579,7 +579,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                 speriod = newdsinside.Rows[k1]["period"].ToString();
                 // invid and period are placed unquoted in the Select expression, so they must hold
                 // numeric values. Only ctin is quoted.
-                quff = "" + "invid = " + invid + " and period = " + speriod + " and source = 'soft' and ctin = '" + gstn + "'";
+                quff = "" + "invid = " + invid + (speriod.Trim() != "" ? " and period = " + speriod : "") + " and source = 'soft' and ctin = '" + gstn + "'";
                 dr1 = ds.Tables[0].Select(quff, "");
 
                 Rows1++;
@@ -727,7 +727,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    quff = "" + "invid = " + invid + " and period = " + speriod + " and source = 'gstn' and ctin = '" + gstn + "'";
+                    quff = "" + "invid = " + invid + (speriod.Trim() != "" ? " and period = " + speriod : "") + " and source = 'gstn' and ctin = '" + gstn + "'";
                     dr1 = ds.Tables[0].Select(quff, "");
 
                     status = "";
