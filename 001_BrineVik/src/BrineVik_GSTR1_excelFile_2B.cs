@@ -250,8 +250,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                 m_period = DTC.Rows[cc2]["period"].ToString();
 
                 // invid and period are used unquoted, so both must be numeric columns. A blank
-                // value would give an invalid filter expression.
-                mfilter = "invid = " + m_invid + " and period = " + m_period + "";
+                // period is left out of the filter expression.
+                mfilter = "invid = " + m_invid + (m_period.Trim() != "" ? " and period = " + m_period : "");
                 dvsoft.RowFilter = mfilter;
                 serialno = serialno + 1;
 
@@ -360,7 +360,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                 // With filter 3 the GSTR-2B side is skipped, and the row holds only records data.
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    mfilter = "invid = " + m_invid + " and period = " + m_period + "";
+                    mfilter = "invid = " + m_invid + (m_period.Trim() != "" ? " and period = " + m_period : "");
                     dvg.RowFilter = mfilter;
                     mmatchlevel = "";
                     mmama = "";
@@ -845,7 +845,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                 m_period = DTC.Rows[cc2]["period"].ToString();
 
                 // invid and period are used unquoted, so both must be numeric columns.
-                mfilter = "invid = " + m_invid + " and period = " + m_period + "";
+                mfilter = "invid = " + m_invid + (m_period.Trim() != "" ? " and period = " + m_period : "");
                 dvsoft.RowFilter = mfilter;
                 serialno = serialno + 1;
 
@@ -945,7 +945,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    mfilter = "invid = " + m_invid + " and period = " + m_period + "";
+                    mfilter = "invid = " + m_invid + (m_period.Trim() != "" ? " and period = " + m_period : "");
                     dvg.RowFilter = mfilter;
                     mmatchlevel = "";
                     mmama = "";
