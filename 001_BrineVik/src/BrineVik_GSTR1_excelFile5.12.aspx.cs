@@ -788,10 +788,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
 
 
                 ccol = getYesNo(dr2B["rchrg"].ToString());
-                cols[16] = ccol;
+                cols[17] = ccol;
 
                 ccol = getYesNo(dr2B["cfs"].ToString()); 
-                cols[17] = ccol;
+                cols[16] = ccol;
 
                 ccol = dr2B["remark"].ToString();
                 cols[18] = ccol;
