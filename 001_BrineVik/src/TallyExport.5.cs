@@ -43,7 +43,7 @@ public partial class TallyExport
         xmlStr = xmlStr + "<REQUESTDESC>" + (char)13;
         xmlStr = xmlStr + "<REPORTNAME>All Masters</REPORTNAME>" + (char)13;
         xmlStr = xmlStr + "<STATICVARIABLES>" + (char)13;
-        xmlStr = xmlStr + "<SVCURRENTCOMPANY>" + compname + "</SVCURRENTCOMPANY>" + (char)13;
+        xmlStr = xmlStr + "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(compname) + "</SVCURRENTCOMPANY>" + (char)13;
         xmlStr = xmlStr + "</STATICVARIABLES>" + (char)13;
         xmlStr = xmlStr + "</REQUESTDESC>" + (char)13;
         xmlStr = xmlStr + "<REQUESTDATA>" + (char)13;
