@@ -44,7 +44,7 @@ public partial class TallyExport
         s += "<REQUESTDESC>" + Convert.ToChar(13);
         s += "<REPORTNAME>All Masters</REPORTNAME>" + Convert.ToChar(13);
         s += "<STATICVARIABLES>" + Convert.ToChar(13);
-        s += "<SVCURRENTCOMPANY>" + compname + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
+        s += "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(compname) + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
         s += "</STATICVARIABLES>" + Convert.ToChar(13);
         s += "</REQUESTDESC>" + Convert.ToChar(13);
         s += "<REQUESTDATA>" + Convert.ToChar(13);
