@@ -27,9 +27,9 @@ public partial class TallyExport
         if (File.Exists(pathofxml)) File.Delete(pathofxml);
 
         // Every element is followed by a carriage return, Convert.ToChar(13), with no line feed.
-        // Text is built by plain concatenation with no XML escaping, so a name containing '<' or a
-        // lone '&' lands in the output unchanged. Only the two Replace calls at the end escape
-        // anything.
+        // Text is built by plain concatenation; apart from the company name, which is escaped, a
+        // name containing '<' or a lone '&' lands in the output unchanged. Otherwise only the two
+        // Replace calls at the end escape anything.
         xml = @"<ENVELOPE>" + Convert.ToChar(13);
         xml = xml + "<HEADER>" + Convert.ToChar(13);
         xml = xml + "<TALLYREQUEST>Import Data</TALLYREQUEST>" + Convert.ToChar(13);
@@ -41,7 +41,7 @@ public partial class TallyExport
         xml = xml + "<STATICVARIABLES>" + Convert.ToChar(13);
         // The company name selects the target company in the accounting software. It must match
         // the company name there exactly.
-        xml = xml + "<SVCURRENTCOMPANY>" + clientname + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
+        xml = xml + "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(clientname) + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
         xml = xml + "</STATICVARIABLES>" + Convert.ToChar(13);
         xml = xml + "</REQUESTDESC>" + Convert.ToChar(13);
         xml = xml + "<REQUESTDATA>" + Convert.ToChar(13);
