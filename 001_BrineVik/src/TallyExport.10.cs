@@ -41,7 +41,7 @@ public partial class TallyExport
         xml += "<REQUESTDESC>" + Convert.ToChar(13);
         xml += "<REPORTNAME>All Masters</REPORTNAME>" + Convert.ToChar(13);
         xml += "<STATICVARIABLES>" + Convert.ToChar(13);
-        xml += "<SVCURRENTCOMPANY>" + cname + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
+        xml += "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(cname) + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
         xml += "</STATICVARIABLES>" + Convert.ToChar(13);
         xml += "</REQUESTDESC>" + Convert.ToChar(13);
         xml += "<REQUESTDATA>" + Convert.ToChar(13);
