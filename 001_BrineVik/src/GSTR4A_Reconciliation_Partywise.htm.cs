@@ -110,8 +110,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
             else
                 isNewFormatPrint = true;
             // Filter 4 ("Not in Records") uses the Format222 printers with fixed sheet indices 1
-            // and 2. It always builds a workbook, so the workbook output is chosen.
-            if (int.Parse(queryParams["filter"]) == 4)
+            // and 2 when the sets fit in Excel, so the workbook output is chosen. Larger sets go
+            // to the CSV branch below.
+            if (int.Parse(queryParams["filter"]) == 4 && !isNewFormatPrint)
             {
                 isNewFormatPrint = false;
                 if (b2b_nature.Trim().ToLower() == "b2b" || b2b_nature.Trim().ToLower() == "cdn")
