@@ -169,14 +169,14 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
                 // In CSV mode sPath is repointed to the invoice CSV. The mail branch later reads
                 // that file.
-                sPath = System.IO.Path.Combine(tempPath, "tmp_Invoice.csv");
+                sPath = System.IO.Path.Combine(tempPath, "tmp_Invoice_" + Session.SessionID.ToString() + ".csv");
                 if (System.IO.File.Exists(sPath))
                 {
                     System.IO.File.Delete(sPath);
                 }
 
                 print_GSTR_4A_Recon_partywise_Format2DetailNew(dssEx, sPath);
-                sNotePath =  System.IO.Path.Combine(tempPath, "tmp_note.csv");
+                sNotePath =  System.IO.Path.Combine(tempPath, "tmp_note_" + Session.SessionID.ToString() + ".csv");
                 if (System.IO.File.Exists(sNotePath))
                 {
                     System.IO.File.Delete(sNotePath);
