@@ -28,6 +28,41 @@ namespace Tests
             Assert.Equal("Duties & Taxes", ledger.Element("PARENT").Value);
         }
 
+        // Tally export: a company name with an ampersand or angle brackets still gives a master
+        // file that reads as XML and names the company as it is.
+        [Fact]
+        public void TallyMasterXmlKeepsCompanyNameWithAmpersand()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tally_" + Guid.NewGuid().ToString("N"));
+            TallyExport export = new TallyExport("C001", 2024);
+            MethodInfo make = typeof(TallyExport).GetMethod("makemasterxml", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            string path = (string)make.Invoke(export, new object[] { dir, "C001", "Shah & Sons <Mumbai>" });
+
+            XDocument xml = XDocument.Parse(File.ReadAllText(path));
+            Assert.Equal("Shah & Sons <Mumbai>", xml.Descendants("SVCURRENTCOMPANY").Single().Value);
+        }
+
+        // Tally export, service lines: a line with no ledger name of its own is allocated to the
+        // sales ledger of its own rate, not to the ledger named on an earlier line.
+        [Fact]
+        public void TallyServiceLineWithoutLedgerTakesItsRateLedger()
+        {
+            var lines = new DataTable();
+            foreach (var c in new[] { "LEDGERNAME", "desc", "txval", "srt", "crt", "irt" }) lines.Columns.Add(c);
+            lines.Rows.Add("Sales Consulting", "Consulting", "1000", "0", "0", "18");
+            lines.Rows.Add("", "Repairs", "500", "0", "0", "5");
+            TallyExport export = new TallyExport("C001", 2024);
+            MethodInfo make = typeof(TallyExport).GetMethod("gstServiceXml", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            string xml = (string)make.Invoke(export, new object[] { lines.Select() });
+
+            XElement[] entries = XElement.Parse("<R>" + xml + "</R>").Elements("LEDGERENTRIES.LIST").ToArray();
+            Assert.Equal(2, entries.Length);
+            Assert.Equal("Sales Consulting", entries[0].Element("ACCOUNTINGALLOCATIONS.LIST").Element("LEDGERNAME").Value);
+            Assert.Equal("Sales State IGST 5%", entries[1].Element("ACCOUNTINGALLOCATIONS.LIST").Element("LEDGERNAME").Value);
+        }
+
         // GSTR-2B reconciliation download (new layout): the sheet of a table id is named after
         // it, titled from the table list, and holds one line per invoice of each supplier, the
         // firm's records beside the portal's.
