@@ -590,7 +590,7 @@ public partial class TempleteCommon
             }
 
 
-            string file_name = "invoice.rtf";
+            string file_name = "invoice_" + Guid.NewGuid().ToString("N") + ".rtf";
             string o_filepath = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + file_name);
             string rtfstr = CloseRTFweb(ref RtfDocument);
             System.IO.File.WriteAllText(o_filepath, rtfstr);
@@ -786,7 +786,7 @@ public partial class TempleteCommon
             //Remove Blank page
             doc.RemoveChild(doc.FirstChild);
 
-            string file_name = "invoice.rtf";
+            string file_name = "invoice_" + Guid.NewGuid().ToString("N") + ".rtf";
 
             string mydocument_file = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + file_name);
 
@@ -796,8 +796,8 @@ public partial class TempleteCommon
             if (File.Exists(mydocument_file))
             {
                 rtfstr = File.ReadAllText(mydocument_file);
-                // Deleting the shared file right after reading it keeps it from staying under the
-                // web root. Two requests at the same moment can still overwrite each other's file.
+                // Each request has its own file; deleting it right after reading keeps it from
+                // staying under the web root.
                 File.Delete(mydocument_file);
             }
 
