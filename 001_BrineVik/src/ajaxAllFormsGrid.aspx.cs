@@ -651,9 +651,9 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                     string[] Columns = dr["CSVColOrder"].ToString().Split('~');
                     string CSVName = dr["CSVFileName"].ToString();
 
-                    string dirPath = "pdata/BrineVik/" + nvc["FY"].ToString() + "/" + codeNo + "/";
+                    string dirPath = "pdata/BrineVik/" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "/" + codeNo + "/";
                     string server = ".csv";
-                    string fileName = "OF_" + codeNo + "_" + nvc["FY"].ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
+                    string fileName = "OF_" + codeNo + "_" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
 
                     string sSourcePath = HttpContext.Current.Server.MapPath("~/" + dirPath);
                     if (!Directory.Exists(sSourcePath))
@@ -713,7 +713,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                     Directory.CreateDirectory(destixlfile);
 
                 string server = ".xlsx";
-                string sSourcePath = Path.Combine(destixlfile, "OF_" + codeNo + "_" + nvc["FY"].ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server);
+                string sSourcePath = Path.Combine(destixlfile, "OF_" + codeNo + "_" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server);
                 string gridtemplate = HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + Excels[1]);
 
                 File.Copy(gridtemplate, sSourcePath, true);
@@ -734,7 +734,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                     workbook.SaveAs(sSourcePath);
                 }
 
-                string paths = "../excelFiles/OF_" + codeNo + "_" + nvc["FY"].ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
+                string paths = "../excelFiles/OF_" + codeNo + "_" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
 
                 json = "{ \"status\":\"success\", \"File\":\"" + paths + "\"}";
             }
@@ -1222,8 +1222,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
             string server = ".json";
 
-            string dirPath = "pdata/BrineVik/" + nvc["FY"].ToString() + "/" + codeNo + "/";
-            string fileName = "OF_" + codeNo + "_" + nvc["FY"].ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
+            string dirPath = "pdata/BrineVik/" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "/" + codeNo + "/";
+            string fileName = "OF_" + codeNo + "_" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
 
             string sSourcePath = HttpContext.Current.Server.MapPath("~/" + dirPath);
             if (!Directory.Exists(sSourcePath))
@@ -1271,8 +1271,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
         string server = ".json";
 
-        string dirPath = "pdata/BrineVik/" + nvc["FY"].ToString() + "/" + codeNo + "/";
-        string fileName = "OF_" + codeNo + "_" + nvc["FY"].ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
+        string dirPath = "pdata/BrineVik/" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "/" + codeNo + "/";
+        string fileName = "OF_" + codeNo + "_" + Convert.ToInt32(nvc["FY"].ToString()).ToString() + "_" + nvc["FormId"].ToString() + "_" + periodType.ToString() + "_" + Period.ToString() + "_" + SrNo.ToString() + "_" + ParentId.ToString() + server;
 
         string sSourcePath = HttpContext.Current.Server.MapPath("~/" + dirPath);
         if (!Directory.Exists(sSourcePath))
