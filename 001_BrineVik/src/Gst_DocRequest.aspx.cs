@@ -28,6 +28,7 @@ public class Gst_DocRequest : System.Web.UI.Page, System.Web.SessionState.IRequi
         q = new NameValueCollection(Request.QueryString);
 
         string Code = "";
+        if (Session["GstCodeNo"] == null) return;
         Code = Session["GstCodeNo"].ToString();
         string year = "2016";
         if (q["Year"] != null && q["Year"].ToLower() != "null")
