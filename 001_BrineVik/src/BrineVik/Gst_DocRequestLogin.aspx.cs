@@ -33,6 +33,7 @@ namespace BrineVik
         {
             q = new NameValueCollection(this.Request.QueryString);
             var strCodeNo = "";
+            if (Session["GstCodeNo"] == null) return;
             strCodeNo = Session["GstCodeNo"].ToString(); 
             string strYearId = "2016";
             if (q["Year"] != null && q["Year"].ToLower() != "null") strYearId = q["Year"];
