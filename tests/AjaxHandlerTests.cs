@@ -137,5 +137,27 @@ namespace Tests
                 File.Delete(Path.Combine(site.SiteDir, "BrineVik", "responserr.txt"));   // the page's own error log
             }
         }
+
+        // The e-commerce cancellation summary prints to Excel when an amount of the summary row
+        // is left empty in the client's log (that cell stays blank).
+        [Fact]
+        public void EcomCancelSummary_EmptyAmount_StillPrints()
+        {
+            string log = Path.Combine(site.SiteDir, "BrineVik", "Format", "log");
+            string file = Path.Combine(log, "EcomCanSummary_10000379.xml");
+            Directory.CreateDirectory(log);
+            string row = "";
+            foreach (string part in new[] { "", "_Can", "_Net" })
+                row += "<InvValue" + part + ">100</InvValue" + part + "><InvTaxValue" + part + ">90</InvTaxValue" + part + ">"
+                    + "<IGST_Amt" + part + ">10</IGST_Amt" + part + "><CGST_Amt" + part + ">0</CGST_Amt" + part + ">"
+                    + "<SGST_Amt" + part + ">0</SGST_Amt" + part + "><Cess_Amt" + part + ">" + (part == "" ? "" : "0") + "</Cess_Amt" + part + ">";
+            File.WriteAllText(file, "<NewDataSet><EcomCanSummary>" + row + "</EcomCanSummary></NewDataSet>");
+            try
+            {
+                string body = Body("/BrineVik/XLimport_UpdateStateAjax.aspx?dispatch=printecomcansummary");
+                Assert.StartsWith("PK", Encoding.ASCII.GetString(Convert.FromBase64String(body)));
+            }
+            finally { File.Delete(file); }
+        }
     }
 }
