@@ -83,7 +83,7 @@ public partial class BrineVik_masterDtl_recsupDtlAjax : System.Web.UI.Page
             GstComFun.ReadParamsFromStream(Request.InputStream, ref nvc);
             codeNo = nvc["codeno"];
         }
-        else if (!string.IsNullOrEmpty(Session["GstCodeNo"].ToString())) { codeNo = Session["GstCodeNo"].ToString(); }
+        else if (!string.IsNullOrEmpty(Convert.ToString(Session["GstCodeNo"]))) { codeNo = Session["GstCodeNo"].ToString(); }
 
         if (!string.IsNullOrEmpty(nvc["year"])) { finYear = int.Parse(nvc["year"]); }
         string connStr = (new EvraNia.Function.Function()).GetDatabaseString(GSTExtLib.DB.ID, finYear);
