@@ -25,7 +25,7 @@ namespace GSTExtLib.Json
         public string ont_num;
         public string ont_dt;
         public string rchrg;
-        public Int32 diff_percent;
+        public double diff_percent;
         public List<Itm10> itms;
     }
 
@@ -81,7 +81,7 @@ namespace GSTExtLib.Json
         public string nt_dt;
         public string ont_num;
         public string ont_dt;
-        public Int32 diff_percent;
+        public double diff_percent;
         public List<Itm11> itms;
     }
 
@@ -115,7 +115,7 @@ namespace GSTExtLib.Json
         public string prs;
         public string oinum;
         public string oidt;
-        public Int32 diff_percent;
+        public double diff_percent;
         public List<Itm12> itms;
     }
 
@@ -151,7 +151,7 @@ namespace GSTExtLib.Json
         public string sply_ty;
         public string pos;
         public string omon;
-        public Int32 diff_percent;
+        public double diff_percent;
         public List<Itm13> itms;
     }
 
@@ -182,7 +182,7 @@ namespace GSTExtLib.Json
         public string pos;
 
         public string sply_ty;
-        public Int32 diff_percent;
+        public double diff_percent;
         public List<Itm14> itms;
     }
 
@@ -212,7 +212,7 @@ namespace GSTExtLib.Json
         public string pos;
 
         public string omon;
-        public Int32 diff_percent;
+        public double diff_percent;
 
         public List<Itm15> itms;
     }
