@@ -37,6 +37,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
     bool isNewFormatPrint = false;
     bool printxlsxFormat = false;
     DataTable tblStateList = null;
+    /// <summary>Held while tempdb's tbltmpMAIL is dropped, loaded and read, here and in SendMailgstLocal.</summary>
+    internal static readonly object tmpMailLock = new object();
 
     protected System.Web.UI.WebControls.HiddenField hdnExcelData;
     protected System.Web.UI.HtmlControls.HtmlInputHidden hdnCheckAX;
@@ -311,10 +313,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
         string Head_Title = "GSTR-2B Reconciliation Summary";
         string Print_Filter = "";
-        // filter is required too; any value outside 1-4 leaves the title without a suffix.
+        // filter is required too; any value outside 1-5 leaves the title without a suffix.
         if (int.Parse(QueryParams["filter"]) == 1) Print_Filter = "Partly Matched";
         if (int.Parse(QueryParams["filter"]) == 2) Print_Filter = "Matched";
-        if (int.Parse(QueryParams["filter"]) == 2) Print_Filter = "UnMatched";
+        if (int.Parse(QueryParams["filter"]) == 5) Print_Filter = "UnMatched";
         if (int.Parse(QueryParams["filter"]) == 3) Print_Filter = "Not in GSTR-2B";
         if (int.Parse(QueryParams["filter"]) == 4) Print_Filter = "Not in Records";
         if (Print_Filter.Trim() != "") Head_Title = Head_Title + " (" + Print_Filter + ")";
@@ -543,6 +545,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
     {
         Database db = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
         string sqlConnectString = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        lock (tmpMailLock)
+        {
         #region Save in bulk from gstaxverdata1
         string tblName = "tbltmpMAIL";
         // The DROP is wrapped in TRY/CATCH so that a missing table is ignored. The table is always
@@ -565,8 +569,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
         using (SqlBulkCopy s = new SqlBulkCopy(sqlConnectString))
         {
-            // The temp table lives in tempdb under a fixed name, so every run that uses it works
-            // on the same table.
+            // The temp table lives in tempdb under a fixed name; tmpMailLock keeps one run at a
+            // time on it.
             s.DestinationTableName = "tempdb.." + tblName;
             s.WriteToServer(dtMail);
             s.Close();
@@ -577,6 +581,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             dtRec.ExecNonQry("usp_Mst_getEmail", "@qtype", 4);
 
             #endregion
+        }
         }
     }
 
