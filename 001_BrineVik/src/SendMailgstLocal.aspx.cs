@@ -310,6 +310,8 @@ public class SendMailgstLocal
 
         Database db = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
         string sConnstr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        lock (BrineVik_GSTR1_excelFile_2B.tmpMailLock)
+        {
         string sTempName = "tbltmpMAIL";
         string sQry = "";
         // The drop is wrapped in TRY/CATCH so the batch still runs when the table does not exist
@@ -334,6 +336,7 @@ public class SendMailgstLocal
             // holds this run's rows.
             dc.ExecNonQry("usp_Mst_getEmail", "@qtype", 4);
 
+        }
         }
 
     }
