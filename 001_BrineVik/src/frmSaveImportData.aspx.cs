@@ -271,7 +271,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
 
             recup = dcnM.ExecNonQry("usp_co_gst_onlineinfo", "@QType~@codeno~@ProvisionalID~@ProvisionalPassword", new string[] { "3", usrcode, ProvisionalId, ProvisionalPassword });
             string strprov = "";
-            if (dataConnSql.LastError != null) strprov = dataConnSql.LastError.ToString(); else strprov = recup.ToString();
+            if (dcnM.LastError != null) strprov = dcnM.LastError.ToString(); else strprov = recup.ToString();
 
             recup = dataConnSql.ExecNonQry("Usp_GST_CTDImport", "@QryType~@CodeNo~@PAN~@AssYear", new string[] { qryType, usrcode, pan, _AssYear });
             if (dataConnSql.LastError != null)
@@ -347,7 +347,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
             else Response.Write(recup);
 
         }
-        if (Request.QueryString["Typ"].ToString() == "TGVAT_GST_Provisional")
+        if (Request.QueryString["Typ"].ToString() == "TGVat_GST_Provisional")
         {
             string pan = "";
             string ProvisionalId = "";
@@ -364,7 +364,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
 
             recup = dcnM.ExecNonQry("usp_co_gst_onlineinfo", "@QType~@codeno~@ProvisionalID~@ProvisionalPassword", new string[] { "3", usrcode, ProvisionalId, ProvisionalPassword });
             string strprov = "";
-            if (dataConnSql.LastError != null) strprov = dataConnSql.LastError.ToString(); else strprov = recup.ToString();
+            if (dcnM.LastError != null) strprov = dcnM.LastError.ToString(); else strprov = recup.ToString();
 
             recup = dataConnSql.ExecNonQry("Usp_GST_CTDImport", "@QryType~@CodeNo~@PAN~@AssYear", new string[] { qryType, usrcode, pan, _AssYear });
             if (dataConnSql.LastError != null)
@@ -465,7 +465,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
 
             recup = dcnM.ExecNonQry("usp_co_gst_onlineinfo", "@QType~@codeno~@ProvisionalID~@ProvisionalPassword", new string[] { "3", usrcode, ProvisionalId, ProvisionalPassword });
             string strprov = "";
-            if (dataConnSql.LastError != null) strprov = dataConnSql.LastError.ToString(); else strprov = recup.ToString();
+            if (dcnM.LastError != null) strprov = dcnM.LastError.ToString(); else strprov = recup.ToString();
 
             recup = dataConnSql.ExecNonQry("Usp_GST_CTDImport", "@QryType~@CodeNo~@PAN~@AssYear", new string[] { qryType, usrcode, pan, _AssYear });
             if (dataConnSql.LastError != null)
