@@ -941,8 +941,8 @@ public class BrineVik_PostFile_FrmSavePostFile : System.Web.UI.Page
             if (strID.Trim() != "")
                 recup = dcnM.ExecNonQry("usp_co_gst_onlineinfo", "@QType~@codeno~@ProvisionalID~@ProvisionalPassword", "3", codeNo, strID, strPwd);
             string strRecup = "";
-            if (dataConnSql.LastError != null)
-                strRecup = dataConnSql.LastError.ToString();
+            if (dcnM.LastError != null)
+                strRecup = dcnM.LastError.ToString();
             else strRecup = recup.ToString();
 
             recup = dataConnSql.ExecNonQry("Usp_GST_CTDImport", "@QryType~@CodeNo~@PAN~@AssYear",
@@ -1116,8 +1116,8 @@ public class BrineVik_PostFile_FrmSavePostFile : System.Web.UI.Page
             if (strID.Trim() != "")
                 recup = dcnM.ExecNonQry("usp_co_gst_onlineinfo", "@QType~@codeno~@ProvisionalID~@ProvisionalPassword", "3", codeNo, strID, strPwd);
             string strRecup = "";
-            if (dataConnSql.LastError != null)
-                strRecup = dataConnSql.LastError.ToString();
+            if (dcnM.LastError != null)
+                strRecup = dcnM.LastError.ToString();
             else strRecup = recup.ToString();
 
             recup = dataConnSql.ExecNonQry("Usp_GST_CTDImport", "@QryType~@CodeNo~@PAN~@AssYear",
