@@ -58,6 +58,32 @@ namespace Tests
             Assert.Equal("<ENVELOPE/>", File.ReadAllText(Path.Combine(dir, "out", "DayBook.xml")));
         }
 
+        // A zip written to a stream that cannot seek back (sizes follow each entry's data) is valid.
+        [Fact]
+        public void TallyZip_StreamedZipIsValid()
+        {
+            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tallyzip2");
+            Directory.CreateDirectory(dir);
+            string zip = Path.Combine(dir, "streamed.zip");
+            ForwardOnlyStream ms = new ForwardOnlyStream();
+            using (ZipOutputStream zs = new ZipOutputStream(ms))
+            {
+                zs.IsStreamOwner = false;
+                zs.Password = Util.ZIP_PASSWORD;
+                zs.PutNextEntry(new ZipEntry("DayBook.xml"));
+                byte[] b = System.Text.Encoding.UTF8.GetBytes("<ENVELOPE/>");
+                zs.Write(b, 0, b.Length);
+            }
+            File.WriteAllBytes(zip, ms.ToArray());
+
+            Assert.True(Util.IsvalidZipfile(zip));
+        }
+
+        private class ForwardOnlyStream : MemoryStream
+        {
+            public override bool CanSeek { get { return false; } }
+        }
+
         // The JSON classes read a GSTR-1 return file by its own keys.
         [Fact]
         public void Gstr1Json_ReadsReturnFileKeys()
@@ -71,6 +97,18 @@ namespace Tests
             Assert.Equal("S1", inv.inum);
             Assert.Equal(9, inv.itms[0].itm_det.samt);
             Assert.NotNull(r.doc_issue);
+        }
+
+        // A reduced applicable rate is given as a fraction, as in "diff_percent":0.65.
+        [Fact]
+        public void Gstr1Json_ReadsFractionalDiffPercent()
+        {
+            string json = "{\"b2b\":[{\"ctin\":\"33BBBBB0000B1Z5\",\"inv\":[{\"inum\":\"S1\",\"val\":118,\"diff_percent\":0.65}]}],\"cdnra\":[{\"ctin\":\"33BBBBB0000B1Z5\",\"nt\":[{\"nt_num\":\"C1\",\"diff_percent\":0.65}]}]}";
+
+            gstr1jsonc r = JsonConvert.DeserializeObject<gstr1jsonc>(json);
+
+            Assert.Equal(0.65, r.b2b[0].inv[0].diff_percent);
+            Assert.Equal(0.65, r.cdnra[0].nt[0].diff_percent);
         }
     }
 }
