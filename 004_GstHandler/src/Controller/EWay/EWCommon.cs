@@ -100,12 +100,12 @@ namespace GstHandler.Controller.EWay
                             else
                             {
                                 // Inward "2" requires fromGstin "URP". Inward "9" with a "BOE"
-                                // document tests toGstin, while its message names fromGstin.
+                                // document also requires fromGstin "URP".
                                 if (o.subSupplyType == "2" && o.fromGstin != "URP")
                                 {
                                     vErrors.Add("In case of Import Invoice fromGstin should be URP...!!!");
                                 }
-                                else if (o.subSupplyType == "9" && o.docType == "BOE" && o.toGstin != "URP")
+                                else if (o.subSupplyType == "9" && o.docType == "BOE" && o.fromGstin != "URP")
                                 {
                                     vErrors.Add("In case of SKD/CKD Invoice fromGstin should be URP...!!!");
                                 }
