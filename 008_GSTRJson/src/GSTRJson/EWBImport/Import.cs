@@ -211,8 +211,7 @@ namespace GSTRJson.EWBImport
                                     }
                                 }
 
-                                // Type 9 with BOE is rejected unless toGstin is URP, although the
-                                // message names fromGstin.
+                                // Type 9 with BOE is rejected unless fromGstin is URP.
                                 if (!string.IsNullOrEmpty(bill.toGstin) && !string.IsNullOrEmpty(bill.toGstin))
                                 {
                                     // In this branch the else-if governs the nested if that
@@ -236,7 +235,7 @@ namespace GSTRJson.EWBImport
                                     {
                                         error += "In case of Import Invoice fromGstin should be URP...!!!";
                                     }
-                                    else if (bill.subSupplyType == 9 && bill.docType == "BOE" && bill.toGstin != "URP")
+                                    else if (bill.subSupplyType == 9 && bill.docType == "BOE" && bill.fromGstin != "URP")
                                     {
                                         error += "In case of SKD/CKD Invoice fromGstin should be URP...!!!";
                                     }
