@@ -26,6 +26,30 @@ namespace Tests
             Assert.DoesNotContain("subSupplyType is Invalid ...!!!", errors);
         }
 
+        // A complete road bill; the supply type and parties are set by each case.
+        private static EWSchema.EwbDtls RoadBill(string supplyType, string subSupplyType, string docType, string fromGstin, string toGstin)
+        {
+            return new EWSchema.EwbDtls
+            {
+                supplyType = supplyType, subSupplyType = subSupplyType, docType = docType,
+                docNo = "INV101", docDate = "15/06/2019",
+                fromGstin = fromGstin, fromAddr1 = "12 Main Road", fromPincode = 400001, actFromStateCode = 27, fromStateCode = 27,
+                toGstin = toGstin, toAddr1 = "5 Dock Street", toPincode = 560001, actToStateCode = 29, toStateCode = 29,
+                transactionType = 1, totInvValue = 1180, transMode = "1", transDistance = "100", vehicleNo = "MH12AB1234", vehicleType = "R",
+                itemList = new List<EWSchema.ItemList> { new EWSchema.ItemList { hsnCode = 8471, qtyUnit = "NOS", quantity = 1, taxableAmount = 1000, igstRate = 18 } }
+            };
+        }
+
+        // Job: e-way bills for exports go to an unregistered recipient ("URP"), and imports come
+        // from an unregistered supplier ("URP"); such bills pass the checks.
+        [Fact]
+        public void EWayBill_ExportAndImportWithUnregisteredPartyPass()
+        {
+            Assert.Empty(new EWCommon().EWay_Validator(RoadBill("O", "3", "INV", "27AAAPA1234A1Z5", "URP")));
+            Assert.Empty(new EWCommon().EWay_Validator(RoadBill("I", "2", "BOE", "URP", "29AABCB5678B1Z2")));
+            Assert.Empty(new EWCommon().EWay_Validator(RoadBill("I", "9", "BOE", "URP", "29AABCB5678B1Z2")));
+        }
+
         // Job: e-invoice with e-way bill: transport details by road need a valid vehicle number.
         [Fact]
         public void EInvoiceEway_RoadWithBadVehicleNumberIsRefused()
