@@ -178,7 +178,7 @@ public class SendMailgstLocal
                             // MailAttachment.txt may hold a full path. The file itself is always
                             // looked up under brinevik\Attfile.
                             string[] strfile = sfileName.Split('\\');
-                            string ssfile = strfile[strfile.Length - 1];
+                            string ssfile = strfile[strfile.Length - 1].TrimEnd('\r', '\n');
                             string FileName = Path.Combine(filePathspath, "brinevik");
                             FileName = Path.Combine(FileName, "Attfile");
                             FileName = Path.Combine(FileName, ssfile);
