@@ -48,29 +48,32 @@ namespace GSTREFiling
             {
                 Table9 t9 = aud.table9;
                 DataTable dt = RowsOf(tbl, "9");
-                if (dt.Rows.Count > 17)
+                // The heads follow the year's rate rows ("Others" from 2020, "6%" from 2022), as
+                // GetSaveJson9C reads them.
+                int h = 11 + (finYear >= 2020 ? 1 : 0) + (finYear >= 2022 ? 1 : 0);
+                if (dt.Rows.Count > h + 6)
                 {
                     JsonRateRows(dt, t9.rate);
-                    // The heads sit at the rows GetSaveJson9C reads them from.
-                    JsonTaxRow(dt.Rows[11], t9.inter.cgst, t9.inter.sgst, t9.inter.igst, t9.inter.cess);
-                    JsonTaxRow(dt.Rows[12], t9.late_fee.cgst, t9.late_fee.sgst, t9.late_fee.igst, t9.late_fee.cess);
-                    JsonTaxRow(dt.Rows[13], t9.pen.cgst, t9.pen.sgst, t9.pen.igst, t9.pen.cess);
-                    JsonTaxRow(dt.Rows[14], t9.oth.cgst, t9.oth.sgst, t9.oth.igst, t9.oth.cess);
-                    JsonTaxRow(dt.Rows[15], t9.tot_amt_payable.cgst, t9.tot_amt_payable.sgst, t9.tot_amt_payable.igst, t9.tot_amt_payable.cess);
-                    JsonTaxRow(dt.Rows[16], t9.tot_amt_paid.cgst, t9.tot_amt_paid.sgst, t9.tot_amt_paid.igst, t9.tot_amt_paid.cess);
-                    JsonTaxRow(dt.Rows[17], t9.unrec_amt.cgst, t9.unrec_amt.sgst, t9.unrec_amt.igst, t9.unrec_amt.cess);
+                    JsonTaxRow(dt.Rows[h], t9.inter.cgst, t9.inter.sgst, t9.inter.igst, t9.inter.cess);
+                    JsonTaxRow(dt.Rows[h + 1], t9.late_fee.cgst, t9.late_fee.sgst, t9.late_fee.igst, t9.late_fee.cess);
+                    JsonTaxRow(dt.Rows[h + 2], t9.pen.cgst, t9.pen.sgst, t9.pen.igst, t9.pen.cess);
+                    JsonTaxRow(dt.Rows[h + 3], t9.oth.cgst, t9.oth.sgst, t9.oth.igst, t9.oth.cess);
+                    JsonTaxRow(dt.Rows[h + 4], t9.tot_amt_payable.cgst, t9.tot_amt_payable.sgst, t9.tot_amt_payable.igst, t9.tot_amt_payable.cess);
+                    JsonTaxRow(dt.Rows[h + 5], t9.tot_amt_paid.cgst, t9.tot_amt_paid.sgst, t9.tot_amt_paid.igst, t9.tot_amt_paid.cess);
+                    JsonTaxRow(dt.Rows[h + 6], t9.unrec_amt.cgst, t9.unrec_amt.sgst, t9.unrec_amt.igst, t9.unrec_amt.cess);
                     JsonMerge(dt9c, dt, source);
                 }
                 JsonReasonRows(dt9c, tbl, "10", source, aud.table10.rsn);
                 Table11 t11 = aud.table11;
                 dt = RowsOf(tbl, "11");
-                if (dt.Rows.Count > 10)
+                h = 7 + (finYear >= 2020 ? 1 : 0) + (finYear >= 2022 ? 1 : 0);
+                if (dt.Rows.Count > h + 3)
                 {
                     JsonRateRows(dt, t11.rate);
-                    JsonTaxRow(dt.Rows[7], t11.inter.cgst, t11.inter.sgst, t11.inter.igst, t11.inter.cess);
-                    JsonTaxRow(dt.Rows[8], t11.late_fee.cgst, t11.late_fee.sgst, t11.late_fee.igst, t11.late_fee.cess);
-                    JsonTaxRow(dt.Rows[9], t11.pen.cgst, t11.pen.sgst, t11.pen.igst, t11.pen.cess);
-                    JsonTaxRow(dt.Rows[10], t11.oth.cgst, t11.oth.sgst, t11.oth.igst, t11.oth.cess);
+                    JsonTaxRow(dt.Rows[h], t11.inter.cgst, t11.inter.sgst, t11.inter.igst, t11.inter.cess);
+                    JsonTaxRow(dt.Rows[h + 1], t11.late_fee.cgst, t11.late_fee.sgst, t11.late_fee.igst, t11.late_fee.cess);
+                    JsonTaxRow(dt.Rows[h + 2], t11.pen.cgst, t11.pen.sgst, t11.pen.igst, t11.pen.cess);
+                    JsonTaxRow(dt.Rows[h + 3], t11.oth.cgst, t11.oth.sgst, t11.oth.igst, t11.oth.cess);
                     JsonMerge(dt9c, dt, source);
                 }
             }
