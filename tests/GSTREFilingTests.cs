@@ -186,6 +186,39 @@ namespace Tests
             }
         }
 
+        // A supplier whose reply is the portal's threshold message is reported for B2BA, CDNA and
+        // ISD, rather than the whole section being dropped without a word.
+        [Fact]
+        public void GETGSTR2A_ReportsSuppliersOverThePortalsLimit()
+        {
+            const string limit = "{\"status\":0,\"error\":{\"message\":\"The number of Invoices/Records that can be  shown in a particular table/section has exceeded threshold, please go to Offline Download to view all invoice/records.\",\"error_cd\":\"RET11416\"}}";
+            using (LocalWebApp portal = new LocalWebApp(r =>
+                r.Url.AbsolutePath.EndsWith("/gstr2a/ctin") ? "{\"cpty\":[{\"stin\":\"29AAAAA0000A1Z5\",\"cname\":\"S1\"}]}"
+                : r.Url.AbsolutePath.EndsWith("/gstr2a/b2ba") || r.Url.AbsolutePath.EndsWith("/gstr2a/cdna") || r.Url.AbsolutePath.EndsWith("/gstr2a/isd") ? limit
+                : "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}"))
+            {
+                string dir = NewDir();
+                string config = Path.Combine(dir, "portal.config");
+                File.WriteAllText(config, "<configuration><appSettings><add key=\"GstPortalUrl\" value=\"" + portal.Url
+                    + "\" /><add key=\"DBConnectTimeout\" value=\"1\" /></appSettings></configuration>");
+                AppDomain domain = AppDomain.CreateDomain("portal", null, new AppDomainSetup
+                { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+                try
+                {
+                    domain.SetData("dir", dir);
+                    domain.DoCallBack(ReadGSTR2A);
+                    string errors = (string)domain.GetData("errors");
+                    Assert.Contains("B2BA:Data cannot get without OTP", errors);
+                    Assert.Contains("CDNRA:Data cannot get without OTP", errors);
+                    Assert.Contains("ISD:Data cannot get without OTP", errors);
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                }
+            }
+        }
+
         private static void ReadGSTR2A()
         {
             GstOnlineActivity act = new GstOnlineActivity();
