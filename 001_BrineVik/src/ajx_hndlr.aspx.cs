@@ -1411,7 +1411,11 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
                     if (inv_sol_typ == "1")
                         pds = new int[] { 4, 5, 6, 7, 8, 9, 10, 11, 12, 1, 2, 3 };// GSTR-4X Advance
                     else
+                    {
                         pds = new int[] { 21, 22, 23, 24 };// GSTR-4 B2B
+                        if (_action == "DCNOTEINVLST1" || _action == "createSIIELINV")
+                            period = 21 + ((period + 8) % 12) / 3;
+                    }
                 }
 
                 int pdsi = Array.IndexOf(pds, period);
