@@ -46,7 +46,10 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
         try
         { codeNo = Session["GstCodeNo"].ToString(); }
         catch
-        { codeNo = nvc["CodeNo"]; }
+        {
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
+        }
         try
         {
             if (!string.IsNullOrEmpty(nvc["branchId"])) { BranchId = nvc["branchId"].ToString(); Session["BranchId"] = BranchId; }
