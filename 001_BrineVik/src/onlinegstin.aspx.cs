@@ -504,6 +504,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         string valname = "";
         DataSet dsjsonInfo = JsonConvert.DeserializeObject<DataSet>(InfoDirectors);
         Createlog("SaveData4", InfoDirectors);
+        bool failed = false;
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
         {
             Database dbInstance = new Function().GetDatabaseConnection(GSTExtLib.DB.ID, AssYear);
@@ -554,11 +555,15 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             try
             {
                 SqlManager.ExecuteNonQuery(dbInstance, dbCmdtblpr);
-                Response.Clear();
-                Response.Write("{\"OK\":1}");
+                if (!failed)
+                {
+                    Response.Clear();
+                    Response.Write("{\"OK\":1}");
+                }
             }
             catch (Exception exx)
             {
+                failed = true;
                 Response.Clear();
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
             }
@@ -575,6 +580,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
 
         string[] json_Service = InfoGoods.Split('^');
 
+        bool failed = false;
         for (int i = 0; i < json_Service.Length - 1; i++)
         {
             try
@@ -588,11 +594,15 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                 dbInstance.AddInParameter(dbCmd, "@HSNChapterCode", DbType.Int32, json_Service[i]);
                 SqlManager.ExecuteNonQuery(dbInstance, dbCmd);
 
-                Response.Clear();
-                Response.Write("{\"OK\":1}");
+                if (!failed)
+                {
+                    Response.Clear();
+                    Response.Write("{\"OK\":1}");
+                }
             }
             catch (Exception exx)
             {
+                failed = true;
                 Response.Clear();
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
             }
@@ -612,6 +622,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         string[] json_Service = Infoservice.Split('^');
         string[] json_Servicedes = Infoservicedes.Split('^');
 
+        bool failed = false;
         for (int i = 0; i < json_Service.Length - 1; i++)
         {
             try
@@ -625,11 +636,15 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                 dbInstance.AddInParameter(dbCmd, "@DescGoods", DbType.String, json_Servicedes[i]);
                 SqlManager.ExecuteNonQuery(dbInstance, dbCmd);
 
-                Response.Clear();
-                Response.Write("{\"OK\":1}");
+                if (!failed)
+                {
+                    Response.Clear();
+                    Response.Write("{\"OK\":1}");
+                }
             }
             catch (Exception exx)
             {
+                failed = true;
                 Response.Clear();
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
             }
@@ -652,6 +667,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         Createlog("SaveData6", InfoBank);
         Database dbInstance = new Function().GetDatabaseConnection(0, 0);
 
+        bool failed = false;
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
         {
             DbCommand dbCmdtblpr;
@@ -681,11 +697,15 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             try
             {
                 SqlManager.ExecuteNonQuery(dbInstance, dbCmdtblpr);
-                Response.Clear();
-                Response.Write("{\"OK\":1}");
+                if (!failed)
+                {
+                    Response.Clear();
+                    Response.Write("{\"OK\":1}");
+                }
             }
             catch (Exception exx)
             {
+                failed = true;
                 Response.Clear();
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
             }
@@ -844,6 +864,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         string valname = "";
         DataSet dsjsonInfo = JsonConvert.DeserializeObject<DataSet>(InfoDDO);
         Createlog("SaveData9", InfoDDO);
+        bool failed = false;
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
         {
             Database dbInstance = new Function().GetDatabaseConnection(99, 0);
@@ -894,11 +915,15 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
             try
             {
                 SqlManager.ExecuteNonQuery(dbInstance, dbCmdddo);
-                Response.Clear();
-                Response.Write("{\"OK\":1}");
+                if (!failed)
+                {
+                    Response.Clear();
+                    Response.Write("{\"OK\":1}");
+                }
             }
             catch (Exception exx)
             {
+                failed = true;
                 Response.Clear();
                 Response.Write("{\"Error\":\"" + exx.Message.Replace("\r", "").Replace("\n", "") + "\"}");
             }
