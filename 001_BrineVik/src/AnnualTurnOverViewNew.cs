@@ -97,8 +97,6 @@ public class AnnualTurnOverViewNew : IHttpHandler, System.Web.SessionState.IRead
     void getAnnualTurnoverOnly()
     {
         string outData = null;
-        if (String.IsNullOrEmpty(codeno))
-            codeno = nvc["codeno"];
 
         // update any calculation mistakes.
         UpdateCalculation(false);
