@@ -639,7 +639,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             // Grouping Sort type wise  
             objreport.setsort = setsorttype;
             objreport.setrpttype = 7;
-            // A missing or empty periodid fails to parse here, but only when rows came back.
+            // A missing or empty periodid is taken as 0.
             objreport.setperidflag = Convert.ToInt16(speriodid == "" ? "0" : speriodid);
             if (formtype == "11")
                 objreport.setgsrt10flag = 1;
