@@ -546,10 +546,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     }
 
 
-                    // found is false when there were zero or one GSTR-2B rows. In every case the
-                    // differences, flags and status are worked out here for the last line still
-                    // in findline.
-                    if (!found || m_s2bcount > 1)
+                    // The differences, flags and status of the last line still in findline are
+                    // worked out here, whatever the number of GSTR-2B rows.
                     {
                         mdtottax = gstr_tottax15 - gstr1amt15;
                         mdntval = m2ntval - mtntval;
@@ -616,8 +614,6 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                         write_csvfile(findline, mpath);
                     }
-                    else
-                        write_csvfile(findline, mpath);
                 }
                 else
                     write_csvfile(findline, mpath);
@@ -1116,9 +1112,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     }
 
 
-                    // found is false when there were zero or one GSTR-2B rows. The last line
-                    // still in findline gets its differences, flags and status here.
-                    if (!found || m_s2bcount > 1)
+                    // The last line still in findline gets its differences, flags and status
+                    // here, whatever the number of GSTR-2B rows.
                     {
                         mdtottax = gstr_tottax15 - gstr1amt15;
                         mdntval = m2ntval - mtntval;
@@ -1185,8 +1180,6 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
                         write_csvfile(findline, mpath);
                     }
-                    else
-                        write_csvfile(findline, mpath);
                 }
                 else
                     write_csvfile(findline, mpath);
