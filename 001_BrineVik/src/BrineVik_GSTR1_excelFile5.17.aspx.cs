@@ -551,8 +551,6 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
 
                 outputMemStream.Capacity = (int)outputMemStream.Length;
                 outputMemStream.Position = 0;
-                byte[] outputByteArray = outputMemStream.GetBuffer();
-                File.WriteAllBytes(filepath, outputByteArray);
                 buffer1 = outputMemStream.ToArray();
 
                 EvraNia.CoMailer.MailManagement mailobj = new EvraNia.CoMailer.MailManagement();
