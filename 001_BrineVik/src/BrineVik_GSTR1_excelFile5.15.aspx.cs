@@ -452,8 +452,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 if (this.ReportId.ToUpper() == "2B")
                     newfile = Path.Combine(dir3, "GSTR_2B_INVOICE_" + System.Web.HttpContext.Current.Session.SessionID.ToString() + ".zip");
 
-                // The zip path is kept for each session under ~/BrineVik, so it is replaced on each
-                // run.
+                // The zip path is kept for each session under ~/BrineVik, and the file is removed
+                // once it has been read back.
                 if (File.Exists(newfile) == true) File.Delete(newfile);
 
 
@@ -521,6 +521,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 Byte[] inFile = outputMemStream.GetBuffer();
                 File.WriteAllBytes(newfile, inFile);
                 inFile1 = System.IO.File.ReadAllBytes(newfile);
+                File.Delete(newfile);
 
 
 

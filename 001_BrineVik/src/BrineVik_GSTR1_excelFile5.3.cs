@@ -250,6 +250,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 byte[] b_array = zf.GetBuffer();
                 System.IO.File.WriteAllBytes(TempFile, b_array);
                 excelData = System.IO.File.ReadAllBytes(TempFile);
+                System.IO.File.Delete(TempFile);
 
                 EvraNia.CoMailer.MailManagement Mail = new EvraNia.CoMailer.MailManagement();
 
@@ -873,6 +874,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 byte[] b_array = zf.GetBuffer();
                 System.IO.File.WriteAllBytes(TempFile, b_array);
                 excelData = System.IO.File.ReadAllBytes(TempFile);
+                System.IO.File.Delete(TempFile);
 
                 EvraNia.CoMailer.MailUtil Mail = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 if (ReportId == "2B")
