@@ -395,9 +395,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     private static bool IsServerScriptExtension(string extension)
     {
         string ext = (extension ?? "").TrimEnd(' ', '.').ToLowerInvariant();
-        if (ext.Contains(":")) return true;
-        string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cshtml", ".vbhtml", ".svc", ".config", ".master", ".soap", ".rem", ".cer", ".shtml", ".shtm", ".stm", ".php", ".exe", ".dll", ".bat", ".cmd", ".cs", ".vb" };
-        return Array.IndexOf(blocked, ext) >= 0;
+        return ext.Contains(":") || GstComFun.IsServerScript(ext) || Array.IndexOf(new[] { ".exe", ".dll", ".bat", ".cmd", ".cs", ".vb" }, ext) >= 0;
     }
 
     private void ReLoadMissingPoint()

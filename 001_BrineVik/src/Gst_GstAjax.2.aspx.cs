@@ -555,8 +555,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
     private static bool IsServerExecutable(string path)
     {
         string ext = (Path.GetExtension(path) ?? string.Empty).Trim().ToLowerInvariant();
-        string[] blocked = new string[] { ".aspx", ".asp", ".ashx", ".asmx", ".asax", ".ascx", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".cer", ".shtml", ".shtm", ".stm", ".php", ".exe", ".dll", ".bat", ".cmd", ".cs", ".vb", ".xamlx" };
-        return Array.IndexOf(blocked, ext) >= 0;
+        return GstComFun.IsServerScript(path) || Array.IndexOf(new string[] { ".exe", ".dll", ".bat", ".cmd", ".cs", ".vb" }, ext) >= 0;
     }
 
     private void SaveFileDetail(string codeno, int AssYear, string FileType, string FileNm, string FileExt, int UniqueId)
