@@ -114,7 +114,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
             // to the CSV branch below.
             if (int.Parse(queryParams["filter"]) == 4 && !isNewFormatPrint)
             {
-                isNewFormatPrint = false;
                 if (b2b_nature.Trim().ToLower() == "b2b" || b2b_nature.Trim().ToLower() == "cdn")
                     print_GSTR_4A_Recon_partywise_Format222Detailratewise(ref objWorkbook, "invoice", 1, "b2b", oDs);
                 else
