@@ -83,14 +83,13 @@ public partial class TallyExport
             unit = _drtran[k]["Itemunit"].ToString();
             description = _drtran[k]["desc"].ToString();
             hsn = _drtran[k]["hsn_sc"].ToString();
-            // "&", "<", ">" and double quotes in a description or ledger name are escaped for XML.
-            // "%" is replaced by a space, so "5% pack" becomes "5
-            // pack".
-            description = description.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
+            // The description and ledger name are escaped for XML. "%" is replaced by a space, so
+            // "5% pack" becomes "5 pack".
+            description = System.Security.SecurityElement.Escape(description);
             description = description.Replace("%", " ");
             // The escape runs before the name is used in the duplicate check, so the tstbat
             // entries hold the escaped form.
-            var_ldgname = var_ldgname.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;");
+            var_ldgname = System.Security.SecurityElement.Escape(var_ldgname);
             // The nature-of-transaction call gets the whole row arrays and not the current row.
             // Its result is split on "~": element 0 is the nature text and element 1 is a suffix
             // added to ledger and service names. The result must have at least two parts, or
