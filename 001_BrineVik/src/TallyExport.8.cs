@@ -31,7 +31,7 @@ public partial class TallyExport
         strxml = strxml + "<REQUESTDESC>" + Convert.ToChar(13);
         strxml = strxml + "<REPORTNAME>All Masters</REPORTNAME>" + Convert.ToChar(13);
         strxml = strxml + "<STATICVARIABLES>" + Convert.ToChar(13);
-        strxml = strxml + "<SVCURRENTCOMPANY>" + compname.Replace("&", "&amp;") + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
+        strxml = strxml + "<SVCURRENTCOMPANY>" + System.Security.SecurityElement.Escape(compname) + "</SVCURRENTCOMPANY>" + Convert.ToChar(13);
         strxml = strxml + "</STATICVARIABLES>" + Convert.ToChar(13);
         strxml = strxml + "</REQUESTDESC>" + Convert.ToChar(13);
         strxml = strxml + "<REQUESTDATA>" + Convert.ToChar(13);
