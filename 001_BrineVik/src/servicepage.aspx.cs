@@ -1357,10 +1357,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
         string clientStateCode = string.Empty;
         finYear = Convert.ToInt32(nvc["finyear"]);
         period = Convert.ToInt32(nvc["period"]);
-        if (nvc["codeno"] != null && nvc["codeno"] == Convert.ToString(Session["GstCodeNo"]))
-            codeno = nvc["codeno"];
-        else
-            codeno = Session["GstCodeNo"].ToString();
+        codeno = Session["GstCodeNo"].ToString();
         clientStateCode = GetClientStateCode(codeno);
         cfa = new ClsComnFunAll();
         object[,] paramsAdd = new object[,] { { "period", period }, { "year", finYear }, { "codeno", codeno }, { "client_st_cd", clientStateCode }, { "action", "get_Gstr_3B_Data_cal" } };
@@ -1402,10 +1399,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
         try
         {
             int finYear = Convert.ToInt32(nvc["finyear"]);
-            if (!string.IsNullOrEmpty(nvc["codeno"]) && nvc["codeno"] == Convert.ToString(Session["GstCodeNo"]))
-                codeno = nvc["codeno"];
-            else
-                codeno = Session["GstCodeNo"].ToString();
+            codeno = Session["GstCodeNo"].ToString();
             string filopt = nvc["filopt"];
             string ins3BMainTble = nvc["ins3BMainTble"];
             string wotp = nvc["WOTP"];
