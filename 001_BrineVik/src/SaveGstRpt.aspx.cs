@@ -64,8 +64,6 @@ public partial class SaveGstRpt : System.Web.UI.Page
         if (!Directory.Exists(Server.MapPath("~\\PData\\BrineVik\\" + iAssYear.ToString() + "\\" + codeNo)))
             Directory.CreateDirectory(Server.MapPath("~\\PData\\BrineVik\\" + iAssYear.ToString() + "\\" + codeNo));
 
-        if (nC["PDFCOPY"] == null)
-            return;
         switch (formno.ToUpper())
         {
             case "GSTR1":
