@@ -184,8 +184,8 @@ namespace GstHandler.Controller
 
 
                 dsData.Tables.Add(dt9C.Copy());
-                dsData.Tables.Add(dt17 != null ? dt17.Copy() : new DataTable("tbl17"));
-                dsData.Tables.Add(dt18 != null ? dt18.Copy() : new DataTable("tbl18"));
+                dsData.Tables.Add(dt17.Copy());
+                dsData.Tables.Add(dt18.Copy());
 
 
                 EvraNia.CommFunctions.dataConnSQL c = new EvraNia.CommFunctions.dataConnSQL();
