@@ -163,25 +163,9 @@ namespace Tests
         {
             using (LocalWebApp portal = new LocalWebApp(r => "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}"))
             {
-                // The setting comes from the program's config file, so the call runs in a domain
-                // whose config names the stand-in portal.
-                string dir = NewDir();
-                string config = Path.Combine(dir, "portal.config");
-                File.WriteAllText(config, "<configuration><appSettings><add key=\"GstPortalUrl\" value=\"" + portal.Url
-                    + "\" /><add key=\"DBConnectTimeout\" value=\"1\" /></appSettings></configuration>");
-                AppDomain domain = AppDomain.CreateDomain("portal", null, new AppDomainSetup
-                { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
-                try
-                {
-                    domain.SetData("dir", dir);
-                    domain.DoCallBack(ReadGSTR2A);
-                    Assert.Equal("", domain.GetData("answer"));
-                    Assert.Contains("IMPGSEZ", (string)domain.GetData("errors"));
-                }
-                finally
-                {
-                    AppDomain.Unload(domain);
-                }
+                string[] read = ReadGSTR2A(portal);
+                Assert.Equal("", read[0]);
+                Assert.Contains("IMPGSEZ", read[1]);
                 Assert.Contains("/returns/auth/api/gstr2a/ctin?rtn_prd=042017&section_name=B2B", portal.Seen.ToString());
             }
         }
@@ -197,25 +181,32 @@ namespace Tests
                 : r.Url.AbsolutePath.EndsWith("/gstr2a/b2ba") || r.Url.AbsolutePath.EndsWith("/gstr2a/cdna") || r.Url.AbsolutePath.EndsWith("/gstr2a/isd") ? limit
                 : "{\"status_cd\":\"0\",\"stackTrace\":[],\"suppressedExceptions\":[]}"))
             {
-                string dir = NewDir();
-                string config = Path.Combine(dir, "portal.config");
-                File.WriteAllText(config, "<configuration><appSettings><add key=\"GstPortalUrl\" value=\"" + portal.Url
-                    + "\" /><add key=\"DBConnectTimeout\" value=\"1\" /></appSettings></configuration>");
-                AppDomain domain = AppDomain.CreateDomain("portal", null, new AppDomainSetup
-                { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
-                try
-                {
-                    domain.SetData("dir", dir);
-                    domain.DoCallBack(ReadGSTR2A);
-                    string errors = (string)domain.GetData("errors");
-                    Assert.Contains("B2BA:Data cannot get without OTP", errors);
-                    Assert.Contains("CDNRA:Data cannot get without OTP", errors);
-                    Assert.Contains("ISD:Data cannot get without OTP", errors);
-                }
-                finally
-                {
-                    AppDomain.Unload(domain);
-                }
+                string errors = ReadGSTR2A(portal)[1];
+                Assert.Contains("B2BA:Data cannot get without OTP", errors);
+                Assert.Contains("CDNRA:Data cannot get without OTP", errors);
+                Assert.Contains("ISD:Data cannot get without OTP", errors);
+            }
+        }
+
+        /// <summary>GETGSTR2A's answer and TblError lines against portal. The setting comes from
+        /// the program's config file, so the call runs in a domain whose config names the stand-in.</summary>
+        private static string[] ReadGSTR2A(LocalWebApp portal)
+        {
+            string dir = NewDir();
+            string config = Path.Combine(dir, "portal.config");
+            File.WriteAllText(config, "<configuration><appSettings><add key=\"GstPortalUrl\" value=\"" + portal.Url
+                + "\" /><add key=\"DBConnectTimeout\" value=\"1\" /></appSettings></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("portal", null, new AppDomainSetup
+            { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+            try
+            {
+                domain.SetData("dir", dir);
+                domain.DoCallBack(ReadGSTR2A);
+                return new[] { (string)domain.GetData("answer"), (string)domain.GetData("errors") };
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
             }
         }
 
