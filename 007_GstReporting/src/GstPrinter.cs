@@ -84,7 +84,7 @@ public partial class GstPrinter
         // nothing to enumerate. Every double quote becomes a single quote before parsing, and
         // Json.NET accepts single-quoted names and strings. Only the "data" property is read; if
         // it is absent, response_Ds stays null and every figure below prints as 0 or blank.
-        foreach (JProperty child in ((JObject)JsonConvert.DeserializeObject(str_res.Replace("\"", "'"))).Children())
+        foreach (JProperty child in ((JObject)JsonConvert.DeserializeObject(str_res.Replace("\"", "'")) ?? new JObject()).Children())
         {
              if (child.Name == "data")
              {
