@@ -487,7 +487,7 @@ namespace GstReporting
             // Rename map with pairs separated by '~' and each pair written as old^new. It is
             // applied after all rows are loaded, so the row code above can keep using the internal
             // names.
-            string strDtsale = "RecName^colbgLegalName~GSTIN^colbgstin~InvNo^colDocno~InvDate^colDocdate~GoodOrService^colProdservice~colunit^Unit~" +
+            string strDtsale = "RecName^colbgLegalName~GSTIN^colbgstin~InvNo^colDocno~InvDate^colDocdate~GoodOrService^colProdservice~Unit^colUnit~" +
                    "HSNServ_Name^colProddesc~Qty^colQuantity~HSN^colHsn~Pos^colPos~InvTaxValue^colTotTaxval~" +
                    "SGST_Amt^colTsgstval~CGST_Amt^colTcgstval~IGST_Amt^colTigstval~Cess_Amt^colTcessval~" +
                    "PortCode^colport~BillNo^colShipBilNo~BillDate^colShipBilDt~InvValue^colTinvoiceval~" +
@@ -1088,9 +1088,9 @@ namespace GstReporting
 
                     }
 
-                    // The heading is compared after lower-casing, so the mixed-case literal has to
-                    // match as written.
-                    if (colname[j].ToLower().Trim().Replace("\"", "") == "Invoice Amount")
+                    // The heading is compared after lower-casing, so the literal is lower-cased
+                    // too.
+                    if (colname[j].ToLower().Trim().Replace("\"", "") == "Invoice Amount".ToLower())
                     {
                         colN = "InvValue";
                     }
@@ -1125,14 +1125,20 @@ namespace GstReporting
                                new DataColumn("RecName")
                                 });
                     }
+                    if (!dtcr.Columns.Contains("InvValue"))
+                    {
+                        dtcr.Columns.AddRange(new DataColumn[] {
+                               new DataColumn("InvValue")
+                                });
+                    }
 
 
 
                     // RowIndex is Int32 and holds the position of the line in arrNote.
                     dtcr.Columns.Add(new DataColumn("RowIndex", typeof(System.Int32)));
-                    if (!dtsale.Columns.Contains("colDoctype"))
+                    if (!dtcr.Columns.Contains("colDoctype"))
                     {
-                        dtsale.Columns.AddRange(new DataColumn[] {
+                        dtcr.Columns.AddRange(new DataColumn[] {
                                new DataColumn("colDoctype")
                                 });
                     }
@@ -1156,8 +1162,8 @@ namespace GstReporting
                     dr["RowIndex"] = z;
                     dr["GSTINecom"] = ecomtin;
                     dr["NameOfecom"] = ecomname;
-                    // Only the first Columns.Count - 10 columns are copied from the file.
-                    for (int y = 0; y < dr.Table.Columns.Count - 10; y++)
+                    // Only the heading columns are copied from the file.
+                    for (int y = 0; y < colname.Length; y++)
                     {
 
                         if (dr.Table.Columns[y].ColumnName == "IGST_Rate" || dr.Table.Columns[y].ColumnName == "CGST_Rate" || dr.Table.Columns[y].ColumnName == "SGST_Rate")
@@ -1199,8 +1205,8 @@ namespace GstReporting
                     decimal taxableval = 0;
 
                         // Amounts that are missing or unparseable count as 0, but the InvTaxValue,
-                        // CGST_Amt, SGST_Amt, IGST_Amt, Cess_Amt and InvValue columns must all
-                        // exist, or the indexer throws.
+                        // CGST_Amt, SGST_Amt, IGST_Amt and Cess_Amt columns must all exist, or
+                        // the indexer throws.
                         decimal.TryParse(dr["InvTaxValue"].ToString(), out taxableval);
                     decimal.TryParse(dr["CGST_Amt"].ToString(), out cgst);
                     decimal.TryParse(dr["SGST_Amt"].ToString(), out sgst);
