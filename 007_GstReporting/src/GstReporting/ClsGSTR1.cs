@@ -607,7 +607,7 @@ namespace GstReporting
             z1 = "(1)"; z2 = "(2)"; z3 = "(3)"; z4 = "(4)"; z15 = "(5)"; z5 = "(6)"; z6 = "(7)"; z7 = "(8)"; z8 = "(9)"; z9 = "(10)"; z10 = "(11)"; z11 = "(12)"; z12 = "(13)"; z13 = "(14)"; z16 = "(15)"; z17 = "(16)"; z14 = "(17)"; z18 = "(18)";
             z19 = ""; z20 = ""; z21 = "";
             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z15, z5, z6, z7, z8, z9, z10, z11, z12, z13, z16, z17, z14, z18);
-            mrtf.EndTable();
+            z1 = ""; z2 = ""; z3 = ""; z4 = ""; z5 = ""; z6 = ""; z7 = ""; z8 = ""; z9 = ""; z10 = ""; z11 = ""; z12 = ""; z13 = ""; z14 = ""; z15 = ""; z16 = ""; z17 = ""; z18 = ""; z19 = ""; z20 = ""; z21 = "";
             funGenCDNR(mrtf);
             mrtf.EndTable();
             mrtf.NewParaGraph();
@@ -659,7 +659,7 @@ namespace GstReporting
             z1 = "(1)"; z2 = "(2)"; z17 = "(3)"; z3 = "(4)"; z4 = "(5)"; z5 = "(6)"; z6 = "(7)"; z7 = "(8)"; z8 = "(9)"; z9 = "(10)"; z10 = "(11)"; z11 = "(12)"; z12 = "(13)"; z13 = "(14)"; z14 = "(15)"; z15 = "(16)"; z18 = "(17)"; z19 = "(18)"; z16 = "(19)"; z20 = "(20)";
             z21 = "";
             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z17, z3, z4, z5, z6, z7, z8, z9, z10, z11, z12, z13, z14, z15, z18, z19, z16, z20);
-            mrtf.EndTable();
+            z1 = ""; z2 = ""; z3 = ""; z4 = ""; z5 = ""; z6 = ""; z7 = ""; z8 = ""; z9 = ""; z10 = ""; z11 = ""; z12 = ""; z13 = ""; z14 = ""; z15 = ""; z16 = ""; z17 = ""; z18 = ""; z19 = ""; z20 = ""; z21 = "";
             funGenCDNRA(mrtf);
             mrtf.EndTable();
             mrtf.NewParaGraph();
@@ -1818,7 +1818,7 @@ namespace GstReporting
         }
 
         /// <summary>
-        /// Section 7A reads the b2cs rows of table 11 but follows the "RelInvId" relation. Original
+        /// Section 7A reads the b2cs rows of table 11 and follows the "RelInvIdA" relation. Original
         /// details columns 1 to 4 are never filled.
         /// </summary>
         private void funGenB2CSA(RTF mrtf)
@@ -1834,7 +1834,7 @@ namespace GstReporting
                     z1 = ""; z2 = ""; z3 = ""; z4 = ""; z5 = ""; z6 = ""; z7 = ""; z8 = ""; z9 = ""; z10 = ""; z11 = ""; z12 = ""; z13 = ""; z14 = ""; z15 = ""; z16 = ""; z17 = ""; z18 = ""; z19 = ""; z20 = ""; z21 = "";
                     DataRowView dr = dv[i];
 
-                    DataRow[] drsgst = dr.Row.GetChildRows("RelInvId");
+                    DataRow[] drsgst = dr.Row.GetChildRows("RelInvIdA");
 
                     for (int j = 0; j < drsgst.Length; j++)
                     {
@@ -2012,15 +2012,14 @@ namespace GstReporting
                             DataRow drchild = drsgstt1[j];
 
                             z2 = dt1["ntty"].ToString();
-                            // z3 is overwritten on the next line, so the reason code never reaches
-                            // the output.
-                            z3 = dt1["rsn"].ToString();
+                            // z17 holds the reason code, printed in column 3.
+                            z17 = dt1["rsn"].ToString();
                             z3 = dt1["org_nt_num"].ToString();
                             z4 = ValDate(dt1["org_nt_dt"]);
-                            z7 = dt1["nt_num"].ToString();
-                            z8 = ValDate(dt1["nt_dt"]);
-                            z5 = drchild["inum"].ToString();
-                            z6 = ValDate(drchild["idt"]);
+                            z5 = dt1["nt_num"].ToString();
+                            z6 = ValDate(dt1["nt_dt"]);
+                            z7 = drchild["inum"].ToString();
+                            z8 = ValDate(drchild["idt"]);
                             z16 = funRetYesNo(dt1["rchrg"].ToString());
                             z9 = ConvertToNum(dt1["val"]).ToString();
 
