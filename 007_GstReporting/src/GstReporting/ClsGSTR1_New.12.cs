@@ -371,6 +371,7 @@ RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment,
 
             // After the merge, the months from both amendment sources form one list.
             tblmon.Merge(tblmon2);
+            tblmon = tblmon.DefaultView.ToTable(true, "omon", "omonstr");
 
             // With no months at all, an empty amendment block with one blank eight-cell row is
             // still printed.
