@@ -128,6 +128,7 @@ namespace GstReporting
                 // The view is filtered per group below. The unfiltered view is used only to
                 // collect the distinct groups.
                 DataView dv13 = data.Tables[20].DefaultView;
+                dv13.RowFilter = "";
 
                 // Distinct (ID, name) pairs in view order. Each pair becomes one block of rows.
                 DataTable doc13 = dv13.ToTable(true, "naturofdocID", "naturofdocNM");
@@ -297,14 +298,14 @@ namespace GstReporting
 
             // Cleared so header numbers do not leak into the detail rows.
             z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = "";
-            if (data.Tables.Count > 23)
+            if (data.Tables.Count > 24)
             {
                 // Block (a) takes the table at index 24 with code "52". Block (b) takes index 23
                 // with code "95". The order printed is the reverse of the table order.
                 Printecom14_details("(a) Supplies on which e-commerce operator is liable to collect tax u / s 52", data.Tables[24], mrtf, "52");
                 Printecom14_details("(b) Supplies on which e-commerce operator is liable to pay tax u / s 9(5)", data.Tables[23], mrtf, "95");
-                mrtf.EndTable();
             }
+            mrtf.EndTable();
             mrtf.NewParaGraph();
         }
         #endregion
