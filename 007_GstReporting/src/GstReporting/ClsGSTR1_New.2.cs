@@ -35,6 +35,7 @@ namespace GstReporting
                 mrtf.EndTable();
                 return;
             }
+            mrtf.EndTable();
 
             foreach (DataRow dr1 in dt.Rows)
             {
@@ -62,6 +63,7 @@ namespace GstReporting
                     // formatting; a blank row is still printed to keep the buyer visible.
                     if (dv.Count == 0)
                     {
+                        mrtf.AddTable(ref colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
                         rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11);
                         mrtf.EndTable();
                     }
@@ -91,6 +93,7 @@ namespace GstReporting
 
                         if (Datarow.Length == 0)
                         {
+                            mrtf.AddTable(ref colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
                             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, z5, z6, z7, z8, z9, z10, "\\L", z11);
                             mrtf.EndTable();
                         }
@@ -199,6 +202,7 @@ namespace GstReporting
                 mrtf.EndTable();
                 return;
             }
+            mrtf.EndTable();
 
             foreach (DataRow dr1 in dt.Rows)
             {
@@ -225,6 +229,7 @@ namespace GstReporting
 
                     if (dv.Count == 0)
                     {
+                        mrtf.AddTable(ref colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
                         rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11);
                         mrtf.EndTable();
                     }
@@ -252,6 +257,7 @@ namespace GstReporting
 
                         if (Datarow.Length == 0)
                         {
+                            mrtf.AddTable(ref colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
                             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, z5, z6, z7, z8, z9, z10, "\\L", z11);
                             mrtf.EndTable();
                         }
