@@ -362,7 +362,12 @@ namespace GstReporting
             DataView dv;
             DataTable dt;
             dval = dtxval = diamt = dcamt = dsamt = dCessAmt = 0;
-            funGenB2B_5_tblMainSetting(mrtf);
+            LeftBorder = RightBorder = TopBorder = true;
+            BottomBorder = true;
+            rtfFunc.DefineArray(ref colwidth, 2000, 4000, 6000, 8000, 10000, 12000, 14000, 16000);
+            rtfFunc.DefineArray(ref MergeCols1, 0);
+            rtfFunc.DefineArray(ref MergeCols2, 0);
+            MergeRowNo = 0;
             dv = data.Tables[1].DefaultView;
             data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             // An empty etin keeps operator-routed invoices out of 5A. Those invoices belong to 5B.
@@ -374,6 +379,7 @@ namespace GstReporting
             // funGenB2B_5_tblMainSetting.
             if (dt.Rows.Count <= 0)
             {
+                funGenB2B_5_tblMainSetting(mrtf);
                 z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = "";
                 rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8);
                 mrtf.EndTable();
@@ -400,9 +406,10 @@ namespace GstReporting
                     dv.RowFilter = string.Format("isnull(nature,'')='b2cl' and isnull(etin,'')='' and isnull(pos1,'') = '{0}' and isnull(inum,'') = '{1}' and isnull(idt,'') = '{2}' and val = '{3}'", dr["pos1"].ToString().Replace("'", "''"), dr["inum"].ToString().Replace("'", "''"), dr["idt"], dr["val"].ToString().Replace("'", "''"));
                 }
                 // This prints the invoice with only its place of supply when the re-filter finds
-                // no rows. It reuses the table that is already open.
+                // no rows. It opens its own table.
                 if (dv.Count==0)
                 {
+                    funGenB2B_5_tblMainSetting(mrtf);
                     rtfFunc.PrintInTable(ref mrtf, "\\L", z1, "\\R", z2, "\\C", z3, "\\R", z4, z5, z6, z7, z8);
                     mrtf.EndTable();
                 }
@@ -438,6 +445,7 @@ namespace GstReporting
                     // dval.
                     if (drdts.Length == 0)
                     {
+                        funGenB2B_5_tblMainSetting(mrtf);
                         rtfFunc.PrintInTable(ref mrtf, "\\L", z1, "\\R", z2, "\\C", z3, "\\R", z4, z5, z6, z7, z8);
                         mrtf.EndTable();
                     }
