@@ -293,6 +293,7 @@ namespace GstReporting
                 }
                 rtfFunc.PrintInTable(ref mrtf, new object[] { @"\L", z1, @"\R", z2, z3, z4 });
             }
+            mrtf.EndTable();
         }
     }
 }
