@@ -231,7 +231,6 @@ namespace GstReporting
                 rtfFunc.DefineArray(ref colwidth, cm.DArrwid(500, 1000, 1200, 2000, 1000, 1000, 1100, 2000, 1000));
                 mrtf.AddTable(ref colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
                 rtfFunc.PrintInTable(ref mrtf, "\\C", "sno", "\\C", "Note" + Environment.NewLine + " No.", "\\C", "Note" + Environment.NewLine + " Date", "\\C", "GSTIN/Name", "\\C", "Note" + Environment.NewLine + "Nature", "\\C", "Original" + Environment.NewLine + "Period", "\\C", "Note" + Environment.NewLine + " Date", "\\C", "GSTIN/Name", "\\C", "Note" + Environment.NewLine + "Nature");
-                mrtf.EndTable();
                 // Counters and text holders are reset so the note section numbers from 1 again and
                 // carries nothing over from the invoice rows.
                 i = j = 0; isno = 1; dr = null; dr1 = null;
