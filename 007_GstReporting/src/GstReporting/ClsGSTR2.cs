@@ -494,11 +494,11 @@ namespace GstReporting
                     // Columns 19-22 take the available amounts and 23-26 the amounts used this
                     // month, in the field order read here.
                     z19 = ConvertToNum(mdr["igstavbl"]).ToString();
-                    z20 = ConvertToNum(mdr["sgstavbl"]).ToString();
-                    z21 = ConvertToNum(mdr["cgstavbl"]).ToString();
+                    z20 = ConvertToNum(mdr["cgstavbl"]).ToString();
+                    z21 = ConvertToNum(mdr["sgstavbl"]).ToString();
                     z22 = ConvertToNum(mdr["cessavbl"]).ToString();
-                    z23 = ConvertToNum(mdr["cgstused"]).ToString();
-                    z24 = ConvertToNum(mdr["igstused"]).ToString();
+                    z23 = ConvertToNum(mdr["igstused"]).ToString();
+                    z24 = ConvertToNum(mdr["cgstused"]).ToString();
                     z25 = ConvertToNum(mdr["sgstused"]).ToString();
                     z26 = ConvertToNum(mdr["cessused"]).ToString();
 
@@ -591,8 +591,7 @@ namespace GstReporting
             z28 = "(28)";
             z29 = "(29)";
             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11, z12, z13, z14, z15, z16, z17, z18, z19, z20, z21, z22, z23, z24, z25, z26, z27, z28, z29);
-            // Closes the numbered-row table; FunFillB2ba then writes its rows after this point.
-            mrtf.EndTable();
+            // FunFillB2ba writes its rows into the numbered-row table, which is closed after it returns.
 
             FunFillB2ba(mrtf);
 
@@ -716,11 +715,11 @@ namespace GstReporting
                     z21 = eligibility;
 
                     z22 = ConvertToNum(mdr["igstavbl"]).ToString();
-                    z23 = ConvertToNum(mdr["sgstavbl"]).ToString();
-                    z24 = ConvertToNum(mdr["cgstavbl"]).ToString();
+                    z23 = ConvertToNum(mdr["cgstavbl"]).ToString();
+                    z24 = ConvertToNum(mdr["sgstavbl"]).ToString();
                     z25 = ConvertToNum(mdr["cessavbl"]).ToString();
-                    z26 = ConvertToNum(mdr["cgstused"]).ToString();
-                    z27 = ConvertToNum(mdr["igstused"]).ToString();
+                    z26 = ConvertToNum(mdr["igstused"]).ToString();
+                    z27 = ConvertToNum(mdr["cgstused"]).ToString();
                     z28 = ConvertToNum(mdr["sgstused"]).ToString();
                     z29 = ConvertToNum(mdr["cessused"]).ToString();
 
@@ -974,8 +973,8 @@ namespace GstReporting
                 DataRowView row = dv[j];
                 z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = "";
 
-                // orginum goes through ValDate here, the same helper used for dates.
-                z1 = ValDate(row["orginum"]).ToString();
+                // The original bill number is printed as stored.
+                z1 = row["orginum"].ToString();
 
                 z2 = ValDate(row["orgidt"]).ToString();
 
@@ -1438,10 +1437,8 @@ namespace GstReporting
             z24 = "(24)";
             z25 = "(25)";
             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11, z12, z13, z14, z15, z16, z17, z18, z19, z20, z21, z22, z23, z24, z25);
-            // Unlike tables 4-6, the numbered row's table is closed here and FunFillCDN's rows are
-            // written after it. The EndTable that follows the fill call then closes nothing opened
-            // in this method.
-            mrtf.EndTable();
+            // As in tables 4-6, FunFillCDN's rows go into the numbered row's table, which the
+            // EndTable that follows the fill call closes.
             z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 =
             z11 = z12 = z13 = z14 = z15 = z16 =
             z17 = z18 = z19 = z20 = z21 = z22 =
@@ -1496,8 +1493,8 @@ namespace GstReporting
                             z5 = mdr["inum"].ToString();
                             z6 = mdr["idt"].ToString();
                             z17 = row["rchrg"].ToString();
-                            // val goes through ValDate here, the same helper used for dates.
-                            z7 = ValDate(row["val"]);
+                            // The differential value is printed as a number.
+                            z7 = ConvertToNum(row["val"]).ToString();
                             z8 = ConvertToNum(mdr["irt"]).ToString();
                             z9 = ConvertToNum(mdr["iamt"]).ToString();
                             z10 = ConvertToNum(mdr["crt"]).ToString();
@@ -1606,8 +1603,7 @@ namespace GstReporting
             z25 = "(25)";
             z26 = "(26)";
             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11, z12, z13, z14, z15, z16, z17, z18, z19, z20, z21, z22, z23, z24, z25, z26);
-            // As in table 7, this closes the numbered-row table before the data rows are written.
-            mrtf.EndTable();
+            // As in table 7, the data rows go into the numbered-row table.
 
             z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 =
             z10 = z11 = z12 = z13 = z14 = z15 = z16 =
@@ -1664,13 +1660,13 @@ namespace GstReporting
                       z23 = z24 = z25 = z26 = "";
 
                             z7 = row["ntty"].ToString();
-                            z2 = row["nt_num"].ToString();
-                            z3 = ValDate(row["nt_dt"]);
-                            z5 = row["org_nt_num"].ToString();
+                            z2 = row["org_nt_num"].ToString();
                             // The original note date is printed as stored, without ValDate.
-                            z6 = row["org_nt_dt"].ToString();
+                            z3 = row["org_nt_dt"].ToString();
+                            z5 = row["nt_num"].ToString();
+                            z6 = ValDate(row["nt_dt"]);
                             z18 = row["rchrg"].ToString();
-                            z8 = ValDate(row["val"]);
+                            z8 = ConvertToNum(row["val"]).ToString();
                             z9 = ConvertToNum(mdr["irt"]).ToString();
                             z10 = ConvertToNum(mdr["iamt"]).ToString();
                             z11 = ConvertToNum(mdr["crt"]).ToString();
@@ -1756,9 +1752,8 @@ namespace GstReporting
             mrtf.NewParaGraph();
         }
         /// <summary>
-        /// Rows are grouped by the nature column, and empty natures are not skipped. Exactly one
-        /// row is printed per nature, after the inner loop, holding the values of the last matching
-        /// row.
+        /// Rows are grouped by the nature column, and empty natures are not skipped. One row is
+        /// printed for each matching row of a nature.
         /// </summary>
         private void FunFillNil_Supplies(RTFDoc.RTF mrtf)
         {
@@ -1792,16 +1787,16 @@ namespace GstReporting
 
                         z5 = (ConvertToNum(row["unreg_amt"]) + ConvertToNum(row["unreg_amt_mn"])).ToString();
 
-                        // Cell 6 gets exempt amounts and cell 7 non-GST amounts, in the order
-                        // written here.
+                        // Cell 6 gets exempt amounts, cell 7 nil-rated amounts and cell 8 non-GST
+                        // amounts, in the order written here.
                         z6 = (ConvertToNum(row["exmpt_amt"]) + ConvertToNum(row["exmpt_amt_mn"])).ToString();
 
-                        z7 = (ConvertToNum(row["nongst_amt"]) + ConvertToNum(row["nongst_amt_mn"])).ToString();
+                        z7 = (ConvertToNum(row["nilrate_amt"]) + ConvertToNum(row["nilrate_amt_mn"])).ToString();
 
-                        z8 = (ConvertToNum(row["nilrate_amt"]) + ConvertToNum(row["nilrate_amt_mn"])).ToString();
+                        z8 = (ConvertToNum(row["nongst_amt"]) + ConvertToNum(row["nongst_amt_mn"])).ToString();
 
+                        rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8);
                     }
-                    rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8);
                 }
             }
         }
@@ -2242,6 +2237,7 @@ namespace GstReporting
             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11, z12, z13, z14, z15);
             z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = "";
 
+            FunFillTxi(mrtf);
             mrtf.EndTable();
             mrtf.NewParaGraph();
 
