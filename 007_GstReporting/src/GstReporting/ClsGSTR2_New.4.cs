@@ -288,9 +288,9 @@ namespace GstReporting
                              z9 = ConvertToNum(dri["txval"]).ToString();
                             else z9 = ConvertToNum(dri["val"]).ToString();
                             // Eligibility is matched case-insensitively and after trimming.
-                            // "INPUT" becomes Input, "CAPITAL" becomes Capital, and anything else,
-                            // including blank, prints as No.
-                            string  ITC_Ava = dri["eligibilitytype"].ToString().Trim().ToUpper() == "INPUT" ? "Input" : ( dri["eligibilitytype"].ToString().Trim().ToUpper() == "CAPITAL" ? "Capital" : "No");
+                            // "INPUT" becomes Input, "CAPITAL" becomes Capital, blank or "NO" prints as No,
+                            // and any other code is labelled by retEligibility.
+                            string  ITC_Ava = dri["eligibilitytype"].ToString().Trim().ToUpper() == "INPUT" ? "Input" : ( dri["eligibilitytype"].ToString().Trim().ToUpper() == "CAPITAL" ? "Capital" : ((dri["eligibilitytype"].ToString().Trim() == "" || dri["eligibilitytype"].ToString().Trim().ToUpper() == "NO") ? "No" : retEligibility(dri)));
                             z15 = ITC_Ava;
                             z16 = ConvertToNum(dri["igstavbl"]).ToString();
                             z17 = ConvertToNum(dri["cgstavbl"]).ToString();
