@@ -341,10 +341,10 @@ namespace GstReporting
         void FunFillPoint13(RTF mrtf)
         {
 
-            // Every accumulator is reset here except dQty, which is added to below and printed in
-            // the Total row. Its value therefore depends on whatever the class field held before
-            // this call.
+            // Every accumulator is reset here, including dQty, which is added to below and printed
+            // in the Total row.
             dNetVal = dSalesReturn = dCessAmt_ITC = dsamt_ITC = dcamt_ITC = diamt_ITC = dCessAmt = dsamt = dcamt = diamt = dtxval = dval = 0;
+            dQty = 0;
 
             DataTable Tblhsnsum = data.Tables["Tblhsnsum"];
             int SrNo = 1;
