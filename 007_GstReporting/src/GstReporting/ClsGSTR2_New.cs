@@ -294,13 +294,12 @@ namespace GstReporting
         private void PrintPoint1(RTFDoc.RTF mrtf, DataTable tbl)
         {
             string YearPeriod = "";
-            // The fixed year only serves to name the month. sPeriod must be "1" to "12", or the
-            // constructor throws. A period of 24 passes the check further down but fails here
-            // first.
-            DateTime dt = new DateTime(2017, Convert.ToInt32(this.sPeriod), 1);
+            // The fixed year only serves to name the month. A period outside 1 to 12, such as 24,
+            // is printed as given.
+            int iMonth = Convert.ToInt32(this.sPeriod);
             // The month name uses the current culture's format, so the text depends on the
             // machine's locale.
-            YearPeriod = dt.ToString("MMMM");
+            YearPeriod = (iMonth >= 1 && iMonth <= 12) ? new DateTime(2017, iMonth, 1).ToString("MMMM") : this.sPeriod;
             TableAlignment = "R";
             fontbold = false;
             fontsize = "9";
