@@ -272,10 +272,10 @@ namespace GstReporting
 
                 mrtf.AddTable(ref this.colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
                 rtfFunc.PrintInTable(ref mrtf, new object[] { "\\C", "sno", "\\C", "Note" + System.Environment.NewLine + " No.", "\\C", "Note" + System.Environment.NewLine + " Date", "\\C", "GSTIN/Name", "\\C", "Note" + System.Environment.NewLine + "Nature", "\\C", "Original"+System.Environment.NewLine +"Period", "\\C", "Note" + System.Environment.NewLine + " Date", "\\C", "GSTIN/Name", "\\C", "Note" + System.Environment.NewLine + "Nature" });
-                // The header table is closed here, so the note rows below print with no table
-                // open. This differs from the invoice section, whose rows stay in the header's
-                // table.
+                // The header table is closed here and a table with the same columns is opened for
+                // the note rows below.
                 mrtf.EndTable();
+                mrtf.AddTable(ref this.colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
 
 
 
