@@ -72,6 +72,7 @@ namespace GstReporting
                     z3 = dt.Rows[intLoop]["ret_period"].ToString(); //Return Period
                     z4 = dt.Rows[intLoop]["bankacc"].ToString(); //Bank Acc
                     z5 = dt.Rows[intLoop]["debitno"].ToString(); //DeditNo
+                    z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = z22 = z23 = z24 = z25 = "";
 
                     string rowKeyFilter = " and gstin='" + EscapeRowFilterValue(dt.Rows[intLoop]["gstin"].ToString()) + "' and isnull(gstin_nm, '')='" + EscapeRowFilterValue(dt.Rows[intLoop]["gstin_nm"].ToString()) + "' and isnull(ret_period, '')='" + EscapeRowFilterValue(dt.Rows[intLoop]["ret_period"].ToString()) + "' and isnull(bankacc, '')='" + EscapeRowFilterValue(dt.Rows[intLoop]["bankacc"].ToString()) + "' and isnull(debitno, '')='" + EscapeRowFilterValue(dt.Rows[intLoop]["debitno"].ToString()) + "'";
 
