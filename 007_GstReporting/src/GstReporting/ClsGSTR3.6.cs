@@ -108,8 +108,8 @@ namespace GstReporting
             // appears in this section.
             dtSoft_data.DefaultView.RowFilter = "detail_type='isup.rev_inv.dt' and (ty='G' or ty='GI')";
             // ToTable(true, ...) keeps distinct rows. Because ty is one of the columns, a state
-            // with both 'G' and 'GI' rows shows up twice here. The per-state loop below then
-            // prints that state's rows twice, since its filter takes both types again.
+            // with both 'G' and 'GI' rows shows up twice here. The list is rebuilt without ty
+            // before the per-state loop below, so each state's rows print once.
             dtState = dtSoft_data.DefaultView.ToTable(true, "state_cd", "state_nm", "ty");
 
             // The heading stays "Goods_ inputs" unless the first distinct row is plain 'G'. It
@@ -119,6 +119,8 @@ namespace GstReporting
             {
                 z1 = "Goods";
             }
+
+            dtState = dtSoft_data.DefaultView.ToTable(true, "state_cd", "state_nm");
 
             rtfFunc.PrintInTable(ref mrtf, new object[] { @"\L", @"\B", z1 });
             mrtf.EndTable();
