@@ -1357,20 +1357,18 @@ namespace GstReporting
                 z5 = Convert.ToString(dr["sgst"]);
                 z6 = Convert.ToString(dr["cess"]);
 
-                // The totals parse through CDec, but each cell below is shown with
-                // Convert.ToDecimal, which throws a FormatException on an empty or non-numeric
-                // value. Every row must therefore hold a number in all five amount columns.
+                // The totals and each cell below parse through CDec.
                 tot_txval += clsgstprint.CDec(z2);
                 tot_igst += clsgstprint.CDec(z3);
                 tot_cgst += clsgstprint.CDec(z4);
                 tot_sgst += clsgstprint.CDec(z5);
                 tot_cess += clsgstprint.CDec(z6);
 
-                rtfFunc.PrintInTable(ref mrtf, new Object[] {"\\L", z1, "\\R", printCDEC(Convert.ToDecimal(z2)),
-                                                                      "\\R", printCDEC(Convert.ToDecimal(z3)),
-                                                                      "\\R", printCDEC(Convert.ToDecimal(z4)),
-                                                                      "\\R", printCDEC(Convert.ToDecimal(z5)),
-                                                                      "\\R", printCDEC(Convert.ToDecimal(z6))
+                rtfFunc.PrintInTable(ref mrtf, new Object[] {"\\L", z1, "\\R", printCDEC(clsgstprint.CDec(z2)),
+                                                                      "\\R", printCDEC(clsgstprint.CDec(z3)),
+                                                                      "\\R", printCDEC(clsgstprint.CDec(z4)),
+                                                                      "\\R", printCDEC(clsgstprint.CDec(z5)),
+                                                                      "\\R", printCDEC(clsgstprint.CDec(z6))
                                                               });
             }
 
