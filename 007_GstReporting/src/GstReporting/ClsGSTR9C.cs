@@ -113,10 +113,10 @@ namespace GstReporting
 			DataTable tbl9cdata = ds.Tables[1];
             int auditorId = 0;
             // An empty AuditorId leaves drAuditor unset, and the letterhead then prints without
-            // firm details. Convert.ToInt16 throws for ids above 32767.
+            // firm details. Convert.ToInt32 throws for ids that are not whole numbers.
             if(tbl.Rows[0]["AuditorId"].ToString().Trim() != "")
             {
-                auditorId = Convert.ToInt16(tbl.Rows[0]["AuditorId"].ToString());
+                auditorId = Convert.ToInt32(tbl.Rows[0]["AuditorId"].ToString());
                 if (auditorId > 0)
                 {
                     drAuditor = new EvraNia.Function.Function().getAuditorInfo(auditorId);
