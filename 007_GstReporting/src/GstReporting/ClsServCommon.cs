@@ -2028,7 +2028,7 @@ namespace GstReporting
                     decimal State_UT_Tax_Amount = ConvertDecimal(resultSet.Tables["hsnsummtbl"].Rows[i]["State/UT_Tax_Amount"].ToString());
                     if (TxRate == 0 && Taxable_Value > 0 && (Integrated_Tax_Amount + Central_Tax_Amount + State_UT_Tax_Amount) > 0)
                     {
-                        TxRate = Math.Round((((Integrated_Tax_Amount + Central_Tax_Amount + State_UT_Tax_Amount) / Taxable_Value) / 100), 2);
+                        TxRate = Math.Round((((Integrated_Tax_Amount + Central_Tax_Amount + State_UT_Tax_Amount) / Taxable_Value) * 100), 2);
                         resultSet.Tables["hsnsummtbl"].Rows[i]["TxRate"] = TxRate;
                     }
 
