@@ -859,14 +859,14 @@ namespace GstReporting
                     // and debit notes are flagged in the note table.
                     if (dtMain_eb.Rows[invInt]["type"].ToString().ToLower().Trim() == "sales")
                     {
-                        // A cancelled invoice is matched by number, imported source 'I' and supply
-                        // type only. Every stored row meeting those conditions is set to 'D'.
-                        caseUpd = "update tbl_gst_invoice_" + inv_typ + " set inv_status='D' where inum=@inum"
+                        // A cancelled invoice is matched by client, number, imported source 'I' and
+                        // supply type. Every stored row meeting those conditions is set to 'D'.
+                        caseUpd = "update tbl_gst_invoice_" + inv_typ + " set inv_status='D' where inum=@inum and codeno=@codeno"
                             + " and inv_src='I' and  supply_type='" + _SupplyType + "'";
                     }
                     else
                     {
-                        caseUpd = "update tbl_gst_InvoiceDCNote set nt_status='D' where nt_num=@inum"
+                        caseUpd = "update tbl_gst_InvoiceDCNote set nt_status='D' where nt_num=@inum and codeno=@codeno and period=@period"
                             + " and nt_src='I' and  supply_type='" + _SupplyType + "'";
                     }
 
@@ -877,6 +877,8 @@ namespace GstReporting
                     using (System.Data.SqlClient.SqlCommand updCmd = new System.Data.SqlClient.SqlCommand(caseUpd, updConn))
                     {
                         updCmd.Parameters.AddWithValue("@inum", dtMain_eb.Rows[invInt]["inum"].ToString());
+                        updCmd.Parameters.AddWithValue("@codeno", _CodeNo);
+                        updCmd.Parameters.AddWithValue("@period", _Period);
                         updConn.Open();
                         updCmd.ExecuteNonQuery();
                     }
