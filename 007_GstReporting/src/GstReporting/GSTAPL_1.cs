@@ -723,6 +723,9 @@ namespace GstReporting
             RTFFunc.DefineArray(ref TopLineDisplay, new object[] { 0 });
             RTFFunc.DefineArray(ref LeftLineRemove, new object[] { 1,2 });
             RTFFunc.DefineArray(ref RightLineRemove, new object[] { 1,2 });
+            RTFFunc.DefineArray(ref MergeCols1, new object[] { 0 });
+            RTFFunc.DefineArray(ref MergeCols2, new object[] { 0 });
+            MergeRowNo = 0;
             LeftBorder = RightBorder = TopBorder = BottomBorder = false;
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(new object[] { 400, 10500 }));
             mrtf.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
