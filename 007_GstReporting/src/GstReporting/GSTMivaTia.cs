@@ -30,7 +30,7 @@ namespace GstReporting
                     HttpContext.Current.Session.Remove("CodeYearTime");
                 }
             }
-            catch { }
+            catch { throw; }
         }
     }
 }
