@@ -58,9 +58,9 @@ namespace GstReporting
                 // Per-row cells are cleared so one row's amounts never carry into the next. z1..z4
                 // and z11 are left alone because they hold group-level values set before the call.
                 z5 = z6 = z7 = z8 = z9 = z10 = z12 = z13 = z14 = z15 = z16 = "";
-                // For "exp" and "at" every amount stays empty, and those rows add zero to the
-                // totals.
-                if (InvType != "exp" && InvType != "at")
+                // For "at" the taxable value stays empty, and central and state tax are filled
+                // only for "b2b", "exp" and "at".
+                if (dr != null)
                 {
                     if (InvType != "at")
                         z6 = ConvertToNum(dr["txval"]).ToString();
