@@ -517,6 +517,7 @@ namespace GstReporting
             {
                 dtbl1 = tblATPDA.DefaultView.ToTable(true, "omon", "omonstr");
                 dtbl.Merge(dtbl1);
+                dtbl = dtbl.DefaultView.ToTable(true, "omon", "omonstr");
             }
 
             // With no earlier quarters, a caption with an empty label and one blank eight-cell row
