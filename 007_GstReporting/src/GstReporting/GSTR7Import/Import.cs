@@ -53,6 +53,7 @@ namespace GstReporting.GSTR7Import
 
 
             System.Data.DataRow task_row;
+            if (Contant_ds.Tables.Contains("TDS"))
             foreach (System.Data.DataRow dr in Contant_ds.Tables["TDS"].Rows)
             {
 
@@ -76,10 +77,10 @@ namespace GstReporting.GSTR7Import
                     double iamt = Convert.ToDouble(string.IsNullOrEmpty(dr["iamt"].ToString()) ? "0" : dr["iamt"]);
                     double camt = Convert.ToDouble(string.IsNullOrEmpty(dr["camt"].ToString()) ? "0" : dr["camt"]);
                     double samt = Convert.ToDouble(string.IsNullOrEmpty(dr["samt"].ToString()) ? "0" : dr["samt"]);
-                    errinvno += amt <= 0 && amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
-                    errinvno += iamt < 0 && iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += camt < 0 && camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += samt < 0 && samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += amt <= 0 || amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
+                    errinvno += iamt < 0 || iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += camt < 0 || camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += samt < 0 || samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
                     if (errinvno != "")
                     {
                         inserterror("TDS", startrow.ToString(), errinvno);
@@ -123,6 +124,7 @@ namespace GstReporting.GSTR7Import
 
           
 
+            if (Contant_ds.Tables.Contains("TDSA"))
             foreach (System.Data.DataRow dr in Contant_ds.Tables["TDSA"].Rows)
             {
 
@@ -174,11 +176,11 @@ namespace GstReporting.GSTR7Import
                     double iamt = Convert.ToDouble(string.IsNullOrEmpty(dr["iamt"].ToString()) ? "0" : dr["iamt"]);
                     double camt = Convert.ToDouble(string.IsNullOrEmpty(dr["camt"].ToString()) ? "0" : dr["camt"]);
                     double samt = Convert.ToDouble(string.IsNullOrEmpty(dr["samt"].ToString()) ? "0" : dr["samt"]);
-                    errinvno += Oamt <= 0 && Oamt > 9999999999999.99 ? ("Original Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
-                    errinvno += amt <= 0 && amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
-                    errinvno += iamt < 0 && iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += camt < 0 && camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += samt < 0 && samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += Oamt <= 0 || Oamt > 9999999999999.99 ? ("Original Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
+                    errinvno += amt <= 0 || amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
+                    errinvno += iamt < 0 || iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += camt < 0 || camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += samt < 0 || samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
                     if (errinvno != "")
                     {
                         inserterror("TDSA", Amdstartrow.ToString(), errinvno);
@@ -305,9 +307,11 @@ namespace GstReporting.GSTR7Import
             // The renaming is by position, so the columns must be in this order. The amendment
             // sheet has a "rejectby" column between the deductee name and the amount.
             string[] TDS ={ "ctin", "gname", "amt", "iamt", "camt", "samt" };
-            for (int i = 0; i < TDS.Length; i++) { Contant_ds.Tables["TDS"].Columns[i].ColumnName = TDS[i].ToString(); }
+            if (Contant_ds.Tables.Contains("TDS"))
+                for (int i = 0; i < TDS.Length; i++) { Contant_ds.Tables["TDS"].Columns[i].ColumnName = TDS[i].ToString(); }
             string[] TDSA ={"month", "year", "Octin", "Ogname", "Oamt","ctin", "gname", "rejectby", "amt", "iamt", "camt", "samt" };
-            for (int i = 0; i < TDSA.Length; i++) { Contant_ds.Tables["TDSA"].Columns[i].ColumnName = TDSA[i].ToString(); }
+            if (Contant_ds.Tables.Contains("TDSA"))
+                for (int i = 0; i < TDSA.Length; i++) { Contant_ds.Tables["TDSA"].Columns[i].ColumnName = TDSA[i].ToString(); }
         }
 
         /// <summary>
@@ -317,8 +321,8 @@ namespace GstReporting.GSTR7Import
         protected void TableDacorate(ref DataSet ds, string tbName, int startRow, int StartCol)
         {
 
-            // When the row count is no greater than startRow, nothing is removed.
-            if (ds.Tables[tbName].Rows.Count > startRow)
+            // When the row count is less than startRow, nothing is removed.
+            if (ds.Tables[tbName].Rows.Count >= startRow)
             {
                 for (int i = startRow - 1; i >= 0; i--)
                 {
