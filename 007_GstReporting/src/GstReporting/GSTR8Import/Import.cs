@@ -73,17 +73,17 @@ namespace GstReporting.GSTR8Import
                     errinvno += string.IsNullOrEmpty(dr["ctin"].ToString()) ? "<br/>GSTIN of Supplier is Missing/pattern Invalid...!!!" : ((regCTIN.IsMatch(dr["ctin"].ToString())) ? ((dr["ctin"].ToString() == GSTIN) ? "<br/>Supplier GSTIN cannot be same as Tax Collector GSTIN !!!" : "") : ("<br/>GSTIN of Supplier  is Missing/pattern Invalid...!!!"));
                     // The first two characters of a GSTIN are compared as the state code, so the
                     // supplier must be in the collector's state.
-                    errinvno += (dr["ctin"].ToString()).Substring(0, 2) != GSTIN.Substring(0, 2) ? ("<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!") : "";
+                    errinvno += dr["ctin"].ToString().Length >= 2 && (dr["ctin"].ToString()).Substring(0, 2) != GSTIN.Substring(0, 2) ? ("<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!") : "";
                     // Blank amount cells are read as zero, so the checks below see 0 rather than a
                     // conversion failure.
                     double amt = Convert.ToDouble(string.IsNullOrEmpty(dr["amt"].ToString()) ? "0" : dr["amt"]);
                     double iamt = Convert.ToDouble(string.IsNullOrEmpty(dr["iamt"].ToString()) ? "0" : dr["iamt"]);
                     double camt = Convert.ToDouble(string.IsNullOrEmpty(dr["camt"].ToString()) ? "0" : dr["camt"]);
                     double samt = Convert.ToDouble(string.IsNullOrEmpty(dr["samt"].ToString()) ? "0" : dr["samt"]);
-                    errinvno += amt <= 0 && amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
-                    errinvno += iamt < 0 && iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += camt < 0 && camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += samt < 0 && samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += amt <= 0 || amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
+                    errinvno += iamt < 0 || iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += camt < 0 || camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += samt < 0 || samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
                     // Both sides are rounded to two decimals as text before they are compared. For
                     // example, an amount of 12345 gives 123.45, so the three tax heads must add up
                     // to 123.45.
@@ -159,9 +159,9 @@ namespace GstReporting.GSTR8Import
                         errinvno += string.IsNullOrEmpty(dr["ctin"].ToString()) ? "<br/>GSTIN of Supplier is Missing/pattern Invalid...!!!" : ((regCTIN.IsMatch(dr["ctin"].ToString())) ? ((dr["ctin"].ToString() == GSTIN) ? "<br/>GSTIN of Supplier cannot be same as Tax Collector GSTIN !!!" : "") : ("<br/>GSTIN of Supplier  is Missing/pattern Invalid...!!!"));
                     // The amended and the original supplier GSTIN must both carry the collector's
                     // state code.
-                    errinvno += (dr["ctin"].ToString()).Substring(0, 2) != GSTIN.Substring(0, 2)? ("<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!"):"";
+                    errinvno += dr["ctin"].ToString().Length >= 2 && (dr["ctin"].ToString()).Substring(0, 2) != GSTIN.Substring(0, 2)? ("<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!"):"";
 
-                    errinvno += (dr["Octin"].ToString()).Substring(0, 2) != GSTIN.Substring(0, 2) ? ("<br/>Original GSTIN of Supplier Gstin State Must be same as Tax Collector GSTIN State !!!") : "";
+                    errinvno += dr["Octin"].ToString().Length >= 2 && (dr["Octin"].ToString()).Substring(0, 2) != GSTIN.Substring(0, 2) ? ("<br/>Original GSTIN of Supplier Gstin State Must be same as Tax Collector GSTIN State !!!") : "";
 
                     errinvno += string.IsNullOrEmpty(dr["Octin"].ToString()) ? "<br/>Original GSTIN of Supplier is Missing/pattern Invalid...!!!" : ((regCTIN.IsMatch(dr["Octin"].ToString())) ? ((dr["Octin"].ToString() == GSTIN) ? "<br/>Original GSTIN of Supplier cannot be same as Tax Collector GSTIN !!!" : "") : ("<br/>Original GSTIN of Supplier is Missing/pattern Invalid...!!!"));
                     // Month and year are needed to build the original period used in the duplicate
@@ -173,10 +173,10 @@ namespace GstReporting.GSTR8Import
                     double iamt = Convert.ToDouble(string.IsNullOrEmpty(dr["iamt"].ToString()) ? "0" : dr["iamt"]);
                     double camt = Convert.ToDouble(string.IsNullOrEmpty(dr["camt"].ToString()) ? "0" : dr["camt"]);
                     double samt = Convert.ToDouble(string.IsNullOrEmpty(dr["samt"].ToString()) ? "0" : dr["samt"]);
-                    errinvno += amt <= 0 && amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
-                    errinvno += iamt < 0 && iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += camt < 0 && camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
-                    errinvno += samt < 0 && samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += amt <= 0 || amt > 9999999999999.99 ? ("Amount Paid to Detuctee is Missing/Invalid...!!!") : ("");
+                    errinvno += iamt < 0 || iamt > 9999999999999.99 ? ("Integrated Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += camt < 0 || camt > 9999999999999.99 ? ("Central Tax is Missing/Invalid...!!!") : ("");
+                    errinvno += samt < 0 || samt > 9999999999999.99 ? ("State Tax is Missing/Invalid...!!!") : ("");
                     errinvno += (Convert.ToDouble(amt * 1 / 100).ToString("##0.00") != Convert.ToDouble(iamt + camt + samt).ToString("##0.00") ? "Tax value Must equal to 1%...!!!" : "");
                     if (errinvno != "")
                     {
@@ -319,8 +319,10 @@ namespace GstReporting.GSTR8Import
             // Columns are renamed by position, so the sheet's column order must match these arrays
             // exactly.
             string[] TCS ={ "ctin", "gname", "supR", "retsupR", "supU", "retsupU", "amt", "iamt", "camt", "samt"};
+            if (!Contant_ds.Tables.Contains("TCS")) { Contant_ds.Tables.Add("TCS"); foreach (string c in TCS) { Contant_ds.Tables["TCS"].Columns.Add(c); } }
             for (int i = 0; i < TCS.Length; i++) { Contant_ds.Tables["TCS"].Columns[i].ColumnName = TCS[i].ToString(); }
             string[] TCSA ={ "month", "year", "Octin", "Ogname", "ctin", "gname", "supR", "retsupR", "supU", "retsupU", "amt", "iamt", "camt", "samt" };
+            if (!Contant_ds.Tables.Contains("TCSA")) { Contant_ds.Tables.Add("TCSA"); foreach (string c in TCSA) { Contant_ds.Tables["TCSA"].Columns.Add(c); } }
             for (int i = 0; i < TCSA.Length; i++) { Contant_ds.Tables["TCSA"].Columns[i].ColumnName = TCSA[i].ToString(); }
         }
 
