@@ -71,11 +71,12 @@ namespace GstReporting
         /// <summary>
         /// Maps a section (mst_id) and row (RowSrNo) to a layout. The checks run in order and a
         /// later match overwrites an earlier one, so the 17/18 test at the end wins. The match is
-        /// on exact strings, so "04" or " 4" will not match. set_id is not reset first: a pair with
-        /// no match keeps the value from the last call on this instance, or 0 on a new one.
+        /// on exact strings, so "04" or " 4" will not match. set_id is reset to 0 first, so a pair
+        /// with no match gets 0 on every call, as on a new instance.
         /// </summary>
         private void set_Set_id(string mst_id, string RowSrNo)
         {
+            set_id = 0;
             if (mst_id == "4" && RowSrNo == "1") set_id = 0;
             if (mst_id == "4" && RowSrNo == "2") set_id = 1;
             if (mst_id == "4")
