@@ -182,12 +182,12 @@ namespace GstReporting.GSTREWBImport
               if (!string.IsNullOrEmpty(dr["supplyType"].ToString()) && !string.IsNullOrEmpty(dr["subSupplyType"].ToString()) && !string.IsNullOrEmpty(dr["docType"].ToString()))
               {
                   bool flag = true;
-                  if (dr["supplyType"].ToString() == "I" && Array.IndexOf(SST_I, dr["subSupplyType"].ToString().ToUpper()) == -1)
+                  if (dr["supplyType"].ToString() == "Inward" && Array.IndexOf(SST_I, dr["subSupplyType"].ToString().ToUpper()) == -1)
                   {
                       errDescription = errDescription + "<br/>Sub Type is Invalid ...!!!";
                       flag = false;
                   }
-                  else if (dr["supplyType"].ToString() == "O" && Array.IndexOf(SST_O, dr["subSupplyType"].ToString().ToUpper()) == -1)
+                  else if (dr["supplyType"].ToString() == "Outward" && Array.IndexOf(SST_O, dr["subSupplyType"].ToString().ToUpper()) == -1)
                   {
                       errDescription = errDescription + "<br/>Sub Type is Invalid ...!!!";
                       flag = false;
@@ -205,7 +205,7 @@ namespace GstReporting.GSTREWBImport
                       {
                           errDescription = errDescription + "<br/>Doc Type is Invalid ...!!!";
                       }
-                      else if (new string[] { "JOB WORK", "FOR OWN USE", "JOB WORK RETURNS", "SALES RETURN", "LINE SALES","EXHIBITION OR FAIRS" }.Contains(dr["subSupplyType"].ToString()) && dr["docType"].ToString().ToUpper() != "CHL")
+                      else if (new string[] { "JOB WORK", "FOR OWN USE", "JOB WORK RETURNS", "SALES RETURN", "LINE SALES","EXHIBITION OR FAIRS" }.Contains(dr["subSupplyType"].ToString().ToUpper()) && dr["docType"].ToString().ToUpper() != "DELIVERY CHALLAN")
                       {
                           errDescription = errDescription + "<br/>Doc Type is Invalid ...!!!";
                       }
@@ -227,7 +227,7 @@ namespace GstReporting.GSTREWBImport
                     {
 
 
-                      if (dr["supplyType"].ToString() == "O")
+                      if (dr["supplyType"].ToString() == "Outward")
                       {
                           if (dr["subSupplyType"].ToString().ToUpper() == "EXPORT" && dr["toGstin"].ToString() != "URP")
                           {
@@ -264,7 +264,7 @@ namespace GstReporting.GSTREWBImport
 
 
 
-              errDescription = errDescription + (Convert.ToDouble(dr["totInvValue"].ToString()) <= 0 ? "<br/>Total Invoice Value is mandatory ...!!!" : "");
+              errDescription = errDescription + (string.IsNullOrEmpty(dr["totInvValue"].ToString()) || Convert.ToDouble(dr["totInvValue"].ToString()) <= 0 ? "<br/>Total Invoice Value is mandatory ...!!!" : "");
               // Distance must be a whole number from 1 to 4000. A decimal or non-numeric value
               // makes Convert.ToInt32 throw.
               errDescription = errDescription + (dr["transDistance"].ToString() == "" ? "<br/>Distance is mandatory ...!!!" : Convert.ToInt32(dr["transDistance"].ToString()) <= 0 || Convert.ToInt32(dr["transDistance"].ToString()) > 4000 ? "<br/>Distance less than or equal to 4000 KM...!!!" : "");
