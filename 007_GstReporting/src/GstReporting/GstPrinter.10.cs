@@ -759,8 +759,6 @@ namespace GstReporting
                                          "\\B", "\\C", "Value",
                                           "\\B", "\\C", "Invoice Number",
                                           "\\B", "\\C", "Invoice Date",
-                                           "\\B", "\\C", "CP Flag",
-                                           "\\B", "\\C", "Up By",
                                             "\\B", "\\C", "Taxable Value",
                                           "\\B", "\\C", "IGST",
                                           "\\B", "\\C", "CGST",
