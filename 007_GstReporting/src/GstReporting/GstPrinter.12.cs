@@ -134,6 +134,7 @@ namespace GstReporting {
             }
             RTFFunc.PrintInTable11(ref this.rtfDocument, (object)"\\C", (object)"5", (object)"\\L", (object)"Aggregate Turnover of Previous Financial Year", (object)"\\B", (object)"\\L", (object)turnoverText);
             rtfDocument.MoveNextRow();
+            rtfDocument.EndTable();
             RTFFunc.DefineArray(ref this.Colwidth, new object[1] {
                 (object)10800
             });
@@ -229,6 +230,7 @@ namespace GstReporting {
             rtfDocument.MoveNextRow();
             RTFFunc.PrintInTable11(ref this.rtfDocument, (object)"\\B", (object)"\\C", (object)"7", (object)"\\C", (object)"1", (object)"\\C", (object)"2", (object)"\\C", (object)"3", (object)"\\C", (object)"4", (object)"\\C", (object)"5", (object)"\\C", (object)"6");
             rtfDocument.MoveNextRow();
+            rtfDocument.EndTable();
             // Merges go back to 0 before the section 7 data rows, so the two-row heading merge
             // stops at the heading.
             RTFFunc.DefineArray(ref this.MergeCols1, new object[1] {
@@ -303,6 +305,7 @@ namespace GstReporting {
             // while MergeRowNo is still 2 from the heading table.
             this.print_GSTR9A_Point9(detailTable, "9A", "9", "Payable");
             this.print_GSTR9A_Point9(detailTable, "9B", "9", "Paid");
+            rtfDocument.EndTable();
             // Column 1 and a single merged row again, for the Part IV banner.
             RTFFunc.DefineArray(ref this.MergeCols1, new object[1] {
                 (object)1
