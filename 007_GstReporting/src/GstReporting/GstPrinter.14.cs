@@ -541,7 +541,7 @@ namespace GstReporting
                                         // the financial year.
                                         if (i == 1)
                                         {
-                                            if (Formname.Trim().ToUpper() == "GSTR9" || Formname.Trim().ToUpper() == "GSTR9A" || Formname.Trim().ToUpper() == "GSTR9C")
+                                            if (Formname.Trim().ToUpper() == "GSTR9" || Formname.Trim().ToUpper() == "GSTR9A" || Formname.Trim().ToUpper() == "GSTR9C" || (AssYear > 2018 && (Formname.Trim().ToUpper() == "GSTR4" || Formname.Trim().ToUpper() == "GSTR4X")))
                                             {
                                                 Enddt = "31-mar-" + Convert.ToString(AssYear + 1);
                                             }
@@ -659,7 +659,7 @@ namespace GstReporting
                 }
                
                 //' END FILED PRINT
-                if (isFiledPrint == false && regopt.Trim().ToUpper() == "Composition_Scheme".ToUpper())
+                if (isFiledPrint == false && regopt.Trim().ToUpper() == "Composition_Scheme".ToUpper() && j == drinner.Length - 1)
                 {
                     startMonth = 1;
                     endmonth = 4;
