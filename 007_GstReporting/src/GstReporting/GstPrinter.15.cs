@@ -204,7 +204,7 @@ namespace GstReporting
                 }
                 i++;
                 if (mis_printUserSystemip == true)
-                    RTFFunc.PrintInTable11(ref rtfDocument, "\\C", i.ToString(), "\\L", drR1[j]["codeno"].ToString(), "\\L", drR1[j]["name"].ToString(), "\\L", drR1[j]["LegalName"].ToString(), "\\L", drR1[j]["GSTIN"].ToString(), "\\C", find_RepPeriod(drR1[j]["quarter"].ToString()), "\\L", sappform, "\\L", sfdt, "\\L", drR1[j]["sno"].ToString(), "\\R", drR1[j]["Aggr_TurnoverPY"].ToString(), "\\L", drR1[j]["username"].ToString(), "\\L", drR1[j]["userip"].ToString(), "\\L", drR1[j]["Auditorname"].ToString());
+                    RTFFunc.PrintInTable11(ref rtfDocument, "\\C", i.ToString(), "\\L", drR1[j]["codeno"].ToString(), "\\L", drR1[j]["name"].ToString(), "\\L", drR1[j]["LegalName"].ToString(), "\\L", drR1[j]["GSTIN"].ToString(), "\\C", find_RepPeriod(drR1[j]["quarter"].ToString()), "\\L", sappform, "\\L", sfdt, "\\L", stdt, "\\L", drR1[j]["sno"].ToString(), "\\R", drR1[j]["Aggr_TurnoverPY"].ToString(), "\\L", drR1[j]["username"].ToString(), "\\L", drR1[j]["userip"].ToString(), "\\L", drR1[j]["Auditorname"].ToString());
                 else
                     RTFFunc.PrintInTable11(ref rtfDocument, "\\C", i.ToString(), "\\L", drR1[j]["codeno"].ToString(), "\\L", drR1[j]["name"].ToString(), "\\L", drR1[j]["LegalName"].ToString(), "\\L", drR1[j]["GSTIN"].ToString(), "\\C", find_RepPeriod(drR1[j]["quarter"].ToString()), "\\L", sappform, "\\L", sfdt, "\\L", stdt, "\\L", drR1[j]["sno"].ToString(), "\\R", drR1[j]["Aggr_TurnoverPY"].ToString(), "\\L", drR1[j]["Auditorname"].ToString());
              rtfDocument.MoveNextRow();
@@ -434,10 +434,10 @@ namespace GstReporting
                     {
                         ssno = drR1[j]["username"].ToString();
                         suserip = drR1[j]["userip"].ToString();
-                        RTFFunc.PrintInTable11(ref rtfDocument, "\\C", srep, "\\L", scno, "\\L", snme, "\\C", sleg, "\\L", sfln, "\\L", stxpay, "\\L", sdform, "\\L", ssno, "\\L", suserip);
+                        RTFFunc.PrintInTable11(ref rtfDocument, "\\C", srep, "\\L", scno, "\\L", snme, "\\C", sleg, "\\L", sgstin, "\\L", sgp, "\\L", sotno, "\\L", ssno, "\\L", suserip);
                     }
                     else
-                        RTFFunc.PrintInTable11(ref rtfDocument, "\\C", srep, "\\L", scno, "\\L", snme, "\\C", sleg, "\\L", sfln, "\\L", stxpay, "\\L", sotno);
+                        RTFFunc.PrintInTable11(ref rtfDocument, "\\C", srep, "\\L", scno, "\\L", snme, "\\C", sleg, "\\L", sgstin, "\\L", sgp, "\\L", sotno);
                 }
                 else
                 {
