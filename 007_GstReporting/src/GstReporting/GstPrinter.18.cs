@@ -500,6 +500,7 @@ namespace GstReporting
                     {
                         if (NonPrintTag == "1") { if (extrapara.ToUpper().Contains("GSTR-1") && Array.IndexOf(gsr1qtranual, Gstr1Quarter.ToString()) >= 0) { blnGSTR3B = false; } }
                     }
+                    else if (extrapara.ToUpper().Contains("GSTR-10")) { } //Do Nothing
                     else if (extrapara.ToUpper().Contains("GSTR-1") || extrapara.ToUpper().Contains("GSTR-3B"))
                     {
                         if (AssYear == 2020)
