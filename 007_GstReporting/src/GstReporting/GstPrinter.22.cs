@@ -176,8 +176,8 @@ namespace GstReporting
                  // compared trimmed and case-insensitively; "Smith " and "SMITH" count as equal.
                  if  (drpr[i]["Legalname"].ToString().Trim().ToLower() !=drpr[i]["name"].ToString().Trim().ToLower())
                 {
-                    GSTvalue += GSTvalue.Trim()==""? drpr[i]["name"].ToString().Trim() : "~"+drpr[i]["name"].ToString().Trim();
-                    corvalue += corvalue.Trim()==""? drpr[i]["Legalname"].ToString().Trim() : "~"+drpr[i]["Legalname"].ToString().Trim();
+                    GSTvalue += prvvalue.Trim()==""? drpr[i]["name"].ToString().Trim() : "~"+drpr[i]["name"].ToString().Trim();
+                    corvalue += prvvalue.Trim()==""? drpr[i]["Legalname"].ToString().Trim() : "~"+drpr[i]["Legalname"].ToString().Trim();
                     prvvalue += prvvalue.Trim()==""?"Legal Name" : "~Legal Name";
                     blnerr = true;
                 }
@@ -185,16 +185,16 @@ namespace GstReporting
 
                  if  (drpr[i]["tradename"].ToString().Trim().ToLower() !=drpr[i]["businessnm"].ToString().Trim().ToLower())
                 {
-                    GSTvalue += GSTvalue.Trim()==""? drpr[i]["businessnm"].ToString().Trim() : "~"+drpr[i]["businessnm"].ToString().Trim();
-                    corvalue += corvalue.Trim()==""? drpr[i]["tradename"].ToString().Trim() : "~"+drpr[i]["tradename"].ToString().Trim();
+                    GSTvalue += prvvalue.Trim()==""? drpr[i]["businessnm"].ToString().Trim() : "~"+drpr[i]["businessnm"].ToString().Trim();
+                    corvalue += prvvalue.Trim()==""? drpr[i]["tradename"].ToString().Trim() : "~"+drpr[i]["tradename"].ToString().Trim();
                     prvvalue += prvvalue.Trim()==""?"Trade Name" : "~Trade Name";
                     blnerr = true;
                 }
 
                  if (drpr[i]["buspan"].ToString().Trim().ToLower() !=drpr[i]["paccno"].ToString().Trim().ToLower())
                 {
-                    GSTvalue += GSTvalue.Trim()==""? drpr[i]["paccno"].ToString().Trim() : "~"+drpr[i]["paccno"].ToString().Trim();
-                    corvalue += corvalue.Trim()==""? drpr[i]["buspan"].ToString().Trim() : "~"+drpr[i]["buspan"].ToString().Trim();
+                    GSTvalue += prvvalue.Trim()==""? drpr[i]["paccno"].ToString().Trim() : "~"+drpr[i]["paccno"].ToString().Trim();
+                    corvalue += prvvalue.Trim()==""? drpr[i]["buspan"].ToString().Trim() : "~"+drpr[i]["buspan"].ToString().Trim();
                     prvvalue += prvvalue.Trim()==""?"PAN" : "~PAN";
                     blnerr = true;
                 }
@@ -212,8 +212,8 @@ namespace GstReporting
                 // non-blank statename is listed as a STATE mismatch.
                 if (st != Statusstate)
                 {
-                    GSTvalue += GSTvalue.Trim() == "" ? Statusstate.Trim() : "~" + Statusstate.Trim();
-                    corvalue += corvalue.Trim() == "" ? st.Trim() : "~" + st.Trim();
+                    GSTvalue += prvvalue.Trim() == "" ? Statusstate.Trim() : "~" + Statusstate.Trim();
+                    corvalue += prvvalue.Trim() == "" ? st.Trim() : "~" + st.Trim();
                     prvvalue += prvvalue.Trim() == "" ? "STATE" : "~STATE";
 
                     blnerr = true;
@@ -233,8 +233,8 @@ namespace GstReporting
                 // and so never gets this entry.
                 if (Statusward != Statustn && Statustn == "undefined" && Statusward.Trim() != "")
                 {
-                    GSTvalue += GSTvalue.Trim() == "" ? Statustn.Trim() : "~" + Statustn.Trim();
-                    corvalue += corvalue.Trim() == "" ? Statusward.Trim() : "~" + Statusward.Trim();
+                    GSTvalue += prvvalue.Trim() == "" ? Statustn.Trim() : "~" + Statustn.Trim();
+                    corvalue += prvvalue.Trim() == "" ? Statusward.Trim() : "~" + Statusward.Trim();
                     prvvalue += prvvalue.Trim() == "" ? "Ward/Circle" : "~Ward/Circle";
 
                     blnerr = true;
@@ -296,8 +296,7 @@ namespace GstReporting
                             var sp2 = "";
                             var sp3 = "";
 
-                            // An empty value appended first gets no '~' in front of it, so the two
-                            // value arrays can come out shorter than the label array. Indexes past
+                            // If a value array comes out shorter than the label array, indexes past
                             // their end print a blank cell instead of throwing. Index 0 needs no
                             // check because Split always returns at least one element.
                             if (j < arrerrors.Length)
