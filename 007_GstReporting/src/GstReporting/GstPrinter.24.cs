@@ -379,7 +379,7 @@ namespace GstReporting
                     this.rtfDocument.AddTable(ref this.Colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
                     ifscCode = accountType = accountNo = branchAddress = bankName = "";
                     bankName = bankMasterTable.Rows[rowIndex]["bank"].ToString();
-                    branchAddress = bankMasterTable.Rows[rowIndex]["bankad"].ToString() + ", " + bankMasterTable.Rows[rowIndex]["bankcity"].ToString();
+                    branchAddress = ((bankMasterTable.Rows[rowIndex]["bankad"].ToString() + bankMasterTable.Rows[rowIndex]["bankcity"].ToString()).Trim() == "") ? "" : bankMasterTable.Rows[rowIndex]["bankad"].ToString() + ", " + bankMasterTable.Rows[rowIndex]["bankcity"].ToString();
                     accountNo = bankMasterTable.Rows[rowIndex]["bankno"].ToString();
                     accountType = bankMasterTable.Rows[rowIndex]["banktype"].ToString();
                     ifscCode = bankMasterTable.Rows[rowIndex]["IFSCCode"].ToString();
