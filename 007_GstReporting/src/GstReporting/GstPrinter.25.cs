@@ -432,6 +432,7 @@ namespace GstReporting
                 // five or more adds no rows.
                 for (i = 0; i < (5 - dtservices.Rows.Count); i++)
                 {
+                    rtfDocument.EndTable();
                     RTFFunc.DefineArray(ref TopLineDisplay, 6);
                     RTFFunc.DefineArray(ref RightLineRemove, 0);
                     RTFFunc.DefineArray(ref RightLineRemove, 0);
