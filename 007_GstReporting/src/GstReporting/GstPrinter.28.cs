@@ -236,7 +236,7 @@ namespace GstReporting
           // 7C range). Any other value, including " 1" with spaces, prints the sector/ward rows
           // instead. This test compares the raw value without trimming, unlike the other code
           // checks.
-          if (tblgst.Rows[0]["SrvTaxReg"].ToString() == "1")
+          if (tblgst.Rows.Count > 0 && tblgst.Rows[0]["SrvTaxReg"].ToString() == "1")
           {
               DataRow[] res = null;
               // All three codes (commissionerate, division and range) are resolved against this
@@ -577,7 +577,7 @@ namespace GstReporting
 
           // PropAuthorised is read from the first tblgst row and passed to the signatory section
           // along with the proprietor tables and statu.
-          Print_DetailsofPrimaryAuthorizedSignatory(tblgst3MainDetail, tblgst3Proprty, statu, tblgst.Rows[0]["PropAuthorised"].ToString());
+          Print_DetailsofPrimaryAuthorizedSignatory(tblgst3MainDetail, tblgst3Proprty, statu, tblgst.Rows.Count > 0 ? tblgst.Rows[0]["PropAuthorised"].ToString() : "");
 
 
 
