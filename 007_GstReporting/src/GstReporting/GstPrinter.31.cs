@@ -167,6 +167,7 @@ namespace GstReporting
                 rtfDocument.MoveNextRow();
                 RTFFunc.PrintInTable11(ref rtfDocument, "\\L", "Telephone Number", "\\B", "\\L", drs[i]["Phone"].ToString(), "\\L", "", "\\L", "", "\\L", "");
                 rtfDocument.MoveNextRow();
+                rtfDocument.EndTable();
                 RTFFunc.DefineArray(ref Colwidth, 10800);
                 rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
                 RTFFunc.PrintInTable11(ref rtfDocument, "\\L", "Identity Information");
