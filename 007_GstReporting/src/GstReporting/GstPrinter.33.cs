@@ -187,7 +187,7 @@ namespace GstReporting
             // unticked. For example, "YNNNNYNNNNNNN" ticks only Factory/Manufacturing and Service
             // Provision. Positions count from the untrimmed string, so a leading space moves every
             // flag one box along.
-            char[] nat = NatureBusActivity.ToCharArray();
+            char[] nat = NatureBusActivity.PadRight(13).ToCharArray();
             // Eight columns form four label/tick pairs: 2450+300+2350+300+2350+300+2450+300 =
             // 10800. That matches the heading tables (10800) and the address tables
             // (2000+3400+2000+3400 = 10800), so all blocks share one right edge.
@@ -639,7 +639,7 @@ namespace GstReporting
             // Same positional flags as the other variant. Character 0 is Factory/Manufacturing and
             // character 12 is Works Contract. Only 'Y' or 'y' ticks, and positions count from the
             // untrimmed string.
-            char[] nat = NatureBusActivity.ToCharArray();
+            char[] nat = NatureBusActivity.PadRight(13).ToCharArray();
             // Four label/tick pairs totalling 10800, the same width as every other table in this
             // section.
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(2450, 300, 2350, 300, 2350, 300, 2450, 300));
