@@ -35,15 +35,15 @@ namespace GstReporting
 			rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
 			if (dtAddress.Rows.Count > 0) {
 				for (i1 = 0; i1 <= dtAddress.Rows.Count - 1; i1++) {
-					// Convert.ToInt16 throws FormatException on a blank or non-numeric value and
-					// OverflowException above 32767. A bad row stops the whole print.
-					AddressId = Convert.ToInt16(dtAddress.Rows[i1]["Addressid"].ToString());
-					AddressType = Convert.ToInt16(dtAddress.Rows[i1]["AddressType"].ToString());
+					// A blank or non-numeric value reads as 0, so that row looks up no address
+					// and prints with blank values.
+					int.TryParse(dtAddress.Rows[i1]["Addressid"].ToString(), out AddressId);
+					int.TryParse(dtAddress.Rows[i1]["AddressType"].ToString(), out AddressType);
 					NaturePremises = dtAddress.Rows[i1]["NaturePremises"].ToString();
 					NatureBusActivity = dtAddress.Rows[i1]["NatureBusActivity"].ToString();
 					// drAddress may be null. Every field read below then falls back to an empty
 					// string, so the grid still prints with blank values.
-					drAddress = new EvraNia.Pridedor().GetClientDetailAddressDro("Address", Codeno, AddressId, AddressType);
+					drAddress = AddressId != 0 ? new EvraNia.Pridedor().GetClientDetailAddressDro("Address", Codeno, AddressId, AddressType) : null;
 					// The "Address n" heading only appears when there is more than one row. It is
 					// numbered from 1, so the second row prints "Address 2". The four-column table
 					// is closed, one 10800-wide row is written, and the grid is reopened.
@@ -127,8 +127,8 @@ namespace GstReporting
 					rtfDocument.EndTable();
 					// NatureBusActivity is read one character per activity, positions 0 to 12 in
 					// the order printed below. Only 'Y' or 'y' ticks a box. A string shorter than
-					// 13 characters throws IndexOutOfRangeException at the first missing position.
-					char[] CharacterValue = NatureBusActivity.ToCharArray();
+					// 13 characters is padded with spaces, so the missing boxes stay unticked.
+					char[] CharacterValue = NatureBusActivity.PadRight(13).ToCharArray();
 					// Eight columns alternate a label column with a 300-wide box column:
 					// 2450+2350+2350+2450 for labels plus 4×300 for boxes gives 10800.
 					RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(2450, 300, 2350, 300, 2350, 300, 2450, 300));
