@@ -160,10 +160,10 @@ namespace GstReporting
                 {
                     clienttype = false;
                 }
-                // When a turnover band is chosen, this block sets the flag again from turnover
-                // alone. The frequency check above then has no effect on the row; only the regopt
-                // checks below can still drop it.
-                if (turnovertype == 1 || turnovertype == 2)
+                // When a turnover band is chosen, this block tests only rows that passed the
+                // frequency check above, and sets the flag from turnover; the regopt checks below
+                // can still drop it.
+                if (clienttype && (turnovertype == 1 || turnovertype == 2))
                 {
                     clienttype = false;
                     // Rows with blank turnover never appear in either band. Convert.ToDecimal
