@@ -547,7 +547,7 @@ namespace GstReporting
                 // least two tables.
                 drRow = dsDataCDNA.Tables[1];
                 
-                if (dtB2B.Select(countersrc).Length > 0)
+                if (dtB2B.Select(countersrc).Length > 0 || drRow.Select(countersrc).Length > 0)
                  {
                     strType = "CDNA";
 
@@ -578,7 +578,7 @@ namespace GstReporting
             rtfDocument.FontSize(ref FontSizeRTF, ref FontSizeDOS);
 
             
-            RTFFunc.PrintInTable11(ref rtfDocument, "\\B", "\\C", "Sr", "\\B", "\\C", "GSTIN", "\\B", "\\C", "Recipient Name", "\\B", "\\C", "Note Number", "\\B", "\\C", "Date", "\\B", "\\C", "Note Type", "\\B", "\\C", "Value", "\\B", "\\C", "Invoice Number", "\\B", "\\C", "Invoice Date", "\\B", "\\C", "CP Flag", "\\B", "\\C", "Up By", "\\B", "\\C", "Taxable Value", "\\B", "\\C", "IGST", "\\B", "\\C", "CGST", "\\B", "\\C", "SGST", "\\B", "\\C", "CESS", "\\B", "\\C", "Action","\\B","\\C","RC");
+            RTFFunc.PrintInTable11(ref rtfDocument, "\\B", "\\C", "Sr", "\\B", "\\C", "GSTIN", "\\B", "\\C", "Recipient Name", "\\B", "\\C", "Note Number", "\\B", "\\C", "Date", "\\B", "\\C", "Note Type", "\\B", "\\C", "Value", "\\B", "\\C", "Invoice Number", "\\B", "\\C", "Invoice Date", "\\B", "\\C", "Taxable Value", "\\B", "\\C", "IGST", "\\B", "\\C", "CGST", "\\B", "\\C", "SGST", "\\B", "\\C", "CESS", "\\B", "\\C", "Action","\\B","\\C","RC");
             rtfDocument.MoveNextRow();
             inti = 0;
             idt = "";
@@ -721,7 +721,7 @@ namespace GstReporting
             }
             if (dsDataTDS.Tables.Count > 0)
             {
-            if (ary.Length > 0 || drRow.Select(countersrc).Length > 0)
+            if (ary.Length > 0 || (drRow != null && drRow.Select(countersrc).Length > 0))
             {
                 strType = "TDS";
 
@@ -777,7 +777,7 @@ namespace GstReporting
                 }
 
 
-                ary = drRow.Select(countersrc);
+                ary = drRow != null ? drRow.Select(countersrc) : new DataRow[0];
                 idt = "";
                 for (int i = 0; i < ary.Length; i++)
                 {
@@ -824,7 +824,7 @@ namespace GstReporting
             }
             if (dsDataIMPG.Tables.Count > 0)
             {
-                if (ary.Length > 0 || drRow.Select(countersrc).Length > 0)
+                if (ary.Length > 0 || (drRow != null && drRow.Select(countersrc).Length > 0))
                 {
                     strType = "IMPG";
 
@@ -906,7 +906,7 @@ namespace GstReporting
                     }
 
 
-                    ary = drRow.Select(countersrc);
+                    ary = drRow != null ? drRow.Select(countersrc) : new DataRow[0];
                     idt = "";
                     portCode = "";
                     shippingBillDate = "";
