@@ -313,7 +313,7 @@ namespace GstReporting
         #region print GSTR1A_EXP
         /// <summary>
         /// Prints the EXP section from up to three tables, then a one-row totals table. The totals
-        /// cover value, taxable value, IGST and camt.
+        /// cover value, taxable value, IGST and csamt.
         /// </summary>
         private void print_GSTR1A_EXP(ref RtfDocument mrtf, DataSet dsDataEXP)
         {
@@ -392,13 +392,13 @@ namespace GstReporting
                 ); //print current record
                 mrtf.MoveNextRow();
 
-                // Totals read val, txval, iamt and camt directly, so all four columns must exist
+                // Totals read val, txval, iamt and csamt directly, so all four columns must exist
                 // in every table used. This holds even though txval, iamt and csamt are only
                 // printed when present.
                 sum_dtls_val = sum_dtls_val + CDec(dr[i]["val"].ToString());
                 sum_dtlss_txval = sum_dtlss_txval + CDec(dr[i]["txval"].ToString());
                 sum_dtls_iamt = sum_dtls_iamt + CDec(dr[i]["iamt"].ToString());
-                sum_dtls_camt = sum_dtls_camt + CDec(dr[i]["camt"].ToString());
+                sum_dtls_camt = sum_dtls_camt + CDec(dr[i]["csamt"].ToString());
 
             }
             if (dsDataEXP.Tables.Count > 1)
@@ -430,7 +430,7 @@ namespace GstReporting
                     sum_dtls_val = sum_dtls_val + CDec(dr[i]["val"].ToString());
                     sum_dtlss_txval = sum_dtlss_txval + CDec(dr[i]["txval"].ToString());
                     sum_dtls_iamt = sum_dtls_iamt + CDec(dr[i]["iamt"].ToString());
-                    sum_dtls_camt = sum_dtls_camt + CDec(dr[i]["camt"].ToString());
+                    sum_dtls_camt = sum_dtls_camt + CDec(dr[i]["csamt"].ToString());
                 }
             }
             if (dsDataEXP.Tables.Count > 2)
@@ -460,7 +460,7 @@ namespace GstReporting
                     sum_dtls_val = sum_dtls_val + CDec(dr[i]["val"].ToString());
                     sum_dtlss_txval = sum_dtlss_txval + CDec(dr[i]["txval"].ToString());
                     sum_dtls_iamt = sum_dtls_iamt + CDec(dr[i]["iamt"].ToString());
-                    sum_dtls_camt = sum_dtls_camt + CDec(dr[i]["camt"].ToString());
+                    sum_dtls_camt = sum_dtls_camt + CDec(dr[i]["csamt"].ToString());
                 }
             }
 
@@ -473,7 +473,7 @@ namespace GstReporting
             // the detail table's, giving the same overall width (13400).
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(5200, 1200, 1200, 1200, 1200, 1200, 1200, 1000));//icoumn width
             mrtf.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
-            RTFFunc.PrintInTable11(ref mrtf, "\\B", "\\R", "Total", "\\B", "\\R", sum_dtls_val.ToString(), "", "", "\\B", "\\R", sum_dtlss_txval.ToString(), "\\B", "\\R", sum_dtls_iamt.ToString(), "\\R", "\\B", sum_dtls_camt.ToString(), "");
+            RTFFunc.PrintInTable11(ref mrtf, "\\B", "\\R", "Total", "\\B", "\\R", sum_dtls_val.ToString(), "", "", "\\B", "\\R", sum_dtlss_txval.ToString(), "\\B", "\\R", sum_dtls_iamt.ToString(), "\\B", "\\R", sum_dtls_camt.ToString(), "");
             mrtf.MoveNextRow();
 
             mrtf.EndTable();
