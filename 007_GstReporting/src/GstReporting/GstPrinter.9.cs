@@ -351,7 +351,7 @@ namespace GstReporting
 
             for (j = 0; j <= (drow1.Length - 1); j++)
             {
-                o = drow1[j]["idt"].ToString();
+                o = tbl.Columns.Contains("idt") ? drow1[j]["idt"].ToString() : "";
                 if (o.Trim() != "")
                 {
                     o = Convert.ToDateTime(o).ToString("dd/MM/yyyy");
@@ -454,7 +454,7 @@ namespace GstReporting
                 drow1 = tbl.Select(expr, "");
                 for (j = 0; j <= (drow1.Length - 1); j++)
                 {
-                    o = drow1[j]["idt"].ToString();
+                    o = tbl.Columns.Contains("idt") ? drow1[j]["idt"].ToString() : "";
                     if (o.Trim() != "")
                     {
                         o = Convert.ToDateTime(o).ToString("dd/MM/yyyy");
@@ -544,7 +544,7 @@ namespace GstReporting
                 drow1 = tbl.Select(expr, "");
                 for (j = 0; j <= (drow1.Length - 1); j++)
                 {
-                    o = drow1[j]["idt"].ToString();
+                    o = tbl.Columns.Contains("idt") ? drow1[j]["idt"].ToString() : "";
                     if (o.Trim() != "")
                     {
                         o = Convert.ToDateTime(o).ToString("dd/MM/yyyy");
