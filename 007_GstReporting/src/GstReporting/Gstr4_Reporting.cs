@@ -753,6 +753,7 @@ namespace GstReporting
             ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder,
             ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
             FunFillPoint4A(mrtf);
+            mrtf.EndTable();
 
             // Merge settings are cleared before the full-width heading so that merges set on the
             // shared fields during the rows above are not applied to it.
