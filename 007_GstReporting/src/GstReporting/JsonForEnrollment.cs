@@ -765,10 +765,9 @@ namespace GstReporting
                 writer.WritePropertyName("ppbzdtls");
                 writer.WriteStartObject();
 
-                // This reads row 0 of addressDetail without checking the row count, although the
-                // psnt and ntbz code below does check. If addressDetail is empty, the method
-                // throws here.
-                DataRow drClient = (new Coffice()).GetClientDetailAddressDro("Address", codeno, (Int16)Convert.ToInt16(dtaddr.Rows[0]["AddressId"]), (Int16)Convert.ToInt16(dtaddr.Rows[0]["AddressType"]));
+                // This reads row 0 of addressDetail only when there is one, as the psnt and ntbz
+                // code below does. If addressDetail is empty, no client address is looked up.
+                DataRow drClient = dtaddr.Rows.Count > 0 ? (new Coffice()).GetClientDetailAddressDro("Address", codeno, (Int16)Convert.ToInt16(dtaddr.Rows[0]["AddressId"]), (Int16)Convert.ToInt16(dtaddr.Rows[0]["AddressType"])) : null;
                 writer.WritePropertyName("add");
                 writer.WriteStartObject();
                 // If no client address is found, "add" is written as an empty object rather than
