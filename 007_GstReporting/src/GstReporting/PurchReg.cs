@@ -364,8 +364,8 @@ namespace GstReporting
                         z12 = ConvertToNum(drItem["srt"]).ToString();
                         z13 = ConvertToNum(drItem["samt"]).ToString();
                     }
-                    // Both branches read CessRate and CessAmt, so an item table without those
-                    // columns throws in either case.
+                    // CessRate and CessAmt are read only when the item table has them; otherwise
+                    // the cess cells stay empty.
                     if (drItem.Table.Columns.Contains("CessRate"))
                     {
                         z14 = ConvertToNum(drItem["CessRate"]).ToString();
@@ -373,8 +373,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z14 = ConvertToNum(drItem["CessRate"]).ToString();
-                        z15 = ConvertToNum(drItem["CessAmt"]).ToString();
+                        z14 = "";
+                        z15 = "";
                     }
 
                     // Eligibility maps INPUT to "ip" and CAPITAL to "cp"; any other value, an
