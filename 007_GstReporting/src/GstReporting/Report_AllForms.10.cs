@@ -281,7 +281,6 @@ namespace GstReporting
             rtfFunc.DefineArray(ref ColWidth, DArrwid(7000, 3000));
             objRtf.AddTable(ref ColWidth, ref LeftlineRemove, ref RightLIneRemove, ref TopLineDisplay, ref Mergecol1, ref Mergecol2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment,
      ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
-            objRtf.EndTable();
             string Designation = "";
 
             // Row id 41 holds the accepting officer's designation and is printed centred above its
