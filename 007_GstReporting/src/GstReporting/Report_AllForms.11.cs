@@ -540,7 +540,7 @@ namespace GstReporting
                             }
                             else
                             {
-                                for (int col = 0; col < rdcolwidth; col++)
+                                for (int col = 0; col < rdcolwidth && rd < raddatacnt; col++)
                                 {
                                     string[] strdata = raddata[rd].Split('^');
                                     if (data == strdata[0])
@@ -551,6 +551,7 @@ namespace GstReporting
                                     TypeTableText(strdata[1]);
                                     rd = rd + 1;
                                 }
+                                rd--;
                                 objRtf.MoveNextRow();
                             }
                         }
@@ -605,14 +606,14 @@ namespace GstReporting
                         // equals this row's Id. If the next row is marked -1 instead, i is stepped
                         // back so that row is handled by the outer loop.
                         i++;
-                        if (_dt.Rows[i]["ParentTableId"].ToString() == "-1")
+                        if (_dt.Rows.Count > i && _dt.Rows[i]["ParentTableId"].ToString() == "-1")
                         {
                             i--;
                         }
                         bool multirecord = false;
                         if (_dt.Rows.Count > i)
                         {
-                            while (_dt.Rows[i]["ParentTableId"].ToString() == strid)
+                            while (_dt.Rows.Count > i && _dt.Rows[i]["ParentTableId"].ToString() == strid)
                             {
 
                                 // dtIds holds the ids already printed as references in a child
@@ -620,7 +621,7 @@ namespace GstReporting
                                 // cleared when the table ends.
                                 if (dtIds.Select("Id = " + _dt.Rows[i]["Id"].ToString()).Length > 0)
                                 {
-                                    if (dtIds.Select("Id = " + _dt.Rows[i + 1]["Id"].ToString()).Length == 0)
+                                    if (_dt.Rows.Count <= i + 1 || dtIds.Select("Id = " + _dt.Rows[i + 1]["Id"].ToString()).Length == 0)
                                     {
                                         multirecord = true;
                                         i++;
@@ -659,7 +660,7 @@ namespace GstReporting
                                 i++;
                             }
                         }
-                        if (multirecord)
+                        if (multirecord || _dt.Rows.Count <= i || _dt.Rows[i]["Id"].ToString() != strid)
                         {
                             i--;
                         }
@@ -1123,7 +1124,7 @@ namespace GstReporting
                         // Column headers come from "gridheading" rows for this grid, ordered by
                         // InputOrder. Each ElementName becomes a dt2 column, which later picks the
                         // matching cell of every grid row.
-                        var dtGr1 = ds.Tables["gridheading"].Select("parentid=" + strid.ToLower(), "InputOrder");
+                        var dtGr1 = ds.Tables["gridheading"].Select("parentid=" + _dt.Rows[i]["Id"].ToString().ToLower(), "InputOrder");
                         var dt2 = new DataTable();
                         if (b_gr)
                         {
