@@ -572,7 +572,7 @@ namespace GstReporting
                                 }
                                 else
                                 {
-                                    for (int l = 0; l < iColWidth; l++)
+                                    for (int l = 0; l < iColWidth && j < iEnumCount; l++)
                                     {
                                         string[] stEnum3 = strEnum1[j].Split('^');
                                         if (strData == stEnum3[0])
@@ -582,6 +582,7 @@ namespace GstReporting
                                         TypeTableText(stEnum3[1]);
                                         j = j + 1;
                                     }
+                                    j = j - 1;
                                     objRtf.MoveNextRow();
                                 }
                             }
@@ -667,7 +668,7 @@ namespace GstReporting
                                     // that i is stepped back at the end.
                                     if (dtIds.Select("Id = " +_dt.Rows[i]["Id"].ToString()).Length != 0)
                                     {
-                                        if (dtIds.Select("Id = " + _dt.Rows[i+1]["Id"].ToString()).Length != 0)
+                                        if (i + 1 < _dt.Rows.Count && dtIds.Select("Id = " + _dt.Rows[i+1]["Id"].ToString()).Length != 0)
                                         {
                                             i++;
                                             continue;
