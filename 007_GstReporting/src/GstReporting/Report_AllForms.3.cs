@@ -480,7 +480,6 @@ namespace GstReporting
                 // Column numbers 1 to 13, matching the 13-column layout defined just above.
                 rtfFunc.PrintInTable(ref objRtf, "\\C", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "12", "13");
                 rtfFunc.PrintInTable(ref objRtf, "\\C", "", "", "", "", "Inputs held in stock", "", "", "", "", "", "", "", "");
-                rtfFunc.PrintInTable(ref objRtf, "\\C", "", "", "", "", "Inputs contained in semi-finished or finished goods held in stock", "", "", "", "", "", "", "", "");
 
                 // Sections print in a fixed order: 7a, 7b, 8a, 8b, 8c. An empty table adds no
                 // rows.
@@ -496,6 +495,8 @@ namespace GstReporting
                             "\\L", drs["UQC"].ToString(), "\\L", drs["qty"].ToString(), "\\R", drs["val"].ToString(), "\\R", drs["ct"].ToString(), "\\R", drs["st"].ToString(), "", "\\L", drs["int"].ToString(), "\\L", drs["cess"].ToString());
                     }
                 }
+                if (claimMade == "a" || claimMade == "b")
+                    rtfFunc.PrintInTable(ref objRtf, "\\C", "", "", "", "", "Inputs contained in semi-finished or finished goods held in stock", "", "", "", "", "", "", "", "");
                 if (ContainSemiFinishedStockHeldTable.Rows.Count > 0)
                 {
                     foreach (DataRow drs in ContainSemiFinishedStockHeldTable.Rows)
@@ -514,6 +515,8 @@ namespace GstReporting
                                      "\\L", drs["UQC"].ToString(), "\\L", drs["qty"].ToString(), "\\R", drs["val"].ToString(), "\\R", drs["ct"].ToString(), "\\R", drs["st"].ToString(), "", "\\L", drs["int"].ToString(), "\\L", drs["cess"].ToString());
                     }
                 }
+                if (claimMade == "c" || claimMade == "d")
+                    rtfFunc.PrintInTable(ref objRtf, "\\C", "", "", "", "", "Inputs contained in semi-finished or finished goods held in stock", "", "", "", "", "", "", "", "");
                 if (ContainSemiFinishedStockHeldTable1.Rows.Count > 0)
                 {
                     foreach (DataRow drs in ContainSemiFinishedStockHeldTable1.Rows)
