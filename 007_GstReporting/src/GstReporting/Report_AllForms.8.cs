@@ -70,9 +70,8 @@ namespace GstReporting
             cancle_date = "";
             cad_no_order = "";
 
-            // When table 0 is empty, items 2 to 7 print blank. print_Gstr10_Verification still
-            // reads Rows[0]["LegalName"] directly, so the whole report needs at least one row
-            // here.
+            // When table 0 is empty, items 2 to 7 print blank. print_Gstr10_Verification then
+            // prints a blank name as well.
             if (ds.Tables[0].Rows.Count > 0)
             {
                 LegalName = ds.Tables[0].Rows[0]["LegalName"].ToString();
@@ -200,8 +199,8 @@ namespace GstReporting
                 ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin,
                 ref KeepRowtogether, inncol, ref MergeValue,
                 ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
-            // This reads Rows[0] without a row-count check, unlike SetData_GSTR10.
-            rtfFunc.PrintInTable(ref objRtf, "\\L", "Name", "\\L", "\\B", ds.Tables[0].Rows[0]["LegalName"].ToString());
+            // Like SetData_GSTR10, this prints a blank name when table 0 has no rows.
+            rtfFunc.PrintInTable(ref objRtf, "\\L", "Name", "\\L", "\\B", ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0]["LegalName"].ToString() : "");
             objRtf.EndTable();objRtf.NewParaGraph();
             
             objRtf.AddTable(
@@ -419,6 +418,7 @@ namespace GstReporting
             // The data rows go in a new table with MergeRowNo 0, so they are not merged into the
             // heading cells above. The Mergecol arrays still list 1 to 6 until the reset at the
             // end.
+            objRtf.EndTable();
             MergeRowNo = 0;
             objRtf.AddTable(
                 ref ColWidth, ref LeftlineRemove, ref RightLIneRemove, ref TopLineDisplay,
