@@ -150,7 +150,7 @@ namespace GstReporting
             string filepath = "";
 
             _cmpname = cmpname;
-            filepath = "MitchMatch.rtf";
+            filepath = "MitchMatch_" + Guid.NewGuid().ToString("N") + ".rtf";
             fontbold = false;
 
             // The relative name resolves against the process working directory, not the web root.
