@@ -197,13 +197,13 @@ namespace Gst_XLimport
                 return rtnvalue;
             }
 
-            // Codes longer than 8 characters, or of length 3, 5 or 7, are rejected without a
-            // lookup. Only even lengths up to 8 are searched.
+            // Codes longer than 8 characters, shorter than 2, or of length 3, 5 or 7, are rejected
+            // without a lookup. Only even lengths from 2 to 8 are searched.
             if (hsn.Length > 8)
             {
                 rtnvalue = "";
             }
-            else if (hsn.Length == 3 || hsn.Length == 5 || hsn.Length == 7)
+            else if (hsn.Length < 2 || hsn.Length == 3 || hsn.Length == 5 || hsn.Length == 7)
             {
                 rtnvalue = "";
             }
@@ -326,9 +326,9 @@ namespace Gst_XLimport
                     month = gstinmonth;
                 }
 
-                // A "0" month means there is no registration date. The default is then "04", or
-                // "07" for year 2017 and earlier.
-                if (month == "0")
+                // A "0" month means there is no registration date, and an empty one means there is
+                // no registration row. The default is then "04", or "07" for year 2017 and earlier.
+                if (month == "0" || month == "")
                 {
                     if (Convert.ToInt32(year) > 2017)
                         month = "04";
@@ -987,7 +987,6 @@ namespace Gst_XLimport
         {
             decimal amt = 0;
             DataView view = tblvoucher.DefaultView;
-            tbltype = tbltype + "-%";
             view.RowFilter = "docNature = '" + tbltype + "' ";
 
             if (view.Count > 0)
