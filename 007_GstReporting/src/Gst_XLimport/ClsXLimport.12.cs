@@ -203,13 +203,13 @@ namespace Gst_XLimport
                     drinvent[j]["CGST_Amt"] = tgstamt.ToString("0.00");
 
                 //For SGST
-                decimal cgst = tgstamt;
+                decimal cgst = gstamt;
                 tgstamt = 0;
                 if (_SupplyType == "in")
                     gstamt = checkDec(drinvent[j]["SGSTAvbl"].ToString());
                 if (_SupplyType == "out")
                     gstamt = checkDec(drinvent[j]["SGST_Amt"].ToString());
-                // A line with CGST but no SGST is given an SGST base equal to its CGST share,
+                // A line with CGST but no SGST is given an SGST base equal to its CGST amount,
                 // matching the voucher-level rule that copies CGST into an empty SGST.
                 if (cgst > 0 && gstamt == 0)
                     gstamt = cgst;
@@ -597,7 +597,7 @@ namespace Gst_XLimport
                     // Split the Pos value into array of strings(splitpos), separated by "-"
                     splitpos = row["OrgPos"].ToString().Split('-');
                 }
-                else if (row["OrgPos"].ToString() == "")
+                else
                     splitpos = "~~~".Split('~');
             }
             else
