@@ -792,7 +792,7 @@ namespace Gst_XLimport
                     {
                         ledgerrow["LEDGERNAME"] = item["RecName"].ToString().Trim().Replace("'", "''").Replace("\"", "");
                     }
-                    else if (tbltype == "b2cs")
+                    else if (tbltype == "b2c")
                     {
                         ledgerrow["LEDGERNAME"] = "Small Customer Bulk Entry";
                     }
