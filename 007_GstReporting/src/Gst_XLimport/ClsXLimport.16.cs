@@ -2440,6 +2440,10 @@ namespace Gst_XLimport
                                         dv_vch[0]["IndRevCharge"] = "Y";
                                     }
                                 }
+                                else
+                                {
+                                    voucherinv["IndRevCharge"] = "Y";
+                                }
                             }
                         }
 
