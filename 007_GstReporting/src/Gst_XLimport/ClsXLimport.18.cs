@@ -168,6 +168,7 @@ namespace Gst_XLimport
                 string voucherKey = string.Empty;
                 if (tbltype == "cdnr" || tbltype == "cdnur")
                 {
+                    noteType = string.Empty;
                     if (row1b2b["NoteType"].ToString().Trim().ToUpper() == "C")
                     {
                         noteType = "Credit Note";
@@ -199,6 +200,10 @@ namespace Gst_XLimport
                     if (noteType == "Debit Note")
                     {
                         voucherKey = "nt_num='" + docNo + "' and ntty in ('D')";
+                    }
+                    if (voucherKey == "")
+                    {
+                        voucherKey = "nt_num='" + docNo + "'";
                     }
                     // A blank note type is reported, and the key then falls back to the note
                     // number alone.
@@ -241,6 +246,7 @@ namespace Gst_XLimport
                     voucherRow["supplytype"] = SupplyType;
                     voucherRow["VOUCHER_Id"] = voucherId.ToString();
                     voucherRow["GSTIN"] = gstin;
+                    docDate = string.Empty;
                     if (tbltype == "cdnr" || tbltype == "cdnur")
                     {
                         if (row1b2b.Table.Columns.Contains("NoteDate"))
@@ -1167,10 +1173,10 @@ namespace Gst_XLimport
                         inventoryRow["sgstavbl"] = sgstAmt.ToString("0.00");
                         inventoryRow["cessavbl"] = cessAmt.ToString("0.00");
                     }
-                    // rate is only set in the standard-template branch below, so in this soft
-                    // branch it keeps the previous standard row's value or zero. SEZ,
-                    // deemed-export and "97-Other Territory" rows are always Taxable.
-                    if (rate > decimal.Zero)
+                    // In this soft branch the row is Taxable when any of its own rates is
+                    // positive. SEZ, deemed-export and "97-Other Territory" rows are always
+                    // Taxable.
+                    if (igstRate + cgstRate + sgstRate > decimal.Zero)
                     {
                         inventoryRow["txtype"] = "Taxable";
                     }
