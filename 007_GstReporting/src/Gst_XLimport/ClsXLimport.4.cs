@@ -1811,14 +1811,18 @@ namespace Gst_XLimport
             createInvalidXLFile(SupplyType, codeNo, Period, year);
 
             // The advance sheets are pruned of rows with errors before they are bulk copied, so
-            // rejected rows never reach staging. The outward calls use the sheet names that
-            // actually matched.
+            // rejected rows never reach staging. Each call uses the sheet name that its errors
+            // were logged under.
             if (tblError.Rows.Count > 0)
             {
                 if (SupplyType == "out")
                 {
-                    remveinvalidenteries(ref tbl_advanceissuedpending, sheetName_withInvoice, SupplyType, codeNo, Period, year);
-                    remveinvalidenteries(ref tbl_advanceissued, sheetName_withoutInvoice, SupplyType, codeNo, Period, year);
+                    remveinvalidenteries(ref tbl_advanceissuedpending, "Advance Received InvoicePending", SupplyType, codeNo, Period, year);
+                    remveinvalidenteries(ref tbl_advanceissued, "Earlier Advance Invoice Issued", SupplyType, codeNo, Period, year);
+                    if (tbl_riwtinvoice != null)
+                    {
+                        remveinvalidenteries(ref tbl_riwtinvoice, "Amendment_Advance payment", SupplyType, codeNo, Period, year);
+                    }
                 }
                 else if (SupplyType == "in")
                 {
@@ -1826,7 +1830,7 @@ namespace Gst_XLimport
                         remveinvalidenteries(ref tbl_riwtinvoice, "AdvancePaid_withoutInvoice", SupplyType, codeNo, Period, year);
 
 
-                    remveinvalidenteries(ref tbl_advanceissuedpending, "TaxPaid_ReverseCharge", SupplyType, codeNo, Period, year);
+                    remveinvalidenteries(ref tbl_advanceissuedpending, "Advance_Adjusted", SupplyType, codeNo, Period, year);
                 }
             }
 
