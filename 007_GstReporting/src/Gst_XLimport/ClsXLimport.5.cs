@@ -93,7 +93,7 @@ namespace Gst_XLimport
 
             if (dvrerr.Count > 0)
             {
-                filldatainexcel(sheetName, dvrerr, supplytype, codeno, Period, Year);
+                filldatainexcel(sheetName, dvrerr, supplytype, codeno, Period, Year, isGovTemp);
             }
         }
         public string getInvalidXLFile(string supplytype, string codeno, string Period, string Year)
