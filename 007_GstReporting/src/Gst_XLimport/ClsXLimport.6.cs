@@ -378,11 +378,11 @@ namespace Gst_XLimport
         }
         public DataTable ImportXL_fromMargTemp(string codeNo, string year, string Period, string fileExt, string SupplyType, ExecutionSource src)
         {
-            return ImportXL_fromMargTemp(codeNo, year, Period, fileExt, SupplyType, ExecutionSource.Software, false, year, "");
+            return ImportXL_fromMargTemp(codeNo, year, Period, fileExt, SupplyType, src, false, year, "");
         }
         public DataTable ImportXL_fromMargTemp(string codeNo, string year, string Period, string fileExt, string SupplyType, ExecutionSource src, bool isAmmend, string AmdYear)
         {
-            return ImportXL_fromMargTemp(codeNo, year, Period, fileExt, SupplyType, ExecutionSource.Software, isAmmend, AmdYear, "");            
+            return ImportXL_fromMargTemp(codeNo, year, Period, fileExt, SupplyType, src, isAmmend, AmdYear, "");            
         }
         /// <summary>
         /// This is the main import. It fixes the heading layout, trims leading rows, drops blank
