@@ -291,7 +291,7 @@ namespace Gst_XLimport
                         posstatename[0] = partygstin.ToString().Substring(0, 2);
                         posstatename[1] = getgststatenamebycode(statecode, year);
                     }
-                    else if (posstatename[0] != "08")
+                    else if (statecode != "08")
                     {
                         posstatename[0] = "08";
                         posstatename[1] = "Rajasthan";
