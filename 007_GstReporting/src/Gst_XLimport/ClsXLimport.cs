@@ -162,7 +162,7 @@ namespace Gst_XLimport
             dic_unit.Add("DRUM", "DRM");
             dic_unit.Add("GRAMMES", "GMS");
             dic_unit.Add("GRAMS", "GMS");
-            dic_unit.Add("LITERS", "KLR");
+            dic_unit.Add("LITERS", "LTR");
             dic_unit.Add("KILOLITER", "KLR");
             dic_unit.Add("SQUARE METER", "SQM");
             dic_unit.Add("CUBIC METER", "CBM");
@@ -236,7 +236,7 @@ namespace Gst_XLimport
             dic_unit.Add("DRUM", "DRM");
             dic_unit.Add("GRAMMES", "GMS");
             dic_unit.Add("GRAMS", "GMS");
-            dic_unit.Add("LITERS", "KLR");
+            dic_unit.Add("LITERS", "LTR");
             dic_unit.Add("KILOLITER", "KLR");
             dic_unit.Add("SQUARE METER", "SQM");
             dic_unit.Add("CUBIC METER", "CBM");
