@@ -97,7 +97,7 @@ namespace Gst_XLimport
             }
             // The first two characters of a GSTIN give its state code. They fill STATENAME and POS
             // only when those are blank, so values typed by the user are kept.
-            if (gstin != "")
+            if (gstin.Length >= 2)
             {
                 if (vRow["STATENAME"].ToString() == "")
                 {
@@ -438,7 +438,10 @@ namespace Gst_XLimport
                 DateTime invDate = default(DateTime);
                 // A null cell is turned into an empty string so the checks below can call ToString
                 // on it.
-                row["NoteDate"] = (row["NoteDate"]?.ToString() ?? "");
+                if (row.Table.Columns.Contains("NoteDate"))
+                {
+                    row["NoteDate"] = (row["NoteDate"]?.ToString() ?? "");
+                }
                 if (!softTemp && row.Table.Columns.Contains("InvDate"))
                 {
                     row["InvDate"] = (row["InvDate"]?.ToString() ?? "");
@@ -613,7 +616,7 @@ namespace Gst_XLimport
                 // An unresolved POS still gives "~", so the split below yields two fields.
                 gststateBypos = "~";
             }
-            string ps1 = row["StateName"].ToString().Trim();
+            string ps1 = row.Table.Columns.Contains("StateName") ? row["StateName"].ToString().Trim() : "";
             ps1 = (ps1.Contains("-") ? this.getgststatenamebycode(ps1.Split(new char[] { '-' })[0], year) : ps1);
             if (ps1.Length <= 2)
             {
