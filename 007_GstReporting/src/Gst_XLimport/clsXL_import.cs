@@ -103,7 +103,7 @@ namespace Gst_XLimport
                     // Unit text is matched against the keys in units.json and replaced with the
                     // mapped value. An unknown unit, or a units file that loads no tables, becomes
                     // an empty string.
-                    DataRow[] drStatename = Dsnew.Tables[0].Select("Key='"+ DrRow["Unit"].ToString() +"'");
+                    DataRow[] drStatename = Dsnew.Tables[0].Select("Key='"+ DrRow["Unit"].ToString().Replace("'", "''") +"'");
                     if(drStatename.Length>0)
                     {
                         DrRow["Unit"] = drStatename[0]["Value"].ToString();
@@ -272,7 +272,7 @@ namespace Gst_XLimport
                 DrRow["ApplyFrom"] = checkDate(DrRow["ApplyFrom"].ToString());
                 // A state given by name becomes its character code. An unmatched name is left as
                 // typed for the server-side validation to report.
-                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString() + "'");
+                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString().Replace("'", "''") + "'");
                 if (drStatename.Length > 0)
                 {
                     DrRow["State"] = drStatename[0]["StateCodeChr"].ToString();
@@ -429,7 +429,7 @@ namespace Gst_XLimport
                 DrRow["Purpose"] = "SuppliersDtl";
                 DrRow["RowIndex"] = iRowIndex.ToString();
                 DrRow["ApplyFrom"] = checkDate(DrRow["ApplyFrom"].ToString());
-                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString() + "'");
+                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString().Replace("'", "''") + "'");
                 if (drStatename.Length > 0)
                 {
                     DrRow["State"] = drStatename[0]["StateCodeChr"].ToString();
@@ -610,7 +610,7 @@ namespace Gst_XLimport
                 DrRow["Purpose"] = "TransporterDtl";
                 DrRow["RowIndex"] = iRowIndex.ToString();
                 DrRow["ApplyFrom"] = checkDate(DrRow["ApplyFrom"].ToString());
-                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString() + "'");
+                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString().Replace("'", "''") + "'");
                 if (drStatename.Length > 0)
                 {
                     // Transporters store the numeric state code, unlike the character code used
@@ -716,7 +716,7 @@ namespace Gst_XLimport
                 DrRow["Purpose"] = "EPortalDtl";
                 DrRow["RowIndex"] = iRowIndex.ToString();
                 DrRow["ApplyIdFrom"] = checkDate(DrRow["ApplyIdFrom"].ToString());
-                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString() + "'");
+                DataRow[] drStatename = dsData1.Tables[0].Select("StateName='" + DrRow["State"]?.ToString().Replace("'", "''") + "'");
                 if (drStatename.Length > 0)
                 {
                     DrRow["State"] = drStatename[0]["StateCodeChr"].ToString();
@@ -995,7 +995,7 @@ namespace Gst_XLimport
                                 {
                                     dtData.Rows[i][iCol - 1] = DBNull.Value;
                                 }
-                                else if (!regexint.IsMatch(Tmpvalue.Trim()))
+                                else if (!regexdecimal.IsMatch(Tmpvalue.Trim()))
                                 {
                                     inserterror(SheetNo, " " + RowHeading[0]["DataType"].ToString() + " Only .!", RowHeading[0]["ElementLabel"].ToString(), i + RowStart);
                                     dtData.Rows[i][iCol - 1] = DBNull.Value;
@@ -1508,7 +1508,15 @@ namespace Gst_XLimport
                                                         // characters are digits. The state column is filled
                                                         // only when it was left blank, so a state the user
                                                         // typed is kept.
-                                                        dtData.Rows[i][clnF11_8 - 1] = statedict(gstSupp.Substring(0, 2));
+                                                        string sSuppState = gstSupp.Substring(0, 2);
+                                                        if (sSuppState == "28" || sSuppState == "00" || (Convert.ToInt32(sSuppState) > 37 && sSuppState != "97"))
+                                                        {
+                                                            inserterror(SheetNo, " Invalid GSTIN " + gstSupp + " .!", RowHeading[0]["ElementLabel"].ToString(), i + RowStart);
+                                                        }
+                                                        else
+                                                        {
+                                                            dtData.Rows[i][clnF11_8 - 1] = statedict(sSuppState);
+                                                        }
                                                     }
                                                 }
                                             }
@@ -1810,10 +1818,9 @@ namespace Gst_XLimport
                                                 {
                                                     int iscol = Convert.ToInt32(SCOL[j]) - 1;
                                                     string collnm = dtData.Columns[iscol].ColumnName;
-                                                    string collval = dtData.Rows[i][iscol].ToString();
+                                                    string collval = dtData.Rows[i][iscol].ToString().Replace("'", "''");
                                                     // Values are placed inside single quotes in the
-                                                    // filter with no escaping, so a value that contains
-                                                    // a quote breaks the Select expression.
+                                                    // filter, with any quote in a value doubled.
                                                     sFilter = sFilter == "" ? collnm + "='" + collval + "'" : sFilter + " And " + collnm + "='" + collval + "'";
                                                 }
                                                 if (sFilter.Trim() != "")
@@ -1853,7 +1860,7 @@ namespace Gst_XLimport
                                             // range raises the fourth parameter as the message.
                                             // For example, "0,100,decimal,Out of range" rejects
                                             // 150.
-                                            if (funvalid[2] == "decimal" && Convert.ToDecimal(funvalid[0]) > Convert.ToDecimal(Tmpvalue) && Convert.ToDecimal(funvalid[1]) < Convert.ToDecimal(Tmpvalue))
+                                            if (funvalid[2] == "decimal" && (Convert.ToDecimal(funvalid[0]) > Convert.ToDecimal(Tmpvalue) || Convert.ToDecimal(funvalid[1]) < Convert.ToDecimal(Tmpvalue)))
                                             {
                                                 inserterror(SheetNo, funvalid[3], RowHeading[0]["ElementLabel"].ToString(), i + RowStart);
                                             }
@@ -2299,12 +2306,12 @@ namespace Gst_XLimport
                                     // Form 13 also removes spaces on both sides of the comparison.
                                     // It keeps the user's text and only collapses " - " to "-",
                                     // instead of storing the mapped value.
-                                    if (FormId == 13 &&  ds.Tables[0].Select("text='" + Tmpvalue.ToUpper().Replace(" ", "").Replace("\r", "").Replace("\n", "").Replace("&", "").Replace(">", "") + "'").Length == 0)
+                                    if (FormId == 13 &&  ds.Tables[0].Select("text='" + Tmpvalue.ToUpper().Replace(" ", "").Replace("\r", "").Replace("\n", "").Replace("&", "").Replace(">", "").Replace("'", "''") + "'").Length == 0)
                                     {
                                         string strmesg = RowHeading[0]["ElementLabel"].ToString() +  " not matched.";
                                         inserterror(SheetNo, strmesg, RowHeading[0]["ElementLabel"].ToString(), i + RowStart);
                                     }
-                                    else if (FormId != 13 && ds.Tables[0].Select("text='" + Tmpvalue.ToUpper().Replace("\r", "").Replace("\n", "").Replace("&", "").Replace(">", "") + "'").Length == 0)
+                                    else if (FormId != 13 && ds.Tables[0].Select("text='" + Tmpvalue.ToUpper().Replace("\r", "").Replace("\n", "").Replace("&", "").Replace(">", "").Replace("'", "''") + "'").Length == 0)
                                     {
                                         string strmesg = RowHeading[0]["ElementLabel"].ToString() +  " not matched.";
                                         inserterror(SheetNo, strmesg, RowHeading[0]["ElementLabel"].ToString(), i + RowStart);
@@ -2318,7 +2325,7 @@ namespace Gst_XLimport
                                         // For other forms the displayed text is replaced with the
                                         // matching option's value. For example, "Yes" is stored as
                                         // "Y".
-                                        dtData.Rows[i][iCol - 1] = ds.Tables[0].Select("text='" + Tmpvalue.ToUpper().Replace("\r", "").Replace("\n", "").Replace("&", "").Replace(">", "") + "'")[0]["value"].ToString();
+                                        dtData.Rows[i][iCol - 1] = ds.Tables[0].Select("text='" + Tmpvalue.ToUpper().Replace("\r", "").Replace("\n", "").Replace("&", "").Replace(">", "").Replace("'", "''") + "'")[0]["value"].ToString();
                                     }
                                 }
                             }
