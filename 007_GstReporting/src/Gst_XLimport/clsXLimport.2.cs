@@ -728,6 +728,11 @@ namespace Gst_XLimport
                     return "Fail";
                 }
 
+                if (!flag)
+                {
+                    return "Fail";
+                }
+
                 string Type = "";
                 string action = "";
 
@@ -735,8 +740,7 @@ namespace Gst_XLimport
                 action = "MisMatchAdvance";
                 Type = "Advance payment invoice pending";
                 // Advance mismatch checks run in order: pending, its amendment, then issued. A
-                // mismatch in the first two stops the import before finalising. The issued check's
-                // flag is not tested before FinaliseImport runs.
+                // mismatch in any of them stops the import before finalising.
                 CreateMismatchXL(_CodeNo, _Year, _Period, _SupplyType, action, "0", Type, "E", ExecSource, out flag);
                 if (flag)
                 {
@@ -761,6 +765,11 @@ namespace Gst_XLimport
                     return "Fail";
                 }
                 #endregion
+
+                if (!flag)
+                {
+                    return "Fail";
+                }
 
                 // Runs only after every comparison and mismatch check above has passed. "E" is the
                 // same source code used in those calls.
