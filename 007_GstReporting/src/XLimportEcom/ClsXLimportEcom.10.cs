@@ -100,9 +100,12 @@ namespace XLimportEcom
             }
             if (dtTblCr.Columns.Count > 0)
             {
-                // Only credit notes with an empty or null org_nt_num are taken. isnull treats
-                // DBNull the same as an empty string.
+                // Credit notes with an empty or null org_nt_num are filled as vouchers, and those
+                // with one go to the amendment table. isnull treats DBNull the same as an empty
+                // string.
                 DataView dv = TblCrDr.DefaultView;
+                dv.RowFilter = "isnull(org_nt_num,'') <>''";
+                dtAmd_Crdr = dv.ToTable();
                 dv.RowFilter = "isnull(org_nt_num,'') =''";
                 dtCrdr = dv.ToTable();
                 // Credit notes are filled under the "cdnr" section with the "Credit Note" voucher
