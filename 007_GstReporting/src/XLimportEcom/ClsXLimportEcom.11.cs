@@ -439,11 +439,11 @@ namespace XLimportEcom
                     // A blank or non-numeric amount leaves its variable at zero, so a missing tax
                     // column still yields a value; for example taxable 1000, CGST 90, SGST 90, no
                     // cess gives InvValue 1180.
-                    decimal.TryParse(dr["InvTaxValue"].ToString(), out ItemTaxableValue);
-                    decimal.TryParse(dr["CGST_Amt"].ToString(), out CGST_Amt);
-                    decimal.TryParse(dr["SGST_Amt"].ToString(), out SGST_Amt);
-                    decimal.TryParse(dr["IGST_Amt"].ToString(), out IGST_Amt);
-                    decimal.TryParse(dr["Cess_Amt"].ToString(), out Cess_Amt);
+                    decimal.TryParse(dtcr.Columns.Contains("InvTaxValue") ? dr["InvTaxValue"].ToString() : "", out ItemTaxableValue);
+                    decimal.TryParse(dtcr.Columns.Contains("CGST_Amt") ? dr["CGST_Amt"].ToString() : "", out CGST_Amt);
+                    decimal.TryParse(dtcr.Columns.Contains("SGST_Amt") ? dr["SGST_Amt"].ToString() : "", out SGST_Amt);
+                    decimal.TryParse(dtcr.Columns.Contains("IGST_Amt") ? dr["IGST_Amt"].ToString() : "", out IGST_Amt);
+                    decimal.TryParse(dtcr.Columns.Contains("Cess_Amt") ? dr["Cess_Amt"].ToString() : "", out Cess_Amt);
 
                     // InvValue is the taxable value plus every tax amount plus cess, stored as
                     // text because the added columns carry no type.
@@ -795,9 +795,8 @@ namespace XLimportEcom
                                 {
                                     m_sheetname = dv1[0]["sheetName"].ToString();
                                 }
-                                // Convert.ToInt16 limits row indexes to 32767; a larger sheet row
-                                // makes this throw.
-                                rowindex = Convert.ToInt16(dv1[0]["Rowindex"].ToString());
+                                // The stored row index is read back as an int.
+                                rowindex = Convert.ToInt32(dv1[0]["Rowindex"].ToString());
                                 inserterror(m_sheetname, desc, "invoice no.", rowindex + 1, dv1[0].Row);
                             }
                         }
