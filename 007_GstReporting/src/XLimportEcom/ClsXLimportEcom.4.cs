@@ -21,6 +21,8 @@ namespace XLimportEcom
             rptcol += @",hs_code^HSN,item_name^HSNServ_Name,taxable_r^InvTaxValue,final_invoice_amount_r^InvValue";
             rptcol += @",igst^IGST_Rate,sgst^SGST_Rate,cgst^CGST_Rate,cess_amount_r^Cess_Amt,igst_amount_r^IGST_Amt,sgst_amount_r^SGST_Amt,cgst_amount_r^CGST_Amt";
             DataTable dtgs1 = new DataTable();
+            // Sheet1 arrives with its heading row as the column names (GetDataTable(true, ...)),
+            // so the headings are read from those and the data from row 0.
             createTblstru_FillData(dst.Tables[0], rptcol, ref dtgs1);
             if (dtgs1.Columns.Contains("NoteType") == false)
             {
@@ -199,13 +201,13 @@ namespace XLimportEcom
                     // The CGST rate is the CGST amount as a percentage of the taxable value,
                     // halved and rounded to two places, and SGST takes the same rate. For example,
                     // taxable 1000 with Cgst 90 gives 9.00, then 4.5 for each.
-                    if (cgstamt > 0)
+                    if (cgstamt > 0 && invtaxval != 0)
                     {
                         cgstper = (Math.Round(Math.Round((cgstamt / invtaxval) * 100, 2) / 2, 2));
                         sgstper = cgstper;
                     }
                     // Worked example: IGST 180 on taxable 1000 gives a rate of 18.00.
-                    if (igstamt > 0)
+                    if (igstamt > 0 && invtaxval != 0)
                     {
                         igstper = Math.Round((igstamt / invtaxval) * 100, 2);
                     }
