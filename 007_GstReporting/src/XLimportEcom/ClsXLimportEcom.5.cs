@@ -449,7 +449,7 @@ namespace XLimportEcom
                             Errmsg = "Please enter Invoice Number";
                             inserterror("5,8 Distribution of ITC", Errmsg, "Invoice Number", rowins + 2, dr);
                         }
-                        if (dr["invdt"] == null)
+                        if (dr["invdt"].ToString() == "")
                         {
                             Errmsg = "Please enter Invoice Date";
                             inserterror("5,8 Distribution of ITC", Errmsg, "Invoice Date", rowins + 2, dr);
@@ -463,7 +463,7 @@ namespace XLimportEcom
                             Errmsg = "Please enter Note Number";
                             inserterror("5,8 Distribution of ITC", Errmsg, "Note Number", rowins + 2, dr);
                         }
-                        if (dr["ntdt"] == null)
+                        if (dr["ntdt"].ToString() == "")
                         {
                             Errmsg = "Please enter Note Date";
                             inserterror("5,8 Distribution of ITC", Errmsg, "Note Date", rowins + 2, dr);
@@ -684,7 +684,7 @@ namespace XLimportEcom
                         Errmsg = "Please enter Invoice Number";
                         inserterror("9. Amend of Distribution of ITC", Errmsg, "Invoice Number", rowins + 2, dr);
                     }
-                    if (dr["nwinvdt"] == null)
+                    if (dr["nwinvdt"].ToString() == "")
                     {
                         Errmsg = "Please enter Invoice Date";
                         inserterror("9. Amend of Distribution of ITC", Errmsg, "Invoice Date", rowins + 2, dr);
@@ -694,7 +694,7 @@ namespace XLimportEcom
                         Errmsg = "Please enter Original Invoice Number";
                         inserterror("9. Amend of Distribution of ITC", Errmsg, "Original Document Number", rowins + 2, dr);
                     }
-                    if (dr["orgisddocdt"] == null)
+                    if (dr["orgisddocdt"].ToString() == "")
                     {
                         Errmsg = "Please enter Original Document Date";
                         inserterror("9. Amend of Distribution of ITC", Errmsg, "Original Document Date", rowins + 2, dr);
