@@ -55,12 +55,12 @@ namespace XLimportEcom
                 DataView dv1 = tbl1.DefaultView;
                 // Only the exact status "Delivered" counts as a sale. Returns are picked up
                 // separately, by a bill number that begins with SR.
-                dv1.RowFilter = ("type in ('Delivered')");
+                dv1.RowFilter = ("type in ('Delivered') and isnull(InvNo,'') not like 'SR%'");
                 dtsale = dv1.ToTable();
 
                 dv1 = tbl1.DefaultView;
-                // A row whose status is Delivered and whose number begins with SR would appear in
-                // both the sales table and the credit table.
+                // A row whose number begins with SR goes only to the credit table, whatever its
+                // status.
                 dv1.RowFilter = ("InvNo like 'SR%'");
                 dtcr = dv1.ToTable();
 
@@ -187,8 +187,8 @@ namespace XLimportEcom
 
 
             }
-            tbl1New_Cr.Columns.Remove("InvNo");
-            tbl1New_Cr.Columns.Remove("InvDate");
+            if (tbl1New_Cr.Columns.Contains("InvNo")) tbl1New_Cr.Columns.Remove("InvNo");
+            if (tbl1New_Cr.Columns.Contains("InvDate")) tbl1New_Cr.Columns.Remove("InvDate");
             System.Data.DataTable tbl1New1 = new System.Data.DataTable("tbl_gst_tally_vouchers");
             System.Data.DataTable tbl1New2 = new System.Data.DataTable("tbl_gst_tally_ledgers");
             System.Data.DataTable tbl1New3 = new System.Data.DataTable("tbl_gst_tally_inventory");
@@ -630,8 +630,8 @@ namespace XLimportEcom
             // InvNo and InvDate are removed from the credit table because NoteNo and NoteDate
             // already carry those values. This must happen after both loops, since the loops read
             // these columns.
-            tbl1New_Cr.Columns.Remove("InvNo");
-            tbl1New_Cr.Columns.Remove("InvDate");
+            if (tbl1New_Cr.Columns.Contains("InvNo")) tbl1New_Cr.Columns.Remove("InvNo");
+            if (tbl1New_Cr.Columns.Contains("InvDate")) tbl1New_Cr.Columns.Remove("InvDate");
             System.Data.DataTable tbl1New1 = new System.Data.DataTable("tbl_gst_tally_vouchers");
             System.Data.DataTable tbl1New2 = new System.Data.DataTable("tbl_gst_tally_ledgers");
             System.Data.DataTable tbl1New3 = new System.Data.DataTable("tbl_gst_tally_inventory");
