@@ -310,8 +310,8 @@ namespace XLimportEcom
 
             // InvNo and InvDate are dropped after being copied into NoteNo and NoteDate, so credit
             // notes are built from the note fields only.
-            dtcrTmp.Columns.Remove("InvNo");
-            dtcrTmp.Columns.Remove("InvDate");
+            if (dtcrTmp.Columns.Contains("InvNo")) dtcrTmp.Columns.Remove("InvNo");
+            if (dtcrTmp.Columns.Contains("InvDate")) dtcrTmp.Columns.Remove("InvDate");
 
             DataTable tblvoucher = new DataTable("tbl_gst_tally_vouchers");
             DataTable tblledger = new DataTable("tbl_gst_tally_ledgers");
@@ -511,10 +511,10 @@ namespace XLimportEcom
             }
             // Sales keep no InvNo column after this point; credit notes keep only NoteDate from
             // the identifying fields.
-            dtsale.Columns.Remove("InvNo");
-            dtcr.Columns.Remove("NoteNo");
-            dtcr.Columns.Remove("InvNo");
-            dtcr.Columns.Remove("InvDate");
+            if (dtsale.Columns.Contains("InvNo")) dtsale.Columns.Remove("InvNo");
+            if (dtcr.Columns.Contains("NoteNo")) dtcr.Columns.Remove("NoteNo");
+            if (dtcr.Columns.Contains("InvNo")) dtcr.Columns.Remove("InvNo");
+            if (dtcr.Columns.Contains("InvDate")) dtcr.Columns.Remove("InvDate");
 
             DataTable tblvoucher = new DataTable("tbl_gst_tally_vouchers");
             DataTable tblledger = new DataTable("tbl_gst_tally_ledgers");
