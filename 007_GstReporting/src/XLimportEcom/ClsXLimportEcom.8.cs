@@ -311,11 +311,13 @@ namespace XLimportEcom
                 }
                 //sale entry and credit note entry
             }
-            // The credit table has to hold InvNo and InvDate at this point, which means the file
-            // must carry the Buyer Invoice ID and Buyer Invoice Date headers. They are dropped so
+            // When the file has data rows, the credit table holds InvNo and InvDate from the Buyer
+            // Invoice ID and Buyer Invoice Date headers. They are dropped so
             // the note is built only from the note fields.
-            dtcr.Columns.Remove("InvNo");
-            dtcr.Columns.Remove("InvDate");
+            if (dtcr.Columns.Contains("InvNo"))
+                dtcr.Columns.Remove("InvNo");
+            if (dtcr.Columns.Contains("InvDate"))
+                dtcr.Columns.Remove("InvDate");
 
             DataTable dtvoucher = new DataTable("tbl_gst_tally_vouchers");
             DataTable dtLedger = new DataTable("tbl_gst_tally_ledgers");
