@@ -641,6 +641,7 @@ namespace XLimportEcom
      new DataColumn("NameOfecom"),
 });
             dtcancel.Columns.Add(new DataColumn("OrderId"));
+            dtcancel.Columns.Add(new DataColumn("InvNo"));
 
             // RowIndex is the line number in the source array, header being line 0, so errors can
             // point back to the report row.
@@ -672,11 +673,11 @@ namespace XLimportEcom
                     dr["RowIndex"] = count;
                     dr["GSTINecom"] = ecomtin;
                     dr["NameOfecom"] = ecomname;
-                    // The loop skips the last 11 columns, which are the 13 fixed columns appended
-                    // after the header columns minus the two that precede them in index order; in
-                    // practice only header-derived columns are copied positionally from arrvalues,
-                    // so arrvalues must have at least as many fields as the header.
-                    for (int col = 0; col < dr.Table.Columns.Count - 11; col++)
+                    // The loop skips the last 13 columns, which are the fixed columns appended
+                    // after the header columns; only header-derived columns are copied
+                    // positionally from arrvalues, so arrvalues must have at least as many fields
+                    // as the header.
+                    for (int col = 0; col < dr.Table.Columns.Count - 13; col++)
                     {
                         if (dr.Table.Columns[col].ColumnName == "IGST_Rate" || dr.Table.Columns[col].ColumnName == "CGST_Rate" || dr.Table.Columns[col].ColumnName == "SGST_Rate")
                         {
@@ -726,7 +727,7 @@ namespace XLimportEcom
                     DataRow dr = null;
                     dr = dtcancel.NewRow();
                     // Column index 4 is taken as the order id of a cancelled row; only OrderId is
-                    // stored in dtcancel, so it has one column.
+                    // filled in dtcancel, so its InvNo column stays empty.
                     dr["OrderId"] = arrvalues[4].ToString();
                     dtcancel.Rows.Add(dr);
                 }
@@ -739,8 +740,7 @@ namespace XLimportEcom
                 foreach (DataRow dr in dtcancel.Rows)
                 {
                     string orderid = dr[0].ToString();
-                    // dtcancel has only the OrderId column here, so reading index 1 throws once
-                    // any cancel row exists.
+                    // Index 1 is the InvNo column, which is left empty for cancel rows here.
                     string invno = dr[1].ToString();
                     DataRow[] dr1 = dtsale.Select("orderid='" + orderid.ToString() + "'");
                     if (dr1.Length != 0)
