@@ -307,7 +307,7 @@ namespace XLimportEcom
                         new DataColumn("NameOfecom")
                         });
 
-                if (!dtsale.Columns.Contains("GSTIN"))
+                if (!dtsale.Columns.Contains("Cess_Amt"))
                 {
                     dtsale.Columns.AddRange(new DataColumn[] {
                         new DataColumn("Cess_Amt" ,typeof(decimal))
@@ -357,9 +357,8 @@ namespace XLimportEcom
                     DataRow dr = null;
 
                     // CrNoteCol_no stays 0 when no "item_credit_note" header exists. In that case
-                    // column 0 decides the row type, and any non-empty first cell sends the row to
-                    // dtcr.
-                    if (cel[CrNoteCol_no] != "")
+                    // every row is treated as a sale.
+                    if (_isCrNoteColExist && cel[CrNoteCol_no] != "")
                         dr = dtcr.NewRow();
                     else
                         dr = dtsale.NewRow();
@@ -372,7 +371,10 @@ namespace XLimportEcom
                     dr["GSTINecom"] = ecomtin;
                     dr["NameOfecom"] = ecomname;
 
-                    for (int j = 0; j < dr.Table.Columns.Count - 11; j++)
+                    // Only the header columns are copied by position. How many fixed columns
+                    // follow them depends on which of Cess_Amt, GSTIN, RecName and NoteType the
+                    // header lacks.
+                    for (int j = 0; j < mony.Length; j++)
                     {
                         if (dr.Table.Columns[j].ColumnName == "IGST_Rate" || dr.Table.Columns[j].ColumnName == "CGST_Rate" || dr.Table.Columns[j].ColumnName == "SGST_Rate")
                         {
@@ -396,6 +398,10 @@ namespace XLimportEcom
                             {
                                 dr[j] = dr["GSTIN1"].ToString();
                             }
+                            else
+                            {
+                                dr[j] = cel[j].Replace("\"", "");
+                            }
                         }
                         else if (j < cel.Length)
                         {
@@ -414,7 +420,7 @@ namespace XLimportEcom
                     // Credit notes are stored with "-" stripped, so negative report amounts become
                     // positive. For example, "-118.00" becomes "118.00". Only the listed amount
                     // columns are stripped; rates and shipping values keep their sign.
-                    if (cel[CrNoteCol_no] != "")
+                    if (_isCrNoteColExist && cel[CrNoteCol_no] != "")
                     {
                         dr["NoteType"] = "Cr";
                         dr["InvValue"] = dr["InvValue"].ToString().Replace("-", "");
@@ -866,7 +872,7 @@ namespace XLimportEcom
                     // Column 3 holds the transaction type. "Cancel" rows go to the cancel tables
                     // instead of the sale or note tables, and "Refund" rows become credit notes.
                     // Every other value, including blanks, is treated as a sale.
-                    if (cel[3].Replace("\"", "").ToLower() != "Cancel_Sanjeev".ToLower())
+                    if (cel[3].Replace("\"", "").ToLower() != "Cancel".ToLower())
                     {
                         if (cel[3].Replace("\"", "").ToLower() != "Cancel".ToLower())
                         {
