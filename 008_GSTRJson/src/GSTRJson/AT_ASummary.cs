@@ -81,7 +81,7 @@ namespace GSTRJson
             }
 
             clearCopiedData();
-            copyAT_ATPD(this._year, this._period);
+            copyAT_ATPD(this._period < 4 ? this._year + 1 : this._year, this._period);
             return getAT_ATPDASummary();
         }
 
