@@ -26,12 +26,13 @@ namespace GSTRJson
             DataTable OutputTb = _b2cSummary.Generate();
             try
             {
-                // A failure in the note summary is swallowed so the stored procedure still runs.
+                // A failure in the note summary is passed on to the caller.
                 var _b2cNSummary = new NoteB2CSASummary(codeNo, year, period, branchId);
                 _b2cNSummary.Generate();
             }
             catch (Exception ex)
             {
+                throw;
             }
             DataTable balTb = new DataTable();
             var function = new EvraNia.Function.Function();
