@@ -85,9 +85,9 @@ namespace GSTRJson
         public string elg;
         public double tx_i;
         /// <summary>
-        /// tx_cs and num are int while tx_i is double, so only whole numbers fit in these two.
+        /// num is int while tx_i and tx_cs are double, so only whole numbers fit in num.
         /// </summary>
-        public int tx_cs;
+        public double tx_cs;
         public int num;
     }
 
@@ -637,17 +637,17 @@ namespace GSTRJson
         public string pay_dt;
         public double tds_val;
         /// <summary>
-        /// The rate and amount fields mix int (irt, iamt, csrt, csamt) and double (crt, camt, srt,
-        /// samt). Only the double fields can hold fractional values.
+        /// The rate and amount fields mix int (irt, csrt) and double (iamt, crt, camt, srt, samt,
+        /// csamt). Only the double fields can hold fractional values.
         /// </summary>
         public int irt;
-        public int iamt;
+        public double iamt;
         public double crt;
         public double camt;
         public double srt;
         public double samt;
         public int csrt;
-        public int csamt;
+        public double csamt;
         public string m_id;
         public string etin;
     }
@@ -672,16 +672,16 @@ namespace GSTRJson
         public double tx_val;
         public double irt;
         /// <summary>
-        /// iamt, csrt and csamt are int while irt, crt, camt, srt and samt are double, so only the
+        /// csrt is int while irt, iamt, crt, camt, srt, samt and csamt are double, so only the
         /// double fields keep fractions.
         /// </summary>
-        public int iamt;
+        public double iamt;
         public double crt;
         public double camt;
         public double srt;
         public double samt;
         public int csrt;
-        public int csamt;
+        public double csamt;
     }
 
     public class TCSClass
