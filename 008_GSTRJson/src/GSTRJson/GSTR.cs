@@ -377,11 +377,12 @@ namespace GSTRJson
             RootObject_unit lst_uqc = new RootObject_unit();
             
             //Reading data from the downloaded units.json.
-            StreamReader r = new StreamReader(HttpContext.Current.Server.MapPath("~/BrineVik/Format/units.json"));
-            
-            if (r != null)
+            using (StreamReader r = new StreamReader(HttpContext.Current.Server.MapPath("~/BrineVik/Format/units.json")))
             {
-                lst_uqc = JsonConvert.DeserializeObject<RootObject_unit>(r.ReadToEnd());
+                if (r != null)
+                {
+                    lst_uqc = JsonConvert.DeserializeObject<RootObject_unit>(r.ReadToEnd());
+                }
             }
 
             foreach (Unit u in lst_uqc.Units)
@@ -789,6 +790,7 @@ namespace GSTRJson
             list.Add(1.5);
             list.Add(3.0);
             list.Add(5.0);
+            list.Add(6.0);
             list.Add(7.5);
             list.Add(12.0);
             list.Add(18.0);
