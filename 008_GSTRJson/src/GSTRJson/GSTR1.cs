@@ -1759,16 +1759,15 @@ namespace GSTRJson
             {
                 // AT exclusions are pos strings, so MakeErrInvoiceStr stores them quoted.
                 if (this.ExclueInvoiceList[3] != null && this.ExclueInvoiceList[3].Trim() != "")
-                    dv.RowFilter = dv.RowFilter + " and pos NOT IN(" + this.ExclueInvoiceList[3].Substring(1) + ")";
+                    dv.RowFilter = (dv.RowFilter.Trim() == "" ? "" : dv.RowFilter + " and ") + "pos NOT IN(" + this.ExclueInvoiceList[3].Substring(1) + ")";
             }
             if (dv.Count <= 0 && dtInvatDel.Rows.Count <= 0)
                 return;
 
             payloadCount = payloadCount + dv.Count;
 
-            // Distinct on both pos and txval, so one pos with different advance values gives
-            // several objects.
-            DataTable st1 = dv.ToTable(true, "pos", "txval");
+            // Distinct on pos, so each place of supply gives one object listing all its items.
+            DataTable st1 = dv.ToTable(true, "pos");
             writer.WritePropertyName("at");
             writer.WriteStartArray();
             foreach (DataRow dr1 in st1.Rows)
@@ -1802,7 +1801,9 @@ namespace GSTRJson
                     }
                 }
 
-                Amt = (decimal)ConvertToNum(dr1["txval"]);
+                Amt = 0;
+                for (int j = 0; j < dv.Count; j++)
+                    Amt += (decimal)ConvertToNum(dv[j]["txval"]);
                 if (Amt == 0)
                     InsertPropertyTag(writer, "flag", "D");
 
@@ -2013,7 +2014,8 @@ namespace GSTRJson
                 writer.WritePropertyName("cdnr");
                 writer.WriteStartArray();
                 string validGstinStr = string.Empty;
-                this.UnverifiedGSTIN = new List<string>();
+                if (this.UnverifiedGSTIN == null)
+                    this.UnverifiedGSTIN = new List<string>();
                 foreach (DataRow dr1 in dt1.Rows)
                 {
                     if (dr1["cgstin"].ToString().Trim() != "")
@@ -2269,7 +2271,7 @@ namespace GSTRJson
                                     }
                                     InsertPropertyTag(writer, "pos", pos);
                                     InsertPropertyTag(writer, "rchrg", dr2["oldrchrg"]);
-                                    InsertPropertyTag(writer, "invtyp", strInvNature);
+                                    InsertPropertyTag(writer, "inv_typ", strInvNature);
                                 }
                                 else
                                 {
@@ -2302,6 +2304,11 @@ namespace GSTRJson
                 return;
             DataView dv = dt.DefaultView;
             dv.RowFilter = "isnull(cgstin,'')=''";
+            if (this.bContinueOnError)
+            {
+                if (this.ExclueInvoiceList[2] != null && this.ExclueInvoiceList[2].Trim() != "")
+                    dv.RowFilter = dv.RowFilter + " and noteid NOT IN(" + this.ExclueInvoiceList[2].Substring(1) + ")";
+            }
             if (dv.Count <= 0)
                 return;
 
@@ -3333,7 +3340,8 @@ namespace GSTRJson
             writer.WritePropertyName("b2ba");
             writer.WriteStartArray();
             string validGstinStr = string.Empty;
-            this.UnverifiedGSTIN = new List<string>();
+            if (this.UnverifiedGSTIN == null)
+                this.UnverifiedGSTIN = new List<string>();
             foreach (DataRow dr1 in dt1.Rows)
             {
                 if (!string.IsNullOrEmpty(dr1["ctin"].ToString()))
@@ -3657,7 +3665,8 @@ namespace GSTRJson
             if (dt1.Rows.Count <= 0)
                 return;
             string validGstinStr = string.Empty;
-            this.UnverifiedGSTIN = new List<string>();
+            if (this.UnverifiedGSTIN == null)
+                this.UnverifiedGSTIN = new List<string>();
             writer.WritePropertyName("cdnra");
             writer.WriteStartArray();
             foreach (DataRow dr1 in dt1.Rows)
@@ -3982,10 +3991,6 @@ namespace GSTRJson
 
                 bool expt = false;
 
-                if (dr3.Length == 0)
-                {
-                    InsertErrorEntry("Notes does not contains any line item , Note No: " + dr2["nt_num"].ToString() + ", Date: " + ValDate(dr2["nt_dt"]), "CDNURA", "nt_dt", dr2["nt_dt"].ToString(), "D", "", "N", dr2["noteid"].ToString(), dr2["nt_num"].ToString(), dr2["nt_dt"].ToString(), dr2["cgstin"].ToString(), dr2["cname"].ToString());
-                }
                 LineItemDetail(writer, dr3, "cdnura", pos, dr2["nt_num"].ToString(), dr2["nt_dt"].ToString(), dr2["noteid"].ToString(), dr2["cgstin"].ToString(), dr2["cname"].ToString(), expt);
 
                 writer.WriteEndObject();
