@@ -66,6 +66,7 @@ namespace GSTRJson
             // This is the table's shared DefaultView, so the RowFilter set below stays on the
             // table after this method returns.
             DataView view = data.Tables[1].DefaultView;
+            view.RowFilter = "";
             // The distinct customer list is taken before any RowFilter is set here, so it covers
             // every row in the table.
             DataTable distinctValues = view.ToTable(true, "ctin");
