@@ -1564,6 +1564,7 @@ namespace GSTRJson.GSTR1Import
                     dr_a["type"] = "Sales_amd";
                     dr_a["VoucherType"] = "Sales";
                     dr_a["RecName"] = "b2csa";
+                    decimal invValue = 0;
                     foreach (Itm9 itm in b2csa.itms)
                     {
                         DataRow dr_Item = dt_Item_amt.NewRow();
@@ -1574,10 +1575,10 @@ namespace GSTRJson.GSTR1Import
                         dr_Item["inum"] = "b2csA-" + invcntamt.ToString() + "/" + period.ToString();
                         dr_Item["desc"] = "Other";
                         dr_Item["txval"] = itm.txval.ToString();
-                        // InvValue is assigned on every line, so the header holds the last line's
-                        // txval + iamt + camt + samt. With lines of 100 and 200 taxable value and
-                        // no tax, it ends as 200.
-                        dr_a["InvValue"] = itm.txval + itm.iamt + itm.camt + itm.samt;
+                        // InvValue holds the running sum of txval + iamt + camt + samt over all
+                        // lines. With lines of 100 and 200 taxable value and no tax, it ends as 300.
+                        invValue += Convert.ToDecimal(itm.txval + itm.iamt + itm.camt + itm.samt);
+                        dr_a["InvValue"] = invValue;
                         dr_Item["irt"] = itm.iamt == 0 ? "0" : itm.rt.ToString();
                         dr_Item["iamt"] = itm.iamt.ToString();
                         dr_Item["igstavbl"] = itm.iamt.ToString();
