@@ -265,7 +265,7 @@ namespace GSTRJson.GSTR1Import
                             checkvalidatevaluess = checkvalidatevaluess + (data2.itms == null ? "<br/>itms is mandatory ...!!!" : "");
                             // Only b2b numbers go into dicDuplInv. b2cl and exp find duplicates by
                             // searching tblInv instead.
-                            if (dicDuplInv.ContainsKey(data2.inum.ToString()))
+                            if (data2.inum != null && dicDuplInv.ContainsKey(data2.inum.ToString()))
                             {
                                 checkvalidatevaluess = checkvalidatevaluess + "<br/> Duplicate invoice no (" + data2.inum + ") in b2b  .";
                             }
@@ -404,11 +404,11 @@ namespace GSTRJson.GSTR1Import
                         drInv["invid"] = Convert.ToString(invId);
                         drInv["etin"] = data2.etin == null ? "" : data2.etin.ToString();
                         drInv["chksum"] = data2.chksum == null ? "" : data2.chksum.ToString();
-                        drInv["inum"] = data2.inum.ToString();
-                        drInv["idt"] = data2.idt.ToString();
+                        drInv["inum"] = data2.inum == null ? "" : data2.inum.ToString();
+                        drInv["idt"] = data2.idt == null ? "" : data2.idt.ToString();
                         drInv["val"] = data2.val.ToString();
-                        drInv["pos"] = getgststateCode(data1.pos.ToString());
-                        drInv["state_cd"] = getgststateCode(data1.pos.ToString());
+                        drInv["pos"] = getgststateCode(data1.pos == null ? "" : data1.pos.ToString());
+                        drInv["state_cd"] = getgststateCode(data1.pos == null ? "" : data1.pos.ToString());
                         drInv["PartyType"] = "Regular";
                         drInv["nature"] = "b2cl";
                         drInv["type"] = "Sales";
@@ -729,7 +729,7 @@ namespace GSTRJson.GSTR1Import
                 foreach (GSTRJson.GSTR1Import.JSClass.Exp data1 in obj_gstr1b2b.exp)
                 {
                     // An exception anywhere in one export group ends that group's remaining
-                    // invoices, with nothing logged. The next group still runs.
+                    // invoices, and the error is recorded. The next group still runs.
                     try
                     {
                         foreach (GSTRJson.GSTR1Import.JSClass.Inv4 data2 in data1.inv)
@@ -821,8 +821,16 @@ namespace GSTRJson.GSTR1Import
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        if (CallFromTallyAddon == "Y")
+                        {
+                            inserterror_tallyaddon("exp", ex.Message, "", "", "", "invoice");
+                        }
+                        else
+                        {
+                            inserterror("exp", "", ex.Message);
+                        }
                     }
                 }
                 log("", "exp data copying process finished");
