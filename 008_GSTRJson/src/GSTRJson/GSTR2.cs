@@ -311,7 +311,7 @@ namespace GSTRJson
                     if (string.IsNullOrEmpty(DRV["idt"].ToString()))
                         InsertErrorEntry("Invoice Date in invoice Not valid , " + "Invoice No: " + INo + ", Date: " + this.ValDate(DRV["idt"]), "b2b", "idt", DRV["idt"].ToString(), "D", "","N", DRV["invid"].ToString(), INo,InDate, DT1["ctin"].ToString(), DRV["cname"].ToString());
 
-                    if (string.IsNullOrEmpty(DRV["applyfrom"].ToString()) == false)
+                    if (string.IsNullOrEmpty(DRV["applyfrom"].ToString()) == false && string.IsNullOrEmpty(DRV["idt"].ToString()) == false)
                         if (Convert.ToDateTime(DRV["applyfrom"].ToString()) > Convert.ToDateTime(DRV["idt"].ToString()))
                             InsertErrorEntry("Invoice Date cannot less then Registration Date of Supplyer (" + this.ValDate(DRV["applyfrom"]) + "), " + "Invoice No: " + INo + ", Date: " + this.ValDate(DRV["idt"]), "b2b", "idt", DRV["idt"].ToString(), "D", "","N", DRV["invid"].ToString(), INo,InDate, DT1["ctin"].ToString(), DRV["cname"].ToString());
 
@@ -825,7 +825,7 @@ namespace GSTRJson
                     if (string.IsNullOrEmpty(DRV["idt"].ToString()))
                         InsertErrorEntry("Invoice Date in Debit/Credit Note Not valid , " + "Note No: " + DRV["nt_num"].ToString() + ", Date: " + this.ValDate(DRV["nt_dt"]), "CDN", "idt", DRV["idt"].ToString(), "D", "", "N", DRV["noteid"].ToString(), DRV["nt_num"].ToString(), this.ValDate(DRV["nt_dt"]), DRV["cgstin"].ToString(), DRV["cname"].ToString());
 
-                    if (string.IsNullOrEmpty(DRV["applyfrom"].ToString()) == false)
+                    if (string.IsNullOrEmpty(DRV["applyfrom"].ToString()) == false && string.IsNullOrEmpty(DRV["idt"].ToString()) == false)
                         if (Convert.ToDateTime(DRV["applyfrom"].ToString()) > Convert.ToDateTime(DRV["idt"].ToString()))
                             InsertErrorEntry("Invoice Date in Debit/Credit Note  cannot less then Registration Date of Supplyer (" + this.ValDate(DRV["applyfrom"]) + "), " + " Note No: " + DRV["nt_num"].ToString() + ", Date: " + this.ValDate(DRV["nt_dt"]), "CDN", "idt", DRV["idt"].ToString(), "D", "", "N", DRV["noteid"].ToString(), DRV["nt_num"].ToString(), this.ValDate(DRV["nt_dt"]), DRV["cgstin"].ToString(), DRV["cname"].ToString());
 
@@ -2319,6 +2319,8 @@ namespace GSTRJson
         
                     SetPropValue(writer, "oidt", this.ValDate(DRV["orgidt"]));
 
+                    TempString = DRV["inum"].ToString() != "" ? DRV["inum"].ToString() : DRV["reference"].ToString();
+
                     SetPropValue(writer, "inum", TempString);
 
                     SetPropValue(writer, "idt", this.ValDate(DRV["idt"]));
@@ -2345,7 +2347,7 @@ namespace GSTRJson
 
                     SetPropValue(writer, "idt", this.ValDate(DRV["idt"]));
 
-                    SetPropValue(writer, "oinum", this.ValDate(DRV["orginum"]));
+                    SetPropValue(writer, "oinum", DRV["orginum"]);
 
                     SetPropValue(writer, "oidt", this.ValDate(DRV["orgidt"]));
 
@@ -2467,7 +2469,7 @@ namespace GSTRJson
                             writer.WriteStartObject();
 
                             this.SetPropValue(writer, "rt", ConvertToNum(Drvalue["irt"]), "N");
-                            SetPropValue(writer, "txval", ConvertToNum(Drvalue["csamt"]), "N");
+                            SetPropValue(writer, "txval", ConvertToNum(Drvalue[Drvalue.Table.Columns.Contains("txval") ? "txval" : "val"]), "N");
                             SetPropValue(writer, "iamt", ConvertToNum(Drvalue["iamt"]), "N");
                             SetPropValue(writer, "camt", ConvertToNum(Drvalue["camt"]), "N");
                             SetPropValue(writer, "samt", ConvertToNum(Drvalue["samt"]), "N");
@@ -2567,7 +2569,7 @@ namespace GSTRJson
 
                 SetPropValue(writer, "port_code", "2A?");
 
-                SetPropValue(writer, "oboe_num", this.ValDate(DRV["orginum"]));
+                SetPropValue(writer, "oboe_num", DRV["orginum"]);
 
                 SetPropValue(writer, "oboe_dt", this.ValDate(DRV["orgidt"]));
 
