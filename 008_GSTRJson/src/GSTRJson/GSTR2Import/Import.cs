@@ -1229,6 +1229,7 @@ namespace GSTRJson.GSTR2Import
                                 // The document number is built from the id. For example, id 1300
                                 // gives "At-1300".
                                 dr22["DocNo"] = "At-"+Convert.ToString(invoicecountb2bur);
+                                dr22["BranchId"] = baranchId.ToString();
                                 dr22["DocDate"] = "01-" + jperiod + "-" + jyear;
                                 // One advance amount fills the advance, invoice value and taxable
                                 // value columns alike.
@@ -1361,6 +1362,7 @@ namespace GSTRJson.GSTR2Import
                             // "txpd-1400".
                             dr3["InvNo"] = "txpd-" + Convert.ToString(invoicecountb2bur);
                             dr3["InvDate"] = "01-" + jperiod + "-" + jyear;
+                            dr3["BranchId"] = baranchId.ToString();
                             dr3["AdvAmt"] = Nrefund.adamt.ToString();
                                 dr3["IGST_Rate"] = Nrefund.iamt == 0 ? "0" : Nrefund.rt.ToString();
                                 dr3["IGST_Amt"] = Nrefund.iamt.ToString();
@@ -1648,7 +1650,7 @@ namespace GSTRJson.GSTR2Import
                     dr["igst"] = JSObj.itc_rvsl.other.iamt;
                     dr["cgst"] = JSObj.itc_rvsl.other.camt;
                     dr["sgst"] = JSObj.itc_rvsl.other.samt;
-                    dr["cess"] = JSObj.itc_rvsl.other.camt;
+                    dr["cess"] = JSObj.itc_rvsl.other.csamt;
                     dr["input_type"] = "N";
                     tblrvsitc.Rows.Add(dr);
                 }
@@ -2877,6 +2879,7 @@ namespace GSTRJson.GSTR2Import
                             // Annual advances are also dated "01-12-<Year>" because period is now
                             // "12".
                             dr22["DocDate"] = "01-" + period + "-" + jyear;
+                            dr22["BranchId"] = baranchId.ToString();
                             dr22["AdvAmt"] = (Nrefund.adamt == 0 ? "0" : Nrefund.adamt.ToString());
                             dr22["InvValue"] = (Nrefund.adamt == 0 ? "0" : Nrefund.adamt.ToString());
                             dr22["InvTaxValue"] = (Nrefund.adamt == 0 ? "0" : Nrefund.adamt.ToString());                           
@@ -3003,6 +3006,7 @@ namespace GSTRJson.GSTR2Import
                             dr3["StateName"] = (txpd.sply_ty == "INTER") ? (jstatccode == "07" ? statecode["08"] : statecode["07"]) : statecode[getgststateCode(txpd.pos.ToString())];
                             dr3["InvNo"] = "txpd-" + Convert.ToString(invoicecountb2bur);
                             dr3["InvDate"] = "01-" + period + "-" + jyear;
+                            dr3["BranchId"] = baranchId.ToString();
                             dr3["AdvAmt"] = Nrefund.adamt.ToString();
                          
                             dr3["IGST_Rate"] = Nrefund.iamt == 0 ? "0" : Nrefund.rt.ToString();
@@ -3285,7 +3289,7 @@ namespace GSTRJson.GSTR2Import
                     dr["igst"] = JSObj.itc_rvsl.other.iamt;
                     dr["cgst"] = JSObj.itc_rvsl.other.camt;
                     dr["sgst"] = JSObj.itc_rvsl.other.samt;
-                    dr["cess"] = JSObj.itc_rvsl.other.camt;
+                    dr["cess"] = JSObj.itc_rvsl.other.csamt;
                     dr["input_type"] = "N";
                     tblrvsitc.Rows.Add(dr);
                 }
