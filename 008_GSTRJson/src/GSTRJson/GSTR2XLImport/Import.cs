@@ -286,9 +286,9 @@ namespace GSTRJson.GSTR2XLImport
                                 _dr["cname"] = (vch.cname == null ? "" : vch.cname == "null" ? "" : vch.cname.ToString());
                                 // inum and idt are not null here, because invalid entries were
                                 // sent to the error branch above. idt can still be null, though,
-                                // and then this ToString throws.
+                                // and then no date is staged.
                                 _dr["inum"] = vch.inum.ToString();
-                                _dr["idt"] = vch.idt.ToString();
+                                _dr["idt"] = (vch.idt == null ? (object)DBNull.Value : vch.idt.ToString());
                                 _dr["val"] = vch.val.ToString();
                                 valueget = "";
                                 stateGstCode = "";
@@ -396,7 +396,7 @@ namespace GSTRJson.GSTR2XLImport
                                 }
                                 _dr2["itemtype"] = itmtype;
                             }
-                            else if (_dr2["irt"].ToString() == "" && _dr2["crt"].ToString() == "")
+                            else if (string.IsNullOrEmpty(vch.irt) && string.IsNullOrEmpty(vch.crt))
                             { 
                                 _dr2["itemtype"] = "Nil Rated";
                             }
@@ -408,8 +408,8 @@ namespace GSTRJson.GSTR2XLImport
 
                             // HSN/SAC codes longer than 8 characters are dropped and not rejected.
                             if (!string.IsNullOrEmpty(vch.code) && vch.code.ToString().Length <= 8) { _dr2["hsn_sc"] = vch.code.ToString(); }
-                            // A null desc throws here and stops the whole import.
-                            _dr2["desc"] = vch.desc.ToString();
+                            // A null desc is staged as empty.
+                            _dr2["desc"] = (vch.desc == null ? "" : vch.desc.ToString());
                             _dtInvDet.Rows.Add(_dr2);
                         }
 
@@ -478,9 +478,9 @@ namespace GSTRJson.GSTR2XLImport
                                 _dr["VOUCHER_Id"] = Convert.ToString(invid);
                                 _dr["invid"] = Convert.ToString(invid);
 
-                                // A note without a ctin throws here, because only invoices guard
-                                // against a null ctin.
-                                _dr["ctin"] = vch.ctin.ToString();
+                                // A note without a ctin is staged with an empty ctin, as invoices
+                                // are.
+                                _dr["ctin"] = (vch.ctin == null ? "" : vch.ctin.ToString());
                                 _dr["cname"] = (vch.cname == null ? "" : vch.cname == "null" ? "" : vch.cname.ToString());
                                 _dr["inum"] = vch.ntnum.ToString();
                                 _dr["idt"] = vch.ntdt.ToString();
@@ -688,12 +688,13 @@ namespace GSTRJson.GSTR2XLImport
                 catch (Exception ex)
                 {
                     // A column-length error is thrown again with the column name found by
-                    // getBcpcolname. Any other error is caught and not thrown again, so the import
-                    // still goes on to the mismatch calls.
+                    // getBcpcolname. Any other error is thrown again as it is, so the import
+                    // does not go on to the mismatch calls.
                     if (ex.Message.Contains("Received an invalid column length from the bcp client for colid"))
                     {
                         throw new Exception(getBcpcolname(ex, s2), ex);
                     }
+                    throw;
 
                 }
             
