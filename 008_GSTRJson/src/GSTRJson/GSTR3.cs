@@ -29,11 +29,10 @@ namespace GSTRJson
                     // The column "int" cannot be a C# field name because int is a keyword, so it
                     // is stored in intt. The [JsonProperty("int")] attribute on the refund claim
                     // classes renames it back to "int" in the JSON. This branch reads Row["int"]
-                    // without checking Contains first, so any type with an intt field needs the
-                    // table to have an "int" column.
+                    // only when the table has an "int" column; otherwise intt keeps its default.
                     if (Member.Name == "intt")
                     {
-                        if (Row["int"] != System.DBNull.Value)
+                        if (Row.Table.Columns.Contains("int") && Row["int"] != System.DBNull.Value)
                             ClassObject.GetType().GetField(Member.Name).SetValue(ClassObject, Row["int"]);
 
 
@@ -47,7 +46,7 @@ namespace GSTRJson
         /// Turns the rows into a GSTR3Summary. This changes the caller's table: it adds placeholder
         /// rows, calls AcceptChanges on the whole table, and leaves a RowFilter on
         /// data.DefaultView. The table needs at least the columns src, detail_type and state_cd.
-        /// Refund rows also need the "int" column. gstin, ret_period and tod on the summary are not
+        /// Refund rows read their int amount from the "int" column. gstin, ret_period and tod on the summary are not
         /// filled here.
         /// </summary>
         public static GSTR3Summary ToSummary(System.Data.DataTable data, string src)
