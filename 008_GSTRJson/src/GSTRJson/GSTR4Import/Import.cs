@@ -365,8 +365,8 @@ namespace GSTRJson.GSTR4Import
                             entryRow["val"] = inVal.val.ToString();
                             entryRow["pos"] = getgststateCode(inVal.pos.ToString());
                             // For sply_ty "INTER", the state code comes from a fixed value chosen
-                            // by the file month. For any other supply type, it comes from pos.
-                            entryRow["state_cd"] = getgststateCode((inVal.sply_ty == "INTER" ? (gstr_month == "07" ? "08" : "07") : inVal.pos.ToString()));
+                            // so that it differs from pos. For any other supply type, it comes from pos.
+                            entryRow["state_cd"] = getgststateCode((inVal.sply_ty == "INTER" ? (inVal.pos == "07" ? "08" : "07") : inVal.pos.ToString()));
                             entryRow["rchrg"] = "";
                             entryRow["PartyType"] = "Regular";
 
@@ -919,10 +919,10 @@ namespace GSTRJson.GSTR4Import
 
 
                                     itmRow["txval"] = itm.itm_det.txval.ToString();
-                                    // InvValue is reassigned on every item, so the header ends up
-                                    // holding the last item's txval + iamt + camt + samt. For
-                                    // example, 100 + 0 + 9 + 9 gives 118.
-                                    entryRow["InvValue"] = itm.itm_det.txval + itm.itm_det.iamt + itm.itm_det.camt + itm.itm_det.samt;
+                                    // InvValue holds the sum over all items of txval + iamt +
+                                    // camt + samt. For example, a single item of 100 + 0 + 9 + 9
+                                    // gives 118.
+                                    entryRow["InvValue"] = inVal.itms.Sum(i => i.itm_det.txval + i.itm_det.iamt + i.itm_det.camt + i.itm_det.samt);
                                     itmRow["irt"] = itm.itm_det.iamt == 0 ? "0" : itm.itm_det.rt.ToString();
                                     itmRow["iamt"] = itm.itm_det.iamt.ToString();
                                     itmRow["igstavbl"] = itm.itm_det.iamt.ToString();
@@ -945,7 +945,7 @@ namespace GSTRJson.GSTR4Import
 
                                 }
                                 // The header is added after the item loop, so InvValue already
-                                // holds the value from the last item.
+                                // holds the total of all items.
                                 table.Rows.Add(entryRow);
 
 
