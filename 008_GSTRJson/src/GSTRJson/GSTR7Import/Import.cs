@@ -82,10 +82,10 @@ namespace GSTRJson.GSTR7Import
                         // A deductee GSTIN is rejected when it is empty, fails regCTIN, or equals
                         // the deductor's GSTIN. Unlike GSTR-8, there is no state-code check.
                         Errorlist += string.IsNullOrEmpty(data.gstin_ded) ? "<br/>GSTIN of GSTIN of Deductee is Missing/pattern Invalid...!!!" : regCTIN.IsMatch(data.gstin_ded.ToString()) == true ? data.gstin_ded == Jgstin ? "<br/>GSTIN of Deductee cannot be same as GSTIN of Deductor !!!" : "" : "<br/>GSTIN of Deductee  is Missing/pattern Invalid...!!!"; ;
-                        Errorlist += data.amt_ded <= 0 && data.amt_ded > 9999999999999.99 ? "Amount is Missing/Invalid...!!!" : "";
-                        Errorlist += data.iamt < 0 && data.iamt > 9999999999999.99 ? "Integrated Tax is Missing/Invalid...!!!" : "";
-                        Errorlist += data.camt < 0 && data.camt > 9999999999999.99 ? "Central Tax is Missing/Invalid...!!!" : "";
-                        Errorlist += data.samt < 0 && data.samt > 9999999999999.99 ? "State Tax is Missing/Invalid...!!!" : "";
+                        Errorlist += data.amt_ded <= 0 || data.amt_ded > 9999999999999.99 ? "Amount is Missing/Invalid...!!!" : "";
+                        Errorlist += data.iamt < 0 || data.iamt > 9999999999999.99 ? "Integrated Tax is Missing/Invalid...!!!" : "";
+                        Errorlist += data.camt < 0 || data.camt > 9999999999999.99 ? "Central Tax is Missing/Invalid...!!!" : "";
+                        Errorlist += data.samt < 0 || data.samt > 9999999999999.99 ? "State Tax is Missing/Invalid...!!!" : "";
 
                         // Rows with errors are logged and left out of tbl.
                         if (Errorlist != "")
@@ -139,11 +139,11 @@ namespace GSTRJson.GSTR7Import
                         // one.
                         Errorlist += string.IsNullOrEmpty(data.ogstin_ded.ToString()) ? "<br/>Original GSTIN of Detuctee is Missing/pattern Invalid...!!!" : regCTIN.IsMatch(data.ogstin_ded.ToString()) == true ? data.ogstin_ded.ToString() == Jgstin ? "<br/>Original GSTIN of Detuctee cannot be same as GSTIN of Detuctor!!!" : "" : "<br/>Original GSTIN of Detuctee is Missing/pattern Invalid...!!!";
                         Errorlist += string.IsNullOrEmpty(data.omonth.ToString()) ? "<br/>omonth is Missing...!!!" : "";
-                        Errorlist += data.oamt_ded <= 0 && data.oamt_ded > 9999999999999.99 ? "Original Amount is Missing/Invalid...!!!" : "";
-                        Errorlist += data.amt_ded <= 0 && data.amt_ded > 9999999999999.99 ? "Amount is Missing/Invalid...!!!" : "";
-                        Errorlist += data.iamt < 0 && data.iamt > 9999999999999.99 ? "Integrated Tax is Missing/Invalid...!!!" : "";
-                        Errorlist += data.camt < 0 && data.camt > 9999999999999.99 ? "Central Tax is Missing/Invalid...!!!" : "";
-                        Errorlist += data.samt < 0 && data.samt > 9999999999999.99 ? "State Tax is Missing/Invalid...!!!" : "";
+                        Errorlist += data.oamt_ded <= 0 || data.oamt_ded > 9999999999999.99 ? "Original Amount is Missing/Invalid...!!!" : "";
+                        Errorlist += data.amt_ded <= 0 || data.amt_ded > 9999999999999.99 ? "Amount is Missing/Invalid...!!!" : "";
+                        Errorlist += data.iamt < 0 || data.iamt > 9999999999999.99 ? "Integrated Tax is Missing/Invalid...!!!" : "";
+                        Errorlist += data.camt < 0 || data.camt > 9999999999999.99 ? "Central Tax is Missing/Invalid...!!!" : "";
+                        Errorlist += data.samt < 0 || data.samt > 9999999999999.99 ? "State Tax is Missing/Invalid...!!!" : "";
 
                         if (Errorlist != "")
                         { inserterror("TDSA :inv(" + Jlpi.ToString() + ")", data.gstin_ded.ToString(), Errorlist); }
