@@ -212,9 +212,8 @@ namespace GSTRJson
 
             // The condition i == 0 makes the body run once even when jArray is empty, which is the
             // path for any exeType other than 45: the whole input string is then parsed as a
-            // single return. With exeType 45 and an empty array the first pass still reads
-            // jArray[0] and throws.
-            for (int i = 0; i == 0 || i < jArray.Count; i++)
+            // single return. With exeType 45 and an empty array the body does not run.
+            for (int i = 0; (exeType != 45 && i == 0) || i < jArray.Count; i++)
             {
                 // With exeType 45 the input is an array of wrappers, and each element's "v" member
                 // holds one complete return; the parameter is reused to carry that inner JSON
@@ -388,8 +387,7 @@ namespace GSTRJson
                     y++;
                 }
                 y = 0;
-                // Unlike cdn, the cdna amounts are copied as they arrive, with no sign taken from
-                // ntty.
+                // As with cdn, the cdna amounts are negated when ntty is "C".
                 while (GSTR9_Obj9_8A.cdna != null && y < GSTR9_Obj9_8A.cdna.Count)
                 {
                     
@@ -402,6 +400,7 @@ namespace GSTRJson
                         string stin = GSTR9_Obj9_8A.cdna[y].stin;
                         string rtnPrd = GSTR9_Obj9_8A.cdna[y].rtnPrd;
                         string filingdt = GSTR9_Obj9_8A.cdna[y].filingdt;
+                        dDBsign = (GSTR9_Obj9_8A.cdna[y].documents[j].ntty == "C") ? -1.0 : 1.0;
                         dr["ctin"] = stin; 
                         dr["cntprtyFilingDt"] = filingdt;
                         dr["period"] = rtnPrd.Substring(0, 2);
@@ -417,22 +416,22 @@ namespace GSTRJson
                         dr["inum"] = GSTR9_Obj9_8A.cdna[y].documents[j].inum;
                         dr["idt"] = GSTR9_Obj9_8A.cdna[y].documents[j].idt;
 
-                        dr["val"] = GSTR9_Obj9_8A.cdna[y].documents[j].val;
-                        dr["txval"] = GSTR9_Obj9_8A.cdna[y].documents[j].txval;
-                        dr["iamt"] = GSTR9_Obj9_8A.cdna[y].documents[j].iamt;
-                        dr["camt"] = GSTR9_Obj9_8A.cdna[y].documents[j].camt;
-                        dr["samt"] = GSTR9_Obj9_8A.cdna[y].documents[j].samt;
-                        dr["csamt"] = GSTR9_Obj9_8A.cdna[y].documents[j].csamt;
+                        dr["val"] = GSTR9_Obj9_8A.cdna[y].documents[j].val * dDBsign;
+                        dr["txval"] = GSTR9_Obj9_8A.cdna[y].documents[j].txval * dDBsign;
+                        dr["iamt"] = GSTR9_Obj9_8A.cdna[y].documents[j].iamt * dDBsign;
+                        dr["camt"] = GSTR9_Obj9_8A.cdna[y].documents[j].camt * dDBsign;
+                        dr["samt"] = GSTR9_Obj9_8A.cdna[y].documents[j].samt * dDBsign;
+                        dr["csamt"] = GSTR9_Obj9_8A.cdna[y].documents[j].csamt * dDBsign;
                         dr["iseligible"] = GSTR9_Obj9_8A.cdna[y].documents[j].iseligible;
                         dr["reason"] = GSTR9_Obj9_8A.cdna[y].documents[j].reason;
                         dr["invtype"] = "cdna";
                         dr["FormType"] = 9;
                         dr["cSource"] = cSource;
-                        dTotTxVal += GSTR9_Obj9_8A.cdna[y].documents[j].txval;
-                        dTotCGST += GSTR9_Obj9_8A.cdna[y].documents[j].camt;
-                        dTotSGST += GSTR9_Obj9_8A.cdna[y].documents[j].samt;
-                        dTotIGST += GSTR9_Obj9_8A.cdna[y].documents[j].iamt;
-                        dTotCess += GSTR9_Obj9_8A.cdna[y].documents[j].csamt;
+                        dTotTxVal += GSTR9_Obj9_8A.cdna[y].documents[j].txval * dDBsign;
+                        dTotCGST += GSTR9_Obj9_8A.cdna[y].documents[j].camt * dDBsign;
+                        dTotSGST += GSTR9_Obj9_8A.cdna[y].documents[j].samt * dDBsign;
+                        dTotIGST += GSTR9_Obj9_8A.cdna[y].documents[j].iamt * dDBsign;
+                        dTotCess += GSTR9_Obj9_8A.cdna[y].documents[j].csamt * dDBsign;
 
                         TblGstr9JsonItems.Rows.Add(dr);
                     }
