@@ -361,7 +361,7 @@ namespace GSTRJson
                 // view, since the filter is on TxRate=0; adjust the loop index with care if the
                 // view re-evaluates.
                 dvHSNRowDtl.RowFilter = "mst_id=17 and RowSrNo=1 and TxRate=0";
-                for (int i = 0; i < dvHSNRowDtl.Count; i++)
+                for (int i = dvHSNRowDtl.Count - 1; i >= 0; i--)
                 {
                     // Fills in a rate only for rows stored with TxRate 0, working it back from
                     // (IGST + CGST + SGST) * 100 / taxable value. Example: 90 + 90 on a taxable
@@ -389,7 +389,7 @@ namespace GSTRJson
 
                 // Same rate back-fill as table 17, applied to the mst_id 18 rows.
                 dvHSNRowDtl.RowFilter = "mst_id=18 and RowSrNo=1 and TxRate=0";
-                for (int i = 0; i < dvHSNRowDtl.Count; i++)
+                for (int i = dvHSNRowDtl.Count - 1; i >= 0; i--)
                 {
                     double _tRT = System.Convert.ToDouble(((this.ConvertToNum(dvHSNRowDtl[i]["iamt"]) + this.ConvertToNum(dvHSNRowDtl[i]["camt"]) + this.ConvertToNum(dvHSNRowDtl[i]["samt"])) * 100) / this.ConvertToNum(dvHSNRowDtl[i]["TxVal"]));
                     if (_tRT == 0 || _tRT == 0.1 || _tRT == 0.25 || _tRT == 3 || _tRT == 5 || _tRT == 12 || _tRT == 18 || _tRT == 28)
