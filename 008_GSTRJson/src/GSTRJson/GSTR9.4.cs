@@ -77,10 +77,16 @@ namespace GSTRJson
                         dsJson.Tables.Add(dt);
                     }
                 }
+                else
+                {
+                    this.InsertError(-1, -1, string.Empty, "Invalid file received to import !");
+                    return;
+                }
             }
             else
             {
                 this.InsertError(-1, -1, string.Empty, "Invalid file received to import !");
+                return;
             }
 
             for (int i = 0; i < dsJson.Tables.Count; i++)
