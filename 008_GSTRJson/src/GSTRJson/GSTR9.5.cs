@@ -218,9 +218,9 @@ namespace GSTRJson
                             if (!IsEntryInsideFolder(_TargetFilePath, e.FileName))
                                 return false;
                             e.Extract(_TargetFilePath, ExtractExistingFileAction.OverwriteSilently);
-                            // Each extracted entry is renamed to FileSaveName. With several
+                            // When FileSaveName is given, each extracted entry is renamed to it. With several
                             // entries, each one overwrites the previous, so the last entry wins.
-                            if (System.IO.File.Exists(_TargetFilePath + "//" + e.FileName))
+                            if (FileSaveName != "" && System.IO.File.Exists(_TargetFilePath + "//" + e.FileName))
                             {
                                 System.IO.FileInfo fi = new FileInfo(_TargetFilePath + "//" + e.FileName);
                                 System.IO.FileInfo fi2 = new FileInfo(_TargetFilePath + "//" + FileSaveName);
@@ -654,11 +654,10 @@ namespace GSTRJson
                 for (int I = 0; I < v4x.outsupply.Count; I++)
                 {
                     DataView dv = TblGSTR9Details.DefaultView;
-                    // This filter runs on the shared DefaultView of the detail table, so it
-                    // matches rows already added from b2bor, b2br, b2bur and imps as well. An
-                    // outsupply item is added only when no row has the same rt and TxVal. Skipped
-                    // items are also left out of the mst_id 6 summary totals.
-                    dv.RowFilter = "rt=" + v4x.outsupply[I].rt + " and TxVal=" + v4x.outsupply[I].txval;
+                    // This filter runs on the shared DefaultView of the detail table, limited to
+                    // mst_id 6 rows. An outsupply item is added only when no outsupply row has the
+                    // same rt and TxVal. Skipped items are also left out of the mst_id 6 summary totals.
+                    dv.RowFilter = "mst_id=6 and rt=" + v4x.outsupply[I].rt + " and TxVal=" + v4x.outsupply[I].txval;
                     if (dv.Count <= 0)
                     {
                         dr = TblGSTR9Details.NewRow();
