@@ -104,8 +104,6 @@ namespace GSTRJson
                     break;
                 case 4: case 45:
                     string retrunjson = new StreamReader(HttpContext.Current.Request.InputStream).ReadToEnd();
-                    //Save file 
-                    File.WriteAllText(HttpContext.Current.Server.MapPath("jsonFile" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".txt"), retrunjson);
                     _gstr9.exeType = eXeType;
                     _gstr9.SaveGstr9Json(_nC["gapitype"], retrunjson);
                     json = _gstr9.ReadJsonGstr9(_nC["gapitype"]);
