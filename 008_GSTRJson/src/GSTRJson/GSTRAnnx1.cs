@@ -121,8 +121,8 @@ namespace GSTRJson
                     {
                         // Braces and quotes are removed before splitting, so {"a":"b"} becomes
                         // a:b. Nested objects lose their structure.
-                        string[] _pair = tkSingle.ToString().Replace("{", "").Replace("}", "").Replace("\"", "").Split(':');
-                        this.nC.Add(_pair[0], _pair[1]);
+                        string[] _pair = tkSingle.ToString().Replace("{", "").Replace("}", "").Replace("\"", "").Split(new char[] { ':' }, 2);
+                        this.nC.Add(_pair[0].Trim(), _pair[1].Trim());
                         tkSingle = tkSingle.Next;
                     }
                 }
@@ -223,9 +223,9 @@ namespace GSTRJson
                 string rtnprd = period.ToString().PadLeft(2, '0') + (period < 4 ? (Year + 1).ToString() : Year.ToString());
                 writer.WriteValue(rtnprd);
 
-                // isnil and reset are always written as "Y" and "N" here.
+                // isnil is "N" when any manual input row exists, and reset is always "N".
                 writer.WritePropertyName("isnil");
-                writer.WriteValue("Y");
+                writer.WriteValue(dv.Count > 0 ? "N" : "Y");
 
                 writer.WritePropertyName("reset");
                 writer.WriteValue("N");
@@ -666,9 +666,9 @@ namespace GSTRJson
             for (int i = 0; i < dtB2cPOS.Rows.Count; i++)
             {
                 string pos = dtB2cPOS.Rows[i]["pos"].ToString();
-                // pos goes into the filter without quotes, so it must be numeric text. An empty
-                // pos leaves an incomplete filter expression.
-                DataRow[] dr = TblInvoice.Select("docnature='b2c' and pos=" + pos);
+                // pos goes into the filter as quoted text, and a null pos is compared as empty
+                // text.
+                DataRow[] dr = TblInvoice.Select("docnature='b2c' and isnull(pos,'')='" + pos + "'");
 
                 string invIds = "";
 
@@ -796,7 +796,7 @@ namespace GSTRJson
 
         /// <summary>
         /// Groups b2b documents by party GSTIN and then by document type. Each doctyp group writes
-        /// its own "docs" property in the same object.
+        /// its documents into the one "docs" array of the party object.
         /// </summary>
         private void B2BJsn(JsonWriter writer)
         {
@@ -818,11 +818,11 @@ namespace GSTRJson
                     dvInv.RowFilter = "docnature='b2b' and ctin='" + dr1["ctin"].ToString() + "'";
                     DataTable dtB2bDt = dvInv.ToTable(true, "doctyp");
 
+                    writer.WritePropertyName("docs");
+                    writer.WriteStartArray();
                     foreach (DataRow dr2 in dtB2bDt.Rows)
                     {
                         DataRow[] dr = TblInvoice.Select("docnature='b2b' and ctin='" + dr1["ctin"].ToString() + "' and doctyp='" + dr2["doctyp"].ToString() + "'");
-                        writer.WritePropertyName("docs");
-                        writer.WriteStartArray();
 
                         for (int i2 = 0; i2 < dr.Length; i2++)
                         {
@@ -918,8 +918,8 @@ namespace GSTRJson
                             writer.WriteEndArray();
                             writer.WriteEndObject();
                         }
-                        writer.WriteEndArray();
                     }
+                    writer.WriteEndArray();
                     writer.WriteEndObject();
                 }
                 writer.WriteEndArray();
@@ -1162,12 +1162,12 @@ namespace GSTRJson
                     dvInv.RowFilter = "docnature='sezwp' and ctin='" + dr1["ctin"].ToString() + "'";
                     DataTable dtSEZwpDoct = dvInv.ToTable(true, "doctyp");
 
+                    writer.WritePropertyName("docs");
+                    writer.WriteStartArray();
                     foreach (DataRow dr2 in dtSEZwpDoct.Rows)
                     {
                         DataRow[] dr = TblInvoice.Select("docnature='sezwp' and ctin='" + dr1["ctin"].ToString() + "' and doctyp='" + dr2["doctyp"].ToString() + "'");
 
-                        writer.WritePropertyName("docs");
-                        writer.WriteStartArray();
                         for (int i2 = 0; i2 < dr.Length; i2++)
                         {
                             var refr = dr[i2];
@@ -1246,8 +1246,8 @@ namespace GSTRJson
                             writer.WriteEndArray();
                             writer.WriteEndObject();
                         }
-                        writer.WriteEndArray();
                     }
+                    writer.WriteEndArray();
                     writer.WriteEndObject();
                 }
                 writer.WriteEndArray();
@@ -1630,9 +1630,9 @@ namespace GSTRJson
                 DataTable dtSEZwpPOS = dvInvoice.ToTable(true, "pos");
                 foreach (DataRow dr1 in dtSEZwpPOS.Rows)
                 {
-                    // A null pos is compared as '0', so a document with a null pos falls into no
-                    // group whose pos text is empty.
-                    dr = TblInvoice.Select("docnature='impg' and isnull(pos,'0')='" + dr1["pos"].ToString() + "'");
+                    // A null pos is compared as empty text, so a document with a null pos falls
+                    // into the group whose pos text is empty.
+                    dr = TblInvoice.Select("docnature='impg' and isnull(pos,'')='" + dr1["pos"].ToString() + "'");
                     writer.WriteStartObject();
                     SetProp(writer, "pos", dr1["pos"].ToString(), "");
                     writer.WritePropertyName("docs");
@@ -2246,8 +2246,8 @@ namespace GSTRJson
         }
 
         /// <summary>
-        /// Same flattening as ReadB2b for amended B2B documents. Invoices copy the current number
-        /// and date into oinum and oidt; notes read their original number and date from odoc.
+        /// Same flattening as ReadB2b for amended B2B documents. Invoices and notes read their
+        /// original number and date from odoc.
         /// </summary>
         private void ReadB2ba(string _B2BA)
         {
@@ -2278,8 +2278,8 @@ namespace GSTRJson
 
                         dInv["inum"] = refer.doc.num;
                         dInv["idt"] = refer.doc.dt;
-                        dInv["oinum"] = refer.doc.num;
-                        dInv["oidt"] = refer.doc.dt;
+                        dInv["oinum"] = refer.odoc.num;
+                        dInv["oidt"] = refer.odoc.dt;
                     }
                     else
                     {
