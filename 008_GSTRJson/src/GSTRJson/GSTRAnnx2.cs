@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Globalization;
 using System.Linq;
 
 
@@ -85,8 +86,7 @@ namespace GSTRJson
             #region de
 
             /// <summary>
-            /// Unlike b2b, amounts here are declared int. A fractional value in the stored JSON
-            /// would not fit these properties.
+            /// As in b2b, the document value and item amounts here are declared double.
             /// </summary>
             public class deJsn
             {
@@ -94,18 +94,18 @@ namespace GSTRJson
                 {
                     public string num { get; set; }
                     public string dt { get; set; }
-                    public int val { get; set; }
+                    public double val { get; set; }
                 }
 
                 public class Item
                 {
                     public string hsn { get; set; }
-                    public int txval { get; set; }
-                    public int rate { get; set; }
-                    public int igst { get; set; }
-                    public int sgst { get; set; }
-                    public int cgst { get; set; }
-                    public int cess { get; set; }
+                    public double txval { get; set; }
+                    public double rate { get; set; }
+                    public double igst { get; set; }
+                    public double sgst { get; set; }
+                    public double cgst { get; set; }
+                    public double cess { get; set; }
                 }
 
                 public class Doc
@@ -317,7 +317,7 @@ namespace GSTRJson
         {
             //***********For Json Testing**************
 
-            dcn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson", "UPJSON", sCodeNo, Period, FormNo, "B2B", "{\"b2b\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"doctyp\":\"I\",\"diffprcnt\":0,\"sec7act\":\"N\",\"rfndelg\":\"Y\",\"action\":\"N\",\"cfs\":\"NF\",\"pos\":\"33\",\"itcent\":\"Y\",\"itcentedtbl\":\"N\",\"uplddt\":\"10-10-2019\",\"chksum\":\"0dbdc754fbb79bf3eba1207a9bd0e21d27d3bf0935eaf8d58a29f0db32cef279\",\"doc\":{\"num\":\"B2B-01\",\"dt\":\"01-06-2019\",\"val\":52500},\"items\":[{\"hsn\":\"08131000\",\"txval\":50000,\"rate\":5,\"sgst\":1250,\"cgst\":1250,\"cess\":0}]}]}]}");
+            //dcn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson", "UPJSON", sCodeNo, Period, FormNo, "B2B", "{\"b2b\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"doctyp\":\"I\",\"diffprcnt\":0,\"sec7act\":\"N\",\"rfndelg\":\"Y\",\"action\":\"N\",\"cfs\":\"NF\",\"pos\":\"33\",\"itcent\":\"Y\",\"itcentedtbl\":\"N\",\"uplddt\":\"10-10-2019\",\"chksum\":\"0dbdc754fbb79bf3eba1207a9bd0e21d27d3bf0935eaf8d58a29f0db32cef279\",\"doc\":{\"num\":\"B2B-01\",\"dt\":\"01-06-2019\",\"val\":52500},\"items\":[{\"hsn\":\"08131000\",\"txval\":50000,\"rate\":5,\"sgst\":1250,\"cgst\":1250,\"cess\":0}]}]}]}");
 
             // With no stored row for the period, the method returns before any table is built or
             // any data is reset.
@@ -424,14 +424,14 @@ namespace GSTRJson
                     // invoice gets 2, the next 3, and so on. Notes use their own counter (ntId),
                     // so an invoice and a note can share the same invid. Item rows are only told
                     // apart by doctyp together with invid.
-                    if (jsnB2b.b2b[iCnt].docs[iX].doctyp == "I") { dInv["invid"] = (inId++ + 1); dInv["inum"] = jsnB2b.b2b[iCnt].docs[iX].doc.num; dInv["idt"] = jsnB2b.b2b[iCnt].docs[iX].doc.dt; }
-                    else { dInv["nt_num"] = jsnB2b.b2b[iCnt].docs[iX].doc.num; dInv["nt_dt"] = jsnB2b.b2b[iCnt].docs[iX].doc.dt; dInv["invid"] = (ntId++ + 1); }
+                    if (jsnB2b.b2b[iCnt].docs[iX].doctyp == "I") { dInv["invid"] = (inId++ + 1); dInv["inum"] = jsnB2b.b2b[iCnt].docs[iX].doc.num; dInv["idt"] = DateTime.ParseExact(jsnB2b.b2b[iCnt].docs[iX].doc.dt, "dd-MM-yyyy", CultureInfo.InvariantCulture); }
+                    else { dInv["nt_num"] = jsnB2b.b2b[iCnt].docs[iX].doc.num; dInv["nt_dt"] = DateTime.ParseExact(jsnB2b.b2b[iCnt].docs[iX].doc.dt, "dd-MM-yyyy", CultureInfo.InvariantCulture); dInv["invid"] = (ntId++ + 1); }
                     // formno is always written as "anx2", whatever FormNo the instance was built
                     // with.
                     dInv["ntty"] = dInv["doctyp"].ToString(); dInv["codeno"] = sCodeNo; dInv["formno"] = "anx2"; dInv["invtype"] = "B2B"; dInv["period"] = Period; dInv["ctin"] = cTin; dInv["supp_type"] = "IN";
                     dInv["diffprcnt"] = jsnB2b.b2b[iCnt].docs[iX].diffprcnt; dInv["sec7act"] = jsnB2b.b2b[iCnt].docs[iX].sec7act; dInv["rfndelg"] = jsnB2b.b2b[iCnt].docs[iX].rfndelg;
                     dInv["ActionToFile"] = jsnB2b.b2b[iCnt].docs[iX].action; dInv["cfs"] = jsnB2b.b2b[iCnt].docs[iX].cfs; dInv["pos"] = jsnB2b.b2b[iCnt].docs[iX].pos;
-                    dInv["itcent"] = jsnB2b.b2b[iCnt].docs[iX].itcent; dInv["uplddt"] = jsnB2b.b2b[iCnt].docs[iX].uplddt; dInv["chksum"] = jsnB2b.b2b[iCnt].docs[iX].chksum;
+                    dInv["itcent"] = jsnB2b.b2b[iCnt].docs[iX].itcent; dInv["uplddt"] = DateTime.ParseExact(jsnB2b.b2b[iCnt].docs[iX].uplddt, "dd-MM-yyyy", CultureInfo.InvariantCulture); dInv["chksum"] = jsnB2b.b2b[iCnt].docs[iX].chksum;
                     dInv["val"] = jsnB2b.b2b[iCnt].docs[iX].doc.val;
                     // Each item takes the invid of its document. The invoice row is added after
                     // the items, but the id is already set here.
@@ -464,8 +464,8 @@ namespace GSTRJson
         }
 
         /// <summary>
-        /// Same flattening as b2b, with invtype "DE" and the extra clmrfnd field. The integer
-        /// amounts are widened into the double totals.
+        /// Same flattening as b2b, with invtype "DE" and the extra clmrfnd field. The item
+        /// amounts are added into the double totals.
         /// </summary>
         public void AnxDE(string DE)
         {
