@@ -257,7 +257,7 @@ namespace GstReporting
                     if (bankRows.Length != 0)
                     {
                         bankName = bankRows[0]["bank"].ToString();
-                        branchAddress = bankRows[0]["bankad"].ToString() + ", " + bankRows[0]["bankcity"].ToString();
+                        branchAddress = ((bankRows[0]["bankad"].ToString() + bankRows[0]["bankcity"].ToString()).Trim() == "") ? "" : bankRows[0]["bankad"].ToString() + ", " + bankRows[0]["bankcity"].ToString();
                         accountNo = bankRows[0]["bankno"].ToString();
                         accountType = bankRows[0]["banktype"].ToString();
                         ifscCode = bankRows[0]["IFSCCode"].ToString();
