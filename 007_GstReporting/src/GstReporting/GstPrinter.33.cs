@@ -36,12 +36,11 @@ namespace GstReporting
             // then prints blank and every activity box is unticked.
             if (dtAddress.Rows.Count > 0)
             {
-                // Only the first row of dtAddress is read; later rows are ignored. Convert.ToInt16
-                // throws FormatException for an empty or non-numeric value, which includes a
-                // DBNull column since its ToString gives "". It throws OverflowException for
-                // anything outside -32768 to 32767.
-                rowno = Convert.ToInt16(dtAddress.Rows[0]["Addressid"].ToString());
-                AddressType = Convert.ToInt16(dtAddress.Rows[0]["AddressType"].ToString());
+                // Only the first row of dtAddress is read; later rows are ignored. An empty or
+                // non-numeric value, which includes a DBNull column since its ToString gives "",
+                // reads as 0, the same as an empty table.
+                int.TryParse(dtAddress.Rows[0]["Addressid"].ToString(), out rowno);
+                int.TryParse(dtAddress.Rows[0]["AddressType"].ToString(), out AddressType);
                 NaturePremises = dtAddress.Rows[0]["NaturePremises"].ToString();
                 NatureBusActivity = dtAddress.Rows[0]["NatureBusActivity"].ToString();
             }
@@ -507,10 +506,9 @@ namespace GstReporting
             // boxes unticked.
             if (dtAddress.Rows.Count > 0)
             {
-                // Only the first row is used. A non-numeric, empty or DBNull id throws
-                // FormatException, and a value outside the Int16 range throws OverflowException.
-                rowno = Convert.ToInt16(dtAddress.Rows[0]["Addressid"].ToString());
-                AddressType = Convert.ToInt16(dtAddress.Rows[0]["AddressType"].ToString());
+                // Only the first row is used. A non-numeric, empty or DBNull id reads as 0.
+                int.TryParse(dtAddress.Rows[0]["Addressid"].ToString(), out rowno);
+                int.TryParse(dtAddress.Rows[0]["AddressType"].ToString(), out AddressType);
                 NaturePremises = dtAddress.Rows[0]["NaturePremises"].ToString();
                 NatureBusActivity = dtAddress.Rows[0]["NatureBusActivity"].ToString();
             }
