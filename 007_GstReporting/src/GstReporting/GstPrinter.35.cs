@@ -29,11 +29,11 @@ namespace GstReporting
 			{
 				for (nb = 0; nb < dtAddress.Rows.Count; nb++)
 				{
-					nid = Convert.ToInt16(dtAddress.Rows[nb]["Addressid"].ToString());
-					ntype = Convert.ToInt16(dtAddress.Rows[nb]["AddressType"].ToString());
+					int.TryParse(dtAddress.Rows[nb]["Addressid"].ToString(), out nid);
+					int.TryParse(dtAddress.Rows[nb]["AddressType"].ToString(), out ntype);
 					naturePremises = dtAddress.Rows[nb]["NaturePremises"].ToString();
 					medsoc = dtAddress.Rows[nb]["NatureBusActivity"].ToString();
-					dr4 = new Pridedor().GetClientDetailAddressDro("Address", this.Codeno, nid, ntype);
+					dr4 = nid != 0 ? new Pridedor().GetClientDetailAddressDro("Address", this.Codeno, nid, ntype) : null;
 					rtfDocument.EndTable();
 					RTFFunc.DefineArray(ref LeftLineRemove, 0); RTFFunc.DefineArray(ref RightLineRemove, 0);
 					RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(10800));
