@@ -10,7 +10,8 @@ namespace GstReporting
         /// <summary>
         /// Writes the GST report as a rich-text file at filepath and returns whatever closing the
         /// document yields. Sections come in a fixed order: B2B, B2BA, CDN, CDNA, TDS, IMPG. Each
-        /// section's DataSet must hold at least two tables, except IMPG, which also accepts fewer.
+        /// section's DataSet must hold at least two tables, except TDS, which also accepts one, and
+        /// IMPG, which also accepts fewer.
         /// The rows of both tables go into one printed table, and only rows whose src column is G
         /// are printed.
         /// </summary>
@@ -477,9 +478,8 @@ namespace GstReporting
             dt1 = dsDataCDN.Tables[0];
             dt2 = dsDataCDN.Tables[1];
 
-            // Only the first table decides whether this section is printed. When it has no G rows,
-            // the second table's rows are not printed either.
-            if (dt1.Select(src, "").Length != 0)
+            // Printed when either table has a G row.
+            if (dt1.Select(src, "").Length != 0 || dt2.Select(src, "").Length != 0)
             {
                 templabel = "CDN";
                 FontSizeRTF = "10";
@@ -716,8 +716,8 @@ namespace GstReporting
             dt1 = dsDataCDNA.Tables[0];
             dt2 = dsDataCDNA.Tables[1];
 
-            // As with CDN, only the first table decides whether the section appears.
-            if (dt1.Select(src, "").Length != 0)
+            // As with CDN, printed when either table has a G row.
+            if (dt1.Select(src, "").Length != 0 || dt2.Select(src, "").Length != 0)
             {
                 templabel = "CDNA";
                 FontSizeRTF = "10";
@@ -963,10 +963,10 @@ namespace GstReporting
             //----------------------TDS
             src = "src='G'";
             dt1 = dsDataTDS.Tables[0];
-            dt2 = dsDataTDS.Tables[1];
+            dt2 = dsDataTDS.Tables.Count > 1 ? dsDataTDS.Tables[1] : null;
             rows = dt1.Select(src, "");
-            // Printed when either table has a G row.
-            if (rows.Length != 0 || dt2.Select(src, "").Length != 0)
+            // Printed when either table has a G row. The second table is optional.
+            if (rows.Length != 0 || (dt2 != null && dt2.Select(src, "").Length != 0))
             {
 
                 templabel = "TDS";
@@ -1034,7 +1034,7 @@ namespace GstReporting
 
                     rtfDocument.MoveNextRow();
                 }
-                rows = dt2.Select(src, "");
+                rows = dt2 != null ? dt2.Select(src, "") : new DataRow[0];
                 datestr = "";
                 i = 0;
                 for (i = 0; i < rows.Length; i++)
