@@ -14,9 +14,7 @@ namespace GstReporting
         /// Writes the REG-01 application to filepath and returns what CloseRTFweb gives back for
         /// the finished document. Every table named below must be present in ds;
         /// DataTableCollection returns null for a missing name, and the first Rows access on it
-        /// then throws. tblgst must hold at least one row, because several fields further down read
-        /// tblgst.Rows[0] with no count check. The other tables may be empty and print blank cells
-        /// or a zero count.
+        /// then throws. Any table may be empty; its fields then print blank cells or a zero count.
         /// </summary>
         public string Print_REG1(string filepath, DataSet ds)
         {
@@ -386,9 +384,9 @@ namespace GstReporting
             RTFFunc.DefineArray(ref RightLineRemove, new object[] { 3, 4, 5 });
             RTFFunc.DefineArray(ref LeftLineRemove, new object[] { 4, 5, 6 });
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
-            // IsComposition is read without a row-count guard, so this line needs at least one row
-            // in tblgst. The same value drives the item 5 boxes and the item 6 declaration box.
-            tmpstr1 = tblgst.Rows[0]["IsComposition"].ToString();
+            // IsComposition is blank when tblgst has no row. The same value drives the item 5
+            // boxes and the item 6 declaration box.
+            tmpstr1 = tblgst.Rows.Count > 0 ? tblgst.Rows[0]["IsComposition"].ToString() : "";
             rtfDocument.Alignment(("L"));
             tmpstr = "5.";
             rtfDocument.TypeTableText(ref tmpstr);
@@ -460,7 +458,7 @@ namespace GstReporting
             // drives (ii) Schedule II suppliers and character 2 drives (iii) other suppliers. A
             // flag that is missing stays "N". For example "YNY" ticks (i) and (iii), and "Y" ticks
             // only (i).
-            string categoryFlags = tblgst.Rows[0]["CatRegPerson"].ToString();
+            string categoryFlags = tblgst.Rows.Count > 0 ? tblgst.Rows[0]["CatRegPerson"].ToString() : "";
             var tmpstr2Char = categoryFlags.ToCharArray();
             string manufacturerFlag = "N";
             string scheduleFlag = "N";
@@ -555,9 +553,9 @@ namespace GstReporting
             rtfDocument.TypeTableText(ref tmpstr);
             tmpstr = "Yes";
             rtfDocument.TypeTableText(ref tmpstr);
-            // IsRegCTP is read without a row-count guard. Only "1" ticks Yes; any other value,
-            // including an empty one, ticks No.
-            var tmpstr3 = tblgst.Rows[0]["IsRegCTP"].ToString();
+            // Only an IsRegCTP of "1" ticks Yes; any other value, including an empty one or no
+            // tblgst row, ticks No.
+            var tmpstr3 = tblgst.Rows.Count > 0 ? tblgst.Rows[0]["IsRegCTP"].ToString() : "";
             new clspcommon().CheckUncheck(rtfDocument, (tmpstr3.Trim().ToUpper() == "1"), ("9"));
             this.FontName = "Arial";
             rtfDocument.FontName(ref this.FontName);
@@ -775,9 +773,9 @@ namespace GstReporting
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
             RTFFunc.PrintInTable11(ref rtfDocument, ("\\L"), ("14."), ("\\L"), "Reason to obtain registration:");
             rtfDocument.MoveNextRow();
-            // RegReason is read without a row-count guard and passed to getRegReason. Whatever
-            // that returns is printed as the whole reason line.
-            tmpstr = getRegReason(tblgst.Rows[0]["RegReason"].ToString());
+            // RegReason (blank when tblgst has no row) is passed to getRegReason. Whatever that
+            // returns is printed as the whole reason line.
+            tmpstr = getRegReason(tblgst.Rows.Count > 0 ? tblgst.Rows[0]["RegReason"].ToString() : "");
             RTFFunc.PrintInTable11(ref rtfDocument, ("\\L"), "", ("\\L"), tmpstr);
             rtfDocument.MoveNextRow();
             RTFFunc.PrintInTable11(ref rtfDocument, ("\\L"), ("15."), ("\\L"), "Indicate existing registrations wherever applicable");
@@ -1081,9 +1079,8 @@ namespace GstReporting
             RTFFunc.PrintInTable11(ref rtfDocument, ("\\L"), ("22"), ("\\L"), "Details of Authorized Signatory");
             rtfDocument.MoveNextRow();
             rtfDocument.EndTable();
-            // PropAuthorised is read straight from the first tblgst row, so this call also needs
-            // that row to exist.
-            Print_DetailsofPrimaryAuthorizedSignatory(tblpropdetail, tblpropdata, regAsPmNameMapStatu, tblgst.Rows[0]["PropAuthorised"].ToString());
+            // PropAuthorised comes from the first tblgst row, blank when there is none.
+            Print_DetailsofPrimaryAuthorizedSignatory(tblpropdetail, tblpropdata, regAsPmNameMapStatu, tblgst.Rows.Count > 0 ? tblgst.Rows[0]["PropAuthorised"].ToString() : "");
 
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(new object[] { 500, 10300 }));
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
