@@ -58,5 +58,95 @@ namespace Tests
             Assert.Equal("Ledger details of Outward supplies", sheet.Cells["A1"].Value.ToString());
             Assert.Equal("From 01/04/2019 to 30/04/2019", sheet.Cells["A2"].Value.ToString());
         }
+
+        // A table of text columns holding the given rows.
+        private static DataTable Rows(string name, string[] cols, params object[][] rows)
+        {
+            var t = new DataTable(name);
+            foreach (string c in cols) t.Columns.Add(c);
+            foreach (object[] r in rows) t.Rows.Add(r);
+            return t;
+        }
+
+        private static string ReportPath()
+        {
+            return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gstreportingtests.rtf");
+        }
+
+        // Job: the GSTR-3B offset-liability report from saved portal replies. A filing whose
+        // saved reply is empty still gets its block instead of stopping the whole report.
+        [Fact]
+        public void OffsetLiability_PrintsFilingWithEmptySavedReply()
+        {
+            DataTable dt = Rows("res", new[] { "response", "lastcheckdate" }, new object[] { "", "" });
+            string text = new GstPrintReport().print_GSTR3BOffset_Liability(ReportPath(), "", "Alpha Traders", dt.Select(), 2019, "042019");
+
+            Assert.Contains("Alpha Traders", text);
+            Assert.Contains("GSTR3B-Offset Liability detail as on", text);
+        }
+
+        // Job: the GSTR-1 report. A CDN table without an idt column prints (the invoice date
+        // comes from nt_dt), and the EXP total under Cess adds the cess amounts.
+        [Fact]
+        public void Gstr1Report_PrintsCdnWithoutIdtAndExpCessTotal()
+        {
+            var cdn = new DataSet();
+            cdn.Tables.Add(Rows("cdn", new[] { "src", "ctin", "CName", "nt_num", "nt_dtstr", "ntty", "val", "inum", "nt_dt", "txval", "iamt", "camt", "samt", "csamt", "updby", "ActionToFile" },
+                new object[] { "G", "27AAACA1234A1Z5", "Alpha Traders", "CN-9", "2019-05-10", "C", "118", "INV-1", "2019-05-10", "100", "0", "9", "9", "0", "R", "" }));
+            var exp = new DataSet();
+            exp.Tables.Add(Rows("exp", new[] { "src", "inum", "idt_str", "sbpcode", "val", "sbnum", "sbdt_str", "txval", "iamt", "csamt", "ActionToFile" },
+                new object[] { "G", "EXP-1", "2019-05-02", "INNSA1", "1180", "SB1", "2019-05-03", "1000", "180", "12.50", "" },
+                new object[] { "G", "EXP-2", "2019-05-04", "INNSA1", "590", "SB2", "2019-05-05", "500", "90", "7.50", "" }));
+
+            string text = new GstPrintReport().print_GSTR1A(ReportPath(), "Alpha Traders", null, null, cdn, null, null, null, null, null, null, null, null, exp,
+                null, null, null, null, null, null, null, "Alpha Traders", "2019-2020", "");
+
+            Assert.Contains("CN-9", text);
+            Assert.Contains("EXP-2", text);
+            // Cess 12.50 + 7.50 in the bold totals row.
+            Assert.Contains("\\b 20.00}", text);
+        }
+
+        // Job: the counter-party (GSTR-2A / GSTR-4) report. Amended notes found only in the
+        // second CDNA table are listed, and a TDS data set of a single table prints.
+        [Fact]
+        public void CounterPartyReport_PrintsCdnaOfSecondTableAndSingleTableTds()
+        {
+            string[] noteCols = { "src", "ctin", "CName", "nt_num", "nt_dtstr", "ntty", "rsn", "val", "inum", "idt", "txval", "iamt", "camt", "samt", "csamt", "updby", "ActionToFile" };
+            System.Func<DataSet> empty2 = () => { var d = new DataSet(); d.Tables.Add(Rows("t1", new[] { "src" })); d.Tables.Add(Rows("t2", new[] { "src" })); return d; };
+            var cdna = new DataSet();
+            cdna.Tables.Add(Rows("t1", noteCols));
+            cdna.Tables.Add(Rows("t2", noteCols, new object[] { "G", "29BBBCB5678B1Z3", "Beta Stores", "CN-77", "2019-06-10", "C", "01", "236", "INV-3", "2019-04-12", "200", "36", "0", "0", "0", "R", "" }));
+            var tds = new DataSet();
+            tds.Tables.Add(Rows("t1", new[] { "src", "gstin_deductor", "deductorName", "amt_ded", "iamt", "camt", "samt" },
+                new object[] { "G", "27CCCCC1111C1Z1", "Gamma Deductor", "10000", "200", "0", "0" }));
+
+            var printer = new GstPrintReport();
+            foreach (string text in new[] {
+                printer.print_GSTR2A(ReportPath(), "Alpha Traders", empty2(), empty2(), empty2(), cdna, tds, "Alpha Traders", "2019-2020", new DataSet()),
+                printer.print_GSTR4(ReportPath(), "Alpha Traders", empty2(), empty2(), empty2(), cdna, tds, "Alpha Traders", "2019-2020", new DataSet()) })
+            {
+                Assert.Contains("(Uploaded by Counter Party)-CDNA", text);
+                Assert.Contains("CN-77", text);
+                Assert.Contains("Gamma Deductor", text);
+            }
+        }
+
+        // Job: the client list by turnover. With a filing-frequency choice and a turnover band
+        // both set, a client of the other frequency stays out of the list.
+        [Fact]
+        public void ClientTurnoverList_KeepsFrequencyFilterWithTurnoverBand()
+        {
+            var ds = new DataSet();
+            ds.Tables.Add(Rows("cl", new[] { "codeno", "businessnm", "GSTIN", "regopt", "isoptqtr", "Aggr_TurnoverPY", "Aggr_TurnoverAprToJune", "address" },
+                new object[] { "1", "Quarterly Alpha", "27AAACA1234A1Z5", "Regular_Taxpayer", "1", "1000000", "0", "Shop 1~Main Road~~~Pune~MH~411001~020~1234~" },
+                new object[] { "2", "Monthly Beta", "29BBBCB5678B1Z3", "Regular_Taxpayer", "0", "2000000", "0", "Shop 2~Ring Road~~~Pune~MH~411002~020~5678~" }));
+            var printer = new GstPrintReport { setcltype = 1, setturnovertype = 2, setassyear = 2019 };
+
+            string text = printer.print_ListofClientTurnover(ReportPath(), ds, 2019, 0);
+
+            Assert.Contains("Quarterly Alpha", text);
+            Assert.DoesNotContain("Monthly Beta", text);
+        }
     }
 }
