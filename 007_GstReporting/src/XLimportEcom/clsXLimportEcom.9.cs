@@ -613,17 +613,16 @@ switch (rowvalue.Length)
                             colname = "OrgMonth";
                         }
                         
-                        // This check also can never match, so for the same reason the note
-                        // InvValue column must come from the CSV headers. If the export lacks it,
-                        // the assignment to dr["InvValue"] below throws.
-                        if (strarr.ToLower().Trim().Replace("\"", "") == "Invoice Amount")
+                        // The heading is compared after lower-casing, so the literal is
+                        // lower-cased too.
+                        if (strarr.ToLower().Trim().Replace("\"", "") == "Invoice Amount".ToLower())
                         {
                             colname = "InvValue";
                         }
                         colname = colname.Replace(" ", "");
                         dtcr.Columns.Add(colname);
                     }
-                    // Notes get no StateName or InvValue fallback, unlike invoices.
+                    // Notes get no StateName fallback, unlike invoices.
                     dtcr.Columns.AddRange(new DataColumn[] { new DataColumn("Client_Id"), new DataColumn("FinYear"), new DataColumn("Period"), new DataColumn("supplytype"), new DataColumn("isNotValid"), new DataColumn("Error") });
                     dtcr.Columns.AddRange(new DataColumn[] { new DataColumn("GSTINecom"), new DataColumn("NameOfecom") });
                     if (!(dtcr.Columns.Contains("GSTIN")))
@@ -633,6 +632,10 @@ switch (rowvalue.Length)
                     if (!(dtcr.Columns.Contains("RecName")))
                     {
                         dtcr.Columns.AddRange(new DataColumn[] { new DataColumn("RecName") });
+                    }
+                    if (!(dtcr.Columns.Contains("InvValue")))
+                    {
+                        dtcr.Columns.AddRange(new DataColumn[] { new DataColumn("InvValue") });
                     }
 
                     dtcr.Columns.Add(new DataColumn("RowIndex", typeof(int)));
@@ -650,7 +653,7 @@ switch (rowvalue.Length)
                             dr["RowIndex"] = i;
                             dr["GSTINecom"] = ecomtin;
                             dr["NameOfecom"] = ecomname;
-                            for (int j = 0; j < dr.Table.Columns.Count - 10; j++)
+                            for (int j = 0; j < rowvalueNotehd.Length; j++)
                             {
 
                                 if (dr.Table.Columns[j].ColumnName == "IGST_Rate" || dr.Table.Columns[j].ColumnName == "CGST_Rate" || dr.Table.Columns[j].ColumnName == "SGST_Rate")
