@@ -49,6 +49,7 @@ namespace GstReporting
                 mrtf.EndTable();
                 return;
             }
+            mrtf.EndTable();
             foreach (DataRow DR1 in d1.Rows)
             {
                 z0 = z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = "";
@@ -78,6 +79,7 @@ namespace GstReporting
                 // closed, so the table sequence stays balanced.
                 if (dv.Count == 0)
                 {
+                    funGenB2B_6_tblMainSetting(mrtf);
                     rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, "\\C", z5, z6, "\\R", z7, z8, z9, "\\R", z10, z11, z12, "\\R", z13, z14, z15, "\\R", z16);
                     mrtf.EndTable();
                 }
@@ -100,6 +102,7 @@ namespace GstReporting
                     DataRow[] DR = DRV.Row.GetChildRows("RelInvId");
                     if (DR.Length == 0)
                     {
+                        funGenB2B_6_tblMainSetting(mrtf);
                         rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, "\\C", z5, z6, "\\R", z7, z8, z9, "\\R", z10, z11, z12, "\\R", z13, z14, z15, "\\R", z16);
                         mrtf.EndTable();
                     }
@@ -256,6 +259,7 @@ namespace GstReporting
                 mrtf.EndTable();
                 return;
             }
+            mrtf.EndTable();
             foreach (DataRow DR1 in d1.Rows)
             {
                 // Headers with an empty ctin are skipped entirely. Their values also stay out of
@@ -281,6 +285,7 @@ namespace GstReporting
                     }
                     if (dv.Count == 0)
                     {
+                        funGenB2B_6_tblMainSetting(mrtf);
                         rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, "\\C", z5, z6, "\\R", z7, z8, z9, "\\R", z10, z11, z12, "\\R", z13, z14, z15, "\\R", z16);
                         mrtf.EndTable();
                     }
@@ -300,6 +305,7 @@ namespace GstReporting
                         DataRow[] DR = DRV.Row.GetChildRows("RelInvId");
                         if (DR.Length == 0)
                         {
+                            funGenB2B_6_tblMainSetting(mrtf);
                             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, "\\C", z5, z6, "\\R", z7, z8, z9, "\\R", z10, z11, z12, "\\R", z13, z14, z15, "\\R", z16);
                             mrtf.EndTable();
                         }
