@@ -25,8 +25,8 @@ namespace GstReporting
             // every call before accumulating.
             dCessAmt = dsamt = dcamt = diamt = dtxval = dval = 0;
 
-            // This opens the table that the first row printed below, and the empty-data branch,
-            // close with EndTable.
+            // This opens the table that the empty-data branch closes with EndTable; otherwise it is
+            // closed at once and every row below opens its own table.
             funGenB2B_6_tblMainSetting(mrtf);
             DataView dv = data.Tables[1].DefaultView;
             dv.RowFilter = "isnull(nature,'')='b2b' and isnull(ctype,'Regular') = 'EOU'";
@@ -44,6 +44,7 @@ namespace GstReporting
                 mrtf.EndTable();
                 return;
             }
+            mrtf.EndTable();
             foreach (DataRow dr in dt.Rows)
             {
                 if (!string.IsNullOrEmpty(dr["ctin"].ToString()))
@@ -70,6 +71,7 @@ namespace GstReporting
                     // printed and the table is closed, so the buyer still shows up in the report.
                     if (dv.Count == 0)
                     {
+                        funGenB2B_6_tblMainSetting(mrtf);
                         rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, "\\C", z5, z6, "\\R", z7, z8, z9, "\\R", z10, z11, z12, "\\R", z13, z14, z15, "\\R", z16);
                         mrtf.EndTable();
                     }
@@ -90,6 +92,7 @@ namespace GstReporting
                         DataRow[] drChilds = dr2.Row.GetChildRows("RelInvId");
                         if (drChilds.Length == 0)
                         {
+                            funGenB2B_6_tblMainSetting(mrtf);
                             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, "\\C", z5, z6, "\\R", z7, z8, z9, "\\R", z10, z11, z12, "\\R", z13, z14, z15, "\\R", z16);
                             mrtf.EndTable();
                         }
