@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using RTFDoc;
 using System.Data.SqlClient;
@@ -386,8 +387,10 @@ namespace GstReporting
                 return;
             }
 
+            HashSet<string> printedInvoices = new HashSet<string>();
             foreach (DataRow dr in dt.Rows)
             {
+                if (!printedInvoices.Add(string.Join("\u0001", dr["pos1"], dr["inum"], dr["idt"], dr["val"]))) { continue; }
                 z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = "";
                 z1 = dr["strpos"].ToString();
 
