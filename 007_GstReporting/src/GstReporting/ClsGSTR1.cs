@@ -1905,6 +1905,7 @@ namespace GstReporting
             if (dt.Rows.Count > 0)
             {
                 DataView dvDate = dt.DefaultView;
+                dvDate.RowFilter = "";
                 // There is no nature filter here. Every row of table 8 counts, and the view's
                 // RowFilter is then replaced for each GSTIN.
                 DataTable dtcol = dvDate.ToTable(true,"cgstin");
@@ -1988,6 +1989,7 @@ namespace GstReporting
             if (dt.Rows.Count > 0)
             {
                 DataView dvDate = dt.DefaultView;
+                dvDate.RowFilter = "";
                 DataTable dtcol = dvDate.ToTable(true, "cgstin");
 
                 foreach (DataRow ctindr in dtcol.Rows)
