@@ -213,6 +213,7 @@ namespace GstReporting
             }
 
             DataView dv = dt.DefaultView;
+            dv.RowFilter = "";
 
             // Distinct buyer GSTINs. dv is the table's DefaultView, so its RowFilter is changed
             // below and left set when the method ends.
@@ -422,6 +423,7 @@ namespace GstReporting
             }
 
             DataView dv = dt.DefaultView;
+            dv.RowFilter = "";
 
             foreach (DataRow dr2 in dv.ToTable(true, "cgstin").Rows)
             {
