@@ -107,6 +107,10 @@ namespace GstReporting
                         mrtf.EndTable();
 
                     }
+                    else
+                    {
+                        mrtf.EndTable();
+                    }
                     for (int j = 0; j < dr1Items.Length; j++)
                     {
                         // When an invoice has two or more items, the first item opens a table
