@@ -91,11 +91,11 @@ namespace GstReporting
                             {
                                 z9 = ConvertToNum(drow["val"]).ToString();
                             }
-                            // Only "INPUT" and "CAPITAL", compared case-insensitively after
-                            // trimming, are recognised. Any other value, including empty, shows as
-                            // "No".
+                            // "INPUT" and "CAPITAL", compared case-insensitively after trimming,
+                            // show as Input and Capital, blank or "NO" as No, and any other code is
+                            // labelled by retEligibility.
                             string elgbl_type = drow["eligibilitytype"].ToString().Trim().ToUpper() == "INPUT" ? "Input" : drow["eligibilitytype"].ToString().Trim().ToUpper() ==
-                    "CAPITAL" ? "Capital" : "No";
+                    "CAPITAL" ? "Capital" : ((drow["eligibilitytype"].ToString().Trim() == "" || drow["eligibilitytype"].ToString().Trim().ToUpper() == "NO") ? "No" : retEligibility(drow));
                             z15 = elgbl_type;
                             z16 = ConvertToNum(drow["igstavbl"]).ToString();
                             z17 = ConvertToNum(drow["cgstavbl"]).ToString();
@@ -244,7 +244,7 @@ namespace GstReporting
                         z9 = ConvertToNum(drow["val"]).ToString();
                     }
                     string elgbl_type = drow["eligibilitytype"].ToString().Trim().ToUpper() == "INPUT" ? "Input" : drow["eligibilitytype"].ToString().Trim().ToUpper() ==
-                    "CAPITAL" ? "Capital" : "No";
+                    "CAPITAL" ? "Capital" : ((drow["eligibilitytype"].ToString().Trim() == "" || drow["eligibilitytype"].ToString().Trim().ToUpper() == "NO") ? "No" : retEligibility(drow));
                     z15 = elgbl_type;
                     z16 = ConvertToNum(drow["igstavbl"]).ToString();
                     z17 = ConvertToNum(drow["cgstavbl"]).ToString();
@@ -363,7 +363,7 @@ namespace GstReporting
                             z14 = drv["pos"].ToString();
 
                             string elgbl_type = drow["eligibilitytype"].ToString().Trim().ToUpper() == "INPUT" ? "Input" : drow["eligibilitytype"].ToString().Trim().ToUpper() ==
-                    "CAPITAL" ? "Capital" : "No";
+                    "CAPITAL" ? "Capital" : ((drow["eligibilitytype"].ToString().Trim() == "" || drow["eligibilitytype"].ToString().Trim().ToUpper() == "NO") ? "No" : retEligibility(drow));
                             z15 = elgbl_type;
                             z16 = ConvertToNum(drow["igstavbl"]).ToString();
                             z17 = ConvertToNum(drow["cgstavbl"]).ToString();
