@@ -347,9 +347,6 @@ namespace GstReporting
                             }
                             DataRow drow = dr[k1];
                             z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = "";
-                            // Column 4 is cleared for every amendment child row. The GSTIN set on
-                            // the outer loop is therefore never printed in this section.
-                            z4 = "";
                             z8 = ConvertToNum(drow["Rate"]).ToString();
                             // Amendment rows show no taxable value. dtxval stays 0 here, and its
                             // total prints 0.00.
