@@ -148,5 +148,38 @@ namespace Tests
             Assert.Contains("Quarterly Alpha", text);
             Assert.DoesNotContain("Monthly Beta", text);
         }
+
+        // Job: the GSTR-3 report printed from the return's detail rows. A state whose revised
+        // goods invoices come as both G and GI rows lists each invoice once (7.4), and a refund
+        // claim with no IGST row shows no IGST amount left over from the claim above it (12).
+        [Fact]
+        public void Gstr3PrintsRevisedGoodsOnceAndRefundHeadsPerClaim()
+        {
+            var soft = new DataTable();
+            foreach (string c in ("detail_type ty ex_tp state_cd state_nm mon gstin gstin_nm gstin_ec docty num desc val txval " +
+                "iamt camt samt csamt cess irt crt srt csrt txrt tx_r itx ctx stx cstx aval i_int c_int s_int ce_int iint cint sint csint " +
+                "itc_i itc_c itc_s itc_cs tc_i tc_c tc_s tc_cs ret_period bankacc debitno tax int fee pen oth").Split(' '))
+                soft.Columns.Add(c);
+            DataRow r = soft.Rows.Add("isup.rev_inv.dt", "G", "", "27", "Maharashtra", "042019", "27AAACA1234A1Z5", "Alpha Traders");
+            r["docty"] = "INV"; r["val"] = "1111.11";
+            r = soft.Rows.Add("isup.rev_inv.dt", "GI", "", "27", "Maharashtra", "042019", "27AAACA1234A1Z5", "Alpha Traders");
+            r["docty"] = "INV"; r["val"] = "2222.22";
+            r = soft.Rows.Add("refclm.i_rfclm", "", "", "", "", "", "27AAACA1234A1Z5", "Alpha Traders");
+            r["ret_period"] = "042019"; r["bankacc"] = "111"; r["debitno"] = "D1"; r["tax"] = "5555.55";
+            r = soft.Rows.Add("refclm.cgstrefclm", "", "", "", "", "", "29BBBCB5678B1Z3", "Beta Stores");
+            r["ret_period"] = "042019"; r["bankacc"] = "222"; r["debitno"] = "D2"; r["tax"] = "77.77";
+            var info = new DataTable();
+            foreach (string c in new[] { "GSTIN", "Name", "Address", "Month", "Year" })
+                info.Columns.Add(c);
+            info.Rows.Add("27AAACA1234A1Z5", "Alpha Traders", "Pune", "4", "2019");
+
+            var rtf = new RTF();
+            new ClsGSTR3(new GSTRJson.GSTR3Summary(), soft, null, info).PrintRTF(rtf);
+            byte page = 0, copies = 0; bool cut = false, last = true;
+            string text = rtf.closeRTFWeb(ref page, ref copies, ref cut, ref last);
+
+            foreach (string amount in new[] { "1111.11", "2222.22", "5555.55", "77.77" })
+                Assert.Equal(1, text.Split(new[] { amount }, System.StringSplitOptions.None).Length - 1);
+        }
     }
 }
