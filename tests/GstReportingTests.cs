@@ -181,5 +181,42 @@ namespace Tests
             foreach (string amount in new[] { "1111.11", "2222.22", "5555.55", "77.77" })
                 Assert.Equal(1, text.Split(new[] { amount }, System.StringSplitOptions.None).Length - 1);
         }
+    
+
+        // Job: the GSTR-2 return printed as RTF. A period of 24 (January-March) prints, and a 6D
+        // amended note row shows its invoice number, original note number and eligibility.
+        [Fact]
+        public void Gstr2PrintsQuarterPeriodAndAmendedNoteDetails()
+        {
+            var ds = new DataSet();
+            foreach (string t in ("PINFO dtOtherDetails TblAmd1 TblAmd2 TblAmd3 TblAmd4 TblAT TblATPD TblB2B TblB2BItem TblCrdtRec TblMisMatch " +
+                "Tblb2bur Tblcdn Tblcdna TblcdnaItem Tblcdnur Tblhsnsum Tblimp_g Tblimp_s Tblitc_rvsl Tblnil_supplies").Split(' '))
+            {
+                DataTable table = ds.Tables.Add(t);
+                foreach (string c in ("GSTIN LegalNamePAN TradeName AuthSignatury AuthDesig ReturnPlace ReturnDate CodeNo RetFileText " +
+                    "invId noteid ctin oldctin cgstin oldcgstin state_cd inum idt orginum orgidt nt_num nt_dt org_nt_num org_nt_dt val pos " +
+                    "strpos rchrg reference ctype InterIntra nature desc hsn_sc ItemUnit qty Rate rate txval iamt camt samt csamt CessAmt CsAmt " +
+                    "cessamt igst cgst sgst cess eligibilitytype igstavbl cgstavbl sgstavbl cessavbl cmp_amt cmp_amt_mn exmpt_amt exmpt_amt_mn " +
+                    "nilrate_amt nilrate_amt_mn nongst_amt nongst_amt_mn docnum docdt sbnum sbdt inv_no inv_dt inv_val valtxpaid eff_liability " +
+                    "ent_src ent_type mst_des mstr_des").Split(' '))
+                    table.Columns.Add(c);
+            }
+            ds.Tables["PINFO"].Rows.Add("27AAACB1234C1Z5", "Brine Traders", "Brine");
+            ds.Tables["dtOtherDetails"].Rows.Add(null, null, null, null, null, null, "", "C1", "");
+            DataRow note = ds.Tables["Tblcdna"].Rows.Add();
+            note["noteid"] = "1"; note["cgstin"] = "29BBBCB5678B1Z3"; note["inum"] = "INV-77"; note["org_nt_num"] = "CN-OLD-7"; note["val"] = "4321.50";
+            DataRow item = ds.Tables["TblcdnaItem"].Rows.Add();
+            item["noteid"] = "1"; item["Rate"] = "18"; item["iamt"] = "777.77"; item["eligibilitytype"] = "CP";
+            ds.Relations.Add("Relcdna", ds.Tables["Tblcdna"].Columns["noteid"], ds.Tables["TblcdnaItem"].Columns["noteid"]);
+
+            var rtf = new RTF();
+            new ClsGSTR2_New(ds, 2018, "24").PrintRTF(rtf);
+            byte page = 0, copies = 0; bool cut = false, last = true;
+            string text = rtf.closeRTFWeb(ref page, ref copies, ref cut, ref last);
+
+            Assert.Contains("INV-77", text);
+            Assert.Contains("CN-OLD-7", text);
+            Assert.Contains("Capital Goods", text);
+        }
     }
 }
