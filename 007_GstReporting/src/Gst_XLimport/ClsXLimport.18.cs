@@ -1494,9 +1494,8 @@ namespace Gst_XLimport
                             inventoryRow[invColumn.ColumnName] = inventoryRow[invColumn.ColumnName].ToString().Trim();
                         }
                     }
-                    // For period above 12, a b2bur row carrying any tax marks its already stored
-                    // voucher as reverse charge. Only a voucher already in the table is found; a
-                    // new voucher's flag is not changed here.
+                    // For period above 12, a b2bur row carrying any tax marks its voucher as
+                    // reverse charge: the stored voucher, or the new one not yet in the table.
                     if (Convert.ToInt16(Period) > 12 && tbltype == "b2bur" && igstAmt + cgstAmt + sgstAmt + cessAmt > decimal.Zero)
                     {
                         DataView dataView = tblvoucher.DefaultView;
@@ -1508,6 +1507,10 @@ namespace Gst_XLimport
                             {
                                 voucherRows[0]["IndRevCharge"] = "Y";
                             }
+                        }
+                        else
+                        {
+                            voucherRow["IndRevCharge"] = "Y";
                         }
                     }
                 }
