@@ -279,7 +279,7 @@ namespace Gst_XLimport
                 }
 
                 DrRow["DOB_DOC"] = checkDate(DrRow["DOB_DOC"].ToString());
-                DataRow[] drCNationality = dtCountry.Select("CountryName='" + DrRow["Nationality"]?.ToString() + "'");
+                DataRow[] drCNationality = dtCountry.Select("CountryName='" + DrRow["Nationality"]?.ToString().Replace("'", "''") + "'");
                 if (drCNationality.Length > 0)
                 {
                     DrRow["Nationality"] = drCNationality[0]["CountryCode"].ToString();
@@ -287,7 +287,7 @@ namespace Gst_XLimport
 
                 // Type text is mapped to its person-type code through the second table returned by
                 // "getState".
-                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"] + "'");
+                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"].ToString().Replace("'", "''") + "'");
                 if (drtype.Length > 0)
                 {
                     DrRow["Type"] = drtype[0]["personTypeCode"].ToString();
@@ -436,13 +436,13 @@ namespace Gst_XLimport
                 }
 
                 DrRow["DOB_DOC"] = checkDate(DrRow["DOB_DOC"].ToString());
-                DataRow[] drCNationality = dtCountry.Select("CountryName='" + DrRow["Nationality"]?.ToString() + "'");
+                DataRow[] drCNationality = dtCountry.Select("CountryName='" + DrRow["Nationality"]?.ToString().Replace("'", "''") + "'");
                 if (drCNationality.Length > 0)
                 {
                     DrRow["Nationality"] = drCNationality[0]["CountryCode"].ToString();
                 }
 
-                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"]?.ToString() + "'");
+                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"]?.ToString().Replace("'", "''") + "'");
                 if (drtype.Length > 0)
                 {
                     DrRow["Type"] = drtype[0]["personTypeCode"].ToString();
@@ -617,7 +617,7 @@ namespace Gst_XLimport
                     // for recipients and suppliers.
                     DrRow["State"] = drStatename[0]["StateCodeNum"].ToString();
                 }
-                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"]?.ToString() + "'");
+                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"]?.ToString().Replace("'", "''") + "'");
                 if (drtype.Length > 0)
                 {
                     DrRow["Type"] = drtype[0]["personTypeCode"].ToString();
@@ -721,7 +721,7 @@ namespace Gst_XLimport
                 {
                     DrRow["State"] = drStatename[0]["StateCodeChr"].ToString();
                 }
-                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"] + "'");
+                DataRow[] drtype = dsData1.Tables[1].Select("PersonType='" + DrRow["Type"].ToString().Replace("'", "''") + "'");
                 if (drtype.Length > 0)
                 {
                     DrRow["Type"] = drtype[0]["personTypeCode"].ToString();
