@@ -231,7 +231,7 @@ namespace GstReporting
                 }
                 if (!dic_unit.ContainsKey("LITERS"))
                 {
-                    dic_unit.Add("LITERS", "KLR");
+                    dic_unit.Add("LITERS", "LTR");
                 }
                 if (!dic_unit.ContainsKey("KILOLITER"))
                 {

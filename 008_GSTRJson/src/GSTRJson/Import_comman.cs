@@ -612,8 +612,7 @@ namespace GSTRJson
             dic_unit.Add("DOZEN", "DOZ"); dic_unit.Add("DOZENS", "DOZ");
             dic_unit.Add("DRUMS", "DRM"); dic_unit.Add("DRUM", "DRM");
             dic_unit.Add("GRAMMES", "GMS"); dic_unit.Add("GRAMS", "GMS");
-            // "LITERS" is mapped to KLR as it stands.
-            dic_unit.Add("LITERS", "KLR"); dic_unit.Add("KILOLITER", "KLR");
+            dic_unit.Add("LITERS", "LTR"); dic_unit.Add("KILOLITER", "KLR");
             dic_unit.Add("SQUARE METER", "SQM");
             dic_unit.Add("CUBIC METER", "CBM"); dic_unit.Add("CUBIC METERS", "CBM");
             dic_unit.Add("CENTIMETER", "CMS");
