@@ -101,5 +101,61 @@ namespace Tests
             Assert.Equal("A", part2.Cells["A4"].Value.ToString());
             Assert.Equal(125000.50m, Convert.ToDecimal(part2.Cells["Q4"].Value));
         }
+
+        /// <summary>
+        /// The Excel importer as its jobs leave it for the value steps, built without its
+        /// constructor (which reads units.json through the web context and the database).
+        /// </summary>
+        private static Gst_XLimport.ClsXLimport XlImporter(string supplyType)
+        {
+            var imp = (Gst_XLimport.ClsXLimport)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Gst_XLimport.ClsXLimport));
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(Gst_XLimport.ClsXLimport).GetField("regexDecimal", flags).SetValue(imp, "[^-0-9.]");
+            typeof(Gst_XLimport.ClsXLimport).GetField("_SupplyType", flags).SetValue(imp, supplyType);
+            return imp;
+        }
+
+        /// <summary>
+        /// Excel import, B2C sheet: after the fill, each b2c voucher (docNature "b2c") gets its
+        /// value from its lines, taxable amount plus taxes.
+        /// </summary>
+        [Fact]
+        public void XlImportB2cVoucherValueIsItsLinesWithTax()
+        {
+            DataTable vch = new DataTable();
+            vch.Columns.Add("VOUCHER_Id", typeof(int)); vch.Columns.Add("docNature"); vch.Columns.Add("VAL");
+            vch.Rows.Add(1, "b2c", "");
+            DataTable inv = new DataTable();
+            inv.Columns.Add("Voucher_Id", typeof(int));
+            foreach (string c in new[] { "Amount", "IGST_Amt", "CGST_Amt", "SGST_Amt", "Cess_Amt" }) inv.Columns.Add(c, typeof(decimal));
+            inv.Rows.Add(1, 1000m, 0m, 90m, 90m, 0m);
+
+            typeof(Gst_XLimport.ClsXLimport).GetMethod("setinvoicevalues_new", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(XlImporter("out"), new object[] { vch, inv, "b2c" });
+
+            Assert.Equal("1180.00", vch.Rows[0]["VAL"].ToString());
+        }
+
+        /// <summary>
+        /// Excel import, proportionate taxes: a voucher booked with CGST 101 and SGST 101 whose
+        /// lines carry CGST 30 and 70 and no SGST gets both heads shared 30.30 / 70.70.
+        /// </summary>
+        [Fact]
+        public void XlImportProportionateSgstOfCgstOnlyLinesAddsUpToTheBookedSgst()
+        {
+            DataTable inv = new DataTable();
+            inv.Columns.Add("Voucher_Id", typeof(int));
+            foreach (string c in new[] { "IGST_Amt", "CGST_Amt", "SGST_Amt", "Cess_Amt", "IGST_Tally", "CGST_Tally", "SGST_Tally", "Cess_Tally" }) inv.Columns.Add(c, typeof(decimal));
+            foreach (string c in new[] { "IGST_Rate", "CGST_Rate", "SGST_Rate", "txtype" }) inv.Columns.Add(c);
+            inv.Rows.Add(1, 0m, 30m, 0m, 0m, 0m, 101m, 101m, 0m, "0", "9", "0", "");
+            inv.Rows.Add(1, 0m, 70m, 0m, 0m, 0m, 101m, 101m, 0m, "0", "9", "0", "");
+
+            typeof(Gst_XLimport.ClsXLimport).GetMethod("setPropionatevalues", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(XlImporter("out"), new object[] { inv, new DataTable() });
+
+            Assert.Equal(101m, (decimal)inv.Compute("sum(CGST_Amt)", ""));
+            Assert.Equal(101m, (decimal)inv.Compute("sum(SGST_Amt)", ""));
+            Assert.Equal(30.30m, (decimal)inv.Rows[0]["SGST_Amt"]);
+        }
     }
 }
