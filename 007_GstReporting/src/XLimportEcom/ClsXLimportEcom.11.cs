@@ -834,7 +834,7 @@ namespace XLimportEcom
                                 {
                                     m_sheetname = dv2[0]["sheetName"].ToString();
                                 }
-                                rowindex = Convert.ToInt16(dv2[0]["Rowindex"].ToString());
+                                rowindex = Convert.ToInt32(dv2[0]["Rowindex"].ToString());
                                 inserterror("CRDRNOTE", desc, "Note no.", rowindex + 1, dv2[0].Row);
                             }
                         }
@@ -859,7 +859,7 @@ namespace XLimportEcom
                                 {
                                     m_sheetname = dv2[0]["sheetName"].ToString();
                                 }
-                                rowindex = Convert.ToInt16(dv2[0]["Rowindex"].ToString());
+                                rowindex = Convert.ToInt32(dv2[0]["Rowindex"].ToString());
                                 inserterror("CRDRNOTE", "GSTIN no. is wrong. As per our database for invoice no. (" + ds.Tables[i].Rows[j]["InvoiceNo"].ToString() + ") GSTIN should be (" + ds.Tables[i].Rows[j]["GSTIN_inv"].ToString() + ")   in Period (" + ds.Tables[i].Rows[j]["Month_Name"].ToString() + "/ " + ds.Tables[i].Rows[j]["Yr"].ToString() + ")."
                                     , "GSTIN", rowindex + 1, dv2[0].Row);
                             }
@@ -911,7 +911,7 @@ namespace XLimportEcom
                         }
                         if (dv1.Count > 0)
                         {
-                            rowindex = Convert.ToInt16(dv1[0]["Rowindex"].ToString());
+                            rowindex = Convert.ToInt32(dv1[0]["Rowindex"].ToString());
                             inserterror(m_sheetname, desc, "invoice no.", rowindex + 1, dv1[0].Row);
                         }
                     }
