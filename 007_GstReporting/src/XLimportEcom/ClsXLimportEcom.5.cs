@@ -305,7 +305,7 @@ namespace XLimportEcom
                     DataRow dr1 = tblstru.NewRow();
                     // Rowindex comes from the parsed sheet. Each error is reported at Rowindex +
                     // 2, so the row number points back to the workbook row.
-                    rowins = Convert.ToInt16(dr["Rowindex"].ToString());
+                    rowins = Convert.ToInt32(dr["Rowindex"].ToString());
 
                     taxableamt = IGST_Amt = CGST_Amt = SGST_Amt = 0;
                     decimal.TryParse(dr["InvTaxValue"].ToString(), out taxableamt);
@@ -424,7 +424,7 @@ namespace XLimportEcom
 
                         if (dr["GSTINPOS"].ToString() == "")
                         {
-                            rowins = Convert.ToInt16(dr["Rowindex"].ToString());
+                            rowins = Convert.ToInt32(dr["Rowindex"].ToString());
                             Errmsg = "Please enter GSTIN";
                             inserterror("5,8 Distribution of ITC", Errmsg, "GSTIN", rowins + 2, dr);
                         }
@@ -572,7 +572,7 @@ namespace XLimportEcom
                 {
                     DataRow dr1 = tblstru.NewRow();
                     rowins = 0;
-                    rowins = Convert.ToInt16(dr["Rowindex"].ToString());
+                    rowins = Convert.ToInt32(dr["Rowindex"].ToString());
 
                     if (dr["itctype"].ToString() == "Eligible")
                         dr["itctype"] = "elg";
