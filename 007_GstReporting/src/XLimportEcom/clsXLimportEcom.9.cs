@@ -842,11 +842,9 @@ switch (rowvalue.Length)
                                 if (dv.Count > 0)
                                 {
 
-                                    // Only the first matching CSV row is reported. The stored
-                                    // 1-based data index is converted with Convert.ToInt16, so it
-                                    // overflows above 32767 rows. The +1 accounts for the header
-                                    // line.
-                                    Rowindex = Convert.ToInt16(dv[0]["Rowindex"].ToString());
+                                    // Only the first matching CSV row is reported. The +1
+                                    // accounts for the header line.
+                                    Rowindex = Convert.ToInt32(dv[0]["Rowindex"].ToString());
                                     inserterror(sheetname, message, "invoice no.", Rowindex + 1, dv[0].Row);
                                 }
                             }
@@ -865,7 +863,7 @@ switch (rowvalue.Length)
                                 }
                                 if (dvcr.Count > 0)
                                 {
-                                    Rowindex = Convert.ToInt16(dvcr[0]["Rowindex"].ToString());
+                                    Rowindex = Convert.ToInt32(dvcr[0]["Rowindex"].ToString());
                                     // Note duplicates are reported in the "invoice no." error
                                     // column, the same as invoices.
                                     inserterror("CRDRNOTE", message, "invoice no.", (Rowindex + 1), dvcr[0].Row);
@@ -879,7 +877,7 @@ switch (rowvalue.Length)
                                 dvcr.RowFilter = "isnull(noteno,'')='" + dsd.Tables[i].Rows[j]["NoteNo"].ToString() + "'";
                                 if (dvcr.Count > 0)
                                 {
-                                    Rowindex = Convert.ToInt16(dvcr[0]["Rowindex"].ToString());
+                                    Rowindex = Convert.ToInt32(dvcr[0]["Rowindex"].ToString());
                                     inserterror("CRDRNOTE", "GSTIN no. is wrong. As per our database for invoice no. (" + dsd.Tables[i].Rows[j]["InvoiceNo"].ToString() + ") GSTIN should be (" + dsd.Tables[i].Rows[j]["GSTIN_inv"].ToString() + ")   in Period (" + dsd.Tables[i].Rows[j]["Month_Name"].ToString() + "/ " + dsd.Tables[i].Rows[j]["Yr"].ToString() + ").", "GSTIN", (Rowindex + 1), dvcr[0].Row);
                                 }
                             }
