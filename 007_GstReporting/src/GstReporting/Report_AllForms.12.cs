@@ -718,10 +718,10 @@ namespace GstReporting
                                 }
                             }
 
-                            // This step back offsets the increment of the for loop when the walk
-                            // ended on a skipped inline row. dtIds is emptied so that no Ids carry
-                            // over to the next table.
-                            if (bTableValues) i--;
+                            // This step back offsets the increment of the for loop whenever i has
+                            // moved past the table row, so the row after the children is printed.
+                            // dtIds is emptied so that no Ids carry over to the next table.
+                            if (bTableValues || i >= _dt.Rows.Count || _dt.Rows[i]["Id"].ToString() != strTableId) i--;
                             dtIds.Rows.Clear();
 
                             // The table is always closed here, so the next element starts fresh.
@@ -1174,7 +1174,7 @@ namespace GstReporting
                             // Column headings come from gridheading, filtered by parentid and
                             // sorted by InputOrder. This order fixes the column order of every
                             // data row.
-                            DataRow[] dtheaders = ds.Tables["gridheading"].Select("parentid=" + strTableId.ToLower(), "InputOrder");
+                            DataRow[] dtheaders = ds.Tables["gridheading"].Select("parentid=" + _dt.Rows[i]["Id"].ToString().ToLower(), "InputOrder");
                             DataTable dtheaders1 = new DataTable();
 
                             if (btngrdSrNo)
