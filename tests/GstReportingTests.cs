@@ -1,4 +1,7 @@
+using System;
 using System.Data;
+using System.IO;
+using System.Reflection;
 using GstReporting;
 using NativeExcel;
 using RTFDoc;
@@ -217,6 +220,103 @@ namespace Tests
             Assert.Contains("INV-77", text);
             Assert.Contains("CN-OLD-7", text);
             Assert.Contains("Capital Goods", text);
+        }
+
+        // The form printers log through HttpContext.Current.Server.MapPath; a bare request
+        // context (no application) maps every path to "", so no log or file is written.
+        private static string InRequest(Func<string> print)
+        {
+            Type context = Type.GetType("System.Web.HttpContext, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true);
+            object request = Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpRequest"), "", "http://localhost/", "");
+            object response = Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpResponse"), TextWriter.Null);
+            PropertyInfo current = context.GetProperty("Current");
+            current.SetValue(null, Activator.CreateInstance(context, request, response));
+            try { return print(); }
+            finally { current.SetValue(null, null); }
+        }
+
+        // A saved online form as the forms report page loads it: its element rows in Tables[0]
+        // (Id, CtrlType, DataType, ElementLabel, ElementData, Enum, ColumnWidth, ParentTableId)
+        // and its "form" row.
+        private static DataSet FormRows(int formId, params object[][] rows)
+        {
+            var ds = new DataSet();
+            DataTable t = ds.Tables.Add("elements");
+            t.Columns.Add("Id", typeof(int));
+            foreach (string c in new[] { "FormId", "CtrlType", "DataType", "ElementLabel", "ElementLabelOut", "ElementData", "Enum", "ColumnWidth", "ParentTableId",
+                "ExcludeForOut", "RowData", "ParentRowId", "MandatoryBaseID", "MandatoryBaseValues", "IsInput", "ParentBlockId", "divStatus", "DataIndex", "RowIndex" })
+                t.Columns.Add(c);
+            foreach (object[] r in rows)
+            {
+                DataRow dr = t.NewRow();
+                dr["Id"] = r[0]; dr["FormId"] = formId.ToString(); dr["CtrlType"] = r[1]; dr["DataType"] = r[2]; dr["ElementLabel"] = r[3];
+                dr["ElementData"] = r[4]; dr["Enum"] = r[5]; dr["ColumnWidth"] = r[6]; dr["ParentTableId"] = r[7]; dr["IsInput"] = "True";
+                t.Rows.Add(dr);
+            }
+            DataTable form = ds.Tables.Add("form");
+            form.Columns.Add("FormName"); form.Columns.Add("Description");
+            form.Rows.Add("Test form", "");
+            return ds;
+        }
+
+        // Three radio options two to a row, a table with one child row, a heading after it, and a
+        // second table whose children are the last rows of the form.
+        private static object[][] RadioAndTables(params object[][] lastChildren)
+        {
+            var rows = new System.Collections.Generic.List<object[]> {
+                new object[] { 1, "rdo", "", "Supply type", "S", "G^Option-A~S^Option-B~B^Option-C", "2", "0" },
+                new object[] { 2, "table", "", "Head A~Head B", "", "", "1~1", "-1" },
+                new object[] { 3, "lbl", "", "Cell A1~Cell B1", "", "", "", "2" },
+                new object[] { 4, "lbl", "out_Heading", "Closing heading", "", "", "", "0" },
+                new object[] { 5, "table", "", "Head C~Head D", "", "", "1~1", "-1" } };
+            rows.AddRange(lastChildren);
+            return rows.ToArray();
+        }
+
+        // Job: a saved online form printed as RTF (CreateReport). Every radio option prints, the
+        // row after a table's children prints, and children ending the form do not abort it.
+        [Fact]
+        public void FormReport_PrintsAllRadioOptionsAndRowsAroundTables()
+        {
+            DataSet ds = FormRows(4, RadioAndTables(new object[] { 6, "lbl", "", "Cell C1~Cell D1", "", "", "", "5" }));
+            string text = InRequest(() => new Report_AllForms().CreateReport("1", ds, 2018));
+
+            Assert.Contains("Option-C", text);
+            Assert.Contains("Closing heading", text);
+            Assert.Contains("Cell C1", text);
+        }
+
+        // Job: Annexure-A of a saved form (CreateAnnexureAReport), the same rows, the last child
+        // being the data row already shown inline in the row above it.
+        [Fact]
+        public void AnnexureAReport_PrintsAllRadioOptionsAndRowsAroundTables()
+        {
+            DataSet ds = FormRows(20, RadioAndTables(
+                new object[] { 6, "lbl", "", "Turnover~##$$7", "", "", "", "5" },
+                new object[] { 7, "txt", "", "", "4242", "", "", "5" }));
+            string text = InRequest(() => new Report_AllForms().CreateAnnexureAReport("1", ds));
+
+            Assert.Contains("Option-C", text);
+            Assert.Contains("Closing heading", text);
+            Assert.Contains("4242", text);
+        }
+
+        // Job: the GSTR-10 final return (CreateReportGSTR10) for a client whose registration
+        // row is missing: items 2 to 7 and the verification name print blank.
+        [Fact]
+        public void Gstr10Report_PrintsWithoutRegistrationRow()
+        {
+            var ds = new DataSet();
+            ds.Tables.Add("registration");
+            foreach (string g in new[] { "grd_2", "grd_3", "grd_4" }) ds.Tables.Add(g).Columns.Add("GoodsType");
+            ds.Tables.Add("grd_5").Columns.Add("srno", typeof(int));
+            DataTable paid = ds.Tables.Add("grd_6");
+            foreach (string c in new[] { "Description", "AmountPayable", "AmountPaid" }) paid.Columns.Add(c);
+
+            string text = InRequest(() => new Report_AllForms().CreateReportGSTR10("1", ds, "27AAACB1234C1Z5"));
+
+            Assert.Contains("FORM GSTR-10", text);
+            Assert.Contains("27AAACB1234C1Z5", text);
         }
     }
 }
