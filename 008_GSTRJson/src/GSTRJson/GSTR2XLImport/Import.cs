@@ -483,7 +483,7 @@ namespace GSTRJson.GSTR2XLImport
                                 _dr["ctin"] = (vch.ctin == null ? "" : vch.ctin.ToString());
                                 _dr["cname"] = (vch.cname == null ? "" : vch.cname == "null" ? "" : vch.cname.ToString());
                                 _dr["inum"] = vch.ntnum.ToString();
-                                _dr["idt"] = vch.ntdt.ToString();
+                                _dr["idt"] = (vch.ntdt == null ? (object)DBNull.Value : vch.ntdt.ToString());
 
                                 // Any ntty other than "C", including null, is staged as a Debit
                                 // Note.
@@ -564,7 +564,7 @@ namespace GSTRJson.GSTR2XLImport
                               // This overwrites the ntty set above, so every note item is staged
                               // as "B2".
                               _dr2["inv_type"] = "B2";
-                            if (_dr2["irt"].ToString() == "" && _dr2["crt"].ToString() == "")
+                            if (string.IsNullOrEmpty(vch.irt) && string.IsNullOrEmpty(vch.crt))
                             {
                                 _dr2["itemtype"] = "Nil Rated";
                             }
@@ -573,7 +573,7 @@ namespace GSTRJson.GSTR2XLImport
                                 _dr2["itemtype"] = "taxable";
                             }
                             if (!string.IsNullOrEmpty(vch.code) && vch.code.ToString().Length <= 8) { _dr2["hsn_sc"] = vch.code.ToString(); }
-                            _dr2["desc"] = vch.desc.ToString();
+                            _dr2["desc"] = (vch.desc == null ? "" : vch.desc.ToString());
                             _dtInvDet.Rows.Add(_dr2);
                         }
 
