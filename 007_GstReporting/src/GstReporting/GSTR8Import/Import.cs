@@ -333,9 +333,9 @@ namespace GstReporting.GSTR8Import
         protected void TableDacorate(ref DataSet ds, string tbName, int startRow, int StartCol)
         {
 
-            // Header rows are removed only when the table has more rows than the header count, so
-            // a sheet holding headers alone keeps them.
-            if (ds.Tables[tbName].Rows.Count > startRow)
+            // Header rows are removed when the table has at least as many rows as the header
+            // count, so a sheet holding headers alone is left with no rows.
+            if (ds.Tables[tbName].Rows.Count >= startRow)
             {
                 for (int i = startRow - 1; i >= 0; i--)
                 {
