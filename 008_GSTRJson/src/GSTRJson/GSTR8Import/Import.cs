@@ -88,7 +88,7 @@ namespace GSTRJson.GSTR8Import
                         Errorlist += string.IsNullOrEmpty(data.stin) ? "<br/>GSTIN of Supplier is Missing/pattern Invalid...!!!" : regCTIN.IsMatch(data.stin.ToString()) == true ? data.stin == Jgstin ? "<br/>Supplier GSTIN cannot be same as Tax Collector GSTIN !!!" : "" : "<br/>GSTIN of Supplier  is Missing/pattern Invalid...!!!";
                         // The first two characters of a GSTIN are its state code. The supplier's
                         // state code must equal the collector's.
-                        Errorlist += data.stin.ToString().Substring(0, 2) != Jgstin.Substring(0, 2) ? "<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!" : "";
+                        Errorlist += (data.stin ?? "").Length >= 2 && data.stin.Substring(0, 2) != Jgstin.Substring(0, 2) ? "<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!" : "";
                         Errorlist += data.amt <= 0 || data.amt > 9999999999999.99 ? "Amount is Missing/Invalid...!!!" : "";
                         Errorlist += data.iamt < 0 || data.iamt > 9999999999999.99 ? "Integrated Tax is Missing/Invalid...!!!" : "";
                         Errorlist += data.camt < 0 || data.camt > 9999999999999.99 ? "Central Tax is Missing/Invalid...!!!" : "";
@@ -152,8 +152,8 @@ namespace GSTRJson.GSTR8Import
                         Errorlist = "";
                         Jlpi += 1;
                         Errorlist += string.IsNullOrEmpty(data.stin.ToString()) ? "<br/>GSTIN of Supplier is Missing/pattern Invalid...!!!" : regCTIN.IsMatch(data.stin.ToString()) == true ? data.stin == Jgstin ? "<br/>GSTIN of Supplier cannot be same as Tax Collector GSTIN !!!" : "" : "<br/>GSTIN of Supplier  is Missing/pattern Invalid...!!!";
-                        Errorlist += data.stin.ToString().Substring(0, 2) != Jgstin.Substring(0, 2) ? "<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!" : "";
-                        Errorlist += data.ostin.ToString().Substring(0, 2) != Jgstin.Substring(0, 2) ? "<br/>Original GSTIN of Supplier Gstin State Must be same as Tax Collector GSTIN State !!!" : "";
+                        Errorlist += (data.stin ?? "").Length >= 2 && data.stin.Substring(0, 2) != Jgstin.Substring(0, 2) ? "<br/>Supplier Gstin State Must be same as Tax Collector GSTIN State !!!" : "";
+                        Errorlist += (data.ostin ?? "").Length >= 2 && data.ostin.Substring(0, 2) != Jgstin.Substring(0, 2) ? "<br/>Original GSTIN of Supplier Gstin State Must be same as Tax Collector GSTIN State !!!" : "";
                         Errorlist += string.IsNullOrEmpty(data.ostin.ToString()) ? "<br/>Original GSTIN of Supplier is Missing/pattern Invalid...!!!" : regCTIN.IsMatch(data.ostin.ToString()) == true ? data.ostin.ToString() == Jgstin ? "<br/>Original GSTIN of Supplier cannot be same as Tax Collector GSTIN !!!" : "" : "<br/>Original GSTIN of Supplier is Missing/pattern Invalid...!!!";
                         Errorlist += string.IsNullOrEmpty(data.ofp.ToString()) ? "<br/>ofp is Missing...!!!" : "";
                         Errorlist += data.amt <= 0 || data.amt > 9999999999999.99 ? "Amount is Missing/Invalid...!!!" : "";
