@@ -209,11 +209,11 @@ namespace GstReporting.GSTREWBImport
                       {
                           errDescription = errDescription + "<br/>Doc Type is Invalid ...!!!";
                       }
-                      else if (dr["supplyType"].ToString() == "OUTWARD" && dr["subSupplyType"].ToString().ToUpper() == "SKD/CKD" && Array.IndexOf(docTypeO_9, dr["docType"].ToString().ToUpper()) == -1)
+                      else if (dr["supplyType"].ToString().ToUpper() == "OUTWARD" && dr["subSupplyType"].ToString().ToUpper() == "SKD/CKD" && Array.IndexOf(docTypeO_9, dr["docType"].ToString().ToUpper()) == -1)
                       {
                           errDescription = errDescription + "<br/>Doc Type is Invalid ...!!!";
                       }
-                      else if (dr["supplyType"].ToString() == "INWARD" && dr["subSupplyType"].ToString().ToUpper() == "SKD/CKD" && Array.IndexOf(docTypeI_9, dr["docType"].ToString().ToUpper()) == -1)
+                      else if (dr["supplyType"].ToString().ToUpper() == "INWARD" && dr["subSupplyType"].ToString().ToUpper() == "SKD/CKD" && Array.IndexOf(docTypeI_9, dr["docType"].ToString().ToUpper()) == -1)
                       {
                           errDescription = errDescription + "<br/>Doc Type is Invalid ...!!!";
                       }
