@@ -245,7 +245,7 @@ namespace GstReporting.GSTREWBImport
                       }
                       else
                       {
-                          if (dr["subSupplyType"].ToString().ToUpper() == "SKD/CKD" && dr["docType"].ToString().ToUpper() == "BOE" && dr["toGstin"].ToString() != "URP")
+                          if (dr["subSupplyType"].ToString().ToUpper() == "SKD/CKD" && dr["docType"].ToString().ToUpper() == "BILL OF ENTRY" && dr["fromGstin"].ToString() != "URP")
                           {
                               errDescription = errDescription + "In case of Sub Type is SKD/CKD and Doc Type  Bill of Entry then From_GSTIN should be URP...!!!";
                           }
