@@ -891,7 +891,7 @@ namespace GSTRJson.GSTR4Import
                                 entryRow["period"] = looginmonth.ToString();
                                 entryRow["VOUCHER_Id"] = Convert.ToString(invAddId);
                                 entryRow["RecName"] = "Small Customer Bulk Entry";
-                                entryRow["StateCode"] = getgststateCode(inVal.pos.ToString());
+                                entryRow["StateCode"] = getgststateCode((inVal.sply_ty == "INTER" ? (inVal.pos == "07" ? "08" : "07") : inVal.pos.ToString()));
                                 entryRow["Pos_code"] = getgststateCode(inVal.pos.ToString());
                                 // The generated number uses the current invId and the period code.
                                 // invId does not change inside this loop, so every b2bura row in
