@@ -157,5 +157,41 @@ namespace Tests
             Assert.Equal(101m, (decimal)inv.Compute("sum(SGST_Amt)", ""));
             Assert.Equal(30.30m, (decimal)inv.Rows[0]["SGST_Amt"]);
         }
+
+        /// GSTR-7 and GSTR-8 sheet imports (the import page's "GST" offline-tool workbook): a
+        /// workbook with the main sheet alone, which the sheet check accepts, gets its columns
+        /// named and its header rows dropped; a sheet holding only its header rows is left with
+        /// no rows.
+        /// </summary>
+        [Fact]
+        public void Gstr7And8SheetImportTakesAWorkbookWithTheMainSheetAlone()
+        {
+            DataSet tdsBook = new DataSet();
+            DataTable tds = tdsBook.Tables.Add("3 TDS");
+            for (int c = 1; c <= 6; c++) tds.Columns.Add("Column" + c);
+            tds.Rows.Add("Summary", "", "", "", "", "");
+            tds.Rows.Add("GSTIN of Deductee", "Name", "Amount paid", "Integrated Tax", "Central Tax", "State/UT Tax");
+            tds.Rows.Add("", "", "", "", "", "");
+            tds.Rows.Add("07AAACC9999D1Z1", "Deductee", "250000", "0", "2500", "2500");
+            var gstr7 = new GstReporting.GSTR7Import.Import { Contant_ds = tdsBook, _impt = "GST" };
+            typeof(GstReporting.GSTR7Import.Import).GetMethod("checkRecord", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(gstr7, new object[] { 0, 0 });
+
+            DataRow row = Assert.Single(tdsBook.Tables["TDS"].Select());
+            Assert.Equal("07AAACC9999D1Z1", row["ctin"].ToString());
+            Assert.Equal("250000", row["amt"].ToString());
+
+            DataSet tcsBook = new DataSet();
+            DataTable tcs = tcsBook.Tables.Add("3 TCS");
+            for (int c = 1; c <= 10; c++) tcs.Columns.Add("Column" + c);
+            for (int r = 0; r < 4; r++) tcs.Rows.Add("Heading " + r, "", "", "", "", "", "", "", "", "");
+            var gstr8 = new GstReporting.GSTR8Import.Import { Contant_ds = tcsBook, _impt = "GST" };
+            typeof(GstReporting.GSTR8Import.Import).GetMethod("checkRecord", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(gstr8, new object[] { 0, 0 });
+
+            Assert.Equal("ctin", tcsBook.Tables["TCS"].Columns[0].ColumnName);
+            Assert.Empty(tcsBook.Tables["TCS"].Select());
+            Assert.Empty(tcsBook.Tables["TCSA"].Select());
+        }
     }
 }
