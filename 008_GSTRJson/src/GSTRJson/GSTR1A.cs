@@ -160,6 +160,7 @@ namespace GSTRJson
             // Amended invoices are read from table 3, and the same shared-DefaultView filtering
             // applies as in b2b.
             DataView view = data.Tables[3].DefaultView;
+            view.RowFilter = "";
             DataTable distinctValues = view.ToTable(true, "ctin");
 
             writer.WritePropertyName("b2ba");
@@ -305,6 +306,7 @@ namespace GSTRJson
         {
             // Credit and debit notes are read from table 5.
             DataView view = data.Tables[5].DefaultView;
+            view.RowFilter = "";
             DataTable distinctValues = view.ToTable(true, "ctin");
             string RegSupStateCode = "";
 
@@ -413,6 +415,7 @@ namespace GSTRJson
         {
             // Amended notes are read from table 6.
             DataView view = data.Tables[6].DefaultView;
+            view.RowFilter = "";
             DataTable distinctValues = view.ToTable(true, "ctin");
             string RegSupStateCode = "";
 
