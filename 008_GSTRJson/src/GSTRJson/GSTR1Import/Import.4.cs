@@ -844,7 +844,7 @@ namespace GSTRJson.GSTR1Import
                 foreach (GSTRJson.GSTR1Import.JSClass.Cdn data1 in obj_gstr1b2b.cdn)
                 {
                     // As with exports, an exception in one cdn party skips that party's remaining
-                    // notes.
+                    // notes, and the error is recorded.
                     try
                     {
                         foreach (GSTRJson.GSTR1Import.JSClass.Nt data2 in data1.nt)
@@ -982,8 +982,16 @@ namespace GSTRJson.GSTR1Import
                         }
                     }
 
-                    catch
+                    catch (Exception ex)
                     {
+                        if (CallFromTallyAddon == "Y")
+                        {
+                            inserterror_tallyaddon("cdn", ex.Message, "", "", "", "note");
+                        }
+                        else
+                        {
+                            inserterror("cdn", "", ex.Message);
+                        }
                     }
 
                 }
