@@ -445,9 +445,8 @@ namespace GSTRJson
             
             // Allowed units come from units.json under the site root; this needs a live
             // HttpContext.
-            StreamReader sar = new StreamReader((HttpContext.Current.Server).MapPath("~/BrineVik/Format/units.json"));
             DataTable dtHSN = new DataTable();
-            if (sar != null)
+            using (StreamReader sar = new StreamReader((HttpContext.Current.Server).MapPath("~/BrineVik/Format/units.json")))
                 dtHSN = JsonConvert.DeserializeObject<DataSet>(sar.ReadToEnd()).Tables[0];
             DataView dvUQC = dtHSN.DefaultView;
 
