@@ -153,14 +153,14 @@ namespace GSTRJson
         }
 
         /// <summary>
-        /// Reads units.json, which must deserialize as a DataSet, and returns its first table. The
-        /// reader is not disposed.
+        /// Reads units.json, which must deserialize as a DataSet, and returns its first table.
         /// </summary>
         protected DataTable GetUnit()
         {
             string Path1 = (HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + "units.json"));
-            StreamReader sr1 = new StreamReader(Path1);
-            string ejson1 = sr1.ReadToEnd();
+            string ejson1;
+            using (StreamReader sr1 = new StreamReader(Path1))
+                ejson1 = sr1.ReadToEnd();
             DataTable dt_units = JsonConvert.DeserializeObject<DataSet>(ejson1).Tables[0];
             return dt_units;
         }
@@ -600,8 +600,7 @@ namespace GSTRJson
         /// </summary>
         public Import_comman()
         {
-            StreamReader sr = new StreamReader(HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + "units.json"));
-            if (sr != null)
+            using (StreamReader sr = new StreamReader(HttpContext.Current.Server.MapPath("~/BrineVik/Format/" + "units.json")))
             {
                 string json_data = sr.ReadToEnd();
                 unt_xl = JsonConvert.DeserializeObject<UnitRootObject>(json_data);
