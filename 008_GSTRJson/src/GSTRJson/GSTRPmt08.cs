@@ -279,10 +279,6 @@ namespace GSTRJson
         {
             string postString = this.PostDataString;
 
-            // A copy of every uploaded body is written under the application folder with a
-            // second-resolution timestamp, so two uploads in the same second overwrite each other.
-            File.WriteAllText(contxt.Server.MapPath("jsonFile" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".txt"), postString);
-
             dcn.ExecNonQry("usp_ngst_cmp08", "@QType~@CodeNO~@Period~@jSonData~@stype", new object[] { 6, sCodeNo, period, postString, nC["Type"] });
 
             JsonSerializerSettings _jsonSetting = new JsonSerializerSettings();
