@@ -101,17 +101,17 @@ namespace GSTRJson
                     if (nC["exeType"] != null) eXeType = int.Parse(nC["exeType"]);
 
                 // Each top-level property is flattened by stripping braces and quotes and
-                // splitting on ':', so only simple scalar values survive; a value containing a
-                // colon is cut at the first one, and a nested object has its inner text mangled.
+                // splitting on the first ':', so only simple scalar values survive, and a nested
+                // object has its inner text mangled.
                 JToken Jtok = jo.First;
                 for (int i = 0; i < jo.Count; i++)
                 {
                     if (Jtok != null)
                     {
-                        string[] sTok = Jtok.ToString().Replace("{", "").Replace("}", "").Replace("\"", "").Split(':');
+                        string[] sTok = Jtok.ToString().Replace("{", "").Replace("}", "").Replace("\"", "").Split(new char[] { ':' }, 2);
                         // NameValueCollection.Add appends, so a key already present in the
                         // collection ends up holding both values joined by a comma when read back.
-                        nC.Add(sTok[0], sTok[1]);
+                        nC.Add(sTok[0].Trim(), sTok[1].Trim());
                         Jtok = Jtok.Next;
                     }
                 }
