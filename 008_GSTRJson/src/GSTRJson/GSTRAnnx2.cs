@@ -149,14 +149,14 @@ namespace GSTRJson
                 {
                     public string num { get; set; }
                     public string dt { get; set; }
-                    public int val { get; set; }
+                    public double val { get; set; }
                 }
 
                 public class Item
                 {
                     public string hsn { get; set; }
-                    public int txval { get; set; }
-                    public int rate { get; set; }
+                    public double txval { get; set; }
+                    public double rate { get; set; }
                 }
 
                 public class Doc
@@ -224,16 +224,16 @@ namespace GSTRJson
                 {
                     public string num { get; set; }
                     public string dt { get; set; }
-                    public int val { get; set; }
+                    public double val { get; set; }
                 }
 
                 public class Item
                 {
                     public string hsn { get; set; }
-                    public int txval { get; set; }
-                    public int rate { get; set; }
-                    public int igst { get; set; }
-                    public int cess { get; set; }
+                    public double txval { get; set; }
+                    public double rate { get; set; }
+                    public double igst { get; set; }
+                    public double cess { get; set; }
                 }
 
                 public class Doc
