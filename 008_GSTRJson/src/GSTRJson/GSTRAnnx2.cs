@@ -473,13 +473,13 @@ namespace GSTRJson
             iCnt = 0; while (iCnt < jsnDE.de.Count) { cTin = jsnDE.de[iCnt].ctin;
                 iX = 0; while (iX < jsnDE.de[iCnt].docs.Count) { dInv = TblInvoice.NewRow();
                     dInv["doctyp"] = jsnDE.de[iCnt].docs[iX].doctyp;
-                    if (jsnDE.de[iCnt].docs[iX].doctyp == "I") { dInv["invid"] = (inId++ + 1); dInv["inum"] = jsnDE.de[iCnt].docs[iX].doc.num; dInv["idt"] = jsnDE.de[iCnt].docs[iX].doc.dt; }
-                    else { dInv["nt_num"] = jsnDE.de[iCnt].docs[iX].doc.num; dInv["nt_dt"] = jsnDE.de[iCnt].docs[iX].doc.dt; dInv["invid"] = (ntId++ + 1); }
+                    if (jsnDE.de[iCnt].docs[iX].doctyp == "I") { dInv["invid"] = (inId++ + 1); dInv["inum"] = jsnDE.de[iCnt].docs[iX].doc.num; dInv["idt"] = DateTime.ParseExact(jsnDE.de[iCnt].docs[iX].doc.dt, "dd-MM-yyyy", CultureInfo.InvariantCulture); }
+                    else { dInv["nt_num"] = jsnDE.de[iCnt].docs[iX].doc.num; dInv["nt_dt"] = DateTime.ParseExact(jsnDE.de[iCnt].docs[iX].doc.dt, "dd-MM-yyyy", CultureInfo.InvariantCulture); dInv["invid"] = (ntId++ + 1); }
                     dInv["ntty"] = dInv["doctyp"].ToString(); dInv["codeno"] = sCodeNo; dInv["formNo"] = "anx2"; dInv["period"] = Period; dInv["invtype"] = "DE";
                     dInv["ctin"] = cTin; dInv["diffprcnt"] = jsnDE.de[iCnt].docs[iX].diffprcnt; dInv["supp_type"] = "IN"; dInv["sec7act"] = jsnDE.de[iCnt].docs[iX].sec7act;
                     dInv["rfndelg"] = jsnDE.de[iCnt].docs[iX].rfndelg; dInv["clmrfnd"] = jsnDE.de[iCnt].docs[iX].clmrfnd; dInv["ActionToFile"] = jsnDE.de[iCnt].docs[iX].action;
                     dInv["cfs"] = jsnDE.de[iCnt].docs[iX].cfs; dInv["pos"] = jsnDE.de[iCnt].docs[iX].pos;dInv["itcent"] = jsnDE.de[iCnt].docs[iX].itcent;
-                    dInv["uplddt"] = jsnDE.de[iCnt].docs[iX].uplddt; dInv["chksum"] = jsnDE.de[iCnt].docs[iX].chksum;dInv["val"] = jsnDE.de[iCnt].docs[iX].doc.val;
+                    dInv["uplddt"] = DateTime.ParseExact(jsnDE.de[iCnt].docs[iX].uplddt, "dd-MM-yyyy", CultureInfo.InvariantCulture); dInv["chksum"] = jsnDE.de[iCnt].docs[iX].chksum;dInv["val"] = jsnDE.de[iCnt].docs[iX].doc.val;
                     _iTm = 0;
                     while (_iTm < jsnDE.de[iCnt].docs[iX].items.Count) {  dItm = TblItems.NewRow();
                         int vid = Convert.ToInt32(dInv["invid"]); dItm["invid"] = vid; dItm["codeno"] = sCodeNo; dItm["formNo"] = "anx2";dItm["period"] = Period;dItm["inv_type"] = "DE";dItm["doctyp"] = dInv["doctyp"].ToString();
@@ -536,7 +536,7 @@ namespace GSTRJson
                     dInv["ActionToFile"] = jsnSezWOP.sezwop[iCnt].docs[iX].action;
                     dInv["chksum"] = jsnSezWOP.sezwop[iCnt].docs[iX].chksum;
                     dInv["itcent"] = jsnSezWOP.sezwop[iCnt].docs[iX].itcent;
-                    dInv["uplddt"] = jsnSezWOP.sezwop[iCnt].docs[iX].upldt;
+                    dInv["uplddt"] = DateTime.ParseExact(jsnSezWOP.sezwop[iCnt].docs[iX].upldt, "dd-MM-yyyy", CultureInfo.InvariantCulture);
                     dInv["cfs"] = jsnSezWOP.sezwop[iCnt].docs[iX].cfs;
                     _iTm = 0;
                     while (_iTm < jsnSezWOP.sezwop[iCnt].docs[iX].items.Count)
@@ -579,12 +579,12 @@ namespace GSTRJson
             iCnt = 0; while (iCnt < jsnSezWP.sezwp.Count) { cTin = jsnSezWP.sezwp[iCnt].ctin;
                 iX = 0; while (iX < jsnSezWP.sezwp[iCnt].docs.Count) { dInv = TblInvoice.NewRow();
                     dInv["doctyp"] = jsnSezWP.sezwp[iCnt].docs[iX].doctyp;
-                    if (jsnSezWP.sezwp[iCnt].docs[iX].doctyp == "I") { dInv["invid"] = (inId++ + 1);dInv["inum"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.num; dInv["idt"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.dt; }
-                    else { dInv["invid"] = (ntId++ + 1); dInv["nt_num"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.num; dInv["nt_dt"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.dt; }
+                    if (jsnSezWP.sezwp[iCnt].docs[iX].doctyp == "I") { dInv["invid"] = (inId++ + 1);dInv["inum"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.num; dInv["idt"] = DateTime.ParseExact(jsnSezWP.sezwp[iCnt].docs[iX].doc.dt, "dd-MM-yyyy", CultureInfo.InvariantCulture); }
+                    else { dInv["invid"] = (ntId++ + 1); dInv["nt_num"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.num; dInv["nt_dt"] = DateTime.ParseExact(jsnSezWP.sezwp[iCnt].docs[iX].doc.dt, "dd-MM-yyyy", CultureInfo.InvariantCulture); }
                     dInv["ntty"] = dInv["doctyp"].ToString(); dInv["codeno"] = sCodeNo; dInv["formNo"] = "anx2"; dInv["supp_type"] = "IN"; dInv["period"] = Period; dInv["invtype"] = "SEZWP";
                     dInv["ctin"] = cTin; dInv["diffprcnt"] = jsnSezWP.sezwp[iCnt].docs[iX].diffprcnt; dInv["rfndelg"] = jsnSezWP.sezwp[iCnt].docs[iX].rfndelg; dInv["pos"] = jsnSezWP.sezwp[iCnt].docs[iX].pos;
                     dInv["ActionToFile"] = jsnSezWP.sezwp[iCnt].docs[iX].action; dInv["cfs"] = jsnSezWP.sezwp[iCnt].docs[iX].cfs; dInv["chksum"] = jsnSezWP.sezwp[iCnt].docs[iX].chksum;
-                    dInv["clmrfnd"] = jsnSezWP.sezwp[iCnt].docs[iX].clmrfnd; dInv["itcent"] = jsnSezWP.sezwp[iCnt].docs[iX].itcent; dInv["uplddt"] = jsnSezWP.sezwp[iCnt].docs[iX].upldt;
+                    dInv["clmrfnd"] = jsnSezWP.sezwp[iCnt].docs[iX].clmrfnd; dInv["itcent"] = jsnSezWP.sezwp[iCnt].docs[iX].itcent; dInv["uplddt"] = DateTime.ParseExact(jsnSezWP.sezwp[iCnt].docs[iX].upldt, "dd-MM-yyyy", CultureInfo.InvariantCulture);
                     dInv["val"] = jsnSezWP.sezwp[iCnt].docs[iX].doc.val;
                     _iTm = 0; while (_iTm < jsnSezWP.sezwp[iCnt].docs[iX].items.Count) {     dItm = TblItems.NewRow();
                         int vid = Convert.ToInt32(dInv["invid"]); dItm["invid"] = vid;
