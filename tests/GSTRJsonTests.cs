@@ -146,5 +146,78 @@ namespace Tests
             Assert.Equal(15.0, rows.Select("mst_id=7 and RowSrNo=3")[0]["iamt"]);
             Assert.Empty(rows.Select("FormType<>'9A'"));
         }
+
+        // GSTR-1 advances received ("at") on a continue-on-error pass that excludes one place of
+        // supply: the exclusion filter is built on the unfiltered view, and a place of supply with
+        // two advances gives one object holding both items.
+        [Fact]
+        public void Gstr1_At_ExcludesFaultyPos_AndWritesOneObjectPerPos()
+        {
+            var ds = new DataSet();
+            for (int i = 0; i < 26; i++) ds.Tables.Add("T" + i);
+            foreach (string c in new[] { "pos", "txval", "Rate", "csamt", "camt", "samt", "iamt" }) ds.Tables[5].Columns.Add(c);
+            ds.Tables[25].Columns.Add("pos");
+            ds.Tables[5].Rows.Add("29", "1000", "18", "0", "0", "0", "180");
+            ds.Tables[5].Rows.Add("29", "500", "5", "0", "0", "0", "25");
+            ds.Tables[5].Rows.Add("33", "200", "18", "0", "0", "0", "36");
+            var g = new GSTR1(ds, "C1") { bContinueOnError = true, ExclueInvoiceList = new string[9] };
+            g.ExclueInvoiceList[3] = ",'33'";
+            typeof(GSTR).GetField("SupStateCode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(g, "27");
+            var sb = new System.Text.StringBuilder();
+            using (var w = new Newtonsoft.Json.JsonTextWriter(new System.IO.StringWriter(sb)))
+            {
+                w.WriteStartObject();
+                typeof(GSTR1).GetMethod("Createat", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(g, new object[] { w });
+                w.WriteEndObject();
+            }
+
+            JArray at = (JArray)JObject.Parse(sb.ToString())["at"];
+            Assert.Single(at);
+            Assert.Equal("29", (string)at[0]["pos"]);
+            Assert.Equal(new[] { 1000m, 500m }, new[] { (decimal)at[0]["itms"][0]["ad_amt"], (decimal)at[0]["itms"][1]["ad_amt"] });
+        }
+
+        // GSTR-9 table 8A: an amended credit note (cdna) is stored negated like a cdn credit note,
+        // before the bulk insert (which has no database here).
+        [Fact]
+        public void Gstr9_8A_AmendedCreditNoteIsNegated()
+        {
+            string json = "{\"cdna\":[{\"stin\":\"27AAAAA0000A1Z5\",\"rtnPrd\":\"062024\",\"filingdt\":\"10-07-2024\",\"documents\":["
+                + "{\"ntty\":\"C\",\"nt_num\":\"CN-2\",\"nt_dt\":\"01-06-2024\",\"ont_num\":\"CN-1\",\"ont_dt\":\"01-05-2024\",\"ontty\":\"C\","
+                + "\"val\":1180,\"txval\":1000,\"iamt\":180,\"camt\":0,\"samt\":0,\"csamt\":0}]}]}";
+            var items = new DataTable("tbl_gst_AnnualGSTR9Details_json");
+            foreach (string c in new[] { "codeno", "mst_id", "RowSrNo", "ctin", "cntprtyFilingDt", "period", "entryYear", "ont_num", "ont_dt", "ontty", "ntty", "nt_num", "nt_dt",
+                                         "inum", "idt", "iseligible", "reason", "invtype", "FormType", "cSource" })
+                items.Columns.Add(c);
+            foreach (string c in new[] { "val", "txval", "iamt", "camt", "samt", "csamt" })
+                items.Columns.Add(c, typeof(double));
+            MethodInfo read = typeof(GSTR9).GetMethod("ReadJsonGSTR9_8A", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            var ex = Assert.Throws<TargetInvocationException>(() => read.Invoke(new GSTR9(1, 2024, "C1"), new object[] { json, new DataTable(), items }));
+
+            Assert.IsType<SqlException>(ex.InnerException);
+            DataRow note = Assert.Single(items.Select("invtype='cdna'"));
+            Assert.Equal(new object[] { -1180.0, -1000.0, -180.0 }, new[] { note["val"], note["txval"], note["iamt"] });
+        }
+
+        // GSTR-2X (annexure 2) stored portal JSON read into the invoice rows: b2b dates written
+        // day-month-year, and a DE document whose value and amounts carry paise.
+        [Fact]
+        public void Anx2_B2bAndDe_AreReadWithDayFirstDatesAndPaise()
+        {
+            var anx2 = new GSTRAnnx2(16, 2019, "C1", 6, "anx2");
+            typeof(GSTRAnnx2).GetMethod("CreateTableJson", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx2, null);
+
+            anx2.AnxB2b("{\"b2b\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"doctyp\":\"I\",\"pos\":\"33\",\"uplddt\":\"26-07-2019\","
+                + "\"doc\":{\"num\":\"B2B-01\",\"dt\":\"25-06-2019\",\"val\":52500},\"items\":[{\"txval\":50000,\"rate\":5,\"sgst\":1250,\"cgst\":1250}]}]}]}");
+            anx2.AnxDE("{\"de\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"doctyp\":\"I\",\"pos\":\"33\",\"uplddt\":\"26-07-2019\","
+                + "\"doc\":{\"num\":\"DE-01\",\"dt\":\"25-06-2019\",\"val\":1050.5},\"items\":[{\"txval\":1000.48,\"rate\":5,\"igst\":50.02}]}]}]}");
+
+            var inv = (DataTable)typeof(GSTRAnnx2).GetField("TblInvoice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(anx2);
+            Assert.Equal(2, inv.Rows.Count);
+            Assert.Equal(new System.DateTime(2019, 6, 25), inv.Rows[0]["idt"]);
+            Assert.Equal(new System.DateTime(2019, 7, 26), inv.Rows[1]["uplddt"]);
+            Assert.Equal(new object[] { 1050.5m, 1000.48m, 50.02m }, new[] { inv.Rows[1]["val"], inv.Rows[1]["txval"], inv.Rows[1]["iamt"] });
+        }
     }
 }
