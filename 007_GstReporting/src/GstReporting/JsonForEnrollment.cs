@@ -767,7 +767,7 @@ namespace GstReporting
 
                 // This reads row 0 of addressDetail only when there is one, as the psnt and ntbz
                 // code below does. If addressDetail is empty, no client address is looked up.
-                DataRow drClient = dtaddr.Rows.Count > 0 ? (new Coffice()).GetClientDetailAddressDro("Address", codeno, (Int16)Convert.ToInt16(dtaddr.Rows[0]["AddressId"]), (Int16)Convert.ToInt16(dtaddr.Rows[0]["AddressType"])) : null;
+                DataRow drClient = dtaddr.Rows.Count > 0 ? (new Coffice()).GetClientDetailAddressDro("Address", codeno, Convert.ToInt32(dtaddr.Rows[0]["AddressId"]), Convert.ToInt32(dtaddr.Rows[0]["AddressType"])) : null;
                 writer.WritePropertyName("add");
                 writer.WriteStartObject();
                 // If no client address is found, "add" is written as an empty object rather than
@@ -1246,7 +1246,7 @@ namespace GstReporting
             writer.WriteStartArray();
             for (int i = 0; i < adddetail.Rows.Count; i++)
             {
-                DataRow drClientadd = (new Coffice()).GetClientDetailAddressDro("Address", codeno, (Int16)Convert.ToInt16(adddetail.Rows[i]["AddressId"]), (Int16)Convert.ToInt16(adddetail.Rows[i]["AddressType"]));
+                DataRow drClientadd = (new Coffice()).GetClientDetailAddressDro("Address", codeno, Convert.ToInt32(adddetail.Rows[i]["AddressId"]), Convert.ToInt32(adddetail.Rows[i]["AddressType"]));
 
                 writer.WriteStartObject();
                 writer.WritePropertyName("id");
