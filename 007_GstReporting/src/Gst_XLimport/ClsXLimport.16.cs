@@ -1336,7 +1336,7 @@ namespace Gst_XLimport
                                                     }
                                                     else
                                                     {
-                                                        p = Convert.ToInt16(dv_11[j]["RowIndex"].ToString());
+                                                        p = Convert.ToInt32(dv_11[j]["RowIndex"].ToString());
                                                         inserterror(str_vouchertypename, "Different invoice value entered in same invoice no.=" + voucher_number, "invoice value", p + 1, dv_11[j].Row);
                                                     }
 
