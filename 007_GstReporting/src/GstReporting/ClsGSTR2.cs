@@ -473,8 +473,8 @@ namespace GstReporting
                         z13 = ConvertToNum(mdr["samt"]).ToString();
                     }
 
-                    // Both branches read CessRate and CessAmt, so these columns must exist on the
-                    // item table.
+                    // CessRate and CessAmt are read only when the item table has them; otherwise
+                    // the cess cells stay empty.
                     if (mdr.Table.Columns.Contains("CessRate"))
                     {
                         z14 = ConvertToNum(mdr["CessRate"]).ToString();
@@ -482,8 +482,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z14 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z15 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z14 = "";
+                        z15 = "";
                     }
                     // Maps the eligibility type to the form's short codes: "INPUT" gives "ip",
                     // "CAPITAL" gives "cp", and any other value, including empty, gives "no". The
@@ -706,8 +706,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z17 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z18 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z17 = "";
+                        z18 = "";
                     }
                     // Same mapping as table 4: INPUT gives ip, CAPITAL gives cp, anything else
                     // gives no.
@@ -870,8 +870,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z8 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z9 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z8 = "";
+                        z9 = "";
                     }
                     // INPUT gives ip, CAPITAL gives cp, otherwise no.
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
@@ -1026,8 +1026,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z10 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z11 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z10 = "";
+                        z11 = "";
                     }
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z12 = eligibility;
@@ -1192,8 +1192,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z8 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z9 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z8 = "";
+                        z9 = "";
                     }
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z10 = eligibility;
@@ -1344,8 +1344,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z10 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z11 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z10 = "";
+                        z11 = "";
                     }
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z12 = eligibility;
@@ -2313,8 +2313,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z14 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z15 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z14 = "";
+                        z15 = "";
                     }
 
                 }
@@ -2465,8 +2465,8 @@ namespace GstReporting
                     }
                     else
                     {
-                        z14 = ConvertToNum(mdr["CessRate"]).ToString();
-                        z15 = ConvertToNum(mdr["CessAmt"]).ToString();
+                        z17 = "";
+                        z18 = "";
                     }
 
                 }
