@@ -2504,9 +2504,9 @@ namespace GSTRJson
 
                             SetPropValue(writer, "csamt", ConvertToNum(Drvalue["csamt"]));
 
-                            // Eligibility text maps INPUT to "ip", CAPITAL to "cp" and anything
-                            // else to "no".
-                            string thisElg = Drvalue["eligibilitytype"].ToString() == "INPUT" ? "ip" : Drvalue["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
+                            // The stored eligibility code (IP, IS, CP, NO) is sent lower-cased, as the other
+                            // sections send it; an empty one still gives "no".
+                            string thisElg = Drvalue["eligibilitytype"].ToString().Trim() == "" ? "no" : Drvalue["eligibilitytype"].ToString().Trim().ToLower();
 
                             SetPropValue(writer, "elg", thisElg);
 
