@@ -177,6 +177,10 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
             // reported like any other start-up error.
             UpdateMannualGUID();
         }
+        catch (System.Threading.ThreadAbortException)
+        {
+            throw;
+        }
         catch (Exception ex1)
         {
             ex = ex1;
