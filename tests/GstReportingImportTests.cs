@@ -158,6 +158,7 @@ namespace Tests
             Assert.Equal(30.30m, (decimal)inv.Rows[0]["SGST_Amt"]);
         }
 
+        /// <summary>
         /// GSTR-7 and GSTR-8 sheet imports (the import page's "GST" offline-tool workbook): a
         /// workbook with the main sheet alone, which the sheet check accepts, gets its columns
         /// named and its header rows dropped; a sheet holding only its header rows is left with
