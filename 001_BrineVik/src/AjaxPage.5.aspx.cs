@@ -312,7 +312,6 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                                 if (cpty_r != dt.Rows[i]["cpty_r"].ToString() || cpty_ur != dt.Rows[i]["cpty_ur"].ToString() || inum != dt.Rows[i]["inum"].ToString())
                                 {
                                     // When Ginpin And Invice Change
-                                    if (cpty_r != dt.Rows[i]["cpty_r"].ToString() || cpty_ur != dt.Rows[i]["cpty_ur"].ToString() || inum != dt.Rows[i]["inum"].ToString())
                                     {
                                         if (EntryType != "")
                                         {
@@ -341,16 +340,6 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
 
                                         cpty_r = dt.Rows[i]["cpty_r"].ToString();
                                         cpty_ur = dt.Rows[i]["cpty_ur"].ToString();
-                                    }
-                                    else if (EntryType != "" && (dt.Rows[i]["goods_ty"].ToString() != "") && (dt.Rows[i]["descs"].ToString() != "") && (dt.Rows[i]["uqc"].ToString() != "")
-                                        && (dt.Rows[i]["qty"].ToString() != "") && (dt.Rows[i]["val"].ToString() != ""))
-                                    {
-                                        if (itms != "")
-                                            itms = itms + ",";
-
-                                        itms = itms + "{\"goods_ty\": \"" + dt.Rows[i]["goods_ty"] + "\",\"desc\": \"" + JsonText(dt.Rows[i]["descs"]) + "\",\"uqc\": \"" + dt.Rows[i]["uqc"] + "\""
-                                            + ",\"qty\": " + dt.Rows[i]["qty"] + ",\"val\": " + dt.Rows[i]["val"] + ",\"tx_c\": " + dt.Rows[i]["tx_c"] + ",\"tx_s\": " + dt.Rows[i]["tx_s"]
-                                            + ",\"tx_i\": " + dt.Rows[i]["tx_i"] + ",\"tx_cs\": " + dt.Rows[i]["tx_cs"] + "}";
                                     }
                                 }
                                 else if (EntryType != "" && (dt.Rows[i]["goods_ty"].ToString() != "") && (dt.Rows[i]["descs"].ToString() != "") && (dt.Rows[i]["uqc"].ToString() != "")
