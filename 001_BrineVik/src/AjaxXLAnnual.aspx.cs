@@ -1456,17 +1456,10 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
                     bulkCopy.WriteToServer(json.Tables["tblTdsTcsIsd"]);
                     System.Threading.Thread.Sleep(500);
                     bulkCopy.ColumnMappings.Clear();
-
-                    bulkCopy.DestinationTableName = "tbl_gst_hsnsum_json";
-                    bulkCopy.WriteToServer(json.Tables["tblhsnsumry"]);
-                    System.Threading.Thread.Sleep(500);
                 }
-                else
-                {
-                    bulkCopy.DestinationTableName = "tbl_gst_hsnsum_json";
-                    bulkCopy.WriteToServer(json.Tables["tblhsnsumry"]);
-                    System.Threading.Thread.Sleep(500);
-                }
+                bulkCopy.DestinationTableName = "tbl_gst_hsnsum_json";
+                bulkCopy.WriteToServer(json.Tables["tblhsnsumry"]);
+                System.Threading.Thread.Sleep(500);
                 bulkCopy.Close();
             }
             if (formno == "in")
