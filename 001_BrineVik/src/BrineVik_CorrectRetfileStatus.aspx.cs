@@ -262,7 +262,7 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
         {
             UpdateReturnFilingDetail.ReturnFilingResponse objlstTrack = new UpdateReturnFilingDetail.ReturnFilingResponse();
             objlstTrack = JsonConvert.DeserializeObject<UpdateReturnFilingDetail.ReturnFilingResponse>(ResponseFromGstn);
-            if (objlstTrack != null && objlstTrack.EFiledlist != null && objlstTrack.EFiledlist.Length > 0)
+            if (objlstTrack.EFiledlist.Length > 0)
             {
                 for (int i = 0; i < objlstTrack.EFiledlist.Length; i++)
                 {
