@@ -217,7 +217,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 byte[] document = returnStream.GetBuffer();
                 File.WriteAllBytes(zipFileName, document);
                 xxbyte = File.ReadAllBytes(zipFileName);
-                if (File.Exists(zipFileName)) File.Delete(zipFileName);
+                File.Delete(zipFileName);
 
                 MailManagement mailManagement = new MailManagement();
                 MailStringBuilder mailstringbuilder = new MailStringBuilder();
