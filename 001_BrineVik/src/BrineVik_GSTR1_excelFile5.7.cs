@@ -368,7 +368,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                 System.IO.File.WriteAllBytes(strFileNameZip, oByteArray_Output);
 
                 bytes = System.IO.File.ReadAllBytes(strFileNameZip);
-                if (File.Exists(strFileNameZip)) File.Delete(strFileNameZip);
+                File.Delete(strFileNameZip);
                 var mm = new EvraNia.CoMailer.MailUtil(sCodeNo);
                 if (ReportId.ToUpper() == "2B")
 
