@@ -260,8 +260,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
                     File.WriteAllBytes(filepath, buffpreview);
 
                     data = File.ReadAllBytes(filepath);
-                    try { File.Delete(filepath); }
-                    catch { }
+                    File.Delete(filepath);
 
                     EvraNia.CoMailer.MailUtil mailUtil = new EvraNia.CoMailer.MailUtil(sCodeNo);
 
@@ -429,8 +428,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
             File.WriteAllBytes(filepath, buffpreview);
 
             data = File.ReadAllBytes(filepath);
-            try { File.Delete(filepath); }
-            catch { }
+            File.Delete(filepath);
 
 
             EvraNia.CoMailer.MailUtil mailUtil = new EvraNia.CoMailer.MailUtil(sCodeNo);
