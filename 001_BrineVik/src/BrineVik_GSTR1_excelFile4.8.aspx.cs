@@ -264,7 +264,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 }
             }
 
-            // Status 4 fills only row 7 of the b2b block.
+            // Status 4 fills row 7 for b2b and row 14 for cdn.
             if (status == 0 || status == 4) // 0 all, 4 not in 2B
             {
                 if (b2b_noin2a_2a.Length > 0)
