@@ -830,7 +830,6 @@ public partial class BrineVik_servicepage : Page, IRequiresSessionState
 
             remark = new Cls3BCommon1().Get3BUserRemark_Ex(finyear, period, mstid, stype, codeno);
             remark = HttpUtility.JavaScriptStringEncode(remark);
-            remark = remark.Replace("\n", "\\n");
 
             json = "{\"status\":\"success\",\"data\":\"" + remark + "\"}";
         }
