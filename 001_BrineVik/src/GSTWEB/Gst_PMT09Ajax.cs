@@ -96,7 +96,6 @@ namespace GSTWEB
 
                 DataSet Ds = JsonConvert.DeserializeObject<DataSet>(strJSONData);
                 Database db = new Function().GetDatabaseConnection(99, 0);
-                dataConnSQLGST dConnSql = new dataConnSQLGST();
                 using (DbConnection conn = db.CreateConnection())
                 {
                 conn.Open();
