@@ -242,8 +242,8 @@ public partial class TallyExport
                 // 1180.00, taxable 999.60, CGST 89.96, SGST 89.96 gives 1180.00 − 1179.52 = 0.48.
                 _roundozamt = CDec(noteValue) - (CDec(totval) + CDec(sgstamt) + CDec(cgstamt) + CDec(igstamt));
 
-                // The party name is escaped for XML here. Other text fields are escaped where
-                // they are written.
+                // The party name is escaped for XML here. The note number, reference and return
+                // nature are escaped where they are written.
                 name = System.Security.SecurityElement.Escape(name);
                 refInvNum = dt_head.Rows[0]["inum"].ToString();
                 refInvDate = return_xmldate(dt_head.Rows[0]["idt"].ToString());
