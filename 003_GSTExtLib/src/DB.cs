@@ -84,9 +84,6 @@ namespace GSTExtLib
                 }
 
 
-                cn = new dataConnSQL(SoftId, Year);
-
-
                 XML = "<objects> <object name='tbl_gst_EPortalDtl'/><object name='tbl_gst_GoodsItem'/><object name='tbl_gst_RecipientsDtl'/><object name='tbl_gst_SuppliersDtl'/> </objects>";
                 // DBResult was looked up before the drops and is known to name a listed
                 // soft id 16 database for the year.
