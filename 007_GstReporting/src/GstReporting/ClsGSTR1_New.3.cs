@@ -134,12 +134,8 @@ namespace GstReporting
                         if (drdts.Length == 0)
                         {
                             rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, "\\R", z4, z5, z6, z7, z8, z9, z10, "\\L", z11);
-                            mrtf.EndTable();
                         }
-                        else
-                        {
-                            mrtf.EndTable();
-                        }
+                        mrtf.EndTable();
 
                         for (int i = 0; i <= drdts.Length - 1; i++)
                         {
