@@ -104,13 +104,9 @@ namespace GstReporting
                     if (dr1Items.Length == 0)
                     {
                         rtfFunc.PrintInTable(ref mrtf, "\\L", z1, "\\R", z2, "\\C", z3, "\\R", z4, z5, z6, z7, z8);
-                        mrtf.EndTable();
 
                     }
-                    else
-                    {
-                        mrtf.EndTable();
-                    }
+                    mrtf.EndTable();
                     for (int j = 0; j < dr1Items.Length; j++)
                     {
                         // When an invoice has two or more items, the first item opens a table
