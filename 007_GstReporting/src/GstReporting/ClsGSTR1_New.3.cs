@@ -363,12 +363,7 @@ namespace GstReporting
             DataView dv;
             DataTable dt;
             dval = dtxval = diamt = dcamt = dsamt = dCessAmt = 0;
-            LeftBorder = RightBorder = TopBorder = true;
-            BottomBorder = true;
-            rtfFunc.DefineArray(ref colwidth, 2000, 4000, 6000, 8000, 10000, 12000, 14000, 16000);
-            rtfFunc.DefineArray(ref MergeCols1, 0);
-            rtfFunc.DefineArray(ref MergeCols2, 0);
-            MergeRowNo = 0;
+            funGenB2B_5_tblMainSetting(mrtf);
             dv = data.Tables[1].DefaultView;
             data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             // An empty etin keeps operator-routed invoices out of 5A. Those invoices belong to 5B.
@@ -380,12 +375,12 @@ namespace GstReporting
             // funGenB2B_5_tblMainSetting.
             if (dt.Rows.Count <= 0)
             {
-                funGenB2B_5_tblMainSetting(mrtf);
                 z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = "";
                 rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8);
                 mrtf.EndTable();
                 return;
             }
+            mrtf.EndTable();
 
             HashSet<string> printedInvoices = new HashSet<string>();
             foreach (DataRow dr in dt.Rows)
