@@ -147,7 +147,7 @@ namespace GstReporting
 
                         // A line shows a rate, taxable value and amount only in the tax columns
                         // whose amount is above zero. Other tax columns show "0".
-                        if (Convert.ToDecimal(dr["iamt"].ToString().Trim() == "" ? "0" : dr["iamt"].ToString()) > 0)
+                        if (ConvertToNum(dr["iamt"]) > 0)
                         {
                             // The taxable value is summed separately for each tax type. For lines
                             // txval 1000 with iamt 180 and txval 500 with camt 45, the
@@ -162,7 +162,7 @@ namespace GstReporting
                         {
                             z7 = z8 = z9 = "0";
                         }
-                        if (Convert.ToDecimal(dr["camt"].ToString().Trim() == "" ? "0" : dr["camt"].ToString()) > 0)
+                        if (ConvertToNum(dr["camt"]) > 0)
                         {
                             totalCGST = totalCGST + Convert.ToDouble(dr["txval"].ToString().Trim() == "" ? "0" : dr["txval"].ToString());
                             // Central and state tax each show half of the line rate. For example,
@@ -175,7 +175,7 @@ namespace GstReporting
                         {
                             z10 = z11 = z12 = "0";
                         }
-                        if (Convert.ToDecimal(dr["samt"].ToString().Trim() == "" ? "0" : dr["samt"].ToString()) > 0)
+                        if (ConvertToNum(dr["samt"]) > 0)
                         {
                             totalSGST = totalSGST + Convert.ToDouble(dr["txval"].ToString().Trim() == "" ? "0" : dr["txval"].ToString());
                             z13 = Convert.ToString(ConvertToNum(dr["Rate"]) / 2);
@@ -186,7 +186,7 @@ namespace GstReporting
                         {
                             z13 = z14 = z15 = "0";
                         }
-                        if (Convert.ToDecimal(dr["cessAmt"].ToString().Trim() == "" ? "0" : dr["cessAmt"].ToString()) > 0)
+                        if (ConvertToNum(dr["cessAmt"]) > 0)
                         {
                             z16 = (ConvertToNum(dr["cessAmt"])).ToString("####0.00");
                         }
@@ -342,7 +342,7 @@ namespace GstReporting
                             dsamt += Convert.ToDouble(dr["samt"].ToString().Trim() == "" ? "0" : dr["samt"].ToString());
                             dCessAmt += Convert.ToDouble(dr["cessAmt"].ToString().Trim() == "" ? "0" : dr["cessAmt"].ToString());
 
-                            if (Convert.ToDecimal(dr["iamt"].ToString().Trim() == "" ? "0" : dr["iamt"].ToString()) > 0)
+                            if (ConvertToNum(dr["iamt"]) > 0)
                             {
                                 totalIGST = totalIGST + Convert.ToDouble(dr["txval"].ToString().Trim() == "" ? "0" : dr["txval"].ToString());
                                 z7 = (ConvertToNum(dr["Rate"])).ToString();
@@ -353,7 +353,7 @@ namespace GstReporting
                             {
                                 z7 = z8 = z9 = "0";
                             }
-                            if (Convert.ToDecimal(dr["camt"].ToString().Trim() == "" ? "0" : dr["camt"].ToString()) > 0)
+                            if (ConvertToNum(dr["camt"]) > 0)
                             {
                                 totalCGST = totalCGST + Convert.ToDouble(dr["txval"].ToString().Trim() == "" ? "0" : dr["txval"].ToString());
                                 z10 = Convert.ToString(ConvertToNum(dr["Rate"]) / 2);
@@ -364,7 +364,7 @@ namespace GstReporting
                             {
                                 z10 = z11 = z12 = "0";
                             }
-                            if (Convert.ToDecimal(dr["samt"].ToString().Trim() == "" ? "0" : dr["samt"].ToString()) > 0)
+                            if (ConvertToNum(dr["samt"]) > 0)
                             {
                                 totalSGST = totalSGST + Convert.ToDouble(dr["txval"].ToString().Trim() == "" ? "0" : dr["txval"].ToString());
                                 // State tax shows half the line rate, the same as central tax.
@@ -376,7 +376,7 @@ namespace GstReporting
                             {
                                 z13 = z14 = z15 = "0";
                             }
-                            if (Convert.ToDecimal(dr["cessAmt"].ToString().Trim() == "" ? "0" : dr["cessAmt"].ToString()) > 0)
+                            if (ConvertToNum(dr["cessAmt"]) > 0)
                             {
                                 z16 = (ConvertToNum(dr["cessAmt"])).ToString("####0.00");
                             }
