@@ -147,7 +147,7 @@ namespace GstReporting
 
                             // A line counts under integrated tax only when iamt is positive.
                             // Otherwise all three integrated columns print "0" instead of blanks.
-                            if (Convert.ToDecimal(dr3["iamt"].ToString().Trim() == "" ? "0" : dr3["iamt"].ToString()) > 0)
+                            if (ConvertToNum(dr3["iamt"]) > 0)
                             {
                                 // t adds the taxable value only for lines that carry integrated
                                 // tax. The total row therefore shows taxable value per tax kind,
@@ -164,7 +164,7 @@ namespace GstReporting
                                 z7 = z8 = z9 = "0";
                             }
 
-                            if (Convert.ToDecimal(dr3["camt"].ToString().Trim() == "" ? "0" : dr3["camt"].ToString()) > 0)
+                            if (ConvertToNum(dr3["camt"]) > 0)
                             {
                                 y = y + Convert.ToDouble(dr3["txval"].ToString().Trim() == "" ? "0" : dr3["txval"].ToString());
                                 // The central rate is shown as half the combined Rate, so a Rate
@@ -178,7 +178,7 @@ namespace GstReporting
                                 z10 = z11 = z12 = "0";
                             }
 
-                            if (Convert.ToDecimal(dr3["samt"].ToString().Trim() == "" ? "0" : dr3["samt"].ToString()) > 0)
+                            if (ConvertToNum(dr3["samt"]) > 0)
                             {
                                 u = u + Convert.ToDouble(dr3["txval"].ToString().Trim() == "" ? "0" : dr3["txval"].ToString());
                                 // The state rate is likewise half the combined Rate, matching the
@@ -192,7 +192,7 @@ namespace GstReporting
                                 z13 = z14 = z15 = "0";
                             }
 
-                            if (Convert.ToDecimal(dr3["cessAmt"].ToString().Trim() == "" ? "0" : dr3["cessAmt"].ToString()) > 0)
+                            if (ConvertToNum(dr3["cessAmt"]) > 0)
                             {
                                 z16 = ConvertToNum(dr3["cessAmt"]).ToString("####0.00");
                             }
