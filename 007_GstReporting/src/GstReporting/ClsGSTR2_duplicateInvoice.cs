@@ -272,10 +272,7 @@ namespace GstReporting
 
                 mrtf.AddTable(ref this.colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
                 rtfFunc.PrintInTable(ref mrtf, new object[] { "\\C", "sno", "\\C", "Note" + System.Environment.NewLine + " No.", "\\C", "Note" + System.Environment.NewLine + " Date", "\\C", "GSTIN/Name", "\\C", "Note" + System.Environment.NewLine + "Nature", "\\C", "Original"+System.Environment.NewLine +"Period", "\\C", "Note" + System.Environment.NewLine + " Date", "\\C", "GSTIN/Name", "\\C", "Note" + System.Environment.NewLine + "Nature" });
-                // The header table is closed here and a table with the same columns is opened for
-                // the note rows below.
-                mrtf.EndTable();
-                mrtf.AddTable(ref this.colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
+                // As in the invoice section, the note rows below stay in the header's table.
 
 
 
