@@ -117,8 +117,8 @@ namespace Gst_XLimport
                 tbl_crdr_amend = resultSet.Tables["Amendment_CRDRNOTES"];
                 tbl_crdr = resultSet.Tables["CRDRNOTE"];
                 // Two template versions name the advance sheets differently. The name that matched
-                // is kept in sheetName_withInvoice and sheetName_withoutInvoice, and is later
-                // passed to remveinvalidenteries so rejected rows point to the right sheet.
+                // is kept in sheetName_withInvoice and sheetName_withoutInvoice. Whichever name
+                // matched, errors are logged and rejected rows pruned under the second name of each.
                 sheetName_withInvoice = "Advance payment invoice pending";
                 tbl_advanceissuedpending = resultSet.Tables[sheetName_withInvoice];
                 if (tbl_advanceissuedpending == null)
