@@ -24,16 +24,9 @@ namespace GSTRJson
         {
             var _b2cSummary = new InvoiceB2CSASummary(codeNo, year, period, branchId);
             DataTable OutputTb = _b2cSummary.Generate();
-            try
-            {
-                // A failure in the note summary is passed on to the caller.
-                var _b2cNSummary = new NoteB2CSASummary(codeNo, year, period, branchId);
-                _b2cNSummary.Generate();
-            }
-            catch (Exception ex)
-            {
-                throw;
-            }
+            // A failure in the note summary is passed on to the caller.
+            var _b2cNSummary = new NoteB2CSASummary(codeNo, year, period, branchId);
+            _b2cNSummary.Generate();
             DataTable balTb = new DataTable();
             var function = new EvraNia.Function.Function();
             string connString = function.GetDatabaseString(16, year);
