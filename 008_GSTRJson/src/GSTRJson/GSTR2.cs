@@ -2311,6 +2311,8 @@ namespace GSTRJson
 
                 writer.WriteStartObject();
 
+                TempString = DRV["inum"].ToString() != "" ? DRV["inum"].ToString() : DRV["reference"].ToString();
+
                 if (formno == 4)
                 {
                     SetPropValue(writer, "oinum", DRV["orginum"]);
@@ -2318,8 +2320,6 @@ namespace GSTRJson
                         InsertErrorEntry("Original Number of Invoice Required ", "b2bura", "oinum", DRV["orginum"].ToString(), "S", "", "N", "", "", this.ValDate(DRV["idt"]), "", DRV["cname"].ToString());
         
                     SetPropValue(writer, "oidt", this.ValDate(DRV["orgidt"]));
-
-                    TempString = DRV["inum"].ToString() != "" ? DRV["inum"].ToString() : DRV["reference"].ToString();
 
                     SetPropValue(writer, "inum", TempString);
 
@@ -2340,8 +2340,6 @@ namespace GSTRJson
                         SetPropValue(writer, "chksum", DRV["chksum"].ToString());
 
                     SetPropValue(writer, "cname", DRV["cname"].ToString());
-
-                    TempString = DRV["inum"].ToString() != "" ? DRV["inum"].ToString() : DRV["reference"].ToString();
 
                     SetPropValue(writer, "inum", TempString);
 
