@@ -204,7 +204,7 @@ namespace GstHandler
                     {
                         responseStr = reader.ReadToEnd().Trim();
                     }
-                    if (!URI.Contains("action=login") && (responseStr.Contains("request auth") || responseStr.Contains("Invalid Token") || responseStr.Contains("login error")))
+                    if (!URI.Contains("action=login") && !URI.Contains("action=einv_validateuser") && (responseStr.Contains("request auth") || responseStr.Contains("Invalid Token") || responseStr.Contains("login error")))
                     {
                         string oldToken = Token;
                         this.GetToken();
