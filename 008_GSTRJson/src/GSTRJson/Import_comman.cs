@@ -198,11 +198,11 @@ namespace GSTRJson
         protected System.Text.RegularExpressions.Regex regpos =
             new System.Text.RegularExpressions.Regex(@"^(3[0-9]|[12][0-9]|0[1-9]|97)$");
         /// <summary>
-        /// The verbatim string keeps the backslashes literally, so "\\\\d" is not the digit class
+        /// The verbatim string keeps the backslashes literally, so "\d" is the digit class
         /// here.
         /// </summary>
         protected System.Text.RegularExpressions.Regex regfp =
-            new System.Text.RegularExpressions.Regex(@"^((0[1-9]|1[012])((19|20)\\\\d\\\\d))$");
+            new System.Text.RegularExpressions.Regex(@"^((0[1-9]|1[012])((19|20)\d\d))$");
         protected System.Text.RegularExpressions.Regex regCTIN =
             new System.Text.RegularExpressions.Regex(@"^[0-9]{2}[a-zA-Z]{5}[0-9]{4}[a-zA-Z]{1}[1-9A-Za-z]{1}[Zz1-9A-Ja-j]{1}[0-9a-zA-Z]{1}$");
         #endregion
