@@ -44,9 +44,8 @@ namespace GSTRJson
         }
         /// <summary>
         /// Saves the opening balance, then the closing balance, then each transaction, in that
-        /// order, as separate procedure calls. Only the result of the last save is returned: an
-        /// empty string on success or the exception message. Errors from earlier saves are
-        /// overwritten.
+        /// order, as separate procedure calls. Returns an empty string when every save succeeds,
+        /// otherwise the exception message of the first save that failed.
         /// </summary>
         public string readledger(int yr, string codeNo, string ledgerType,int period,string Gstr3B)
         {
@@ -142,7 +141,8 @@ namespace GSTRJson
                 // The closing balance reuses the fields set for the opening balance and replaces
                 // every amount, so no opening value carries into this row.
                 Description1 = "Closing Balance";
-                returnstr = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                string clRet = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                if (returnstr == "") returnstr = clRet;
             }
             //transaction
             if (json.tr != null)
@@ -218,7 +218,8 @@ namespace GSTRJson
                     decimal.TryParse(json.tr[i].tot_rng_bal.ToString(), out totalrunbal);
                     // Query type "9" marks a transaction row. Only this type sends the reference,
                     // dates and tax period parameters.
-                    returnstr = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                    string trRet = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                    if (returnstr == "") returnstr = trRet;
                 }
             }
             return returnstr;
