@@ -249,7 +249,7 @@ namespace GSTRJson
                     Cess_tax = Cess_intrest = Cess_Panelty = Cess_Fees = Cess_Other = Cess_Total = 0;
                 }
 
-                RTFFunc.PrintInTable(ref mrtf, new object[] { @"\L", (i + 1), @"\L", Refno, CashDate, Description1, trantype, rpt_dt, dataObject.data.tr[i].ret_period.ToString(), @"\R", IGST_Total, CGST_Total, SGST_Total, Cess_Total, IGST_Total_Bal, CGST_Total_Bal, SGST_Total_Bal, Cess_Total_Bal });
+                RTFFunc.PrintInTable(ref mrtf, new object[] { @"\L", (i + 1), @"\L", Refno, CashDate, Description1, trantype, rpt_dt, retperiod, @"\R", IGST_Total, CGST_Total, SGST_Total, Cess_Total, IGST_Total_Bal, CGST_Total_Bal, SGST_Total_Bal, Cess_Total_Bal });
 
             }
             mrtf.EndTable();
@@ -640,7 +640,7 @@ namespace GSTRJson
                     excelBook.Worksheets["Electronic Cash Ledger"].Cells["D" + (i + colno)].Value = Description1;
                     excelBook.Worksheets["Electronic Cash Ledger"].Cells["E" + (i + colno)].Value = trantype;
                     excelBook.Worksheets["Electronic Cash Ledger"].Cells["F" + (i + colno)].Value = rpt_dt;
-                    excelBook.Worksheets["Electronic Cash Ledger"].Cells["G" + (i + colno)].Value = dataObject.data.tr[i].ret_period.ToString();
+                    excelBook.Worksheets["Electronic Cash Ledger"].Cells["G" + (i + colno)].Value = retperiod;
                     if (fillin == "pdf")
                     {
                         excelBook.Worksheets["Electronic Cash Ledger"].Cells["H" + (i + colno)].Value = IGST_Total;
