@@ -254,9 +254,8 @@ namespace GSTRJson
             RTFFunc.PrintInTable(ref mrtf,
                 "\\C", "\\B", "S.No.", "\\B", "Reference No.", "\\B", "Deposit Date", "\\B", "Description", "\\B", "Transaction Type", "\\B", "Reporting Date", "\\B", "Return Period", "\\B", "IGST Amount Debited / Credited", "\\B", "CGST Amount Debited / Credited", "\\B", "SGST Amount Debited / Credited", "\\B", "Cess Amount Debited / Credited", "\\B", "IGST Balance", "\\B", "CGST Balance", "\\B", "SGST Balance", "\\B", "Cess Balance");
 
-            // J_Ledger.data.tr is read here before the null check further down, so a ledger with
-            // no "tr" list fails at this loop.
-            for (int n = 0; n < J_Ledger.data.tr.Count; n++)
+            // A ledger with no "tr" list writes no entry rows.
+            for (int n = 0; J_Ledger.data.tr != null && n < J_Ledger.data.tr.Count; n++)
             {
                 // All amounts and balances are reset for each entry, so a field missing from one
                 // entry cannot show the value from the entry before it.
@@ -322,7 +321,7 @@ namespace GSTRJson
             byte[] pdf = co_rtfpdf.co_rtf2pdf.Convert(comanFunc.CloseRTFweb(ref mrtf));
             System.IO.File.WriteAllBytes(Path2Save.Replace(".rtf", ".pdf"), pdf);
 
-            // Always true here, because the loop above has already read tr.Count.
+            // False when the ledger has no "tr" list.
             if (J_Ledger.data.tr != null)
             {
                 return (startRow + J_Ledger.data.tr.Count - 1).ToString();
@@ -780,8 +779,9 @@ namespace GSTRJson
             {
                 for (int n = 0; n < J_Ledger.data.tr.Count; n++)
                 {
-                    // Fields are not reset between entries here, so when a value in an entry is
-                    // null, the value from the previous entry is kept and saved.
+                    // The reference, date, description and type are cleared for each entry, so a
+                    // null value in an entry is saved as empty.
+                    Refno = CashDate = trantype = Description1 = "";
                     if (J_Ledger.data.tr[n].ref_no != null)
                     {
                         Refno = J_Ledger.data.tr[n].ref_no.ToString();
