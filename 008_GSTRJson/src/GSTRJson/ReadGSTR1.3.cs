@@ -421,7 +421,7 @@ namespace GSTRJson
                                 {
                                     dr["irt"] = myclass.b2ba[b2bloop].inv[invloop].itms[itmloop].itm_det["rt"].ToString();
                                 }
-                                else if (myclass.b2ba[b2bloop].inv[invloop].inv_typ.ToUpper() == "SEWP" || myclass.b2ba[b2bloop].inv[invloop].inv_typ.ToUpper() == "SEWOP")
+                                else if (ReplaceNullOrEmpty(myclass.b2ba[b2bloop].inv[invloop].inv_typ,"").ToUpper() == "SEWP" || ReplaceNullOrEmpty(myclass.b2ba[b2bloop].inv[invloop].inv_typ,"").ToUpper() == "SEWOP")
                                 {
                                     dr["irt"] = myclass.b2ba[b2bloop].inv[invloop].itms[itmloop].itm_det["rt"].ToString();
                                 }
