@@ -164,21 +164,30 @@ namespace GSTRJson
                                 trow["csamt"] = cdnClass.cdn[i].nt[j].itms[k].itm_det.csamt;
                                 csamt += ConvertTodbl(cdnClass.cdn[i].nt[j].itms[k].itm_det.csamt);
                                 // Eligibility codes ip, is, cp and no map to readable labels, and
-                                // any other code defaults to "Input". This block reads itc.elg, so
-                                // items in this layout are expected to carry an itc object.
-                                if (supp_type == "in" && Formno == "2")
+                                // any other code defaults to "Input". Items without an itc object
+                                // take the input-credit columns from their own tax amounts, as in
+                                // the layout below.
+                                if (supp_type == "in" && Formno == "2" && cdnClass.cdn[i].nt[j].itms[k].itc != null)
                                 {
                                     trow["tx_i"] = cdnClass.cdn[i].nt[j].itms[k].itc.tx_i;
                                     trow["tx_c"] = cdnClass.cdn[i].nt[j].itms[k].itc.tx_c;
                                     trow["tx_s"] = cdnClass.cdn[i].nt[j].itms[k].itc.tx_s;
                                     trow["tx_cs"] = cdnClass.cdn[i].nt[j].itms[k].itc.tx_cs;
                                     string stra = "";
-                                    stra = cdnClass.cdn[i].nt[j].itms[k].itc.elg.ToLower();
+                                    stra = (cdnClass.cdn[i].nt[j].itms[k].itc.elg ?? "").ToLower();
                                     if (stra == "ip") { trow["elg"] = "Input"; }
                                     else if (stra == "is") { trow["elg"] = "Input Service"; }
                                     else if (stra == "cp") { trow["elg"] = "Capital"; }
                                     else if (stra == "no") { trow["elg"] = "Ineligible"; }
                                     else trow["elg"] = "Input";
+                                }
+                                else if (supp_type == "in" && Formno == "2")
+                                {
+                                    trow["tx_i"] = cdnClass.cdn[i].nt[j].itms[k].itm_det.iamt;
+                                    trow["tx_c"] = cdnClass.cdn[i].nt[j].itms[k].itm_det.camt;
+                                    trow["tx_s"] = cdnClass.cdn[i].nt[j].itms[k].itm_det.samt;
+                                    trow["tx_cs"] = cdnClass.cdn[i].nt[j].itms[k].itm_det.csamt;
+                                    trow["elg"] = "Input";
                                 }
                                 // The detail row is added before the summary row, and the summary
                                 // totals are written only after every item has been summed.
