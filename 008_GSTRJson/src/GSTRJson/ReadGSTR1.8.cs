@@ -208,10 +208,9 @@ namespace GSTRJson
                                 dr1 = tblitems.NewRow();
                                 dr1["codeno"] = Codeno;
                                 dr1["period"] = Period;
-                                // Uses the loop position here. When the header was reused, the
-                                // filter above used the stored invid, so these two values can
-                                // differ.
-                                dr1["invid"] = i + 1;
+                                // Uses the header's invid, the same value the filter above used,
+                                // so items added under a reused header join to it.
+                                dr1["invid"] = dr["invid"];
                                 dr1["inv_type"] = "AT";
                                 // num is the position within this entry, so items merged from
                                 // different entries can share a num.
