@@ -45,7 +45,9 @@ namespace GSTRJson
 
             // The "impg" array is read first, by ReadImpg_New. The typed "imp_g" pass below then
             // appends its own rows to the same tables.
+            int impgBase = tblinvoice.Rows.Count;
             ReadImpg_New(jstr);
+            impgBase = tblinvoice.Rows.Count - impgBase;
 
             // Null JSON values are skipped rather than assigned, so members missing from the
             // payload keep their default values.
@@ -54,6 +56,8 @@ namespace GSTRJson
             bc.NullValueHandling = NullValueHandling.Ignore;
 
             ImpGClass impgjson = JsonConvert.DeserializeObject<ImpGClass>(jstr, bc);
+            if (impgjson.imp_g == null)
+                return;
             
             for (int i = 0; i < impgjson.imp_g.Count; i++)
             {
@@ -65,9 +69,9 @@ namespace GSTRJson
                 // null, stores false.
                 dr["sbdt"] = impgjson.imp_g[i].boe_dt; dr["val"] = impgjson.imp_g[i].boe_val; dr["sez"] = (impgjson.imp_g[i].is_sez == "Y" ? true : false);
                 dr["ctin"] = impgjson.imp_g[i].stin; dr["chksum"] = impgjson.imp_g[i].chksum; dr["portcd"] = impgjson.imp_g[i].port_code;
-                // invid is 1-based and follows the position in imp_g. Item rows use this same
-                // value to point back to their invoice row.
-                dr["invid"] = i+1;
+                // invid continues after the rows added from "impg" and follows the position in
+                // imp_g. Item rows use this same value to point back to their invoice row.
+                dr["invid"] = impgBase + i + 1;
 
                 dr["supp_type"] = supp_type;
                 
@@ -82,7 +86,7 @@ namespace GSTRJson
                         for (int j = 0; j < impgjson.imp_g[i].itms.Count; j++)
                         {
                             DataRow dr1 = tblitems.NewRow();
-                            dr1["codeno"] = Codeno; dr1["period"] = Period; dr1["invid"] = i+1; dr1["inv_type"] = "impg";
+                            dr1["codeno"] = Codeno; dr1["period"] = Period; dr1["invid"] = impgBase + i + 1; dr1["inv_type"] = "impg";
                             dr1["supp_type"] = supp_type;
                             dr1["num"] = impgjson.imp_g[i].itms[j].num.ToString();
                             if (impgjson.imp_g[i].itms[j].iamt.ToString() != "")
@@ -119,6 +123,8 @@ namespace GSTRJson
             JObject Jobj = (JObject)JsonConvert.DeserializeObject(jstr);
             // The array name "impg" differs from "imp_g", which ReadImpg uses for the typed pass.
             var arrInner = Jobj.Value<JArray>("impg");
+            if (arrInner == null)
+                return;
             // Starts at 0 and is pre-incremented, so the first invoice gets invid 1. The item row
             // below reuses the same value.
             int invid = 0;
