@@ -578,7 +578,7 @@ namespace GSTRJson
                 }
             }
             //read hsnsum
-            if (!string.IsNullOrEmpty(Hsnsum))
+            if (Formno != "2" && !string.IsNullOrEmpty(Hsnsum))
             {
                 try
                 {
@@ -723,6 +723,12 @@ namespace GSTRJson
             if (jType == "txos")
             {
               if (!string.IsNullOrEmpty(Jsonstr))  Readtxos(Jsonstr);
+            }
+
+            //read txosa
+            if (jType == "txosa")
+            {
+              if (!string.IsNullOrEmpty(Jsonstr))  Readtxosa(Jsonstr);
             }
 
             //read b2csa
@@ -932,7 +938,7 @@ namespace GSTRJson
                     objbulk.ColumnMappings.Clear();
                 }
 
-                if (jType == "cdn" || jType == "cdna" || jType == "cdnur")
+                if (jType == "cdn" || jType == "cdna" || jType == "cdnur" || jType == "cdnura")
                 {
                     objbulk.DestinationTableName = "tbl_gst_cdnr_json";
 
