@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using Newtonsoft.Json;
 
 namespace GSTRJson
@@ -264,10 +265,10 @@ namespace GSTRJson
                         dr["flag"] = objb2ba.b2ba[i].inv[j].flag;
                         dr["updby"] = objb2ba.b2ba[i].inv[j].updby;
                         dr["chksum"] = objb2ba.b2ba[i].inv[j].chksum;
-                        // For amended invoices, oinum and oidt are filled from the same inum and
-                        // idt as the current values, so both pairs are always equal here.
-                        dr["oinum"] = objb2ba.b2ba[i].inv[j].inum;
-                        dr["oidt"] = objb2ba.b2ba[i].inv[j].idt;
+                        // For amended invoices, oinum and oidt hold the original invoice number
+                        // and date, while inum and idt hold the revised values.
+                        dr["oinum"] = objb2ba.b2ba[i].inv[j].oinum;
+                        dr["oidt"] = objb2ba.b2ba[i].inv[j].oidt;
                         dr["inum"] = objb2ba.b2ba[i].inv[j].inum;
                         dr["idt"] = objb2ba.b2ba[i].inv[j].idt;
                         dr["val"] = objb2ba.b2ba[i].inv[j].val;
@@ -428,7 +429,7 @@ namespace GSTRJson
 
         /// <summary>
         /// Returns 0 for empty or unparsable text instead of throwing, so a bad amount only drops
-        /// out of the total. Parsing follows the current culture.
+        /// out of the total. Parsing uses the invariant culture, matching JSON number text.
         /// </summary>
         private Double ValDecimal(string value)
         {
@@ -444,7 +445,7 @@ namespace GSTRJson
             {
                 return 0;
             }
-            if (!Double.TryParse(value, out myDecimal))
+            if (!Double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out myDecimal))
             {
                 return 0;
             }
@@ -511,6 +512,8 @@ namespace GSTRJson
         private string _inum;
         private string _idt;
         private Decimal _val;
+        private string _oinum;
+        private string _oidt;
         private string _pos;
         private string _rchrg;
         private string _prs;
@@ -572,6 +575,16 @@ namespace GSTRJson
         {
             get { return _od_dt; }
             set { _od_dt = value; }
+        }
+        public string oinum
+        {
+            get { return _oinum; }
+            set { _oinum = value; }
+        }
+        public string oidt
+        {
+            get { return _oidt; }
+            set { _oidt = value; }
         }
         public string etin
         {
