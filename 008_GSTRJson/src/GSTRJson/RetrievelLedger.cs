@@ -42,6 +42,7 @@ namespace GSTRJson
         public decimal i_pdi;
         public decimal i_pdc;
         public decimal i_ds;
+        public decimal i_pds { set { i_ds = value; } }
 
         public decimal c_pdi;
         public decimal c_pdc;
