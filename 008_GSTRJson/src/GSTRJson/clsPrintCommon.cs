@@ -346,6 +346,7 @@ namespace GSTRJson
         {
             DataView dv = Tbl2Set.DefaultView;
             DataTable disTb = dv.ToTable(true, new string[] { KeyField });
+            string sOrigFilter = dv.RowFilter;
             foreach (DataRow kRow1 in disTb.Rows)
             {
                 // Doubling single quotes keeps key values that contain quotes valid in the
@@ -373,6 +374,7 @@ namespace GSTRJson
                     }
                 }
             }
+            dv.RowFilter = sOrigFilter;
             return Tbl2Set;
         }
 
