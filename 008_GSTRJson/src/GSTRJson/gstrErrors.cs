@@ -433,12 +433,12 @@ namespace GSTRJson
 
 
     /// <summary>
-    /// rt is an int here, unlike the double rates in the other item types, so a fractional rate in
-    /// the JSON will not fit this field.
+    /// rt is a double here, like the rates in the other item types, so a fractional rate in
+    /// the JSON fits this field.
     /// </summary>
     public class ItmDet4Er
     {
-        public int rt;
+        public double rt;
 
         public double txval;
 
@@ -491,10 +491,10 @@ namespace GSTRJson
         public string idt;
 
         /// <summary>
-        /// val is an int here, while the other invoice and note types use double, so a fractional
-        /// value will not fit.
+        /// val is a double here, like the other invoice and note types, so a fractional
+        /// value fits.
         /// </summary>
-        public int val;
+        public double val;
 
         public string flag;
 
