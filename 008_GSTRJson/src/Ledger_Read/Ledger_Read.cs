@@ -6,6 +6,7 @@ using EvraNia.Function;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
 using System.Data.Common;
+using System.Globalization;
 using EvraNia.CommFunctions;
 namespace Ledger_Read
 {
@@ -74,7 +75,7 @@ namespace Ledger_Read
          
         /// <summary>
         /// Stores every liability detail from the op_liab list with QryTyp "9". Returns the message
-        /// from the last save only, so an earlier failure is hidden when a later save succeeds.
+        /// from the first failed save, or an empty string when every save succeeds.
         /// </summary>
         public string readledger_utilitycash(int yr, string codeNo, string ledgerType)
         {
@@ -100,9 +101,8 @@ namespace Ledger_Read
                 { prd = str.Substring(4, 2); }
             }
 
-                // This runs even when root is null, so an empty or "null" JSON input throws here
-                // instead of returning.
-                if (root.op_liab != null)
+                // An empty or "null" JSON input gives a null root and skips this block.
+                if (root != null && root.op_liab != null)
                 {
                 for (int i = 0; i < root.op_liab.Count; i++)
                     {
@@ -148,7 +148,7 @@ namespace Ledger_Read
                             // Description1, CashDate and trantype are not set in this method, so
                             // the saved row uses whatever earlier calls on this instance left in
                             // them.
-                            _val = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                            _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "9"));
 
                         }
                     }
@@ -183,7 +183,7 @@ namespace Ledger_Read
             }
 
 
-            if (root.op_liab != null)
+            if (root != null && root.op_liab != null)
             {
                 for (int i = 0; i < root.op_liab.Count; i++)
                 {
@@ -205,7 +205,7 @@ namespace Ledger_Read
                         decimal.TryParse(root.op_liab[i].liab_dtls[j].sgst_tx.ToString(), out SGST_tax);
                         decimal.TryParse(root.op_liab[i].liab_dtls[j].cess_tx.ToString(), out Cess_tax);
 
-                        _val = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                        _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "9"));
 
                     }
                 }
@@ -259,6 +259,10 @@ namespace Ledger_Read
                 // take it from the JSON.
                 prd=period.ToString();
              }
+            if (root == null)
+            {
+                return _val;
+            }
 
             // Only the first provisional balance entry is stored, under ledger type "Prov_" +
             // ledgerType so it stays apart from the main ledger's rows.
@@ -283,7 +287,7 @@ namespace Ledger_Read
                     // QryTyp "8" skips Refno, CashDate and trantype in saveDataintable, so balance
                     // rows do not depend on those fields.
                     Description1 = "Closing Balance";
-                    _val = saveDataintable(yr, codeNo, prd, "Prov_" + ledgerType, "8");
+                    _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, "Prov_" + ledgerType, "8"));
                 }
             }
 
@@ -296,7 +300,7 @@ namespace Ledger_Read
                 decimal.TryParse(root.itcLdgDtls.cl_bal.cessTaxBal.ToString(), out Cess_tax);
 
                 Description1 = "Closing Balance";
-                _val = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "8"));
             }
 
             // The opening balance is saved after the closing balance; both go under the same
@@ -309,7 +313,7 @@ namespace Ledger_Read
                 decimal.TryParse(root.itcLdgDtls.op_bal.sgstTaxBal.ToString(), out SGST_tax);
                 decimal.TryParse(root.itcLdgDtls.op_bal.cessTaxBal.ToString(), out Cess_tax);
                 Description1 = "Opening Balance";
-                _val = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "8"));
             }
             if (root.itcLdgDtls.tr != null)
             {
@@ -317,8 +321,8 @@ namespace Ledger_Read
                 {
 
                     returnPeriod = root.itcLdgDtls.tr[i].ret_period;
-                    // CashDate is later parsed with Convert.ToDateTime under the current culture,
-                    // so the date format must suit the server's culture or the save fails.
+                    // CashDate is later parsed with Convert.ToDateTime as a day-first date,
+                    // so a date in another order is misread or fails the save.
                     CashDate = root.itcLdgDtls.tr[i].dt;
                     Refno = root.itcLdgDtls.tr[i].ref_no;
                     Description1 = root.itcLdgDtls.tr[i].desc;
@@ -337,7 +341,7 @@ namespace Ledger_Read
                     decimal.TryParse(root.itcLdgDtls.tr[i].sgstTaxAmt.ToString(), out SGST_tax);
                     decimal.TryParse(root.itcLdgDtls.tr[i].cessTaxAmt.ToString(), out Cess_tax);
 
-                    _val = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                    _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "9"));
 
                 }
             }
@@ -368,6 +372,10 @@ namespace Ledger_Read
                 { prd = str.Substring(4, 2); }
                 // returnPeriod holds the full tax period, but saveDataintable does not send it.
                 returnPeriod = str;
+            }
+            if (root == null)
+            {
+                return _val;
             }
            
             if (root.amt_overdue != null)
@@ -400,7 +408,7 @@ namespace Ledger_Read
                 decimal.TryParse(root.amt_overdue.cess.oth.ToString(), out Cess_Other);
                 decimal.TryParse(root.amt_overdue.cess.tot.ToString(), out Cess_Total);
                 Description1 = "Closing Balance";
-                _val = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "8"));
 
            }
 
@@ -444,7 +452,7 @@ namespace Ledger_Read
                     decimal.TryParse(root.Tr[i].cess.oth.ToString(), out Cess_Other);
                     decimal.TryParse(root.Tr[i].cess.tot.ToString(), out Cess_Total);
 
-                    _val = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                    _val = KeepFirstError(_val, saveDataintable(yr, codeNo, prd, ledgerType, "9"));
 
                 }
             }
@@ -500,6 +508,11 @@ namespace Ledger_Read
             return _msg;
         }
 
+        private static string KeepFirstError(string prev, string next)
+        {
+            return prev != "" ? prev : next;
+        }
+
         /// <summary>
         /// Sends the current field state as one row. QryTyp "9" adds transaction fields. Any
         /// failure, including a bad CashDate, is caught and returned as the message; an empty
@@ -522,7 +535,7 @@ namespace Ledger_Read
                     // A non-empty value is normalised to dd-MMM-yyyy, for example "05-Apr-2023".
                     if (CashDate != "")
                     {
-                        dicParam.Add("@CashDate", Convert.ToDateTime(CashDate).ToString("dd-MMM-yyyy"));
+                        dicParam.Add("@CashDate", Convert.ToDateTime(CashDate, CultureInfo.GetCultureInfo("en-GB")).ToString("dd-MMM-yyyy"));
                     }
                     dicParam.Add("@trantype", trantype.ToString());
                 }
