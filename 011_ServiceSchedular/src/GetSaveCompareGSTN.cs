@@ -125,6 +125,13 @@ namespace ServiceSchedular
                 {
                     TaskStatus = "FAILED";
                     _gstApiResult.ErrorMessage = Details["Reason"].ToString();
+                    if (Convert.ToInt32(Details["Period"]) != -1)
+                        UpdateTaskStatus(YearID, Convert.ToInt32(Details["Tid"]), TaskStatus, _gstApiResult.ErrorMessage, MobileOTP, MstOtherInfo);
+                    else
+                    {
+                        Result = Result + new DateTime(YearID, Period, 1).ToString("MMM") + " - " + TaskStatus;
+                        AResult = AResult + new DateTime(YearID, Period, 1).ToString("MMM") + " - " + _gstApiResult.ErrorMessage;
+                    }
                 }
                 else
                 {
@@ -146,7 +153,7 @@ namespace ServiceSchedular
                     // the empty check above but throws here.
                     GSTParameters parameter = new GSTParameters(CodeNo, YearID.ToString(), Period.ToString(), _dr["GSTIN"].ToString(), _Metadat[1], _dr["paccno"].ToString(), _dr["AadharNo"].ToString(), MobileOTP);
 
-                    cUtil.WriteLog(CodeNo + "@~@" + YearID.ToString() + "@~@" + Period.ToString() + "@~@" + _dr["GSTIN"].ToString() + "@~@" + _Metadat[1] + "@~@" + _dr["paccno"].ToString() + "@~@" + _dr["AadharNo"].ToString() + "@~@" + (MobileOTP == "" ? "" : "****"));
+                    cUtil.WriteLog(CodeNo + "@~@" + YearID.ToString() + "@~@" + Period.ToString() + "@~@" + _dr["GSTIN"].ToString() + "@~@" + (_Metadat[1] == "" ? "" : "****") + "@~@" + (_dr["paccno"].ToString() == "" ? "" : "****") + "@~@" + (_dr["AadharNo"].ToString() == "" ? "" : "****") + "@~@" + (MobileOTP == "" ? "" : "****"));
                     cUtil.WriteLog("WebUrl=" + Details["WebUrl"].ToString());
                     GST1Apis gstIntegration = new GST1Apis(parameter, Details["WebUrl"].ToString());
                     string ErrorMsg = "";
@@ -216,13 +223,13 @@ namespace ServiceSchedular
                     {
                         cUtil.WriteLog("calling_gstr1_data");
                         // The GSTR1 path alone refuses an empty GSTIN. It marks the row FAILED and
-                        // moves on. In a do-while, continue jumps to the loop test, which skips
-                        // the "Period = -1" reset at the end of the body.
+                        // returns, so a whole-year row stops here too: the client has no GSTIN for
+                        // any month, and the FAILED status is not overwritten after the loop.
                         if(_dr["GSTIN"].ToString()=="")
                         {
                             this.UpdateTaskStatus(YearID, Convert.ToInt32(Details["Tid"]), "FAILED", "No GSTIN Found", MobileOTP, MstOtherInfo);
                             cUtil.WriteLog("GSTIN Not Found");
-                            continue;
+                            return "FAILED";
                         }
                         _gstApiResult = gstIntegration.GetGSTR1Data();
                         cUtil.WriteLog("GSTR1");
