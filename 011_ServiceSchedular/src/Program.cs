@@ -241,10 +241,10 @@ namespace ServiceSchedular
                                 break;
                             case "MAILSENT":
                             case "MAILSENTGSTR":
-                                sArgs = ("MAILSENT~" + drw["TaskYear"].ToString() + "~" + LogFilePath).Split('~');
+                                sArgs = ("MAILSENT~" + drw["TaskYear"].ToString() + "~" + LogFilePath + "~" + drw["FormNo"].ToString()).Split('~');
                                 break;
                         }
-                        StartUpProcess(sArgs);
+                        if (sArgs.Length > 0) StartUpProcess(sArgs);
                     }
                 }
                 //  Process Once Again to Process if Leftover
@@ -325,7 +325,7 @@ namespace ServiceSchedular
             {
                 CmsConsultantId = EvraNia.CMSSettings.CmsUserId.Trim();
                 cUtil.WriteLog(_Log2WritePath, "ProcessAllOTPs Starts" + (isFromThread ? " For OTP Thread" : ""));
-                DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, Year2Set);
+                Database DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, Year2Set);
                 DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
                 // @isFirstTime is sent only on the first foreground pass. Otherwise the
                 // procedure's default applies.
@@ -638,6 +638,7 @@ namespace ServiceSchedular
             string smstext = "", CodeNo = "";
 
             smstext = DrW["MessageBody"].ToString();
+            CodeNo = DrW["CodeNo"].ToString();
             // Convert.ToInt16 limits the year and user id to 32767.
             int yr = Convert.ToInt16(DrW["TaskYear"]);
             int userid = Convert.ToInt16(DrW["TaskUserID"]);
@@ -737,8 +738,8 @@ namespace ServiceSchedular
                     if ((DS.Tables[0].Rows[0]["grand_total"].ToString() ?? "") != "")
                     {
                         // Only a positive outstanding total is shown; zero or a negative total
-                        // blanks the placeholder. A non-integer value throws.
-                        if (Convert.ToInt64(DS.Tables[0].Rows[0]["grand_total"].ToString()) > 0)
+                        // blanks the placeholder. A non-numeric value throws.
+                        if (Convert.ToDecimal(DS.Tables[0].Rows[0]["grand_total"].ToString()) > 0)
                         {
                             smstext = smstext.Replace("#fees Due#", DS.Tables[0].Rows[0]["grand_total"].ToString());
                         }
