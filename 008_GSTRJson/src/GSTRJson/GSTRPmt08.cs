@@ -109,9 +109,9 @@ namespace GSTRJson
                     if (Jtok != null)
                     {
                         string[] sTok = Jtok.ToString().Replace("{", "").Replace("}", "").Replace("\"", "").Split(new char[] { ':' }, 2);
-                        // NameValueCollection.Add appends, so a key already present in the
-                        // collection ends up holding both values joined by a comma when read back.
-                        nC.Add(sTok[0].Trim(), sTok[1].Trim());
+                        // NameValueCollection.Set replaces, so a key already present in the
+                        // collection takes the body value when read back.
+                        nC.Set(sTok[0].Trim(), sTok[1].Trim());
                         Jtok = Jtok.Next;
                     }
                 }
