@@ -112,8 +112,8 @@ namespace GSTRJson
                     eXeType = Int32.Parse(nC["exeType"]);
 
                 // Each top-level property is turned into text and split on ':' into a key and a
-                // value, which are then added to nC. The loop runs once per property and moves to
-                // the next token each time.
+                // value, which then replace any value of that key in nC. The loop runs once per
+                // property and moves to the next token each time.
                 JToken tkSingle = jsonObjectQry.First;
                 for (int i = 0; i < jsonObjectQry.Count; i++)
                 {
@@ -122,7 +122,7 @@ namespace GSTRJson
                         // Braces and quotes are removed before splitting, so {"a":"b"} becomes
                         // a:b. Nested objects lose their structure.
                         string[] _pair = tkSingle.ToString().Replace("{", "").Replace("}", "").Replace("\"", "").Split(new char[] { ':' }, 2);
-                        this.nC.Add(_pair[0].Trim(), _pair[1].Trim());
+                        this.nC.Set(_pair[0].Trim(), _pair[1].Trim());
                         tkSingle = tkSingle.Next;
                     }
                 }
