@@ -219,5 +219,18 @@ namespace Tests
             Assert.Equal(new System.DateTime(2019, 7, 26), inv.Rows[1]["uplddt"]);
             Assert.Equal(new object[] { 1050.5m, 1000.48m, 50.02m }, new[] { inv.Rows[1]["val"], inv.Rows[1]["txval"], inv.Rows[1]["iamt"] });
         }
+
+        // GSTR-1 error report from the portal: an unregistered note entry whose value has paise
+        // and whose item carries a fractional rate loads.
+        [Fact]
+        public void ErrorReport_CdnurWithPaiseAndFractionalRate_Loads()
+        {
+            string json = "{\"status_cd\":\"PE\",\"error_report\":{\"cdnur\":[{\"error_cd\":\"RET191106\",\"nt_num\":\"CN-1\",\"val\":1012.5,"
+                + "\"itms\":[{\"num\":1,\"itm_det\":{\"rt\":0.25,\"txval\":1010,\"iamt\":2.5}}]}]}}";
+
+            CdnurEr note = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonError>(json).error_report.cdnur[0];
+
+            Assert.Equal(new[] { 1012.5, 0.25 }, new[] { note.val, note.itms[0].itm_det.rt });
+        }
     }
 }
