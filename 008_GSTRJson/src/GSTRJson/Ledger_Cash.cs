@@ -16,9 +16,9 @@ namespace GSTRJson
     {
         public string Jsonstr;
         /// <summary>
-        /// These fields carry over between rows. A transaction whose refNo, dpt_dt, desc, tr_typ,
-        /// rpt_dt or ret_period is null keeps the value from the previous transaction, or the
-        /// default empty string for the first one.
+        /// Refno, CashDate, Description1, trantype and rpt_dt are cleared for each transaction.
+        /// TaxPeriod and TaxPrdYear carry over: a transaction whose ret_period is null keeps the
+        /// value from the previous transaction, or the default empty string for the first one.
         /// </summary>
         private string Refno="",CashDate = "", trantype = "", Description1 = "", rpt_dt="",TaxPeriod="",TaxPrdYear="",_Gstr3B="";
         private decimal IGST_tax, IGST_intrest, IGST_Panelty, IGST_Fees, IGST_Other, IGST_Total;
@@ -65,6 +65,8 @@ namespace GSTRJson
             // so the decimal amounts stay 0 rather than failing. A missing tax head object stays
             // null, and reading its members below then throws.
             RootObject json = JsonConvert.DeserializeObject<RootObject>(Jsonstr, settings);
+            // An empty or "null" JSON input gives a null object and saves nothing.
+            if (json == null) return returnstr;
             string prd;
             prd = period.ToString();
             
@@ -149,8 +151,9 @@ namespace GSTRJson
             {
                 for (int i = 0; i < json.tr.Count; i++)
                 {
-                    // There is no else branch, so a null value keeps the previous row's value.
-                    // Clear the fields here if each transaction should stand alone.
+                    // Cleared first, so a null value is saved as empty rather than the previous
+                    // row's value.
+                    Refno = CashDate = trantype = Description1 = rpt_dt = "";
                     if (json.tr[i].refNo != null)
                     {
                         Refno = json.tr[i].refNo.ToString();
@@ -246,15 +249,15 @@ namespace GSTRJson
                     cmdSQL.Parameters.Add(new SqlParameter("@QryTyp", QryTyp));
                     // The date is reformatted in place, so a second save of the same unchanged
                     // date parses the already formatted "dd/MMM/yyyy" text. Convert.ToDateTime
-                    // uses the current culture, and an unparseable date lands in the catch block
+                    // reads the date day first, and an unparseable date lands in the catch block
                     // as the returned message.
                     if (CashDate != "")
                     {
-                        CashDate = Convert.ToDateTime(CashDate).ToString("dd/MMM/yyyy");
+                        CashDate = Convert.ToDateTime(CashDate, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy");
                     }
                     if (rpt_dt != "")
                     {
-                        rpt_dt = Convert.ToDateTime(rpt_dt).ToString("dd/MMM/yyyy");
+                        rpt_dt = Convert.ToDateTime(rpt_dt, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy");
                     }
                     // Parameter order matters. The loop below turns this collection into a
                     // "~"-joined name list with a parallel value array, pairing each name with the
