@@ -157,7 +157,7 @@ namespace GSTRJson
             // The per-row field values are cleared first because the null checks below assign only
             // when a JSON value is present. Without the reset, a missing value would show the
             // previous row's text.
-            for (Int32 i = 0; i < dataObject.data.tr.Count; i++)
+            for (Int32 i = 0; dataObject.data.tr != null && i < dataObject.data.tr.Count; i++)
             {
                 IGST_tax = IGST_intrest = IGST_Panelty = IGST_Fees = IGST_Other = IGST_Total = 0;
                 CGST_tax = CGST_intrest = CGST_Panelty = CGST_Fees = CGST_Other = CGST_Total = 0;
@@ -747,9 +747,8 @@ namespace GSTRJson
         }
 
         /// <summary>
-        /// Stores every ledger entry through saveDataintable. The returned text is the outcome of
-        /// the last entry saved: empty on success, or an exception message. An earlier failure is
-        /// overwritten by a later success.
+        /// Stores every ledger entry through saveDataintable. The returned text is empty when
+        /// every entry is saved, otherwise the exception message of the first entry that failed.
         /// </summary>
         public String readledger(Int32 yr, String codeNo, String ledgerType, Int32 period, string Gstr3B)
         {
@@ -763,13 +762,14 @@ namespace GSTRJson
             // gives.
             string prd = "";
             prd = period.ToString();
-            if (dataObject.data.tr != null)
+            // An empty or "null" JSON input gives a null object and saves nothing.
+            if (dataObject != null && dataObject.data.tr != null)
             {
                 for (Int32 i = 0; i < dataObject.data.tr.Count; i++)
                 {
-                    // These fields are not cleared between entries. A value missing from the JSON
-                    // keeps the value of the previous entry or of an earlier call on this
-                    // instance.
+                    // The reference, dates, description and type are cleared for each entry, so
+                    // a value missing from the JSON is saved as empty.
+                    Refno = CashDate = trantype = Description1 = rpt_dt = "";
                     if (dataObject.data.tr[i].refNo != null) { Refno = dataObject.data.tr[i].refNo.ToString(); }
                     if (dataObject.data.tr[i].dpt_dt != null) { CashDate = dataObject.data.tr[i].dpt_dt.ToString(); }
                     if (dataObject.data.tr[i].desc != null) { Description1 = dataObject.data.tr[i].desc.ToString(); }
@@ -852,14 +852,16 @@ namespace GSTRJson
                     // QryTyp "8" marks opening and closing balance rows. QryTyp "9" marks ordinary
                     // entries and is the only type that also sends the reference, dates,
                     // transaction type and tax period.
+                    string saved;
                     if ((Description1.ToLower() == "Opening Balance".ToLower()) || (Description1.ToLower() == "Closing Balance".ToLower()))
                     {
-                        result = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                        saved = saveDataintable(yr, codeNo, prd, ledgerType, "8");
                     }
                     else
                     {
-                        result = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                        saved = saveDataintable(yr, codeNo, prd, ledgerType, "9");
                     }
+                    if (result == "") result = saved;
 
                 }
             }
@@ -886,10 +888,10 @@ namespace GSTRJson
                 dict.Add("@QryTyp", QryTyp.ToString());
                 // Dates are rewritten as dd/MMM/yyyy, for example 05/Apr/2018. The result is
                 // stored back into the fields, so a second call on the same values parses the
-                // rewritten text. Convert.ToDateTime uses the current culture, and text it cannot
+                // rewritten text. Convert.ToDateTime reads the date day first, and text it cannot
                 // read throws and is reported through the catch below.
-                if (CashDate != "") { CashDate = Convert.ToDateTime(CashDate).ToString("dd/MMM/yyyy"); }
-                if (rpt_dt != "") { rpt_dt = Convert.ToDateTime(rpt_dt).ToString("dd/MMM/yyyy"); }
+                if (CashDate != "") { CashDate = Convert.ToDateTime(CashDate, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy"); }
+                if (rpt_dt != "") { rpt_dt = Convert.ToDateTime(rpt_dt, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy"); }
                 if (QryTyp == "9")
                 {
                     dict.Add("@Refno", Refno.ToString());
