@@ -309,7 +309,7 @@ namespace GSTRJson
                 }
 
                 // rpt_dt is always empty at this point, so the Reporting Date column prints blank.
-                RTFFunc.PrintInTable(ref mrtf, "\\L", (n + 1), "\\L", Refno, CashDate, Description1, trantype, rpt_dt, J_Ledger.data.tr[n].ret_period.ToString(), "\\R", IGST_tax, CGST_tax, SGST_tax, Cess_tax, IGST_tax_Bal, CGST_tax_Bal, SGST_tax_Bal, Cess_tax_Bal);
+                RTFFunc.PrintInTable(ref mrtf, "\\L", (n + 1), "\\L", Refno, CashDate, Description1, trantype, rpt_dt, J_Ledger.data.tr[n].ret_period ?? "", "\\R", IGST_tax, CGST_tax, SGST_tax, Cess_tax, IGST_tax_Bal, CGST_tax_Bal, SGST_tax_Bal, Cess_tax_Bal);
 
             }
 
@@ -560,7 +560,7 @@ namespace GSTRJson
                     bool isrownotdelete = true;
                     if (checkPeriod == 1)
                     {
-                        isrownotdelete = isfndperiod(yr, J_Ledger.data.tr[n].ret_period.ToString());
+                        isrownotdelete = isfndperiod(yr, J_Ledger.data.tr[n].ret_period ?? "");
                     }
                     if (isrownotdelete)
                     {
@@ -636,7 +636,7 @@ namespace GSTRJson
                         oWB.Worksheets["Electronic Credit Ledger"].Cells["C" + (_row + row).ToString()].Value = CashDate;
                         oWB.Worksheets["Electronic Credit Ledger"].Cells["D" + (_row + row).ToString()].Value = Description1;
                         oWB.Worksheets["Electronic Credit Ledger"].Cells["E" + (_row + row).ToString()].Value = trantype;
-                        oWB.Worksheets["Electronic Credit Ledger"].Cells["F" + (_row + row).ToString()].Value = J_Ledger.data.tr[n].ret_period.ToString();
+                        oWB.Worksheets["Electronic Credit Ledger"].Cells["F" + (_row + row).ToString()].Value = J_Ledger.data.tr[n].ret_period ?? "";
                         oWB.Worksheets["Electronic Credit Ledger"].Cells["G" + (_row + row).ToString()].Value = IGST_tax;
                         oWB.Worksheets["Electronic Credit Ledger"].Cells["H" + (_row + row).ToString()].Value = CGST_tax;
                         oWB.Worksheets["Electronic Credit Ledger"].Cells["I" + (_row + row).ToString()].Value = SGST_tax;
@@ -753,7 +753,7 @@ namespace GSTRJson
         /// <summary>
         /// Saves every ledger entry through usp_gst_CashLedger. Opening and closing balance rows
         /// are saved with QryTyp "8", and all other rows with "9". The return value is the error
-        /// message from the last entry saved, or an empty string if the last save succeeded.
+        /// message from the first entry that failed, or an empty string if every save succeeded.
         /// </summary>
         public string readledger(int yr, string codeNo, string ledgerType, int period, string Gstr3B)
         {
@@ -767,15 +767,14 @@ namespace GSTRJson
             ledgerCredit_wotp.RootObject J_Ledger = JsonConvert.DeserializeObject<ledgerCredit_wotp.RootObject>(Jsonstr, _jsetting);
 
             string prd = "";
-            // J_Ledger.data is read on the next lines even when J_Ledger is null, so an empty or
-            // "null" JSON string throws there.
+            // An empty or "null" JSON string gives a null J_Ledger and saves nothing.
             if (J_Ledger != null)
             {
                 J_Ledger.data.fr_dt.ToString();
                 J_Ledger.data.to_dt.ToString();
             }
             prd = period.ToString();
-            if (J_Ledger.data.tr != null)
+            if (J_Ledger != null && J_Ledger.data.tr != null)
             {
                 for (int n = 0; n < J_Ledger.data.tr.Count; n++)
                 {
@@ -839,14 +838,16 @@ namespace GSTRJson
                         CashDate = "";
                     }
 
+                    string saved;
                     if (Description1.ToLower() == "Opening Balance".ToLower() || Description1.ToLower() == "Closing Balance".ToLower())
                     {
-                        valu = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                        saved = saveDataintable(yr, codeNo, prd, ledgerType, "8");
                     }
                     else
                     {
-                        valu = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                        saved = saveDataintable(yr, codeNo, prd, ledgerType, "9");
                     }
+                    if (valu == "") valu = saved;
                 }
             }
 
@@ -871,13 +872,14 @@ namespace GSTRJson
                 // parse again if the same value is saved for a later entry.
                 if (CashDate != "")
                 {
-                    // The date is sent as text in dd/MMM/yyyy form, for example 05/Jul/2017. Text
-                    // that does not parse as a date throws, and the catch below reports it.
-                    CashDate = Convert.ToDateTime(CashDate).ToString("dd/MMM/yyyy");
+                    // The date is read day first and sent as text in dd/MMM/yyyy form, for example
+                    // 05/Jul/2017. Text that does not parse as a date throws, and the catch below
+                    // reports it.
+                    CashDate = Convert.ToDateTime(CashDate, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy");
                 }
                 if (rpt_dt != "")
                 {
-                    rpt_dt = Convert.ToDateTime(rpt_dt).ToString("dd/MMM/yyyy");
+                    rpt_dt = Convert.ToDateTime(rpt_dt, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy");
                 }
                 
                 if (QryTyp == "9")
