@@ -944,9 +944,9 @@ namespace GSTRJson
             return readledger(yr, codeNo, ledgerType, period, "0");
         }
         /// <summary>
-        /// Saves every ledger entry to the database, one stored-procedure call per entry. Only the
-        /// message from the last entry is returned, so an error on an earlier entry is overwritten
-        /// by a later one.
+        /// Saves every ledger entry to the database, one stored-procedure call per entry. Returns
+        /// the message from the first entry that failed, or an empty string when every save
+        /// succeeds.
         /// </summary>
         public string readledger(int yr, string codeNo, string ledgerType, int period, string Gstr3B)
         {
@@ -960,6 +960,8 @@ namespace GSTRJson
             jss.Formatting = Formatting.Indented;
             jss.NullValueHandling = NullValueHandling.Ignore;
             ledgerTaxliability_wotp.RootObject jsondata = JsonConvert.DeserializeObject<ledgerTaxliability_wotp.RootObject>(Jsonstr, jss);
+            // An empty or "null" JSON input gives a null object and saves nothing.
+            if (jsondata == null) return qry;
             string prd = "";
             if (jsondata.data.ret_period != null)
             {
@@ -1079,14 +1081,16 @@ namespace GSTRJson
 
                     // Query type "8" marks a balance row and "9" a transaction row. The procedure
                     // tells them apart by this code.
+                    string saved;
                     if (Description1.ToLower() == "Opening Balance".ToLower() || Description1.ToLower() == "Closing Balance".ToLower())
                     {
-                        qry = saveDataintable(yr, codeNo, prd, ledgerType, "8");
+                        saved = saveDataintable(yr, codeNo, prd, ledgerType, "8");
                     }
                     else
                     {
-                        qry = saveDataintable(yr, codeNo, prd, ledgerType, "9");
+                        saved = saveDataintable(yr, codeNo, prd, ledgerType, "9");
                     }
+                    if (qry == "") qry = saved;
 
                 }
             }
@@ -1110,12 +1114,11 @@ namespace GSTRJson
                 // present.
                 dicParam = new System.Collections.Generic.Dictionary<string, string>();
                 dicParam.Add("@QryTyp", QryTyp.ToString());
-                // The date is parsed with the server's current culture and rewritten as
-                // dd/MMM/yyyy. A date it cannot parse lands in the catch, and that entry is not
-                // saved.
+                // The date is parsed day first and rewritten as dd/MMM/yyyy. A date it cannot
+                // parse lands in the catch, and that entry is not saved.
                 if (CashDate != "")
                 {
-                    CashDate = Convert.ToDateTime(CashDate).ToString("dd/MMM/yyyy");
+                    CashDate = Convert.ToDateTime(CashDate, System.Globalization.CultureInfo.GetCultureInfo("en-GB")).ToString("dd/MMM/yyyy");
                 }
                 // Short portal values are widened to "Cash Ledger" or "Credit Ledger". Any other
                 // value is passed on as received.
