@@ -232,5 +232,29 @@ namespace Tests
 
             Assert.Equal(new[] { 1012.5, 0.25 }, new[] { note.val, note.itms[0].itm_det.rt });
         }
+
+        // Ledger readers given an empty download (no JSON) save nothing and return no error.
+        [Fact]
+        public void LedgerRead_EmptyJson_SavesNothing()
+        {
+            var ld = new Ledger_Read.Ledger_Read("");
+
+            Assert.Equal("", ld.readledger_utilitycash(2023, "C1", "Utilizecashitc"));
+            Assert.Equal("", ld.readledger_ITC(2023, "C1", "Credit", 4, "0"));
+            Assert.Equal("", ld.readledger_Taxliability(2023, "C1", "Liability"));
+            Assert.Equal("", new Ledger_Cash("").readledger(2023, "C1", "Cash", 4, "0"));
+            Assert.Equal("", new Ledger_Cash_WOTP("").readledger(2023, "C1", "Cash", 4, "0"));
+            Assert.Equal("", new Ledger_Credit_WOTP("").readledger(2023, "C1", "Credit", 4, "0"));
+            Assert.Equal("", new Ledger_Taxliability_WOTP("").readledger(2023, "C1", "Liability", 4, "0"));
+        }
+
+        // GSTR-3 tax paid by credit: the IGST paid from SGST credit (i_pds) is kept.
+        [Fact]
+        public void Gstr3_CreditPaid_IgstPaidFromSgstIsRead()
+        {
+            CreditPaid paid = Newtonsoft.Json.JsonConvert.DeserializeObject<CreditPaid>("{\"debitno\":\"D1\",\"i_pdi\":100,\"i_pds\":250.5}");
+
+            Assert.Equal(250.5m, paid.i_ds);
+        }
     }
 }
