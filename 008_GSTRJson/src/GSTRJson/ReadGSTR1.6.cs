@@ -517,9 +517,9 @@ namespace GSTRJson
                                 string elg = "";
                                 if (Getcdnra.cdna[i].nt[j].itms[k].itc != null)
                                 {
-                                    // A null itc, or a code that is not recognised, falls back to
-                                    // "Input".
-                                    elg = Getcdnra.cdna[i].nt[j].itms[k].itc.elg.ToLower();
+                                    // A null itc, a missing code, or a code that is not recognised,
+                                    // falls back to "Input".
+                                    elg = (Getcdnra.cdna[i].nt[j].itms[k].itc.elg ?? "").ToLower();
                                 }
                                 if (elg == "ip")
                                 {
