@@ -131,7 +131,7 @@ namespace GSTRJson
                                 // ToLower makes the match case-insensitive, so "IP" and "ip" both
                                 // give "Input".
                                 if (cdna.cdnra[cdnidx].nt[ntidx].itms[itemidx].itc != null)
-                                    elig = cdna.cdnra[cdnidx].nt[ntidx].itms[itemidx].itc.elg.ToLower();
+                                    elig = (cdna.cdnra[cdnidx].nt[ntidx].itms[itemidx].itc.elg ?? "").ToLower();
                                 if (elig == "ip")
                                 {
                                     drItem["elg"] = "Input";
@@ -288,16 +288,24 @@ namespace GSTRJson
 
                             csamt += ConvertTodbl(cdnur.cdnur[cdnidx].itms[itemidx].itm_det.csamt);
 
-                            // Unlike the amended-note reader, this one reads itc directly. It
-                            // expects an itc block on every item when supp_type is "in" and Formno
-                            // is "2".
-                            if (supp_type == "in" && Formno == "2")
+                            // Unlike the amended-note reader, this one stores the itc elg code
+                            // as given. An item without an itc block, when supp_type is "in" and
+                            // Formno is "2", takes the credit from its own tax amounts.
+                            if (supp_type == "in" && Formno == "2" && cdnur.cdnur[cdnidx].itms[itemidx].itc != null)
                             {
                                 drItem["tx_i"] = cdnur.cdnur[cdnidx].itms[itemidx].itc.tx_i;
                                 drItem["tx_c"] = cdnur.cdnur[cdnidx].itms[itemidx].itc.tx_c;
                                 drItem["tx_s"] = cdnur.cdnur[cdnidx].itms[itemidx].itc.tx_s;
                                 drItem["tx_cs"] = cdnur.cdnur[cdnidx].itms[itemidx].itc.tx_cs;
                                 drItem["elg"] = cdnur.cdnur[cdnidx].itms[itemidx].itc.elg;
+                            }
+                            else if (supp_type == "in" && Formno == "2")
+                            {
+                                drItem["tx_i"] = cdnur.cdnur[cdnidx].itms[itemidx].itm_det.iamt;
+                                drItem["tx_c"] = cdnur.cdnur[cdnidx].itms[itemidx].itm_det.camt;
+                                drItem["tx_s"] = cdnur.cdnur[cdnidx].itms[itemidx].itm_det.samt;
+                                drItem["tx_cs"] = cdnur.cdnur[cdnidx].itms[itemidx].itm_det.csamt;
+                                drItem["elg"] = "Input";
                             }
 
                             tblitems.Rows.Add(drItem);
@@ -412,7 +420,7 @@ namespace GSTRJson
 
                             csamt += ConvertTodbl(cdnura.cdnura[cdnidx].itms[itemidx].itm_det.csamt);
 
-                            if (supp_type == "in" && Formno == "2")
+                            if (supp_type == "in" && Formno == "2" && cdnura.cdnura[cdnidx].itms[itemidx].itc != null)
                             {
                                 drItem["tx_i"] = cdnura.cdnura[cdnidx].itms[itemidx].itc.tx_i;
                                 gstsum += cdnura.cdnura[cdnidx].itms[itemidx].itc.tx_i;
@@ -423,6 +431,14 @@ namespace GSTRJson
                                 drItem["tx_cs"] = cdnura.cdnura[cdnidx].itms[itemidx].itc.tx_cs;
                                 gstsum += cdnura.cdnura[cdnidx].itms[itemidx].itc.tx_cs;
                                 drItem["elg"] = cdnura.cdnura[cdnidx].itms[itemidx].itc.elg;
+                            }
+                            else if (supp_type == "in" && Formno == "2")
+                            {
+                                drItem["tx_i"] = cdnura.cdnura[cdnidx].itms[itemidx].itm_det.iamt;
+                                drItem["tx_c"] = cdnura.cdnura[cdnidx].itms[itemidx].itm_det.camt;
+                                drItem["tx_s"] = cdnura.cdnura[cdnidx].itms[itemidx].itm_det.samt;
+                                drItem["tx_cs"] = cdnura.cdnura[cdnidx].itms[itemidx].itm_det.csamt;
+                                drItem["elg"] = "Input";
                             }
                             // An item row is added only when the tax sum or the taxable value is
                             // positive. A dropped item still counts toward the header totals,
