@@ -256,5 +256,45 @@ namespace Tests
 
             Assert.Equal(250.5m, paid.i_ds);
         }
+
+        // GSTR-1 advances received: a second advance for the same place of supply at a new rate
+        // adds its item under the reused header's invid, so both items join the one header.
+        [Fact]
+        public void Gstr1_At_SamePosNewRate_ItemJoinsTheMergedHeader()
+        {
+            string at = "{\"at\":[{\"pos\":\"29\",\"sply_ty\":\"INTER\",\"itms\":[{\"rt\":18,\"ad_amt\":1000,\"iamt\":180}]},"
+                + "{\"pos\":\"29\",\"sply_ty\":\"INTER\",\"itms\":[{\"rt\":5,\"ad_amt\":500,\"iamt\":25}]}]}";
+            var reader = new ReadGSTR1("", "", "", "", "", "", "", "", "", "", "", at, "", "", "", "C001", 7, "1",
+                "", "", "", "", "", "", "", "", "", "");
+
+            DataSet ds = reader.GetChkSumDs();
+
+            Assert.Single(ds.Tables["tblat"].Rows);
+            string invid = ds.Tables["tblat"].Rows[0]["invid"].ToString();
+            Assert.Equal(new[] { invid, invid }, new[] { ds.Tables["tblitem"].Rows[0]["invid"].ToString(), ds.Tables["tblitem"].Rows[1]["invid"].ToString() });
+        }
+
+        // GSTR-2 sections read for the checksum: the HSN summary once, imports of goods given only
+        // as the typed imp_g array, and a credit note whose second item has no itc block.
+        [Fact]
+        public void Gstr2_ChkSumDs_ReadsHsnOnce_ImpgWithoutImpgArray_AndNoteItemWithoutItc()
+        {
+            string cdn = "{\"cdn\":[{\"ctin\":\"27AAAAA0000A1Z5\",\"nt\":[{\"ntty\":\"C\",\"nt_num\":\"CN1\",\"inum\":\"I1\",\"val\":123,\"itms\":["
+                + "{\"num\":1,\"itm_det\":{\"rt\":18,\"txval\":100,\"iamt\":18},\"itc\":{\"elg\":\"cp\",\"tx_i\":18}},"
+                + "{\"num\":2,\"itm_det\":{\"rt\":5,\"txval\":100,\"iamt\":5}}]}]}]}";
+            string impg = "{\"imp_g\":[{\"boe_num\":\"B1\",\"boe_val\":1180,\"port_code\":\"INMAA1\",\"itms\":[{\"num\":1,\"rt\":18,\"txval\":1000,\"iamt\":180,\"elg\":\"ip\",\"tx_i\":180}]}]}";
+            string hsn = "{\"hsnsum\":{\"det\":[{\"num\":1,\"hsn_sc\":\"1001\",\"val\":1180,\"txval\":1000,\"iamt\":180}]}}";
+            var reader = new ReadGSTR1("", "", "", "", "", "", cdn, "", "", "", "", "", "", "", "", "C001", 7, "2",
+                "", impg, "", "", "", "", "", hsn, "", "");
+
+            DataSet ds = reader.GetChkSumDs();
+
+            Assert.Single(ds.Tables["tblhsnsumry"].Rows);
+            Assert.Equal("B1", ds.Tables["tblinvoice"].Rows[0]["sbnum"].ToString());
+            Assert.Single(ds.Tables["tblcdn"].Rows);
+            DataRow[] items = ds.Tables["tblitem"].Select("inv_type='cdn'");
+            Assert.Equal(new[] { "Capital", "Input" }, new[] { items[0]["elg"].ToString(), items[1]["elg"].ToString() });
+            Assert.Equal("5", items[1]["tx_i"].ToString());
+        }
     }
 }
