@@ -387,8 +387,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                     }
                 }
-                // For filter 3 only the 19 record-side columns are written, in the else branch
-                // below.
+                // For filter 3 only the 19 record-side columns are written.
                 if (Int32.Parse(QueryParams["filter"]) != 3)
                 {
                     // Every difference is GSTN minus records. For example GSTN IGST 118 against
@@ -437,23 +436,13 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     else tx2 = "";
 
                     col[47] = tx2;
-                    string tempemail = "";
-                    
-                    // The status in col 1 comes from the GSTN match description together with
-                    // whether each side is present.
-                    tempemail = GetStatusF(prev_matchstatus, changeval, u );
-                    
-                    tx2 = tempemail;
-                    col[1] = tx2;
+                }
+                // The status in col 1 comes from the GSTN match description together with
+                // whether each side is present.
+                col[1] = GetStatusF(prev_matchstatus, changeval, u);
 
-                    //PRINT ON FILE
-                    write_csvfile(col, mpath);
-                }
-                else
-                {
-                    col[1] = GetStatusF(prev_matchstatus, changeval, u);
-                    write_csvfile(col, mpath);
-                }
+                //PRINT ON FILE
+                write_csvfile(col, mpath);
             }
         }
         
