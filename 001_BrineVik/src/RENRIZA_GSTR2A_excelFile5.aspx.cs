@@ -438,19 +438,13 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
 
                     if (tabslip > 0 && taboriginal > 0 && compare.Trim().Trim().ToLower() != "ok" && rem1.Trim() != "") txinvdate = fnMatchLevelText(rem1);
                     row[46] = txinvdate;
+                }
 
-                    // Status is derived from the portal match level and from which sides are
-                    // present. Both flags must be final before this call.
-                    txinvdate = GetStatusF(compare, tabslip, taboriginal);
-                    row[1] = txinvdate;
-                    this.write_csvfile(row, mpath);
-                }
-                else
-                {
-                    txinvdate = GetStatusF(compare, tabslip, taboriginal);
-                    row[1] = txinvdate;
-                    this.write_csvfile(row, mpath);
-                }
+                // Status is derived from the portal match level and from which sides are
+                // present. Both flags must be final before this call.
+                txinvdate = GetStatusF(compare, tabslip, taboriginal);
+                row[1] = txinvdate;
+                this.write_csvfile(row, mpath);
             }
         }
     }
@@ -827,18 +821,12 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
 
                     if (tabslip > 0 && taboriginal > 0 && compare.Trim().Trim().ToLower() != "ok" && rem1.Trim() != "") txinvdate = fnMatchLevelText(rem1);
                     row[44] = txinvdate;
+                }
 
-                    // Status depends on the final compare text and both presence flags.
-                    txinvdate = GetStatusF(compare, tabslip, taboriginal);
-                    row[1] = txinvdate;
-                    this.write_csvfile(row, mpath);
-                }
-                else
-                {
-                    txinvdate = GetStatusF(compare, tabslip, taboriginal);
-                    row[1] = txinvdate;
-                    this.write_csvfile(row, mpath);
-                }
+                // Status depends on the final compare text and both presence flags.
+                txinvdate = GetStatusF(compare, tabslip, taboriginal);
+                row[1] = txinvdate;
+                this.write_csvfile(row, mpath);
             }
         }
     }
