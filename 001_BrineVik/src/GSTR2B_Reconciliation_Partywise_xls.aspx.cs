@@ -230,8 +230,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
 
                 // invid and period are put into the filter without quotes, so both must be
                 // numeric. When the period is blank, the period term is left out.
-                if (quarter_dt.Trim() != "") filter = "invid = " + invno + " and period = " + quarter_dt;
-                else filter = "invid = " + invno;
+                filter = "invid = " + invno + (quarter_dt.Trim() != "" ? " and period = " + quarter_dt : "");
                 soviewDtl.RowFilter = filter;
 
 
@@ -326,8 +325,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, IRequires
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    if (quarter_dt.Trim() != "") filter = "invid = " + invno + " and period = " + quarter_dt;
-                    else filter = "invid = " + invno;
+                    filter = "invid = " + invno + (quarter_dt.Trim() != "" ? " and period = " + quarter_dt : "");
                     gstnviewDtl.RowFilter = filter;
                     match_level = "";
                     // mc_text is cleared before the GSTR-2B loop. When only records exist, the
