@@ -275,7 +275,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         string form9CDir = Server.MapPath("../../PData/BrineVik/" + fYear + "/" + codeno + "/form9C");
         string templateDir = Server.MapPath("../../PData/BrineVik/" + fYear + "/" + codeno + "/form9C/" + templateNm + "_" + templateid);
         string targetFile = Path.Combine(templateDir, checkListName + "_" + QuestionId + Path.GetExtension(file.FileName));
-        if (!IsInsideFolder(form9CDir, templateDir) || !IsInsideFolder(templateDir, targetFile))
+        if (!IsInsideFolder(form9CDir, templateDir) || !IsInsideFolder(templateDir, targetFile) || IsServerScriptExtension(Path.GetExtension(file.FileName)))
         {
             Response.Clear();
             Response.Write("{\"status\":\"failed\" }");
@@ -301,13 +301,6 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         //Filepath
         string filepath = "../../PData/BrineVik/" + fYear + "/" + codeno + "/form9C/" + templateNm + "_" + templateid;
         string extension = Path.GetExtension(file.FileName);
-        if (IsServerScriptExtension(extension))
-        {
-            Response.Clear();
-            Response.Write("{\"status\":\"failed\" }");
-            Response.End();
-            return;
-        }
         string fileName = checkListName + "_" + QuestionId + extension;
         string fullFileName = Path.Combine(filepath, fileName);
         file.SaveAs(Server.MapPath(fullFileName));
