@@ -480,11 +480,6 @@ namespace GstReporting
                         z14 = ConvertToNum(mdr["CessRate"]).ToString();
                         z15 = ConvertToNum(mdr["CessAmt"]).ToString();
                     }
-                    else
-                    {
-                        z14 = "";
-                        z15 = "";
-                    }
                     // Maps the eligibility type to the form's short codes: "INPUT" gives "ip",
                     // "CAPITAL" gives "cp", and any other value, including empty, gives "no". The
                     // comparison is case-sensitive.
@@ -704,11 +699,6 @@ namespace GstReporting
                         z17 = ConvertToNum(mdr["CessRate"]).ToString();
                         z18 = ConvertToNum(mdr["CessAmt"]).ToString();
                     }
-                    else
-                    {
-                        z17 = "";
-                        z18 = "";
-                    }
                     // Same mapping as table 4: INPUT gives ip, CAPITAL gives cp, anything else
                     // gives no.
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
@@ -868,11 +858,6 @@ namespace GstReporting
                         z8 = ConvertToNum(mdr["CessRate"]).ToString();
                         z9 = ConvertToNum(mdr["CessAmt"]).ToString();
                     }
-                    else
-                    {
-                        z8 = "";
-                        z9 = "";
-                    }
                     // INPUT gives ip, CAPITAL gives cp, otherwise no.
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z10 = eligibility;
@@ -1023,11 +1008,6 @@ namespace GstReporting
                     {
                         z10 = ConvertToNum(mdr["CessRate"]).ToString();
                         z11 = ConvertToNum(mdr["CessAmt"]).ToString();
-                    }
-                    else
-                    {
-                        z10 = "";
-                        z11 = "";
                     }
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z12 = eligibility;
@@ -1190,11 +1170,6 @@ namespace GstReporting
                         z8 = ConvertToNum(mdr["CessRate"]).ToString();
                         z9 = ConvertToNum(mdr["CessAmt"]).ToString();
                     }
-                    else
-                    {
-                        z8 = "";
-                        z9 = "";
-                    }
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z10 = eligibility;
                     z11 = ConvertToNum(mdr["igstavbl"]).ToString();
@@ -1341,11 +1316,6 @@ namespace GstReporting
                     {
                         z10 = ConvertToNum(mdr["CessRate"]).ToString();
                         z11 = ConvertToNum(mdr["CessAmt"]).ToString();
-                    }
-                    else
-                    {
-                        z10 = "";
-                        z11 = "";
                     }
                     var eligibility = mdr["eligibilitytype"].ToString() == "INPUT" ? "ip" : mdr["eligibilitytype"].ToString() == "CAPITAL" ? "cp" : "no";
                     z12 = eligibility;
@@ -2311,11 +2281,6 @@ namespace GstReporting
                         z14 = ConvertToNum(mdr["CessRate"]).ToString();
                         z15 = ConvertToNum(mdr["CessAmt"]).ToString();
                     }
-                    else
-                    {
-                        z14 = "";
-                        z15 = "";
-                    }
 
                 }
                 rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7, z8, z9, z10, z11, z12, z13, z14, z15);
@@ -2462,11 +2427,6 @@ namespace GstReporting
                     {
                         z17 = ConvertToNum(mdr["CessRate"]).ToString();
                         z18 = ConvertToNum(mdr["CessAmt"]).ToString();
-                    }
-                    else
-                    {
-                        z17 = "";
-                        z18 = "";
                     }
 
                 }
