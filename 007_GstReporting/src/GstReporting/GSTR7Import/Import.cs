@@ -53,7 +53,6 @@ namespace GstReporting.GSTR7Import
 
 
             System.Data.DataRow task_row;
-            if (Contant_ds.Tables.Contains("TDS"))
             foreach (System.Data.DataRow dr in Contant_ds.Tables["TDS"].Rows)
             {
 
@@ -124,7 +123,6 @@ namespace GstReporting.GSTR7Import
 
           
 
-            if (Contant_ds.Tables.Contains("TDSA"))
             foreach (System.Data.DataRow dr in Contant_ds.Tables["TDSA"].Rows)
             {
 
@@ -307,11 +305,11 @@ namespace GstReporting.GSTR7Import
             // The renaming is by position, so the columns must be in this order. The amendment
             // sheet has a "rejectby" column between the deductee name and the amount.
             string[] TDS ={ "ctin", "gname", "amt", "iamt", "camt", "samt" };
-            if (Contant_ds.Tables.Contains("TDS"))
-                for (int i = 0; i < TDS.Length; i++) { Contant_ds.Tables["TDS"].Columns[i].ColumnName = TDS[i].ToString(); }
+            if (!Contant_ds.Tables.Contains("TDS")) { Contant_ds.Tables.Add("TDS"); foreach (string c in TDS) { Contant_ds.Tables["TDS"].Columns.Add(c); } }
+            for (int i = 0; i < TDS.Length; i++) { Contant_ds.Tables["TDS"].Columns[i].ColumnName = TDS[i].ToString(); }
             string[] TDSA ={"month", "year", "Octin", "Ogname", "Oamt","ctin", "gname", "rejectby", "amt", "iamt", "camt", "samt" };
-            if (Contant_ds.Tables.Contains("TDSA"))
-                for (int i = 0; i < TDSA.Length; i++) { Contant_ds.Tables["TDSA"].Columns[i].ColumnName = TDSA[i].ToString(); }
+            if (!Contant_ds.Tables.Contains("TDSA")) { Contant_ds.Tables.Add("TDSA"); foreach (string c in TDSA) { Contant_ds.Tables["TDSA"].Columns.Add(c); } }
+            for (int i = 0; i < TDSA.Length; i++) { Contant_ds.Tables["TDSA"].Columns[i].ColumnName = TDSA[i].ToString(); }
         }
 
         /// <summary>
