@@ -1124,7 +1124,7 @@ namespace GstReporting
                         // Column headers come from "gridheading" rows for this grid, ordered by
                         // InputOrder. Each ElementName becomes a dt2 column, which later picks the
                         // matching cell of every grid row.
-                        var dtGr1 = ds.Tables["gridheading"].Select("parentid=" + _dt.Rows[i]["Id"].ToString().ToLower(), "InputOrder");
+                        var dtGr1 = ds.Tables["gridheading"].Select("parentid=" + v_id, "InputOrder");
                         var dt2 = new DataTable();
                         if (b_gr)
                         {
