@@ -1174,7 +1174,7 @@ namespace GstReporting
                             // Column headings come from gridheading, filtered by parentid and
                             // sorted by InputOrder. This order fixes the column order of every
                             // data row.
-                            DataRow[] dtheaders = ds.Tables["gridheading"].Select("parentid=" + _dt.Rows[i]["Id"].ToString().ToLower(), "InputOrder");
+                            DataRow[] dtheaders = ds.Tables["gridheading"].Select("parentid=" + iT2Id, "InputOrder");
                             DataTable dtheaders1 = new DataTable();
 
                             if (btngrdSrNo)
