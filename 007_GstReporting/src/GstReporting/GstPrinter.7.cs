@@ -473,7 +473,7 @@ namespace GstReporting
             // the detail table's, giving the same overall width (13400).
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(5200, 1200, 1200, 1200, 1200, 1200, 1200, 1000));//icoumn width
             mrtf.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
-            RTFFunc.PrintInTable11(ref mrtf, "\\B", "\\R", "Total", "\\B", "\\R", sum_dtls_val.ToString(), "", "", "\\B", "\\R", sum_dtlss_txval.ToString(), "\\B", "\\R", sum_dtls_iamt.ToString(), "\\B", "\\R", sum_dtls_camt.ToString(), "");
+            RTFFunc.PrintInTable11(ref mrtf, "\\B", "\\R", "Total", "\\B", "\\R", sum_dtls_val.ToString(), "", "", "\\B", "\\R", sum_dtlss_txval.ToString(), "\\B", "\\R", sum_dtls_iamt.ToString(), "\\R", "\\B", sum_dtls_camt.ToString(), "");
             mrtf.MoveNextRow();
 
             mrtf.EndTable();
