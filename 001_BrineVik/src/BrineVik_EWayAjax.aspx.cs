@@ -632,7 +632,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
 
             var jsonObject = (JObject)JsonConvert.DeserializeObject(text);
 
-            string period = ((object)jsonObject.Property("period").Value).ToString();
+            string period = jsonObject.Property("period").Value.ToString();
 
             string query = "SET DATEFORMAT DMY;";
             query += " UPDATE [dbo].[tbl_gst_Invoice_" + CheckPeriod(period).PadLeft(2, '0') + @"] SET Ew_validUpto=@validUpto WHERE";
@@ -649,17 +649,17 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                     CommandType = CommandType.Text,
                     Parameters = {
                         new SqlParameter("@codeno", codeNo),
-                        new SqlParameter("@billno", ((object)jsonObject.Property("ewayBillNo").Value).ToString()),
-                        new SqlParameter("@invoiceId", ((object)jsonObject.Property("invid").Value).ToString()),
-                        new SqlParameter("@validUpto", ((object)jsonObject.Property("validUpto").Value).ToString()),
-                        new SqlParameter("@id", ((object)jsonObject.Property("id").Value).ToString())
+                        new SqlParameter("@billno", jsonObject.Property("ewayBillNo").Value.ToString()),
+                        new SqlParameter("@invoiceId", jsonObject.Property("invid").Value.ToString()),
+                        new SqlParameter("@validUpto", jsonObject.Property("validUpto").Value.ToString()),
+                        new SqlParameter("@id", jsonObject.Property("id").Value.ToString())
                     }
                 }.ExecuteNonQuery();
                 sqlConnection.Close();
             }
 
             json = "{ \"status\": \"success\", " +
-                $"\"validUpto\":\"{ Convert.ToDateTime(((object)jsonObject.Property("validUpto").Value).ToString()).ToString("dd-MMM-yyyy hh:mm:ss ttt")}\", " +
+                $"\"validUpto\":\"{ Convert.ToDateTime(jsonObject.Property("validUpto").Value.ToString()).ToString("dd-MMM-yyyy hh:mm:ss ttt")}\", " +
                 $"\"data\": \"E-Way bill validity extended successfully.\" }}";
         }
         catch (Exception ex)
@@ -682,7 +682,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
 
         var jsonObject = (JObject)JsonConvert.DeserializeObject(text);
 
-        string period = ((object)jsonObject.Property("period").Value).ToString();
+        string period = jsonObject.Property("period").Value.ToString();
 
         if (Convert.ToInt32(period) < 10) period = "0" + Convert.ToInt32(period);
 
@@ -702,12 +702,12 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 CommandType = CommandType.Text,
                 Parameters = {
                     new SqlParameter("@codeno", codeNo),
-                    new SqlParameter("@period", ((object)jsonObject.Property("period").Value).ToString()),
-                    new SqlParameter("@invid", ((object)jsonObject.Property("invid").Value).ToString()),
-                    new SqlParameter("@billno", ((object)jsonObject.Property("ewbno").Value).ToString()),
-                    new SqlParameter("@Id", ((object)jsonObject.Property("id").Value).ToString()),
-                    new SqlParameter("@vehUpdDate", ((object)jsonObject.Property("vehUpdDate").Value).ToString()),
-                    new SqlParameter("@validUpto", ((object)jsonObject.Property("validUpto").Value).ToString())
+                    new SqlParameter("@period", jsonObject.Property("period").Value.ToString()),
+                    new SqlParameter("@invid", jsonObject.Property("invid").Value.ToString()),
+                    new SqlParameter("@billno", jsonObject.Property("ewbno").Value.ToString()),
+                    new SqlParameter("@Id", jsonObject.Property("id").Value.ToString()),
+                    new SqlParameter("@vehUpdDate", jsonObject.Property("vehUpdDate").Value.ToString()),
+                    new SqlParameter("@validUpto", jsonObject.Property("validUpto").Value.ToString())
                 }
             }.ExecuteNonQuery();
             sqlConnection.Close();
@@ -1064,9 +1064,9 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
             string tmpEwbillno, tmpEwbillno_id, tmpctin;
             foreach (JObject item in ab)
             {
-                tmpEwbillno = ((object)item.Property("billno").Value).ToString();
-                tmpEwbillno_id = ((object)item.Property("id").Value).ToString();
-                tmpctin = ((object)item.Property("ctin").Value).ToString();
+                tmpEwbillno = item.Property("billno").Value.ToString();
+                tmpEwbillno_id = item.Property("id").Value.ToString();
+                tmpctin = item.Property("ctin").Value.ToString();
 
                 invoiceinfo = invoiceinfo + (@"<HD Billno=""" + tmpEwbillno + @"""" + @" Id=""" + tmpEwbillno_id + @"""" + @" ctin=""" + tmpctin + @"""" + @" />");
             }
@@ -1177,39 +1177,39 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 cm.CommandType = CommandType.StoredProcedure;
                 cm.Parameters.AddWithValue("@Qrytype", "Update");
                 cm.Parameters.AddWithValue("@codeNo", codeNo);
-                cm.Parameters.AddWithValue("@statecode", ((object)jsonObject.Property("statecode").Value).ToString());
-                cm.Parameters.AddWithValue("@LegalName", ((object)jsonObject.Property("LegalName").Value).ToString());
-                cm.Parameters.AddWithValue("@TradeName", ((object)jsonObject.Property("TradeName").Value).ToString());
-                cm.Parameters.AddWithValue("@PanNo", ((object)jsonObject.Property("PanNo").Value).ToString());
-                cm.Parameters.AddWithValue("@BusinessNature_0 ", ((object)jsonObject.Property("BusinessNature_0").Value).ToString());
-                cm.Parameters.AddWithValue("@BusinessNature_1 ", ((object)jsonObject.Property("BusinessNature_1").Value).ToString());
-                cm.Parameters.AddWithValue("@BusinessNature_2 ", ((object)jsonObject.Property("BusinessNature_2").Value).ToString());
-                cm.Parameters.AddWithValue("@BusinessNature_3 ", ((object)jsonObject.Property("BusinessNature_3").Value).ToString());
-                cm.Parameters.AddWithValue("@Constitution", ((object)jsonObject.Property("Constitution").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBBuildingno", ((object)jsonObject.Property("PPBBuildingno").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBFloorno", ((object)jsonObject.Property("PPBFloorno").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBPremisesBuild", ((object)jsonObject.Property("PPBPremisesBuild").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBRoad_Street", ((object)jsonObject.Property("PPBRoad_Street").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBCityTownVill", ((object)jsonObject.Property("PPBCityTownVill").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBTaluk", ((object)jsonObject.Property("PPBTaluk").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBDistrict", ((object)jsonObject.Property("PPBDistrict").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBState", ((object)jsonObject.Property("PPBState").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBPincode", ((object)jsonObject.Property("PPBPincode").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBLatitude", ((object)jsonObject.Property("PPBLatitude").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBLongitude", ((object)jsonObject.Property("PPBLongitude").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBOfficeEmailID", ((object)jsonObject.Property("PPBOfficeEmailID").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBSTDOfficeTele", ((object)jsonObject.Property("PPBSTDOfficeTele").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBOfficeTelephone", ((object)jsonObject.Property("PPBOfficeTelephone").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBSTDOfficeFax", ((object)jsonObject.Property("PPBSTDOfficeFax").Value).ToString());
-                cm.Parameters.AddWithValue("@PPBOfficeFax", ((object)jsonObject.Property("PPBOfficeFax").Value).ToString());
-                cm.Parameters.AddWithValue("@NatureOfPremises", ((object)jsonObject.Property("NatureOfPremises").Value).ToString());
-                cm.Parameters.AddWithValue("@NameProp_MainPerson", ((object)jsonObject.Property("NameProp_MainPerson").Value).ToString());
-                cm.Parameters.AddWithValue("@MobileProp_MainPerson", ((object)jsonObject.Property("MobileProp_MainPerson").Value).ToString());
-                cm.Parameters.AddWithValue("@AddressProof ", ((object)jsonObject.Property("AddressProof").Value).ToString());
-                cm.Parameters.AddWithValue("@IDProof ", ((object)jsonObject.Property("IDProof").Value).ToString());
-                cm.Parameters.AddWithValue("@Userid ", ((object)jsonObject.Property("Userid").Value).ToString());
-                cm.Parameters.AddWithValue("@passwor ", ((object)jsonObject.Property("passwor").Value).ToString());
-                cm.Parameters.AddWithValue("@Verification ", ((object)jsonObject.Property("Verification").Value).ToString());
+                cm.Parameters.AddWithValue("@statecode", jsonObject.Property("statecode").Value.ToString());
+                cm.Parameters.AddWithValue("@LegalName", jsonObject.Property("LegalName").Value.ToString());
+                cm.Parameters.AddWithValue("@TradeName", jsonObject.Property("TradeName").Value.ToString());
+                cm.Parameters.AddWithValue("@PanNo", jsonObject.Property("PanNo").Value.ToString());
+                cm.Parameters.AddWithValue("@BusinessNature_0 ", jsonObject.Property("BusinessNature_0").Value.ToString());
+                cm.Parameters.AddWithValue("@BusinessNature_1 ", jsonObject.Property("BusinessNature_1").Value.ToString());
+                cm.Parameters.AddWithValue("@BusinessNature_2 ", jsonObject.Property("BusinessNature_2").Value.ToString());
+                cm.Parameters.AddWithValue("@BusinessNature_3 ", jsonObject.Property("BusinessNature_3").Value.ToString());
+                cm.Parameters.AddWithValue("@Constitution", jsonObject.Property("Constitution").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBBuildingno", jsonObject.Property("PPBBuildingno").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBFloorno", jsonObject.Property("PPBFloorno").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBPremisesBuild", jsonObject.Property("PPBPremisesBuild").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBRoad_Street", jsonObject.Property("PPBRoad_Street").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBCityTownVill", jsonObject.Property("PPBCityTownVill").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBTaluk", jsonObject.Property("PPBTaluk").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBDistrict", jsonObject.Property("PPBDistrict").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBState", jsonObject.Property("PPBState").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBPincode", jsonObject.Property("PPBPincode").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBLatitude", jsonObject.Property("PPBLatitude").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBLongitude", jsonObject.Property("PPBLongitude").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBOfficeEmailID", jsonObject.Property("PPBOfficeEmailID").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBSTDOfficeTele", jsonObject.Property("PPBSTDOfficeTele").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBOfficeTelephone", jsonObject.Property("PPBOfficeTelephone").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBSTDOfficeFax", jsonObject.Property("PPBSTDOfficeFax").Value.ToString());
+                cm.Parameters.AddWithValue("@PPBOfficeFax", jsonObject.Property("PPBOfficeFax").Value.ToString());
+                cm.Parameters.AddWithValue("@NatureOfPremises", jsonObject.Property("NatureOfPremises").Value.ToString());
+                cm.Parameters.AddWithValue("@NameProp_MainPerson", jsonObject.Property("NameProp_MainPerson").Value.ToString());
+                cm.Parameters.AddWithValue("@MobileProp_MainPerson", jsonObject.Property("MobileProp_MainPerson").Value.ToString());
+                cm.Parameters.AddWithValue("@AddressProof ", jsonObject.Property("AddressProof").Value.ToString());
+                cm.Parameters.AddWithValue("@IDProof ", jsonObject.Property("IDProof").Value.ToString());
+                cm.Parameters.AddWithValue("@Userid ", jsonObject.Property("Userid").Value.ToString());
+                cm.Parameters.AddWithValue("@passwor ", jsonObject.Property("passwor").Value.ToString());
+                cm.Parameters.AddWithValue("@Verification ", jsonObject.Property("Verification").Value.ToString());
                 var da = new dataConnSQLGST();
                 da.ExecuteNonQuery(99, 0, cm);
                 json = "{\"status\":\"success\"}";
@@ -1332,18 +1332,18 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@Qrytyp", "INSERT"));
                 cmd.Parameters.Add(new SqlParameter("@codeno", codeNo));
-                cmd.Parameters.Add(new SqlParameter("@invid", ((object)jsonObject.Property("invid").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@period", ((object)jsonObject.Property("period").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@ewbillno", ((object)jsonObject.Property("ewbillno").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@mode", ((object)jsonObject.Property("mode").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@fromplace", ((object)jsonObject.Property("fromplace").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@toplace", ((object)jsonObject.Property("toplace").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@fromState", ((object)jsonObject.Property("fromState").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@toState", ((object)jsonObject.Property("toState").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@quantity", ((object)jsonObject.Property("quantity").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@unit", ((object)jsonObject.Property("unit").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@reason", ((object)jsonObject.Property("reason").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@remark", ((object)jsonObject.Property("remark").Value).ToString()));
+                cmd.Parameters.Add(new SqlParameter("@invid", jsonObject.Property("invid").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@period", jsonObject.Property("period").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@ewbillno", jsonObject.Property("ewbillno").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@mode", jsonObject.Property("mode").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@fromplace", jsonObject.Property("fromplace").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@toplace", jsonObject.Property("toplace").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@fromState", jsonObject.Property("fromState").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@toState", jsonObject.Property("toState").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@quantity", jsonObject.Property("quantity").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@unit", jsonObject.Property("unit").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@reason", jsonObject.Property("reason").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@remark", jsonObject.Property("remark").Value.ToString()));
                 var da = new dataConnSQLGST();
                 da.ExecuteNonQuery(DB.ID, Int32.Parse(nvc["year"]), cmd);
             }
@@ -1437,24 +1437,24 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new SqlParameter("@Qrytyp", "FromMultipleVechileInsert"));
                 cmd.Parameters.Add(new SqlParameter("@codeno", codeNo));
-                cmd.Parameters.Add(new SqlParameter("@invid", ((object)jsonObject.Property("invid").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@period", ((object)jsonObject.Property("period").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@billno", ((object)jsonObject.Property("billno").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@Mode", ((object)jsonObject.Property("Mode").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@VehicleNo", ((object)jsonObject.Property("VehicleNo").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@Place", ((object)jsonObject.Property("Place").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@State", ((object)jsonObject.Property("State").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@Reason", ((object)jsonObject.Property("Reason").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@DocNo", ((object)jsonObject.Property("DocNo").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@DocDate", ((object)jsonObject.Property("DocDate").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@Recordtype", ((object)jsonObject.Property("Recordtype").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@Ew_VehicleType", ((object)jsonObject.Property("Ew_VehicleType").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@GroupNo", ((object)jsonObject.Property("GroupNo").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@GroupId", ((object)jsonObject.Property("GroupId").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@quantity", ((object)jsonObject.Property("quantity").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@unit", ((object)jsonObject.Property("unit").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@remark", ((object)jsonObject.Property("remark").Value).ToString()));
-                cmd.Parameters.Add(new SqlParameter("@OldId", ((object)jsonObject.Property("OldId").Value).ToString()));
+                cmd.Parameters.Add(new SqlParameter("@invid", jsonObject.Property("invid").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@period", jsonObject.Property("period").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@billno", jsonObject.Property("billno").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@Mode", jsonObject.Property("Mode").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@VehicleNo", jsonObject.Property("VehicleNo").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@Place", jsonObject.Property("Place").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@State", jsonObject.Property("State").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@Reason", jsonObject.Property("Reason").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@DocNo", jsonObject.Property("DocNo").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@DocDate", jsonObject.Property("DocDate").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@Recordtype", jsonObject.Property("Recordtype").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@Ew_VehicleType", jsonObject.Property("Ew_VehicleType").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@GroupNo", jsonObject.Property("GroupNo").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@GroupId", jsonObject.Property("GroupId").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@quantity", jsonObject.Property("quantity").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@unit", jsonObject.Property("unit").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@remark", jsonObject.Property("remark").Value.ToString()));
+                cmd.Parameters.Add(new SqlParameter("@OldId", jsonObject.Property("OldId").Value.ToString()));
                 var da = new dataConnSQLGST();
                 da.ExecuteNonQuery(DB.ID, Int32.Parse(nvc["year"]), cmd);
             }
@@ -1484,9 +1484,9 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
             string tmpEwbillno, tmpEwbillno_id, tmpctin;
             foreach (JObject item in ab)
             {
-                tmpEwbillno = ((object)item.Property("billno").Value).ToString();
-                tmpEwbillno_id = ((object)item.Property("id").Value).ToString();
-                tmpctin = ((object)item.Property("ctin").Value).ToString();
+                tmpEwbillno = item.Property("billno").Value.ToString();
+                tmpEwbillno_id = item.Property("id").Value.ToString();
+                tmpctin = item.Property("ctin").Value.ToString();
 
                 invoiceinfo = invoiceinfo +
                     ("<HD Billno=\"" + tmpEwbillno + "\"" + " Id=\"" + tmpEwbillno_id + "\"" + " ctin=\"" + tmpctin + "\"" + "  period=\"" + nvc["period"] + "\" />");

@@ -277,7 +277,7 @@ public partial class BrineVik_GSTR6_servicepage : System.Web.UI.Page
                             jPropName = "@" + property.Name;
                             // The marker "#27&;" stands for a SQL NULL. Any other value is sent as
                             // text, so the stored procedure must convert it to its own types.
-                            if (((Object)property.Value).ToString() == "#27&;")
+                            if (property.Value.ToString() == "#27&;")
                                 cmd.Parameters.Add(new SqlParameter(jPropName, DBNull.Value));
                             else
                                 cmd.Parameters.Add(new SqlParameter(jPropName, (String)property.Value));
@@ -681,7 +681,7 @@ public partial class BrineVik_GSTR6_servicepage : System.Web.UI.Page
 
                             String jPropName = string.Empty;
                             jPropName = "@" + property.Name;
-                            if (((Object)property.Value).ToString() == "#27&;")
+                            if (property.Value.ToString() == "#27&;")
                                 cmd.Parameters.Add(new SqlParameter(jPropName, DBNull.Value));
                             else
                                 cmd.Parameters.Add(new SqlParameter(jPropName, (String)property.Value));

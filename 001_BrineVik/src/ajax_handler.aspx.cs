@@ -745,12 +745,12 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
 
         JObject data = JsonConvert.DeserializeObject<JObject>(request);
 
-        int fromPeriod = int.Parse(((object)data.Property("from").Value).ToString());
-        int toPeriod = int.Parse(((object)data.Property("to").Value).ToString());
-        int yearFrom = int.Parse(((object)data.Property("year").Value).ToString());
+        int fromPeriod = int.Parse(data.Property("from").Value.ToString());
+        int toPeriod = int.Parse(data.Property("to").Value.ToString());
+        int yearFrom = int.Parse(data.Property("year").Value.ToString());
 
-        string supplyType = ((object)data.Property("supplyType").Value).ToString();
-        int yearTo = int.Parse(((object)data.Property("toyear").Value).ToString());
+        string supplyType = data.Property("supplyType").Value.ToString();
+        int yearTo = int.Parse(data.Property("toyear").Value.ToString());
 
         bool isAmended = false;
         if (data.Property("amend") != null)
@@ -771,7 +771,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         {
             JObject obj = (JObject)seledVch[i];
 
-            long noteid = long.Parse(((object)obj.Property("noteid").Value).ToString());
+            long noteid = long.Parse(obj.Property("noteid").Value.ToString());
 
             if (yearFrom == yearTo) // update
             {
@@ -833,11 +833,11 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         { StreamReader sr = new StreamReader(st); request = sr.ReadToEnd(); }
         JObject data = JsonConvert.DeserializeObject<JObject>(request);
 
-        int fromPeriod = int.Parse(((object)data.Property("from").Value).ToString());
-        int yearFrom = int.Parse(((object)data.Property("year").Value).ToString());
-        int toPeriod = int.Parse(((object)data.Property("to").Value).ToString());
-        int yearTo = int.Parse(((object)data.Property("toyear").Value).ToString());
-        string supplyType = ((object)data.Property("supplyType").Value).ToString();
+        int fromPeriod = int.Parse(data.Property("from").Value.ToString());
+        int yearFrom = int.Parse(data.Property("year").Value.ToString());
+        int toPeriod = int.Parse(data.Property("to").Value.ToString());
+        int yearTo = int.Parse(data.Property("toyear").Value.ToString());
+        string supplyType = data.Property("supplyType").Value.ToString();
 
         bool isAmended = false;
         if (data.Property("amend") != null)
@@ -865,8 +865,8 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
             {
                 JObject obj = (JObject)seledVch[i];
 
-                long period = int.Parse(((object)obj.Property("period").Value).ToString());
-                long invid = long.Parse(((object)obj.Property("invid").Value).ToString());
+                long period = int.Parse(obj.Property("period").Value.ToString());
+                long invid = long.Parse(obj.Property("invid").Value.ToString());
 
                 DataRow dr = dt.NewRow();
                 dr["Period"] = period;
@@ -1597,9 +1597,9 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
                     int cntSuccess = 0;
                     foreach (JToken jt in JArr)
                     {
-                        int period = int.Parse(((object)jt["period"]).ToString());
-                        int invId = int.Parse(((object)jt["invid"]).ToString());
-                        string irnNo = ((object)jt["stat"]).ToString();
+                        int period = int.Parse(jt["period"].ToString());
+                        int invId = int.Parse(jt["invid"].ToString());
+                        string irnNo = jt["stat"].ToString();
 
                         try
                         {
@@ -1669,13 +1669,13 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
             int cntSuccess = 0;
             foreach (JToken jt in JArr)
             {
-                int period = int.Parse(((object)jt["period"]).ToString());
-                long invId = long.Parse(((object)jt["invid"]).ToString());
-                string irnNo = ((object)jt["stat"]).ToString();
+                int period = int.Parse(jt["period"].ToString());
+                long invId = long.Parse(jt["invid"].ToString());
+                string irnNo = jt["stat"].ToString();
 
                 string inum = "";
-                if (!string.IsNullOrEmpty(((object)jt["inum"]).ToString()))
-                    inum = ((object)jt["inum"]).ToString();
+                if (!string.IsNullOrEmpty(jt["inum"].ToString()))
+                    inum = jt["inum"].ToString();
 
                 try
                 {
@@ -2458,9 +2458,9 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         { header = s.ReadToEnd(); }
 
         JObject joHeader = (JObject)JsonConvert.DeserializeObject(header);
-        Solution solution = (Solution)Convert.ToInt32(((object)joHeader.Property("inv_sol_typ").Value).ToString());
+        Solution solution = (Solution)Convert.ToInt32(joHeader.Property("inv_sol_typ").Value.ToString());
 
-        string invoiceNoStyle = ((object)joHeader.Property("InvoiceNoStyle").Value).ToString();
+        string invoiceNoStyle = joHeader.Property("InvoiceNoStyle").Value.ToString();
         string invoice_readonly = nvc["invoice_readonly"];
         string itc_readonly = nvc["itc_readonly"];
 
@@ -2640,7 +2640,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
                     if (jp.Name == "lst_val") param = "@desc";
                     else param = "@" + jp.Name;
 
-                    if (((object)jp.Value).ToString() == "#27&;") cmd.Parameters.AddWithValue(param, DBNull.Value);
+                    if (jp.Value.ToString() == "#27&;") cmd.Parameters.AddWithValue(param, DBNull.Value);
                     else cmd.Parameters.AddWithValue(param, (string)jp.Value);
                 }
 
@@ -2705,24 +2705,24 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
 
             bool isAmended = (!string.IsNullOrEmpty(nvc["amendment"])) ? nvc["amendment"].ToUpper() == "Y" : false;
 
-            string year = ((object)o.Property("year").Value).ToString();
-            string period = ((object)o.Property("period").Value).ToString();
+            string year = o.Property("year").Value.ToString();
+            string period = o.Property("period").Value.ToString();
             string idt = GetJObjectProperty(o, "idt");
 
             DateTime dt;
             Handler.HandlerCommon.TryParseDateTime(idt, out dt);
 
-            string cautoid = ((object)o.Property("cautoid").Value).ToString();
+            string cautoid = o.Property("cautoid").Value.ToString();
 
-            supply_type = ((object)o.Property("supply_type").Value).ToString();
-            bool return_filed = ((object)o.Property("return_filed").Value).ToString() == "y";
-            string parent_invid = ((object)o.Property("parent_invid").Value).ToString();
-            bool modifiedfor1A = ((object)o.Property("modifiedfor1A").Value).ToString() == "y";
+            supply_type = o.Property("supply_type").Value.ToString();
+            bool return_filed = o.Property("return_filed").Value.ToString() == "y";
+            string parent_invid = o.Property("parent_invid").Value.ToString();
+            bool modifiedfor1A = o.Property("modifiedfor1A").Value.ToString() == "y";
             int invoiceId = 0;
-            int.TryParse(((object)o.Property("invoiceid").Value).ToString(), out invoiceId);
+            int.TryParse(o.Property("invoiceid").Value.ToString(), out invoiceId);
 
-            invSolType = (Solution)Convert.ToInt32(((object)o.Property("inv_sol_typ").Value).ToString());
-            invoiceNoStyle = ((object)o.Property("InvoiceNoStyle").Value).ToString();
+            invSolType = (Solution)Convert.ToInt32(o.Property("inv_sol_typ").Value.ToString());
+            invoiceNoStyle = o.Property("InvoiceNoStyle").Value.ToString();
 
             ih = new InvoiceHandler(codeNo, int.Parse(year), int.Parse(period));
 
@@ -2908,8 +2908,8 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
                 }
             }
 
-            string invoice_readonly = ((object)o.Property("invoice_readonly").Value).ToString();
-            string itc_readonly = ((object)o.Property("itc_readonly").Value).ToString();
+            string invoice_readonly = o.Property("invoice_readonly").Value.ToString();
+            string itc_readonly = o.Property("itc_readonly").Value.ToString();
 
             string sGstnDbName = new EvraNia.Function.Function().GetDatabaseString(DB.ID, Int32.Parse(year));
 
@@ -3132,7 +3132,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
                     }
                 }
 
-                if (invSolType == Solution.einv && string.IsNullOrEmpty(((object)o.Property("inum").Value).ToString()))
+                if (invSolType == Solution.einv && string.IsNullOrEmpty(o.Property("inum").Value.ToString()))
                 {
                     string autoInum = ih.GetNextAutomaticInvoiceNumberV2(supply_type, "Invoice", GetJObjectProperty(o, "idt"), invoiceId);
 
@@ -3158,11 +3158,11 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
 
                         param = "@" + jp.Name;
 
-                        string val_str = ((object)jp.Value).ToString();
+                        string val_str = jp.Value.ToString();
                         if (jp.Name.ToLower() == "remark") val_str = System.Uri.UnescapeDataString(val_str);
                         if (jp.Name.ToLower() == "edit_val_manually") val_str = val_str == "true" ? "1" : "0";
 
-                        if (string.IsNullOrEmpty(((object)jp.Value).ToString().Trim()) || ((object)jp.Value).ToString().Trim() == "undefined") cmd.Parameters.AddWithValue(param, DBNull.Value);
+                        if (string.IsNullOrEmpty(jp.Value.ToString().Trim()) || jp.Value.ToString().Trim() == "undefined") cmd.Parameters.AddWithValue(param, DBNull.Value);
                         else cmd.Parameters.AddWithValue(param, val_str);
                     }
                 }
@@ -3270,12 +3270,12 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
             o = (JObject)JsonConvert.DeserializeObject(json);
 
             string codeNo = this.codeNo;
-            year = int.Parse(((object)o.Property("year").Value).ToString());
-            period = int.Parse(((object)o.Property("period").Value).ToString());
+            year = int.Parse(o.Property("year").Value.ToString());
+            period = int.Parse(o.Property("period").Value.ToString());
 
-            string invId = ((object)o.Property("invId").Value).ToString();
-            string invyear = ((object)o.Property("invyear").Value).ToString();
-            string invperiod = ((object)o.Property("invperiod").Value).ToString();
+            string invId = o.Property("invId").Value.ToString();
+            string invyear = o.Property("invyear").Value.ToString();
+            string invperiod = o.Property("invperiod").Value.ToString();
 
             DataTable invoices = new DataTable();
 
@@ -3362,7 +3362,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
 
         try
         {
-            value = ((object)jobject.Property(Property).Value).ToString().Trim();
+            value = jobject.Property(Property).Value.ToString().Trim();
         }
         catch
         {

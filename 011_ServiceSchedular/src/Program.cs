@@ -854,9 +854,9 @@ namespace ServiceSchedular
             // an integer.
             JObject jObject = (JObject)JsonConvert.DeserializeObject(DrW["tMetaData"].ToString());
             GSTR1 DataObj = new GSTR1();
-            string Code = ((object)jObject.Property("CodeNo").Value).ToString();
-            string Year = ((object)jObject.Property("Year").Value).ToString();
-            string Month = ((object)jObject.Property("Period").Value).ToString();
+            string Code = jObject.Property("CodeNo").Value.ToString();
+            string Year = jObject.Property("Year").Value.ToString();
+            string Month = jObject.Property("Period").Value.ToString();
 
             DataObj = new GSTR1(DataObj.GetGstr1Data(Code, Convert.ToInt32(Year), Month));
 

@@ -625,7 +625,7 @@ namespace GSTRJson
                         {
                             // If the cell above holds no number, int.TryParse leaves srno at 0, so
                             // numbering restarts at 1.
-                            int.TryParse(((object)(excelBook.Worksheets["Electronic Cash Ledger"].Cells["A" + (i-1+colno)].Value)).ToString(), out srno);
+                            int.TryParse(excelBook.Worksheets["Electronic Cash Ledger"].Cells["A" + (i-1+colno)].Value.ToString(), out srno);
                             excelBook.Worksheets["Electronic Cash Ledger"].Range[i+colno, 1, i+colno, 55].Font.Bold = false;
                         }
                         srno++;
