@@ -64,7 +64,7 @@ namespace GSTREFiling
         /// Downloads GSTR-1 of one period: from today's offline file of the return if the portal has
         /// one, otherwise section by section (the amendments of small and large consumers, the
         /// documents issued and the e-commerce supplies through their readers in
-        /// GstOnlineActivity.2.cs).
+        /// GstOnlineActivity.PortalReplies.cs).
         /// </summary>
         public string GetGstr1WithOutOTP(string sCodeNo, string Period, string AssYear, string Formno, string GSTIN)
         {
