@@ -692,7 +692,7 @@ namespace GSTRJson
         public List<UinDetail> uin_details = new List<UinDetail>();
     }
 
-    // ItcAvl and ItcRev stand in GSTRJson.2.cs.
+    // ItcAvl and ItcRev stand in GSTRJson.Gstr3Summary.cs.
     #endregion
 
 
