@@ -1,5 +1,5 @@
-// New: GSTR9CComman.Conv9CSummJsonToTable, which the first commit calls (GSTR9CComman.FileImport.cs,
-// the 9C page of the web app) and does not hold. It turns a GSTR-9C JSON (an uploaded file, flag
+// GSTR9CComman.Conv9CSummJsonToTable, which GSTR9CComman.FileImport.cs and the 9C page of the web
+// app call. It turns a GSTR-9C JSON (an uploaded file, flag
 // "J", or the return read from the portal, flag "G") into the "auditdata" and "certificatedata"
 // tables that Insert9CdataInTables saves: the reverse of GetSaveJson9C, filling the master rows of
 // each part as ConvertExlDataInto9CTbl does for the Excel files. Rate, expense and head lines are

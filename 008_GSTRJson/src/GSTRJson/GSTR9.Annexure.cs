@@ -1,6 +1,6 @@
-// New: GSTR9.LoadAnnexure, which the GSTR-9 print of the handler (004 Controller/Home.cs) and of
-// the web app (BrineVik_AjaxSendmailgst.cs, BrineVik_GSTR1_excelFile4.9.aspx.cs) call and the
-// first commit lacks. The web app's own annexure load (LoadAnnexureGSTR9) shows the call:
+// GSTR9.LoadAnnexure, which the GSTR-9 print of the handler (004 Controller/Home.cs) and of the
+// web app (BrineVik_AjaxSendmailgst.cs, BrineVik_GSTR1_excelFile4.Gstr2aSummaryAndGstr9.aspx.cs)
+// call. The web app's own annexure load (LoadAnnexureGSTR9) shows the call:
 // usp_Gst_GSTR9 query 4 with the table, row and form. Also the two grid saves of GSTR9_ashx.cs
 // (the HSN lines of tables 17/18, the GSTR-4X entries), which save through
 // SaveUpdateGstr9AnxEntries as the handler's own 4X annexure save (its case 49) does.

@@ -1,6 +1,6 @@
-// New: the GSTR-4X (annual return of a composition taxpayer) sections that Root4X in GSTR9.Root4X.cs
-// names and that readGSTR4X (GSTR9.Import4XAnd8A.cs) and the 2020 import (GSTR9_2020.cs) read; they were
-// missing from the first commit. Field names are the JSON keys, as the readers use them.
+// The GSTR-4X (annual return of a composition taxpayer) sections that Root4X in GSTR9.Root4X.cs
+// names and that readGSTR4X (GSTR9.Import4XAnd8A.cs) and the 2020 import (GSTR9_2020.cs) read.
+// Field names are the JSON keys, as the readers use them.
 using System.Collections.Generic;
 
 namespace GSTRJson

@@ -1,5 +1,4 @@
-// New: the GSTR9 members that the annual return handler (GSTR9_ashx.cs) calls and the first commit
-// lacks, each a usp_Gst_GSTR9 query with its arguments as parameters under the names the other
+// The GSTR9 members that the annual return handler (GSTR9_ashx.cs) calls, each a usp_Gst_GSTR9 query with its arguments as parameters under the names the other
 // queries give them. The 4X comparison is query 46 and the point-wise comparison query 49, as the
 // comparison pages pass them; the others are numbers no code sends (Query_Types). A member answering
 // JSON answers the procedure's tables as the handler answers the return: {"status","data"}.

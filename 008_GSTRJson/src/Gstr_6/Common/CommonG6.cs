@@ -1,5 +1,5 @@
-// New: the GSTR-6 helper that GSTR6Generate and the GSTR-6 service page call (Gstr_6.Common was
-// missing from the first commit); members worked out from their callers.
+// The GSTR-6 helper (Gstr_6.Common) that GSTR6Generate and the GSTR-6 service page call; members
+// worked out from their callers.
 using System;
 using System.Collections.Generic;
 using System.Data;
