@@ -101,7 +101,7 @@ namespace EvraNia
         {
             if (d == null || string.IsNullOrEmpty(d.gstin))
                 return;
-            new dataConnSQL(99, 0).ExecuteNonQuery(
+            new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).ExecuteNonQuery(
                 "DELETE FROM dbo.tbl_gst_InvalidGstin WHERE invgstin=@gstin; " +
                 "DELETE FROM dbo.tbl_gst_GSTNoDb WHERE gstin=@gstin; " +
                 "INSERT INTO dbo.tbl_gst_GSTNoDb (gstin, lgnm, tradeNam, stj, stjCd, ctj, ctjCd, dty, sts, rgdt, upddate) " +
@@ -114,7 +114,7 @@ namespace EvraNia
         /// <summary>Lists the GSTIN as not registered.</summary>
         public void AddInvalidGstinDetails(string gstin)
         {
-            new dataConnSQL(99, 0).ExecuteNonQuery(
+            new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).ExecuteNonQuery(
                 "IF NOT EXISTS (SELECT 1 FROM dbo.tbl_gst_InvalidGstin WHERE invgstin=@gstin) " +
                 "INSERT INTO dbo.tbl_gst_InvalidGstin (invgstin) VALUES (@gstin)",
                 CommandType.Text, P("@gstin", (gstin ?? "").Trim().ToUpper()));
@@ -129,7 +129,7 @@ namespace EvraNia
         /// (or the database cannot be read).</summary>
         private string Stored(string gstin)
         {
-            DataSet ds = new dataConnSQL(99, 0).FillDataset("usp_gst_GSTNoDb", "@QType~@gstin", 0, gstin);
+            DataSet ds = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).FillDataset("usp_gst_GSTNoDb", "@QType~@gstin", 0, gstin);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 DataRow dr = ds.Tables[0].Rows[0];

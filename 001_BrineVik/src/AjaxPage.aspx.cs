@@ -12,6 +12,7 @@ using Newtonsoft.Json;
 using System.Text;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_MRL_AjaxPage : System.Web.UI.Page
 {
@@ -60,7 +61,7 @@ public partial class BrineVik_MRL_AjaxPage : System.Web.UI.Page
 
     protected DataTable FillGrid()
     {
-        EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet dsResult = cConnSql.FillDataset("Usp_GST_FormMaster", "@QryType~@codeno", new Object[] { 7, Session["GstCodeNo"].ToString() });
         DataTable dtTemp = new DataTable();
         dsResult.Tables[0].Columns.Add("CreationDate1");
@@ -75,7 +76,7 @@ public partial class BrineVik_MRL_AjaxPage : System.Web.UI.Page
     }
     protected DataTable FillList()
     {
-        EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet dsResult = cConnSql.FillDataset("Usp_GST_FormMaster", "@QryType", new Object[] { 6 });
         dsResult.Tables[0].TableName = "TblLst";
         return dsResult.Tables[0];

@@ -100,7 +100,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         {
 
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             strsql = "";
 
@@ -219,7 +219,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(16, yr);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFT_GST, yr);
 
             DbCommand Cmndx = DbCommon.GetStoredProcCommand("usp_gst_XL_AnnualGSTR1");
             DbCommon.AddInParameter(Cmndx, "@QType", DbType.String, "");
@@ -233,7 +233,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             Cmndx.CommandTimeout = 10 * 60;
             DbCommon.ExecuteDataSet(Cmndx);
 
-            DbCommon = new Function().GetDatabaseConnection(99, 0);
+            DbCommon = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             Cmndx = DbCommon.GetStoredProcCommand("usp_gst_importRFD01_Exp");
             DbCommon.AddInParameter(Cmndx, "@QryType", DbType.String, "sezwithout");
             DbCommon.AddInParameter(Cmndx, "@codeno", DbType.String, codeno);
@@ -269,7 +269,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                + " and finyear=" + YearId.ToString() + " and " +
                   " id=434";
 
-        dataConnSQL _dConn1 = new dataConnSQL(99, 0);
+        dataConnSQL _dConn1 = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         long _tmpMaxVal = Convert.ToInt64(_dConn1.ExecSclrQryText(strsql));
 
         if (_tmpMaxVal <= 0)
@@ -278,7 +278,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             _tmpMaxVal = _tmpMaxVal + 1;
 
         Function CommonFun = new Function();
-        Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+        Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         string sqlinsert = "";
         sqlinsert = "insert into Tbl_Gst_Forms_AllFormat_data(codeno,formid,PeroidId,srno,finyear,IsComplex,RowIndex,DataIndex,Id,ElementName,ElementData)";
@@ -336,7 +336,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         {
 
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             strsql = "";
 
@@ -455,7 +455,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(16, yr);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFT_GST, yr);
 
             DbCommand Cmndx = DbCommon.GetStoredProcCommand("usp_gst_XL_AnnualGSTR1");
             DbCommon.AddInParameter(Cmndx, "@QType", DbType.String, "");
@@ -469,7 +469,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             Cmndx.CommandTimeout = 10 * 60;
             DbCommon.ExecuteDataSet(Cmndx);
 
-            DbCommon = new Function().GetDatabaseConnection(99, 0);
+            DbCommon = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             Cmndx = DbCommon.GetStoredProcCommand("usp_gst_importRFD01_Exp");
             DbCommon.AddInParameter(Cmndx, "@QryType", DbType.String, "sezwith");
             DbCommon.AddInParameter(Cmndx, "@codeno", DbType.String, codeno);
@@ -505,7 +505,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                + " and finyear=" + YearId.ToString() + " and " +
                   " id=315";
 
-        dataConnSQL _dConn1 = new dataConnSQL(99, 0);
+        dataConnSQL _dConn1 = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         long _tmpMaxVal = Convert.ToInt64(_dConn1.ExecSclrQryText(strsql));
 
         if (_tmpMaxVal <= 0)
@@ -514,7 +514,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             _tmpMaxVal = _tmpMaxVal + 1;
 
         Function CommonFun = new Function();
-        Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+        Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         string sqlinsert = "";
         sqlinsert = "insert into Tbl_Gst_Forms_AllFormat_data(codeno,formid,PeroidId,srno,finyear,IsComplex,RowIndex,DataIndex,Id,ElementName,ElementData)";
@@ -638,7 +638,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
 
             Database DbCon1;
             Function CommonFun1 = new Function();
-            DbCon1 = CommonFun1.GetDatabaseConnection(16, dbyear);
+            DbCon1 = CommonFun1.GetDatabaseConnection(sSoftwares.SOFT_GST, dbyear);
 
             sqlstr = "select sum(isnull(tot_txval,0)) from tbl_gst_GSTR_3B where codeno='" + codeno + "' and period in (" + prdlist + ") and mst_id ='3B3_1' and id=2"; // zero value
             DataSet ds1 = DbCon1.ExecuteDataSet(CommandType.Text, sqlstr);
@@ -798,7 +798,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         }
 
         Function CommonFun = new Function();
-        Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+        Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         _query = "";
 
@@ -1000,7 +1000,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         {
 
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             strsql = "";
 
@@ -1119,7 +1119,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(16, yr);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFT_GST, yr);
 
             DbCommand Cmndx = DbCommon.GetStoredProcCommand("usp_gst_XL_AnnualGSTR1");
             DbCommon.AddInParameter(Cmndx, "@QType", DbType.String, "");
@@ -1133,7 +1133,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             Cmndx.CommandTimeout = 10 * 60;
             DbCommon.ExecuteDataSet(Cmndx);
 
-            DbCommon = new Function().GetDatabaseConnection(99, 0);
+            DbCommon = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             Cmndx = DbCommon.GetStoredProcCommand("usp_gst_importRFD01_Exp");
             DbCommon.AddInParameter(Cmndx, "@QryType", DbType.String, "impexp");
             DbCommon.AddInParameter(Cmndx, "@codeno", DbType.String, codeno);
@@ -1169,7 +1169,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                + " and finyear=" + YearId.ToString() + " and " +
                   " id=415";
 
-        dataConnSQL _dConn1 = new dataConnSQL(99, 0);
+        dataConnSQL _dConn1 = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         long _tmpMaxVal = Convert.ToInt64(_dConn1.ExecSclrQryText(strsql));
 
         if (_tmpMaxVal <= 0)
@@ -1178,7 +1178,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             _tmpMaxVal = _tmpMaxVal + 1;
 
         Function CommonFun = new Function();
-        Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+        Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         string sqlinsert = "";
         sqlinsert = "insert into Tbl_Gst_Forms_AllFormat_data(codeno,formid,PeroidId,srno,finyear,IsComplex,RowIndex,DataIndex,Id,ElementName,ElementData)";
@@ -1238,7 +1238,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             strsql = "";
             strsql = "Delete d from dbo.Tbl_Gst_Forms_AllFormat_data d inner join Tbl_gst_Forms_AllFormat p on p.FormID=d.FormID and p.ID=d.ID "
@@ -1295,7 +1295,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         {
 
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             strsql = "";
 
@@ -1416,7 +1416,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(16, yr);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFT_GST, yr);
 
             DbCommand Cmndx;
 
@@ -1514,7 +1514,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         {
             Database DbCon1;
             Function CommonFun1 = new Function();
-            DbCon1 = CommonFun1.GetDatabaseConnection(16, (int)System.Convert.ToInt16(yr));
+            DbCon1 = CommonFun1.GetDatabaseConnection(sSoftwares.SOFT_GST, (int)System.Convert.ToInt16(yr));
 
             if (inout == "in")
             {
@@ -1583,7 +1583,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                  + " and finyear=" + YearId.ToString() + " and " +
                     " id=346";
 
-        dataConnSQL _dConn1 = new dataConnSQL(99, 0);
+        dataConnSQL _dConn1 = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         long _tmpMaxVal = Convert.ToInt64(_dConn1.ExecSclrQryText(strsql));
 
         if (_tmpMaxVal <= 0)
@@ -1592,7 +1592,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             _tmpMaxVal = _tmpMaxVal + 1;
 
         Function CommonFun = new Function();
-        Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+        Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         string sqlinsert = "";
         sqlinsert = "insert into Tbl_Gst_Forms_AllFormat_data(codeno,formid,PeroidId,srno,finyear,IsComplex,RowIndex,DataIndex,Id,ElementName,ElementData)";
@@ -1715,7 +1715,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(16, YearId);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFT_GST, YearId);
 
             DbCommand Cmndx = DbCommon.GetStoredProcCommand("usp_Gst_GSTR2A_Reconciliation_Summary");
             DbCommon.AddInParameter(Cmndx, "@action", DbType.String, "period");
@@ -1755,7 +1755,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             cmdX = DbCommon.GetSqlStringCommand(_forms);
             DataSet ds = DbCommon.ExecuteDataSet(cmdX);
 
-            DbCommon = new Function().GetDatabaseConnection(99, 0);
+            DbCommon = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             if (ds.Tables[0] != null)
             {
                 string sql = "";
@@ -1852,7 +1852,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
         try
         {
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             string sql = "";
             if (dSet.Tables["tblpr"] != null)
@@ -1929,7 +1929,7 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
             decimal.TryParse(_nC["ITC_3B_Py"].ToString(), out _ITC_3B_Py);
 
             Function CommonFun = new Function();
-            Database DbCommon = CommonFun.GetDatabaseConnection(99, 0);
+            Database DbCommon = CommonFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             string sql = "";
 

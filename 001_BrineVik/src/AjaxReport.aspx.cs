@@ -9,6 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls.Expressions;
 using System.Web.SessionState;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxReport : System.Web.UI.Page,IRequiresSessionState
 {
@@ -417,7 +418,7 @@ public partial class BrineVik_OnLineForms_AjaxReport : System.Web.UI.Page,IRequi
     /// </summary>
     DataSet get_griddata(int id, int DataIndex)
     {
-        EvraNia.CommFunctions.dataConnSQL objSQl = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL objSQl = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet ds = objSQl.FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@FormId~@codeno~@FinYear~@SrNo~@PeroidType~@PeroidId~@id~@DataIndex",
                       new object[] { 30, _nC["FId"].ToString(), System.Web.HttpContext.Current.Session["GstCodeNo"].ToString(), _nC["FY"].ToString(), _nC["SNo"].ToString(), _nC["PTyp"].ToString(), _nC["PId"].ToString(), id, DataIndex });
 
@@ -425,7 +426,7 @@ public partial class BrineVik_OnLineForms_AjaxReport : System.Web.UI.Page,IRequi
     }
     DataSet get_griddataGSTR10(int id)
     {
-        EvraNia.CommFunctions.dataConnSQL objSQl = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL objSQl = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet ds = objSQl.FillDataset("usp_gst_gstr10", "@QryType~@tl~@codeno",
                       new object[] { "select", id, System.Web.HttpContext.Current.Session["GstCodeNo"].ToString() });
 
@@ -476,7 +477,7 @@ public partial class BrineVik_OnLineForms_AjaxReport : System.Web.UI.Page,IRequi
         }
 
         // Get Grid Data 
-        objSQL = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        objSQL = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet dsTMain = objSQL.FillDataset("usp_gst_gstr10", "@QryType~@tl~@codeno~@LegalName~@TradeName",
                       new object[] { "select", 1, _gstNo, tName, _registerdtype });
         dsTMain.Tables[0].TableName = "GSTR10";
@@ -518,7 +519,7 @@ public partial class BrineVik_OnLineForms_AjaxReport : System.Web.UI.Page,IRequi
     /// </summary>
     DataSet FormData()
     {
-        EvraNia.CommFunctions.dataConnSQL objSQl = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL objSQl = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet ds = objSQl.FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@PeroidType~@PeroidId~@FormId~@SrNo",
                       new object[] { 1, System.Web.HttpContext.Current.Session["GstCodeNo"].ToString(), _nC["FY"].ToString(), _nC["PTyp"].ToString(), _nC["PId"].ToString(), _nC["FId"].ToString(), _nC["SNo"].ToString() });
 

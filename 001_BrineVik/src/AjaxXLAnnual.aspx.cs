@@ -680,7 +680,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
                 month = month + 16;
             string gstnqry = "";
             gstnqry = "select max(filingdate) as filingdate from tblReturnFilingMaster where CodeNo='" + codeNo.Replace("'", "''") + "' and SoftwareId=16 AND FormNo='GSTR1' and yr='" + ay + "' and [Quarter]=" + month.ToString();
-            dataConnSQL dcngst2 = new dataConnSQL(0,0);
+            dataConnSQL dcngst2 = new dataConnSQL(sSoftwares.OfficeDB,0);
             status = dcngst2.ExecSclrQryText(gstnqry);
             if (status != "")
                 status = "Filed";
@@ -760,7 +760,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
                 strVal[lpi] = s.Value;
                 lpi = lpi + 1;
             }
-            dcngst = new dataConnSQL(0, 0);
+            dcngst = new dataConnSQL(sSoftwares.OfficeDB, 0);
             dcngst.ExecNonQry("uspGetChallanRegister", strParm, strVal);
             json = "{ \"status\":\"success\" }";
         }

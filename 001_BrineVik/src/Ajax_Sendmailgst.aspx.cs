@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using GstReporting;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -23,7 +24,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     private DataTable GetTemplate(int flag)
     {
         EvraNia.Function.Function oFn = new EvraNia.Function.Function();
-        Database myData = oFn.GetDatabaseConnection(99,0);
+        Database myData = oFn.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS,0);
         DbCommand commd = myData.GetStoredProcCommand("usp_Mst_getSMSTemplatedata");
         myData.AddInParameter(commd, "@qrytype", DbType.String, "selectnameid");
         myData.AddInParameter(commd, "@softid", DbType.Int16, 0);
@@ -281,7 +282,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
         EvraNia.Function.Function oFn = new EvraNia.Function.Function();
         // get details from msgsmail table
-        Database myData = oFn.GetDatabaseConnection(99,0);
+        Database myData = oFn.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS,0);
         DbCommand commd = myData.GetStoredProcCommand("usp_Mst_getSchedulemailgst");
 
         // retrive data
@@ -383,7 +384,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
         // delete msg mail source
         EvraNia.Function.Function oFn = new EvraNia.Function.Function();
-        Database myData = oFn.GetDatabaseConnection(99,0);
+        Database myData = oFn.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS,0);
         DbCommand commd = myData.GetStoredProcCommand("usp_Mst_getSchedulemailgst");
 
         // delete data
@@ -408,7 +409,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             sUserId = Session["UserID"].ToString();
 
         EvraNia.Function.Function oFn = new EvraNia.Function.Function();
-        Database myData = oFn.GetDatabaseConnection(0, 0);
+        Database myData = oFn.GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DbCommand cmd = myData.GetStoredProcCommand("UspRSelectParty");
         myData.AddInParameter(cmd, "@QryType", DbType.String, "SelectGroup");
         myData.AddInParameter(cmd, "@UserId", DbType.String, sUserId);

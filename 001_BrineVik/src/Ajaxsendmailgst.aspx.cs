@@ -5,6 +5,7 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Newtonsoft.Json;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -511,7 +512,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             if (Request.QueryString["sname"] != null) sname = Request.QueryString["sname"].ToString();
             if (Request.QueryString["RID"] != null) Convert.ToInt16(Request.QueryString["RID"].ToString());
             msg = sMessage;
-            Database MsDB = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+            Database MsDB = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             DataSet ds = null;
             short userid = Convert.ToInt16(System.Web.HttpContext.Current.Session["UserId"]);
             DbCommand dcmd = MsDB.GetStoredProcCommand("usp_Mst_GetCodewiseclientRPT");

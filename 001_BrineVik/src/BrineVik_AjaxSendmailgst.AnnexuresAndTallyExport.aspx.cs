@@ -13,6 +13,7 @@ using System.Collections.Specialized;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GSTExtLib;
+using EvraNia.CommFunctions;
 public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
    
@@ -331,7 +332,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             strTName = Request.QueryString["Templatename"].ToString().Trim();
         // This runs against database 99, year 0, and softid 16 is passed to the procedure, so only
         // templates stored under that id are removed by name.
-        EvraNia.CommFunctions.dataConnSQL objConn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL objConn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         Microsoft.Practices.EnterpriseLibrary.Data.Database DB1 = objConn.entDb;
         System.Data.Common.DbCommand DC = null;
         DC = DB1.GetStoredProcCommand("usp_Mst_getEmailTemplatedata");

@@ -104,9 +104,9 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             }
         }
 
-        Database dbGst = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
+        Database dbGst = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
-        string connstr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        string connstr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         string tablestr = "tbltmpGST";
 

@@ -167,7 +167,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
 
             if (messageBody.Trim() != "") messageBody = messageBody.Replace("*~*", "<BR>");
 
-            Microsoft.Practices.EnterpriseLibrary.Data.Database DbomTrans = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
+            Microsoft.Practices.EnterpriseLibrary.Data.Database DbomTrans = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand DbcomTrans = DbomTrans.GetStoredProcCommand("usp_Mst_getSchedulemailgst");
             DbomTrans.AddInParameter(DbcomTrans, "@qrytype", DbType.String, "insert");
 
@@ -199,7 +199,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
 
             if (messageBody.Trim() != "") messageBody = messageBody.Replace("*~*", "<BR>");
 
-            Microsoft.Practices.EnterpriseLibrary.Data.Database DbomTrans = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
+            Microsoft.Practices.EnterpriseLibrary.Data.Database DbomTrans = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand DbcomTrans = DbomTrans.GetStoredProcCommand("usp_Mst_getEmailTemplatedata");
             DbomTrans.AddInParameter(DbcomTrans, "@qrytype", DbType.String, "insert");
 
@@ -1409,7 +1409,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
             return;
         }
 
-        dataConnSQL dbcMail = new dataConnSQL(99, 0);
+        dataConnSQL dbcMail = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         Database dbomTrans = dbcMail.entDb;
         DbCommand dbcomTrans = null;
         dbcomTrans = dbomTrans.GetStoredProcCommand("usp_gst_setmail");

@@ -1116,7 +1116,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (formData["NoticeId"] != null)
             NoticeId = formData["NoticeId"].ToString();
 
-        EvraNia.CommFunctions.dataConnSQL dSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL dSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet ds = dSql.FillDataset("usp_gst_AdditionalNotices", "@QryTyp~@NoticeId", new Object[] { "SelectReply", NoticeId });
         DataTable tbl = null;
         // Mail is prepared only when the folder has files and the procedure returned a second

@@ -76,7 +76,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             code = Session["GstCodeNo"].ToString();
 
         EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
-        Database db = objfunc.GetDatabaseConnection(99, 0);
+        Database db = objfunc.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCmd;
         dbCmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");
         db.AddInParameter(dbCmd, "@QType", DbType.Int16, 6);
@@ -127,7 +127,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             code = Session["GstCodeNo"].ToString();
 
         EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
-        Database db = objfunc.GetDatabaseConnection(99, 0);
+        Database db = objfunc.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCmd;
         dbCmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");
         db.AddInParameter(dbCmd, "@QType", DbType.Int16, 7);
@@ -230,7 +230,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
     {
         EvraNia.Function.Function objfunc = new EvraNia.Function.Function();
         Database db;
-        db = objfunc.GetDatabaseConnection(99, 0);
+        db = objfunc.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCmd;
         dbCmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");
         db.AddInParameter(dbCmd, "@QType", DbType.Int16, 5);
@@ -669,7 +669,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             intreportType = tmpType + 1;
         }
         EvraNia.Function.Function function = new EvraNia.Function.Function();
-        Database database = function.GetDatabaseConnection(16, AssYear);
+        Database database = function.GetDatabaseConnection(sSoftwares.SOFT_GST, AssYear);
         DbCommand storedProcCommand = database.GetStoredProcCommand("usp_gst_Report_others");
         database.AddInParameter(storedProcCommand, "@qrytype", DbType.String, qrytype);
         database.AddInParameter(storedProcCommand, "@rpttp", DbType.Int16, intreportType);
@@ -740,7 +740,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         int AssYear = System.Convert.ToInt32(formData["AssYear"]);
         int templateid = System.Convert.ToInt32(formData["templateid"]);
         EvraNia.Function.Function function = new EvraNia.Function.Function();
-        Database database = function.GetDatabaseConnection(16, AssYear);
+        Database database = function.GetDatabaseConnection(sSoftwares.SOFT_GST, AssYear);
         DbCommand storedProcCommand = database.GetStoredProcCommand("usp_gst_AuditCheckList");
         database.AddInParameter(storedProcCommand, "@QryType", DbType.Int16, 4);
         database.AddInParameter(storedProcCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -758,7 +758,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         int AssYear = System.Convert.ToInt32(formData["AssYear"]);
         int templateid = System.Convert.ToInt32(formData["templateid"]);
         EvraNia.Function.Function function = new EvraNia.Function.Function();
-        Database database = function.GetDatabaseConnection(16, AssYear);
+        Database database = function.GetDatabaseConnection(sSoftwares.SOFT_GST, AssYear);
         DbCommand storedProcCommand = database.GetStoredProcCommand("usp_gst_AuditCheckList");
         database.AddInParameter(storedProcCommand, "@QryType", DbType.Int16, 1);
         database.AddInParameter(storedProcCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -895,7 +895,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         }
         DataSet dsUser = new dataConnSQLGST().FillDataset(dbUser, GSTExtLib.DB.ID, AssYear, dbCmd);
         #endregion
-        dbUser = objfunc.GetDatabaseConnection(0, 0);
+        dbUser = objfunc.GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DataSet dsTmp = dbUser.ExecuteDataSet(CommandType.Text, "Select * From tbl_co_CountryList Order By CountryName");
         DataTable cntrylst = dsTmp.Tables[0].Copy();
 

@@ -146,7 +146,7 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
     private void deleteRetfile(string cdeno)
     {
         EvraNia.Function.Function objFun = new EvraNia.Function.Function();
-        string strCon = objFun.GetDatabaseString(0, 0);
+        string strCon = objFun.GetDatabaseString(sSoftwares.OfficeDB, 0);
         DataSet objDset = new DataSet();
         using (SqlConnection objConn = new SqlConnection(strCon))
         {
@@ -230,7 +230,7 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
 
             try
             {
-                dataConnSQL obcomm = new dataConnSQL(99, 0);
+                dataConnSQL obcomm = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 DataSet dsn = obcomm.FillDataset("usp_Gst_GSTRetTrack", "@QType~@GstinNo~@RetYear", new object[] { 0, sGstin, sYear });
                 if (dsn != null && dsn.Tables.Count > 0)
                     if (dsn.Tables[0].Rows.Count > 0)
@@ -250,7 +250,7 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
                 objlstTrack = JsonConvert.DeserializeObject<UpdateReturnFilingDetail.ReturnFilingResponse>(sResponseFromGstn);
                 if (objlstTrack.EFiledlist.Length > 0)
                 {
-                    dataConnSQL obCommunication = new dataConnSQL(99, 0);
+                    dataConnSQL obCommunication = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     obCommunication.ExecNonQry("usp_Gst_GSTRetTrack", "@QType~@GstinNo~@RetYear~@GSTResponse", new object[] { 1, sGstin, sYear, sResponseFromGstn });
                 }
             }

@@ -55,7 +55,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
     protected void GetGSTUserID()
     {
         EvraNia.Function.Function objFunction = new EvraNia.Function.Function();
-        Database objCon = objFunction.GetDatabaseConnection(99);
+        Database objCon = objFunction.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         DbCommand cmd = objCon.GetStoredProcCommand("usp_gst_forms_General");
         objCon.AddInParameter(cmd, "@QryTyp", DbType.Int32, 5);
         objCon.AddInParameter(cmd, "@codeno", DbType.String, codeNo);
@@ -74,7 +74,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
     protected void EWSaveIDPass()
     {
         EvraNia.Function.Function objFunction = new EvraNia.Function.Function();
-        Database objCon = objFunction.GetDatabaseConnection(99);
+        Database objCon = objFunction.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         DbCommand cmd = objCon.GetStoredProcCommand("usp_EW_gst_pinfo");
         objCon.AddInParameter(cmd, "@QType", DbType.Int32, 1);
         objCon.AddInParameter(cmd, "@Codeno", DbType.String, codeNo);
@@ -101,7 +101,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
     protected void GetIDPass()
     {
         EvraNia.Function.Function objFunction = new EvraNia.Function.Function();
-        Database objCon = objFunction.GetDatabaseConnection(99);
+        Database objCon = objFunction.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         DbCommand cmd = objCon.GetStoredProcCommand("usp_EW_gst_pinfo");
         objCon.AddInParameter(cmd, "@QType", DbType.Int32, 0);
         objCon.AddInParameter(cmd, "@Codeno", DbType.String, codeNo);
@@ -118,7 +118,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
     protected void SaveRegstationFlag()
     {
         EvraNia.Function.Function objFunction = new EvraNia.Function.Function();
-        Database objCon = objFunction.GetDatabaseConnection(99);
+        Database objCon = objFunction.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         DbCommand cmd = objCon.GetStoredProcCommand("usp_EW_gst_pinfo");
         objCon.AddInParameter(cmd, "@QType", DbType.Int32, 2);
         objCon.AddInParameter(cmd, "@Codeno", DbType.String, codeNo);
@@ -141,7 +141,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
     protected void GetApiIDPass()
     {
         EvraNia.Function.Function objFunction = new EvraNia.Function.Function();
-        Database objCon = objFunction.GetDatabaseConnection(99);
+        Database objCon = objFunction.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         DbCommand cmd = objCon.GetStoredProcCommand("usp_EW_gst_pinfo");
         objCon.AddInParameter(cmd, "@QType", DbType.Int32, 3);
         objCon.AddInParameter(cmd, "@Codeno", DbType.String, codeNo);
@@ -156,7 +156,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
     protected void EWSaveApiIDPass()
     {
         EvraNia.Function.Function objFunction = new EvraNia.Function.Function();
-        Database objCon = objFunction.GetDatabaseConnection(99);
+        Database objCon = objFunction.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         string GSPUserId = HttpUtility.UrlDecode(nvc["GSPUserId"]);
         string GSPPassword = HttpUtility.UrlDecode(nvc["GSPPassword"]);
         DbCommand cmd = objCon.GetStoredProcCommand("usp_EW_gst_pinfo");

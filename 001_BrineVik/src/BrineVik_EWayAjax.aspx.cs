@@ -19,6 +19,7 @@ using System.Globalization;
 using System.Collections.Generic;
 using EvraNia.Function;
 using GSTExtLib;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -1128,7 +1129,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
         DataSet ds = new DataSet();
         try
         {
-            string connGstStr = new Function().GetDatabaseString(99, 0);
+            string connGstStr = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection conn = new SqlConnection(connGstStr))
             {
                 SqlCommand cm = new SqlCommand("usp_Eway_EnrollmentTranInfo", conn);
@@ -1168,7 +1169,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
             }
             text = text.Replace("\\", "\\\\");
             var jsonObject = (JObject)JsonConvert.DeserializeObject(text);
-            var ConnStr = new Function().GetDatabaseString(99, 0);
+            var ConnStr = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (var conn = new SqlConnection(ConnStr))
             {
 
@@ -1646,7 +1647,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 }
             }
 
-            string connGstStr = new Function().GetDatabaseString(99, 0);
+            string connGstStr = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             using (SqlConnection conn = new SqlConnection(connGstStr))
             {
@@ -1710,7 +1711,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 }
             }
 
-            string connGstStr = new Function().GetDatabaseString(99, 0);
+            string connGstStr = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             using (SqlConnection conn = new SqlConnection(connGstStr))
             {

@@ -113,7 +113,7 @@ public partial class BrineVik_GSTR1_GSTR2BImpgReconSmry : System.Web.UI.Page
       sr.Close();
     }
 
-    dcn = new dataConnSQL(0, 0);
+    dcn = new dataConnSQL(sSoftwares.OfficeDB, 0);
     // Lists the databases for SoftId 16 that exist on this server, keyed by year. Each item's year
     // selects the database it updates.
     DataTable dtYear = dcn.FillDataset("Select [Year], [DataBaseNm] From EvraNia.dbo.tbl_co_AppDatabases Where SoftId=16 And Db_Id([DataBaseNm]) Is Not Null Order By [Year]", CommandType.Text).Tables[0];
@@ -166,7 +166,7 @@ public partial class BrineVik_GSTR1_GSTR2BImpgReconSmry : System.Web.UI.Page
 
     // All statement batches run on the connection for the request-level year. Table names carry
     // their own database, so items from other years still reach their own database.
-    dcn = new dataConnSQL(16, year);
+    dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
     string batchError = string.Empty;
     if (sbSoft.Length > 0)
     {

@@ -138,12 +138,12 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
             {
                 if (!string.IsNullOrEmpty(q["FORMNO"]) && (q["FORMNO"] == "9" || q["FORMNO"] == "9A"))
                 {
-                    GSTRJson.GSTR9 obj = new GSTRJson.GSTR9(16, Convert.ToInt16(q["year"]), sCodeNo);
+                    GSTRJson.GSTR9 obj = new GSTRJson.GSTR9(sSoftwares.SOFT_GST, Convert.ToInt16(q["year"]), sCodeNo);
                     obj.ReadJsonGstr9(q["Action2Fire"]);
                 }
                 else if (!String.IsNullOrEmpty(q["FORMNO"]) && q["FORMNO"] == "GSTR98A")
                 {
-                    GSTRJson.GSTR9 obj = new GSTRJson.GSTR9(16, Convert.ToInt32(q["year"]), sCodeNo);
+                    GSTRJson.GSTR9 obj = new GSTRJson.GSTR9(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]), sCodeNo);
                     var fp = MapPath("~/brineVik\\log\\" + sCodeNo + "\\" + q["year"] + "\\GSTR98A.zip");
                     var fi = new System.IO.FileInfo(fp);
                     var dir = fi.Directory.FullName;
@@ -157,7 +157,7 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
                     obj.ImportGSTR9_8AXls(ds);
                 }
                 else if (!String.IsNullOrEmpty(q["FORMNO"]) && q["FORMNO"] == "anx2")
-                    new GSTRJson.GSTRAnnx2(16, Convert.ToInt32(q["year"]), sCodeNo,
+                    new GSTRJson.GSTRAnnx2(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]), sCodeNo,
                         Convert.ToInt32(q["Period"]), "ANX2")
                         .ReadJsonAnx2();
                 else if (!String.IsNullOrEmpty(q["FormNo"]) && q["FormNo"] == "anx1")

@@ -513,7 +513,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
     {
         DataSet ds = new DataSet();
         // The connection string is picked by year, so each financial year reads its own database.
-        string sConnectionString = new Function().GetDatabaseString(16, year);
+        string sConnectionString = new Function().GetDatabaseString(sSoftwares.SOFT_GST, year);
         using (SqlConnection conn = new SqlConnection(sConnectionString))
         {
             conn.Open();
@@ -538,7 +538,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
     private DataSet get_dataComapre_3B_2b_books_P5758(string codeno, int year,string RowID, int period)
     {
         DataSet ds = new DataSet();
-        string sConnectionString = new Function().GetDatabaseString(16, year);
+        string sConnectionString = new Function().GetDatabaseString(sSoftwares.SOFT_GST, year);
         using (SqlConnection conn = new SqlConnection(sConnectionString))
         {
             conn.Open();
@@ -576,7 +576,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         }
         else
         {
-            string sConnectionString = new Function().GetDatabaseString(16, year);
+            string sConnectionString = new Function().GetDatabaseString(sSoftwares.SOFT_GST, year);
             using (SqlConnection conn = new SqlConnection(sConnectionString))
             {
                 conn.Open();

@@ -9,6 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using NativeExcel;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {
@@ -559,7 +560,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         // matching the yr column.
         string strAssYear = assYr.ToString() + '-' + Convert.ToString(assYr + 1);
 
-        EvraNia.CommFunctions.dataConnSQL objConnSql = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+        EvraNia.CommFunctions.dataConnSQL objConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
 
         System.Data.DataSet myDs = new System.Data.DataSet();
         // Single quotes are doubled so the code number stays inside the SQL string literal.

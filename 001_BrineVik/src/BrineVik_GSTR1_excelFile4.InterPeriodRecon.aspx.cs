@@ -14,6 +14,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using NativeExcel;
 using GSTExtLib;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {
@@ -550,7 +551,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             status = dtname.Rows[0]["statu"].ToString();
         DataSet dsgdata = obConn.FillDataset("usp_gst_ginfo", "@QryType~@codeno~@AssYear~@status", new object[] { "GETALLDATA", codeno, AssYear, status });
 
-        EvraNia.CommFunctions.dataConnSQL obConn1 = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+        EvraNia.CommFunctions.dataConnSQL obConn1 = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
         DataSet dsCountry = obConn1.FillDataset("Select * From tbl_co_CountryList Order By CountryName", System.Data.CommandType.Text);
         DataTable tblcntry = dsCountry.Tables[0].Copy();
         tblcntry.TableName = "tblcntry";

@@ -15,6 +15,7 @@ using System.Net.Mail;
 using GSTExtLib;
 using static System.Globalization.CultureInfo;
 using System.Drawing;
+using EvraNia.CommFunctions;
 
 
 public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
@@ -705,7 +706,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
         DataSet ds = cn.FillDataset("usp_gst_ginfo", "@QryType~@codeno~@AssYear~@status", new object[] { "GETALLDATA", codeno, AssYear, status });
 
-        cn = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+        cn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
         DataSet ds1 = cn.FillDataset("Select * From tbl_co_CountryList Order By CountryName", CommandType.Text);
         DataTable cntry = ds1.Tables[0].Copy();
         cntry.TableName = "tblcntry";

@@ -130,7 +130,7 @@ public partial class BrineVik_GSTR1_sales_history : System.Web.UI.Page, System.W
     {
         // Create Local Schema
         Function fn = new Function();
-        string constr = fn.GetDatabaseString(0, 0);
+        string constr = fn.GetDatabaseString(sSoftwares.OfficeDB, 0);
         using (SqlConnection con = new SqlConnection(constr))
         {
             con.Open();

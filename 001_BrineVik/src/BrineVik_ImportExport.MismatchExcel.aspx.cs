@@ -654,7 +654,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, IRequiresSessio
     private void getExlImpMaxYr()
     {
         string err = "";
-        EvraNia.CommFunctions.dataConnSQL dc = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+        EvraNia.CommFunctions.dataConnSQL dc = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
         // The result is the largest Year stored for that SoftId. It is put into the reply as it
         // is, so it must already be a valid JSON value.
         string dat = dc.ExecSclrQryText("SELECT max([Year]) FROM tbl_co_AppDatabases WHERE SoftId=" + 16);

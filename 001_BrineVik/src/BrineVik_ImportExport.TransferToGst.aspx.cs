@@ -526,7 +526,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
         bool is_f10 = false;
         try
         {
-            dataConnSQL con = new dataConnSQL(99, 0);
+            dataConnSQL con = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             string qSaves = "IF NOT EXISTS(SELECT ID FROM dbo.tbl_gst_MasterSetup) BEGIN INSERT INTO dbo.tbl_gst_MasterSetup([FLG_CONTINUE_10]) VALUES(0) END";
             con.ExecNonQryText(qSaves);
             qSaves = "SELECT FLG_CONTINUE_10 FROM dbo.tbl_gst_MasterSetup";

@@ -298,7 +298,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
             if (ExpDt != "") sqlcmd = sqlcmd + ", ChallanExpireDate=@challanexpdate ";
             sqlcmd = sqlcmd + ",EPayBank=@epaybank,EpayBankVal=@epaybankval,BRN=@brn ";
             sqlcmd = sqlcmd + "where deductorcode=@deductorcode and cpin=@cpin";
-            Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+            Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             DbCommand dbCmd = db.GetSqlStringCommand(sqlcmd);
             db.AddInParameter(dbCmd, "@challanno", DbType.String, RequestParams["cin"].ToString());
             if (challanDt != "") db.AddInParameter(dbCmd, "@challandate", DbType.String, challanDt);
@@ -324,7 +324,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
         
         try
         {
-            Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+            Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             DbCommand dbCmd = db.GetStoredProcCommand("uspGetChallanRegister");
             db.AddInParameter(dbCmd, "@QryType", DbType.String, "5");
             db.AddInParameter(dbCmd, "@DrCode", DbType.String, codeNo);
@@ -569,7 +569,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
     {
         string appVersion = RequestParams["ver"];
 
-        String strConnectionString = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        String strConnectionString = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (SqlConnection con = new SqlConnection(strConnectionString))
         {
             con.Open();

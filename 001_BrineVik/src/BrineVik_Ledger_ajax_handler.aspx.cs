@@ -150,7 +150,7 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
             bool canrun = true;
 
 
-            connstr2 = new Function().GetDatabaseString(99, 0);
+            connstr2 = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             while (canrun)
             {
                 connstr1 = new Function().GetDatabaseString(GSTExtLib.DB.ID, year);

@@ -31,7 +31,7 @@ public partial class BrineVik_Master : System.Web.UI.Page
                 }
 
                 DataSet ds = new DataSet();
-                dataConnSQL objdataconn = new dataConnSQL(99, 0);
+                dataConnSQL objdataconn = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 ds = objdataconn.FillDataset("usp_gst_master", "@QryType~@code", table_name, code);
                 ds.Tables[0].TableName = table_name;
 

@@ -16,6 +16,7 @@ using System.Data.Common;
 using System.Net.Security;
 using GSTRJson;
 using GSTExtLib.Sql;
+using EvraNia.CommFunctions;
 
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
@@ -25,7 +26,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     protected DataSet FillGrid_icegate()
     {
         Function objFun = new Function();
-        Database db = objFun.GetDatabaseConnection(99, 0);
+        Database db = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = db.GetStoredProcCommand("Usp_GST_ICEGATE");
         db.AddInParameter(dbCommand, "@QryType", DbType.String, "select");
         db.AddInParameter(dbCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -39,7 +40,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     protected DataTable FillGrid()
     {
         Function objFun = new Function();
-        Database db = objFun.GetDatabaseConnection(99, 0);
+        Database db = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = db.GetStoredProcCommand("usp_gst_forms_General");
         db.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 2);
         db.AddInParameter(dbCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -76,7 +77,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     protected DataTable FillList()
     {
         Function objFun = new Function();
-        Database db = objFun.GetDatabaseConnection(99, 0);
+        Database db = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand =db.GetStoredProcCommand("usp_gst_forms_General");
         db.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 1);
         db.AddInParameter(dbCommand, "@FinYear", DbType.Int32, Convert.ToInt32(requestParams["FY"]));
@@ -133,7 +134,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     private DataSet FormData()
     {
         Function objFun = new Function();
-        Database db = objFun.GetDatabaseConnection(99, 0);
+        Database db = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = db.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         db.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 1);
         db.AddInParameter(dbCommand, "@codeno", DbType.String, Session["GstCodeNo"].ToString());

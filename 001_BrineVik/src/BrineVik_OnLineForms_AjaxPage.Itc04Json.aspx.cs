@@ -13,6 +13,7 @@ using System.Data.SqlClient;
 using GSTExtLib.Sql;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -20,7 +21,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     private DataTable RowsData()
     {
         DataTable dtRow = null;
-        Database BrineVikdb = (new Function()).GetDatabaseConnection(99, 0);
+        Database BrineVikdb = (new Function()).GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = BrineVikdb.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         BrineVikdb.AddInParameter(cmd, "@QryTyp", DbType.Int32, 14);
         BrineVikdb.AddInParameter(cmd, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -199,7 +200,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
         #region Buttongrid
         string json = "{";
         string strfp = "";
-        Database BrineVikdb = (new Function()).GetDatabaseConnection(99, 0);
+        Database BrineVikdb = (new Function()).GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = BrineVikdb.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         BrineVikdb.AddInParameter(cmd, "@QryTyp", DbType.Int32, 49);
         BrineVikdb.AddInParameter(cmd, "@codeno", DbType.String, Session["GstCodeNo"].ToString());

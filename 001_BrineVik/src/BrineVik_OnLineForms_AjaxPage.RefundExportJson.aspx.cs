@@ -21,6 +21,7 @@ using System.Security.Cryptography;
 using System.Net.Security;
 using GstReporting;
 using Handler;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 {
@@ -33,7 +34,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
     {
         string str_Json = "{";
         string base_period_quarter = "";
-        Database dbConnection = new Function().GetDatabaseConnection(99, 0);
+        Database dbConnection = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = dbConnection.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         dbConnection.AddInParameter(cmd, "@QryTyp", DbType.Int32, 49);
         dbConnection.AddInParameter(cmd, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -308,7 +309,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
     {
         string str_Json = "{";
         string base_period_quarter = "";
-        Database dbConnection = new Function().GetDatabaseConnection(99, 0);
+        Database dbConnection = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = dbConnection.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         dbConnection.AddInParameter(cmd, "@QryTyp", DbType.Int32, 49);
         dbConnection.AddInParameter(cmd, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -489,7 +490,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
     {
         string str_Json = "{";
         string base_period_quarter = "";
-        Database dbConnection = new Function().GetDatabaseConnection(99, 0);
+        Database dbConnection = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = dbConnection.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         dbConnection.AddInParameter(cmd, "@QryTyp", DbType.Int32, 49);
         dbConnection.AddInParameter(cmd, "@codeno", DbType.String, Session["GstCodeNo"].ToString());

@@ -6,6 +6,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Web;
 using EvraNia;
 using EvraNia.Function;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -17,7 +18,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     {
         string data = "{";
         string PeroidName = "";
-        Database db = new Function().GetDatabaseConnection(99, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         System.Data.Common.DbCommand dbCmdCell = db.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         db.AddInParameter(dbCmdCell, "@QryTyp", DbType.Int32, 49);
         db.AddInParameter(dbCmdCell, "@codeno", DbType.String, Session["GstCodeNo"].ToString());
@@ -316,7 +317,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     {
         string data = "{";
         string PeroidName = "";
-        Database db = new Function().GetDatabaseConnection(99, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         System.Data.Common.DbCommand dbCmdCell = db.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         db.AddInParameter(dbCmdCell, "@QryTyp", DbType.Int32, 49);
         db.AddInParameter(dbCmdCell, "@codeno", DbType.String, Session["GstCodeNo"].ToString());

@@ -14,6 +14,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.Specialized;
 using GstHandler;
 using Microsoft.Practices.EnterpriseLibrary.Data;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -25,7 +26,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
         string datajson = "{";
         string PeriodType = "";
         Function fn = new Function();
-        Database DataDB = fn.GetDatabaseConnection(99, 0);
+        Database DataDB = fn.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         DbCommand cmd = DataDB.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         DataDB.AddInParameter(cmd, "@QryTyp", DbType.Int32, 49);
@@ -197,7 +198,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
         string datajson = "{";
         string PeriodType = "";
         Function fn = new Function();
-        Database DataDB = fn.GetDatabaseConnection(99, 0);
+        Database DataDB = fn.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = DataDB.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         DataDB.AddInParameter(cmd, "@QryTyp", DbType.Int32, 49);
         DataDB.AddInParameter(cmd, "@codeno", DbType.String, Session["GstCodeNo"].ToString());

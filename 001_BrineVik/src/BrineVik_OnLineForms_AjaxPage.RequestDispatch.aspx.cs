@@ -13,6 +13,7 @@ using System.Data.Common;
 using EvraNia.Function;
 using GSTExtLib.Sql;
 using Newtonsoft.Json;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 {
@@ -61,7 +62,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 break;
 
             case 3: //File Data
-                Database dbc = new Function().GetDatabaseConnection(99, 0);
+                Database dbc = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmdc = dbc.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -85,7 +86,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 break;
             case 4: //File JSON
 
-                Database db = new Function().GetDatabaseConnection(99, 0);
+                Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd = db.GetStoredProcCommand("usp_gst_forms_General");
 
@@ -103,7 +104,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 break;
 
             case 5: //Remove Sub links
-                Database db2 = new Function().GetDatabaseConnection(99, 0);
+                Database db2 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd2 = db2.GetStoredProcCommand("usp_gst_forms_General");
 
@@ -126,7 +127,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     // GSTR10
 
 
-                    Database db1 = new Function().GetDatabaseConnection(99, 0);
+                    Database db1 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                     DbCommand dbCommand = db1.GetStoredProcCommand("usp_gst_gstr10");
                     db1.AddInParameter(dbCommand, "@QryType", DbType.String, "selectJson");
@@ -147,7 +148,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 }
                 else
                 {
-                    Database db1 = new Function().GetDatabaseConnection(99, 0);
+                    Database db1 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                     DbCommand dbCommand = db1.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
                     db1.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 4);
@@ -300,7 +301,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 Response.Write(test6);
                 break;
             case 7:
-                Database db3 = new Function().GetDatabaseConnection(99, 0);
+                Database db3 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd3 = db3.GetStoredProcCommand("usp_gst_forms_General");
 
@@ -342,7 +343,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 }
                 if (qryType == 9 || (ARN != "" && ARNDate != ""))
                 {
-                    Database db11 = new Function().GetDatabaseConnection(99, 0);
+                    Database db11 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                     DbCommand cmd11 = db11.GetStoredProcCommand("usp_gst_forms_General");
 
@@ -456,7 +457,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 Response.Write(data1);
                 break;
             case 11:
-                Database db6 = new Function().GetDatabaseConnection(99, 0);
+                Database db6 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd6 = db6.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -561,7 +562,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 break;
             case 13:
                 // CSV File Add FlNm
-                Database db4 = new Function().GetDatabaseConnection(99, 0);
+                Database db4 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd4 = db4.GetStoredProcCommand("usp_gst_forms_General");
 
@@ -591,7 +592,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                     string json = "OF_GSTR10_" + Session["GstCodeNo"].ToString() + "_" + rt605 + "_" + requestParams["FId"].ToString() + ".json";
 
-                    Database dbGSTR10 = new Function().GetDatabaseConnection(99, 0);
+                    Database dbGSTR10 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                     DbCommand dbCommandGSTR10 = dbGSTR10.GetStoredProcCommand("usp_gst_gstr10");
                     dbGSTR10.AddInParameter(dbCommandGSTR10, "@QryType", DbType.String, "selectJson");
@@ -764,7 +765,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                     string folderName = "/pdata/BrineVik/" + requestParams["FY"].ToString() + "/" + Session["GstCodeNo"].ToString() + "/" + fileName;
 
-                    Database db31 = new Function().GetDatabaseConnection(99, 0);
+                    Database db31 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                     DbCommand cmd31 = db31.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -816,7 +817,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 settings33.NullValueHandling = NullValueHandling.Ignore;
 
                 DataSet ds33 = Newtonsoft.Json.JsonConvert.DeserializeObject<DataSet>(dataNew);
-                Database dbNew = new Function().GetDatabaseConnection(99, 0);
+                Database dbNew = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 foreach (DataRow dr in ds33.Tables[0].Rows)
                 {
                     DbCommand maincmdNew = dbNew.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
@@ -880,7 +881,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     ID1 = 5;
                     ID2 = 4;
                 }
-                Database dbGSTR9Date = new Function().GetDatabaseConnection(99, 0);
+                Database dbGSTR9Date = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmdGSTR9Date = dbGSTR9Date.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -959,7 +960,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     tot += "<HD Id=\"19\" val=\"" + XmlVal(row["fax"]) + "\" />";
 
 
-                    Database dbc1 = new Function().GetDatabaseConnection(99, 0);
+                    Database dbc1 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                     DbCommand commCol = dbc1.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -985,7 +986,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                 string pageName = "";
 
-                Database db5 = new Function().GetDatabaseConnection(99, 0);
+                Database db5 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd5 = db5.GetStoredProcCommand("usp_gst_forms_General");
 
@@ -1010,7 +1011,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
 
                 break;
             case 22://District
-                Database dbpd = new Function().GetDatabaseConnection(99, 0);
+                Database dbpd = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmdpd = dbpd.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -1047,7 +1048,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 System.Xml.XmlDocument xmlDoc = Newtonsoft.Json.JsonConvert.DeserializeXmlNode(xmlDataNew, "data");
                 string dataSetString = xmlDoc.InnerXml;
 
-                Database dbcNew = new Function().GetDatabaseConnection(99, 0);
+                Database dbcNew = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand Upscmd = dbcNew.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
@@ -1070,7 +1071,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 break;
 
             case 24://Save Remarks
-                Database db1CI = new Function().GetDatabaseConnection(99, 0);
+                Database db1CI = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand com1CI = db1CI.GetStoredProcCommand("usp_gst_forms_General");
 

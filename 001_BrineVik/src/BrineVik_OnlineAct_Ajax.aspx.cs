@@ -73,7 +73,7 @@ public partial class BrineVik_OnlineAct_Ajax : System.Web.UI.Page
 
             if (nvc["Actfor"].ToString()=="Party")
             {
-                dataConnSQL DScon = new dataConnSQL(99, 0);
+                dataConnSQL DScon = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 string strqry = "";
                 string statusstr = nvc["status"].ToString();
                 strqry = "update tbl_gst_pinfo set lasteinvEnGetTime=@getTime,lasteinvEnStatus=@status,einvEn=@einvEn  where gstin=@gstin";
@@ -85,7 +85,7 @@ public partial class BrineVik_OnlineAct_Ajax : System.Web.UI.Page
             }
             else if (nvc["Actfor"].ToString() == "Supplier")
             {
-                dataConnSQL DScon = new dataConnSQL(99, 0);
+                dataConnSQL DScon = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 string q = "";
                 string statusstr = nvc["status"].ToString();
                 q = "delete from tbl_gst_SuppRecEinvEn where GSTIN_UID=@gstin ";

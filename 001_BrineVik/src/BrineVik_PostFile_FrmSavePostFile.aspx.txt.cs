@@ -44,8 +44,8 @@ public class BrineVik_PostFile_FrmSavePostFile : System.Web.UI.Page
         {
             if (!Directory.Exists(HttpContext.Current.Server.MapPath("~/tempdata/BrineVik")))
                 Directory.CreateDirectory(HttpContext.Current.Server.MapPath("~/tempdata/BrineVik"));
-            dataConnSql = new dataConnSQL(99, 0);
-            dcnM = new dataConnSQL(0, 0);
+            dataConnSql = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            dcnM = new dataConnSQL(sSoftwares.OfficeDB, 0);
         }
 
         if (Request.QueryString["typ"] != null)
@@ -663,7 +663,7 @@ public class BrineVik_PostFile_FrmSavePostFile : System.Web.UI.Page
         else if (Request.QueryString["Typ"].ToString().ToLower() == "RVAT_GST_Regdetail".ToLower())
         {
             dataConnSQL _dataconn = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(_AssYear));
-            dataConnSQL dcnM = new dataConnSQL(0, 0);
+            dataConnSQL dcnM = new dataConnSQL(sSoftwares.OfficeDB, 0);
             if (dt.Rows.Count <= 0)
             {
                 return;

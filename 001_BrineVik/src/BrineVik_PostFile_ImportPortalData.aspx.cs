@@ -10,6 +10,7 @@ using System.Reflection;
 using HtmlAgilityPack;
 using System.Data;
 using System.Data.SqlClient;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
 {
@@ -327,7 +328,7 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
             SqlTransaction sqlTran = null;
             try
             {
-                string cmpDbStr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                string cmpDbStr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 using (SqlConnection conn = new SqlConnection(cmpDbStr))
                 {
                     conn.Open();
@@ -683,7 +684,7 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
             System.Data.SqlClient.SqlTransaction sqlTran = null;
             try
             {
-                string cmpDbStr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                string cmpDbStr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 using (System.Data.SqlClient.SqlConnection conn = new System.Data.SqlClient.SqlConnection(cmpDbStr))
                 {
                     conn.Open();

@@ -44,7 +44,7 @@ public partial class BrineVik_ReportUtilities : System.Web.UI.Page
     {
         DataTable dtPartd = new DataTable();
         Function fun = new Function();
-        string strConn = fun.GetDatabaseString(0, 0);
+        string strConn = fun.GetDatabaseString(sSoftwares.OfficeDB, 0);
         using (SqlConnection conn = new SqlConnection(strConn))
         {
             conn.Open();

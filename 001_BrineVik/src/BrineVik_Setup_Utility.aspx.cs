@@ -83,7 +83,7 @@ public partial class BrineVik_Setup_Utility : System.Web.UI.Page
         object dbID = null;
         try
         {
-            String connStr = new Function().GetDatabaseString(0, 0);
+            String connStr = new Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
             using (SqlConnection con = new SqlConnection(connStr))
             {
                 con.Open();

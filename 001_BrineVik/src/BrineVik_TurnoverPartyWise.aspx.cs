@@ -64,7 +64,7 @@ public partial class BrineVik_TurnoverPartyWise : System.Web.UI.Page
     {
         Response.Clear();
         Response.ContentType = "application/json";
-        dataConnSQL dscon = new dataConnSQL(99, 0);
+        dataConnSQL dscon = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         if (Request.HttpMethod.ToUpper() == "POST")
         {
             JObject Options = JsonConvert.DeserializeObject<JObject>(post.ToString());

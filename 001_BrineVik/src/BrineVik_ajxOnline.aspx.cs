@@ -193,7 +193,7 @@ public partial class BrineVik_ajxOnline : System.Web.UI.Page
                         Handler.HandlerCommon.Resp = new Handler.Responses();
                         try
                         {
-                            dataConnSQL objdataConn = new dataConnSQL(16, AssYear);
+                            dataConnSQL objdataConn = new dataConnSQL(sSoftwares.SOFT_GST, AssYear);
                             HandlerCommon.nvc = new System.Collections.Specialized.NameValueCollection();
                             HandlerCommon.codeno = CodeNo;
                             HandlerCommon.Finyear = AssYear;
@@ -232,7 +232,7 @@ public partial class BrineVik_ajxOnline : System.Web.UI.Page
                 HandlerCommon.Resp = new Handler.Responses();
                 try
                 {
-                    dataConnSQL objdataConn = new dataConnSQL(16, AssYear);
+                    dataConnSQL objdataConn = new dataConnSQL(sSoftwares.SOFT_GST, AssYear);
                     HandlerCommon.nvc = new System.Collections.Specialized.NameValueCollection();
                     HandlerCommon.codeno = CodeNo;
                     HandlerCommon.Finyear = AssYear;

@@ -9,6 +9,7 @@ using GSTREFiling;
 using Newtonsoft.Json;
 using NativeExcel;
 using EvraNia;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -376,7 +377,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
         if (isOutMessage.ToLower() != "true")
             return 0;
         int BillAmt = 0;
-        EvraNia.CommFunctions.dataConnSQL obj2 = new EvraNia.CommFunctions.dataConnSQL(0);
+        EvraNia.CommFunctions.dataConnSQL obj2 = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB);
         DataTable dt = obj2.FillDataset("UspBillOutStading_Rep", "@SoftType~@ReportType~@CodeNo~@FORTAX", "OFFLINE", "outbillpartyone", gstin, 1).Tables[0];
         // An empty first cell, or no rows at all, gives 0. Otherwise the text must parse as a
         // whole number or Convert.ToInt32 throws. This method has no catch.
@@ -408,7 +409,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
 
         try
         {
-            EvraNia.CommFunctions.dataConnSQL objdataconn = new EvraNia.CommFunctions.dataConnSQL(16, finyear);
+            EvraNia.CommFunctions.dataConnSQL objdataconn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finyear);
 
             // The mode is looked up for the quarter-end period, not the requested month. That lets
             // it show whether the whole quarter's data was fetched at once.
@@ -440,7 +441,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
 
         try
         {
-            EvraNia.CommFunctions.dataConnSQL objdataconn = new EvraNia.CommFunctions.dataConnSQL(16, finyear);
+            EvraNia.CommFunctions.dataConnSQL objdataconn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finyear);
 
             // The period is passed unchanged to the procedure, which decides which rows to delete.
             // Success is reported whenever the call does not throw.
@@ -467,7 +468,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, System.Web.Sessi
 
         try
         {
-            EvraNia.CommFunctions.dataConnSQL objdataconn = new EvraNia.CommFunctions.dataConnSQL(16, finyear);
+            EvraNia.CommFunctions.dataConnSQL objdataconn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finyear);
 
             // Doubles single quotes so the client code can sit inside the quoted SQL literals
             // built below.

@@ -17,6 +17,7 @@ using EvraNia;
 using GSTREFiling; 
 
 using GstReporting;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSessionState
 {
@@ -143,7 +144,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
               if (spostdata.Length > 0)
               {
                   string
-            connstr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+            connstr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                   using (SqlConnection conn = new SqlConnection(connstr))
                   {
                       conn.Open();

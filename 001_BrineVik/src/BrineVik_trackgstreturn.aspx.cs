@@ -43,7 +43,7 @@ public partial class BrineVik_trackgstreturn : System.Web.UI.Page
         // A missing Year parameter throws here before any response is written.
         iYear = Convert.ToInt32((q["Year"] as string).Substring(0, 4));
 
-        dataConnSQL dcs = new dataConnSQL(16, iYear);
+        dataConnSQL dcs = new dataConnSQL(sSoftwares.SOFT_GST, iYear);
 
         int loginid = Convert.ToInt32(Session["UserId"]);
         int uType = Convert.ToInt32(Session["UserLavel"]);

@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using EvraNia.Function;
 using GSTExtLib;
+using EvraNia.CommFunctions;
 
 
 public class ClsGSTAllForms
@@ -539,7 +540,7 @@ public class ClsGSTAllForms
         // The save goes through a different connection (99, 0) from the year-specific one used for
         // reading, so the same dcn field is overwritten here. The field keeps this last connection
         // after the method returns.
-        dcn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        dcn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         // The nine parameter names are '~'-separated and must line up one-to-one with the values
         // that follow. The query type is 3 and DataIndex is 0.
         dcn.ExecNonQry("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@PeroidType~@PeroidId~@FormId~@SrNo~@DataIndex~@MaxStr", 3, codeno, FinYear, PeroidType, PeroidId, FormId, SrNo, 0, dsD.GetXml());

@@ -1632,7 +1632,7 @@ public class DCNoteHandler
 	public DataTable GetFilingInfo(string supply_type, string codeNo, int year, int period, string formNo)
         {
         DataTable fDetail = new DataTable("filingEntry");
-        dcn = new dataConnSQL(0, 0);
+        dcn = new dataConnSQL(sSoftwares.OfficeDB, 0);
         fDetail = (dcn.FillDataset("uspGetFilingDetail",
                                         "@CodeNo~@FormNo~@SoftwareId~@Yr",
                                         new object[] { codeNo, formNo, 16, year + "-" + (year + 1) }).Tables[0]);

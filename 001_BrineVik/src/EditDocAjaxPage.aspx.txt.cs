@@ -12,6 +12,7 @@ using Newtonsoft.Json;
 using System.IO;
 using System.Text;
 using System.Collections.Specialized;
+using EvraNia.CommFunctions;
 
 public class BrineVik_MRL_EditDocAjaxPage : System.Web.UI.Page
 {
@@ -112,7 +113,7 @@ public class BrineVik_MRL_EditDocAjaxPage : System.Web.UI.Page
             intOfficeType = Convert.ToInt32(nvc["gstMRL_FORTEMP"]);
             strFormName = nvc["gstMRL_FormName"].ToString();
 
-            EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             string result = cConnSql.ExecSclrQry("Usp_GST_FormMaster", "@QryType~@codeno~@FormID~@DocId~@FORTEMP~@FormName", new object[] { 8, vCodeNo, intFormId, intDocid, intOfficeType, strFormName });
             if (string.IsNullOrEmpty(result))
                 result = "0";
@@ -177,7 +178,7 @@ public class BrineVik_MRL_EditDocAjaxPage : System.Web.UI.Page
             else
                 queryType = 4;
 
-            EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             ds = cConnSql.FillDataset("Usp_GST_FormMaster", "@QryType~@codeno~@FormID~@DocId~@isDefault", new object[] { queryType, vCodeNo, docId, FormId, isDefault });
             string strFileName = "";
             byte[] doc = null;
@@ -278,7 +279,7 @@ public class BrineVik_MRL_EditDocAjaxPage : System.Web.UI.Page
                     strQryType = "0";
                 else
                     strQryType = "1";
-                EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+                EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 string result = cConnSql.ExecSclrQry("Usp_GST_FormMaster", "@QryType~@codeno~@FormID~@DocId~@FORTEMP~@FormName~@bDocFile~@AssYear", new object[] { strQryType, vCodeNo, intFormId, intDocid, intOfficeType, strFormName, bytes, nvc["GstAssyear"].ToString() });
                 if (string.IsNullOrEmpty(result))
                     result = "0";
@@ -314,7 +315,7 @@ public class BrineVik_MRL_EditDocAjaxPage : System.Web.UI.Page
             intFormId = Convert.ToInt32(nvc["gstMRL_FORMID"]);
             intOfficeType = Convert.ToInt32(nvc["gstMRL_FORTEMP"]);
 
-            EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL cConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             cConnSql.ExecNonQry("Usp_GST_FormMaster", "@QryType~@codeno~@DocId~@FORTEMP", new object[] { 9, vCodeNo, intDocid, intOfficeType });
 
             json = "{\"status\":\"success\"}";

@@ -33,7 +33,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 int i = 0;
                 if (q["retstatus"] == "1")
                 {
-                    dataConnSQL con2 = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                    dataConnSQL con2 = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                     i = con2.ExecNonQry("usp_gst_apicall", "@QType~@returnperiod~@form~@CodeNO", 505, q["period"], q["formno"], q["codeno"].ToString());
                 }
 
@@ -46,7 +46,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 string codeno = Session["GstCodeNo"].ToString();
                 string mth = q["period"];
                 string yr = q["year"];
-                dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(yr));
+                dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(yr));
                 DataSet oooRet;
                 oooRet = conN.FillDataset("usp_gst_getbasicdetails", "@Qtype~@codeno~@years", 1, codeno, yr + "-" + (Convert.ToInt32(yr) + 1).ToString());
 
@@ -125,7 +125,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                     frmno = "ALL";
 
                     //basic entry exist or not
-                    dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(yr));
+                    dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(yr));
                     DataSet oo;
                     oo = conN.FillDataset("usp_gst_getbasicdetails", "@codeno~@period~@year~@FormNo", codeno, mth, yr,frmno);
                     objj.CodeNo = codeno;
@@ -503,7 +503,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
 
             else if (q["RqType"] == "GetDBPref")
             {
-                dataConnSQL con = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL con = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 DataSet dtg = con.FillDataset("SELECT Qtr1Opt, Qtr2Opt, Qtr3Opt, Qtr4Opt FROM tbl_gst_ginfo WHERE Codeno='" + Session["GstCodeNo"].ToString().Replace("'", "''") + "'", CommandType.Text);
                 DataSet dtf = con.FillDataset("select top 1 convert(varchar,calltime,100) as gddt , * from tbl_gst_apicall where codeno='" + Session["GstCodeNo"].ToString().Replace("'", "''") + "' and returnperiod='01" + q["year"] + "' and action='getpref' order by callid desc", CommandType.Text);
                 dtg.Tables[0].TableName = "ginfo";
@@ -519,7 +519,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
 
             else if (q["RqType"] == "SaveDBPref")
             {
-                dataConnSQL con1 = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL con1 = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 string dtx = Request.Form["dt"];
                 DataSet result = (DataSet) JsonConvert.DeserializeObject(dtx, typeof(DataSet));
                 string Codeno = "";
@@ -569,7 +569,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
             {
                 string file = Session[q["GSTRFileTag"]].ToString();
                 string txt = System.IO.File.ReadAllText(file);
-                dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 conN.ExecNonQry("usp_gst_GSTRSummery", "@QType~@codeno~@period~@form~@gstjson", 2001, Session["GstCodeNo"].ToString(), q["period"], q["formno"], txt);
                 Response.Clear();
                 Response.Write("SUCCESS~" + conN.LastError);
@@ -577,7 +577,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
             }
             if (q["RqType"] == "DELETESUBMITREF")
             {
-                dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 conN.ExecNonQry("usp_gst_apicall", "@QType~@returnperiod~@form~@CodeNO", 601, q["period"], q["formno"], Session["GstCodeNo"].ToString());
                 Response.Clear();
                 Response.Write("SUCCESS~" + conN.LastError);
@@ -593,7 +593,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 }
 
 
-                dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 conN.ExecNonQry("usp_gst_apicall", "@QType~@action~@returnperiod~@form~@refid~@transid~@CodeNO", 101, q["status"], q["period"], q["formno"], refid, q["transid"], Session["GstCodeNo"].ToString());
                 if (q["status"] == "RETSUBMIT")
                 {
@@ -722,7 +722,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
             if (q["RqType"] == "SAVERESPONSE") //handle response 
             {
                 string response = Request.Form["response"]; //response
-                dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 conN.ExecNonQry("usp_gst_apicall", "@QType~@refid~@response~@errorCd~@error_msg~@status_cd ",
                     102, q["refid"], response,q["errorCd"],q["error_msg"],q["status_cd"]);
                 WriteInLog("SAVERESPONSE: " + q["refid"] + " : "+ conN.LastError);
@@ -736,7 +736,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 Int32 qtype = 1;
                 if (q["viewfor"] != null) if (q["viewfor"] == "1") qtype=11;
                 string action = q["action"]; //whether summery or refid
-                dataConnSQL conN = new dataConnSQL(16, Convert.ToInt32(q["year"]));
+                dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
                 DataSet dtRef;
 
                 dtRef = conN.FillDataset("usp_gst_apicall", "@QType~@returnperiod~@form~@CodeNO~@action",qtype, q["period"], q["formno"], Session["GstCodeNo"].ToString(), action);
@@ -899,7 +899,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 int opt = 11;
                 if (q["ActionType"] == "DELETE") opt = 12;
 
-                dataConnSQL connNI = new dataConnSQL(16, Convert.ToInt32(year));
+                dataConnSQL connNI = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(year));
                 string res = connNI.ExecSclrQry("usp_gst_ReminderNote", "@NoteId~@Note~@Period~@FormNo~@CodeNo~@QType", nid, noti, Period, FormNo, Code, opt).ToString();
                 Response.Clear();
                 Response.Write(res);
@@ -915,7 +915,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 string FormNo = "1";
                 string Code = Session["GstCodeNo"].ToString();
 
-                dataConnSQL connGI = new dataConnSQL(16, Convert.ToInt32(year));
+                dataConnSQL connGI = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(year));
                 if (!System.IO.File.Exists(Server.MapPath("remperiod1to0.flag")))
                 {
                     connGI.ExecNonQryText("update tbl_gst_ReminderNote set period=0 where period=1");
@@ -943,7 +943,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 string FormNo = "1";
                 string Code = Session["GstCodeNo"].ToString();
 
-                dataConnSQL connGI = new dataConnSQL(16, Convert.ToInt32(year));
+                dataConnSQL connGI = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(year));
 
                 DataSet dt = connGI.FillDataset("usp_gst_ReminderNote", "@Period~@FormNo~@CodeNo~@QType", Period, FormNo, Code, 3);
                 notes = "";

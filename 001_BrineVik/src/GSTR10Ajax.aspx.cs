@@ -14,6 +14,7 @@ using Newtonsoft.Json;
 using EvraNia;
 using System.Collections.Specialized;
 using NativeExcel;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
 {
@@ -100,7 +101,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
 
             DataRow _Dr_Add = _CO.GetClientDetailAddressDro("Address", codeno, _Addid, _Addtyp_id);
 
-            Database _db = new Function().GetDatabaseConnection(99, 0);
+            Database _db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             System.Data.Common.DbCommand _gmd_Save = _db.GetStoredProcCommand("usp_gst_gstr10");
             _db.AddInParameter(_gmd_Save, "@QryType", System.Data.DbType.String, "select");
             _db.AddInParameter(_gmd_Save, "@tl", System.Data.DbType.Int32, 1);
@@ -152,7 +153,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             int reportcode = 0;
 
             int.TryParse(nvc["tl"], out reportcode);
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -202,7 +203,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             else
                 _datatype = "S";
 
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -240,7 +241,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             int tableLayer = 0;
             int.TryParse(nvc["tl"], out tableLayer);
 
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -267,7 +268,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             int tableLayer = 0;
             int.TryParse(nvc["tl"], out tableLayer);
 
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -343,7 +344,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
                 throw new ArgumentException("Invalid file name.");
             Request.Files[0].SaveAs(fname);
             DataSet ds = new DataSet();
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -386,7 +387,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             File.Copy(formatfilepath, combinefilePath, true);
 
             DataSet ds = new DataSet();
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -509,7 +510,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             string datatype = "";
             datatype = "S";
 
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();
@@ -545,7 +546,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
     }
     private DataSet XlImportPageData()
     {
-        Database _db = new Function().GetDatabaseConnection(99, 0);
+        Database _db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         System.Data.Common.DbCommand _cmdDash = _db.GetStoredProcCommand("usp_gst_grd_otherforms_excelimport");
 
         _db.AddInParameter(_cmdDash, "@QryTyp", System.Data.DbType.Int32, 0);
@@ -606,7 +607,7 @@ public partial class BrineVik_OnLineForms_GSTR10Ajax : System.Web.UI.Page
             File.Copy(formatfilepath, combinefilePath, true);
 
             DataSet ds = new DataSet();
-            string connectionString = new Function().GetDatabaseString(99, 0);
+            string connectionString = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection cn = new SqlConnection(connectionString))
             {
                 cn.Open();

@@ -107,7 +107,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         try
         {
-            dcn = new dataConnSQL(16, this.year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, this.year);
             var dsLedgerDetails = dcn.FillDataset("usp_gst_GSTR2B_layout2", CommandType.StoredProcedure,
                 new System.Data.SqlClient.SqlParameter("@Action", "ledvchDtl"),
                 new System.Data.SqlClient.SqlParameter("@codeNo", codeNo),
@@ -150,7 +150,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         try
         {
-            dcn = new dataConnSQL(16, this.year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, this.year);
             var dsLedgerDetails = dcn.FillDataset("usp_gst_GSTR2B_layout2", CommandType.StoredProcedure,
                 new System.Data.SqlClient.SqlParameter("@Action", "ledView"),
                 new System.Data.SqlClient.SqlParameter("@codeNo", codeNo),
@@ -196,7 +196,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         data.Select().ToList().ForEach(r => r["codeno"] = codeNo);
         data.AcceptChanges();
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
         using (var con = new System.Data.SqlClient.SqlConnection(dcn.entDb.ConnectionStringWithoutCredentials))
         {
             con.Open();
@@ -280,7 +280,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         try
         {
-            dcn = new dataConnSQL(16, year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
             DataTable dt = null;
 
@@ -444,7 +444,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         try
         {
-            dcn = new dataConnSQL(16, year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
             using (var con = new SqlConnection(dcn.entDb.ConnectionStringWithoutCredentials))
             {
@@ -545,7 +545,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         try
         {
-            dcn = new dataConnSQL(16, year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
             var dicParams = new Dictionary<string, object>();
             dicParams.Add("@Action", "vchView");
@@ -612,7 +612,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         try
         {
-            dcn = new dataConnSQL(16, year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
             var dsGstr2b = dcn.FillDataset("usp_gst_GSTR2B_layout2", CommandType.StoredProcedure,
                 new SqlParameter("@Action", "view"),
@@ -652,7 +652,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
     {
         var opBooks = Qs["opBooks"];
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
         // The option is stored as "present means on". It is always deleted first and re-inserted
         // only when opBooks is "true" in any letter case. A missing opBooks throws at ToLower.
@@ -694,7 +694,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         // 1-based position at save time.
         string cmdTxt = "SELECT * FROM dbo.tbl_gst_GSTR2B_layout2Dtls WHERE [CodeNo]=@codeno And [Period]=@period And Point=@point ORDER BY Id";
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
         var ds = dcn.FillDataset(cmdTxt, CommandType.Text, new SqlParameter[] {
             new SqlParameter("@codeno", codeNo), new SqlParameter("@period", period), new SqlParameter("@point", point)
         });
@@ -740,7 +740,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         var period = jsonData.Property("period").Value.ToObject<int>();
         var point = jsonData.Property("point").Value.ToObject<string>();
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
         var cmdTxt = "SELECT Reason FROM tbl_gst_GSTR2B_layout2Dtls WHERE [CodeNo]=@codeno And [Period]=@period And [Point]=@point";
         var objResult = dcn.ExecuteScalar(cmdTxt, CommandType.Text, new SqlParameter[] {
@@ -766,7 +766,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         var point = jsonData.Property("point").Value.ToObject<string>();
         var reason = jsonData.Property("reason").Value.ToObject<string>();
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
 
         // This deletes every row for the point in the period, including P28/P31 detail lines,
         // which share this table.
@@ -890,7 +890,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         // writes the new set, in the same transaction as the delete.
         var cmdTxt = "DELETE FROM tbl_gst_GSTR2B_layout2Dtls WHERE [CodeNo]=@codeno And [Period]=@period And [Point]=@point";
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
         using (var con = new SqlConnection(dcn.ConStrg))
         {
             con.Open();
@@ -918,7 +918,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
         // insert. For example, a blank line with iamt "0" is removed.
         cmdTxt = "DELETE FROM tbl_gst_GSTR2B_layout2Dtls WHERE [CodeNo]=@codeno And [Period]=@period And [Point]=@point And Isnull(Iamt,0)=0 And Isnull(Camt,0)=0 And Isnull(Samt,0)=0 And Isnull(CSamt,0)=0 And Isnull(Description,'')=''";
 
-        dcn = new dataConnSQL(16, year);
+        dcn = new dataConnSQL(sSoftwares.SOFT_GST, year);
         dcn.ExecuteNonQuery(cmdTxt, CommandType.Text, new SqlParameter[] {
             new SqlParameter("@codeno", codeNo), new SqlParameter("@period", jsonData.Property("period").Value.ToObject<int>()), new SqlParameter("@point", point)
         });
@@ -935,7 +935,7 @@ public partial class BrineVik_GSTR1_GSTR2BNewLayout : System.Web.UI.Page
 
         var dc = new EvraNia.Function.Function();
 
-        var conString = dc.GetDatabaseString(16, this.year);
+        var conString = dc.GetDatabaseString(sSoftwares.SOFT_GST, this.year);
 
         using (var con = new System.Data.SqlClient.SqlConnection(conString))
         {

@@ -450,7 +450,7 @@ public class BrineVik_GSTR1_GSTR2A_Reconciliation_Summary : System.Web.UI.Page
 
         DataTable dbDt = new DataTable();
         DataView dv = null;
-        var DataBaseConStr = new EvraNia.Function.Function().GetDatabaseString(0, 0);
+        var DataBaseConStr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
         using (SqlDataAdapter dbAdp = new SqlDataAdapter(
             "Select [Year], [DataBaseNm] From dbo.tbl_co_AppDatabases Where SoftId=16"
             , DataBaseConStr)) dbAdp.Fill(dbDt);

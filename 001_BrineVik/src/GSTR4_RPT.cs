@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data.SqlTypes;
+using EvraNia.CommFunctions;
 /// <summary>
 /// Builds the report data for one code number, year and period; the constructor values are used
 /// only by dtChallanData.
@@ -34,7 +35,7 @@ public class GSTR4_RPT
         
         EvraNia.Function.Function _OF = new EvraNia.Function.Function();
 
-        Database dbObj = _OF.GetDatabaseConnection(16, AssYear);
+        Database dbObj = _OF.GetDatabaseConnection(sSoftwares.SOFT_GST, AssYear);
         DbCommand CommObj = dbObj.GetStoredProcCommand("usp_gst_GetGSTR4Data_ForCmpRpt");
         dbObj.AddInParameter(CommObj, "@codeno", DbType.String, codeno);
         dbObj.AddInParameter(CommObj, "@period", DbType.String, period);

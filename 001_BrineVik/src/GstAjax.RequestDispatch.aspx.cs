@@ -231,7 +231,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
             var cf = new EvraNia.Coffice();
             DataRow drc = cf.GetClientDetailDro("Name", codeNo, 0);
 
-            dataConnSQL conn = new dataConnSQL(99, 0);
+            dataConnSQL conn = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
             var str = conn.ExecSclrQryText("select top 1 isnull(isNotAutoAccept,0) from tbl_gst_MasterSetup");
 
@@ -1320,7 +1320,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 
                 sql = "SELECT count(*) FROM pmnam WHERE codeno = @partyCode AND ISNULL(changedt,'') = ''";
 
-                object scalarResult = new dataConnSQL(0, 0).ExecuteScalar(sql, CommandType.Text, new[] { new SqlParameter("@partyCode", $"{partyCode}") });
+                object scalarResult = new dataConnSQL(sSoftwares.OfficeDB, 0).ExecuteScalar(sql, CommandType.Text, new[] { new SqlParameter("@partyCode", $"{partyCode}") });
                 Int32.TryParse($"{scalarResult}", out cnt);
 
                 if (cnt == 0)
@@ -1516,7 +1516,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
                 var sqlQuery = string.Format("delete from tblpr where ClientId = '{0}' and AssYear = {1} and prid = {2}",
                                     $"{codeNoLoc}".Replace("'", "''"), 2017, Int32.Parse(prid));
 
-                new dataConnSQL(0, 0).ExecNonQryText(sqlQuery);
+                new dataConnSQL(sSoftwares.OfficeDB, 0).ExecNonQryText(sqlQuery);
 
                 Response.Write("done");
             }
@@ -1559,7 +1559,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
                 string codenoLoc = codeNo;
                 string rowid = RequestValues["rowid"];
 
-                dataConnSQL _connExt = new dataConnSQL(99, 0);
+                dataConnSQL _connExt = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 var query = string.Format("delete from tbl_gst_addressDetail where codeno='{0}' and rowid={1}",
                                 $"{codenoLoc}".Replace("'", "''"), Int32.Parse(rowid));

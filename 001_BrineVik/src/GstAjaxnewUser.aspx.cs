@@ -202,7 +202,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
         try
         {
-            dataConnSQL sql = new dataConnSQL(99, 0);
+            dataConnSQL sql = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             string query = @"SELECT * FROM dbo.tbl_gst_MasterSetup";
             DataSet ds = sql.FillDataset(query, CommandType.Text);
             ds.DataSetName = "d0"; ds.Tables[0].TableName = "t0";
@@ -243,7 +243,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
         try
         {
-            dataConnSQL sql = new dataConnSQL(99, 0);
+            dataConnSQL sql = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             string exe = @"IF NOT EXISTS(SELECT ID FROM dbo.tbl_gst_MasterSetup) BEGIN INSERT INTO dbo.tbl_gst_MasterSetup([FLG_CONTINUE_10]) VALUES(0) END";
             sql.ExecNonQryText(exe);
             exe = ""; foreach (JProperty m_key in m_jsonData.Properties())
@@ -436,7 +436,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void LoadAuditStaff()
     {
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (DataSet ds = dcngst.FillDataset("usp_gst_AuditCheckList", "@QryType", 8))
         {
             ds.Tables[0].TableName = "tblAuditStaff";
@@ -449,7 +449,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void SaveAuditStaff()
     {
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         int insertId = Convert.ToInt32(dcngst.ExecSclrQry("usp_gst_AuditCheckList", "@QryType~@auditStaffId~@field~@value", 9,
             Convert.ToInt32(Request.QueryString["auditStaffId"]), Request.QueryString["field"], Request.QueryString["value"]));
@@ -460,7 +460,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void DeleteAuditStaff()
     {
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", "@QryType~@auditStaffId", 10, Convert.ToInt32(Request.QueryString["auditStaffId"]));
     }
 
@@ -674,7 +674,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"OK\":1}");
@@ -704,7 +704,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"OK\":1}");
@@ -735,7 +735,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"OK\":1}");
@@ -767,7 +767,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         int insertId = Convert.ToInt32(dcngst.ExecSclrQry("usp_gst_AuditCheckList", strParm, strval));
         string jsonData = "{\"status\":\"success\", \"RowId\": " + insertId + " }";
 
@@ -809,7 +809,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"OK\":1}");
@@ -841,7 +841,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (DataSet ds = dcngst.FillDataset("usp_gst_AuditCheckList", strParm, strval))
         {
             ds.Tables[0].TableName = "tblAnswer";
@@ -877,7 +877,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (DataSet ds = dcngst.FillDataset("usp_gst_AuditCheckList", strParm, strval))
         {
             ds.Tables[0].TableName = "tblQuestion";
@@ -910,7 +910,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (DataSet ds = dcngst.FillDataset("usp_gst_AuditCheckList", strParm, strval))
         {
             ds.Tables[0].TableName = "CheckListSetting";
@@ -943,7 +943,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (DataSet ds = dcngst.FillDataset("usp_gst_AuditCheckList", strParm, strval))
         {
             ds.Tables[0].TableName = "CheckListSettingOne";
@@ -979,7 +979,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"OK\":1}");
@@ -1010,7 +1010,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         string InsertedId = dcngst.ExecSclrQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"status\":\"" + InsertedId + "\" }");
@@ -1042,7 +1042,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         }
         /** impelement parameter here **/
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcngst.ExecNonQry("usp_gst_AuditCheckList", strParm, strval);
 
         Response.Write("{\"OK\":1}");
@@ -1050,7 +1050,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void ResetDateSetting()
     {
-        dataConnSQL dcn = new dataConnSQL(99, 0);
+        dataConnSQL dcn = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         dcn.ExecNonQry("usp_co_gst_datesetup", "@QType~@finyear", 3, Request.QueryString["finyear"].ToString());
 
         Response.Write("{\"OK\":1}");
@@ -1058,7 +1058,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void GetData()
     {
-        dataConnSQL dcn = new dataConnSQL(0, 0);
+        dataConnSQL dcn = new dataConnSQL(sSoftwares.OfficeDB, 0);
 
         using (DataSet ds = dcn.FillDataset("usp_co_gst_setup", "@QType", 1))
         {
@@ -1074,7 +1074,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void GetDataDateSetting()
     {
-        Database gst = new Function().GetDatabaseConnection(99, 0);
+        Database gst = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbc;
         dbc = gst.GetStoredProcCommand("usp_co_gst_datesetup");
 
@@ -1111,7 +1111,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
             lpi++;
         }
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         using (DataSet ds = dcngst.FillDataset("usp_co_gst_datesetup", strParm, strval))
         {
@@ -1128,7 +1128,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
     private void GetDataIntDetails()
     {
-        Database gst = new Function().GetDatabaseConnection(99, 0);
+        Database gst = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbc;
         dbc = gst.GetStoredProcCommand("usp_co_gst_datesetup");
 
@@ -1164,7 +1164,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
             lpi++;
         }
 
-        dcngst = new dataConnSQL(99, 0);
+        dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         using (DataSet ds = dcngst.FillDataset("usp_co_gst_datesetup", strParm, strval))
         {
@@ -1212,7 +1212,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
                     lpi++;
                 }
 
-                dcngst = new dataConnSQL(99, 0);
+                dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 dcngst.ExecNonQry("usp_co_gst_datesetup", strParm, strval);
 
                 Response.Write("{\"OK\":1}");
@@ -1258,7 +1258,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
                     lpi++;
                 }
 
-                dcngst = new dataConnSQL(0, 0);
+                dcngst = new dataConnSQL(sSoftwares.OfficeDB, 0);
                 dcngst.ExecNonQry("usp_co_gst_setup", strParm, strval);
 
                 Response.Write("{\"OK\":1}");
@@ -1299,7 +1299,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
                     lpi++;
                 }
 
-                dcngst = new dataConnSQL(0, 0);
+                dcngst = new dataConnSQL(sSoftwares.OfficeDB, 0);
                 dcngst.ExecNonQry("usp_co_gst_setup", strParm, strval);
 
                 Response.Write("{\"OK\":1}");

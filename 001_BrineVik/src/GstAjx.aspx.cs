@@ -104,7 +104,7 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
         switch (ActionType)
         {
             case "jurisdiction":
-                EvraNia.CommFunctions.dataConnSQL Dc = new EvraNia.CommFunctions.dataConnSQL(99);
+                EvraNia.CommFunctions.dataConnSQL Dc = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS);
                 string sql = "select a.codeno,a.gstin,coalesce(d.tradeNam,a.name) tradeNam,d.lgnm,d.stj,d.stjCd,d.ctj,d.ctjCd,"
              + "case when d.upddate is null then null else convert(varchar(10), d.upddate, 103) end upddate "
              + "from evrania.dbo.pmnam a left join [compudata].[dbo].[tbl_gst_GSTNoDb] d on d.gstin=a.gstin "
@@ -118,7 +118,7 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
                 Response.End();
                 break;
             case "jurisdictionExport":
-                Dc = new EvraNia.CommFunctions.dataConnSQL(99);
+                Dc = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS);
                 sql = "select a.codeno,a.gstin,coalesce(d.tradeNam,a.name) tradeNam,d.lgnm,d.stj,d.stjCd,d.ctj,d.ctjCd,"
              + "case when d.upddate is null then null else convert(varchar(10), d.upddate, 103) end upddate "
              + "from evrania.dbo.pmnam a left join [compudata].[dbo].[tbl_gst_GSTNoDb] d on d.gstin=a.gstin "
@@ -739,7 +739,7 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
         }
         if (onLineUserId != "" && ctdPassword != "") return;
 
-        var db = new Function().GetDatabaseConnection(0, 0);
+        var db = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DbCommand vrnCmd = db.GetSqlStringCommand("select top 1 vrn from pmnam where CodeNo=@CodeNo and nameid=(select max(nameid) from pmnam where CodeNo=@CodeNo)");
         db.AddInParameter(vrnCmd, "@CodeNo", DbType.String, CodeNo ?? "");
         object objMc = db.ExecuteScalar(vrnCmd);
@@ -852,7 +852,7 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
         else
             isPyUpdated = false;
         string sql = "Select Max([Year]) From dbo.tbl_co_AppDatabases Where SoftId=16";
-        dataConnSQL dc = new dataConnSQL(0, 0);
+        dataConnSQL dc = new dataConnSQL(sSoftwares.OfficeDB, 0);
         string objYear = dc.ExecSclrQryText(sql);
         int ny = 0, next = AssYear + 1;
         int.TryParse(objYear ?? "", out ny);

@@ -14,6 +14,7 @@ using System.Xml.Serialization;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using System.Globalization;
+using EvraNia.CommFunctions;
 
 
 
@@ -51,7 +52,7 @@ public class GstFun
     }
     public DataSet GetSMSReportData(string fromdate, string todate)
     {
-        Database db = new Function().GetDatabaseConnection(99, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCmd = db.GetStoredProcCommand("usp_Mst_getSMSQueue");
         db.AddInParameter(dbCmd, "@sMasterD", DbType.String, "evrania");
         db.AddInParameter(dbCmd, "@dtfrom", DbType.String, fromdate);
@@ -68,7 +69,7 @@ public class GstFun
     }
     public DataSet GetMailReportData(string fromdate, string todate)
     {
-        Database db = new Function().GetDatabaseConnection(99, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCmd = db.GetStoredProcCommand("usp_Mst_getEmail");
         db.AddInParameter(dbCmd, "@sMasterD", DbType.String, "evrania");
         db.AddInParameter(dbCmd, "@dtfrom", DbType.String, fromdate);
@@ -364,7 +365,7 @@ public class GstFun
     }
     public DataSet GetReturnPendingStatusDataRFD11(int rpttp, string alpha, int AssYear)
     {
-        Database db = new Function().GetDatabaseConnection(99, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCmd = db.GetStoredProcCommand("usp_gst_forms_General");
         db.AddInParameter(dbCmd, "@QryTyp", DbType.Int32, 11);
         db.AddInParameter(dbCmd, "@alpha", DbType.String, alpha);
@@ -922,7 +923,7 @@ public class GstFun
 
     public void DeleteTriger()
     {
-        EvraNia.CommFunctions.dataConnSQL dcn = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+        EvraNia.CommFunctions.dataConnSQL dcn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
         object[] myParams = new object[]{8};
         // QType 8 selects the delete action of usp_co_gst_onlineinfo. No client or year is passed.
         dcn.ExecNonQry("usp_co_gst_onlineinfo", "@QType", myParams);
@@ -1382,7 +1383,7 @@ public class GstFun
         // The state master is loaded once per GstFun instance and reused by the three state
         // lookups. A new instance reloads it.
         if (_dtState == null)
-            _dtState =  new  EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("SELECT * FROM tblStateMaster", CommandType.Text).Tables[0];
+            _dtState =  new  EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("SELECT * FROM tblStateMaster", CommandType.Text).Tables[0];
         // Trim is called before the null check, so a null StateCode throws rather than returning
         // an empty string.
         if(string.IsNullOrEmpty(StateCode.Trim())) return string.Empty;
@@ -1402,7 +1403,7 @@ public class GstFun
         // database.
         if (string.IsNullOrEmpty(StateCode.Trim())) return string.Empty;
         if (_dtState == null)
-            _dtState = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("SELECT * FROM tblStateMaster", CommandType.Text).Tables[0];
+            _dtState = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("SELECT * FROM tblStateMaster", CommandType.Text).Tables[0];
         DataRow[] dr = _dtState.Select("StateCode = " + StateCode);
         if (dr.Length > 0)
         {
@@ -1415,7 +1416,7 @@ public class GstFun
     {
         if (string.IsNullOrEmpty(StateCode.Trim())) return string.Empty;
         if (_dtState == null)
-            _dtState = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("SELECT * FROM tblStateMaster", CommandType.Text).Tables[0];
+            _dtState = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("SELECT * FROM tblStateMaster", CommandType.Text).Tables[0];
         // This is the reverse lookup, from the GST state code back to the internal StateCode.
         DataRow[] dr = _dtState.Select("StateCode_Gst = " + StateCode);
         if (dr.Length > 0)
@@ -1446,7 +1447,7 @@ public class GstFun
 
         // Single quotes in the code are doubled so they survive inside the quoted literal. Only
         // the first non-deleted account row is returned.
-        dtResult = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("Select *  from pmbnk  Where Codeno='" + sCode.Replace("'", "''") + "' and isDeleted=0", CommandType.Text).Tables[0];
+        dtResult = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("Select *  from pmbnk  Where Codeno='" + sCode.Replace("'", "''") + "' and isDeleted=0", CommandType.Text).Tables[0];
         string acno = "";
         if (dtResult != null)
         {
@@ -1457,7 +1458,7 @@ public class GstFun
     }
     public bool IsDataBaseExist(int Ayear, int SoftId)
     {
-        Database db = new Function().GetDatabaseConnection(0, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DbCommand dbCmd = db.GetStoredProcCommand("usp_co_AppDatabase");
         db.AddInParameter(dbCmd, "@SwYear", DbType.Int32, Ayear);
         db.AddInParameter(dbCmd, "@SwId", DbType.Int32, SoftId);
@@ -1852,7 +1853,7 @@ public class GstFun
     {
         // This connects with database id 16 but fills through GSTExtLib.DB.ID. Both must resolve
         // to the same year database for the result to match.
-        Database db = new Function().GetDatabaseConnection(16, AssYear);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.SOFT_GST, AssYear);
         DbCommand dbCmd = db.GetStoredProcCommand("usp_gst_GetGSTR1Data_CmpRpt");
         db.AddInParameter(dbCmd, "@codeno", DbType.String, codeno);
         db.AddInParameter(dbCmd, "@period", DbType.String, period);

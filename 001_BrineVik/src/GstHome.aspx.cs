@@ -475,7 +475,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
     {
         try
         {
-            dataConnSQL oCQ = new dataConnSQL(99, 0);
+            dataConnSQL oCQ = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             string sSQry;
             DataSet dsInfo;
             sSQry = "SELECT * FROM dbo.tbl_gst_MasterSetup";
@@ -682,33 +682,33 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
     /// </summary>
     void SetIntialForGst()
     {
-        int olderDBVersion = GetDBVersion(16, 2016);
-        int curDBVersion = GetDBVersion(16, 2017);
-        int dataDBVersion = GetDBVersion(99, 0);
+        int olderDBVersion = GetDBVersion(sSoftwares.SOFT_GST, 2016);
+        int curDBVersion = GetDBVersion(sSoftwares.SOFT_GST, 2017);
+        int dataDBVersion = GetDBVersion(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2017))
-            GSTExtLib.DB.UpdateSynonym(16, 2017);
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2018))
-            GSTExtLib.DB.UpdateSynonym(16, 2018);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2017))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2017);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2018))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2018);
 
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2019))
-            GSTExtLib.DB.UpdateSynonym(16, 2019);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2019))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2019);
 
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2020))
-            GSTExtLib.DB.UpdateSynonym(16, 2020);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2020))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2020);
 
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2021))
-            GSTExtLib.DB.UpdateSynonym(16, 2021);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2021))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2021);
 
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2022))
-            GSTExtLib.DB.UpdateSynonym(16, 2022);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2022))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2022);
 
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2023))
-            GSTExtLib.DB.UpdateSynonym(16, 2023);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2023))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2023);
 
-        if (EvraNia.DBConnect.IsDBAvailable(16, 2024))
-            GSTExtLib.DB.UpdateSynonym(16, 2024);
+        if (EvraNia.DBConnect.IsDBAvailable(sSoftwares.SOFT_GST, 2024))
+            GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, 2024);
 
         
         string updatedDBList = string.Empty;
@@ -776,7 +776,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
 
         try
         {
-            string sVal = new EvraNia.Function.Function().GetDatabaseString(0, 0);
+            string sVal = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
             using (SqlConnection oC = new SqlConnection(sVal))
             {
                 oC.Open();
@@ -886,7 +886,7 @@ public class BrineVik_GstHome : System.Web.UI.Page,System.Web.SessionState.IRequ
             // succeeds, so a failure is retried on the next load.
             if (Application["update_MannualGuid"] == null)
             {
-                dataConnSQL oC = new dataConnSQL(99, 0);
+                dataConnSQL oC = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 oC.ExecNonQry("usp_gst_ExecuteOneTimeProcess", "@action", new object[] { "update_MannualGuid" });
                 Application["update_MannualGuid"] = "success";
             }

@@ -57,7 +57,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
             else
             {
                 string strSql = "update tblpr set PRco=null where clientid=@clientid and prid=@prid and AssYear=2017";
-                Database dbase = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+                Database dbase = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
                 System.Data.Common.DbCommand cmd = dbase.GetSqlStringCommand(strSql);
                 dbase.AddInParameter(cmd, "@clientid", DbType.String, codeno);
                 dbase.AddInParameter(cmd, "@prid", DbType.String, prid);
@@ -73,7 +73,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 
         if (tblMst.Rows.Count > 0)
         {
-            Database dbase = new EvraNia.Function.Function().GetDatabaseConnection(0,0);
+            Database dbase = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB,0);
             System.Data.Common.DbCommand cmd = dbase.GetStoredProcCommand("usp_co_gst_partner");
             dbase.AddInParameter(cmd, "@codeno", DbType.String, codeno);
             dbase.AddInParameter(cmd, "@assYear", DbType.Int16, 2016);

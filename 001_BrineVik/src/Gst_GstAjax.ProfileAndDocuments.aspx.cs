@@ -369,7 +369,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
         string fldname = Request.Params["fldname"];
 
 
-        Database db = new Function().GetDatabaseConnection(0, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
 
         DbCommand dbCmd = db.GetStoredProcCommand("usp_co_gst_partner");
         db.AddInParameter(dbCmd, "@codeno", DbType.String, codeNo);

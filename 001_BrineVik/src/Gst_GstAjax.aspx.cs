@@ -97,7 +97,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
     private DataSet GetCTDWardCircle()
     {
         string codeno = codeNo;
-        dataConnSQL dc = new dataConnSQL(99, 0);
+        dataConnSQL dc = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet ds = dc.FillDataset("Usp_GST_CTDImport", "@QryType~@CodeNo", new object[] { "SECWARDCIRCLE", codeno });
         // The first result table is renamed to tbl_gst_dlrInfo so callers can find it by that
         // name.

@@ -875,7 +875,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
         var iAssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
         dataConnSQL objConnMst = new dataConnSQL(GSTExtLib.DB.ID, iAssYear);
         dataConnSQL objConnsql = new dataConnSQL();
-        dataConnSQL objComGstMst = new dataConnSQL(99);
+        dataConnSQL objComGstMst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         string oField = "", oValue = "", oQry = "";
         string ownbu = "N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N,N";
         oField = Request.QueryString["fieldName"].ToString();
@@ -1109,7 +1109,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
     {
         var CodeNo = SqlValue(codeNo);
         var iAssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
-        dataConnSQL sqlConnSit = new dataConnSQL(99);
+        dataConnSQL sqlConnSit = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         string oVal = "";
 
         oVal = sqlConnSit.ExecSclrQryText("select top 1 isnull(NatureBusActivity,'') from tbl_gst_addressDetail where codeno='" + CodeNo + "' and IsPrinciple=1");
@@ -1180,7 +1180,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
         if (Request.QueryString["isFor"].ToString() == "forexc")
             rowType = "G";
 
-        var objConnMst = new dataConnSQL(99);
+        var objConnMst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS);
 
         if (sRowId == 0)
         {
@@ -1647,7 +1647,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
         int finYear = Convert.ToInt16(Request.QueryString["AssYear"]);
         int deviceId = 0;
 
-        var objconGst = new dataConnSQL(99);
+        var objconGst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS);
         string sPh = "Usp_GST_CTDImport";
         string sPrm = "@QryType~@codeno~@AssYear";
         var dataSet = objconGst.FillDataset(sPh, sPrm, "GETALLDATA", CodeNo, finYear);

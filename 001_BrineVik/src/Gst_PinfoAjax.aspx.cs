@@ -110,7 +110,7 @@ public partial class Gst_PinfoAjax : System.Web.UI.Page
         DataTable dt_Settings1 = ds_Settings1.Tables[0].Copy();
 
         dt_Settings1.TableName = "tblgInfo";
-        dba = new Function().GetDatabaseConnection(0, 0);
+        dba = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DbCommand dbBank = dba.GetSqlStringCommand("select bankid,bank,isnull(bankad,'') bankad,bankcity,isnull(bankno,'') bankno,isnull(IFSCCode,'') as IFSCCode from pmbnk where CodeNo=@CodeNo and (isnull(changedt,'')='') " +
        " and isnull(isdeleted,0) = 0");
         dba.AddInParameter(dbBank, "@CodeNo", DbType.String, codeno);
@@ -243,7 +243,7 @@ public partial class Gst_PinfoAjax : System.Web.UI.Page
     }
     private void GetCountyList()
     {
-        Database db = new Function().GetDatabaseConnection(0, 0);
+        Database db = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
 
         DataSet dscond = db.ExecuteDataSet(CommandType.Text, "Select * From tbl_co_CountryList Order By CountryName");
         dscond.Tables[0].TableName = "tblcntry";
@@ -416,7 +416,7 @@ public partial class Gst_PinfoAjax : System.Web.UI.Page
 
         DataSet ds_Settings = new dataConnSQLGST().FillDataset(dba, DB.ID, assyear, dbq);
 
-        dba = new Function().GetDatabaseConnection(0, 0);
+        dba = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DataSet dscond = dba.ExecuteDataSet(CommandType.Text, "Select * From tbl_co_CountryList Order By CountryName");
         DataTable dt_countrys = dscond.Tables[0].Copy();
         dt_countrys.TableName = "tblcntry";
@@ -438,7 +438,7 @@ public partial class Gst_PinfoAjax : System.Web.UI.Page
                 dt_MultiAdd.Rows[i]["Id"].ToString().Trim();
         }
 
-        dba = new Function().GetDatabaseConnection(0, 0);
+        dba = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DbCommand dbBank = dba.GetSqlStringCommand("select bankid,bank,isnull(bankad,'') bankad,bankcity,isnull(bankno,'') bankno from pmbnk where CodeNo=@CodeNo and (isnull(changedt,'')='') " +
        " and isnull(isdeleted,0) = 0");
         dba.AddInParameter(dbBank, "@CodeNo", DbType.String, codeno);
@@ -471,7 +471,7 @@ public partial class Gst_PinfoAjax : System.Web.UI.Page
         #region Get Auditor List
 
         DataSet audDs = null;
-        dataConnSQL dbSql = new dataConnSQL(0, 0);
+        dataConnSQL dbSql = new dataConnSQL(sSoftwares.OfficeDB, 0);
         if (CoSettings.IsOnline && CoSettings.IsTMPLApplicable)
         {
             CoUserSettings coUserSetting = new CoUserSettings();

@@ -1131,7 +1131,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
                          " client_id='" + SqlQuote(Session["gstCodeNo"].ToString()) + "' and Period=" + Convert.ToInt32(nvc["period"].ToString()) +
                          " and FinYear=" + Convert.ToInt32(nvc["year"].ToString()) +
                          " and VOUCHERTYPENAME in ('Credit Note','Debit Note') and Supply_Type='" + SqlQuote(nvc["supplytype"].ToString()) + "'";
-            dcngst = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            dcngst = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             ds = dcngst.FillDataset(sql, CommandType.Text);
             ds.Tables[0].TableName = "tbl_vouchers";
             JsonSerializerSettings jsonsetting = new JsonSerializerSettings();
@@ -1177,7 +1177,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
         try
         {
             EvraNia.Function.Function gstfunction = new EvraNia.Function.Function();
-            string strconnection = gstfunction.GetDatabaseString(99, 0);
+            string strconnection = gstfunction.GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataSet ds = new DataSet();
             string sql = "";
             foreach (JToken k in dsdata)
@@ -1207,7 +1207,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
                              " and VOUCHERTYPENAME in ('Credit Note','Debit Note') and Supply_Type='" + SqlQuote(nvc["supplytype"].ToString()) + "' and VOUCHER_id=" + Convert.ToInt64(k["VOUCHER_Id"].ToString());
                 sql = sql + ";";
             }
-            dcngst = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            dcngst = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             dcngst.ExecNonQryText(sql);
             sql = "delete from tempdb.dbo.tbl_gst_tally_vouchers ";
             string temp1;
@@ -1223,7 +1223,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
                          " where  client_id='" + SqlQuote(Session["gstCodeNo"].ToString()) + "' and Period=" + Convert.ToInt32(nvc["period"].ToString()) +
                          " and FinYear=" + Convert.ToInt32(nvc["year"].ToString()) +
                          " and VOUCHERTYPENAME in ('Credit Note','Debit Note') and Supply_Type='" + SqlQuote(nvc["supplytype"].ToString()) + "' and DN_invDate is Null";
-            dcngst = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            dcngst = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             dcngst.ExecNonQryText(sql);
             json = "{ \"status\":\"success\"}";
         }

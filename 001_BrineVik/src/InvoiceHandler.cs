@@ -745,7 +745,7 @@ public class InvoiceHandler
     {
         object InvNum = null;
         DateTime _InvoiceDate = Convert.ToDateTime(InvoiceDate);
-        string master_DBConnection = new Function().GetDatabaseString(99, 0);
+        string master_DBConnection = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using(SqlConnection master_conn = new SqlConnection(master_DBConnection))
         {
             master_conn.Open();
@@ -811,7 +811,7 @@ public class InvoiceHandler
     {
         object InvNum = null;
         DateTime _InvoiceDate = Convert.ToDateTime(InvoiceDate);
-        string master_DBConnection = new Function().GetDatabaseString(99, 0);
+        string master_DBConnection = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (SqlConnection master_conn = new SqlConnection(master_DBConnection))
         {
             master_conn.Open();
@@ -840,7 +840,7 @@ public class InvoiceHandler
     public void RemoveLastAutomaticInvoiceNumber(string supply_type, string invoiceFlag, string InvoiceDate)
     {
         DateTime _InvoiceDate = Convert.ToDateTime(InvoiceDate);
-        string master_DBConnection = new Function().GetDatabaseString(99, 0);
+        string master_DBConnection = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         using (SqlConnection master_conn = new SqlConnection(master_DBConnection))
         {
             master_conn.Open();

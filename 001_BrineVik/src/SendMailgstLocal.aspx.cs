@@ -88,7 +88,7 @@ public class SendMailgstLocal
         string filePathspath = HttpContext.Current.Server.MapPath("~/");
         try
         {
-            dataConnSQL dc = new dataConnSQL(99, 0);
+            dataConnSQL dc = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataSet dsDetails = dc.FillDataset("usp_gst_setmail", "@qtype", 0);
 
             int i = 0;
@@ -272,7 +272,7 @@ public class SendMailgstLocal
         // the outer catch, mails sent before a failure are still recorded.
         if (sListEMPID.Trim() != "")
         {
-            dataConnSQL dc1 = new dataConnSQL(99, 0);
+            dataConnSQL dc1 = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             dc1.ExecNonQry("usp_gst_setmail", "@qtype~@MaxStr", 6, Cerate_empidxml(sListEMPID));
             Mst_getEmailBulk(dtMail);
         }
@@ -308,8 +308,8 @@ public class SendMailgstLocal
     private void Mst_getEmailBulk(DataTable dtMail)
     {
 
-        Database db = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
-        string sConnstr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+        string sConnstr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         lock (BrineVik_GSTR1_excelFile_2B.tmpMailLock)
         {
         string sTempName = "tbltmpMAIL";
@@ -331,7 +331,7 @@ public class SendMailgstLocal
             //Save the mail Bulk
             bulkCopy.WriteToServer(dtMail);
             bulkCopy.Close();
-            dataConnSQL dc = new dataConnSQL(99, 0);
+            dataConnSQL dc = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             // This procedure runs only after the bulk copy has finished, so the temp table already
             // holds this run's rows.
             dc.ExecNonQry("usp_Mst_getEmail", "@qtype", 4);

@@ -249,7 +249,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
         string qry = "select top 1 codeno  from pmnam where gstin=@gstin  order by id desc,nameid desc";
         EvraNia.Function.Function objfun;
         objfun = new EvraNia.Function.Function();
-        var conection = objfun.GetDatabaseString(0, 0);
+        var conection = objfun.GetDatabaseString(sSoftwares.OfficeDB, 0);
         using (var conn = new SqlConnection(conection))
         {
             conn.Open();
@@ -296,7 +296,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
                 {
                     try
                     {
-                        GSTExtLib.DB.UpdateSynonym(16, assYearno);
+                        GSTExtLib.DB.UpdateSynonym(sSoftwares.SOFT_GST, assYearno);
                         break;
                     }
                     catch (Exception ex)
@@ -316,7 +316,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
 
                 if (nvc["supply"].ToString() == "3B"|| nvc["supply"].ToString() == "3BBooks")
                 {
-                    dataConnSQL dataConn = new dataConnSQL(16, assYearno);
+                    dataConnSQL dataConn = new dataConnSQL(sSoftwares.SOFT_GST, assYearno);
                     string isQtrly = "";
                     isQtrly = dataConn.ExecSclrQryText("select isnull(isOptQtr,0) from tbl_gst_ginfo where codeno='" + Session["GstCodeNo"].ToString().Replace("'", "''") + "' ");
                     if (isQtrly == "0")
@@ -331,7 +331,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
                 }
                 else if (nvc["supply"].ToString() == "in")
                 {
-                    dataConnSQL dataConn = new dataConnSQL(16, assYearno);
+                    dataConnSQL dataConn = new dataConnSQL(sSoftwares.SOFT_GST, assYearno);
                     string isQtrly = "";
                     isQtrly = dataConn.ExecSclrQryText("select isnull(RegOpt,'') from tbl_gst_ginfo where codeno='" + Session["GstCodeNo"].ToString().Replace("'", "''") + "' ");
                     redirectUrl = redirectUrl + "&RegOpt=" + isQtrly;

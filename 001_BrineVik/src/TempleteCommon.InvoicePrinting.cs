@@ -8,6 +8,7 @@ using Newtonsoft.Json.Linq;
 using EvraNia;
 using Aspose.Words;
 using RTFDoc;
+using EvraNia.CommFunctions;
 
 public partial class TempleteCommon
 {
@@ -617,7 +618,7 @@ public partial class TempleteCommon
     {
         string codeno = "";
         codeno = _codeno;
-        Database db = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
+        Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd;
 
         cmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");

@@ -9,6 +9,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.Web;
+using EvraNia.CommFunctions;
 
 public partial class TempleteCommon
 {
@@ -157,7 +158,7 @@ public partial class TempleteCommon
         string empty20 = string.Empty;
         string empty21 = string.Empty;
         string empty22 = string.Empty;
-        EvraNia.CommFunctions.dataConnSQL dataConnSql = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+        EvraNia.CommFunctions.dataConnSQL dataConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
         // The row is indexed with no null check, so a code number with no deductor row throws
         // here.
         DataRow dataRow = dataConnSql.FillDeductorData(codeno);
@@ -222,7 +223,7 @@ public partial class TempleteCommon
         int num3 = finYear + 1;
         empty12 = finYear.ToString() + "-" + num3.ToString();
         empty13 = num3.ToString() + "-" + (num3 + 1).ToString();
-        EvraNia.CommFunctions.dataConnSQL dataConnSql1 = new EvraNia.CommFunctions.dataConnSQL(16, finYear);
+        EvraNia.CommFunctions.dataConnSQL dataConnSql1 = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finYear);
         string itemStr = "select";
         string empty27 = codeno;
         DataSet dataSet = dataConnSql1.FillDataset("usp_gst_ginfo", "@qrytype~@codeno", (object) itemStr, (object) empty27);
@@ -511,7 +512,7 @@ public partial class TempleteCommon
         byte[] numArray = (byte[]) null;
         try
         {
-            string str = new Function().GetDatabaseString(99, 0);
+            string str = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection sqlConnection = new SqlConnection(str))
             {
                 sqlConnection.Open();
@@ -593,7 +594,7 @@ public partial class TempleteCommon
         // whose changedt is empty. If there is no such row, the result stays 0.
         if (result == 0)
         {
-            Microsoft.Practices.EnterpriseLibrary.Data.Database databaseConnection = new Function().GetDatabaseConnection(0, 0);
+            Microsoft.Practices.EnterpriseLibrary.Data.Database databaseConnection = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             DbCommand bankCommand = databaseConnection.GetSqlStringCommand("select bankid from pmbnk where CodeNo=@codeno and (isnull(changedt,'')='') ");
             databaseConnection.AddInParameter(bankCommand, "@codeno", DbType.String, (object) codeno);
             DataSet dataSet = databaseConnection.ExecuteDataSet(bankCommand);
@@ -757,7 +758,7 @@ public partial class TempleteCommon
         bool flag1 = false;
         try
         {
-            EvraNia.CommFunctions.dataConnSQL dataConnSql = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL dataConnSql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             string selectCommandString = "SELECT Checktaxinvoice FROM dbo.tbl_gst_MasterSetup";
             DataSet dataSet = dataConnSql.FillDataset(selectCommandString, CommandType.Text);
             string str = "";

@@ -577,7 +577,7 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
         try
         {
             DataSet resultSet = new DataSet();
-            dcngst = new dataConnSQL(99, 0);
+            dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             resultSet = dcngst.FillDataset("usp_gst_MargStateUpdate_ForXl", "@QryType~@Client_Id", QryType, Session["gstCodeNo"].ToString());
             if (QryType == "0")
             {
@@ -608,7 +608,7 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
     {
         try
         {
-            dcngst = new dataConnSQL(99, 0);
+            dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataSet resultSet = dcngst.FillDataset("usp_gst_MargStateUpdate_ForXl", "@QryType~@Client_Id~@STATENAME~@PARTYLEDGERNAME", qryType, Session["gstCodeNo"].ToString(), nvc["STATENAME"].ToString(), nvc["PARTYLEDGERNAME"].ToString());
 
             JsonSerializerSettings setting = new JsonSerializerSettings();
@@ -627,7 +627,7 @@ public partial class BrineVik_XLimport_UpdateStateAjax : System.Web.UI.Page,  Sy
     {
         try
         {
-            dcngst = new dataConnSQL(99, 0);
+            dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataSet resultSet = dcngst.FillDataset("usp_gst_MargStateUpdate_ForXl", "@QryType~@Client_Id~@STATENAME~@PARTYLEDGERNAME", "2", Session["gstCodeNo"].ToString());
 
             JsonSerializerSettings setting = new JsonSerializerSettings();

@@ -7,6 +7,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
+using EvraNia.CommFunctions;
 
 /// <summary>
 /// Works out one taxpayer's cash and input-tax-credit utilisation for one financial year and
@@ -199,7 +200,7 @@ public class Utilization
 
         // The challan register is read through the connection string built from (0, 0), not the
         // one for this year's database.
-        dbStr = new Function().GetDatabaseString(0, 0);
+        dbStr = new Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
         using (SqlConnection conn = new SqlConnection(dbStr))
         {
             conn.Open();

@@ -18,6 +18,7 @@ using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using EvraNia.Function;
 using Microsoft.Practices.EnterpriseLibrary.Data;
+using EvraNia.CommFunctions;
 
 public partial class _Default : System.Web.UI.Page
 {
@@ -85,7 +86,7 @@ public partial class _Default : System.Web.UI.Page
 
     private void getnoticestatus()
     {
-        var database = new Function().GetDatabaseConnection(99, 0);
+        var database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         var qryGetCompany ="select (CASE WHEN lastNoticeGetTime IS NULL THEN '' ELSE CONVERT(VARCHAR,lastNoticeGetTime,103) +' '+ right(CONVERT(VARCHAR,lastNoticeGetTime,100),7) END) AS lastNoticeGetTime,isnull(lastNoticeStatus,'') as lastNoticeStatus from tbl_gst_pinfo where Codeno=@Codeno";
 
         DbCommand dbCommand = database.GetSqlStringCommand(qryGetCompany);
@@ -175,7 +176,7 @@ public partial class _Default : System.Web.UI.Page
 
     private void Getbillcompany()
     {
-        var database = new Function().GetDatabaseConnection(0, 0);
+        var database = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
         DbCommand dbCommand = database.GetStoredProcCommand("UspBillCompany");
         database.AddInParameter(dbCommand, "@QryType", DbType.String, "Grid");
         database.AddInParameter(dbCommand, "@UserId", DbType.Int32, 0);

@@ -19,6 +19,7 @@ using EvraNia.Function;
 
 using HtmlAgilityPack;
 using Handler;
+using EvraNia.CommFunctions;
 using Excel2 = NativeExcel;
 
 public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
@@ -67,7 +68,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
         string finTruval = "";
 
         Function objFun = new Function();
-        Database DataDB = objFun.GetDatabaseConnection(99, 0);
+        Database DataDB = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = DataDB.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         DataDB.AddInParameter(cmd, "@QryTyp", System.Data.DbType.Int32, 49);
         DataDB.AddInParameter(cmd, "@codeno", System.Data.DbType.String, Session["GstCodeNo"].ToString());
@@ -257,7 +258,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
         string finTruval = "";
 
         Function objFun = new Function();
-        Database DataDB = objFun.GetDatabaseConnection(99, 0);
+        Database DataDB = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = DataDB.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         DataDB.AddInParameter(cmd, "@QryTyp", System.Data.DbType.Int32, 49);
         DataDB.AddInParameter(cmd, "@codeno", System.Data.DbType.String, Session["GstCodeNo"].ToString());
@@ -447,7 +448,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
     {
 
         Function objFun = new Function();
-        Database DataDB = objFun.GetDatabaseConnection(99, 0);
+        Database DataDB = objFun.GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = DataDB.GetStoredProcCommand("usp_gst_forms_General");
         DataDB.AddInParameter(cmd, "@QryTyp", System.Data.DbType.Int32, 10);
         DataDB.AddInParameter(cmd, "@codeno", System.Data.DbType.String, Session["GstCodeNo"].ToString());

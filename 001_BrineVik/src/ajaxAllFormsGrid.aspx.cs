@@ -17,6 +17,7 @@ using System.Text;
 using ImportExportLibrary;
 using System.Collections.Generic;
 using System.Linq;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 {
@@ -434,7 +435,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
         string strJSON = string.Empty;
         try
         {
-            Database database = new Function().GetDatabaseConnection(99, 0);
+            Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand dbCommand = database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
             database.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 51);
@@ -910,7 +911,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                     return strJSON;
             }
 
-            Database database = new Function().GetDatabaseConnection(99, 0);
+            Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand dbCommand = database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
             database.AddInParameter(dbCommand, "@FormId", DbType.String, _nC["FormId"].ToString());
@@ -1024,7 +1025,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
     private DataSet XlImportPageData()
     {
-        Database database = new Function().GetDatabaseConnection(99, 0);
+        Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = database.GetStoredProcCommand("usp_gst_grd_otherforms_excelimport");
 
         database.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 0);
@@ -1048,7 +1049,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
     private DataSet XlExportPageData(string QryFor)
     {
-        Database database = new Function().GetDatabaseConnection(99, 0);
+        Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = database.GetStoredProcCommand("usp_gst_grd_otherforms_excelimport");
 
         database.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 4);
@@ -1071,7 +1072,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
     private DataSet FormGridStructureData(string QryFor)
     {
-        Database database = new Function().GetDatabaseConnection(99, 0);
+        Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
         database.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 5);
@@ -1092,7 +1093,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
     private DataSet FormDataForGrid()
     {
-        Database database = new Function().GetDatabaseConnection(99, 0);
+        Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand dbCommand = database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
         database.AddInParameter(dbCommand, "@QryTyp", DbType.Int32, 6);
@@ -1354,7 +1355,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
                 Id = Convert.ToInt16(_nC["ColumnIds"].ToString().Split('~')[Convert.ToInt16(_nC["ColIndex"])]);
 
 
-            Database database = new Function().GetDatabaseConnection(99, 0);
+            Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
 
             string s = _nC["RowIndex"];
@@ -1411,7 +1412,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
         try
         {
-            Database database = new Function().GetDatabaseConnection(99, 0);
+            Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand dbCommand = database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
             database.AddInParameter(dbCommand, "@FormId", DbType.String, _nC["FormId"].ToString());
@@ -1441,7 +1442,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
 
         try
         {
-            Database database = new Function().GetDatabaseConnection(99, 0);
+            Database database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand dbCommand = database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
 
             database.AddInParameter(dbCommand, "@FormId", DbType.String, _nC["FormId"].ToString());

@@ -596,7 +596,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         int to_period = int.Parse(nvc["to_period"]);
         int year = int.Parse(nvc["year"]);
 
-        string sGstnDbName = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        string sGstnDbName = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
         using (SqlConnection conn = new SqlConnection(sGstnDbName))
         {
@@ -623,7 +623,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         int to_period = int.Parse(nvc["to_period"]);
         int year = int.Parse(nvc["year"]);
 
-        dataConnSQL dc = new dataConnSQL(16, Convert.ToInt32(year));
+        dataConnSQL dc = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(year));
 
         DataSet dsResult = dc.FillDataset("select * from dbo.tbl_gst_gstr1summary where codeno='" + SqlEscape(codeNo) + "' and period in(" + (to_period - 1) + "," + (to_period - 2) + ") and ( isnull(txval,0) <> 0 or isnull(iamt,0) <> 0 or isnull(camt,0) <> 0 or isnull(samt,0) <> 0 or isnull(csamt,0) <> 0 )", CommandType.Text);
         bool dataExists = dsResult.Tables[0].Rows.Count > 0;
@@ -1426,8 +1426,8 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
                 throw new Exception("Fault Module Name->UpdateLineItemTotal. " + ex.Message);
             }
             
-            string sGstDbName = new EvraNia.Function.Function().GetDatabaseString(0, 0);
-            dtFilingEntry = new EvraNia.CommFunctions.dataConnSQL(0, 0)
+            string sGstDbName = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
+            dtFilingEntry = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0)
                                 .FillDataset("uspGetFilingDetail", "@CodeNo~@FormNo~@SoftwareId~@Yr", 
                                             new object[] { codeNo, formNo, 16, year.ToString() + "-" + (year + 1) })
                                 .Tables[0];
@@ -2094,7 +2094,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
                 string formNo = (supply_type == "out") ? "GSTR1" : "GSTR2";
 
                 DataTable dtFilingEntry = new DataTable("filingEntry");
-                dataConnSQL dcGstn = new dataConnSQL(0, 0);
+                dataConnSQL dcGstn = new dataConnSQL(sSoftwares.OfficeDB, 0);
                 dtFilingEntry = dcGstn.FillDataset("uspGetFilingDetail", "@CodeNo~@FormNo~@SoftwareId~@Yr", new object[] { codeNo, formNo, 16, year.ToString() + "-" + (year + 1) }).Tables[0];
 
                 dtFilingEntry.TableName = "filingEntry";
@@ -2377,7 +2377,7 @@ public partial class BrineVik_GSTR1_ajax_handler : System.Web.UI.Page
         try
         {
             DataSet ds = new DataSet();
-            dataConnSQL dc = new dataConnSQL(0, 0);
+            dataConnSQL dc = new dataConnSQL(sSoftwares.OfficeDB, 0);
             DataSet ds1 = dc.FillDataset("Select * From tbl_co_CountryList Order By CountryName", CommandType.Text);
             DataTable dt1 = ds1.Tables[0].Copy();
             dt1.TableName = "tblcntry";

@@ -50,7 +50,7 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
         }
         if (nvc["year"] != null)
         {
-            dcn = new EvraNia.CommFunctions.dataConnSQL(16, Convert.ToInt32(nvc["year"]));
+            dcn = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFT_GST, Convert.ToInt32(nvc["year"]));
         }
         if (string.IsNullOrEmpty(_action))
         {
@@ -336,7 +336,7 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
                 
                 if (_gstinYear > 2017)
                 {
-                    dcn = new EvraNia.CommFunctions.dataConnSQL(16, Convert.ToInt32(nvc["year"]) - 1);
+                    dcn = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFT_GST, Convert.ToInt32(nvc["year"]) - 1);
                     if (dcn.entDb != null)
                     {
                         DataSet _fds = dcn.FillDataset("usp_gst_DCNote", "@QryTyp~@supply_type~@codeno~@period", new object[] { 59, nvc["supply_type"], codeNo, period });
@@ -345,7 +345,7 @@ public partial class BrineVik_GSTR1_ajx_hndlr : System.Web.UI.Page, System.Web.S
                     }
                 }
 
-                dcn = new EvraNia.CommFunctions.dataConnSQL(16, Convert.ToInt32(nvc["year"]) + 1);
+                dcn = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFT_GST, Convert.ToInt32(nvc["year"]) + 1);
                 if (dcn.entDb != null)
                 {
                     DataSet _fds = dcn.FillDataset("usp_gst_DCNote", "@QryTyp~@supply_type~@codeno~@period", new object[] { 59, nvc["supply_type"], codeNo, period });

@@ -131,7 +131,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
             case "MailTemplateList":
                 try
                 {
-                    _connString = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                    _connString = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     using (SqlConnection connection = new SqlConnection(_connString))
                     {
                         connection.Open();
@@ -155,7 +155,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
             case "SMSTemplateList":
                 try
                 {
-                    _connString = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                    _connString = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     using (SqlConnection connection = new SqlConnection(_connString))
                     {
                         connection.Open();
@@ -180,7 +180,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
            case "EditSMSTemplate":
                 try
                 {
-                   _connString = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                   _connString = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     using (SqlConnection connection = new SqlConnection(_connString))
                     {
                         connection.Open();
@@ -1057,7 +1057,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
     {
         if (TblTaskDetails.Rows.Count > 0)
         {
-            using (SqlBulkCopy sqlBulkCopy = new SqlBulkCopy(new EvraNia.Function.Function().GetDatabaseConnection(99, 0).ConnectionStringWithoutCredentials))
+            using (SqlBulkCopy sqlBulkCopy = new SqlBulkCopy(new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).ConnectionStringWithoutCredentials))
             {
                 sqlBulkCopy.DestinationTableName = "tbl_gst_TaskDetail";
                 sqlBulkCopy.BulkCopyTimeout = 1000;

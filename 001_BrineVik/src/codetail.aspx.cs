@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
+using EvraNia.CommFunctions;
 public partial class Gst_GstAjax : System.Web.UI.Page
 {
 	#region //get company,Partner And Proprietor And catg all data
@@ -136,7 +137,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 			BankId = Request.QueryString["AddrId"].ToString();
 
 		string strClientID = codeNo;
-		Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+		Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
 		DbCommand bankCmd = db.GetSqlStringCommand("select bankid,bank,bankad,bankCity,bankno,bsr_code as [BSR Code],bankmicr as [MICR Code] , banktype as [Bank Type] from pmbnk where CodeNo=@CodeNo and bankid = @BankId and (isnull(changedt,'')='') ");
 		db.AddInParameter(bankCmd, "@CodeNo", DbType.String, strClientID);
 		db.AddInParameter(bankCmd, "@BankId", DbType.Int32, BankId);
@@ -724,7 +725,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 		Columnname = ColumnValue = "";
 		DataSet tmpBankAdd = Newtonsoft.Json.JsonConvert.DeserializeObject<DataSet>(data);
 
-		Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+		Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
 		bool hasError = false;
 		for (int k = 0; k < tmpBankAdd.Tables.Count; k++)
 		{

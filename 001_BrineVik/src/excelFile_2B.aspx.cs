@@ -543,8 +543,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
     /// </summary>
     private void Mst_getEmailBulk(DataTable dtMail)
     {
-        Database db = new EvraNia.Function.Function().GetDatabaseConnection(99, 0);
-        string sqlConnectString = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+        Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+        string sqlConnectString = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         lock (tmpMailLock)
         {
         #region Save in bulk from gstaxverdata1
@@ -575,7 +575,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             s.WriteToServer(dtMail);
             s.Close();
 
-            dataConnSQL dtRec = new dataConnSQL(99, 0);
+            dataConnSQL dtRec = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             // Runs only after WriteToServer has returned, so the procedure sees the rows copied
             // in.
             dtRec.ExecNonQry("usp_Mst_getEmail", "@qtype", 4);

@@ -11,6 +11,7 @@ using EvraNia.Function;
 using EvraNia;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
+using EvraNia.CommFunctions;
 
 
 
@@ -123,7 +124,7 @@ public partial class BrineVik_frmRepMailgst : System.Web.UI.Page
     }
     private DataTable GetTemplate(int flag)
     {
-        Database Db = new Function().GetDatabaseConnection(99, 0);
+        Database Db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand cmd = Db.GetStoredProcCommand("usp_Mst_getEmailTemplatedata");
         Db.AddInParameter(cmd, "@qrytype", System.Data.DbType.String, "selectnameid");
         Db.AddInParameter(cmd, "@softid", System.Data.DbType.Int16, 0);

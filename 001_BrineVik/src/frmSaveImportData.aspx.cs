@@ -45,8 +45,8 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
             if (!Directory.Exists(Server.MapPath("~/PData/BrineVik")))
                 Directory.CreateDirectory(Server.MapPath("~/PData/BrineVik"));
 
-            dataConnSql = new dataConnSQL(99, 0);
-            dcnM = new dataConnSQL(0, 0);
+            dataConnSql = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            dcnM = new dataConnSQL(sSoftwares.OfficeDB, 0);
 
             if (Request.QueryString["Typ"].ToString() == "GST_DelAll")
             {

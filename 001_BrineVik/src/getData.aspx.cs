@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_GSTApi_getDataEwb : System.Web.UI.Page
 {
@@ -74,7 +75,7 @@ public partial class BrineVik_GSTApi_getDataEwb : System.Web.UI.Page
         {
             int iyear = 0;
             int.TryParse(q["ret_period"].Substring(q["ret_period"].Length - 4, 4), out iyear);
-            EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(16, iyear);
+            EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, iyear);
             System.Data.DataSet dsg = cnssql.FillDataset("select * from [dbo].[tbl_gst_ginfo] where codeno='" + (sCodeNo ?? "").Replace("'", "''") + "'", System.Data.CommandType.Text);
             if (dsg != null && dsg.Tables.Count > 0 && dsg.Tables[0].Rows.Count > 0)
             {
@@ -137,7 +138,7 @@ public partial class BrineVik_GSTApi_getDataEwb : System.Web.UI.Page
             string saction = q["apiaction"];
             string sform = q["form"];
             string sret = q["ret_period"];
-            EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(16, Convert.ToInt32(q["fyear"]));
+            EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["fyear"]));
             System.Data.DataSet dsg = cnssql.FillDataset("usp_gst_apicall", "@QType~@transid~@returnperiod~@form~@codeno", 503, saction, sret, sform, sCodeNo);
             if (dsg != null && dsg.Tables.Count > 0 && dsg.Tables[0].Rows.Count > 0)
             {
@@ -156,7 +157,7 @@ public partial class BrineVik_GSTApi_getDataEwb : System.Web.UI.Page
             string sret = q["ret_period"];
             // ret_period must hold at least 4 characters here, or Substring throws.
             string syear = q["ret_period"].Substring(q["ret_period"].Length - 4);
-            EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(16, Convert.ToInt32(syear));
+            EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(syear));
             System.Data.DataSet dsg = cnssql.FillDataset("usp_gst_apicall", "@QType~@returnperiod~@form~@codeno", 510, sret, sform, sCodeNo); // 510 get last call time
             if (dsg != null && dsg.Tables.Count > 0 && dsg.Tables[0].Rows.Count > 0)
             {
@@ -449,7 +450,7 @@ public partial class BrineVik_GSTApi_getDataEwb : System.Web.UI.Page
                                     // "032018" looks in the 2018 database, while the service
                                     // receives "032019".
                                     int.TryParse(ret_period.Substring(2), out iyear);
-                                    EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(16, iyear);
+                                    EvraNia.CommFunctions.dataConnSQL cnssql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, iyear);
                                     System.Data.DataSet dsg = cnssql.FillDataset("select * from [dbo].[tbl_gst_ginfo] where codeno='" + (sCodeNo ?? "").Replace("'", "''") + "'", System.Data.CommandType.Text);
                                     if (dsg != null && dsg.Tables.Count > 0 && dsg.Tables[0].Rows.Count > 0)
                                     {

@@ -54,7 +54,7 @@ public partial class BrineVik_masterDtl_gstPractionerAjax : System.Web.UI.Page
         DataSet resultSet = new DataSet();
         try
         {
-            string con = new Function().GetDatabaseString(99, 0);
+            string con = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection conn = new SqlConnection(con))
             {
                 conn.Open();
@@ -85,7 +85,7 @@ public partial class BrineVik_masterDtl_gstPractionerAjax : System.Web.UI.Page
         DataSet resultSet = new DataSet();
         try
         {
-            string con = new Function().GetDatabaseString(99, 0);
+            string con = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             using (SqlConnection conn = new SqlConnection(con))
             {
                 conn.Open();

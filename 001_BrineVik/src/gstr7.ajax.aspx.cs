@@ -205,7 +205,7 @@ public partial class BrineVik_GSTR7_gstr7_ajax : System.Web.UI.Page
     private void editInvoiceSetting()
     {
 
-        EvraNia.CommFunctions.dataConnSQL dcnInvoice = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        EvraNia.CommFunctions.dataConnSQL dcnInvoice = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         String readedPath;
         String invType = q["invoiceFlag"];
         String suptype = q["supply_type"];
@@ -1114,7 +1114,7 @@ public partial class BrineVik_GSTR7_gstr7_ajax : System.Web.UI.Page
     /// </summary>
     private void getautoinvoiceData()
     {
-        dcn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        dcn = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DataSet dsRelPeriod = new DataSet();
         dsRelPeriod = dcn.FillDataset("usp_co_autoInvoice", "@qrytype~@codeno~@invoiceFlag~@supply_type", new object[] { 0, sCodeNo, q["rdotype"], q["rdosupplytype"] });
         dsRelPeriod.Tables[0].TableName = "invoice";
@@ -1124,7 +1124,7 @@ public partial class BrineVik_GSTR7_gstr7_ajax : System.Web.UI.Page
     }
     private void saveautoinvoice()
     {
-        dcn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+        dcn = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         string startBill = q["txtstart"];
         // An empty start number is sent as null, so the procedure can tell "not given" apart from
         // an empty string.

@@ -91,7 +91,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
                 break;
             case "GSTREGISTERED":
                 {
-                    Microsoft.Practices.EnterpriseLibrary.Data.Database regdb = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+                    Microsoft.Practices.EnterpriseLibrary.Data.Database regdb = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
                     System.Data.Common.DbCommand cmd = regdb.GetStoredProcCommand("usp_co_gst_onlineinfo");
                     regdb.AddInParameter(cmd, "@QType", DbType.Int16, 7);
                     regdb.AddInParameter(cmd, "@codeno", DbType.String, CodeNo);
@@ -109,7 +109,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
         string codeNo = CodeNo;
         short AssYear = System.Convert.ToInt16(Request.QueryString["AssYear"]);
 
-        dataConnSQL conn = new dataConnSQL(0, 0);
+        dataConnSQL conn = new dataConnSQL(sSoftwares.OfficeDB, 0);
         DataSet DS = conn.FillDataset("usp_co_gst_onlineinfo", "@QType~@codeno", new object[] { 1, codeNo });
         if (DS.Tables.Count > 0)
         {
@@ -182,7 +182,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
             return;
         }
 
-        dataConnSQL conn = new dataConnSQL(0, 0);
+        dataConnSQL conn = new dataConnSQL(sSoftwares.OfficeDB, 0);
         DataSet DS = conn.FillDataset("usp_co_gst_onlineinfo", "@QType~@codeno", new object[] { 1, CodeNo });
         if (DS.Tables.Count > 0)
         {
@@ -232,7 +232,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
         {
             string SQL = "select top 1 paccno, name, Convert(Varchar(10), birth, 103) dob from pmnam where codeno = @codeno and isnull(changedt,'') = ''";
 
-            Database db = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+            Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             DbCommand cmd = db.GetSqlStringCommand(SQL);
             db.AddInParameter(cmd, "@codeno", DbType.String, CodeNo);
             DataSet DS = db.ExecuteDataSet(cmd);
@@ -353,7 +353,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
         string codeNo = CodeNo;
         short AssYear = System.Convert.ToInt16(Request.QueryString["AssYear"]);
 
-        dataConnSQL conn = new dataConnSQL(0, 0);
+        dataConnSQL conn = new dataConnSQL(sSoftwares.OfficeDB, 0);
         DataSet DS = conn.FillDataset("usp_co_gst_onlineinfo", "@QType~@codeno", new object[] { 1, codeNo });
         if (DS.Tables.Count > 0)
         {
@@ -391,7 +391,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
                 DataRow drnewuser = deserializedDS.Tables["tblnewuser"].Rows[0];
 
 
-                Database regdb = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+                Database regdb = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
                 DbCommand cmd = regdb.GetStoredProcCommand("usp_co_gst_onlineinfo");
                 regdb.AddInParameter(cmd, "@QType", DbType.Int16, 2);
                 regdb.AddInParameter(cmd, "@codeno", DbType.String, codeNo);
@@ -456,7 +456,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
 
                 // Fin Year
                 int FinYear = 2017;
-                dataConnSQL conn = new dataConnSQL(0, 0);
+                dataConnSQL conn = new dataConnSQL(sSoftwares.OfficeDB, 0);
                 using (DataTable dtdbyears = conn.FillDataset("usp_Coo_AvailableDatabase").Tables[0])
                 {
                     int.TryParse(dtdbyears.Compute("MAX(dbyear)", "swid=16").ToString(), out FinYear);
@@ -521,7 +521,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
                 }
             }
 
-            dataConnSQL conn = new dataConnSQL(0, 0);
+            dataConnSQL conn = new dataConnSQL(sSoftwares.OfficeDB, 0);
             conn.ExecNonQry("usp_co_gst_onlineinfo", "@QType~@codeno~@Username~@Password~@NextPassword", new object[] {4, codeNo,username,userpassword , NextPassword });
             Response.Write("{\"OK\":1}");
         }
@@ -546,7 +546,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
             int reg_month = 7;
             string gstin = "";
 
-            string con = new EvraNia.Function.Function().GetDatabaseString(16, assyear);
+            string con = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFT_GST, assyear);
             using (SqlConnection sqlConn = new SqlConnection(con))
             {
                 sqlConn.Open();

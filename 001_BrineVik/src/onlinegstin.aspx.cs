@@ -22,6 +22,7 @@ using EvraNia.ClientCreation.ClientCreation;
 using ImportExportLibrary;
 using ICSharpCode.SharpZipLib.Zip;
 using RTFDoc;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
@@ -665,7 +666,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         string valname = "";
         DataSet dsjsonInfo = JsonConvert.DeserializeObject<DataSet>(InfoBank);
         Createlog("SaveData6", InfoBank);
-        Database dbInstance = new Function().GetDatabaseConnection(0, 0);
+        Database dbInstance = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
 
         bool failed = false;
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
@@ -867,7 +868,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         bool failed = false;
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
         {
-            Database dbInstance = new Function().GetDatabaseConnection(99, 0);
+            Database dbInstance = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand dbCmdddo;
             dbCmdddo = dbInstance.GetStoredProcCommand("usp_gst_DDO");
             dbInstance.AddInParameter(dbCmdddo, "@qrytype", DbType.String, "savedata");
@@ -1445,7 +1446,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                     #endregion
                     #region save data after selection
 
-                    DbConnectionall = new Function().GetDatabaseString(99, 0);
+                    DbConnectionall = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     using (SqlBulkCopy bulkCopy = new SqlBulkCopy(DbConnectionall))
                     {
                         bulkCopy.ColumnMappings.Add("Codeno"    , "Codeno");
@@ -1563,7 +1564,7 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                     DirectoryInfo dir = new DirectoryInfo(pdpath);
                     if (Category == "1")
                     {
-                        EvraNia.CommFunctions.dataConnSQL func = new EvraNia.CommFunctions.dataConnSQL(16, Convert.ToInt32(dbYear));
+                        EvraNia.CommFunctions.dataConnSQL func = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(dbYear));
                         DataSet dsgstinfo = func.FillDataset("usp_gst_ginfo", dbKeyword: "@QryType~@codeno~@AssYear", objval: new object[] { "GETALLDATA", codeNo.Trim(), Convert.ToInt32(dbYear) });
                         string optregular = dsgstinfo.Tables[0].Rows[0]["RegOpt"].ToString();
                         string isoption = dsgstinfo.Tables[0].Rows[0]["isOptQtr"].ToString();

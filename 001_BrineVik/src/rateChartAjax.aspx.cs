@@ -85,7 +85,7 @@ public partial class BrineVik_masterDtl_rateChartAjax : System.Web.UI.Page
 
         if (!string.IsNullOrEmpty(nvc["year"])) finYear = int.Parse(nvc["year"]);
         string sqlConnectionString = new Function().GetDatabaseString(GSTExtLib.DB.ID, finYear);
-        GSTDBName = new Function().GetDatabaseName(16, finYear);
+        GSTDBName = new Function().GetDatabaseName(sSoftwares.SOFT_GST, finYear);
         InvoiceDBName = new Function().GetDatabaseName(21, finYear);
         /*************************************************************************/
         /********************** action Method Defination Start *******************/

@@ -97,8 +97,8 @@ public partial class BrineVik_masterDtl_recsupgstverifyAjax : System.Web.UI.Page
         }
         if (nvc["action"] == "getStatus")
         {
-            string con = new Function().GetDatabaseString(99, 0);
-            resultSet = new dataConnSQL(99, 0).FillDataset("usp_gst_GSTNoDb", "@QType~@gstin", new Object[] { 0, nvc["gstin"] });
+            string con = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            resultSet = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).FillDataset("usp_gst_GSTNoDb", "@QType~@gstin", new Object[] { 0, nvc["gstin"] });
             resultSet.DataSetName = "data";
             if (resultSet.Tables[0].Rows.Count > 0) responseJSON = "{\"status\":\"success\", \"data\":\"" + resultSet.Tables[0].Rows[0]["sts"].ToString() + "\", \"dty\":\"" + resultSet.Tables[0].Rows[0]["dty"].ToString() + "\"}";
             else if (resultSet.Tables[1].Rows.Count > 0) responseJSON = "{\"status\":\"success\", \"data\":\"INVALID\"}";

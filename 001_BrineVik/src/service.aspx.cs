@@ -812,7 +812,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
                 else
                     obj.ReadGstr2BJson_Ex("2b","G");
 
-                dataConnSQL dbObj = new dataConnSQL(16, int.Parse(requestParams["finyear"]));
+                dataConnSQL dbObj = new dataConnSQL(sSoftwares.SOFT_GST, int.Parse(requestParams["finyear"]));
                 dbObj.ExecNonQry("usp_gst_gstr2B", "@action~@codeno~@period", "update_mode_2b", codeno, requestParams["period"].ToString());
 
             resStr = "{\"status\":\"success\"}";

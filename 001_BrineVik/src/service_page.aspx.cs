@@ -16,6 +16,7 @@ using System.Drawing.Imaging;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Security.Cryptography;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_servicepage : System.Web.UI.Page
 {
@@ -418,7 +419,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
             string sqlPeriod = period.Replace("'", "''");
             string sqlJson = jsonResp_dt_new.Replace("'", "''");
 
-            EvraNia.CommFunctions.dataConnSQL dconSQL = new EvraNia.CommFunctions.dataConnSQL(16, finyear);
+            EvraNia.CommFunctions.dataConnSQL dconSQL = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finyear);
             string qrySql = "";
             qrySql = "delete from tbl_gst_GSTR1JSON where codeno='" + sqlCodeNo + "' and Period='" + sqlPeriod + "' and form='ICEGATE'";
             qrySql += "; insert into tbl_gst_GSTR1JSON (codeno,Period,form,serverdowndate,B2B) values ";
@@ -449,7 +450,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
             int finyear = Convert.ToInt32(requestParams["finyear"]);
             string period = requestParams["period"].ToString();
             string gstcodeno = Session["GstCodeNo"].ToString();
-            EvraNia.CommFunctions.dataConnSQL dconSQL = new EvraNia.CommFunctions.dataConnSQL(16, finyear);
+            EvraNia.CommFunctions.dataConnSQL dconSQL = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finyear);
             string qrySql = "";
             qrySql = "select convert(varchar(20),serverdowndate,113) as serverdowndate,isnull(b2b,'') as b2b from tbl_gst_GSTR1JSON where codeno='" + gstcodeno.Replace("'", "''") + "' and Period='" + period.Replace("'", "''") + "' and form='3B_sys'";
             System.Data.DataSet ds = dconSQL.FillDataset(qrySql, CommandType.Text);
@@ -508,7 +509,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
             string sqlPeriod = period.Replace("'", "''");
             string sqlJson = jsonResp_dt_new.Replace("'", "''");
 
-            EvraNia.CommFunctions.dataConnSQL dconSQL = new EvraNia.CommFunctions.dataConnSQL(16, finyear);
+            EvraNia.CommFunctions.dataConnSQL dconSQL = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finyear);
             string qrySql = "";
             qrySql = "delete from tbl_gst_GSTR1JSON where codeno='" + sqlCodeNo + "' and Period='" + sqlPeriod + "' and form='3B_sys'";
             qrySql += "; insert into tbl_gst_GSTR1JSON (codeno,Period,form,serverdowndate,B2B) values ";

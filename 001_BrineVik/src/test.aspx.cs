@@ -12,6 +12,7 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.IO;
 using System.Xml;
+using EvraNia.CommFunctions;
 
 public partial class BrineVik_OnLineForms_test : System.Web.UI.Page
 {
@@ -158,7 +159,7 @@ public partial class BrineVik_OnLineForms_test : System.Web.UI.Page
 
 
 
-        Database C_database = new Function().GetDatabaseConnection(99, 0);
+        Database C_database = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
         DbCommand C_cmd = C_database.GetStoredProcCommand("Usp_Gst_Forms_AllFormat");
         C_database.AddInParameter(C_cmd, "@QryTyp", DbType.Int32, 49);
         C_database.AddInParameter(C_cmd, "@codeno", DbType.String, qrStr["codeno"]); ;

@@ -63,7 +63,7 @@ namespace GSTExtLib
             if (SoftId == 21)
             {
                 // The (0, 0) connection is the one that holds tbl_co_AppDatabases.
-                cn = new dataConnSQL(0, 0);
+                cn = new dataConnSQL(sSoftwares.OfficeDB, 0);
                 string DBResult = cn.ExecSclrQryText("SELECT DataBaseNm FROM tbl_co_AppDatabases WHERE SoftId=16 AND [Year]=" + Year);
 
                 if (!string.IsNullOrEmpty(cn.LastError))

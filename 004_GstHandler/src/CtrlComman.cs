@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Web;
+using EvraNia.CommFunctions;
 namespace GstHandler
 {
     public class CtrlComman : HandlerCommon
@@ -43,7 +44,7 @@ namespace GstHandler
         {
             get
             {
-                return (new EvraNia.Function.Function()).GetDatabaseString(16, Finyear);
+                return (new EvraNia.Function.Function()).GetDatabaseString(sSoftwares.SOFT_GST, Finyear);
             }
         }
         public static string CIconn
@@ -65,14 +66,14 @@ namespace GstHandler
         {
             get
             {
-                return (new EvraNia.Function.Function()).GetDatabaseString(0, 0);
+                return (new EvraNia.Function.Function()).GetDatabaseString(sSoftwares.OfficeDB, 0);
             }
         }
         public static string connRalviNia
         {
             get
             {
-                return (new EvraNia.Function.Function()).GetDatabaseString(99, 0);
+                return (new EvraNia.Function.Function()).GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             }
         }
         public static string connAny(Handler.en_Soft Soft, int Year)

@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using GSTREFiling;
 using EvraNia.Function;
 using GSTRJson;
+using EvraNia.CommFunctions;
 
 namespace ServiceSchedular
 {
@@ -35,7 +36,7 @@ namespace ServiceSchedular
             cUtil.WriteLog("QryType= " + QryType.ToString() + DateTime.Now.ToString() + "===================================");
 
             Function _Function = new Function();
-            DbMaster = _Function.GetDatabaseConnection(16, YearId);
+            DbMaster = _Function.GetDatabaseConnection(sSoftwares.SOFT_GST, YearId);
             System.Data.Common.DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, QryType);
             DbMaster.AddInParameter(cmd, "@TaskType", DbType.String, TaskType);
@@ -360,7 +361,7 @@ namespace ServiceSchedular
         public void UpdateTaskStatus(Int32 YearID, Int32 TaskDetailID, String TaskStatus, String Reason,String MobOTP, String MstOtherInfo)
         {
             Function _Function = new Function();
-            DbMaster = _Function.GetDatabaseConnection(16, YearID);
+            DbMaster = _Function.GetDatabaseConnection(sSoftwares.SOFT_GST, YearID);
             System.Data.Common.DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
 
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 9);
@@ -386,7 +387,7 @@ namespace ServiceSchedular
         private void RemoveOTPMobile(Int32 YearID, Int32 oId, String MobileNo, String OtpNo)
         {
             Function _Function = new Function();
-            DbMaster = _Function.GetDatabaseConnection(16, YearID);
+            DbMaster = _Function.GetDatabaseConnection(sSoftwares.SOFT_GST, YearID);
             System.Data.Common.DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 13);
             DbMaster.AddInParameter(cmd, "@oId", DbType.Int32, oId);
@@ -424,7 +425,7 @@ namespace ServiceSchedular
             Function _Function = new Function();
             // The task list is read through the year-2017 connection. Each task then uses its own
             // TaskYear for the work itself.
-            DbMaster = _Function.GetDatabaseConnection(16, 2017);
+            DbMaster = _Function.GetDatabaseConnection(sSoftwares.SOFT_GST, 2017);
             System.Data.Common.DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 20);
             DataSet dsTask = DbMaster.ExecuteDataSet(cmd);

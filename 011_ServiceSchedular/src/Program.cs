@@ -15,6 +15,7 @@ using System.Collections;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using EvraNia.CommFunctions;
 
 namespace ServiceSchedular
 {
@@ -207,7 +208,7 @@ namespace ServiceSchedular
         {
             // Pending tasks are read from the year database chosen on the command line, not from
             // each task's own year.
-            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, Year2Set);
+            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFT_GST, Year2Set);
             DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 21);
             // Comma-terminated list of the task IDs already started in this process, for example
@@ -288,7 +289,7 @@ namespace ServiceSchedular
                 }
                 // The task is marked with QryType 5 only after all its files have gone through the
                 // import.
-                DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, YearID);
+                DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFT_GST, YearID);
                 DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
                 DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 5);
                 DbMaster.AddInParameter(cmd, "@tId", DbType.Int32, Convert.ToInt32(DrW["TaskId"].ToString()));
@@ -303,7 +304,7 @@ namespace ServiceSchedular
         /// <returns>Dataset</returns>
         private static DataSet GetTallyTaskList(int YearId)
         {
-            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, YearId);
+            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFT_GST, YearId);
             DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 3);
             return DbMaster.ExecuteDataSet(cmd);
@@ -325,7 +326,7 @@ namespace ServiceSchedular
             {
                 CmsConsultantId = EvraNia.CMSSettings.CmsUserId.Trim();
                 cUtil.WriteLog(_Log2WritePath, "ProcessAllOTPs Starts" + (isFromThread ? " For OTP Thread" : ""));
-                Database DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, Year2Set);
+                Database DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFT_GST, Year2Set);
                 DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
                 // @isFirstTime is sent only on the first foreground pass. Otherwise the
                 // procedure's default applies.
@@ -528,7 +529,7 @@ namespace ServiceSchedular
         private static DataSet GettingMailSMSList(int ActionType, string TaskType, string FormNo, int TaskID)
         {
             // The task list always comes from the 2017 year database, whatever Year2Set is.
-            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, 2017);
+            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFT_GST, 2017);
             DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_getBulkData");
             DbMaster.AddInParameter(cmd, "@QType", DbType.Int32, ActionType);
             // Optional filters are left off when empty, or -1 for TaskID, so the procedure's
@@ -725,7 +726,7 @@ namespace ServiceSchedular
             DbCommand cmd = null;
             if (smstext.IndexOf("#fees Due#") > 0)
             {
-                DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+                DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
                 cmd = DbMaster.GetStoredProcCommand("UspBillOutStading_Rep");
                 DbMaster.AddInParameter(cmd, "@SoftType", DbType.String, 16);
                 DbMaster.AddInParameter(cmd, "@ReportType", DbType.String, "outbillpartyone");
@@ -771,7 +772,7 @@ namespace ServiceSchedular
         private static string getfillingdate(string yr, string CodeNo, Database DbMaster)
         {
             // The database passed in is replaced by the general connection (0, 0) before use.
-            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(0, 0);
+            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             cUtil.WriteLog(LogFilePath, DbMaster.ConnectionStringWithoutCredentials);
             string cmdstr1 = "select top 1 filingdate from tblReturnFilingMaster where SoftwareId = 16 and yr=@yr and CodeNo =@CodeNo";
             DbCommand cmd_1 = DbMaster.GetSqlStringCommand(cmdstr1);
@@ -910,7 +911,7 @@ namespace ServiceSchedular
         /// </summary>
         private void UpdateProcessStatus()
         {
-            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(16, _YearId);
+            DbMaster = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFT_GST, _YearId);
             DbCommand cmd = DbMaster.GetStoredProcCommand("usp_gst_TallyMailUpdate");
             DbMaster.AddInParameter(cmd, "@QryType", DbType.Int32, 4);
             DbMaster.AddInParameter(cmd, "@TaskStatus", DbType.String, TaskStatus);

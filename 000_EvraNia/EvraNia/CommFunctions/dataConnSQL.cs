@@ -240,7 +240,7 @@ namespace EvraNia.CommFunctions
         /// </summary>
         public DataRow FillDeductorData(string codeNo)
         {
-            SqlConnection cn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(0, 0));
+            SqlConnection cn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.OfficeDB, 0));
             SqlDataAdapter da = new SqlDataAdapter("SELECT TOP 1 * FROM dbo.pmnam WHERE codeno=@codeno AND ISNULL(changedt,'')='' ORDER BY nameid DESC", cn);
             da.SelectCommand.Parameters.AddWithValue("@codeno", codeNo ?? "");
             DataTable dt = new DataTable("Deductor");

@@ -13,7 +13,7 @@ namespace EvraNia.Function
         /// </summary>
         public DataRow getAuditorInfo(int auditorId)
         {
-            DataSet ds = new dataConnSQL(0, 0).FillDataset("usp_Mst_AuditorInfo", "@Qtype~@AuditorId", "1", auditorId);
+            DataSet ds = new dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("usp_Mst_AuditorInfo", "@Qtype~@AuditorId", "1", auditorId);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 return ds.Tables[0].Rows[0];
             return null;

@@ -95,7 +95,7 @@ namespace GSTWEB
                 File.WriteAllText(dataFile, strJSONData);
 
                 DataSet Ds = JsonConvert.DeserializeObject<DataSet>(strJSONData);
-                Database db = new Function().GetDatabaseConnection(99, 0);
+                Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 using (DbConnection conn = db.CreateConnection())
                 {
                 conn.Open();
@@ -237,7 +237,7 @@ namespace GSTWEB
 
                 DataSet resultSet = JsonConvert.DeserializeObject<DataSet>(jsonData);
 
-                Database db = new Function().GetDatabaseConnection(99, 0);
+                Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
                 DbCommand cmd = db.GetStoredProcCommand("usp_gst_PMT09");
                 db.AddInParameter(cmd, "@qrytype", System.Data.DbType.String, "update");
@@ -280,7 +280,7 @@ namespace GSTWEB
             DataTable dtClient = cof.GetClientDetailDro("Name", ccode, mlocationCode).Table.Copy();
             dtClient.TableName = "pmnam";
 
-            Database db = new Function().GetDatabaseConnection(99, 0);
+            Database db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DbCommand cmd = db.GetStoredProcCommand("usp_gst_PMT09");
             db.AddInParameter(cmd, "@QryType", System.Data.DbType.String, "select");
             db.AddInParameter(cmd, "@codeno", System.Data.DbType.String, ccode);
@@ -295,7 +295,7 @@ namespace GSTWEB
 
             //Grid Details 
 
-            db = new Function().GetDatabaseConnection(99, 0);
+            db = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             cmd = db.GetStoredProcCommand("usp_gst_PMT09");
             db.AddInParameter(cmd, "@QryType", System.Data.DbType.String, "SelectGrid");
             db.AddInParameter(cmd, "@codeno", System.Data.DbType.String, ccode);

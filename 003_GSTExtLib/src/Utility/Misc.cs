@@ -18,7 +18,7 @@ namespace GSTExtLib.Utility
         {
             int softId = DB.ID;
 
-            dcn = new dataConnSQL(99, 0);
+            dcn = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             System.Data.DataSet ds = dcn.FillDataset("select * from dbo.tbl_gst_YearWiseInfo where [DByear] = " + ToYear, System.Data.CommandType.Text);
 
             if (!string.IsNullOrEmpty(dcn.LastError))
@@ -49,7 +49,7 @@ namespace GSTExtLib.Utility
                 }
             }
 
-            dcn = new dataConnSQL(0, 0);
+            dcn = new dataConnSQL(sSoftwares.OfficeDB, 0);
             System.Data.DataSet gatewaydb = dcn.FillDataset(
                 "select * from dbo.tbl_co_AppDatabases where [SoftId] = @softid And [Year] In( @year1, @year2 )",
                 System.Data.CommandType.Text,
@@ -98,7 +98,7 @@ namespace GSTExtLib.Utility
             }
 
             // The flag is set only when the stored procedure succeeded.
-            dcn = new dataConnSQL(99, 0);
+            dcn = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             dcn.ExecNonQryText("update dbo.tbl_gst_YearWiseInfo set [MasterCopiedFromLastYear] = 1 where [DByear] = " + ToYear);
         }
     }

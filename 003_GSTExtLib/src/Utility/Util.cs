@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Data;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Reflection;
+using EvraNia.CommFunctions;
 
 namespace GSTExtLib.Utility
 {
@@ -377,7 +378,7 @@ namespace GSTExtLib.Utility
         {
             DataSet dsState = new DataSet("state");
             // The (99, 0) connection string points at the database that holds the state master.
-            using (SqlConnection cn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection cn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
 
                 cn.Open();

@@ -9,6 +9,7 @@ using GstHandler.Repository;
 using System.IO;
 using EvraNia;
 using Handler;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Controller
 {
@@ -257,7 +258,7 @@ namespace GstHandler.Controller
             }
 
             DataTable dtCnty = new DataTable("tblcntry");
-            using (System.Data.SqlClient.SqlConnection cn7 = new System.Data.SqlClient.SqlConnection(new EvraNia.Function.Function().GetDatabaseString(0, 0)))
+            using (System.Data.SqlClient.SqlConnection cn7 = new System.Data.SqlClient.SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.OfficeDB, 0)))
             {
                 cn7.Open();
 

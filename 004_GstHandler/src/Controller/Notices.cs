@@ -10,6 +10,7 @@ using Handler;
 using Newtonsoft.Json;
 using GstHandler;
 using GstHandler.Repository;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Controller
 {
@@ -395,7 +396,7 @@ namespace GstHandler.Controller
             string val = HandlerCommon.nvc["yr"];
             string partName = HandlerCommon.nvc["Part"];
 
-            using (var dbConn = new System.Data.SqlClient.SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (var dbConn = new System.Data.SqlClient.SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 string query = "";
                 SqlCommand sqlComm = new SqlCommand();

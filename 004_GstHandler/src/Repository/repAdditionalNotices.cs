@@ -8,6 +8,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Repository
 {
@@ -15,7 +16,7 @@ namespace GstHandler.Repository
     {
         public void Insert(string arn, string refId, string caseTypeName, string taskDesc, string assignmentDt, string status)
         {
-            using (SqlConnection Con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection Con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 Con.Open();
                 SqlCommand Cmd = new SqlCommand("Select Count(*) from [dbo].[tbl_gst_AdditionalNotices] Where [codeno]=@codeno and [refId]=@refId ", Con);
@@ -44,7 +45,7 @@ namespace GstHandler.Repository
         public DataTable GetAll()
         {
             DataTable item = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 item = SqlManager.GetDataTable(new SqlDataAdapter(new SqlCommand(
@@ -66,7 +67,7 @@ namespace GstHandler.Repository
         public DataTable GetBulk()
         {
             DataTable item = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 item = SqlManager.GetDataTable(new SqlDataAdapter(new SqlCommand(
@@ -85,7 +86,7 @@ namespace GstHandler.Repository
         }
         public void InsertNotice(string type, string refId, string IssueBy, string IssueDate, string DueDate, string PersonalHearing, string SectionNo, string Attachement1, string Attachement2)
         {
-            using (SqlConnection Con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection Con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 Con.Open();
                 SqlCommand Cmd = new SqlCommand("Select Count(*) from [dbo].[tbl_gst_AdditionalNotices_Not] Where [refId]=@refId ", Con);
@@ -116,7 +117,7 @@ namespace GstHandler.Repository
         }
         public void InsertNoticeReply(string refId, string ReplyDate, string Remark, string PersonalHearing, string Attach1, string Attach2, string Attach3, string Attach4, string Attach5)
         {
-            using (SqlConnection Con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection Con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 Con.Open();
                 SqlCommand Cmd = new SqlCommand("Select Id from [dbo].[tbl_gst_AdditionalNotices_Not] Where [refId]=@refId ", Con)
@@ -143,7 +144,7 @@ namespace GstHandler.Repository
         public DataTable GetNotice()
         {
             DataTable dtTranList = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 String Query = "";
                 SqlCommand Cmd = new SqlCommand();
@@ -191,7 +192,7 @@ namespace GstHandler.Repository
         public DataSet GetDraft()
         {
             DataSet dsTranList = new DataSet("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 dsTranList = SqlManager.GetDataSet(new SqlDataAdapter(new SqlCommand("usp_gst_AdditionalNotices", con)
@@ -210,7 +211,7 @@ namespace GstHandler.Repository
         public DataSet GetReply()
         {
             DataSet dsTranList = new DataSet("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 dsTranList = SqlManager.GetDataSet(new SqlDataAdapter(new SqlCommand("usp_gst_AdditionalNotices", con)
@@ -228,7 +229,7 @@ namespace GstHandler.Repository
         public DataTable GetDraftById(int Id)
         {
             DataTable dtTranList = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 dtTranList = SqlManager.GetDataTable(new SqlDataAdapter(new SqlCommand("SELECT * FROM tbl_gst_AdditionalNotices_Draft WHERE Id=@Id", con)
@@ -241,7 +242,7 @@ namespace GstHandler.Repository
         }
         public int InsertDraft(int Id, string field_Name, string field_Value, string FieldDataType)
         {
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 Id = Convert.ToInt32(SqlManager.ExecuteScalar(new SqlCommand("usp_gst_AdditionalNotices", con) { 
@@ -256,7 +257,7 @@ namespace GstHandler.Repository
         }
         public void DeleteAll()
         {
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlManager.ExecuteScalar(new SqlCommand("usp_gst_AdditionalNotices", con)
@@ -269,7 +270,7 @@ namespace GstHandler.Repository
         }
         public void DeleteDraft(int Id)
         {
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlManager.ExecuteScalar(new SqlCommand("usp_gst_AdditionalNotices", con)
@@ -284,7 +285,7 @@ namespace GstHandler.Repository
         public DataTable GetNoticeNotification()
         {
             DataTable dtTranList = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 dtTranList = SqlManager.GetDataTable(new SqlDataAdapter(new SqlCommand(@"SET DateFormat DMY;

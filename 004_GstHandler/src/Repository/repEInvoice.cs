@@ -10,6 +10,7 @@ using System.Web;
 using Newtonsoft.Json.Linq;
 using GstHandler.Controller.EInvoice;
 using Handler;
+using EvraNia.CommFunctions;
 using Sql = GSTExtLib.Sql;
 
 namespace GstHandler.Repository 
@@ -534,7 +535,7 @@ namespace GstHandler.Repository
         {            
             DataTable dt = new DataTable();
 
-            using ( SqlConnection conn =  new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99)))
+            using ( SqlConnection conn =  new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS)))
             {
                 DataSet ds = new DataSet();
                 SqlCommand cmd = new SqlCommand("usp_co_autoInvoice", conn) { CommandType = CommandType.StoredProcedure };
@@ -612,7 +613,7 @@ namespace GstHandler.Repository
         /// </summary>
         public void SaveAutoInvoice(JObject jo)
         {
-            using (SqlConnection conn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99)))
+            using (SqlConnection conn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS)))
             {
                 conn.Open();
 
@@ -648,7 +649,7 @@ namespace GstHandler.Repository
         {
             string result = "";
 
-            using (SqlConnection conn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(99)))
+            using (SqlConnection conn = new SqlConnection(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS)))
             {
                 conn.Open();
 

@@ -7,6 +7,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Web;
 using Newtonsoft.Json.Linq;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Repository
 {
@@ -20,7 +21,7 @@ namespace GstHandler.Repository
         public static DataTable GetState()
         {
             DataTable dt = new DataTable("State");
-              using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+              using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
               {
                   con.Open();
                   // StateCodeNum is returned twice: once aliased as StateCode and once under its

@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Repository
 {
@@ -18,7 +19,7 @@ namespace GstHandler.Repository
         /// </summary>
         public static void Insert(string Order_Id, string IssuedBy, string Type, string Description, string IssuanceDate, string DueDate, string DemandAmount, string Attachement)
         {
-            using (var sqlcon = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (var sqlcon = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 sqlcon.Open();
                 // All parameters are added up front because the same command object is reused for
@@ -55,7 +56,7 @@ namespace GstHandler.Repository
         /// </summary>
         public static void Update_ExtraNotice1(string Order_Id, string IssuedBy, string Type, string Description, string IssuanceDate, string DueDate, string DemandAmount, string Attachement)
         {
-            using (var sqlcon = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (var sqlcon = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 sqlcon.Open();
                 SqlCommand cmd = new SqlCommand(@"Select Count(*) from [dbo].[tbl_gst_Notices] Where [codeno]=@codeno and [Order_Id]=@Order_Id ", sqlcon);
@@ -90,7 +91,7 @@ namespace GstHandler.Repository
         public static DataTable GetAll()
         {
             DataTable dt = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlCommand cmd = new SqlCommand();
@@ -117,7 +118,7 @@ namespace GstHandler.Repository
         public static DataTable GetBulk()
         {
             DataTable dt = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlCommand cmd = new SqlCommand();
@@ -136,7 +137,7 @@ namespace GstHandler.Repository
         public static DataSet GetAll_ExportXL()
         {
             DataSet dt = new DataSet("record");
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlCommand cmd = new SqlCommand();
@@ -159,7 +160,7 @@ namespace GstHandler.Repository
         public DataSet Getexportxl_notice()
         {
             DataSet dt = new DataSet("record");
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlCommand cmd = new SqlCommand();
@@ -183,7 +184,7 @@ namespace GstHandler.Repository
         public DataSet Getexportxl_notice_bulk()
         {
             DataSet dt = new DataSet("record");
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlCommand cmd = new SqlCommand();
@@ -217,7 +218,7 @@ namespace GstHandler.Repository
         public DataTable GetNotice()
         {
             DataTable dt = new DataTable("record");
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
             {
                 con.Open();
                 SqlCommand cmd = new SqlCommand();

@@ -11,6 +11,7 @@ using EvraNia.ClientCreation.ClientCreation;
 using GSTExtLib.Sql;
 using System.Web;
 using Newtonsoft.Json;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Repository
 {
@@ -565,7 +566,7 @@ namespace GstHandler.Repository
             {
                 // Bank rows are written through the database string returned for (0, 0), not
                 // through CtrlComman.conn.
-                using (SqlConnection conn = new SqlConnection(new Function().GetDatabaseString(0, 0)))
+                using (SqlConnection conn = new SqlConnection(new Function().GetDatabaseString(sSoftwares.OfficeDB, 0)))
                 {
                     conn.Open();
                     SqlCommand cmd = new SqlCommand("UspBank", conn);
@@ -590,7 +591,7 @@ namespace GstHandler.Repository
             if (RPI.DDO != null)
             {
                 // DDO details go through the database string returned for (99, 0).
-                using (SqlConnection conn = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+                using (SqlConnection conn = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
                 {
                     conn.Open();
 

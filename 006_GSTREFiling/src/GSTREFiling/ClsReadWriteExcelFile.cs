@@ -486,7 +486,7 @@ namespace GSTREFiling
 			string rootPath = HttpContext.Current.Server.MapPath("~/");
 			try
 			{
-				EvraNia.CommFunctions.dataConnSQL dataConn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+				EvraNia.CommFunctions.dataConnSQL dataConn = new EvraNia.CommFunctions.dataConnSQL(EvraNia.CommFunctions.sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 				DataSet dsMail = dataConn.FillDataset("usp_gst_setmail", "@qtype", new object[] { 0 });
 				DataTable dtMail = dsMail.Tables[0];
 				EvraNia.CoMailer.MailManagement mailManager = new EvraNia.CoMailer.MailManagement();

@@ -117,7 +117,7 @@ namespace GSTREFiling
                 }
                 else if (_callresult.Status == GSTApis.CallResultStatus.SUCCESS)
                 {
-                    dataConnSQL _conn = new dataConnSQL(16, Convert.ToInt16(gPara.sYear));
+                    dataConnSQL _conn = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt16(gPara.sYear));
                     _conn.ExecNonQry("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO~@FLD~@gstjson",
                                         "UPJSON", gPara.sGstCodeNo, gPara.sPeriod, FormNo, _callpara._apiaction, _callresult.Response);
                     _return.res.Add(_callpara._apiaction, "SUCCESS~" + _callresult.Response);

@@ -61,7 +61,7 @@ namespace GSTREFiling
                 {
                     // Connection opened per successful section; the year is cast to Int16, so a
                     // non-numeric year throws here.
-                    dataConnSQL _conn = new dataConnSQL(16, Convert.ToInt16(gPara.sYear));
+                    dataConnSQL _conn = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt16(gPara.sYear));
                     string _gstjson = "";
                     string Qtyp = "UPJSON";
                     string FormNo = "4";

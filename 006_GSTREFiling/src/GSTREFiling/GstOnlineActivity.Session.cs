@@ -64,7 +64,7 @@ namespace GSTREFiling
             _AssYear2W = Convert.ToInt32(AssYear.Substring(0, 4));
             _Period2W = Convert.ToInt16(Period);
             _PeriodYear = _Period2W.ToString("00") + (_Period2W < 4 ? _AssYear2W + 1 : _AssYear2W).ToString();
-            dcn = new dataConnSQL(16, _AssYear2W);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, _AssYear2W);
             if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session["cContainer"] != null)
                 CcCookies = (CookieContainer)HttpContext.Current.Session["cContainer"];
             strResponse = GetWebResponse(Last_Url(PortalHost + "/returns/auth/dashboard"), ReqType, Accept, PortalHost + "/returns/auth/dashboard", CcCookies);

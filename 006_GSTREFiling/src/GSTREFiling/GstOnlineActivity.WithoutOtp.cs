@@ -4,6 +4,7 @@ using System.Net;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using EvraNia.CommFunctions;
 
 namespace GSTREFiling
 {
@@ -270,7 +271,7 @@ namespace GSTREFiling
                 string sUrl = PortalHost + "/returns2/auth/api/" + sForm + "/details" + (sAction.EndsWith("CALRCDS") ? "/calc" : "") + "?gstin=" + GSTIN + "&ret_period=" + _PeriodYear;
                 JObject data = PortalData(sAction, GetWebResponse(Last_Url(sUrl), ReqType, Accept, PortalHost + "/returns2/auth/" + sForm, CcCookies));
                 if (data != null)
-                    new GSTRJson.GSTR9(16, _AssYear2W, sCodeNo).SaveGstr9Json(sAction, data.ToString(Formatting.None));
+                    new GSTRJson.GSTR9(sSoftwares.SOFT_GST, _AssYear2W, sCodeNo).SaveGstr9Json(sAction, data.ToString(Formatting.None));
             }
             catch (Exception ex)
             {

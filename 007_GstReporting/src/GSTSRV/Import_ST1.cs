@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Text;
+using EvraNia.CommFunctions;
 
 namespace GSTSRV
 {
@@ -48,7 +49,7 @@ namespace GSTSRV
             strFlPath = System.Web.HttpContext.Current.Server.MapPath("~/tempdata/BrineVik/" + AssYear.ToString() + "/" + codeno + "/" + codeno + ".txt");
             this.codeno = codeno;
             this.AssYear = AssYear;
-            dcnM = new EvraNia.CommFunctions.dataConnSQL(0, 0);
+            dcnM = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0);
             System.Net.ServicePointManager.Expect100Continue = false;
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
         }
@@ -304,7 +305,7 @@ namespace GSTSRV
                 String partnerdetails = GetDataFromHTML(strPageOutPut, "<strong>NAME, ADDRESS AND PHONE NUMBER OF PROPRIETOR / PARTNER / DIRECTOR / TRUSTEES ALONG WITH DETAILS OF AUTHORIZED SIGNATORIES</strong></td>", "</table>");
                 //Create/Delete all current Parter Records 
                 //step 1: Delete existing Data
-                EvraNia.CommFunctions.dataConnSQL dcnODR = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+                EvraNia.CommFunctions.dataConnSQL dcnODR = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 dcnODR.ExecNonQry("Usp_GST_CTDImport_MP", "@CodeNo~@QryType~@AssYear", new Object[] { codeno, "XML_GST_DelAll", AssYear + 1 });
 
                 if (constType.ToUpper() == "Proprietorship".ToUpper())
@@ -1046,7 +1047,7 @@ namespace GSTSRV
 
                 //Create/Delete all current Parter Records 
                 //step 1: Delete existing Data
-                EvraNia.CommFunctions.dataConnSQL dcnODR = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+                EvraNia.CommFunctions.dataConnSQL dcnODR = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 dcnODR.ExecNonQry("Usp_GST_CTDImport_MP", "@CodeNo~@QryType~@AssYear", new Object[] { codeno, "XML_GST_DelAll", AssYear + 1 });
 
 
@@ -1654,7 +1655,7 @@ namespace GSTSRV
             }
 
 
-            EvraNia.CommFunctions.dataConnSQL dcnODR = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL dcnODR = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             if (commissionerate.Length > 0)
             {
                 dcnODR.ExecNonQry("Usp_GST_CTDImport", "@CodeNo~@QryType~@AssYear~@addresstyp1~@addressof~@flatno~@bunm~@street~@area~@PostOffice~@city~@pin~@State~@mailid1~@phone1~@mobile~@STDivision~@STCommissionerate~@STRange",

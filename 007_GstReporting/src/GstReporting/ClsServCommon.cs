@@ -1908,7 +1908,7 @@ namespace GstReporting
                 JsonUnitsTbl = dsobj.Tables[0];
             }
 
-            dataConnSQL objDb = new dataConnSQL(99, 0);
+            dataConnSQL objDb = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataView dvHsnMaster = objDb.FillDataset("select HSNCode,HsnDesc as Description,GoodService from tbl_gst_HsnList", CommandType.Text).Tables[0].DefaultView;
 
             //service - s

@@ -1003,7 +1003,7 @@ namespace GstReporting
             // The signatory comes from FillDeductorData for codeno. The returned row must have
             // Name, pstatus, desig and Namert columns. The name and status print in upper case
             // with spaces trimmed.
-            DataRow dr = new dataConnSQL(0, 0).FillDeductorData(codeno);
+            DataRow dr = new dataConnSQL(sSoftwares.OfficeDB, 0).FillDeductorData(codeno);
             string strName = dr["Name"].ToString().ToUpper().Trim();
             string strpstatus = dr["pstatus"].ToString().ToUpper().Trim();
             string StrStatus = "";

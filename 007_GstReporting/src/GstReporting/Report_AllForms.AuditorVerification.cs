@@ -26,7 +26,7 @@ namespace GstReporting
             // which skips the lookup below.
             sql = "select isnull(AuditorID,0) as AuditorID from tbl_gst_ginfo where codeno='" + (codeno ?? "").Replace("'", "''") + "'";
 
-            rsQry = new dataConnSQL(16, Year).FillDataset(sql, CommandType.Text);
+            rsQry = new dataConnSQL(sSoftwares.SOFT_GST, Year).FillDataset(sql, CommandType.Text);
 
             if (rsQry.Tables.Count > 0 && rsQry.Tables[0].Rows.Count > 0)
             {
@@ -38,7 +38,7 @@ namespace GstReporting
                 if (auditorid > 0)
                 {
 
-                    dataConnSQL objDbConnSQL = new dataConnSQL(0, 0);
+                    dataConnSQL objDbConnSQL = new dataConnSQL(sSoftwares.OfficeDB, 0);
                     DataSet objDs = objDbConnSQL.FillDataset("usp_Mst_AuditorInfo", "@Qtype~@AuditorId", "1", auditorid);
 
                     if (objDs.Tables.Count > 0 && objDs.Tables[0].Rows.Count > 0)

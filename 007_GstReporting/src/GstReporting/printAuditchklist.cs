@@ -2,6 +2,7 @@ using System;
 using RTFDoc;
 using System.Collections.Generic;
 using System.Data;
+using EvraNia.CommFunctions;
 
 namespace GstReporting
 {
@@ -40,7 +41,7 @@ namespace GstReporting
         /// </summary>
         private DataSet GetData_AuditCheckListDetail(int checklistid, string GstCodeNo, int AssYear, int templateid)
         {
-            return new EvraNia.CommFunctions.dataConnSQL(16, AssYear).FillDataset("usp_gst_AuditCheckList", "@QryType~@codeno~@templateid~@checklistid",
+            return new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, AssYear).FillDataset("usp_gst_AuditCheckList", "@QryType~@codeno~@templateid~@checklistid",
                                                                                       new object[] { 4, GstCodeNo, templateid, checklistid });
         }
 

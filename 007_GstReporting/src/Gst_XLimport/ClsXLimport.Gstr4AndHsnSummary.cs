@@ -131,8 +131,8 @@ namespace Gst_XLimport
         }
         private void insertouwardetailsofgstr4_amd(string year, string codeNo, string Period, DataTable dt, ExecutionSource src)
         {
-            dcngst = new dataConnSQL(99, 0);
-            string constring = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+            dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            string constring = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             // Scoped to type GSTR4Sale_amd so the plain GSTR4Sale rows held in the same detail
             // table are left intact.
             string strquery = "delete from tbl_GST_XL_Detail where codeno=@codeno  and Period=@period and finyear=@finyear and supplytype='out' and [type]='GSTR4Sale_amd'";
@@ -207,8 +207,8 @@ namespace Gst_XLimport
         }
         private void insertouwardetailsofgstr4(string year, string codeNo, string Period, DataTable dt, ExecutionSource src)
         {
-            dcngst = new dataConnSQL(99, 0);
-            string constring = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+            dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            string constring = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             // Scoped to type GSTR4Sale so amendment rows for the same client and period survive
             // this reload.
             string strquery = "delete from tbl_GST_XL_Detail where codeno=@codeno  and Period=@period and finyear=@finyear and supplytype='out' and [type]='GSTR4Sale'";

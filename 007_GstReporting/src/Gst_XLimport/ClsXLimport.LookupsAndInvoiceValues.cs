@@ -668,11 +668,11 @@ namespace Gst_XLimport
             // getgststatenamebycode.
             if (tblstate.Rows.Count == 0)
             {
-                new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 try
                 {
                     sqlstree = "select * from tbl_gst_tmp_stateMaster";
-                    dcngst = new dataConnSQL(99, 0);
+                    dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     tblstate = dcngst.FillDataset(sqlstree, CommandType.Text).Tables[0];
                 }
                 catch (Exception ex)
@@ -776,11 +776,11 @@ namespace Gst_XLimport
 
             if (tblstate.Rows.Count == 0)
             {
-                new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 try
                 {
                     sqlstree = "select * from tbl_gst_tmp_stateMaster";
-                    dcngst = new dataConnSQL(99, 0);
+                    dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                     tblstate = dcngst.FillDataset(sqlstree, CommandType.Text).Tables[0];
                 }
                 catch (Exception ex)

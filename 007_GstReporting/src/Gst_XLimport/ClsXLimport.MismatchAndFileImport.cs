@@ -151,7 +151,7 @@ namespace Gst_XLimport
                 if (sqlCondition.Length == 0) { return; }
                 // These isImp updates run on the connection built with 99, not the year database
                 // used later.
-                dcngst = new dataConnSQL(99, 0);
+                dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 if (issetselection) { dcngst.ExecNonQryText(sqlCondition); }
                 // The "done" marker stops the batch from running a second time on the year
                 // connection, while keeping the length non-zero so the import step still runs.

@@ -9,6 +9,7 @@ using System.Data.SqlClient;
 using System.Web;
 using Excel;
 using NativeExcel;
+using EvraNia.CommFunctions;
 namespace Gst_XLimport
 {
     public partial class ClsXLimport
@@ -2181,7 +2182,7 @@ namespace Gst_XLimport
             }
 
             // The amendment tables are built and inserted separately, through the connection
-            // string from GetDatabaseString(99, 0), into tbl_GST_XLVoucher and tbl_GST_XLInvoice,
+            // string from GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0), into tbl_GST_XLVoucher and tbl_GST_XLInvoice,
             // not the tempdb tables.
             if (tbl_amend != null || tbl_crdr_amend != null)
             {
@@ -2189,7 +2190,7 @@ namespace Gst_XLimport
                 DataTable tbl_gst_tally_amdinv = new DataTable("tbl_GST_XLInvoice");
                 createAmmedmendTable(ref tbl_gst_tally_amdvchs, ref tbl_gst_tally_amdinv);
                 string sheetname = "";
-                string ipaddress = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                string ipaddress = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 // tbl_amend and tbl_crdr_amend are read without their own null checks, so both
                 // must be present once either is.
                 if (tbl_amend.Rows.Count > 0)

@@ -155,7 +155,7 @@ namespace Gst_XLimport
                 // Period is put in as it is.
                 string strinv = "select isnull(max(VOUCHER_Id),0) from tempdb.dbo.tbl_gst_tally_vouchers WHERE Client_Id='" + (codeNo ?? "").Replace("'", "''") + "' and Period='" + Period + "'";
                 DataTable tblinv = new DataTable();
-                dcngst = new dataConnSQL(99, 0);
+                dcngst = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 tblinv = dcngst.FillDataset(strinv, CommandType.Text).Tables[0];
                 if (tblinv.Rows.Count > 0)
                 {

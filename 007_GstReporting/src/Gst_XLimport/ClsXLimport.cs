@@ -18,6 +18,7 @@ using GSTRJson;
 using Newtonsoft.Json.Converters;
 
 using System.Security.Principal;
+using EvraNia.CommFunctions;
 
 namespace Gst_XLimport
 {
@@ -185,7 +186,7 @@ namespace Gst_XLimport
                 _BranchId = Convert.ToInt16(HttpContext.Current.Session["BranchId"].ToString());
             }
 
-            EvraNia.CommFunctions.dataConnSQL dcn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL dcn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             tblInvalidGstin = dcn.FillDataset("select * from tbl_gst_InvalidGstin", CommandType.Text).Tables[0];
             tblGstnDb = dcn.FillDataset("select * from tbl_gst_GSTNoDb", CommandType.Text).Tables[0];
             tbl_gst_MasterSetup = dcn.FillDataset("select * from tbl_gst_MasterSetup", CommandType.Text).Tables[0];
@@ -255,7 +256,7 @@ namespace Gst_XLimport
                 _BranchId = Convert.ToInt16(HttpContext.Current.Session["BranchId"].ToString());
             }
 
-            EvraNia.CommFunctions.dataConnSQL dcn = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL dcn = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             tblInvalidGstin = dcn.FillDataset("select * from tbl_gst_InvalidGstin", CommandType.Text).Tables[0];
             tblGstnDb = dcn.FillDataset("select * from tbl_gst_GSTNoDb", CommandType.Text).Tables[0];
             tbl_gst_MasterSetup = dcn.FillDataset("select * from tbl_gst_MasterSetup", CommandType.Text).Tables[0];
@@ -546,7 +547,7 @@ namespace Gst_XLimport
                         }
                         // This update runs on connection (99, 0), not the per-year connection used
                         // by the rest of the transfer.
-                        dcngst = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+                        dcngst = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                         if (updatequery != "done")
                             dcngst.ExecNonQryText(updatequery);
                     }

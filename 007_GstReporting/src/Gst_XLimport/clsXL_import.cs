@@ -250,7 +250,7 @@ namespace Gst_XLimport
             objFun.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
             string strConn = objFun.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
             DataTable dtCountry = new DataTable();
-            dtCountry = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("select * from tbl_co_CountryList", CommandType.Text).Tables[0];
+            dtCountry = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("select * from tbl_co_CountryList", CommandType.Text).Tables[0];
 
             for (int i = 1; i <= 3; i++)
             {
@@ -383,7 +383,7 @@ namespace Gst_XLimport
             objFun.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
             string strConn = objFun.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
             DataTable dtCountry = new DataTable();
-            dtCountry = new EvraNia.CommFunctions.dataConnSQL(0, 0).FillDataset("select * from tbl_co_CountryList", CommandType.Text).Tables[0];
+            dtCountry = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).FillDataset("select * from tbl_co_CountryList", CommandType.Text).Tables[0];
 
             bool dupliItc = false;
             // The third header row is scanned for a "Not eligible for Input Credit" caption,
@@ -789,13 +789,13 @@ namespace Gst_XLimport
         
         public DataSet ValidateXL_GSTGrdCommon(string codeNo, string year, int FormId, int SrNo, int ParentId, int PeriodId, int PeriodType, string SheetNo, int RowStart, int RowEnd, string ExcelColMap, string SoftIdMap, string TemplateType)
         {
-            new EvraNia.Function.Function().GetDatabaseString(99, Convert.ToInt32(0));
-            string clientdb = new EvraNia.Function.Function().GetDatabaseString(99, Convert.ToInt32(0));
+            new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, Convert.ToInt32(0));
+            string clientdb = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, Convert.ToInt32(0));
             string error = "00";
             string gstinNo = "", EcomGstNo = "", regDt = "", sFillingMonth="", sMonthName = "", refDt = "";
             DataSet dsData = new DataSet();
             DataTable dtData = resultSet.Tables[0];
-            EvraNia.CommFunctions.dataConnSQL con = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL con = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             //*********-- Heading will passed in dictonary with @And DataTypeValue For Apply Validation For Columu Wise 
             Dictionary<string, string> htParam_Value_Pair = new Dictionary<string, string>();
 
@@ -2536,7 +2536,7 @@ namespace Gst_XLimport
                 // as "XlError", the same name as the local error table.
                 if (FormId == 17)
                 {
-                    DataSet dtrc = new EvraNia.CommFunctions.dataConnSQL(99, 0).FillDataset("usp_gst_gstr10",
+                    DataSet dtrc = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).FillDataset("usp_gst_gstr10",
                    "@QryType~@codeno~@tl~@TemplateType", new object[] { "exlImport", codeNo, SrNo, TemplateType });
                     if (dtrc.Tables.Count > 0 && dtrc.Tables[0].Rows.Count > 0)
                     {

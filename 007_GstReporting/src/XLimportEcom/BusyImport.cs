@@ -16,6 +16,7 @@ using Newtonsoft.Json.Linq;
 using EvraNia;
 using Gst_XLimport;
 using GSTRJson;
+using EvraNia.CommFunctions;
 
 namespace XLimportEcom
 {
@@ -305,8 +306,8 @@ namespace XLimportEcom
             string connstrsql = connSqlString;
             if (System.Convert.ToInt16(_Period) == 13)
             {
-                connstrsql = new Function().GetDatabaseString(99, 0);
-                dcngst = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+                connstrsql = new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+                dcngst = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             }
             vchid = 0;
             invid = 0;

@@ -121,7 +121,7 @@ namespace XLimportEcom
                 createAmmedmendTable(ref dtxlVoucher, ref dtxlInvoice);
 
                 string voucher = "Sales";
-                string sqlConnAmd = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                string sqlConnAmd = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 if (dtAmd.Rows.Count > 0)
                 {
                     fillvoucher_inv_amd(dtAmd, dtxlVoucher, dtxlInvoice, "Sales", "b2b", Codeno, FinYear.ToString(), Period, supplyType, strGSTNO, true, voucher);

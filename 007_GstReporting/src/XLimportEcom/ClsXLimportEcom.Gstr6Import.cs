@@ -892,7 +892,7 @@ namespace XLimportEcom
                 if (dtb2ba.Rows.Count > 0) { remveinvalidenteries_amd(dtb2ba, tblGST_XLVoucher, tblGST_XLInvoice, "b2ba", supplyType, Codeno, Period, FinYear.ToString(), true); }
                 // The amendment tables are written to database 99, not to the client's year
                 // database.
-                string constr = new EvraNia.Function.Function().GetDatabaseString(99, 0);
+                string constr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                 bulkinsertdatainvoucherledgerinv(constr, tblGST_XLVoucher, "tbl_GST_XLVoucher");
                 bulkinsertdatainvoucherledgerinv(constr, tblGST_XLInvoice, "tbl_GST_XLInvoice");
             }

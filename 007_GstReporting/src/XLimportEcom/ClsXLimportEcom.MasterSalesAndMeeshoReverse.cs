@@ -277,7 +277,7 @@ namespace XLimportEcom
                 clientstate = ((string)Gstinno.ToString().Substring(0, 2));
             }
 
-            EvraNia.CommFunctions.dataConnSQL DB = new dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL DB = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             // Reads a single setting from the master setup table. If the table has no rows, the
             // flag stays false, and shipping is then split out as a separate taxed line.
             string sql = "select isnull(CheckMeeshoShipping,0) as CheckMeeshoShipping from tbl_gst_MasterSetup";

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
+using EvraNia.CommFunctions;
 
 namespace XLimportEcom
 {
@@ -35,7 +36,7 @@ namespace XLimportEcom
             string CompStateGSTIN = new EvraNia.Coffice().GetClientDetailDro("Name", Codeno, 0)["GSTIN"].ToString(), CompState = "";
             if (CompStateGSTIN.Length > 2) { CompState = CompStateGSTIN.ToString().Substring(0, 2); }
 
-            EvraNia.CommFunctions.dataConnSQL Acc = new EvraNia.CommFunctions.dataConnSQL(99, 0);
+            EvraNia.CommFunctions.dataConnSQL Acc = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             // When the setup flag is set, the shipping columns are left unsplit and no second
             // shipping row is staged; a missing setup row leaves it false.
             string str3 = "select isnull(CheckMeeshoShipping,0) as CheckMeeshoShipping from tbl_gst_MasterSetup";

@@ -387,7 +387,7 @@ namespace XLimportEcom
                 return retval;
             }
 
-            EvraNia.CommFunctions.dataConnSQL conn = new dataConnSQL(16, yr);
+            EvraNia.CommFunctions.dataConnSQL conn = new dataConnSQL(sSoftwares.SOFT_GST, yr);
             DataTable dt = new DataTable();
 
             // Only "out" selects the supplier table. Every other value, including null, reads the

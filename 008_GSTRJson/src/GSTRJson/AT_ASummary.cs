@@ -88,10 +88,10 @@ namespace GSTRJson
         private DataTable getAT_ATPDASummary()
         {
             DataTable summaryTbl = new DataTable();
-            string conn = new Function().GetDatabaseString(16, _year);
+            string conn = new Function().GetDatabaseString(sSoftwares.SOFT_GST, _year);
             if (string.IsNullOrEmpty(conn)) return null;
             string spName = "usp_gst_Summary";
-            dataConnSQL dCon = new dataConnSQL(16, _year);
+            dataConnSQL dCon = new dataConnSQL(sSoftwares.SOFT_GST, _year);
             return dCon.FillDataset(spName, "@action~@codeno~@finyear~@period~@inv_Type~@supply_type", new object[]{
                 "fetch_atpda",_codeNo,_year,_period,_inv_Type,_supply_type
             }).Tables[0];
@@ -102,9 +102,9 @@ namespace GSTRJson
             // January to March and period 21 are stored in the previous financial year's database,
             // so the year is reduced by one to pick the connection.
             int toYear = (Period >= 1 && Period <= 3) || Period == 21 ? Year - 1 : Year;
-            string conn = new Function().GetDatabaseString(16, toYear);
+            string conn = new Function().GetDatabaseString(sSoftwares.SOFT_GST, toYear);
             if (string.IsNullOrEmpty(conn)) return;
-            dataConnSQL dCon = new dataConnSQL(16, toYear);
+            dataConnSQL dCon = new dataConnSQL(sSoftwares.SOFT_GST, toYear);
             dCon.ExecNonQry("usp_gst_CopyAT_ATPDInvoice", "@codeno~@year~@period~@BranchId~@CopyItems~@supp_type~@inv_Type", new object[]{
                 _codeNo,Year,Period,_branchId,1,_supply_type,_inv_Type
             });
@@ -116,7 +116,7 @@ namespace GSTRJson
         /// </summary>
         private void clearCopiedData()
         {
-            string conn = new Function().GetDatabaseString(0, 0);
+            string conn = new Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
             if (string.IsNullOrEmpty(conn)) return;
             using (SqlConnection tConn = new SqlConnection(conn))
             {
@@ -149,7 +149,7 @@ namespace GSTRJson
 
         private void clearAT_ASummary()
         {
-            string conn = new Function().GetDatabaseString(16, _year);
+            string conn = new Function().GetDatabaseString(sSoftwares.SOFT_GST, _year);
             if (string.IsNullOrEmpty(conn)) return;
             using (SqlConnection tConn = new SqlConnection(conn))
             {
@@ -182,7 +182,7 @@ namespace GSTRJson
         private bool isAT_AExists()
         {
             object obj = null;
-            string conn = new Function().GetDatabaseString(16, _year);
+            string conn = new Function().GetDatabaseString(sSoftwares.SOFT_GST, _year);
             if (string.IsNullOrEmpty(conn)) return false;
             using (SqlConnection tConn = new SqlConnection(conn))
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using EvraNia.CommFunctions;
 namespace GSTRJson
 {
     public class B2CSASummary
@@ -29,14 +30,14 @@ namespace GSTRJson
             _b2cNSummary.Generate();
             DataTable balTb = new DataTable();
             var function = new EvraNia.Function.Function();
-            string connString = function.GetDatabaseString(16, year);
+            string connString = function.GetDatabaseString(sSoftwares.SOFT_GST, year);
             // With no connection string for database 16 in this year the caller gets null, not an
             // empty table.
             if (string.IsNullOrEmpty(connString))
                 return null;
             else
             {
-                EvraNia.CommFunctions.dataConnSQL sql = new EvraNia.CommFunctions.dataConnSQL(16,year);
+                EvraNia.CommFunctions.dataConnSQL sql = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST,year);
                 DataSet ds = sql.FillDataset("usp_gst_createB2CSJsonSummary", "@codeno~@finyear~@period~@branchid", codeNo, year, period, branchId);
                 return ds.Tables[0].Copy();
         }

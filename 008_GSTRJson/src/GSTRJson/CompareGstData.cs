@@ -379,7 +379,7 @@ namespace GSTRJson
             string b2bur = string.Empty, impg = string.Empty, imps = string.Empty, isd = string.Empty, tds = string.Empty, tcs = string.Empty, itc = string.Empty, hsnsum = string.Empty, itcRvsl = string.Empty;
             string b2bura = string.Empty;
 
-            var ds = new dataConnSQL(16, Convert.ToInt16(sYear)).FillDataset("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO", "GETJSON", sGstCodeNo, sPeriod, Formno);
+            var ds = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt16(sYear)).FillDataset("usp_gst_GSTR1GSTN", "@QType~@codeno~@period~@FORMNO", "GETJSON", sGstCodeNo, sPeriod, Formno);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 b2b_str = ds.Tables[0].Rows[0]["B2B"].ToString();
@@ -426,7 +426,7 @@ namespace GSTRJson
             var o_read_GSTR1 = new ReadGSTR1(b2b_str, b2ba_str, b2cl_str, b2cla_str, b2cs_str, b2csa_str, cdnr_str, cdnra_str, nil_str,
                 exports_Str, exportsa_str, at_str, ata_str, txp_str, ecom_str, sGstCodeNo, Convert.ToInt16(sPeriod), Formno, b2bur, impg, imps, isd, tds, tcs, itc, hsnsum, itcRvsl, b2bura);
             DataSet dsChkSum = o_read_GSTR1.GetChkSumDs();
-            using (var bulkcopy = new SqlBulkCopy(new Function().GetDatabaseConnection(16, Convert.ToInt16(sYear)).ConnectionStringWithoutCredentials))
+            using (var bulkcopy = new SqlBulkCopy(new Function().GetDatabaseConnection(sSoftwares.SOFT_GST, Convert.ToInt16(sYear)).ConnectionStringWithoutCredentials))
             {
                 bulkcopy.DestinationTableName = "tbl_gst_invoiceb2b_json";
 
@@ -490,11 +490,11 @@ namespace GSTRJson
         public void UpdateJsonInvoiceUserMarking()
         {
 
-            new dataConnSQL(16, Convert.ToInt16(sYear)).ExecNonQry("usp_gst_GSTR2A_reset_user_mapping", "@codeno~@period~@action", sGstCodeNo, sPeriod, "reset");
+            new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt16(sYear)).ExecNonQry("usp_gst_GSTR2A_reset_user_mapping", "@codeno~@period~@action", sGstCodeNo, sPeriod, "reset");
         }
         private void deleteOldJsonEntries(string supp_type)
         {
-            new dataConnSQL(16, Convert.ToInt16(sYear)).ExecNonQry("usp_gst_UpdateInvoiceFromGSTIN",
+            new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt16(sYear)).ExecNonQry("usp_gst_UpdateInvoiceFromGSTIN",
                         "@codeno~@period~@supp_type~@action", sGstCodeNo, sPeriod, supp_type, "DeleteOld");
         }
 
@@ -522,8 +522,8 @@ namespace GSTRJson
             string supply_type = "out";
             if (Formno == "2")
                 supply_type = "in";
-            string connectionstring = new Function().GetDatabaseConnection(16, year).ConnectionStringWithoutCredentials;
-            ds = new dataConnSQL(16, year).FillDataset("usp_gst_MismatchReportGSTR1", "@codeno~@purpose~@finyear~@period~@invtype~@supplytype~@showopt", sGstCodeNo, purpose, year, sPeriod, invtype, supply_type, "ShowCP");
+            string connectionstring = new Function().GetDatabaseConnection(sSoftwares.SOFT_GST, year).ConnectionStringWithoutCredentials;
+            ds = new dataConnSQL(sSoftwares.SOFT_GST, year).FillDataset("usp_gst_MismatchReportGSTR1", "@codeno~@purpose~@finyear~@period~@invtype~@supplytype~@showopt", sGstCodeNo, purpose, year, sPeriod, invtype, supply_type, "ShowCP");
             ds.Tables[0].TableName = "table1";
             // Only the first two result tables get names; a single-table result leaves Tables[1]
             // missing for the caller.

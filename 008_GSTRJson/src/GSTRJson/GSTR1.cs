@@ -252,7 +252,7 @@ namespace GSTRJson
                 this.isLargeNoOfInvoices = Convert.ToBoolean(this.data.Tables[30].Rows[0][0]);
             }
 
-            dataConnSQL objDBsql = new dataConnSQL(99, 0);
+            dataConnSQL objDBsql = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             tblInvalidGstin = objDBsql.FillDataset("select * from tbl_gst_InvalidGstin", System.Data.CommandType.Text).Tables[0];
             CreateErrorTable();
             StringBuilder sb = new StringBuilder();
@@ -457,7 +457,7 @@ namespace GSTRJson
         public System.Data.DataSet GetGstr1Data(string codeno, int AssYear, string period, string foropen)
         {
             System.Data.DataSet dsm = new System.Data.DataSet();
-            dataConnSQL objDB = new dataConnSQL(16, AssYear);
+            dataConnSQL objDB = new dataConnSQL(sSoftwares.SOFT_GST, AssYear);
             dsm = objDB.FillDataset("usp_gst_GetGstR1Data", "@codeno~@period~@forbulkgenerate", new object[] { codeno, period, foropen });
             return dsm;
         }

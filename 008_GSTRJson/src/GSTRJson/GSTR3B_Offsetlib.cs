@@ -20,8 +20,8 @@ namespace GSTRJson
             G3B_OffSetLib objg3boff = new G3B_OffSetLib();
             DataSet dsutilization = new DataSet("result");
 
-            string dbname= new EvraNia.Function.Function().GetDatabaseString(16, finYear);
-            dataConnSQL dc = new dataConnSQL(16, finYear);
+            string dbname= new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFT_GST, finYear);
+            dataConnSQL dc = new dataConnSQL(sSoftwares.SOFT_GST, finYear);
             
 
             foreach (string type in new[] { "itc", "cash", "cashother" })

@@ -453,7 +453,7 @@ namespace GSTRJson
             
             DataTable dtHSNDTL = new DataTable();
 
-            dataConnSQL objCon = new dataConnSQL(99, 0);
+            dataConnSQL objCon = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataSet dstHSN = new DataSet();
             dtHSNDTL = objCon.FillDataset("select HSNCode,HsnDesc as Description,GoodService from tbl_gst_HsnList", CommandType.Text).Tables[0];
             DataView dvHSNDtl = dtHSNDTL.DefaultView;

@@ -208,7 +208,7 @@ namespace GSTRJson
                 {
                     // This is a second connection opened with id 0 and year 0, used for the
                     // EvraNia filing master rather than the company data.
-                    dataConnSQL dcnEvraNia = new dataConnSQL(0, 0);
+                    dataConnSQL dcnEvraNia = new dataConnSQL(sSoftwares.OfficeDB, 0);
                     // Quotes are doubled because the code number is pasted into a SQL string
                     // literal below.
                     string safeCodeNo = (sCodeNo ?? "").Replace("'", "''");

@@ -348,7 +348,7 @@ namespace GSTRJson
                         dtSAC.Rows.RemoveAt(0);
                         dtSAC.Columns.Add("GoodService");
 
-                        dcn = new dataConnSQL(99, 0);
+                        dcn = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
                         dcn.ExecNonQryText("create table tbl_gst_HsnList(tId int identity,HsnCode varchar(10),HsnDesc varchar(max),GoodService varchar(2))");
                         dcn.ExecNonQryText("truncate table tbl_gst_HsnList");
                         DataTable dtImport = new DataTable();

@@ -167,7 +167,7 @@ namespace GSTRJson
         /// </summary>
         public void pageLoad()
         {
-            dcn = new dataConnSQL(16, Year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, Year);
 
             switch (eXeType)
             {
@@ -572,7 +572,7 @@ namespace GSTRJson
 
             // The HSN master list is loaded once per call. Sections that check HSN look codes up
             // in this table.
-            dataConnSQL dcnmaster = new dataConnSQL(99, 0);
+            dataConnSQL dcnmaster = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
             DataSet dsHsnGSTR9 = new DataSet();
             dsHsnGSTR9 = dcnmaster.FillDataset("select HSNCode from tbl_gst_HsnList", CommandType.Text);
             dtHsnGSTR9 = dsHsnGSTR9.Tables[0];

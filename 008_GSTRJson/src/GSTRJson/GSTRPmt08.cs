@@ -147,7 +147,7 @@ namespace GSTRJson
         {
             // The shared connection object always targets database 16 for the year, independent of
             // DbID used by conn.
-            dcn = new dataConnSQL(16, Year);
+            dcn = new dataConnSQL(sSoftwares.SOFT_GST, Year);
             // Any exeType other than 2, 4, 5 or 6 does nothing and writes no response.
             switch (eXeType)
             {
@@ -468,7 +468,7 @@ namespace GSTRJson
             // Previous imported rows for the same code number, period and type are deleted before
             // the bulk insert so a re-upload replaces rather than duplicates; the two steps are
             // not in one transaction.
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(16, Year)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFT_GST, Year)))
             {
                 SqlCommand cmd = new SqlCommand("delete FROM TeltaLix.dbo.tbl_ngst_pmt08Json where codeno=@codeno and Period=@period and Type=@type", con) { CommandType = CommandType.Text };
                 cmd.Parameters.AddWithValue("@codeno", sCodeNo ?? "");
@@ -507,7 +507,7 @@ namespace GSTRJson
             // any missing amount is written as NULL.
             string sSqlText = "update tbl_ngst_pmt08_SelfAssessmentLiability_ITCclaimed set iamt=@iamt,camt=@camt,samt=@samt,csamt=@csamt" +
                               " where codeno=@codeno and period=@period and type=@type and id=@id";
-            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(16, Year)))
+            using (SqlConnection con = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFT_GST, Year)))
             {
                 SqlCommand cmd = new SqlCommand(sSqlText, con) { CommandType = CommandType.Text };
                 cmd.Parameters.AddWithValue("@iamt", (object)nC["iamt"] ?? DBNull.Value);

@@ -423,7 +423,7 @@ namespace GSTRJson
             // cached.
             if (tblstate.Rows.Count == 0)
             {
-                using (var cn = new SqlConnection(new Function().GetDatabaseString(99, 0)))
+                using (var cn = new SqlConnection(new Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
                 {
                     cn.Open();
                     using (SqlTransaction trns = cn.BeginTransaction())

@@ -70,12 +70,12 @@ namespace GSTRJson
             // A missing connection string for this year gives null, the same result as having
             // nothing to report.
             Function function = new Function();
-            string connStr = function.GetDatabaseString(16, _year);
+            string connStr = function.GetDatabaseString(sSoftwares.SOFT_GST, _year);
 
             if (string.IsNullOrEmpty(connStr))
                 return null;
 
-            dataConnSQL dataConn = new dataConnSQL(16, _year);
+            dataConnSQL dataConn = new dataConnSQL(sSoftwares.SOFT_GST, _year);
             DataSet ds = dataConn.FillDataset("usp_gst_createInvoiceB2CSJsonSummary", "@action~@codeno~@finyear~@period", new object[] { "fetch_b2csa", _codeNo, _year, _period });
 
             // Indexes table 0 directly, so the procedure must return at least one result set.
@@ -87,7 +87,7 @@ namespace GSTRJson
             Function function = new Function();
             // Connects with the default database string and then switches to tempdb, where the
             // copy tables are held.
-            string connStr = function.GetDatabaseString(0, 0);
+            string connStr = function.GetDatabaseString(sSoftwares.OfficeDB, 0);
 
             using (SqlConnection conn = new SqlConnection(connStr))
             {
@@ -114,7 +114,7 @@ namespace GSTRJson
             object obj = null;
 
             Function function = new Function();
-            string connStr = function.GetDatabaseString(16, _year);
+            string connStr = function.GetDatabaseString(sSoftwares.SOFT_GST, _year);
 
             if (string.IsNullOrEmpty(connStr))
                 return false;
@@ -149,7 +149,7 @@ namespace GSTRJson
             object obj = null;
 
             Function function = new Function();
-            string connStr = function.GetDatabaseString(16, _year);
+            string connStr = function.GetDatabaseString(sSoftwares.SOFT_GST, _year);
 
             if (string.IsNullOrEmpty(connStr))
                 return false;
@@ -181,7 +181,7 @@ namespace GSTRJson
         private void clearB2CSASummary()
         {
             Function function = new Function();
-            string connStr = function.GetDatabaseString(16, _year);
+            string connStr = function.GetDatabaseString(sSoftwares.SOFT_GST, _year);
 
             if (string.IsNullOrEmpty(connStr))
                 return;
@@ -209,14 +209,14 @@ namespace GSTRJson
             Int32 importYear = (1 <= Period && Period <= 3) ? Year - 1 : Year;
 
             Function function = new Function();
-            string connStr = function.GetDatabaseString(16, importYear);
+            string connStr = function.GetDatabaseString(sSoftwares.SOFT_GST, importYear);
 
             // A year with no database is skipped quietly, so gaps in the window do not stop the
             // loop.
             if (string.IsNullOrEmpty(connStr))
                 return;
 
-            dataConnSQL dataConn = new dataConnSQL(16, importYear);
+            dataConnSQL dataConn = new dataConnSQL(sSoftwares.SOFT_GST, importYear);
             // The trailing 1 is passed as @CopyItems, so item rows are copied along with the
             // invoices.
             dataConn.ExecNonQry("usp_gst_CopyB2CSInvoice", "@codeno~@year~@period~@BranchId~@CopyItems", new object[] { _codeNo, Year, Period, _branchId, 1 });

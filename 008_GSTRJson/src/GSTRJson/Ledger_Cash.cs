@@ -235,10 +235,10 @@ namespace GSTRJson
         {
             string ret = "";
 
-            // The connection string comes from GetDatabaseString(16, yr). This connection is only
-            // opened; the actual write goes through dataConnSQL(16, yr), so the two must point to
+            // The connection string comes from GetDatabaseString(sSoftwares.SOFT_GST, yr). This connection is only
+            // opened; the actual write goes through dataConnSQL(sSoftwares.SOFT_GST, yr), so the two must point to
             // the same database.
-            string strdbstr = new EvraNia.Function.Function().GetDatabaseString(16, yr);
+            string strdbstr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFT_GST, yr);
             try
             {
                 using (SqlConnection cn = new SqlConnection(strdbstr))
@@ -333,7 +333,7 @@ namespace GSTRJson
                     }
                     // The SqlCommand built above is never executed itself. It only collects the
                     // names and values passed here.
-                    new dataConnSQL(16, yr).ExecNonQry("usp_gst_CashLedger", strParameter, arrPara);
+                    new dataConnSQL(sSoftwares.SOFT_GST, yr).ExecNonQry("usp_gst_CashLedger", strParameter, arrPara);
 
                 }
 

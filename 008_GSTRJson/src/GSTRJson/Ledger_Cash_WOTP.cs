@@ -9,6 +9,7 @@ using System.Web;
 using EvraNia.Function;
 using RTFDoc;
 using NativeExcel;
+using EvraNia.CommFunctions;
 using ExcelFileFormat = NativeExcel.XlFileFormat;
 namespace GSTRJson
 {
@@ -880,7 +881,7 @@ namespace GSTRJson
         private string saveDataintable(Int32 yr, String codeNo, String prd, String ledgerType, String QryTyp)
         {
             String result = "";
-            string DBConnString = new EvraNia.Function.Function().GetDatabaseString(16, yr);
+            string DBConnString = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFT_GST, yr);
             try
             {
                 Dictionary<string, string> dict = new Dictionary<string, string>();

@@ -862,7 +862,7 @@ namespace GSTRJson
         {
             string valu = "";
             EvraNia.Function.Function dbStr = new EvraNia.Function.Function();
-            dbStr.GetDatabaseString(16,yr);
+            dbStr.GetDatabaseString(sSoftwares.SOFT_GST,yr);
             try
             {
                 Dictionary<string, string> datapara = new Dictionary<string, string>();

@@ -1105,7 +1105,7 @@ namespace GSTRJson
         private string saveDataintable(int yr, string codeNo, string prd, string ledgerType, string QryTyp)
         {
             string re = "";
-            string tbl = new EvraNia.Function.Function().GetDatabaseString(16, yr);
+            string tbl = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFT_GST, yr);
 
             try
             {

@@ -84,7 +84,7 @@ namespace GSTRJson
         /// </summary>
         private void clearCopiedData()
         {
-            string GSTConn = new Function().GetDatabaseString(0, 0);
+            string GSTConn = new Function().GetDatabaseString(sSoftwares.OfficeDB, 0);
 
             if (String.IsNullOrEmpty(GSTConn))
                 return;

@@ -638,7 +638,7 @@ namespace GSTRJson
             if (Formno == "1") supp_type = "out";
             else supp_type = "in";
 
-            dataConnSQL dc = new dataConnSQL(16, iAssyear);
+            dataConnSQL dc = new dataConnSQL(sSoftwares.SOFT_GST, iAssyear);
             // Parameter names are joined with "~" and matched by position to the values that
             // follow.
             dc.ExecNonQry("usp_gst_UpdateInvoiceFromGSTIN", "@codeno~@period~@supp_type~@invtype~@action", Codeno, Period, supp_type, jType, "DeleteOld");

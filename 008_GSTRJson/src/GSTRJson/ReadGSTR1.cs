@@ -850,7 +850,7 @@ namespace GSTRJson
 
             //write to tables
 
-            using (SqlBulkCopy objbulk = new SqlBulkCopy(new Function().GetDatabaseConnection(16, iAssyear).ConnectionStringWithoutCredentials))
+            using (SqlBulkCopy objbulk = new SqlBulkCopy(new Function().GetDatabaseConnection(sSoftwares.SOFT_GST, iAssyear).ConnectionStringWithoutCredentials))
             {
                 //b2b
                 if (jType == "b2b" || jType == "b2ba" || jType == "b2cl" || jType == "b2cl" || jType == "b2cla" || jType == "exp" || jType == "expa" || jType == "b2bur" || jType == "impg")
@@ -1000,7 +1000,7 @@ namespace GSTRJson
 
         public void UpdateJsonInvoiceUserMarking()
         {
-            var clscon = new dataConnSQL(16, iAssyear);
+            var clscon = new dataConnSQL(sSoftwares.SOFT_GST, iAssyear);
             clscon.ExecNonQry("usp_gst_GSTR2A_reset_user_mapping", "@codeno~@period~@action", new object[] { Codeno, Period, "reset" });
         }
 

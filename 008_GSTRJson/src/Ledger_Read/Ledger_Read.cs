@@ -471,7 +471,7 @@ namespace Ledger_Read
             string _msg = "";
             // This connection string uses the fixed id 16, while the call itself goes through
             // DBID, which may differ when a session gateway is set.
-            string connString = new Function().GetDatabaseString(16, yr);
+            string connString = new Function().GetDatabaseString(sSoftwares.SOFT_GST, yr);
             try
             {
                 using (SqlConnection conn = new SqlConnection(connString))
@@ -522,7 +522,7 @@ namespace Ledger_Read
         {
             string _msg = "";
             // The result is discarded; only DBID and yr reach dataConnSQL.
-            new Function().GetDatabaseString(16, yr);
+            new Function().GetDatabaseString(sSoftwares.SOFT_GST, yr);
             try
             {
                 dicParam = new Dictionary<string, string>();

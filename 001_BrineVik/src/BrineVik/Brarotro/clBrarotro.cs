@@ -2,6 +2,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Web;
 using EvraNia.Function;
+using EvraNia.CommFunctions;
 
 namespace BrineVik.Brarotro
 {
@@ -22,7 +23,7 @@ namespace BrineVik.Brarotro
 
             // The connection string always comes from the fixed arguments 16 and 2018, whatever
             // year the caller works in.
-            string CURRENTCONSTRING = fn.GetDatabaseString(16, 2018);
+            string CURRENTCONSTRING = fn.GetDatabaseString(sSoftwares.SOFT_GST, 2018);
 
             SqlConnection condetail = new SqlConnection(CURRENTCONSTRING);
 

@@ -11,6 +11,7 @@ using GSTExtLib.Sql;
 using GstHandler.Repository;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
+using EvraNia.CommFunctions;
 
 namespace GstHandler.Controller.EInvoice
 {
@@ -974,7 +975,7 @@ namespace GstHandler.Controller.EInvoice
                 qry += ") itm ";
                 qry += "JOIN tempdb.dbo.trans_EI_bill inv ON itm.codeno = inv.codeno AND itm.invId = inv.invid ";
                 qry += "WHERE inv.codeno = '" + HandlerCommon.codeno + "' AND inv.typ = 'ADR' ";
-                new EvraNia.CommFunctions.dataConnSQL(0, 0).ExecNonQryText(qry);
+                new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).ExecNonQryText(qry);
 
                 {
                     if (msgs.Count > 0)
@@ -1405,7 +1406,7 @@ namespace GstHandler.Controller.EInvoice
                 qry += ") itm ";
                 qry += "JOIN tempdb.dbo.trans_EI_bill inv ON itm.codeno = inv.codeno AND itm.invId = inv.invid ";
                 qry += "WHERE inv.codeno = '" + HandlerCommon.codeno + "' AND inv.typ = 'INV' ";
-                new EvraNia.CommFunctions.dataConnSQL(0, 0).ExecNonQryText(qry);
+                new EvraNia.CommFunctions.dataConnSQL(sSoftwares.OfficeDB, 0).ExecNonQryText(qry);
 
                 {
                     if (msgs.Count > 0)

@@ -22,7 +22,7 @@ namespace GstHandler.Controller.OnLineForms
          {
              if (HandlerCommon.nvc["ActionType"].ToString() == "Downvalidate")
              {
-                 DataTable dt = new dataConnSQL(99, 0).FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@FormId~@SrNo", new object[] { 14, HandlerCommon.codeno, HandlerCommon.Finyear.ToString(), HandlerCommon.nvc["FormId"].ToString(), HandlerCommon.nvc["SNo"].ToString() }).Tables[0];
+                 DataTable dt = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@FormId~@SrNo", new object[] { 14, HandlerCommon.codeno, HandlerCommon.Finyear.ToString(), HandlerCommon.nvc["FormId"].ToString(), HandlerCommon.nvc["SNo"].ToString() }).Tables[0];
                  HandlerCommon.Resp.data = JsonConvert.SerializeObject(dt).ToString();
              }
              else if (HandlerCommon.nvc["ActionType"].ToString() == "DownForm")
@@ -44,7 +44,7 @@ namespace GstHandler.Controller.OnLineForms
           /// </summary>
           private void DownloadForm()
           {
-              DataSet ds = new dataConnSQL(99, 0).FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@FormId~@SrNo", new object[] { 15, HandlerCommon.codeno, HandlerCommon.Finyear.ToString(), HandlerCommon.nvc["FormId"].ToString(), HandlerCommon.nvc["SNo"].ToString() });
+              DataSet ds = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@FormId~@SrNo", new object[] { 15, HandlerCommon.codeno, HandlerCommon.Finyear.ToString(), HandlerCommon.nvc["FormId"].ToString(), HandlerCommon.nvc["SNo"].ToString() });
               ds.Tables[0].TableName = "Mandetory";
               ds.Tables[1].TableName = "Form";
               ds.Tables[2].TableName = "formGrid";
@@ -389,7 +389,7 @@ namespace GstHandler.Controller.OnLineForms
                   row["SrNo"] = SrNo.ToString();
               }
 
-              using (SqlBulkCopy s = new SqlBulkCopy(new EvraNia.Function.Function().GetDatabaseString(99, 0)))
+              using (SqlBulkCopy s = new SqlBulkCopy(new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0)))
               {
                   s.ColumnMappings.Add("codeno", "codeno");
                   s.ColumnMappings.Add("FormID", "FormID");
@@ -650,7 +650,7 @@ namespace GstHandler.Controller.OnLineForms
           {
               obj = new Rootobj();
 
-              DataSet ds = new dataConnSQL(99, 0).FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@FormId~@SrNo", new object[] { 60, HandlerCommon.codeno, HandlerCommon.Finyear.ToString(), HandlerCommon.nvc["FormId"].ToString(), HandlerCommon.nvc["SNo"].ToString()});
+              DataSet ds = new dataConnSQL(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0).FillDataset("Usp_Gst_Forms_AllFormat", "@QryTyp~@codeno~@FinYear~@FormId~@SrNo", new object[] { 60, HandlerCommon.codeno, HandlerCommon.Finyear.ToString(), HandlerCommon.nvc["FormId"].ToString(), HandlerCommon.nvc["SNo"].ToString()});
               ds.Tables[0].TableName = "Rootobj";
               ds.Tables[1].TableName = "Form";
               ds.Tables[2].TableName = "formGrid";
