@@ -22,32 +22,32 @@ namespace GSTRJson.GSTR1Import
             Dictionary<string, string> dicState = new Dictionary<string, string>();
             Dictionary<string, string> dicDuplInv = new Dictionary<string, string>();
 
-            GSTRJson.GSTR1Import.JSClass.gstr1jsonc obj_gstr1b2b = JsonConvert.DeserializeObject<GSTRJson.GSTR1Import.JSClass.gstr1jsonc>(ContantJson);
+            GSTRJson.GSTR1Import.JSClass.gstr1jsonc obj_gstr1 = JsonConvert.DeserializeObject<GSTRJson.GSTR1Import.JSClass.gstr1jsonc>(ContantJson);
 
-            string gstin = obj_gstr1b2b.gstin == null ? "" : obj_gstr1b2b.gstin.ToString();
+            string gstin = obj_gstr1.gstin == null ? "" : obj_gstr1.gstin.ToString();
             // The period arrives as MMYYYY. A five-character value lost its leading zero, so it is
             // padded back: "42018" becomes "042018", which gives year 2018 and month "04" below.
-            string p = obj_gstr1b2b.fp == null ? "" : obj_gstr1b2b.fp.Length == 5 ? "0" + obj_gstr1b2b.fp.ToString() : obj_gstr1b2b.fp.ToString();
+            string p = obj_gstr1.fp == null ? "" : obj_gstr1.fp.Length == 5 ? "0" + obj_gstr1.fp.ToString() : obj_gstr1.fp.ToString();
 
 
-            if (obj_gstr1b2b.gt != 0)
+            if (obj_gstr1.gt != 0)
             {
-                obj_gstr1b2b.gt.ToString();
+                obj_gstr1.gt.ToString();
             }
-            if (obj_gstr1b2b.cur_gt != 0)
+            if (obj_gstr1.cur_gt != 0)
             {
-                obj_gstr1b2b.cur_gt.ToString();
-            }
-
-
-            if (obj_gstr1b2b.hash != null)
-            {
-                obj_gstr1b2b.hash.ToString();
+                obj_gstr1.cur_gt.ToString();
             }
 
-            if (obj_gstr1b2b.version != null)
+
+            if (obj_gstr1.hash != null)
             {
-                obj_gstr1b2b.version.ToString();
+                obj_gstr1.hash.ToString();
+            }
+
+            if (obj_gstr1.version != null)
+            {
+                obj_gstr1.version.ToString();
             }
             if (gstin == "")
             {
@@ -221,10 +221,10 @@ namespace GSTRJson.GSTR1Import
 
             int totalrow = 0;
 
-            if (obj_gstr1b2b.b2b != null)
+            if (obj_gstr1.b2b != null)
             {
                 log("", "B2b data copying process started");
-                foreach (GSTRJson.GSTR1Import.JSClass.B2b data1 in obj_gstr1b2b.b2b)
+                foreach (GSTRJson.GSTR1Import.JSClass.B2b data1 in obj_gstr1.b2b)
                 {
                     // The flush is checked before each b2b party, not after each invoice. A batch
                     // can therefore go past 500 by one party's invoices. Only b2b uses this flush;
@@ -369,10 +369,10 @@ namespace GSTRJson.GSTR1Import
 
             #endregion
             #region B2cl
-            if (obj_gstr1b2b.b2cl != null)
+            if (obj_gstr1.b2cl != null)
             {
                 log("", "B2cl data copying process started");
-                foreach (GSTRJson.GSTR1Import.JSClass.B2cl data1 in obj_gstr1b2b.b2cl)
+                foreach (GSTRJson.GSTR1Import.JSClass.B2cl data1 in obj_gstr1.b2cl)
                 {
                     foreach (GSTRJson.GSTR1Import.JSClass.Inv2 data2 in data1.inv)
                     {
@@ -464,10 +464,10 @@ namespace GSTRJson.GSTR1Import
 
             #region B2cs
 
-            if (obj_gstr1b2b.b2cs != null)
+            if (obj_gstr1.b2cs != null)
             {
                 log("", "B2cs data copying process started");
-                foreach (GSTRJson.GSTR1Import.JSClass.B2cs data1 in obj_gstr1b2b.b2cs)
+                foreach (GSTRJson.GSTR1Import.JSClass.B2cs data1 in obj_gstr1.b2cs)
                 {
                     // Each b2cs entry becomes one synthetic invoice with one detail row.
                     invId = invId + 1;
@@ -540,11 +540,11 @@ namespace GSTRJson.GSTR1Import
             #endregion
 
             #region nil
-            if (obj_gstr1b2b.nil != null)
+            if (obj_gstr1.nil != null)
             {
                 log("", "nil data copying process started");
 
-                foreach (GSTRJson.GSTR1Import.JSClass.Inv3 data1 in obj_gstr1b2b.nil.inv)
+                foreach (GSTRJson.GSTR1Import.JSClass.Inv3 data1 in obj_gstr1.nil.inv)
                 {
                     // A row with nil, exempt and non-GST amounts all zero produces nothing.
                     // Otherwise each non-zero amount becomes its own header and detail pair.
@@ -722,11 +722,11 @@ namespace GSTRJson.GSTR1Import
             }
             #endregion
             #region exp
-            if (obj_gstr1b2b.exp != null)
+            if (obj_gstr1.exp != null)
             {
                 log("", "exp data copying process started");
 
-                foreach (GSTRJson.GSTR1Import.JSClass.Exp data1 in obj_gstr1b2b.exp)
+                foreach (GSTRJson.GSTR1Import.JSClass.Exp data1 in obj_gstr1.exp)
                 {
                     // An exception anywhere in one export group ends that group's remaining
                     // invoices, and the error is recorded. The next group still runs.
@@ -837,11 +837,11 @@ namespace GSTRJson.GSTR1Import
             }
             #endregion
             #region cdn
-            if (obj_gstr1b2b.cdn != null)
+            if (obj_gstr1.cdn != null)
             {
                 log("", "cdnr data copying process started");
 
-                foreach (GSTRJson.GSTR1Import.JSClass.Cdn data1 in obj_gstr1b2b.cdn)
+                foreach (GSTRJson.GSTR1Import.JSClass.Cdn data1 in obj_gstr1.cdn)
                 {
                     // As with exports, an exception in one cdn party skips that party's remaining
                     // notes, and the error is recorded.
@@ -998,9 +998,9 @@ namespace GSTRJson.GSTR1Import
 
                 log("", "cdnr data copying process finished");
             }
-            if (obj_gstr1b2b.cdnr != null)
+            if (obj_gstr1.cdnr != null)
             {
-                foreach (GSTRJson.GSTR1Import.JSClass.Cdnr data1 in obj_gstr1b2b.cdnr)
+                foreach (GSTRJson.GSTR1Import.JSClass.Cdnr data1 in obj_gstr1.cdnr)
                 {
                     foreach (GSTRJson.GSTR1Import.JSClass.Nt data2 in data1.nt)
                     {
@@ -1124,10 +1124,10 @@ namespace GSTRJson.GSTR1Import
                 }
             }
 
-            if (obj_gstr1b2b.cdnur != null)
+            if (obj_gstr1.cdnur != null)
             {
                 log("", "cdnur data copying process started");
-                foreach (GSTRJson.GSTR1Import.JSClass.Cdnur data1 in obj_gstr1b2b.cdnur)
+                foreach (GSTRJson.GSTR1Import.JSClass.Cdnur data1 in obj_gstr1.cdnur)
                 {
                     // cdnur notes are flat, with no receiver level, so there is one id per note.
                     invId = invId + 1;
@@ -1234,7 +1234,7 @@ namespace GSTRJson.GSTR1Import
             BulkInsertAnnual(constr, tblInv, tblInvDet);
             #endregion
             #region Advance and Adjustment
-            if (obj_gstr1b2b.at != null)
+            if (obj_gstr1.at != null)
             {
                 DataTable table = new DataTable("adv");
                 table.Columns.Add("Client_Id");
@@ -1267,7 +1267,7 @@ namespace GSTRJson.GSTR1Import
                 table.Columns.Add("BranchId");
 
                 log("", "AT data copying process started");
-                foreach (GSTRJson.GSTR1Import.JSClass.At data1 in obj_gstr1b2b.at)
+                foreach (GSTRJson.GSTR1Import.JSClass.At data1 in obj_gstr1.at)
                 {
                     foreach (GSTRJson.GSTR1Import.JSClass.Itm6 data3 in data1.itms)
                     {
@@ -1373,7 +1373,7 @@ namespace GSTRJson.GSTR1Import
                 }
                 log("", "AT data copying process finished");
             }
-            if (obj_gstr1b2b.txpd != null)
+            if (obj_gstr1.txpd != null)
             {
                 DataTable tbltxpd = new DataTable("txpd");
                 tbltxpd.Columns.Add("Client_Id");
@@ -1403,7 +1403,7 @@ namespace GSTRJson.GSTR1Import
                 tbltxpd.Columns.Add("ItemType");
                 tbltxpd.Columns.Add("BranchId");
                 log("", "txpd data copying process started");
-                foreach (GSTRJson.GSTR1Import.JSClass.Txpd data1 in obj_gstr1b2b.txpd)
+                foreach (GSTRJson.GSTR1Import.JSClass.Txpd data1 in obj_gstr1.txpd)
                 {
                     foreach (GSTRJson.GSTR1Import.JSClass.Itm14 data3 in data1.itms)
                     {
