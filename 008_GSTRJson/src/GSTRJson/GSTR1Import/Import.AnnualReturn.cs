@@ -30,25 +30,6 @@ namespace GSTRJson.GSTR1Import
             string p = obj_gstr1.fp == null ? "" : obj_gstr1.fp.Length == 5 ? "0" + obj_gstr1.fp.ToString() : obj_gstr1.fp.ToString();
 
 
-            if (obj_gstr1.gt != 0)
-            {
-                obj_gstr1.gt.ToString();
-            }
-            if (obj_gstr1.cur_gt != 0)
-            {
-                obj_gstr1.cur_gt.ToString();
-            }
-
-
-            if (obj_gstr1.hash != null)
-            {
-                obj_gstr1.hash.ToString();
-            }
-
-            if (obj_gstr1.version != null)
-            {
-                obj_gstr1.version.ToString();
-            }
             if (gstin == "")
             {
                 throw new Exception("GSTIN in Json GSTR-1 required....!!!");

@@ -26,24 +26,6 @@ namespace GSTRJson.GSTR1Import
             // A five-character filing period gets a leading zero so that it is always MMYYYY. For
             // example, "52024" becomes "052024", which gives period1 "05" and finyear 2024 below.
             string jsonPeriod = gstr1jmainc.fp == null ? "" : gstr1jmainc.fp.Length == 5 ? "0" + gstr1jmainc.fp.ToString() : gstr1jmainc.fp.ToString();
-            // These blocks only call ToString on the totals, hash and version and discard the
-            // result, so they do not affect what is imported.
-            if (gstr1jmainc.gt != 0)
-            {
-                gstr1jmainc.gt.ToString();
-            }
-            if (gstr1jmainc.cur_gt != 0)
-            {
-                gstr1jmainc.cur_gt.ToString();
-            }
-            if (gstr1jmainc.hash != null)
-            {
-                gstr1jmainc.hash.ToString();
-            }
-            if (gstr1jmainc.version != null)
-            {
-                gstr1jmainc.version.ToString();
-            }
             if (jsonGstin == "")
                 throw new Exception("GSTIN in Json GSTR-1 required....!!!");
             if (jsonPeriod == "")
