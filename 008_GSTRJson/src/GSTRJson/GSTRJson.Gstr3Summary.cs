@@ -262,7 +262,7 @@ namespace GSTRJson
 
             // This local shadows the field. It is copied into the field below so that getVal reads
             // the same result set.
-            DataSet dsData = (DataSet)obj.FillDataset("usp_gst_GSTR3Summary_New", "@CodeNo~@PeriodId", new object[] { (object)codeNo, period});
+            DataSet dsData = obj.FillDataset("usp_gst_GSTR3Summary_New", "@CodeNo~@PeriodId", new object[] { codeNo, period});
 
             this.dsData = dsData;
 
