@@ -817,17 +817,17 @@ namespace GSTRJson
             {
                 // Compute returns DBNull when no row matches. The empty-string concatenation and
                 // checkDec turn that into 0.
-                igst_sum = checkDec(tblinventory.Compute("sum(IGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
-                cgst_sum = checkDec(tblinventory.Compute("sum(CGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
-                sgst_sum = checkDec(tblinventory.Compute("sum(SGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
-                csgst_sum = checkDec(tblinventory.Compute("sum(CESSAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                igst_sum = checkDec(tblinventory.Compute("sum(IGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
+                cgst_sum = checkDec(tblinventory.Compute("sum(CGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
+                sgst_sum = checkDec(tblinventory.Compute("sum(SGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
+                csgst_sum = checkDec(tblinventory.Compute("sum(CESSAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             else
             {
-                igst_sum = checkDec(tblinventory.Compute("sum(iamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
-                cgst_sum = checkDec(tblinventory.Compute("sum(camt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
-                sgst_sum = checkDec(tblinventory.Compute("sum(samt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
-                csgst_sum = checkDec(tblinventory.Compute("sum(csamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                igst_sum = checkDec(tblinventory.Compute("sum(iamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
+                cgst_sum = checkDec(tblinventory.Compute("sum(camt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
+                sgst_sum = checkDec(tblinventory.Compute("sum(samt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
+                csgst_sum = checkDec(tblinventory.Compute("sum(csamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
 
             // The ledger totals are read from the first row only, so every row of a voucher is
@@ -959,11 +959,11 @@ namespace GSTRJson
             drx = tblinventory.Select("voucher_id=" + VOUCHER_Id.ToString());
             if (_SupplyType == "in")
             {
-                igst_sum = checkDec(tblinventory.Compute("sum(IGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                igst_sum = checkDec(tblinventory.Compute("sum(IGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             else
             {
-                igst_sum = checkDec(tblinventory.Compute("sum(iamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                igst_sum = checkDec(tblinventory.Compute("sum(iamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             // Only a shortfall (ledger total above the new sum) is added to the first row. A
             // rounding excess is left as it is, so the sum can end a paisa or so above the ledger
@@ -978,11 +978,11 @@ namespace GSTRJson
             }
             if (_SupplyType == "in")
             {
-                cgst_sum = checkDec(tblinventory.Compute("sum(CGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                cgst_sum = checkDec(tblinventory.Compute("sum(CGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             else
             {
-                cgst_sum = checkDec(tblinventory.Compute("sum(camt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                cgst_sum = checkDec(tblinventory.Compute("sum(camt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             if ((cgst_11_14 - cgst_sum) > 0)
             {
@@ -994,11 +994,11 @@ namespace GSTRJson
             }
             if (_SupplyType == "in")
             {
-                sgst_sum = checkDec(tblinventory.Compute("sum(SGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                sgst_sum = checkDec(tblinventory.Compute("sum(SGSTAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             else
             {
-                sgst_sum = checkDec(tblinventory.Compute("sum(samt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                sgst_sum = checkDec(tblinventory.Compute("sum(samt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
             }
             if ((sgst_11_14 - sgst_sum) > 0)
             {
@@ -1010,7 +1010,7 @@ namespace GSTRJson
             }
             if (_SupplyType == "in")
             {
-                csgst_sum = checkDec(tblinventory.Compute("sum(CESSAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                csgst_sum = checkDec(tblinventory.Compute("sum(CESSAvbl)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
                 if ((cess_11_14 - csgst_sum) > 0)
                 {
                     if (drx.Length > 0)
@@ -1021,7 +1021,7 @@ namespace GSTRJson
             }
             else
             {
-                csgst_sum = checkDec(tblinventory.Compute("sum(csamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "".ToString());
+                csgst_sum = checkDec(tblinventory.Compute("sum(csamt)", "Voucher_Id=" + VOUCHER_Id.ToString())?.ToString() + "");
                 if ((cess_11_14 - csgst_sum) > 0)
                 {
                     if (drx.Length > 0)

@@ -932,7 +932,7 @@ namespace GSTRJson
                 dict.Add("@totalrunbal", totalrunbal.ToString());
                 dict.Add("@ledgerType", ledgerType.ToString());
                 dict.Add("@Gstr3B", _Gstr3B.ToString());
-                dict.Add("@isNotDelete", "true".ToString());
+                dict.Add("@isNotDelete", "true");
 
                 // Parameter names are joined with "~" in insertion order, and strParam holds the
                 // values in that same order. Both depend on enumerating one dictionary once, so

@@ -923,7 +923,7 @@ namespace GSTRJson
                 datapara.Add("@totalrunbal", totalrunbal.ToString());
                 datapara.Add("@ledgerType", ledgerType.ToString());
                 datapara.Add("@Gstr3B", _Gstr3B.ToString());                
-                datapara.Add("@isNotDelete", "true".ToString());
+                datapara.Add("@isNotDelete", "true");
 
 
                 // The parameter names are joined with "~", and values[i] holds the value for the

@@ -1189,7 +1189,7 @@ namespace GSTRJson
                 dicParam.Add("@Gstr3B", _Gstr3B.ToString());
 
                 // Always sent as "true".
-                dicParam.Add("@isNotDelete", "true".ToString());
+                dicParam.Add("@isNotDelete", "true");
 
                 // Parameter names are joined with "~" and their values are placed in a parallel
                 // array in the same order. This relies on the dictionary enumerating in insertion

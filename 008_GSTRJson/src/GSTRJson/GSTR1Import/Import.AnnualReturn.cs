@@ -94,12 +94,12 @@ namespace GSTRJson.GSTR1Import
             // and branch. Its first result table lists the states and its second holds the id
             // seeds read below, so it must run before any rows are built.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@Qrtyp", "Deletetempdatanew".ToString());
+            dicParam.Add("@Qrtyp", "Deletetempdatanew");
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@period", period_2.ToString());
             dicParam.Add("@finyear", Year.ToString());
-            dicParam.Add("@callfor", "R1_annu".ToString());
-            dicParam.Add("@supplytype", "out".ToString());
+            dicParam.Add("@callfor", "R1_annu");
+            dicParam.Add("@supplytype", "out");
             dicParam.Add("@BranchId", baranchId.ToString());
             strParm = "";
             // Parameter names are joined with "~" and values go in a parallel array. FillDataset

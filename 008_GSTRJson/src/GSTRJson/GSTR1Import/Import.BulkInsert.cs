@@ -23,13 +23,13 @@ namespace GSTRJson.GSTR1Import
         {
             DataSet ds = new DataSet();
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@purpose", "createXLMismatch".ToString());
+            dicParam.Add("@purpose", "createXLMismatch");
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@finyear", Year.ToString());
             // The period is fixed at 13, not taken from a month. Procedure input for the monthly
             // periods never goes through this call.
             dicParam.Add("@period", 13.ToString());
-            dicParam.Add("@supplytype", "out".ToString());
+            dicParam.Add("@supplytype", "out");
             dicParam.Add("@type", type.ToString());
             dicParam.Add("@gstStateCode", statecode.ToString());
             dicParam.Add("@BranchId", 0.ToString());

@@ -49,11 +49,11 @@ namespace GSTRJson.GSTR1Import
             // this party, period, year and branch. Its result set is then read as table 0, a state
             // code to name list, and table 1, the last used invoice and amendment ids.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@Qrtyp", "Deletetempdatanew".ToString());
+            dicParam.Add("@Qrtyp", "Deletetempdatanew");
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@period", period.ToString());
             dicParam.Add("@finyear", Year.ToString());
-            dicParam.Add("@supplytype", "out".ToString());
+            dicParam.Add("@supplytype", "out");
             dicParam.Add("@BranchId", baranchId.ToString());
 
             // The procedure wrapper takes parameter names joined by "~" and a parallel value
@@ -1965,11 +1965,11 @@ namespace GSTRJson.GSTR1Import
                 // table replaces tblError, so any rows it returns block the HSN and
                 // document-series save.
                 dicParam = new Dictionary<string, string>();
-                dicParam.Add("@Qrtyp", "ImportvalidateGSTR1".ToString());
+                dicParam.Add("@Qrtyp", "ImportvalidateGSTR1");
                 dicParam.Add("@codeno", codeno.ToString());
                 dicParam.Add("@period", period.ToString());
                 dicParam.Add("@finyear", Year.ToString());
-                dicParam.Add("@supplytype", "out".ToString());
+                dicParam.Add("@supplytype", "out");
                 dicParam.Add("@BranchId", baranchId.ToString());
 
                 strParm = "";

@@ -54,11 +54,11 @@ namespace GSTRJson.GSTR2Import
             // runs before any rows are loaded, so a re-import replaces the data rather than adding
             // to it.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@Qrtyp", "Deletetempdatanew".ToString());
+            dicParam.Add("@Qrtyp", "Deletetempdatanew");
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@period", period.ToString());
             dicParam.Add("@finyear", Year.ToString());
-            dicParam.Add("@supplytype", "in".ToString());
+            dicParam.Add("@supplytype", "in");
             dicParam.Add("@BranchId", baranchId.ToString());
             strParm = "";
             string[] param = new string[dicParam.Count];
@@ -1745,7 +1745,7 @@ namespace GSTRJson.GSTR2Import
             }
 
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@Qrtyp", "Deletetempdatanew".ToString());
+            dicParam.Add("@Qrtyp", "Deletetempdatanew");
             dicParam.Add("@codeno", codeno.ToString());
                 // The clearing call uses the JSON month for the Tally add-on, and otherwise uses
                 // the "12" set just above.
@@ -1759,8 +1759,8 @@ namespace GSTRJson.GSTR2Import
                 }
             dicParam.Add("@finyear", Year.ToString());
             // callfor "R2_annu" and the add-on flag are passed only by the annual clear.
-            dicParam.Add("@callfor", "R2_annu".ToString());
-            dicParam.Add("@supplytype", "in".ToString());
+            dicParam.Add("@callfor", "R2_annu");
+            dicParam.Add("@supplytype", "in");
             dicParam.Add("@BranchId", baranchId.ToString());
             dicParam.Add("@CallFromTallyAddon", CallFromTallyAddon.ToString());           
             strParm = "";
@@ -3338,17 +3338,17 @@ namespace GSTRJson.GSTR2Import
         {
             DataSet dsParam = new DataSet();
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@purpose", "createXLMismatch".ToString());
+            dicParam.Add("@purpose", "createXLMismatch");
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@finyear", Year.ToString());
-            dicParam.Add("@period", "13".ToString());
-            dicParam.Add("@supplytype", "in".ToString());
+            dicParam.Add("@period", "13");
+            dicParam.Add("@supplytype", "in");
             dicParam.Add("@type", type.ToString());
             dicParam.Add("@gstStateCode", statecode.ToString());
             dicParam.Add("@BranchId", baranchId.ToString());
-            dicParam.Add("@isDeleteOldData", "1".ToString());
-            dicParam.Add("@src", "j".ToString());
-            dicParam.Add("@annPeriod", "13".ToString());
+            dicParam.Add("@isDeleteOldData", "1");
+            dicParam.Add("@src", "j");
+            dicParam.Add("@annPeriod", "13");
             strParm = "";
             string[] param = new string[dicParam.Count];
             lpi = 0;

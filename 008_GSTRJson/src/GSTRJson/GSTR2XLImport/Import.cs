@@ -72,14 +72,14 @@ namespace GSTRJson.GSTR2XLImport
                 dicParam = new Dictionary<string, string>();
                 // This clears earlier staged rows for this party, year and branch before the new
                 // rows are loaded. Without it, a repeated import would add to the old rows.
-                dicParam.Add("@Qrtyp", "Deletetempdatanew".ToString());//GST7-27jun
+                dicParam.Add("@Qrtyp", "Deletetempdatanew");//GST7-27jun
                 dicParam.Add("@codeno", codeno.ToString());
                 if (CallFromTallyAddon == "Y") { dicParam.Add("@period", msgPeriod.ToString()); }
                 else { dicParam.Add("@period", period.ToString());}
                 
                 dicParam.Add("@finyear", Year.ToString());
-                dicParam.Add("@callfor", "R2_annu".ToString());
-                dicParam.Add("@supplytype", "in".ToString());
+                dicParam.Add("@callfor", "R2_annu");
+                dicParam.Add("@supplytype", "in");
                 dicParam.Add("@BranchId", baranchId.ToString());
                 dicParam.Add("@CallFromTallyAddon", CallFromTallyAddon.ToString());
 
@@ -704,19 +704,19 @@ namespace GSTRJson.GSTR2XLImport
         {
             DataSet ds = new DataSet();
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@purpose", "createXLMismatch".ToString());
+            dicParam.Add("@purpose", "createXLMismatch");
 
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@finyear", Year.ToString());
-            dicParam.Add("@period", "13".ToString());
-            dicParam.Add("@supplytype", "in".ToString());
+            dicParam.Add("@period", "13");
+            dicParam.Add("@supplytype", "in");
             dicParam.Add("@type", type.ToString());
              dicParam.Add("@gstStateCode", statecode.ToString());
-            dicParam.Add("@BranchId", "0".ToString());
-            dicParam.Add("@src", "j".ToString());
+            dicParam.Add("@BranchId", "0");
+            dicParam.Add("@src", "j");
 
             // Passing "0" means the procedure is asked to keep existing mismatch data.
-            dicParam.Add("@isDeleteOldData", "0".ToString());
+            dicParam.Add("@isDeleteOldData", "0");
             dicParam.Add("@annPeriod", _period.ToString());
 
             strParm = "";

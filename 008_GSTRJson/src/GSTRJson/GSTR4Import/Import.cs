@@ -101,11 +101,11 @@ namespace GSTRJson.GSTR4Import
             // above.
             looginmonth = period;
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@Qrtyp", "Deletetempdatanew".ToString());
+            dicParam.Add("@Qrtyp", "Deletetempdatanew");
             dicParam.Add("@codeno", codeno.ToString());
             dicParam.Add("@period", period.ToString());
             dicParam.Add("@finyear", Year.ToString());
-            dicParam.Add("@supplytype", "in".ToString());
+            dicParam.Add("@supplytype", "in");
             dicParam.Add("@BranchId", baranchId.ToString());
             dicParam.Add("@CallFromTallyAddon", CallFromTallyAddon.ToString());
             strParm = "";

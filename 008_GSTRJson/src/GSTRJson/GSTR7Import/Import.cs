@@ -50,7 +50,7 @@ namespace GSTRJson.GSTR7Import
             // Clears earlier staged rows for this codeno through "tempDelete". The first result
             // table is reused as tbl so that new rows share its schema.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@QryTyp", "tempDelete".ToString());
+            dicParam.Add("@QryTyp", "tempDelete");
             dicParam.Add("@codeno", codeno.ToString());
             strParm = "";
             string[] strval = new string[dicParam.Count];

@@ -52,7 +52,7 @@ namespace GSTRJson.GSTR8Import
             // Runs the stored procedure with QryTyp "tempDelete" for this codeno. The first table
             // it returns becomes tbl, which supplies the column schema for the rows added below.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@QryTyp", "tempDelete".ToString());
+            dicParam.Add("@QryTyp", "tempDelete");
             dicParam.Add("@codeno", codeno.ToString());
             strParm = "";
             string[] strval = new string[dicParam.Count];
