@@ -14,7 +14,7 @@ namespace GSTREFiling
 {
     public partial class GstOnlineActivity
     {
-        #region _Gstr1ASections
+        #region _Gstr1AmendmentAndOtherSections
 
         private string B2CSA()
         {
