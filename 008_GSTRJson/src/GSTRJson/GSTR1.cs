@@ -3447,7 +3447,7 @@ namespace GSTRJson
                         { pos = "26"; }
 
                         InsertPropertyTag(writer, "pos", pos);
-                        if (dr2["rchrg"].ToString() != "" && dr2["rchrg"].ToString().ToString() == "Y")
+                        if (dr2["rchrg"].ToString() != "" && dr2["rchrg"].ToString() == "Y")
                             InsertPropertyTag(writer, "rchrg", "Y");
                         else
                             InsertPropertyTag(writer, "rchrg", "N");

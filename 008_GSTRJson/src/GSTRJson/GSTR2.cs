@@ -787,7 +787,7 @@ namespace GSTRJson
 
                 writer.WriteStartObject();
 
-                SetPropValue(writer, "ctin", DT1["cgstin"].ToString().ToString().ToUpper());
+                SetPropValue(writer, "ctin", DT1["cgstin"].ToString().ToUpper());
                 UniqueDView.RowFilter = string.Format("cgstin = '{0}'", DT1["cgstin"]);
 
                 writer.WritePropertyName("nt");
@@ -2199,7 +2199,7 @@ namespace GSTRJson
 
                 writer.WriteStartObject();
 
-                SetPropValue(writer, "ctin", DT1["ctin"].ToString().ToString().ToUpper());
+                SetPropValue(writer, "ctin", DT1["ctin"].ToString().ToUpper());
                 UniqueDView.RowFilter = string.Format("ctin = '{0}'", DT1["ctin"]);
 
                 writer.WritePropertyName("inv");
@@ -2405,7 +2405,7 @@ namespace GSTRJson
                 writer.WriteStartObject();
 
                 if (formno == 4)
-                    SetPropValue(writer, "ctin", DT1["cgstin"].ToString().ToString().ToUpper());
+                    SetPropValue(writer, "ctin", DT1["cgstin"].ToString().ToUpper());
                 else
                     SetPropValue(writer, "cgstin", DT1["cgstin"].ToString());
 

@@ -93,7 +93,7 @@ namespace GSTRJson
                         // depends on what CheckGSTIN returns.
                         InsertError(4, 1, "", CheckGSTIN(drParty["ctin"].ToString().Trim(), Environment.NewLine + "[POS:" + gststatenamebygstcode(drParty["pos"].ToString(), dtState) + "]"));
 
-                        if (drParty["pos"].ToString().ToString().Trim() == "")
+                        if (drParty["pos"].ToString().Trim() == "")
                         {
                             InsertError(4, 1, "","POS Can not be blank " + Environment.NewLine + "[GSTIN:" + drParty["ctin"].ToString().Trim() + "]");
                         }
@@ -127,7 +127,7 @@ namespace GSTRJson
                     {
                         writer.WriteStartObject();
                         InsertError(4, 2, "", CheckGSTIN(drParty["ctin"].ToString().Trim(), Environment.NewLine + "[POS:" + gststatenamebygstcode(drParty["pos"].ToString(), dtState) + "]"));
-                        if (drParty["pos"].ToString().ToString().Trim() == "")
+                        if (drParty["pos"].ToString().Trim() == "")
                         {
                             InsertError(4, 2, "","POS Can not be blank " + Environment.NewLine + "[GSTIN:" + drParty["ctin"].ToString().Trim() + "]");
                         }
@@ -173,12 +173,12 @@ namespace GSTRJson
                             // rchrg is written from the outer group value, which is the same value
                             // the inner table was built from.
                             SetProp(writer, "rchrg", drByRCharge["rchrg"].ToString(), "");
-                            if ( drParty["rchrg"].ToString().ToString().Trim() == "")
+                            if ( drParty["rchrg"].ToString().Trim() == "")
                             {
                                 InsertError(4, 3, "", "Reverse Charge Can not be blank " + Environment.NewLine + "[POS:" + drParty["pos"].ToString().Trim() + "]");
                             }
 
-                            if (drParty["pos"].ToString().ToString().Trim() == "" )
+                            if (drParty["pos"].ToString().Trim() == "" )
                             {
                                 InsertError(4, 3, "", "POS Can not be blank " + Environment.NewLine + "[PAN:" + drParty["pan"].ToString().Trim() + "]");
                             }
@@ -256,7 +256,7 @@ namespace GSTRJson
                         writer.WriteStartObject();
                        
 
-                        if (drImport["pos"].ToString().ToString().Trim() == "" )
+                        if (drImport["pos"].ToString().Trim() == "" )
                         {
                             InsertError(4, 4, "", "POS Can not be blank");
                         }
