@@ -235,7 +235,7 @@ namespace ServiceSchedular
                             case "GET":
                                 // Builds an argument array for StartUpProcess: index 1 year, 2 log
                                 // path, 3 form number.
-                                sArgs = ("GET~" + drw["TaskYear"].ToString() + "~" + LogFilePath + "~" + drw["FormNo"].ToString().ToString() + "~GET").Split('~');
+                                sArgs = ("GET~" + drw["TaskYear"].ToString() + "~" + LogFilePath + "~" + drw["FormNo"].ToString() + "~GET").Split('~');
                                 break;
                             case "TALLY":
                                 sArgs = ("TALLY~" + drw["TaskYear"].ToString() + "~" + LogFilePath).Split('~');
