@@ -419,7 +419,7 @@ namespace GSTExtLib.Tally
                     command.Parameters.Add(new SqlParameter("@periodNew", _period));
                     command.Parameters.Add(new SqlParameter("@BranchIdNew", _branchId));
                     command.Parameters.Add(new SqlParameter("@SrcNew", Source));
-                    command.Parameters.Add(new SqlParameter("@run_import", (object)1));
+                    command.Parameters.Add(new SqlParameter("@run_import", 1));
                     // The supply type parameter is only sent when one is set, so the procedure
                     // keeps its own default when the field is empty.
                     if (_supplytype != "")
