@@ -450,8 +450,8 @@ namespace GSTRJson
             {
                 // A null code or source is sent as an empty string, because a parameter value of
                 // null would not be sent as a value.
-                cmd.Parameters.AddWithValue("@CodeNo", (object)sCodeNo ?? "");
-                cmd.Parameters.AddWithValue("@cSource", (object)cSource ?? "");
+                cmd.Parameters.AddWithValue("@CodeNo", sCodeNo ?? "");
+                cmd.Parameters.AddWithValue("@cSource", cSource ?? "");
                 con.Open();
                 cmd.ExecuteNonQuery();
             }
