@@ -2463,21 +2463,21 @@ namespace GSTExtLib.Tally
                 {
                     foreach (DataRow accRow in datasetDayBook.Tables["ACCOUNTINGALLOCATIONS.LIST"].Rows)
                     {
-                        int rowC0 = System.Convert.ToInt32(accRow["AllINVENTORYENTRIES.LIST_id"]);
+                        int inventoryEntryId = System.Convert.ToInt32(accRow["AllINVENTORYENTRIES.LIST_id"]);
 
-                        DataRow[] foundAllInvRow = datasetDayBook.Tables["ALLINVENTORYENTRIES.LIST"].Select("AllINVENTORYENTRIES.LIST_Id = " + rowC0);
+                        DataRow[] foundAllInvRow = datasetDayBook.Tables["ALLINVENTORYENTRIES.LIST"].Select("AllINVENTORYENTRIES.LIST_Id = " + inventoryEntryId);
 
                         if (foundAllInvRow.Length > 0)
                         {
-                            int v1 = System.Convert.ToInt32(foundAllInvRow[0]["VOUCHER_id"]);
+                            int voucherId = System.Convert.ToInt32(foundAllInvRow[0]["VOUCHER_id"]);
 
-                            DataRow[] v0Rows = dsTmp.Tables["tbl_gst_tally_vouchers"].Select("VOUCHER_Id = " + v1);
+                            DataRow[] voucherRows = dsTmp.Tables["tbl_gst_tally_vouchers"].Select("VOUCHER_Id = " + voucherId);
 
-                            if (v0Rows.Length > 0)
+                            if (voucherRows.Length > 0)
                             {
                                 // Only allocations of invoice-view vouchers are turned into ledger
                                 // rows; other vouchers already carry their ledger entries.
-                                if (v0Rows[0]["PERSISTEDVIEW"].ToString() != "Invoice Voucher View")
+                                if (voucherRows[0]["PERSISTEDVIEW"].ToString() != "Invoice Voucher View")
                                 {
                                     continue;
                                 }
@@ -2490,15 +2490,15 @@ namespace GSTExtLib.Tally
                             // ToInt32 of a MAX that has no rows gets DBNull, which throws
                             // InvalidCastException. This relies on the voucher already having at
                             // least one staged ledger row.
-                            int lid0 = System.Convert.ToInt32(dsTmp.Tables["tbl_gst_tally_ledgers"].Compute("MAX(LIST_Id)", "VOUCHER_id = " + v1));
-                            lid0++;
+                            int ledgerListId = System.Convert.ToInt32(dsTmp.Tables["tbl_gst_tally_ledgers"].Compute("MAX(LIST_Id)", "VOUCHER_id = " + voucherId));
+                            ledgerListId++;
 
                             DataRow newLedRow = dsTmp.Tables["tbl_gst_tally_ledgers"].NewRow();
 
                             // Marks the row as coming from an accounting allocation so procedures
                             // can tell it apart from a real ledger entry.
                             newLedRow["ISACCOUNTINGALLOCATIONS_row"] = true;
-                            newLedRow["LIST_Id"] = lid0;
+                            newLedRow["LIST_Id"] = ledgerListId;
                             newLedRow["LEDGERNAME"] = accRow["LEDGERNAME"];
 
                             if (accRow.Table.Columns.Contains("GSTCLASS"))
@@ -2517,8 +2517,8 @@ namespace GSTExtLib.Tally
 
                             newLedRow["AMOUNT"] = amt;
 
-                            newLedRow["VOUCHER_id"] = v1;
-                            newLedRow["VOUCHERTYPENAME"] = dicVoucher[v1].VOUCHERTYPENAME;
+                            newLedRow["VOUCHER_id"] = voucherId;
+                            newLedRow["VOUCHERTYPENAME"] = dicVoucher[voucherId].VOUCHERTYPENAME;
 
                             newLedRow["VOUCHERTYPENAME_ORG"] = newLedRow["VOUCHERTYPENAME"];
 
@@ -2687,13 +2687,13 @@ namespace GSTExtLib.Tally
 
                             if (alInvRow.Table.Columns.Contains("ALLINVENTORYENTRIES.LIST_Id"))
                             {
-                                int id0 = System.Convert.ToInt32(alInvRow["ALLINVENTORYENTRIES.LIST_Id"].ToString());
+                                int inventoryEntryId = System.Convert.ToInt32(alInvRow["ALLINVENTORYENTRIES.LIST_Id"].ToString());
 
                                 if (dvacc != null)
                                 {
                                     // The inventory line's ledger is the first accounting
                                     // allocation under it.
-                                    dvacc.RowFilter = "ALLINVENTORYENTRIES.LIST_Id = " + id0;
+                                    dvacc.RowFilter = "ALLINVENTORYENTRIES.LIST_Id = " + inventoryEntryId;
 
                                     if (dvacc.Count > 0)
                                     {
@@ -2757,15 +2757,15 @@ namespace GSTExtLib.Tally
 
                     // Each parent ledger entry is handled once: distinct ALLLEDGERENTRIES.LIST_Id
                     // values are collected first, then each one's allocations are processed.
-                    foreach (DataRow id0Row in datasetDayBook.Tables["INVENTORYALLOCATIONS.LIST"].DefaultView.ToTable(true, new string[] { "ALLLEDGERENTRIES.LIST_Id" }).Rows)
+                    foreach (DataRow ledgerEntryRow in datasetDayBook.Tables["INVENTORYALLOCATIONS.LIST"].DefaultView.ToTable(true, new string[] { "ALLLEDGERENTRIES.LIST_Id" }).Rows)
                     {
-                        int id0 = int.Parse(id0Row["ALLLEDGERENTRIES.LIST_Id"].ToString());
+                        int ledgerEntryId = int.Parse(ledgerEntryRow["ALLLEDGERENTRIES.LIST_Id"].ToString());
 
                         // [0] assumes every allocation has a parent ledger row; an orphaned id
                         // throws IndexOutOfRangeException.
-                        int invVCT = int.Parse(datasetDayBook.Tables["ALLLEDGERENTRIES.LIST"].Select(@"ALLLEDGERENTRIES.LIST_Id = " + id0)[0]["VOUCHER_id"].ToString());
+                        int invVCT = int.Parse(datasetDayBook.Tables["ALLLEDGERENTRIES.LIST"].Select(@"ALLLEDGERENTRIES.LIST_Id = " + ledgerEntryId)[0]["VOUCHER_id"].ToString());
 
-                        foreach (DataRow alInoRow in datasetDayBook.Tables["INVENTORYALLOCATIONS.LIST"].Select("ALLLEDGERENTRIES.LIST_Id = " + id0))
+                        foreach (DataRow alInoRow in datasetDayBook.Tables["INVENTORYALLOCATIONS.LIST"].Select("ALLLEDGERENTRIES.LIST_Id = " + ledgerEntryId))
                         {
                             DataRow newInvRow = dsTmp.Tables["tbl_gst_tally_inventory"].NewRow();
 
