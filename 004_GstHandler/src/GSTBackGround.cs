@@ -184,7 +184,7 @@ namespace GstHandler
                     jss.Formatting = Formatting.None;
                     jss.NullValueHandling = NullValueHandling.Ignore;
 
-                    DataSet ds = (DataSet)JsonConvert.DeserializeObject<DataSet>(jsonstr);
+                    DataSet ds = JsonConvert.DeserializeObject<DataSet>(jsonstr);
                     Dictionary<string, string> dty_fromno = new ImportInfo().GetRecodedic(dty);
 
                     foreach (string key in dty_fromno.Keys)
