@@ -72,7 +72,7 @@ namespace GSTRJson.GSTR2XLImport
                 dicParam = new Dictionary<string, string>();
                 // This clears earlier staged rows for this party, year and branch before the new
                 // rows are loaded. Without it, a repeated import would add to the old rows.
-                dicParam.Add("@Qrtyp", "Deletetempdatanew");//GST7-27jun
+                dicParam.Add("@Qrtyp", "Deletetempdatanew");
                 dicParam.Add("@codeno", codeno.ToString());
                 if (CallFromTallyAddon == "Y") { dicParam.Add("@period", msgPeriod.ToString()); }
                 else { dicParam.Add("@period", period.ToString());}
