@@ -24,10 +24,10 @@ namespace GSTRJson.GSTR1Import
 
             GSTRJson.GSTR1Import.JSClass.gstr1jsonc obj_gstr1 = JsonConvert.DeserializeObject<GSTRJson.GSTR1Import.JSClass.gstr1jsonc>(ContantJson);
 
-            string gstin = obj_gstr1.gstin == null ? "" : obj_gstr1.gstin.ToString();
+            string gstin = obj_gstr1.gstin == null ? "" : obj_gstr1.gstin;
             // The period arrives as MMYYYY. A five-character value lost its leading zero, so it is
             // padded back: "42018" becomes "042018", which gives year 2018 and month "04" below.
-            string p = obj_gstr1.fp == null ? "" : obj_gstr1.fp.Length == 5 ? "0" + obj_gstr1.fp.ToString() : obj_gstr1.fp.ToString();
+            string p = obj_gstr1.fp == null ? "" : obj_gstr1.fp.Length == 5 ? "0" + obj_gstr1.fp : obj_gstr1.fp;
 
 
             if (gstin == "")

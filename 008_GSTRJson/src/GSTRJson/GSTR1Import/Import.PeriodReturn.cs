@@ -22,10 +22,10 @@ namespace GSTRJson.GSTR1Import
             gstr1jsonc gstr1jmainc;
 
             gstr1jmainc = JsonConvert.DeserializeObject<gstr1jsonc>(ContantJson);
-            string jsonGstin = gstr1jmainc.gstin == null ? "" : gstr1jmainc.gstin.ToString();
+            string jsonGstin = gstr1jmainc.gstin == null ? "" : gstr1jmainc.gstin;
             // A five-character filing period gets a leading zero so that it is always MMYYYY. For
             // example, "52024" becomes "052024", which gives period1 "05" and finyear 2024 below.
-            string jsonPeriod = gstr1jmainc.fp == null ? "" : gstr1jmainc.fp.Length == 5 ? "0" + gstr1jmainc.fp.ToString() : gstr1jmainc.fp.ToString();
+            string jsonPeriod = gstr1jmainc.fp == null ? "" : gstr1jmainc.fp.Length == 5 ? "0" + gstr1jmainc.fp : gstr1jmainc.fp;
             if (jsonGstin == "")
                 throw new Exception("GSTIN in Json GSTR-1 required....!!!");
             if (jsonPeriod == "")
@@ -43,7 +43,7 @@ namespace GSTRJson.GSTR1Import
             if (period1 != period)
                 throw new Exception("Period in Json GSTR-1 (" + period1 + ") not match with current period (" + period + ")");
             if (jsonGstin.ToUpper() != GSTIN.ToUpper())
-                throw new Exception("GSTIN in Json GSTR-1 (" + jsonGstin.ToString() + ") not match with current party GSTIN (" + GSTIN + ")");
+                throw new Exception("GSTIN in Json GSTR-1 (" + jsonGstin + ") not match with current party GSTIN (" + GSTIN + ")");
 
             // This first stored-procedure call is made with query type "Deletetempdatanew" for
             // this party, period, year and branch. Its result set is then read as table 0, a state
