@@ -23,11 +23,11 @@ namespace GstReporting
           string firstrecord;
           // statu comes from the first pmnam row and stays empty when that table has no rows. It
           // is handed to both the proprietor section and the authorised-signatory section.
-          DataTable tblGSTObjection=ds.Tables["pmnam"];
+          DataTable tblpmnam=ds.Tables["pmnam"];
           string statu = "";
-          if (tblGSTObjection.Rows.Count > 0)
+          if (tblpmnam.Rows.Count > 0)
           {
-              statu=tblGSTObjection.Rows[0]["statu"].ToString();
+              statu=tblpmnam.Rows[0]["statu"].ToString();
           }
           DataTable tblgst = ds.Tables["tblgst"];
           DataTable tblgst1 = ds.Tables["AddressDetail"];
