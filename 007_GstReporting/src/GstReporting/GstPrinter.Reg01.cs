@@ -21,10 +21,10 @@ namespace GstReporting
             // Only the first pmnam row supplies the status. With no rows it stays empty, and that
             // empty value is what the proprietor and signatory sections receive.
             DataTable tblpmnam = ds.Tables["pmnam"];
-            string regAsPmNameMapStatu = "";
+            string pmnamStatus = "";
             if (tblpmnam.Rows.Count > 0)
             {
-                regAsPmNameMapStatu = tblpmnam.Rows[0]["statu"].ToString();
+                pmnamStatus = tblpmnam.Rows[0]["statu"].ToString();
             }
             DataTable tblgst = ds.Tables["tblgst"];
             DataTable tbladddetail = ds.Tables["AddressDetail"];
@@ -1072,7 +1072,7 @@ namespace GstReporting
             rtfDocument.EndTable();
             // The proprietor and signatory sections both receive the pmnam status read at the top
             // of the method.
-            Print_DetailsofProprietor(tblpropdetail, tblpropdata, regAsPmNameMapStatu);
+            Print_DetailsofProprietor(tblpropdetail, tblpropdata, pmnamStatus);
 
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(new object[] { 500, 10300 }));
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
@@ -1080,7 +1080,7 @@ namespace GstReporting
             rtfDocument.MoveNextRow();
             rtfDocument.EndTable();
             // PropAuthorised comes from the first tblgst row, blank when there is none.
-            Print_DetailsofPrimaryAuthorizedSignatory(tblpropdetail, tblpropdata, regAsPmNameMapStatu, tblgst.Rows.Count > 0 ? tblgst.Rows[0]["PropAuthorised"].ToString() : "");
+            Print_DetailsofPrimaryAuthorizedSignatory(tblpropdetail, tblpropdata, pmnamStatus, tblgst.Rows.Count > 0 ? tblgst.Rows[0]["PropAuthorised"].ToString() : "");
 
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(new object[] { 500, 10300 }));
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
