@@ -24,7 +24,7 @@ namespace GstReporting
             DataTable goodsTable = ds.Tables["tblgoods"];
             DataTable servicesTable = ds.Tables["tblservices"];
             DataTable partnerTable = ds.Tables["tblpr"];
-            DataTable propertyTable = ds.Tables["propdata"];
+            DataTable proprietorTable = ds.Tables["propdata"];
             DataTable bankMasterTable = ds.Tables["pmbank"];
             DataTable addressMasterTable = ds.Tables["pmadd"];
             // Any earlier file at this path is removed before the document is started on it.
@@ -875,7 +875,7 @@ namespace GstReporting
             // These helpers take sectionNo by ref. Each section they print advances the shared
             // counter, so numbering continues across them and into "Other (If Any)". Their call
             // order is the order of the sections in the report.
-            this.Print_DetailsofProprietorMissingDetail(partnerTable, propertyTable, status, ref sectionNo);
+            this.Print_DetailsofProprietorMissingDetail(partnerTable, proprietorTable, status, ref sectionNo);
             this.Print_Details_of_Good_Services_suppliedMissingDetail(goodsTable, servicesTable, ref sectionNo);
             this.Print_ExistingRegistrationDetails(gstTable, ref sectionNo);
             this.rtfDocument.EndTable();
