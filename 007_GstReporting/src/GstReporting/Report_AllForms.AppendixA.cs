@@ -85,20 +85,20 @@ namespace GstReporting
                 DataRow[] DRContainSemiFinishedStockRows = ds.Tables["grd7"].Select("Elementdata='7b'", "RowIndex");
                 DataRow[] DRStockHeldRows1 = ds.Tables["grd22"].Select("Elementdata='8a'", "RowIndex");
                 DataRow[] DRContainSemiFinishedStockRows1 = ds.Tables["grd22"].Select("Elementdata='8b'", "RowIndex");
-                DataRow[] DRDeemedToCitiVat = ds.Tables["grd22"].Select("Elementdata='8c'", "RowIndex");
+                DataRow[] DRCapitalGoodsRows = ds.Tables["grd22"].Select("Elementdata='8c'", "RowIndex");
 
                 // All five tables share one structure, so one print routine handles any of them.
                 DataTable StockHeldTable = new DataTable();
                 DataTable ContainSemiFinishedStockHeldTable = new DataTable();
                 DataTable StockHeldTable1 = new DataTable();
                 DataTable ContainSemiFinishedStockHeldTable1 = new DataTable();
-                DataTable DeemedCitiVatTable = new DataTable();
+                DataTable CapitalGoodsTable = new DataTable();
 
                 StockHeldTable = getTableStruItc78();
                 ContainSemiFinishedStockHeldTable = getTableStruItc78();
                 StockHeldTable1 = getTableStruItc78();
                 ContainSemiFinishedStockHeldTable1 = getTableStruItc78();
-                DeemedCitiVatTable = getTableStruItc78();
+                CapitalGoodsTable = getTableStruItc78();
 
                 // Claims a and b read grd7 sections 7a and 7b, and claims c and d read grd22
                 // sections 8a, 8b and 8c. The tables of the other branch stay empty, so the print
@@ -359,11 +359,11 @@ namespace GstReporting
                     }
 
                     // Rows marked 8c go to a fifth table, printed after the 8a and 8b rows.
-                    for (int i5 = 0; i5 < DRDeemedToCitiVat.Length; i5++)
+                    for (int i5 = 0; i5 < DRCapitalGoodsRows.Length; i5++)
                     {
                         ID_23 = ID_24 = ID_25 = ID_27 = ID_28 = ID_29 = ID_30 = ID_32 = ID_33 = ID_34 = ID_35 = "";
                         dv = ds.Tables["grd22"].DefaultView;
-                        dv.RowFilter = "RowIndex=" + DRDeemedToCitiVat[i5]["RowIndex"].ToString() + " ";
+                        dv.RowFilter = "RowIndex=" + DRCapitalGoodsRows[i5]["RowIndex"].ToString() + " ";
                         dv.Sort = "InputOrder";
                         if (dv.Count > 0)
                         {
@@ -415,7 +415,7 @@ namespace GstReporting
                                     ID_35 = dv[i2]["Elementdata"].ToString();
                                 }
                             }
-                            DeemedCitiVatTable.Rows.Add(ID_23, ID_24, ID_25, ID_27, ID_28, ID_29, ID_30, ID_32, ID_33, ID_34, ID_35);
+                            CapitalGoodsTable.Rows.Add(ID_23, ID_24, ID_25, ID_27, ID_28, ID_29, ID_30, ID_32, ID_33, ID_34, ID_35);
                         }
                     }
                 }
@@ -526,9 +526,9 @@ namespace GstReporting
                                      "\\L", drs["UQC"].ToString(), "\\L", drs["qty"].ToString(), "\\R", drs["val"].ToString(), "\\R", drs["ct"].ToString(), "\\R", drs["st"].ToString(), "", "\\L", drs["int"].ToString(), "\\L", drs["cess"].ToString());
                     }
                 }
-                if (DeemedCitiVatTable.Rows.Count > 0)
+                if (CapitalGoodsTable.Rows.Count > 0)
                 {
-                    foreach (DataRow drs in DeemedCitiVatTable.Rows)
+                    foreach (DataRow drs in CapitalGoodsTable.Rows)
                     {
                         istmReset = istmReset + 1;
                         rtfFunc.PrintInTable(ref objRtf, "\\L", istmReset.ToString(), "\\L", drs["GSTIN"].ToString(), "\\L", drs["inum"].ToString(), "\\L", drs["idt"].ToString(), "\\L", drs["desc"].ToString(),
