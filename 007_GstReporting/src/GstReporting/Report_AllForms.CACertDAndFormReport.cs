@@ -384,24 +384,24 @@ namespace GstReporting
             // A SetData variant sets this flag to true when it returns with a table still open.
             // The table is then ended here, before GetRtfString, so the RTF is not cut off inside
             // a table.
-            bool ITCTableClosed = false;
+            bool tableRunning = false;
             if (d.Rows[0]["formid"].ToString() == "8")
             {
-                SetData_forITC01(ds, d, ref ITCTableClosed);
+                SetData_forITC01(ds, d, ref tableRunning);
             }
             else if (d.Rows[0]["formid"].ToString() == "16")
             {
-                SetData_LUT(ds, d, ref ITCTableClosed);
+                SetData_LUT(ds, d, ref tableRunning);
             }
             else
             {
-                SetData(ds, d, ref ITCTableClosed);
+                SetData(ds, d, ref tableRunning);
             }
 
-            if (ITCTableClosed)
+            if (tableRunning)
             {
                 objRtf.EndTable();
-                ITCTableClosed = false;
+                tableRunning = false;
             }
 
             string st = GetRtfString();
