@@ -1196,14 +1196,14 @@ namespace GstReporting
                                     {
                                         dtGrSelRow = ds.Tables["grd" + strid].Select("RowIndex=" + dtGrouping.Rows[j]["RowIndex"].ToString() + " and ElementName = '" + dt2.Columns[c1g].ColumnName.ToString() + "'");
                                         string dataType = ""; string ctrlType = "";
-                                        string ALINET = "\\L";
+                                        string cellAlign = "\\L";
                                         string Enum = "";
                                         if (dtGrSelRow.Length > 0)
                                         {
                                             dataType = dtGrSelRow[0]["DataType"].ToString();
                                             ctrlType = dtGrSelRow[0]["CtrlType"].ToString();
                                             Enum = dtGrSelRow[0]["ENUM"].ToString();
-                                            ALINET = "\\L";
+                                            cellAlign = "\\L";
                                         }
                                         if (ds.Tables["grd" + strid].Columns.Contains("RowType"))
                                         {
@@ -1224,7 +1224,7 @@ namespace GstReporting
                                         }
                                         if (AllBlank)
                                         {
-                                            ALINET = "\\C";
+                                            cellAlign = "\\C";
                                         }
                                         else
                                         {
@@ -1232,7 +1232,7 @@ namespace GstReporting
                                             // right-aligned. All others stay left-aligned.
                                             if (dataType == "numeric" || dataType == "percent" || dataType == "decimal")
                                             {
-                                                ALINET = "\\R";
+                                                cellAlign = "\\R";
                                             }
                                         }
                                         if (dtGrSelRow.Length > 0)
@@ -1248,7 +1248,7 @@ namespace GstReporting
                                             {
                                                 Celldata = "NIL";
                                             }
-                                            strCls0 = strCls0 + "~" + ALINET + boldtype + "~" + Celldata;
+                                            strCls0 = strCls0 + "~" + cellAlign + boldtype + "~" + Celldata;
                                         }
                                         else
                                         {
@@ -1256,11 +1256,11 @@ namespace GstReporting
                                             // columns stay in place.
                                             if (AllBlank)
                                             {
-                                                strCls0 = strCls0 + "~" + ALINET + "~NIL";
+                                                strCls0 = strCls0 + "~" + cellAlign + "~NIL";
                                             }
                                             else
                                             {
-                                                strCls0 = strCls0 + "~" + ALINET + "~";
+                                                strCls0 = strCls0 + "~" + cellAlign + "~";
                                             }
                                         }
                                     }
