@@ -356,7 +356,7 @@ namespace GstReporting
             rtfFunc.DefineArray(ref this.Mergecol2, new Object[]{
     0
 });
-            this.MergeRowNo = Convert.ToInt16(0);
+            this.MergeRowNo = 0;
             this.BottomBorder = this.LeftBorder = this.RightBorder = this.TopBorder = false;
             // 500 + 15000 = 15500, the full width of the grid below, so the title lines up with
             // it.
@@ -415,7 +415,7 @@ namespace GstReporting
 });
             // The two header rows are built as separate tables, with MergeRowNo 1 here and 2 for
             // the lower row.
-            this.MergeRowNo = Convert.ToInt16(1);
+            this.MergeRowNo = 1;
             this.objRtf.AddTable(ref this.ColWidth, ref this.LeftlineRemove, ref this.RightLIneRemove, ref this.TopLineDisplay, ref this.Mergecol1, ref this.Mergecol2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
             rtfFunc.PrintInTable(ref this.objRtf, new Object[]{
     "\\L",
@@ -437,7 +437,7 @@ namespace GstReporting
 });
             this.objRtf.EndTable();
 
-            this.MergeRowNo = Convert.ToInt16(2);
+            this.MergeRowNo = 2;
             // 500 + 1500 + 1000 + 1200 + 3300 + 1000 + 1000 + 1200 × 4 = 15500. Every data and
             // total row below prints 12 values to fit this layout.
             rtfFunc.DefineArray(ref this.ColWidth, this.DArrwid(new Object[]{
@@ -511,7 +511,7 @@ namespace GstReporting
             // The merge settings are fields shared by every later AddTable call. Clearing them
             // here, before the number row and all data tables, stops those rows from being merged
             // like the header.
-            this.MergeRowNo = Convert.ToInt16(0);
+            this.MergeRowNo = 0;
             rtfFunc.DefineArray(ref this.Mergecol1, new Object[]{
     0
 });
