@@ -117,7 +117,7 @@ namespace GstReporting
                         }
 
                         z2 = drv["inum"].ToString();
-                        z3 = base.ValDate((object)drv["idt"]);
+                        z3 = base.ValDate(drv["idt"]);
                         z4 = drv["val"].ToString();
 
                         dval = dval + Convert.ToDouble(drv["val"].ToString().Trim() == "" ? "0" : drv["val"].ToString());
@@ -170,12 +170,12 @@ namespace GstReporting
                             // Only the per-line tax cells are cleared. The invoice cells z1 to z4
                             // and z11 stay set so every merged row carries them.
                             z5 = z6 = z7 = z8 = z9 = z10 = z12 = z13 = z20 = z21 = "";
-                            z5 = (base.ConvertToNum((object)dri["Rate"])).ToString();
-                            z6 = (base.ConvertToNum((object)dri["txval"])).ToString();
-                            z7 = (base.ConvertToNum((object)dri["iamt"])).ToString();
-                            z8 = (base.ConvertToNum((object)dri["camt"])).ToString();
-                            z9 = (base.ConvertToNum((object)dri["samt"])).ToString();
-                            z10 = (base.ConvertToNum((object)dri["CessAmt"])).ToString();
+                            z5 = (base.ConvertToNum(dri["Rate"])).ToString();
+                            z6 = (base.ConvertToNum(dri["txval"])).ToString();
+                            z7 = (base.ConvertToNum(dri["iamt"])).ToString();
+                            z8 = (base.ConvertToNum(dri["camt"])).ToString();
+                            z9 = (base.ConvertToNum(dri["samt"])).ToString();
+                            z10 = (base.ConvertToNum(dri["CessAmt"])).ToString();
                             // Totals are summed from the raw column values rather than from the
                             // ConvertToNum text shown in the cells. Blank values count as 0.
                             dtxval = dtxval + Convert.ToDouble(dri["txval"].ToString().Trim() == "" ? "0" : dri["txval"].ToString());
@@ -423,7 +423,7 @@ namespace GstReporting
                     }
 
                     z2 = drv["inum"].ToString();
-                    z3 = base.ValDate((object)drv["idt"]);
+                    z3 = base.ValDate(drv["idt"]);
                     z4 = drv["val"].ToString();
 
                     dval = dval + Convert.ToDouble(drv["val"].ToString().Trim() == "" ? "0" : drv["val"].ToString());
@@ -475,18 +475,18 @@ namespace GstReporting
                         // The invoice cells z1 to z4 are kept so that every merged row repeats
                         // them.
                         z5 = z6 = z7 = z8 = z9 = z10 = z13 = z14 = "";
-                        z6 = (base.ConvertToNum((object)dri["txval"])).ToString();
-                        z5 = (base.ConvertToNum((object)dri["Rate"])).ToString();
-                        z7 = (base.ConvertToNum((object)dri["iamt"])).ToString();
+                        z6 = (base.ConvertToNum(dri["txval"])).ToString();
+                        z5 = (base.ConvertToNum(dri["Rate"])).ToString();
+                        z7 = (base.ConvertToNum(dri["iamt"])).ToString();
 
                         dtxval = dtxval + Convert.ToDouble(dri["txval"].ToString().Trim() == "" ? "0" : dri["txval"].ToString());
                         diamt = diamt + Convert.ToDouble(dri["iamt"].ToString().Trim() == "" ? "0" : dri["iamt"].ToString());
 
                         // Cess is shown and totalled only when it is positive. A zero or blank
                         // cess leaves its cell empty rather than printing 0.
-                        if (base.ConvertToNum((object)dri["CessAmt"]) > 0)
+                        if (base.ConvertToNum(dri["CessAmt"]) > 0)
                         {
-                            z8 = (base.ConvertToNum((object)dri["CessAmt"])).ToString();
+                            z8 = (base.ConvertToNum(dri["CessAmt"])).ToString();
                             dCessAmt = dCessAmt + Convert.ToDouble(dri["CessAmt"].ToString().Trim() == "" ? "0" : dri["CessAmt"].ToString());
                         }
 
