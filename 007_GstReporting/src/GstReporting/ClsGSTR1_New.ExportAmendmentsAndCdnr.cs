@@ -88,8 +88,7 @@ namespace GstReporting
 
                     dval = dval + System.Convert.ToDouble((dr["val"].ToString().Trim() == "" ? "0" : dr["val"].ToString()));
 
-                    string strPort = "";
-                    z16 = strPort;
+                    z16 = "";
 
                     DataRow[] dr1 = dr.Row.GetChildRows("RelInvIdA");
 
