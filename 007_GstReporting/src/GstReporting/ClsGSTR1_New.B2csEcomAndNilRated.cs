@@ -10,7 +10,7 @@ namespace GstReporting
             // leaking into this one.
             dCessAmt = diamt = dcamt = dsamt = dtxval = dval = 0;
             System.Data.DataTable dt_b2cs_rate = data.Tables[21];
-            System.Data.DataTable dt_Txpval_docIssue = data.Tables[22];
+            System.Data.DataTable dtB2csAmendments = data.Tables[22];
             System.Data.DataView dv = dt_b2cs_rate.DefaultView;
             string RegStateCode = data.Tables[0].Rows[0]["RegStateCode"].ToString().PadLeft(2, '0');
             // Only rows with an etin and a state code different from SupStateCode are kept.
@@ -70,11 +70,11 @@ namespace GstReporting
                         // The amendment is looked up by state and rate, and only the first match
                         // (dr[0]) is applied. A blank Rate is matched as Rate=0 so the filter
                         // expression stays valid.
-                        dr = dt_Txpval_docIssue.Select("state_code='" + drv["state_code"] + "'" + " and Rate=" + drv["Rate"]);
+                        dr = dtB2csAmendments.Select("state_code='" + drv["state_code"] + "'" + " and Rate=" + drv["Rate"]);
                     }
                     else
                     {
-                        dr = dt_Txpval_docIssue.Select("state_code='" + drv["state_code"] + "'" + " and Rate=0");
+                        dr = dtB2csAmendments.Select("state_code='" + drv["state_code"] + "'" + " and Rate=0");
                     }
                     z1 = ConvertToNum(drv["Rate"]).ToString();
                     if (dr.Length > 0)
