@@ -45,8 +45,8 @@ namespace GstReporting
             dvFilter.RowFilter = "isnull(pos,'')<>'" + SupStateCode + "' and isnull(etin,'')<>'' and omon='" + omon + "'";
             // Distinct (pos, etin) pairs set the grouping. Each pair gets its own header and table
             // block, and its rows are listed under it.
-            DataTable tblGstStin = dvFilter.ToTable(true, "pos","etin");
-            if (tblGstStin.Rows.Count <= 0)
+            DataTable tblPosEtin = dvFilter.ToTable(true, "pos","etin");
+            if (tblPosEtin.Rows.Count <= 0)
             { 
                 funGenB2B_10_tblGstinSetting(mrtf, "");
 
@@ -59,7 +59,7 @@ namespace GstReporting
 
             }
 
-            foreach (DataRow dr in tblGstStin.Rows)
+            foreach (DataRow dr in tblPosEtin.Rows)
             {
                  z1 = z2 = z3 = z4 = z5 = z6 = z7 = z8 = z9 = z10 = z11 = z12 = z13 = z14 = z15 = z16 = z17 = z18 = z19 = z20 = z21 = "";
                 // The filter is narrowed to one (etin, pos) group while keeping the earlier
