@@ -422,10 +422,10 @@ namespace GstReporting
                 // The place of supply decides which tax columns are filled for each item. When pos
                 // is blank, the first two characters of _GSTIN are used instead, so _GSTIN must be
                 // at least two characters long here.
-                string strInditerr = drv["pos"].ToString().Trim();
-                if (strInditerr.Trim() == "")
+                string posStateCode = drv["pos"].ToString().Trim();
+                if (posStateCode.Trim() == "")
                 {
-                    strInditerr = _GSTIN.Substring(0, 2);
+                    posStateCode = _GSTIN.Substring(0, 2);
                 }
 
                 // Only rows with rchrg "y" are printed and counted. Other rows are skipped
@@ -435,7 +435,7 @@ namespace GstReporting
                     dval += Convert.ToDouble(z4 == "" ? "0" : z4);
 
                     System.Data.DataRow[] dritems = drv.Row.GetChildRows("Relb2bur");
-                    LineItemFillPoint4C(mrtf, dritems, "b2bur", strInditerr);
+                    LineItemFillPoint4C(mrtf, dritems, "b2bur", posStateCode);
                 }
                 
             }
