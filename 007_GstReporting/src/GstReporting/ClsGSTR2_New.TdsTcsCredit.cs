@@ -159,9 +159,9 @@ namespace GstReporting
 
                 // Gives one row per distinct deductor ID, so each ID is processed once even when
                 // it appears on several rows.
-                DataTable dtchktxID = dv.ToTable(true, new string[] { "cgstin" });
+                DataTable dtCounterpartyGstins = dv.ToTable(true, new string[] { "cgstin" });
                 z1 = z2 = z3 = z4 = z5 = z6 = z7 = "";
-                if (dtchktxID.Rows.Count <= 0)
+                if (dtCounterpartyGstins.Rows.Count <= 0)
                 {
                     rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7);
                     // With no IDs there are no amounts, so leaving here only skips a total row
@@ -170,7 +170,7 @@ namespace GstReporting
                 }
                 else
                 {
-                    foreach (DataRow dr in dtchktxID.Rows)
+                    foreach (DataRow dr in dtCounterpartyGstins.Rows)
                     {
                         z1 = z2 = z3 = z4 = z5 = z6 = z7 = "";
                         z1 = dr["cgstin"].ToString();
@@ -281,16 +281,16 @@ namespace GstReporting
                 // are seen again.
                 dv.RowFilter = "";
 
-                DataTable dtchktxID = dv.ToTable(true, new string[] { "cgstin" });
+                DataTable dtCounterpartyGstins = dv.ToTable(true, new string[] { "cgstin" });
                 z1 = z2 = z3 = z4 = z5 = z6 = z7 = "";
-                if (dtchktxID.Rows.Count <= 0)
+                if (dtCounterpartyGstins.Rows.Count <= 0)
                 {
                     rtfFunc.PrintInTable(ref mrtf, "\\C", z1, z2, z3, z4, z5, z6, z7);
                     return;
                 }
                 else
                 {
-                    foreach (DataRow dr in dtchktxID.Rows)
+                    foreach (DataRow dr in dtCounterpartyGstins.Rows)
                     {
                         z1 = z2 = z3 = z4 = z5 = z6 = z7 = "";
                         z1 = dr["cgstin"].ToString();
