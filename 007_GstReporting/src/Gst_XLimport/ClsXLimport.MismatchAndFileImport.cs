@@ -66,7 +66,7 @@ namespace Gst_XLimport
             {
                 Type = "Advance payment invoice pending";
             }
-            else if (action.ToLower() == "UpdateSelectedMatchAdvanceInv".ToLower()) //#1014
+            else if (action.ToLower() == "UpdateSelectedMatchAdvanceInv".ToLower())
             {
                 Type = "Advance payment invoice Issued";
             }
@@ -91,7 +91,7 @@ namespace Gst_XLimport
                 foreach (DataRow dr in data.Tables["newInvoice"].Rows)
                 {
                     sqlCondition += "update tbl_gst_ListOfInvoice set trans='Y'  where ";
-                    sqlCondition += string.Format("codeNo= '{0}' and period={1} and invid= '{2}' and [type]='{3}';", sqlCodeNo, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); //#1654 OrgPeriod Added
+                    sqlCondition += string.Format("codeNo= '{0}' and period={1} and invid= '{2}' and [type]='{3}';", sqlCodeNo, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); // OrgPeriod Added
                 }
                 foreach (DataRow dr in data.Tables["editedInvoice"].Rows)
                 {
@@ -100,7 +100,7 @@ namespace Gst_XLimport
                     if (dr["source"].ToString().Trim().ToLower() == source.Trim().ToLower())
                     {
                         sqlCondition += "update tbl_gst_ListOfInvoice set trans='Y'  where ";
-                        sqlCondition += string.Format("codeNo= '{0}' and period={1} and invid= '{2}' and [type]='{3}';", sqlCodeNo, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); //#1654 OrgPeriod Added
+                        sqlCondition += string.Format("codeNo= '{0}' and period={1} and invid= '{2}' and [type]='{3}';", sqlCodeNo, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); // OrgPeriod Added
                     }
                 }
             }
@@ -131,20 +131,20 @@ namespace Gst_XLimport
                 foreach (DataRow dr in data.Tables["newInvoice"].Rows)
                 {
                     sqlCondition += "update tbl_GST_XLmismatch set isImp=1  where ";
-                    sqlCondition += string.Format("codeNo= '{0}' and finyear= {1} and period={2} and invid= '{3}' and [type]='{4}';", sqlCodeNo, sqlYear, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); //#1654 OrgPeriod Added
+                    sqlCondition += string.Format("codeNo= '{0}' and finyear= {1} and period={2} and invid= '{3}' and [type]='{4}';", sqlCodeNo, sqlYear, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); // OrgPeriod Added
                 }
                 foreach (DataRow dr in data.Tables["editedInvoice"].Rows)
                 {
                     if (dr["source"].ToString().Trim().ToLower() == source.Trim().ToLower())
                     {
                         sqlCondition += "update tbl_GST_XLmismatch set isImp=1  where ";
-                        sqlCondition += string.Format("codeNo= '{0}' and finyear= {1} and period={2} and invid= '{3}' and [type]='{4}';", sqlCodeNo, sqlYear, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); //#1654 OrgPeriod Added
+                        sqlCondition += string.Format("codeNo= '{0}' and finyear= {1} and period={2} and invid= '{3}' and [type]='{4}';", sqlCodeNo, sqlYear, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); // OrgPeriod Added
                     }
                 }
                 foreach (DataRow dr in data.Tables["missingInvoice"].Rows)
                 {
                     sqlCondition += "update tbl_GST_XLmismatch set isImp=1  where ";
-                    sqlCondition += string.Format("codeNo= '{0}' and finyear= {1} and period={2} and invid= '{3}' and [type]='{4}';", sqlCodeNo, sqlYear, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); //#1654 OrgPeriod Added
+                    sqlCondition += string.Format("codeNo= '{0}' and finyear= {1} and period={2} and invid= '{3}' and [type]='{4}';", sqlCodeNo, sqlYear, sqlOrgPeriod, SqlText(dr["invid"].ToString()), Type); // OrgPeriod Added
                 }
                 // If all three tables are empty, the method returns here, so the import procedure
                 // below is not run either.
@@ -173,15 +173,15 @@ namespace Gst_XLimport
                 dicParam.Add("@client_Id", codeNo.ToString());
                 dicParam.Add("@finyear", year.ToString());
                 dicParam.Add("@period", Period.ToString());
-                dicParam.Add("@OrgPeriod", OrgPeriod.ToString());  //#1654
+                dicParam.Add("@OrgPeriod", OrgPeriod.ToString());
                 dicParam.Add("@supplytype", SupplyType.ToString());
                 dicParam.Add("@Type", Type.ToString());
                 dicParam.Add("@Source", source.ToString());
-                dicParam.Add("@AmdYear", amdYear.ToString());//#897: Amendment Update
+                dicParam.Add("@AmdYear", amdYear.ToString());// Amendment Update
                 dicParam.Add("@BranchId", _BranchId.ToString());
                 // @MisMatchType is sent only when it is non-empty, so the procedure sees its own
                 // default otherwise.
-                if (MisMatchType != "") { dicParam.Add("@MisMatchType", MisMatchType.ToString()); } // #871
+                if (MisMatchType != "") { dicParam.Add("@MisMatchType", MisMatchType.ToString()); }
                 strParm = "";
                 string[] paramValue = new string[dicParam.Count];
                 lpi = 0;
@@ -257,7 +257,7 @@ namespace Gst_XLimport
             dicParam.Add("@AmdYear", amdYear.ToString());
             dicParam.Add("@BranchId", _BranchId.ToString());
             // @annPeriod comes from the instance field __AnnPeriod, not from any argument.
-            dicParam.Add("@annPeriod", __AnnPeriod.ToString()); //#1014
+            dicParam.Add("@annPeriod", __AnnPeriod.ToString());
 
             // "0" for invid and "" for type mean "not given": the parameter is left out so the
             // procedure can work over the whole period.
@@ -266,7 +266,7 @@ namespace Gst_XLimport
             // Sends 0 only when the mismatch is not from an import. Otherwise the parameter is
             // omitted.
             if (!isImportMisMatch) { dicParam.Add("@isImportMisMatch", 0.ToString()); }
-            if (MisMatchType != "") { dicParam.Add("@MisMatchType", MisMatchType.ToString()); } // #871
+            if (MisMatchType != "") { dicParam.Add("@MisMatchType", MisMatchType.ToString()); }
 
             strParm = "";
             string[] paramValue = new string[dicParam.Count];
@@ -281,7 +281,7 @@ namespace Gst_XLimport
             data = dcngst.FillDataset("Usp_Gst_XL_MatchMisMatch_DetailAmd", strParm, paramValue);
             // Mismatch is judged across every table the procedure returns. For example, 0 rows in
             // one table and 3 in another counts as a mismatch.
-            int count = 0; //#1014 - AnnualDetails (Montly Count)
+            int count = 0; // AnnualDetails (monthly count)
             foreach (System.Data.DataTable dt in data.Tables)
             {
                 count += dt.Rows.Count;
@@ -570,7 +570,7 @@ namespace Gst_XLimport
                     // If the third row, ninth column of the second sheet reads "Taxable value*",
                     // the workbook is the other template and is refused. A sheet with fewer than
                     // three rows or nine columns throws, which the catch reports as "Fail".
-                    if (dsExcel.Tables[1].Rows[2][8].ToString().ToLower().Trim() == "Taxable value*".ToLower().Trim())  //#1553
+                    if (dsExcel.Tables[1].Rows[2][8].ToString().ToLower().Trim() == "Taxable value*".ToLower().Trim())
                     {
                         OnFailed(new XLFailedEventArgs("Please choose correct excel file for import !"));
                         OnComplete(new XLCompleteEventArgs());
