@@ -26,12 +26,12 @@ namespace Gst_XLimport
         public void importgstr4outward(string year, string codeNo, string Period)
         {
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action_type", "UpdateGstr4Outward".ToString());
+            dicParam.Add("@action_type", "UpdateGstr4Outward");
             dicParam.Add("@client_Id", codeNo.ToString());
             dicParam.Add("@finyear", year.ToString());
             dicParam.Add("@period", Period.ToString());
-            dicParam.Add("@supplytype", "out".ToString());
-            dicParam.Add("@type", "GSTR4Sale".ToString());
+            dicParam.Add("@supplytype", "out");
+            dicParam.Add("@type", "GSTR4Sale");
             strParm = "";
             string[] paramvals = new string[dicParam.Count];
             lpi = 0;
@@ -55,7 +55,7 @@ namespace Gst_XLimport
         private void insertgstr4Sales_amd(string year, string codeNo, string Period, DataTable dt, ExecutionSource src)
         {
             dcngst = new dataConnSQL(DB.ID, Convert.ToInt32(year));
-            string constring = new EvraNia.Function.Function().GetDatabaseString(GSTExtLib.DB.ID, (Int16)Convert.ToInt16(year));
+            string constring = new EvraNia.Function.Function().GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt16(year));
             // Existing amendment rows for this client and period are deleted first, so a re-import
             // replaces rather than appends; the delete runs even if no new row later passes the
             // filter.

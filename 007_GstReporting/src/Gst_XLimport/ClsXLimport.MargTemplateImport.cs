@@ -162,7 +162,7 @@ namespace Gst_XLimport
             dicParam = new Dictionary<string, string>();
             // Action 13 clears only HSN and doc data. It uses the fields set by the last
             // ImportXL_fromMargTemp call, so that call must run first.
-            dicParam.Add("@action_id", "13".ToString());
+            dicParam.Add("@action_id", "13");
             dicParam.Add("@client_Id", _CodeNo.ToString());
             dicParam.Add("@finyear", _Year.ToString());
             dicParam.Add("@period", _Period.ToString());
