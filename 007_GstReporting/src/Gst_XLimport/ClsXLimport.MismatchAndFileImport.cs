@@ -160,14 +160,14 @@ namespace Gst_XLimport
             if (sqlCondition.Length == 0) { return; }
             // Convert.ToInt32 throws if year is not numeric. That happens before the import
             // procedure runs.
-            dcngst = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            dcngst = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year));
             // When issetselection is false, nothing is marked and only the import procedure can
             // run.
             if (issetselection && sqlCondition != "done") { dcngst.ExecNonQryText(sqlCondition); }
             if (isImport == true)
             {
                 Function func = new Function();
-                string connStr = func.GetDatabaseString((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+                string connStr = func.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
                 dicParam = new Dictionary<string, string>();
                 dicParam.Add("@action_type", action.ToString());
                 dicParam.Add("@client_Id", codeNo.ToString());
@@ -246,7 +246,7 @@ namespace Gst_XLimport
             }
             DataSet data = new DataSet();
             Function func = new Function();
-            string connStr = func.GetDatabaseString((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            string connStr = func.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
             dicParam = new Dictionary<string, string>();
             dicParam.Add("@action_type", action_type.ToString());
             dicParam.Add("@client_Id", codeNo.ToString());
@@ -277,7 +277,7 @@ namespace Gst_XLimport
                 paramValue[lpi] = subitem.Value;
                 lpi += 1;
             }
-            dcngst = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            dcngst = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year));
             data = dcngst.FillDataset("Usp_Gst_XL_MatchMisMatch_DetailAmd", strParm, paramValue);
             // Mismatch is judged across every table the procedure returns. For example, 0 rows in
             // one table and 3 in another counts as a mismatch.
@@ -366,7 +366,7 @@ namespace Gst_XLimport
             }
             DataSet data = new DataSet();
             Function func = new Function();
-            string connStr = func.GetDatabaseString((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            string connStr = func.GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(year));
             // Later checks override earlier ones. An action not named here uses the plain match
             // procedure.
             string uspProc = proc_MatchMisMatch;
@@ -416,7 +416,7 @@ namespace Gst_XLimport
                 paramValue[lpi] = subitem.Value;
                 lpi += 1;
             }
-            dcngst = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            dcngst = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year));
             data = dcngst.FillDataset(uspProc, strParm, paramValue);
             int count = 0;
             foreach (System.Data.DataTable dt in data.Tables)
@@ -450,27 +450,27 @@ namespace Gst_XLimport
             // All four calls use usp_gst_invoicerevcrd and select the query with the first value:
             // 1 lists, 5 fetches one autoid, 6 fills the temp data, 3 reads details. Names and
             // values pair by position.
-            data = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year)).FillDataset("usp_gst_invoicerevcrd", "@qrytype~@codeNo~@finyear~@period", 1, codeNo, year, Period);
+            data = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year)).FillDataset("usp_gst_invoicerevcrd", "@qrytype~@codeNo~@finyear~@period", 1, codeNo, year, Period);
             return data;
         }
         public DataSet getTallyAdvanceReceived(string codeNo, int year, int Period, int autoid)
         {
             DataSet data = new DataSet();
             // This query sends no @finyear. The year only picks the database.
-            data = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year)).FillDataset("usp_gst_invoicerevcrd", "@qrytype~@codeNo~@period~@autoid", 5, codeNo, Period, autoid);
+            data = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year)).FillDataset("usp_gst_invoicerevcrd", "@qrytype~@codeNo~@period~@autoid", 5, codeNo, Period, autoid);
             return data;
         }
         public void setTallyAdvanceInTemp(string codeNo, int year, int Period)
         {
             dataConnSQL dcng;
-            dcng = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            dcng = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year));
             dcng.ExecNonQry("usp_gst_invoicerevcrd", "@qrytype~@codeNo~@period", 6, codeNo, Period);
             return;
         }
         public DataSet getAdvRecDetails(int autoid, int year)
         {
             DataSet data = new DataSet();
-            data = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year)).FillDataset("usp_gst_invoicerevcrd", "@qrytype~@autoid", 3, autoid);
+            data = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year)).FillDataset("usp_gst_invoicerevcrd", "@qrytype~@autoid", 3, autoid);
             return data;
         }
         public DataSet exportXL(string codeNo, string year, string Period, string SupplyType)
@@ -497,7 +497,7 @@ namespace Gst_XLimport
                 paramValue[lpi] = subitem.Value;
                 lpi += 1;
             }
-            dcngst = new dataConnSQL((int)GSTExtLib.DB.ID, Convert.ToInt32(year));
+            dcngst = new dataConnSQL(GSTExtLib.DB.ID, Convert.ToInt32(year));
             data = dcngst.FillDataset("Usp_Gst_XL_Import", strParm, paramValue);
             return data;
         }
