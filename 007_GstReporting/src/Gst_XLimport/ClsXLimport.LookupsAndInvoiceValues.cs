@@ -232,7 +232,7 @@ namespace Gst_XLimport
                 {
                     // Any "~" inside Detail is replaced with a space so the result always splits
                     // into exactly two fields.
-                    rtnvalue = foundRows[0]["Detail"].ToString().ToString().Replace("~", " ") + "~" + foundRows[0]["Type"].ToString();
+                    rtnvalue = foundRows[0]["Detail"].ToString().Replace("~", " ") + "~" + foundRows[0]["Type"].ToString();
                 }
                 else
                 {
