@@ -409,7 +409,7 @@ namespace Gst_XLimport
                         {
                             if (row1b2b.Table.Columns.Contains("OrgInum"))
                             {
-                                voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "".ToString();
+                                voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "";
                                 if (voucherRow["OrgInum"].ToString() == "")
                                 {
                                     inserterror(tbltype + "a", "Orignal invoice/advance receipt no. cannot be blank", "invoice/advance receipt no.", errorRowNo, row1b2b);
@@ -421,7 +421,7 @@ namespace Gst_XLimport
                                 // voucher's own date has already been written to idt or nt_dt
                                 // above, so it is not affected.
                                 docDate = "";
-                                docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "".ToString());
+                                docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "");
                                 if (docDate == null || docDate == "")
                                 {
                                     inserterror(tbltype + "a", "Orignal invoice/advance receipt date cannot be blank", "invoice/advance receipt date", errorRowNo, row1b2b);
@@ -431,7 +431,7 @@ namespace Gst_XLimport
                             }
                             if (row1b2b.Table.Columns.Contains("org_nt_num"))
                             {
-                                voucherRow["org_nt_num"] = row1b2b["org_nt_num"]?.ToString() + "".ToString();
+                                voucherRow["org_nt_num"] = row1b2b["org_nt_num"]?.ToString() + "";
                                 if (voucherRow["org_nt_num"].ToString() == "")
                                 {
                                     inserterror(tbltype + "a", "Orignal Note no. cannot be blank", "Orignal Note no.", errorRowNo, row1b2b);
@@ -440,7 +440,7 @@ namespace Gst_XLimport
                             if (row1b2b.Table.Columns.Contains("org_nt_dt"))
                             {
                                 docDate = "";
-                                docDate = checkDate(row1b2b["org_nt_dt"]?.ToString() + "".ToString());
+                                docDate = checkDate(row1b2b["org_nt_dt"]?.ToString() + "");
                                 if (docDate == null || docDate == "")
                                 {
                                     inserterror(tbltype + "a", "Orignal Note date cannot be blank", "Orignal Note date", errorRowNo, row1b2b);
@@ -453,12 +453,12 @@ namespace Gst_XLimport
                         {
                             if (row1b2b.Table.Columns.Contains("org_nt_num"))
                             {
-                                voucherRow["org_nt_num"] = row1b2b["org_nt_num"]?.ToString() + "".ToString();
+                                voucherRow["org_nt_num"] = row1b2b["org_nt_num"]?.ToString() + "";
                             }
                             if (row1b2b.Table.Columns.Contains("org_nt_dt"))
                             {
                                 docDate = "";
-                                docDate = checkDate(row1b2b["org_nt_dt"]?.ToString() + "".ToString());
+                                docDate = checkDate(row1b2b["org_nt_dt"]?.ToString() + "");
                                 if (docDate == null || docDate == "")
                                 {
                                     docDate = getdefdateamd(Period, year, row1b2b);
@@ -470,12 +470,12 @@ namespace Gst_XLimport
                             }
                             if (row1b2b.Table.Columns.Contains("OrgInum"))
                             {
-                                voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "".ToString();
+                                voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "";
                             }
                             if (row1b2b.Table.Columns.Contains("Orgidt"))
                             {
                                 docDate = "";
-                                docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "".ToString());
+                                docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "");
                                 if (docDate == null || docDate == "")
                                 {
                                     docDate = getdefdateamd(Period, year, row1b2b);
@@ -491,7 +491,7 @@ namespace Gst_XLimport
                     {
                         if (row1b2b.Table.Columns.Contains("OrgInum"))
                         {
-                            voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "".ToString();
+                            voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "";
                             // For non-note sheets, a blank original invoice number is an error
                             // only for outward supplies.
                             if (voucherRow["OrgInum"].ToString() == "" && SupplyType == "out")
@@ -502,7 +502,7 @@ namespace Gst_XLimport
                         if (row1b2b.Table.Columns.Contains("Orgidt"))
                         {
                             docDate = "";
-                            docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "".ToString());
+                            docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "");
                             if (docDate == null || docDate == "")
                             {
                                 inserterror(tbltype + "a", "Orignal invoice/advance receipt date cannot be blank", "invoice/advance receipt date", errorRowNo, row1b2b);
@@ -515,12 +515,12 @@ namespace Gst_XLimport
                     {
                         if (row1b2b.Table.Columns.Contains("OrgInum"))
                         {
-                            voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "".ToString();
+                            voucherRow["OrgInum"] = row1b2b["OrgInum"]?.ToString() + "";
                         }
                         if (row1b2b.Table.Columns.Contains("Orgidt"))
                         {
                             docDate = "";
-                            docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "".ToString());
+                            docDate = checkDate(row1b2b["Orgidt"]?.ToString() + "");
                             if (docDate == null || docDate == "")
                             {
                                 docDate = getdefdateamd(Period, year, row1b2b);
@@ -978,7 +978,7 @@ namespace Gst_XLimport
                     {
                         if (row1b2b.Table.Columns.Contains("OrgInvNo"))
                         {
-                            voucherRow["OrgInum"] = row1b2b["OrgInvNo"]?.ToString() + "".ToString();
+                            voucherRow["OrgInum"] = row1b2b["OrgInvNo"]?.ToString() + "";
                             if (voucherRow["OrgInum"].ToString() == "")
                             {
                                 inserterror(sheetname, "Orignal invoice/advance receipt no. cannot be blank", "invoice/advance receipt no.", errorRowNo, row1b2b);
@@ -987,7 +987,7 @@ namespace Gst_XLimport
                         if (row1b2b.Table.Columns.Contains("OrgInvDate"))
                         {
                             docDate = "";
-                            docDate = checkDate(row1b2b["OrgInvDate"]?.ToString() + "".ToString());
+                            docDate = checkDate(row1b2b["OrgInvDate"]?.ToString() + "");
                             if (docDate == null || docDate == "")
                             {
                                 inserterror(sheetname, "Orignal invoice/advance receipt date cannot be blank", "invoice/advance receipt date", errorRowNo, row1b2b);
@@ -1020,16 +1020,16 @@ namespace Gst_XLimport
                 {
                     if (row1b2b.Table.Columns.Contains("InvTaxValue"))
                     {
-                        taxableValue = checkDec(row1b2b["InvTaxValue"]?.ToString() + "".ToString());
+                        taxableValue = checkDec(row1b2b["InvTaxValue"]?.ToString() + "");
                     }
-                    igstRate = checkDec(row1b2b["IGST_Rate"]?.ToString() + "".ToString());
-                    cgstRate = checkDec(row1b2b["CGST_Rate"]?.ToString() + "".ToString());
-                    sgstRate = checkDec(row1b2b["SGST_Rate"]?.ToString() + "".ToString());
-                    cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "".ToString());
-                    igstAmt = checkDec(row1b2b["IGST_Amt"]?.ToString() + "".ToString());
-                    cgstAmt = checkDec(row1b2b["CGST_Amt"]?.ToString() + "".ToString());
-                    sgstAmt = checkDec(row1b2b["SGST_Amt"]?.ToString() + "".ToString());
-                    cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "".ToString());
+                    igstRate = checkDec(row1b2b["IGST_Rate"]?.ToString() + "");
+                    cgstRate = checkDec(row1b2b["CGST_Rate"]?.ToString() + "");
+                    sgstRate = checkDec(row1b2b["SGST_Rate"]?.ToString() + "");
+                    cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "");
+                    igstAmt = checkDec(row1b2b["IGST_Amt"]?.ToString() + "");
+                    cgstAmt = checkDec(row1b2b["CGST_Amt"]?.ToString() + "");
+                    sgstAmt = checkDec(row1b2b["SGST_Amt"]?.ToString() + "");
+                    cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "");
                     if (row1b2b.Table.Columns.Contains("BillDes") && row1b2b["BillDes"].ToString().ToLower() == "Without GST".ToLower())
                     {
                         cessAmt = sgstAmt = cgstAmt = igstAmt = default(decimal);
@@ -1074,7 +1074,7 @@ namespace Gst_XLimport
                         inventoryRow["VoucherType"] = VOUCHERTYPENAME;
                     }
                     inventoryRow["txval"] = taxableValue.ToString("0.000");
-                    inventoryRow["qty"] = checkDec(row1b2b["Qty"]?.ToString() + "".ToString());
+                    inventoryRow["qty"] = checkDec(row1b2b["Qty"]?.ToString() + "");
                     inventoryRow["irt"] = igstRate.ToString("0.000");
                     inventoryRow["iamt"] = igstAmt.ToString("0.00");
                     inventoryRow["crt"] = cgstRate.ToString("0.000");
@@ -1151,19 +1151,19 @@ namespace Gst_XLimport
                     {
                         if (row1b2b.Table.Columns.Contains("igstavbl"))
                         {
-                            inventoryRow["igstavbl"] = checkDec(row1b2b["igstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["igstavbl"] = checkDec(row1b2b["igstavbl"]?.ToString() + "").ToString("0.00");
                         }
                         if (row1b2b.Table.Columns.Contains("cgstavbl"))
                         {
-                            inventoryRow["cgstavbl"] = checkDec(row1b2b["cgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["cgstavbl"] = checkDec(row1b2b["cgstavbl"]?.ToString() + "").ToString("0.00");
                         }
                         if (row1b2b.Table.Columns.Contains("sgstavbl"))
                         {
-                            inventoryRow["sgstavbl"] = checkDec(row1b2b["sgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["sgstavbl"] = checkDec(row1b2b["sgstavbl"]?.ToString() + "").ToString("0.00");
                         }
                         if (row1b2b.Table.Columns.Contains("cessavbl"))
                         {
-                            inventoryRow["cessavbl"] = checkDec(row1b2b["cessavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["cessavbl"] = checkDec(row1b2b["cessavbl"]?.ToString() + "").ToString("0.00");
                         }
                     }
                     else
@@ -1237,15 +1237,15 @@ namespace Gst_XLimport
                     cessAmt = sgstAmt = cgstAmt = igstAmt = sgstRate = cgstRate = igstRate = rate = taxableValue = default(decimal);
                     if (row1b2b.Table.Columns.Contains("rate"))
                     {
-                        rate = checkDec(row1b2b["Rate"]?.ToString() + "".ToString());
+                        rate = checkDec(row1b2b["Rate"]?.ToString() + "");
                     }
                     if (row1b2b.Table.Columns.Contains("InvTaxValue"))
                     {
-                        taxableValue = checkDec(row1b2b["InvTaxValue"]?.ToString() + "".ToString());
+                        taxableValue = checkDec(row1b2b["InvTaxValue"]?.ToString() + "");
                     }
                     if (row1b2b.Table.Columns.Contains("Cess_Amt"))
                     {
-                        cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "".ToString());
+                        cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "");
                     }
                     string posCode = string.Empty;
                     string supplierStateCode = string.Empty;
@@ -1301,19 +1301,19 @@ namespace Gst_XLimport
                         }
                         if (row1b2b.Table.Columns.Contains("IGST_amt"))
                         {
-                            igstAmt = checkDec(row1b2b["IGST_amt"]?.ToString() + "".ToString());
+                            igstAmt = checkDec(row1b2b["IGST_amt"]?.ToString() + "");
                         }
                         if (row1b2b.Table.Columns.Contains("CGST_Amt"))
                         {
-                            cgstAmt = checkDec(row1b2b["CGST_Amt"]?.ToString() + "".ToString());
+                            cgstAmt = checkDec(row1b2b["CGST_Amt"]?.ToString() + "");
                         }
                         if (row1b2b.Table.Columns.Contains("SGST_Amt"))
                         {
-                            sgstAmt = checkDec(row1b2b["SGST_Amt"]?.ToString() + "".ToString());
+                            sgstAmt = checkDec(row1b2b["SGST_Amt"]?.ToString() + "");
                         }
                         if (row1b2b.Table.Columns.Contains("Cess_Amt"))
                         {
-                            cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "".ToString());
+                            cessAmt = checkDec(row1b2b["Cess_Amt"]?.ToString() + "");
                         }
                         if (row1b2b.Table.Columns.Contains("eligibilitytype"))
                         {
@@ -1416,19 +1416,19 @@ namespace Gst_XLimport
                     {
                         if (row1b2b.Table.Columns.Contains("igstavbl"))
                         {
-                            inventoryRow["igstavbl"] = checkDec(row1b2b["igstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["igstavbl"] = checkDec(row1b2b["igstavbl"]?.ToString() + "").ToString("0.00");
                         }
                         if (row1b2b.Table.Columns.Contains("cgstavbl"))
                         {
-                            inventoryRow["cgstavbl"] = checkDec(row1b2b["cgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["cgstavbl"] = checkDec(row1b2b["cgstavbl"]?.ToString() + "").ToString("0.00");
                         }
                         if (row1b2b.Table.Columns.Contains("sgstavbl"))
                         {
-                            inventoryRow["sgstavbl"] = checkDec(row1b2b["sgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["sgstavbl"] = checkDec(row1b2b["sgstavbl"]?.ToString() + "").ToString("0.00");
                         }
                         if (row1b2b.Table.Columns.Contains("cessavbl"))
                         {
-                            inventoryRow["cessavbl"] = checkDec(row1b2b["cessavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                            inventoryRow["cessavbl"] = checkDec(row1b2b["cessavbl"]?.ToString() + "").ToString("0.00");
                         }
                     }
                     else

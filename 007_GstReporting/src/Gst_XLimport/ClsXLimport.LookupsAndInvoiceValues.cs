@@ -888,7 +888,7 @@ namespace Gst_XLimport
                 {
                     // If a voucher has no inventory rows, the sum is DBNull. It converts to an
                     // empty string and goes through checkDec like any other value.
-                    if ((checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Cess_Amt)", "Voucher_Id=" + view[j]["VOUCHER_Id"].ToString()).ToString() + "".ToString())) > 0)
+                    if ((checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Cess_Amt)", "Voucher_Id=" + view[j]["VOUCHER_Id"].ToString()).ToString() + "")) > 0)
                     {
                         purRCIds[j] = view[j]["VOUCHER_Id"].ToString();
                     }
@@ -936,7 +936,7 @@ namespace Gst_XLimport
 
             for (int l = 0; l < Ids.Length; l++)
             {
-                if (checkDec(tblinventory.Compute("sum(Amount)", "Voucher_Id=" + Ids[l]).ToString() + "".ToString()) == 0)
+                if (checkDec(tblinventory.Compute("sum(Amount)", "Voucher_Id=" + Ids[l]).ToString() + "") == 0)
                 {
                     DataRow[] foundRows;
                     foundRows = tblvoucher.Select("voucher_id=" + Ids[l]);
@@ -967,7 +967,7 @@ namespace Gst_XLimport
                 {
                     // If a voucher has no inventory rows, the sum is DBNull, which is handed to
                     // checkDec.
-                    amt = checkDec(tblinventory.Compute("sum(iamt)+sum(camt)+sum(samt)+sum(txval)+sum(CessAmt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "".ToString());
+                    amt = checkDec(tblinventory.Compute("sum(iamt)+sum(camt)+sum(samt)+sum(txval)+sum(CessAmt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "");
                     DataRow[] foundRows;
                     foundRows = tblvoucher.Select("voucher_id=" + view[i]["VOUCHER_Id"].ToString());
                     if (foundRows.Length != 0)
@@ -996,10 +996,10 @@ namespace Gst_XLimport
                 {
                     if (tbltype == "b2c")
                     {
-                        amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "".ToString());
+                        amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "");
                     }
                     else {
-                        amt = checkDec(tblinventory.Compute("sum(Amount)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "".ToString());
+                        amt = checkDec(tblinventory.Compute("sum(Amount)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "");
                     }
                         DataRow[] foundRows;
                     foundRows = tblvoucher.Select("voucher_id=" + view[i]["VOUCHER_Id"].ToString());
@@ -1035,7 +1035,7 @@ namespace Gst_XLimport
                         // keeps sending data during long imports.
                         HttpContext.Current.Response.Write(" ");
                         HttpContext.Current.Response.Flush();
-                        amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "".ToString());
+                        amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "");
                         DataRow[] foundRows;
                         foundRows = tblvoucher.Select("voucher_id=" + view[i]["VOUCHER_Id"].ToString());
                         if (foundRows.Length != 0)
@@ -1052,7 +1052,7 @@ namespace Gst_XLimport
                 {
                     HttpContext.Current.Response.Write(" ");
                     HttpContext.Current.Response.Flush();
-                    amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + tblvoucher.Rows[i]["VOUCHER_Id"].ToString()).ToString() + "".ToString());
+                    amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + tblvoucher.Rows[i]["VOUCHER_Id"].ToString()).ToString() + "");
                     tblvoucher.Rows[i]["VAL"] = amt.ToString("0.00");
                 }
             }
@@ -1076,7 +1076,7 @@ namespace Gst_XLimport
 
                     for (int i = 0; i < view.Count; i++)
                     {
-                        amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "".ToString());
+                        amt = checkDec(tblinventory.Compute("sum(IGST_Amt)+sum(CGST_Amt)+sum(SGST_Amt)+sum(Amount)+sum(Cess_Amt)", "Voucher_Id=" + view[i]["VOUCHER_Id"].ToString()).ToString() + "");
                         DataRow[] foundRows;
                         foundRows = tblvoucher.Select("voucher_id=" + view[i]["VOUCHER_Id"].ToString());
                         if (foundRows.Length != 0)

@@ -1077,8 +1077,8 @@ namespace Gst_XLimport
                         dr["DocDate"] = checkDate(dr["DocDate"].ToString());
                         // Trim binds to the empty literal, not to the cell text, so Unit and HSN
                         // keep the cell text as read. Later tests call Trim themselves.
-                        dr["Unit"] = dr["Unit"]?.ToString() + "".ToString().Trim();
-                        dr["HSN"] = dr["HSN"]?.ToString() + "".ToString().Trim();
+                        dr["Unit"] = dr["Unit"]?.ToString() + "";
+                        dr["HSN"] = dr["HSN"]?.ToString() + "";
 
                         if (_isNotAutoHSN == 0)
                         {
@@ -1213,8 +1213,8 @@ namespace Gst_XLimport
                     dr["supplytype"] = SupplyType;
                     dr["DocDate"] = checkDate(dr["DocDate"].ToString());
                     dr["OrgDocDate"] = checkDate(dr["OrgDocDate"].ToString());
-                    dr["Unit"] = dr["Unit"]?.ToString() + "".ToString().Trim();
-                    dr["HSN"] = dr["HSN"]?.ToString() + "".ToString().Trim();
+                    dr["Unit"] = dr["Unit"]?.ToString() + "";
+                    dr["HSN"] = dr["HSN"]?.ToString() + "";
                     if (_isNotAutoHSN == 0)
                     {
                         if (dr["Unit"].ToString().Trim() != "")
@@ -1379,7 +1379,7 @@ namespace Gst_XLimport
                         inserterror("Advance_Adjusted", "Please enter Pos", "Pos", rowindxadd, dr);
                     }
 
-                    dr["HSN"] = dr["HSN"]?.ToString() + "".ToString().Trim();
+                    dr["HSN"] = dr["HSN"]?.ToString() + "";
 
                     if (dr["HSN"].ToString().Trim() != "" && dr["HSN"].ToString().Trim().ToUpper() != "G" && dr["HSN"].ToString().Trim().ToUpper() != "S")
                     {
@@ -1442,8 +1442,8 @@ namespace Gst_XLimport
 
                     dr["DocDate"] = checkDate(dr["DocDate"].ToString());
 
-                    dr["Unit"] = dr["Unit"]?.ToString() + "".ToString().Trim();
-                    dr["HSN"] = dr["HSN"]?.ToString() + "".ToString().Trim();
+                    dr["Unit"] = dr["Unit"]?.ToString() + "";
+                    dr["HSN"] = dr["HSN"]?.ToString() + "";
 
                     if (_isNotAutoHSN == 0)
                     {
@@ -1566,8 +1566,8 @@ namespace Gst_XLimport
 
                         dr["DocDate"] = checkDate(dr["DocDate"].ToString());
 
-                        dr["Unit"] = dr["Unit"]?.ToString() + "".ToString().Trim();
-                        dr["HSN"] = dr["HSN"]?.ToString() + "".ToString().Trim();
+                        dr["Unit"] = dr["Unit"]?.ToString() + "";
+                        dr["HSN"] = dr["HSN"]?.ToString() + "";
 
                         if (_isNotAutoHSN == 0)
                         {
@@ -1679,7 +1679,7 @@ namespace Gst_XLimport
                     }
 
 
-                    dr["HSN"] = dr["HSN"]?.ToString() + "".ToString().Trim();
+                    dr["HSN"] = dr["HSN"]?.ToString() + "";
 
                     if (dr["HSN"].ToString().Trim() != "" && dr["HSN"].ToString().Trim().ToUpper() != "G" && dr["HSN"].ToString().Trim().ToUpper() != "S")
                     {

@@ -244,13 +244,13 @@ namespace Gst_XLimport
                     // Dates on an errored row are normalised to dd-MMM-yyyy. Unparseable values
                     // become null so the row can still be stored.
                     if (rw.Table.Columns.Contains("InvDate"))
-                        rw["InvDate"] = checkDate(rw["InvDate"]?.ToString() + "".ToString());
+                        rw["InvDate"] = checkDate(rw["InvDate"]?.ToString() + "");
 
                     if (rw.Table.Columns.Contains("OrgInvDate"))
-                        rw["OrgInvDate"] = checkDate(rw["OrgInvDate"]?.ToString() + "".ToString());
+                        rw["OrgInvDate"] = checkDate(rw["OrgInvDate"]?.ToString() + "");
 
                     if (rw.Table.Columns.Contains("NoteDate"))
-                        rw["NoteDate"] = checkDate(rw["NoteDate"]?.ToString() + "".ToString());
+                        rw["NoteDate"] = checkDate(rw["NoteDate"]?.ToString() + "");
                     #endregion
                 }
                 rerr["Error"] = errorsesc;

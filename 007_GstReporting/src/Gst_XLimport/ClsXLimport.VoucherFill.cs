@@ -246,7 +246,7 @@ namespace Gst_XLimport
                     {
                         // Adding "" to a DBNull cell turns it into an empty string, so the later
                         // ToString and Trim calls work on text.
-                        dr_11["InvNo"] = dr_11["InvNo"]?.ToString() + "".ToString();
+                        dr_11["InvNo"] = dr_11["InvNo"]?.ToString() + "";
                         dr_11["InvNo"] = dr_11["InvNo"].ToString().Trim();
                         // Single quotes are doubled because voucher_number is later embedded in
                         // DataView filter strings.
@@ -306,7 +306,7 @@ namespace Gst_XLimport
                 string stateCode;
                 if (dr_11.Table.Columns.Contains("GSTIN"))
                 {
-                    dr_11["GSTIN"] = dr_11["GSTIN"]?.ToString() + "".ToString();
+                    dr_11["GSTIN"] = dr_11["GSTIN"]?.ToString() + "";
                     dr_11["GSTIN"] = dr_11["GSTIN"].ToString().Trim();
 
                     if (dr_11["GSTIN"].ToString().Trim().Length > 0)
@@ -462,12 +462,12 @@ namespace Gst_XLimport
                     {
                         if (dr_11.Table.Columns.Contains("NoteDate"))
                         {
-                            dr_11["NoteDate"] = dr_11["NoteDate"]?.ToString() + "".ToString();
+                            dr_11["NoteDate"] = dr_11["NoteDate"]?.ToString() + "";
                             strwhere = strwhere + " and NoteDate='" + checkDate(dr_11["NoteDate"].ToString()) + "'";
                         }
                         else
                         {
-                            dr_11["InvDate"] = dr_11["InvDate"]?.ToString() + "".ToString();
+                            dr_11["InvDate"] = dr_11["InvDate"]?.ToString() + "";
                             strwhere = strwhere + " and InvDate='" + checkDate(dr_11["InvDate"].ToString()) + "'";
                         }
                     }
@@ -558,16 +558,16 @@ namespace Gst_XLimport
                     {
                         if (dr_11.Table.Columns.Contains("NoteDate"))
                         {
-                            dr_11["NoteDate"] = checkDate(dr_11["NoteDate"]?.ToString() + "".ToString());
-                            invoice_date = checkDate(dr_11["NoteDate"]?.ToString() + "".ToString());
+                            dr_11["NoteDate"] = checkDate(dr_11["NoteDate"]?.ToString() + "");
+                            invoice_date = checkDate(dr_11["NoteDate"]?.ToString() + "");
                         }
                     }
                     else
                     {
                         if (dr_11.Table.Columns.Contains("InvDate"))
                         {
-                            dr_11["InvDate"] = checkDate(dr_11["InvDate"]?.ToString() + "".ToString());
-                            invoice_date = checkDate(dr_11["InvDate"]?.ToString() + "".ToString());
+                            dr_11["InvDate"] = checkDate(dr_11["InvDate"]?.ToString() + "");
+                            invoice_date = checkDate(dr_11["InvDate"]?.ToString() + "");
                         }
                     }
                     if (invoice_date == null)
@@ -583,7 +583,7 @@ namespace Gst_XLimport
                     // A blank voucher date falls back to the invoice date.
                     if (dr_11.Table.Columns.Contains("vchDate"))
                     {
-                        dr_11["vchDate"] = checkDate(dr_11["vchDate"]?.ToString() + "".ToString());
+                        dr_11["vchDate"] = checkDate(dr_11["vchDate"]?.ToString() + "");
                         if (dr_11["vchDate"].ToString() == "")
                         {
                             dr_11["vchDate"] = dr_11["InvDate"];
@@ -612,8 +612,8 @@ namespace Gst_XLimport
                         if (dr_11.Table.Columns.Contains("InvDate"))
                         {
                             invoice_date = "";
-                            dr_11["InvDate"] = checkDate(dr_11["InvDate"]?.ToString() + "".ToString());
-                            invoice_date = checkDate(dr_11["InvDate"]?.ToString() + "".ToString());
+                            dr_11["InvDate"] = checkDate(dr_11["InvDate"]?.ToString() + "");
+                            invoice_date = checkDate(dr_11["InvDate"]?.ToString() + "");
                             if (invoice_date == null)
                             {
                                 invoice_date = "";
@@ -626,8 +626,8 @@ namespace Gst_XLimport
                         else if (dr_11.Table.Columns.Contains("OrgInvDate"))
                         {
                             invoice_date = "";
-                            dr_11["OrgInvDate"] = checkDate(dr_11["OrgInvDate"]?.ToString() + "".ToString());
-                            invoice_date = checkDate(dr_11["OrgInvDate"]?.ToString() + "".ToString());
+                            dr_11["OrgInvDate"] = checkDate(dr_11["OrgInvDate"]?.ToString() + "");
+                            invoice_date = checkDate(dr_11["OrgInvDate"]?.ToString() + "");
                             if (invoice_date == null)
                             {
                                 invoice_date = "";
@@ -641,7 +641,7 @@ namespace Gst_XLimport
 
                     if (dr_11.Table.Columns.Contains("UR_Type"))
                     {
-                        dr_11["UR_Type"] = dr_11["UR_Type"]?.ToString() + "".ToString();
+                        dr_11["UR_Type"] = dr_11["UR_Type"]?.ToString() + "";
                         voucherinv["DN_OrgInvNature"] = dr_11["UR_Type"].ToString().Trim();
                         // Unregistered export notes are stored as nature "exp" with an Overseas
                         // state and POS. BillDes is 01 for with-payment exports and 02 for
@@ -701,7 +701,7 @@ namespace Gst_XLimport
                     // it matches the new number.
                     if (dr_11.Table.Columns.Contains("oldInum"))
                     {
-                        dr_11["oldInum"] = dr_11["oldInum"]?.ToString() + "".ToString();
+                        dr_11["oldInum"] = dr_11["oldInum"]?.ToString() + "";
                         if (dr_11["oldInum"].ToString() != "")
                         {
                             voucherinv["VOUCHERNUMBER_ORG"] = dr_11["oldInum"].ToString().Trim();
@@ -741,7 +741,7 @@ namespace Gst_XLimport
                     }
                     if (dr_11.Table.Columns.Contains("IndRevCharge"))
                     {
-                        dr_11["IndRevCharge"] = dr_11["IndRevCharge"]?.ToString() + "".ToString();
+                        dr_11["IndRevCharge"] = dr_11["IndRevCharge"]?.ToString() + "";
                         voucherinv["IndRevCharge"] = dr_11["IndRevCharge"].ToString().Trim();
                         // After period 13, a blank reverse-charge flag defaults to Y for b2b and N
                         // for everything else. Yes and No, in any case, become Y and N.
@@ -777,7 +777,7 @@ namespace Gst_XLimport
                     }
                     if (dr_11.Table.Columns.Contains("GSTINecom"))
                     {
-                        dr_11["GSTINecom"] = dr_11["GSTINecom"]?.ToString() + "".ToString();
+                        dr_11["GSTINecom"] = dr_11["GSTINecom"]?.ToString() + "";
                         voucherinv["GSTINecom"] = dr_11["GSTINecom"].ToString().Trim();
                         if (dr_11["GSTINecom"].ToString().Length > 0)
                         {
@@ -786,7 +786,7 @@ namespace Gst_XLimport
                     }
                     if (dr_11.Table.Columns.Contains("NameOfecom"))
                     {
-                        dr_11["NameOfecom"] = dr_11["NameOfecom"]?.ToString() + "".ToString();
+                        dr_11["NameOfecom"] = dr_11["NameOfecom"]?.ToString() + "";
                         // Text longer than the column limits (150 for the e-commerce name, 50 for
                         // the merchant id) is dropped silently rather than cut short.
                         if (dr_11["NameOfecom"].ToString().Length <= 150)
@@ -796,7 +796,7 @@ namespace Gst_XLimport
                     }
                     if (dr_11.Table.Columns.Contains("MerchantId"))
                     {
-                        dr_11["MerchantId"] = dr_11["MerchantId"]?.ToString() + "".ToString();
+                        dr_11["MerchantId"] = dr_11["MerchantId"]?.ToString() + "";
                         if (dr_11["MerchantId"].ToString().Length <= 50)
                         {
                             voucherinv["MerchantId"] = dr_11["MerchantId"].ToString().Trim();
@@ -821,7 +821,7 @@ namespace Gst_XLimport
                     // their two-digit code in front. Anything else becomes "07-Others".
                     if (dr_11.Table.Columns.Contains("ReasonNote"))
                     {
-                        dr_11["ReasonNote"] = dr_11["ReasonNote"]?.ToString() + "".ToString();
+                        dr_11["ReasonNote"] = dr_11["ReasonNote"]?.ToString() + "";
                         if (dr_11["ReasonNote"].ToString() != "")
                         {
                             if (dr_11["ReasonNote"].ToString().Contains("-"))
@@ -865,7 +865,7 @@ namespace Gst_XLimport
                     }
                     if (dr_11.Table.Columns.Contains("PreGST"))
                     {
-                        voucherinv["PreGST"] = dr_11["PreGST"]?.ToString() + "".ToString();
+                        voucherinv["PreGST"] = dr_11["PreGST"]?.ToString() + "";
                     }
                     // The recipient category is mapped to a party type. For SEZ, BillDes is also
                     // derived: from the category text outside the soft template, and from the With
@@ -893,7 +893,7 @@ namespace Gst_XLimport
                             }
                             else if (dr_11.Table.Columns.Contains("BillDes"))
                             {
-                                dr_11["BillDes"] = dr_11["BillDes"]?.ToString() + "".ToString();
+                                dr_11["BillDes"] = dr_11["BillDes"]?.ToString() + "";
                                 if (dr_11["BillDes"].ToString().Trim().ToLower() == "With GST".ToLower())
                                 {
                                     voucherinv["BillDes"] = "01";
@@ -948,7 +948,7 @@ namespace Gst_XLimport
                     }
                     // A blank party type is filled in this order: the composition section, then a
                     // lookup by GSTIN, then "Regular".
-                    voucherinv["PARTYTYPE"] = voucherinv["PARTYTYPE"]?.ToString() + "".ToString();
+                    voucherinv["PARTYTYPE"] = voucherinv["PARTYTYPE"]?.ToString() + "";
                     if (tbltype == "exempcmp")
                     {
                         voucherinv["PARTYTYPE"] = "Composition";
@@ -986,7 +986,7 @@ namespace Gst_XLimport
                             }
                             else if (dr_11.Table.Columns.Contains("BillDes"))
                             {
-                                dr_11["BillDes"] = dr_11["BillDes"]?.ToString() + "".ToString();
+                                dr_11["BillDes"] = dr_11["BillDes"]?.ToString() + "";
                                 if (dr_11["BillDes"].ToString().Trim().ToLower() == "With GST".ToLower())
                                 {
                                     voucherinv["BillDes"] = "01";
@@ -1013,12 +1013,12 @@ namespace Gst_XLimport
                         string sDate = "";
                         if (!softTemp)
                         {
-                            dr_11["shpdate"] = dr_11["shpdate"]?.ToString() + "".ToString();
+                            dr_11["shpdate"] = dr_11["shpdate"]?.ToString() + "";
                             sDate = checkDate(dr_11["shpdate"].ToString());
                         }
                         else
                         {
-                            dr_11["BillDate"] = dr_11["BillDate"]?.ToString() + "".ToString();
+                            dr_11["BillDate"] = dr_11["BillDate"]?.ToString() + "";
                             sDate = checkDate(dr_11["BillDate"].ToString());
                         }
                         if (sDate == null)
@@ -1044,7 +1044,7 @@ namespace Gst_XLimport
                     }
                     // Validations run after every voucher field has been filled, because
                     // check_voucherValidations reads the voucher row.
-                    voucherinv["BillNo"] = voucherinv["BillNo"]?.ToString() + "".ToString();
+                    voucherinv["BillNo"] = voucherinv["BillNo"]?.ToString() + "";
                     if (isAmazonEcom)
                     {
                         check_voucherValidations(tbltype, str_vouchertypename, year, Period, partygstin, Convert.ToInt64(dr_11["rowindex"].ToString()), dr_11, voucherinv, SupplyType, onlyImpb2cs, softTemp);
@@ -1118,7 +1118,7 @@ namespace Gst_XLimport
                     {
                         if (voucherinv[dc.ColumnName].ToString() != "")
                         {
-                            voucherinv[dc.ColumnName] = voucherinv[dc.ColumnName]?.ToString() + "".ToString();
+                            voucherinv[dc.ColumnName] = voucherinv[dc.ColumnName]?.ToString() + "";
                             voucherinv[dc.ColumnName] = voucherinv[dc.ColumnName].ToString().Trim();
                         }
                     }
@@ -1154,9 +1154,9 @@ namespace Gst_XLimport
                                 // On Amazon sheets a line whose invoice value differs from the
                                 // stored value is added to it. An equal value is taken to be the
                                 // same invoice repeated on each line.
-                                if (checkDec(voucherinv["VAL"].ToString()) != checkDec(dr_11["InvValue"]?.ToString() + "".ToString()))
+                                if (checkDec(voucherinv["VAL"].ToString()) != checkDec(dr_11["InvValue"]?.ToString() + ""))
                                 {
-                                    voucherinv["VAL"] = checkDec(voucherinv["VAL"].ToString()) + checkDec(dr_11["InvValue"]?.ToString() + "".ToString());
+                                    voucherinv["VAL"] = checkDec(voucherinv["VAL"].ToString()) + checkDec(dr_11["InvValue"]?.ToString() + "");
                                 }
                             }
                         }
@@ -1174,7 +1174,7 @@ namespace Gst_XLimport
                                 voucherinv = dv_vch[0].Row;
                                 if (dr_11.Table.Columns.Contains("InvValue"))
                                 {
-                                    voucherinv["VAL"] = checkDec(voucherinv["VAL"].ToString()) + checkDec(dr_11["InvValue"]?.ToString() + "".ToString());
+                                    voucherinv["VAL"] = checkDec(voucherinv["VAL"].ToString()) + checkDec(dr_11["InvValue"]?.ToString() + "");
                                 }
                             }
 
@@ -1195,7 +1195,7 @@ namespace Gst_XLimport
                     voucherledger["BranchId"] = _BranchId.ToString();
                     if (dr_11.Table.Columns.Contains("InvValue"))
                     {
-                        voucherledger["AMOUNT"] = checkDec(dr_11["InvValue"]?.ToString() + "".ToString());
+                        voucherledger["AMOUNT"] = checkDec(dr_11["InvValue"]?.ToString() + "");
                     }
                     if (dr_11.Table.Columns.Contains("RecName"))
                     {
@@ -1247,15 +1247,15 @@ namespace Gst_XLimport
                         decimal dcnilAmt, dcnilTotal;
                         dcnilTotal = 0;
                         dcnilAmt = 0;
-                        decimal.TryParse(dr_11["nilrate"]?.ToString() + "".ToString(), out dcnilAmt);
+                        decimal.TryParse(dr_11["nilrate"]?.ToString() + "", out dcnilAmt);
                         dcnilTotal = dcnilTotal + dcnilAmt;
 
                         dcnilAmt = 0;
-                        decimal.TryParse(dr_11["exmpt"]?.ToString() + "".ToString(), out dcnilAmt);
+                        decimal.TryParse(dr_11["exmpt"]?.ToString() + "", out dcnilAmt);
                         dcnilTotal = dcnilTotal + dcnilAmt;
 
                         dcnilAmt = 0;
-                        decimal.TryParse(dr_11["nongst"]?.ToString() + "".ToString(), out dcnilAmt);
+                        decimal.TryParse(dr_11["nongst"]?.ToString() + "", out dcnilAmt);
                         dcnilTotal = dcnilTotal + dcnilAmt;
                         voucherledger["AMOUNT"] = dcnilTotal.ToString("0.00");
                     }
@@ -1267,7 +1267,7 @@ namespace Gst_XLimport
                         if (dr_11.Table.Columns.Contains("cmptaxable"))
                         {
                             dcTaxableAmt = 0;
-                            decimal.TryParse(dr_11["cmptaxable"]?.ToString() + "".ToString(), out dcTaxableAmt);
+                            decimal.TryParse(dr_11["cmptaxable"]?.ToString() + "", out dcTaxableAmt);
                             dcnilTotal = dcnilTotal + dcTaxableAmt;
                         }
 
@@ -1277,7 +1277,7 @@ namespace Gst_XLimport
                     {
                         if (voucherledger[dc.ColumnName].ToString() != "")
                         {
-                            voucherledger[dc.ColumnName] = voucherledger[dc.ColumnName]?.ToString() + "".ToString();
+                            voucherledger[dc.ColumnName] = voucherledger[dc.ColumnName]?.ToString() + "";
                             voucherledger[dc.ColumnName] = voucherledger[dc.ColumnName].ToString().Trim();
                         }
                     }
@@ -1300,7 +1300,7 @@ namespace Gst_XLimport
                                 // Outward: a different invoice value flags every same-numbered row
                                 // whose date differs from the voucher. Outside merge and Amazon
                                 // modes, the whole voucher is then removed.
-                                if (checkDec(strRateVal[0].ToString()).ToString() != checkDec(dr_11["InvValue"]?.ToString() + "".ToString()).ToString())
+                                if (checkDec(strRateVal[0].ToString()).ToString() != checkDec(dr_11["InvValue"]?.ToString() + "").ToString())
                                 {
                                     if (dr_11.Table.Columns.Contains("NoteNo"))
                                     {
@@ -1377,9 +1377,9 @@ namespace Gst_XLimport
                             // are flagged but not removed.
                             if (dr_11.Table.Columns.Contains("GSTIN") && dr_11["GSTIN"].ToString().Trim() != "")
                             {
-                                if (checkDec(strRateVal[0].ToString()).ToString() != checkDec(dr_11["InvValue"]?.ToString() + "".ToString()).ToString())
+                                if (checkDec(strRateVal[0].ToString()).ToString() != checkDec(dr_11["InvValue"]?.ToString() + "").ToString())
                                 {
-                                    if (strRateVal[1].ToString() == dr_11["GSTIN"]?.ToString() + "".ToString().Trim())
+                                    if (strRateVal[1].ToString() == dr_11["GSTIN"]?.ToString() + "")
                                     {
                                         if (dr_11.Table.Columns.Contains("NoteNo"))
                                         {
@@ -1411,9 +1411,9 @@ namespace Gst_XLimport
                             {
                                 if (dr_11.Table.Columns.Contains("RecName"))
                                 {
-                                    if (checkDec(strRateVal[0].ToString()).ToString() != checkDec(dr_11["InvValue"]?.ToString() + "".ToString()).ToString())
+                                    if (checkDec(strRateVal[0].ToString()).ToString() != checkDec(dr_11["InvValue"]?.ToString() + "").ToString())
                                     {
-                                        if (strRateVal[2].ToString() == dr_11["RecName"]?.ToString() + "".ToString().Trim())
+                                        if (strRateVal[2].ToString() == dr_11["RecName"]?.ToString() + "")
                                         {
                                             dv_11.RowFilter = "convert(isnull(InvNo,''),'System.String')='" + voucher_number + "' and RecName='" + dr_11["RecName"].ToString().Trim() + "'";
                                             if (!chkmerge && !isAmazonEcom)
@@ -1446,7 +1446,7 @@ namespace Gst_XLimport
                     ldlsgstamt = 0;
                     Totalonetimeamount = 0;
                     ldlamt = 0;
-                    decimal.TryParse(dr_11["nilrate"]?.ToString() + "".ToString(), out ldlamt);
+                    decimal.TryParse(dr_11["nilrate"]?.ToString() + "", out ldlamt);
                     if (Math.Abs(ldlamt) > 0)
                     {
                         itemDetail_row["Client_Id"] = codeNo;
@@ -1466,7 +1466,7 @@ namespace Gst_XLimport
                         itemDetail_row["GoodOrService"] = "G";
                     }
                     ldlamt = 0;
-                    decimal.TryParse(dr_11["exmpt"]?.ToString() + "".ToString(), out ldlamt);
+                    decimal.TryParse(dr_11["exmpt"]?.ToString() + "", out ldlamt);
                     if (Math.Abs(ldlamt) > 0)
                     {
                         itemDetail_row["Client_Id"] = codeNo;
@@ -1484,7 +1484,7 @@ namespace Gst_XLimport
                         itemDetail_row["GoodOrService"] = "G";
                     }
                     ldlamt = 0;
-                    decimal.TryParse(dr_11["nongst"]?.ToString() + "".ToString(), out ldlamt);
+                    decimal.TryParse(dr_11["nongst"]?.ToString() + "", out ldlamt);
                     if (Math.Abs(ldlamt) > 0)
                     {
                         itemDetail_row["Client_Id"] = codeNo;
@@ -1508,7 +1508,7 @@ namespace Gst_XLimport
                     if (dr_11.Table.Columns.Contains("cmptaxable"))
                     {
                         ldlamt = 0;
-                        decimal.TryParse(dr_11["cmptaxable"]?.ToString() + "".ToString(), out ldlamt);
+                        decimal.TryParse(dr_11["cmptaxable"]?.ToString() + "", out ldlamt);
                         if (ldlamt > 0)
                         {
                             itemDetail_row["Client_Id"] = codeNo;
@@ -1546,7 +1546,7 @@ namespace Gst_XLimport
 
                     if (dr_11.Table.Columns.Contains("HSNServ_Name"))
                     {
-                        itemDetail_row["ItemName"] = dr_11["HSNServ_Name"]?.ToString() + "".ToString();
+                        itemDetail_row["ItemName"] = dr_11["HSNServ_Name"]?.ToString() + "";
                     }
                     else
                     {
@@ -1567,21 +1567,21 @@ namespace Gst_XLimport
                     {
                         if (dr_11.Table.Columns.Contains("InvTaxValue"))
                         {
-                            itemDetail_row["Amount"] = checkDec(dr_11["InvTaxValue"]?.ToString() + "".ToString());
+                            itemDetail_row["Amount"] = checkDec(dr_11["InvTaxValue"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("DiffValue"))
                         {
-                            itemDetail_row["Amount"] = checkDec(dr_11["DiffValue"]?.ToString() + "".ToString());
+                            itemDetail_row["Amount"] = checkDec(dr_11["DiffValue"]?.ToString() + "");
                         }
-                        TotalAmt = checkDec(itemDetail_row["Amount"]?.ToString() + "".ToString());
-                        Totaligstamt = checkDec(dr_11["IGST_Rate"]?.ToString() + "".ToString());
-                        Totalcgstamt = checkDec(dr_11["CGST_Rate"]?.ToString() + "".ToString());
-                        Totalsgstamt = checkDec(dr_11["SGST_Rate"]?.ToString() + "".ToString());
-                        Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "".ToString());
-                        ldlamt = checkDec(dr_11["IGST_Amt"]?.ToString() + "".ToString());
-                        ldlcgstamt = checkDec(dr_11["CGST_Amt"]?.ToString() + "".ToString());
-                        ldlsgstamt = checkDec(dr_11["SGST_Amt"]?.ToString() + "".ToString());
-                        Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "".ToString());
+                        TotalAmt = checkDec(itemDetail_row["Amount"]?.ToString() + "");
+                        Totaligstamt = checkDec(dr_11["IGST_Rate"]?.ToString() + "");
+                        Totalcgstamt = checkDec(dr_11["CGST_Rate"]?.ToString() + "");
+                        Totalsgstamt = checkDec(dr_11["SGST_Rate"]?.ToString() + "");
+                        Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "");
+                        ldlamt = checkDec(dr_11["IGST_Amt"]?.ToString() + "");
+                        ldlcgstamt = checkDec(dr_11["CGST_Amt"]?.ToString() + "");
+                        ldlsgstamt = checkDec(dr_11["SGST_Amt"]?.ToString() + "");
+                        Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "");
                         // Missing rates are worked out from the amounts. For example, a taxable
                         // value of 1000 with CGST 90 gives CGST and SGST rates of 9 each. SGST is
                         // assumed equal to CGST.
@@ -1613,11 +1613,11 @@ namespace Gst_XLimport
                         }
                         if (dr_11.Table.Columns.Contains("Qty"))
                         {
-                            itemDetail_row["QuantityValue"] = checkDec(dr_11["Qty"]?.ToString() + "".ToString());
+                            itemDetail_row["QuantityValue"] = checkDec(dr_11["Qty"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("Unit"))
                         {
-                            dr_11["Unit"] = dr_11["Unit"]?.ToString() + "".ToString();
+                            dr_11["Unit"] = dr_11["Unit"]?.ToString() + "";
                             dr_11["Unit"] = dr_11["Unit"].ToString().Trim();
                         }
                         // The unit and HSN checks are skipped for period 13. A unit that does not
@@ -1629,7 +1629,7 @@ namespace Gst_XLimport
                             {
                                 if (dr_11["Unit"].ToString().Trim() != "")
                                 {
-                                    string getunitVal = GetUnitValueByText(unt_xl, dr_11["Unit"]?.ToString() + "".ToString());
+                                    string getunitVal = GetUnitValueByText(unt_xl, dr_11["Unit"]?.ToString() + "");
                                     itemDetail_row["QuantityUnit"] = getunitVal;
                                     if (getunitVal == "")
                                     {
@@ -1665,7 +1665,7 @@ namespace Gst_XLimport
                                     {
                                         chkhsn = false;
                                     }
-                                    dr_11["HSN"] = dr_11["HSN"]?.ToString() + "".ToString();
+                                    dr_11["HSN"] = dr_11["HSN"]?.ToString() + "";
                                     if (dr_11["HSN"].ToString().ToUpper() == "S")
                                     {
                                         chkhsn = false;
@@ -1678,7 +1678,7 @@ namespace Gst_XLimport
                                     }
                                     if (chkhsn && dr_11["HSN"].ToString() != "")
                                     {
-                                        key = Regex.Replace(dr_11["HSN"]?.ToString() + "".ToString(), regexAmount, "");
+                                        key = Regex.Replace(dr_11["HSN"]?.ToString() + "", regexAmount, "");
                                         if (key.Trim().Length > 0)
                                         {
                                             hsnVal = ishsncodevalid(year, key.Trim());
@@ -1750,7 +1750,7 @@ namespace Gst_XLimport
 
 
 
-                        itemDetail_row["ItemHSN"] = dr_11["HSN"]?.ToString() + "".ToString();
+                        itemDetail_row["ItemHSN"] = dr_11["HSN"]?.ToString() + "";
                         // HSN given as G or S means goods or service with no code. The ItemName
                         // cleared here is put back just below from HSNServ_Name.
                         if (dr_11["HSN"].ToString().ToUpper() == "G" || dr_11["HSN"].ToString().ToUpper() == "S")
@@ -1766,7 +1766,7 @@ namespace Gst_XLimport
                         // becomes GoodOrService. An HSN that fails the lookup is an error.
                         if (_isNotAutoHSN == 0 && Period != "13" && itemDetail_row["ItemHSN"].ToString() != "")
                         {
-                            itemDetail_row["ItemHSN"] = Regex.Replace(itemDetail_row["ItemHSN"]?.ToString() + "".ToString(), regexAmount, "");
+                            itemDetail_row["ItemHSN"] = Regex.Replace(itemDetail_row["ItemHSN"]?.ToString() + "", regexAmount, "");
                             hsnMessage = ishsncodevalid(year, itemDetail_row["ItemHSN"].ToString());
                             if (hsnMessage.Length > 0)
                             {
@@ -1855,19 +1855,19 @@ namespace Gst_XLimport
                         {
                             if (dr_11.Table.Columns.Contains("igstavbl"))
                             {
-                                itemDetail_row["IGSTAvbl"] = checkDec(dr_11["igstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["IGSTAvbl"] = checkDec(dr_11["igstavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("cgstavbl"))
                             {
-                                itemDetail_row["CGSTAvbl"] = checkDec(dr_11["cgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["CGSTAvbl"] = checkDec(dr_11["cgstavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("sgstavbl"))
                             {
-                                itemDetail_row["SGSTAvbl"] = checkDec(dr_11["sgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["SGSTAvbl"] = checkDec(dr_11["sgstavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("cessavbl"))
                             {
-                                itemDetail_row["CESSAvbl"] = checkDec(dr_11["cessavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["CESSAvbl"] = checkDec(dr_11["cessavbl"]?.ToString() + "").ToString("0.00");
                             }
                             // Available credit must match the supply type. Example: IGST available
                             // above 0 while IGST is 0 means an intra-state line, which is an
@@ -1876,7 +1876,7 @@ namespace Gst_XLimport
                             {
                                 if (ldlamt == 0)
                                 {
-                                    if (checkDec(dr_11["igstavbl"]?.ToString() + "".ToString()) > 0)
+                                    if (checkDec(dr_11["igstavbl"]?.ToString() + "") > 0)
                                     {
                                         inserterror(str_vouchertypename, "IGST available is not allowed in case of intra state supply", "IGST available", i + appendoRowInVoucher);
                                     }
@@ -1886,7 +1886,7 @@ namespace Gst_XLimport
                             {
                                 if (ldlcgstamt == 0)
                                 {
-                                    if (checkDec(dr_11["cgstavbl"]?.ToString() + "".ToString()) > 0)
+                                    if (checkDec(dr_11["cgstavbl"]?.ToString() + "") > 0)
                                     {
                                         inserterror(str_vouchertypename, "CGST & SGST available is not allowed in case of inter state supply", "IGST available", i + appendoRowInVoucher);
                                     }
@@ -2061,23 +2061,23 @@ namespace Gst_XLimport
                     {
                         if (dr_11.Table.Columns.Contains("rate"))
                         {
-                            itemDetail_row["Rate"] = checkDec(dr_11["rate"]?.ToString() + "".ToString());
+                            itemDetail_row["Rate"] = checkDec(dr_11["rate"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("InvTaxValue"))
                         {
-                            itemDetail_row["Amount"] = checkDec(dr_11["InvTaxValue"]?.ToString() + "".ToString());
+                            itemDetail_row["Amount"] = checkDec(dr_11["InvTaxValue"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("rate"))
                         {
-                            ldlrate = checkDec(dr_11["Rate"]?.ToString() + "".ToString());
+                            ldlrate = checkDec(dr_11["Rate"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("InvTaxValue"))
                         {
-                            TotalAmt = checkDec(dr_11["InvTaxValue"]?.ToString() + "".ToString());
+                            TotalAmt = checkDec(dr_11["InvTaxValue"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("Cess_Amt"))
                         {
-                            Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "".ToString());
+                            Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "");
                         }
                         if (ldlrate > 99)
                         {
@@ -2167,19 +2167,19 @@ namespace Gst_XLimport
                             }
                             if (dr_11.Table.Columns.Contains("IGST_amt"))
                             {
-                                ldlamt = checkDec(dr_11["IGST_amt"]?.ToString() + "".ToString());
+                                ldlamt = checkDec(dr_11["IGST_amt"]?.ToString() + "");
                             }
                             if (dr_11.Table.Columns.Contains("CGST_Amt"))
                             {
-                                ldlcgstamt = checkDec(dr_11["CGST_Amt"]?.ToString() + "".ToString());
+                                ldlcgstamt = checkDec(dr_11["CGST_Amt"]?.ToString() + "");
                             }
                             if (dr_11.Table.Columns.Contains("SGST_Amt"))
                             {
-                                ldlsgstamt = checkDec(dr_11["SGST_Amt"]?.ToString() + "".ToString());
+                                ldlsgstamt = checkDec(dr_11["SGST_Amt"]?.ToString() + "");
                             }
                             if (dr_11.Table.Columns.Contains("Cess_Amt"))
                             {
-                                Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "".ToString());
+                                Totalonetimeamount = checkDec(dr_11["Cess_Amt"]?.ToString() + "");
                             }
                             if (dr_11.Table.Columns.Contains("eligibilitytype"))
                             {
@@ -2347,25 +2347,25 @@ namespace Gst_XLimport
                         {
                             if (dr_11.Table.Columns.Contains("igstavbl"))
                             {
-                                itemDetail_row["IGSTAvbl"] = checkDec(dr_11["igstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["IGSTAvbl"] = checkDec(dr_11["igstavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("cgstavbl"))
                             {
-                                itemDetail_row["CGSTAvbl"] = checkDec(dr_11["cgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["CGSTAvbl"] = checkDec(dr_11["cgstavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("sgstavbl"))
                             {
-                                itemDetail_row["SGSTAvbl"] = checkDec(dr_11["sgstavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["SGSTAvbl"] = checkDec(dr_11["sgstavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("cessavbl"))
                             {
-                                itemDetail_row["CESSAvbl"] = checkDec(dr_11["cessavbl"]?.ToString() + "".ToString()).ToString("0.00");
+                                itemDetail_row["CESSAvbl"] = checkDec(dr_11["cessavbl"]?.ToString() + "").ToString("0.00");
                             }
                             if (dr_11.Table.Columns.Contains("igstavbl"))
                             {
                                 if (ldlamt == 0)
                                 {
-                                    if (checkDec(dr_11["igstavbl"]?.ToString() + "".ToString()) > 0)
+                                    if (checkDec(dr_11["igstavbl"]?.ToString() + "") > 0)
                                     {
                                         inserterror(str_vouchertypename, "IGST available is not allowed in case of intra state supply", "IGST available", i + appendoRowInVoucher);
                                     }
@@ -2375,7 +2375,7 @@ namespace Gst_XLimport
                             {
                                 if (ldlcgstamt == 0)
                                 {
-                                    if (checkDec(dr_11["cgstavbl"]?.ToString() + "".ToString()) > 0)
+                                    if (checkDec(dr_11["cgstavbl"]?.ToString() + "") > 0)
                                     {
                                         inserterror(str_vouchertypename, "CGST & SGST available is not allowed in case of inter state supply", "IGST available", i + appendoRowInVoucher);
                                     }
@@ -2505,11 +2505,11 @@ namespace Gst_XLimport
                         }
                         if (dr_11.Table.Columns.Contains("Qty"))
                         {
-                            itemDetail_row["QuantityValue"] = checkDec(dr_11["Qty"]?.ToString() + "".ToString());
+                            itemDetail_row["QuantityValue"] = checkDec(dr_11["Qty"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("Qty"))
                         {
-                            itemDetail_row["Quantity"] = checkDec(dr_11["Qty"]?.ToString() + "".ToString());
+                            itemDetail_row["Quantity"] = checkDec(dr_11["Qty"]?.ToString() + "");
                         }
                     }
 
@@ -2522,19 +2522,19 @@ namespace Gst_XLimport
                         avblamt = 0;
                         if (dr_11.Table.Columns.Contains("igstavbl"))
                         {
-                            avblamt = avblamt + checkDec(dr_11["igstavbl"]?.ToString() + "".ToString());
+                            avblamt = avblamt + checkDec(dr_11["igstavbl"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("cgstavbl"))
                         {
-                            avblamt = avblamt + checkDec(dr_11["cgstavbl"]?.ToString() + "".ToString());
+                            avblamt = avblamt + checkDec(dr_11["cgstavbl"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("sgstavbl"))
                         {
-                            avblamt = avblamt + checkDec(dr_11["sgstavbl"]?.ToString() + "".ToString());
+                            avblamt = avblamt + checkDec(dr_11["sgstavbl"]?.ToString() + "");
                         }
                         if (dr_11.Table.Columns.Contains("cessavbl"))
                         {
-                            avblamt = avblamt + checkDec(dr_11["cessavbl"]?.ToString() + "".ToString());
+                            avblamt = avblamt + checkDec(dr_11["cessavbl"]?.ToString() + "");
                         }
                         if (avblamt == 0)
                         {
@@ -2582,10 +2582,10 @@ namespace Gst_XLimport
                     // they copy the computed amounts.
                     if (dr_11.Table.Columns.Contains("IGST_Tally"))
                     {
-                        itemDetail_row["IGST_Tally"] = checkDec(dr_11["IGST_Tally"]?.ToString() + "".ToString()).ToString("0.00");
-                        itemDetail_row["CGST_Tally"] = checkDec(dr_11["CGST_Tally"]?.ToString() + "".ToString()).ToString("0.00");
-                        itemDetail_row["SGST_Tally"] = checkDec(dr_11["SGST_Tally"]?.ToString() + "".ToString()).ToString("0.00");
-                        itemDetail_row["Cess_Tally"] = checkDec(dr_11["Cess_Tally"]?.ToString() + "".ToString()).ToString("0.00");
+                        itemDetail_row["IGST_Tally"] = checkDec(dr_11["IGST_Tally"]?.ToString() + "").ToString("0.00");
+                        itemDetail_row["CGST_Tally"] = checkDec(dr_11["CGST_Tally"]?.ToString() + "").ToString("0.00");
+                        itemDetail_row["SGST_Tally"] = checkDec(dr_11["SGST_Tally"]?.ToString() + "").ToString("0.00");
+                        itemDetail_row["Cess_Tally"] = checkDec(dr_11["Cess_Tally"]?.ToString() + "").ToString("0.00");
                     }
                     else
                     {
@@ -2627,7 +2627,7 @@ namespace Gst_XLimport
                     {
                         if (itemDetail_row[dc.ColumnName].ToString() != "")
                         {
-                            itemDetail_row[dc.ColumnName] = itemDetail_row[dc.ColumnName]?.ToString() + "".ToString();
+                            itemDetail_row[dc.ColumnName] = itemDetail_row[dc.ColumnName]?.ToString() + "";
                             itemDetail_row[dc.ColumnName] = itemDetail_row[dc.ColumnName].ToString().Trim();
                         }
                     }

@@ -351,13 +351,13 @@ namespace Gst_XLimport
                         // Normalised dates are written back into the sheet row. The
                         // duplicate-value check further down compares against these normalised
                         // values.
-                        item["InvDate"] = checkDate(item["InvDate"] + "".ToString());
-                        vvisDate = checkDate(item["InvDate"] + "".ToString());
+                        item["InvDate"] = checkDate(item["InvDate"] + "");
+                        vvisDate = checkDate(item["InvDate"] + "");
                     }
                     else if (item.Table.Columns.Contains("NoteDate"))
                     {
-                        item["NoteDate"] = checkDate(item["NoteDate"] + "".ToString());
-                        vvisDate = checkDate(item["NoteDate"] + "".ToString());
+                        item["NoteDate"] = checkDate(item["NoteDate"] + "");
+                        vvisDate = checkDate(item["NoteDate"] + "");
                     }
                     else
                     {
@@ -377,7 +377,7 @@ namespace Gst_XLimport
                     if (item.Table.Columns.Contains("vchDate"))
                     {
                         item["vchDate"] = item["vchDate"] + string.Empty;
-                        item["vchDate"] = checkDate(item["vchDate"] + "".ToString());
+                        item["vchDate"] = checkDate(item["vchDate"] + "");
                         // An empty voucher date falls back to the invoice date. Sheets with
                         // vchDate are expected to also have InvDate.
                         if (item["vchDate"].ToString() == "")
@@ -786,7 +786,7 @@ namespace Gst_XLimport
 
                     if (item.Table.Columns.Contains("InvValue"))
                     {
-                        ledgerrow["AMOUNT"] = checkDec(item["InvValue"] + "".ToString());
+                        ledgerrow["AMOUNT"] = checkDec(item["InvValue"] + "");
                     }
                     if (item.Table.Columns.Contains("RecName"))
                     {
@@ -851,7 +851,7 @@ namespace Gst_XLimport
                             // Outward rows with the same key must have the same invoice value. A
                             // mismatch flags each same-numbered row whose date differs and drops
                             // the entries already stored for that number.
-                            if (checkDec((values1[0] + "".ToString())).ToString() != checkDec(item["InvValue"] + "".ToString()).ToString())
+                            if (checkDec((values1[0] + "")).ToString() != checkDec(item["InvValue"] + "").ToString())
                             {
                                 if (item.Table.Columns.Contains("NoteNo"))
                                 {
@@ -913,11 +913,11 @@ namespace Gst_XLimport
                             // or the name, matches the first row's.
                             if (item.Table.Columns.Contains("GSTIN") && item["GSTIN"].ToString().Trim() != "")
                             {
-                                if (checkDec(values1[0] + "".ToString()).ToString() != checkDec(item["InvValue"] + "".ToString()).ToString())
+                                if (checkDec(values1[0] + "").ToString() != checkDec(item["InvValue"] + "").ToString())
                                 {
                                     // The .Trim() applies to the empty string, not to the cell
                                     // value.
-                                    if (values1[1].ToString() == item["GSTIN"] + "".ToString().Trim())
+                                    if (values1[1].ToString() == item["GSTIN"] + "")
                                     {
                                         string msg = "Different document value entered in same document no.=" + INVNO;
                                         string Hname = "document value";
@@ -927,9 +927,9 @@ namespace Gst_XLimport
                             }
                             else if (item.Table.Columns.Contains("RecName"))
                             {
-                                if (checkDec(values1[0] + "".ToString()).ToString() != checkDec(item["InvValue"] + "".ToString()).ToString())
+                                if (checkDec(values1[0] + "").ToString() != checkDec(item["InvValue"] + "").ToString())
                                 {
-                                    if (values1[2].ToString() == item["RecName"] + "".ToString().Trim())
+                                    if (values1[2].ToString() == item["RecName"] + "")
                                     {
                                         string msg = "Different document value entered in same document no.=" + INVNO;
                                         string Hname = "document value";
@@ -987,24 +987,24 @@ namespace Gst_XLimport
                 {
                     if (item.Table.Columns.Contains("InvTaxValue"))
                     {
-                        invyrow["Amount"] = checkDec(item["InvTaxValue"] + "".ToString());
+                        invyrow["Amount"] = checkDec(item["InvTaxValue"] + "");
                     }
                     if (item.Table.Columns.Contains("DiffValue"))
                     {
                         // If both columns exist, DiffValue replaces InvTaxValue as the amount.
-                        invyrow["Amount"] = checkDec(item["DiffValue"] + "".ToString());
+                        invyrow["Amount"] = checkDec(item["DiffValue"] + "");
                     }
                     // These columns are read without a Contains check, so softTemp sheets must
                     // have all of them.
-                    igst = checkDec(item["IGST_Rate"] + "".ToString());
-                    cgst = checkDec(item["CGST_Rate"] + "".ToString());
-                    sgst = checkDec(item["SGST_Rate"] + "".ToString());
-                    cess = checkDec(item["Cess_Amt"] + "".ToString());
+                    igst = checkDec(item["IGST_Rate"] + "");
+                    cgst = checkDec(item["CGST_Rate"] + "");
+                    sgst = checkDec(item["SGST_Rate"] + "");
+                    cess = checkDec(item["Cess_Amt"] + "");
 
-                    igst_avbl = checkDec(item["IGST_Amt"] + "".ToString());
-                    cgst_avbl = checkDec(item["CGST_Amt"] + "".ToString());
-                    sgst_avbl = checkDec(item["SGST_Amt"] + "".ToString());
-                    cess = checkDec(item["Cess_Amt"] + "".ToString());
+                    igst_avbl = checkDec(item["IGST_Amt"] + "");
+                    cgst_avbl = checkDec(item["CGST_Amt"] + "");
+                    sgst_avbl = checkDec(item["SGST_Amt"] + "");
+                    cess = checkDec(item["Cess_Amt"] + "");
 
                     // Supplies marked "Without GST" keep their rates but store zero tax amounts.
                     if (item.Table.Columns.Contains("BillDes"))
@@ -1021,7 +1021,7 @@ namespace Gst_XLimport
 
                     if (item.Table.Columns.Contains("Qty"))
                     {
-                        invyrow["QuantityValue"] = checkDec(item["Qty"] + "".ToString());
+                        invyrow["QuantityValue"] = checkDec(item["Qty"] + "");
                     }
                     if (item.Table.Columns.Contains("Unit"))
                     {
@@ -1074,7 +1074,7 @@ namespace Gst_XLimport
                                 }
                                 if (found && item["HSN"].ToString() != "")
                                 {
-                                    val1 = System.Text.RegularExpressions.Regex.Replace((item["HSN"] + "".ToString()), regexAmount, "");
+                                    val1 = System.Text.RegularExpressions.Regex.Replace((item["HSN"] + ""), regexAmount, "");
                                     if (val1.Trim().Length > 0)
                                     {
                                         rslt = ishsncodevalid(year, val1.Trim());
@@ -1148,7 +1148,7 @@ namespace Gst_XLimport
                         invyrow["ItemHSN"] = invyrow["ItemHSN"] + string.Empty;
                         if (invyrow["ItemHSN"].ToString() != "")
                         {
-                            invyrow["ItemHSN"] = System.Text.RegularExpressions.Regex.Replace((invyrow["ItemHSN"] + "".ToString()), regexAmount, "");
+                            invyrow["ItemHSN"] = System.Text.RegularExpressions.Regex.Replace((invyrow["ItemHSN"] + ""), regexAmount, "");
                             // ishsncodevalid returns "…~G" or "…~S" for a valid code and ""
                             // otherwise. Field 1 sets goods or services.
                             v = ishsncodevalid(year, invyrow["ItemHSN"].ToString());
@@ -1234,21 +1234,21 @@ namespace Gst_XLimport
                         {
                             if (item.Table.Columns.Contains("igstavbl"))
                             {
-                                invyrow["IGSTAvbl"] = checkDec(item["igstavbl"] + "".ToString()).ToString("0.00");
+                                invyrow["IGSTAvbl"] = checkDec(item["igstavbl"] + "").ToString("0.00");
                             }
                             if (item.Table.Columns.Contains("cgstavbl"))
                             {
-                                invyrow["CGSTAvbl"] = checkDec(item["cgstavbl"] + "".ToString()).ToString("0.00");
+                                invyrow["CGSTAvbl"] = checkDec(item["cgstavbl"] + "").ToString("0.00");
 
                             }
                             if (item.Table.Columns.Contains("sgstavbl"))
                             {
-                                invyrow["SGSTAvbl"] = checkDec(item["sgstavbl"] + "".ToString()).ToString("0.00");
+                                invyrow["SGSTAvbl"] = checkDec(item["sgstavbl"] + "").ToString("0.00");
 
                             }
                             if (item.Table.Columns.Contains("cessavbl"))
                             {
-                                invyrow["CESSAvbl"] = checkDec(item["cessavbl"] + "".ToString()).ToString("0.00");
+                                invyrow["CESSAvbl"] = checkDec(item["cessavbl"] + "").ToString("0.00");
 
                             }
                         }
@@ -1256,14 +1256,14 @@ namespace Gst_XLimport
                         // the claim is rejected. The same applies to CGST with zero CGST tax.
                         if (item.Table.Columns.Contains("igstavbl") && igst_avbl == 0)
                         {
-                            if (checkDec(item["igstavbl"] + "".ToString()) > 0)
+                            if (checkDec(item["igstavbl"] + "") > 0)
                             {
                                 inserterror(vchType1, "IGST available is not allowed in case of intra state supply", "IGST available", intSTARTSR + startRow);
                             }
                         }
                         if (item.Table.Columns.Contains("cgstavbl") && cgst_avbl == 0)
                         {
-                            if (checkDec(item["cgstavbl"] + "".ToString()) > 0)
+                            if (checkDec(item["cgstavbl"] + "") > 0)
                             {
                                 inserterror(vchType1, "CGST & SGST available is not allowed in case of inter state supply", "IGST available", intSTARTSR + startRow);
                             }
@@ -1345,40 +1345,40 @@ namespace Gst_XLimport
                 {
                     if (item.Table.Columns.Contains("rate"))
                     {
-                        invyrow["Rate"] = checkDec(item["rate"] + "".ToString());
+                        invyrow["Rate"] = checkDec(item["rate"] + "");
                     }
                     if (item.Table.Columns.Contains("InvTaxValue"))
                     {
-                        invyrow["Amount"] = checkDec(item["InvTaxValue"] + "".ToString());
+                        invyrow["Amount"] = checkDec(item["InvTaxValue"] + "");
                     }
                     if (item.Table.Columns.Contains("rate"))
                     {
-                        rate = checkDec(item["Rate"] + "".ToString());
+                        rate = checkDec(item["Rate"] + "");
                     }
                     if (item.Table.Columns.Contains("InvTaxValue"))
                     {
-                        INVTAXVALUE = checkDec(item["InvTaxValue"] + "".ToString());
+                        INVTAXVALUE = checkDec(item["InvTaxValue"] + "");
                     }
                     if (item.Table.Columns.Contains("IGST_Amt"))
                     {
-                        igst_avbl = checkDec(item["IGST_Amt"] + "".ToString());
+                        igst_avbl = checkDec(item["IGST_Amt"] + "");
 
                     }
 
                     if (item.Table.Columns.Contains("CGST_Amt"))
                     {
-                        cgst_avbl = checkDec(item["CGST_Amt"] + "".ToString());
+                        cgst_avbl = checkDec(item["CGST_Amt"] + "");
 
                     }
 
                     if (item.Table.Columns.Contains("SGST_Amt"))
                     {
-                        sgst_avbl = checkDec(item["SGST_Amt"] + "".ToString());
+                        sgst_avbl = checkDec(item["SGST_Amt"] + "");
 
                     }
                     if (item.Table.Columns.Contains("Cess_Amt"))
                     {
-                        cess = checkDec(item["Cess_Amt"] + "".ToString());
+                        cess = checkDec(item["Cess_Amt"] + "");
 
                     }
                     if (Period != "13")
@@ -1483,19 +1483,19 @@ namespace Gst_XLimport
                     {
                         if (item.Table.Columns.Contains("igstavbl"))
                         {
-                            invyrow["IGSTAvbl"] = checkDec(item["igstavbl"] + "".ToString()).ToString("0.00");
+                            invyrow["IGSTAvbl"] = checkDec(item["igstavbl"] + "").ToString("0.00");
                         }
                         if (item.Table.Columns.Contains("cgstavbl"))
                         {
-                            invyrow["CGSTAvbl"] = checkDec(item["cgstavbl"] + "".ToString()).ToString("0.00");
+                            invyrow["CGSTAvbl"] = checkDec(item["cgstavbl"] + "").ToString("0.00");
                         }
                         if (item.Table.Columns.Contains("sgstavbl"))
                         {
-                            invyrow["SGSTAvbl"] = checkDec(item["sgstavbl"] + "".ToString()).ToString("0.00");
+                            invyrow["SGSTAvbl"] = checkDec(item["sgstavbl"] + "").ToString("0.00");
                         }
                         if (item.Table.Columns.Contains("cessavbl"))
                         {
-                            invyrow["CESSAvbl"] = checkDec(item["cessavbl"] + "".ToString()).ToString("0.00");
+                            invyrow["CESSAvbl"] = checkDec(item["cessavbl"] + "").ToString("0.00");
                         }
                     }
                     else

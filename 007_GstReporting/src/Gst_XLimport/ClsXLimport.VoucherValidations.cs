@@ -552,7 +552,7 @@ namespace Gst_XLimport
             // CheckXLinvvalue is not set. A missing column counts as zero and gives "N".
             if (row.Table.Columns.Contains("InvTaxValue"))
             {
-                dTaxValue = this.checkDec(row["InvTaxValue"]?.ToString() + "".ToString());
+                dTaxValue = this.checkDec(row["InvTaxValue"]?.ToString() + "");
             }
             if (dTaxValue > 0)
             {
