@@ -791,7 +791,7 @@ namespace XLimportEcom
                     if (cntnew == 7 && Convert.ToInt32(_Year) == 2017)
                     {
                         fd = new FilingInfo(_CodeNo).GetFilingInfo(frmName, Convert.ToInt32(_Year), cntnew);
-                        if ((object)fd == null)
+                        if (fd == null)
                         {
                             inserterror("Period", "Your Previous Period ( " + getmontName(cntnew) + " ) is not Locked", "Period");
                         }
@@ -800,7 +800,7 @@ namespace XLimportEcom
                         if (Convert.ToInt32(_Period) == 9 && cntnew == 6 && Convert.ToInt32(_Year) != 2017)
                     {
                         fd = new FilingInfo(_CodeNo).GetFilingInfo(frmName, Convert.ToInt32(_Year), cntnew);
-                        if ((object)fd == null)
+                        if (fd == null)
                         {
                             inserterror("Period", "Your Previous Period ( " + qtrnm + " ) is not Locked", "Period");
                         }
@@ -812,7 +812,7 @@ namespace XLimportEcom
                         {
                             fd = new FilingInfo(_CodeNo).GetFilingInfo(frmName, Convert.ToInt32(_Year), cntnew);
                         }
-                        if ((object)fd == null && (cntnew != 6 || Convert.ToInt32(_Year) != 2017))
+                        if (fd == null && (cntnew != 6 || Convert.ToInt32(_Year) != 2017))
                         {
                             inserterror("Period", "Your Previous Period ( " + qtrnm + " ) is not Locked", "Period");
                         }
@@ -824,7 +824,7 @@ namespace XLimportEcom
                         {
                             fd = new FilingInfo(_CodeNo).GetFilingInfo(frmName, Convert.ToInt32(_Year), cntnew);
                         }
-                        if ((object)fd == null && (cntnew != 6 || Convert.ToInt32(_Year) != 2017))
+                        if (fd == null && (cntnew != 6 || Convert.ToInt32(_Year) != 2017))
                         {
                             inserterror("Period", "Your Previous Period ( " + qtrnm + " ) is not Locked", "Period");
                         }
@@ -833,7 +833,7 @@ namespace XLimportEcom
                 else
                 {
                     fd = new FilingInfo(_CodeNo).GetFilingInfo(frmName, Convert.ToInt32(_Year), cntnew);
-                    if ((object)fd == null)
+                    if (fd == null)
                     {
                         inserterror("Period", "Your Previous Period ( " + getmontName(cntnew) + " ) is not Locked", "Period");
                     }
