@@ -322,10 +322,10 @@ namespace GstReporting
             rtfFunc.PrintInTable(ref objRtf, "\\C", "1", "\\C", "2", "\\C", "3", "\\C", "4", "\\C", "5", "\\C", "6", "\\C", "7", "\\C", "8"
                 , "\\C", "9", "\\C", "10", "\\C", "11", "\\C", "12", "\\C", "13");
             // Payment rows come from the first table of DsGrd and are keyed by id and rowindex.
-            DataTable dtnandu = DsGrd.Tables[0];
+            DataTable dtPayments = DsGrd.Tables[0];
 
             DataRow[] dr1;
-            dr1 = dtnandu.Select("id=28", "");
+            dr1 = dtPayments.Select("id=28", "");
             int max = dr1.Length;
             int ctr = 0;
             string str="", tax = "", Act = "", Pos = "", Tax = "", CInterest = "", CPenalty = "", CFees = "", COthers = "", CTotal = "",
@@ -337,7 +337,7 @@ namespace GstReporting
             // run from 0 without gaps.
             for (ctr = 0; ctr < max; ctr++)
             {
-                dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 28");
+                dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 28");
                 if (dr1.Length != 0)
                 {
                     str = dr1[0]["ElementData"].ToString();
@@ -349,7 +349,7 @@ namespace GstReporting
                 // still gives "From , To ,".
                 period = "From " + str;
                 str = "";
-                dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 29");
+                dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 29");
                 if (dr1.Length != 0)
                 {
                     str = dr1[0]["ElementData"].ToString();
@@ -358,7 +358,7 @@ namespace GstReporting
                 period += "," + str;
 
                 str = "";
-                dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 30");
+                dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 30");
                 if (dr1.Length != 0)
                 {
                     str = dr1[0]["ElementData"].ToString();
@@ -366,7 +366,7 @@ namespace GstReporting
                 }
                 period += " To " + str;
                 str = "";
-                dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 31");
+                dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 31");
                 if (dr1.Length != 0)
                 {
                     str = dr1[0]["ElementData"].ToString();
@@ -375,32 +375,32 @@ namespace GstReporting
                 period += "," + str;
             
                 tax = period;
-                Act = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 32");
+                Act = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 32");
                 if (dr1.Length != 0) { Act = dr1[0]["ElementData"].ToString(); }
-                Pos = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 33");
+                Pos = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 33");
                 // The place of supply is looked up in this row's ENum list using its ElementData,
                 // rather than taken from ElementData directly.
                 if (dr1.Length != 0) { Pos = getPOS(dr1[0]["ENum"].ToString(),dr1[0]["ElementData"].ToString()); }
                 
-                Tax = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 34");
+                Tax = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 34");
                 if (dr1.Length != 0) { Tax = dr1[0]["ElementData"].ToString(); }
-                CInterest = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 35");
+                CInterest = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 35");
                 if (dr1.Length != 0) { CInterest = dr1[0]["ElementData"].ToString(); }
-                CPenalty = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 36");
+                CPenalty = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 36");
                 if (dr1.Length != 0) { CPenalty = dr1[0]["ElementData"].ToString(); }
                 // Fees are stored under id 48, outside the 34–41 run. Cells are printed in header
                 // order, so Total (id 39) comes before Ledger (id 38).
-                CFees = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 48");
+                CFees = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 48");
                 if (dr1.Length != 0) { CFees = dr1[0]["ElementData"].ToString(); }
-                COthers = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 37");
+                COthers = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 37");
                 if (dr1.Length != 0) { COthers = dr1[0]["ElementData"].ToString(); }
-                CTotal = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 39");
+                CTotal = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 39");
                 if (dr1.Length != 0) { CTotal = dr1[0]["ElementData"].ToString(); }
-                Ledger = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 38");
+                Ledger = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 38");
                 if (dr1.Length != 0) { Ledger = dr1[0]["ElementData"].ToString(); }
-                LedgerDebit = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 40");
+                LedgerDebit = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 40");
                 if (dr1.Length != 0) { LedgerDebit = dr1[0]["ElementData"].ToString(); }
-                LedgerDebitDate = ""; dr1 = dtnandu.Select("rowindex=" + ctr.ToString() + " and id = 41");
+                LedgerDebitDate = ""; dr1 = dtPayments.Select("rowindex=" + ctr.ToString() + " and id = 41");
                 if (dr1.Length != 0) { LedgerDebitDate = dr1[0]["ElementData"].ToString(); }
 
                 // tax always starts with "From ", so this test is always true and every visited
