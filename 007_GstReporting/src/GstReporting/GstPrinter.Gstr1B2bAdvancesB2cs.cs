@@ -24,7 +24,7 @@ namespace GstReporting
             int i = 0;
 
             string remark = "";
-            string SugTyp = "";
+            string rchrg = "";
 
             int n = 0;
 
@@ -91,9 +91,9 @@ namespace GstReporting
                 // rchrg is optional. When present, its display text comes from getReverseChrg.
                 // When absent, the RC cell is blank.
                 if (dtB2B.Columns.Contains("rchrg"))
-                    SugTyp = getReverseChrg(drB2B[i]["rchrg"].ToString());
+                    rchrg = getReverseChrg(drB2B[i]["rchrg"].ToString());
                 else
-                    SugTyp = "";
+                    rchrg = "";
                 if (dtB2B.Columns.Contains("Sugestflag"))
                     getReverseChrg(drB2B[i]["Sugestflag"].ToString());
 
@@ -109,7 +109,7 @@ namespace GstReporting
                 // into the second and third.
                 n += 1;
 
-                RTFFunc.PrintInTable11(ref mrtf, new object[] { "\\C", n.ToString(), "\\L", drB2B[i]["ctin"].ToString(), "\\L", drB2B[i]["CName"].ToString(), "\\L", drB2B[i]["pos"].ToString(), "\\L", drB2B[i]["inum"].ToString(), "\\L", Temp1, "\\R", drB2B[i]["val"].ToString(), "\\R", drB2B[i]["txval"].ToString(), "\\R", drB2B[i]["iamt"].ToString(), "\\R", drB2B[i]["camt"].ToString(), "\\R", drB2B[i]["samt"].ToString(), "\\R", drB2B[i]["csamt"].ToString(), "\\L", remark, "\\L", SugTyp, "\\L", drB2B[i]["updby"].ToString() });
+                RTFFunc.PrintInTable11(ref mrtf, new object[] { "\\C", n.ToString(), "\\L", drB2B[i]["ctin"].ToString(), "\\L", drB2B[i]["CName"].ToString(), "\\L", drB2B[i]["pos"].ToString(), "\\L", drB2B[i]["inum"].ToString(), "\\L", Temp1, "\\R", drB2B[i]["val"].ToString(), "\\R", drB2B[i]["txval"].ToString(), "\\R", drB2B[i]["iamt"].ToString(), "\\R", drB2B[i]["camt"].ToString(), "\\R", drB2B[i]["samt"].ToString(), "\\R", drB2B[i]["csamt"].ToString(), "\\L", remark, "\\L", rchrg, "\\L", drB2B[i]["updby"].ToString() });
 
                 mrtf.MoveNextRow();
             }
@@ -144,9 +144,9 @@ namespace GstReporting
                     if (dtB2B.Columns.Contains("lastflag"))
                         drB2B[i]["lastflag"].ToString();
                     if (dtB2B.Columns.Contains("rchrg"))
-                        SugTyp = getReverseChrg(drB2B[i]["rchrg"].ToString());
+                        rchrg = getReverseChrg(drB2B[i]["rchrg"].ToString());
                     else
-                        SugTyp = "";
+                        rchrg = "";
                     if (dtB2B.Columns.Contains("Sugestflag"))
                         getReverseChrg(drB2B[i]["Sugestflag"].ToString());
 
@@ -158,7 +158,7 @@ namespace GstReporting
                     Temp7 += CDec(drB2B[i]["csamt"].ToString());
                     n += 1;
 
-                    RTFFunc.PrintInTable11(ref mrtf, new object[] { "\\C", n.ToString(), "\\L", drB2B[i]["ctin"].ToString(), "\\L", drB2B[i]["CName"].ToString(), "\\L", drB2B[i]["pos"].ToString(), "\\L", drB2B[i]["inum"].ToString(), "\\L", Temp1, "\\R", drB2B[i]["val"].ToString(), "\\R", drB2B[i]["txval"].ToString(), "\\R", drB2B[i]["iamt"].ToString(), "\\R", drB2B[i]["camt"].ToString(), "\\R", drB2B[i]["samt"].ToString(), "\\R", drB2B[i]["csamt"].ToString(), "\\L", remark, "\\L", SugTyp, "\\L", drB2B[i]["updby"].ToString() });
+                    RTFFunc.PrintInTable11(ref mrtf, new object[] { "\\C", n.ToString(), "\\L", drB2B[i]["ctin"].ToString(), "\\L", drB2B[i]["CName"].ToString(), "\\L", drB2B[i]["pos"].ToString(), "\\L", drB2B[i]["inum"].ToString(), "\\L", Temp1, "\\R", drB2B[i]["val"].ToString(), "\\R", drB2B[i]["txval"].ToString(), "\\R", drB2B[i]["iamt"].ToString(), "\\R", drB2B[i]["camt"].ToString(), "\\R", drB2B[i]["samt"].ToString(), "\\R", drB2B[i]["csamt"].ToString(), "\\L", remark, "\\L", rchrg, "\\L", drB2B[i]["updby"].ToString() });
 
                     mrtf.MoveNextRow();
                 }
@@ -203,9 +203,9 @@ namespace GstReporting
                     if (dtB2B.Columns.Contains("lastflag"))
                         drB2B[i]["lastflag"].ToString();
                     if (dtB2B.Columns.Contains("rchrg"))
-                        SugTyp = getReverseChrg(drB2B[i]["rchrg"].ToString());
+                        rchrg = getReverseChrg(drB2B[i]["rchrg"].ToString());
                     else
-                        SugTyp = "";
+                        rchrg = "";
                     if (dtB2B.Columns.Contains("Sugestflag"))
                         getReverseChrg(drB2B[i]["Sugestflag"].ToString());
 
@@ -250,7 +250,7 @@ namespace GstReporting
                     }
                     n += 1;
 
-                    RTFFunc.PrintInTable11(ref mrtf, new object[] { "\\C", n.ToString(), "\\L", drB2B[i]["ctin"].ToString(), "\\L", drB2B[i]["CName"].ToString(), "\\L", drB2B[i]["pos"].ToString(), "\\L", drB2B[i]["inum"].ToString(), "\\L", Temp1, "\\R", drB2B[i]["val"].ToString(), "\\R", TempStrHSNUn1, "\\R", TempStrHSNUn2, "\\R", TempStrHSNUn3, "\\R", TempStrHSNUn4, "\\R", TempStrHSNUn5, "\\L", remark, "\\L", SugTyp, "\\L", TempStrHSNUn6 });
+                    RTFFunc.PrintInTable11(ref mrtf, new object[] { "\\C", n.ToString(), "\\L", drB2B[i]["ctin"].ToString(), "\\L", drB2B[i]["CName"].ToString(), "\\L", drB2B[i]["pos"].ToString(), "\\L", drB2B[i]["inum"].ToString(), "\\L", Temp1, "\\R", drB2B[i]["val"].ToString(), "\\R", TempStrHSNUn1, "\\R", TempStrHSNUn2, "\\R", TempStrHSNUn3, "\\R", TempStrHSNUn4, "\\R", TempStrHSNUn5, "\\L", remark, "\\L", rchrg, "\\L", TempStrHSNUn6 });
 
                     mrtf.MoveNextRow();
                 }
