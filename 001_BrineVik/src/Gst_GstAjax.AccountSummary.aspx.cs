@@ -30,7 +30,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 
     private void GetPartnerFromMaster()
     {
-        string Color = Request.Params["codeno"];
+        string partnerCodeNo = Request.Params["codeno"];
         string prid = Request.Params["prid"];
         string codeno = this.codeNo;
         int assyear = Convert.ToInt16(Request.Params["AssYear"]);
@@ -38,7 +38,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         DataTable tblMst=null;
         try
         {
-            tblMst = new EvraNia.CommFunctions.dataConnSQL().FillDeductorData(Color).Table.Copy();
+            tblMst = new EvraNia.CommFunctions.dataConnSQL().FillDeductorData(partnerCodeNo).Table.Copy();
         }
         catch 
         {
@@ -48,7 +48,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
         
         if (tblMst == null)
         {
-            if (Color != "")
+            if (partnerCodeNo != "")
             {
                 Response.Clear();
                 Response.Write("{ \"status\":\"failed\" , \"error\":\"Client data not found\" }");
@@ -82,7 +82,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page, System.Web.SessionState.I
 
             dbase.AddInParameter(cmd, "@prnm", DbType.String, tblMst.Rows[0]["FirstName"]);
             dbase.AddInParameter(cmd, "@PRPAN", DbType.String, tblMst.Rows[0]["PanNo"]);
-            dbase.AddInParameter(cmd, "@prco", DbType.String, Color);
+            dbase.AddInParameter(cmd, "@prco", DbType.String, partnerCodeNo);
             dbase.AddInParameter(cmd, "@PRAdd", DbType.String, tblMst.Rows[0]["flatno"]);
 			string city = tblMst.Rows[0]["district"].ToString();
 			if(city.Trim() == "")
