@@ -135,9 +135,9 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         // Convert.ToInt16 limits the assessment year to the short range, and a missing AssYear
         // throws before any report work is done. The same applies to the other print methods that
         // read AssYear.
-        int fransno = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
-        DataSet dsItem = GetPinfoData(gstGuID, fransno);
-        DataSet dsPart = LoadAnnexureGSTR9(gstGuID, fransno.ToString());
+        int assYear = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
+        DataSet dsItem = GetPinfoData(gstGuID, assYear);
+        DataSet dsPart = LoadAnnexureGSTR9(gstGuID, assYear.ToString());
 
         // A client with no Pinfo rows gets the plain text "E01 ..." instead of RTF. Callers tell
         // the two apart by this prefix, and it is also what gets stored in session.
@@ -153,7 +153,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             dsItem.Tables.Add(dt.Copy());
 
             DataTable dtSupplier = get_suppdetail();
-            strRTFContent = print2A.print_GSTR9Annexure(Server.MapPath(".\\WordReport") + "\\clt.rtf", dsItem, fransno, cName, gstGuID, Request.QueryString["mst_id"].ToString(), Request.QueryString["RowSrNo"].ToString(), Request.QueryString["rInfo"].ToString(), dtAnnexureTB2, dtSupplier);
+            strRTFContent = print2A.print_GSTR9Annexure(Server.MapPath(".\\WordReport") + "\\clt.rtf", dsItem, assYear, cName, gstGuID, Request.QueryString["mst_id"].ToString(), Request.QueryString["RowSrNo"].ToString(), Request.QueryString["rInfo"].ToString(), dtAnnexureTB2, dtSupplier);
         }
         else
             strRTFContent = "E01 There is no record available to print";
@@ -179,9 +179,9 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         string strRTFContent = "";
         GstReporting.GSTR9AAnnexure print2A = new GstReporting.GSTR9AAnnexure();
         string gstGuID = Session["GstCodeNo"].ToString();
-        int fransno = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
-        DataSet dsItem = GetPinfoData(gstGuID, fransno);
-        DataSet dsPart = LoadAnnexureGSTR9(gstGuID, fransno.ToString());
+        int assYear = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
+        DataSet dsItem = GetPinfoData(gstGuID, assYear);
+        DataSet dsPart = LoadAnnexureGSTR9(gstGuID, assYear.ToString());
 
         if (dsItem.Tables[0].Rows.Count > 0)
         {
@@ -191,7 +191,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
             DataTable dt = dsPart.Tables[0];
             dsItem.Tables.Add(dt.Copy());
-            strRTFContent = print2A.print_GSTR9AAnnexure(Server.MapPath(".\\WordReport") + "\\clt.rtf", dsItem, fransno, cName, gstGuID, Request.QueryString["mst_id"].ToString(), Request.QueryString["RowSrNo"].ToString(), Request.QueryString["rInfo"].ToString(), dtAnnexureTB2);
+            strRTFContent = print2A.print_GSTR9AAnnexure(Server.MapPath(".\\WordReport") + "\\clt.rtf", dsItem, assYear, cName, gstGuID, Request.QueryString["mst_id"].ToString(), Request.QueryString["RowSrNo"].ToString(), Request.QueryString["rInfo"].ToString(), dtAnnexureTB2);
         }
         else
             strRTFContent = "E01 There is no record available to print";
@@ -213,9 +213,9 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         string strRTFContent = "";
         GstReporting.GSTR4XAnnexure print2A = new GstReporting.GSTR4XAnnexure();
         string gstGuID = Session["GstCodeNo"].ToString();
-        int fransno = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
-        DataSet dsItem = GetPinfoData(gstGuID, fransno);
-        DataSet dsPart = LoadAnnexureGSTR9(gstGuID, fransno.ToString());
+        int assYear = Convert.ToInt16(Request.QueryString["AssYear"].ToString());
+        DataSet dsItem = GetPinfoData(gstGuID, assYear);
+        DataSet dsPart = LoadAnnexureGSTR9(gstGuID, assYear.ToString());
 
         if (dsItem.Tables[0].Rows.Count > 0)
         {
@@ -225,7 +225,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
 
             DataTable dt = dsPart.Tables[0];
             dsItem.Tables.Add(dt.Copy());
-            strRTFContent = print2A.print_GSTR4XAnnexure(Server.MapPath(".\\WordReport") + "\\clt.rtf", dsItem, fransno, cName, gstGuID, Request.QueryString["mst_id"].ToString(), Request.QueryString["RowSrNo"].ToString(), Request.QueryString["rInfo"].ToString(), dtAnnexureTB2);
+            strRTFContent = print2A.print_GSTR4XAnnexure(Server.MapPath(".\\WordReport") + "\\clt.rtf", dsItem, assYear, cName, gstGuID, Request.QueryString["mst_id"].ToString(), Request.QueryString["RowSrNo"].ToString(), Request.QueryString["rInfo"].ToString(), dtAnnexureTB2);
         }
         else
             strRTFContent = "E01 There is no record available to print";
