@@ -185,17 +185,17 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                             htmlRowTHeading.Style.Add("border-top", "1px solid #438dc8");
                             string sHead = _dr["Heading1"].ToString();
                             string sHeading = "";
-                            string sssArr = "";
+                            string spanSpec = "";
                             string[] arrHead = sHead.ToString().Split('^');
                             // Only elements 0 and 1 are read, so the heading needs exactly one
                             // "^"; without it, arrHead[1] throws.
                             for (int h = 0; h < arrHead.Length; h++)
                             {
                                 sHeading = arrHead[0];
-                                sssArr = arrHead[1];
+                                spanSpec = arrHead[1];
                             }
                             string[] arrHeadineOF = sHeading.ToString().Split('~');
-                            string[] arrHeadinesssArr = sssArr.ToString().Split('~');
+                            string[] spanEntries = spanSpec.ToString().Split('~');
 
 
                             string[] arrHeadWidth = _dr["ColumnWidth"].ToString().Split(new string[] { sSeparator }, StringSplitOptions.None);
@@ -203,24 +203,24 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                             // ahead over columns that a spanning caption has absorbed.
                             for (int q = 0; q < arrHeadWidth.Length; q++)
                             {
-                                string Captionsssss = "";
+                                string spanEntry = "";
                                 string HeadingOFColumns = arrHeadineOF[q];
                                 string ArrHeadWidths = arrHeadWidth[q];
-                                for (int i = 0; i < arrHeadinesssArr.Length; i++)
+                                for (int i = 0; i < spanEntries.Length; i++)
                                 {
                                     // The span entry whose column number matches q is chosen; if
                                     // several match, the last one wins.
-                                    if (Convert.ToInt16(arrHeadinesssArr[i].ToString().Split('-')[0]) == q)
+                                    if (Convert.ToInt16(spanEntries[i].ToString().Split('-')[0]) == q)
                                     {
-                                        Captionsssss = arrHeadinesssArr[i].ToString();
+                                        spanEntry = spanEntries[i].ToString();
                                     }
                                 }
                                 htmlTableHCell_Caption = new HtmlTableCell();
                                 htmlTableHCell_Caption.Align = "Center";
                                 htmlTableHCell_Caption.VAlign = "Top";
-                                if (Captionsssss != "")
+                                if (spanEntry != "")
                                 {
-                                    string[] arrCaptionSpan = Captionsssss.ToString().Split('-');
+                                    string[] arrCaptionSpan = spanEntry.ToString().Split('-');
                                     // Example: widths "10~20~30~40" with span "1-2" at q=1 give
                                     // the heading cell 20+30+40 = 90%, and q then moves on to 3.
                                     for (int i10 = 0; i10 < Convert.ToInt16(arrCaptionSpan[1]); i10++)
