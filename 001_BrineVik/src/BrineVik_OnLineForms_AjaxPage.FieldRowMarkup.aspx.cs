@@ -186,7 +186,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                             string sHead = _dr["Heading1"].ToString();
                             string sHeading = "";
                             string spanSpec = "";
-                            string[] arrHead = sHead.ToString().Split('^');
+                            string[] arrHead = sHead.Split('^');
                             // Only elements 0 and 1 are read, so the heading needs exactly one
                             // "^"; without it, arrHead[1] throws.
                             for (int h = 0; h < arrHead.Length; h++)
@@ -194,8 +194,8 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 sHeading = arrHead[0];
                                 spanSpec = arrHead[1];
                             }
-                            string[] arrHeadineOF = sHeading.ToString().Split('~');
-                            string[] spanEntries = spanSpec.ToString().Split('~');
+                            string[] arrHeadineOF = sHeading.Split('~');
+                            string[] spanEntries = spanSpec.Split('~');
 
 
                             string[] arrHeadWidth = _dr["ColumnWidth"].ToString().Split(new string[] { sSeparator }, StringSplitOptions.None);
@@ -210,9 +210,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 {
                                     // The span entry whose column number matches q is chosen; if
                                     // several match, the last one wins.
-                                    if (Convert.ToInt16(spanEntries[i].ToString().Split('-')[0]) == q)
+                                    if (Convert.ToInt16(spanEntries[i].Split('-')[0]) == q)
                                     {
-                                        spanEntry = spanEntries[i].ToString();
+                                        spanEntry = spanEntries[i];
                                     }
                                 }
                                 htmlTableHCell_Caption = new HtmlTableCell();
@@ -220,7 +220,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page, System.
                                 htmlTableHCell_Caption.VAlign = "Top";
                                 if (spanEntry != "")
                                 {
-                                    string[] arrCaptionSpan = spanEntry.ToString().Split('-');
+                                    string[] arrCaptionSpan = spanEntry.Split('-');
                                     // Example: widths "10~20~30~40" with span "1-2" at q=1 give
                                     // the heading cell 20+30+40 = 90%, and q then moves on to 3.
                                     for (int i10 = 0; i10 < Convert.ToInt16(arrCaptionSpan[1]); i10++)
