@@ -577,20 +577,20 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 {
                     ds42.Tables.Add(ds41.Tables[0].Copy()); // IF ANY CSV
 
-                    string rt605 = "2017";
+                    string yearFolder = "2017";
 
                     if (!Directory.Exists(Server.MapPath("~/pdata/BrineVik")))
                         Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik"));
 
-                    if (!Directory.Exists(Server.MapPath("~/pdata/BrineVik/" + rt605)))
-                        Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik/" + rt605));
+                    if (!Directory.Exists(Server.MapPath("~/pdata/BrineVik/" + yearFolder)))
+                        Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik/" + yearFolder));
 
-                    if (!Directory.Exists(Server.MapPath("~/pdata/BrineVik/" + rt605 + "/" + Session["GstCodeNo"].ToString())))
-                        Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik/" + rt605 + "/" + Session["GstCodeNo"].ToString()));
-                    string folderPath = Server.MapPath("~/pdata/BrineVik/" + rt605 + "/" + Session["GstCodeNo"].ToString());
+                    if (!Directory.Exists(Server.MapPath("~/pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString())))
+                        Directory.CreateDirectory(Server.MapPath("~/pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString()));
+                    string folderPath = Server.MapPath("~/pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString());
 
 
-                    string json = "OF_GSTR10_" + Session["GstCodeNo"].ToString() + "_" + rt605 + "_" + requestParams["FId"].ToString() + ".json";
+                    string json = "OF_GSTR10_" + Session["GstCodeNo"].ToString() + "_" + yearFolder + "_" + requestParams["FId"].ToString() + ".json";
 
                     Database dbGSTR10 = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
 
@@ -612,7 +612,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     settingsGstr10.NullValueHandling = NullValueHandling.Ignore;
                     GSTRJson.Gstr10.GSTR10Json gstr = GSTRJson.Gstr10.gstr10JSONGenerate.Generate(ds);
                     string Result = JsonConvert.SerializeObject(gstr, settingsGstr10);
-                    string path1 = Server.MapPath("~/pdata/BrineVik/" + rt605 + "/" + Session["GstCodeNo"].ToString() + "/" + json);
+                    string path1 = Server.MapPath("~/pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + json);
                     File.WriteAllText(path1, Result);
 
 
@@ -625,7 +625,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                         DataTable dtjson = new DataTable();
 
                         dtjson.Columns.Add("FlNm", typeof(String));
-                        string iristLocation = requestParams["Curl"] + "pdata/BrineVik/" + rt605 + "/" + Session["GstCodeNo"].ToString() + "/" + json;
+                        string iristLocation = requestParams["Curl"] + "pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + json;
 
                         DataRow drjson = dtjson.NewRow();
                         drjson["FlNm"] = iristLocation;
@@ -641,7 +641,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                             {
 
 
-                                iristLocation = requestParams["Curl"] + "pdata/BrineVik/" + rt605 + "/" + Session["GstCodeNo"].ToString() + "/" + csv;
+                                iristLocation = requestParams["Curl"] + "pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + csv;
 
 
                                 DataRow drcsv = dtjson.NewRow();
