@@ -625,10 +625,10 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                         DataTable dtjson = new DataTable();
 
                         dtjson.Columns.Add("FlNm", typeof(String));
-                        string iristLocation = requestParams["Curl"] + "pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + json;
+                        string fileUrl = requestParams["Curl"] + "pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + json;
 
                         DataRow drjson = dtjson.NewRow();
-                        drjson["FlNm"] = iristLocation;
+                        drjson["FlNm"] = fileUrl;
                         dtjson.Rows.Add(drjson);
 
 
@@ -641,11 +641,11 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                             {
 
 
-                                iristLocation = requestParams["Curl"] + "pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + csv;
+                                fileUrl = requestParams["Curl"] + "pdata/BrineVik/" + yearFolder + "/" + Session["GstCodeNo"].ToString() + "/" + csv;
 
 
                                 DataRow drcsv = dtjson.NewRow();
-                                drcsv["FlNm"] = iristLocation;
+                                drcsv["FlNm"] = fileUrl;
                                 dtjson.Rows.Add(drcsv);
                             }
 
