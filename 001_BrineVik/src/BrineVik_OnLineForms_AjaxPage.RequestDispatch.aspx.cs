@@ -331,9 +331,9 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                     if (data != "")
                     {
                         data = Encoding.ASCII.GetString(Convert.FromBase64String(data));
-                        string serach1 = "=\"ARN\">"; string serach2 = "=\"Submission Date\">";
-                        if (data.IndexOf(serach1) >= 0) ARN = data.Substring(data.IndexOf(serach1) + serach1.Length, 15);
-                        if (data.IndexOf(serach2) >= 0) ARNDate = data.Substring(data.IndexOf(serach2) + serach2.Length, 10);
+                        string arnMarker = "=\"ARN\">"; string submissionDateMarker = "=\"Submission Date\">";
+                        if (data.IndexOf(arnMarker) >= 0) ARN = data.Substring(data.IndexOf(arnMarker) + arnMarker.Length, 15);
+                        if (data.IndexOf(submissionDateMarker) >= 0) ARNDate = data.Substring(data.IndexOf(submissionDateMarker) + submissionDateMarker.Length, 10);
                     }
                 }
                 else if (qryType == 9 || qryType == 18)
