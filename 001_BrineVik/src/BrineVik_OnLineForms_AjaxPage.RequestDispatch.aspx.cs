@@ -1087,7 +1087,7 @@ public partial class BrineVik_OnLineForms_AjaxPage : System.Web.UI.Page
                 SqlManager.ExecuteNonQuery(db1CI, com1CI);
                 break; //end Save Remarks
 
-                #region #Amendments Validations
+                #region Refund JSON
 
             case 25:
                 if (Convert.ToInt32(requestParams["FId"]) == 13 && Convert.ToInt32(requestParams["Refundtype"]) == 1)
