@@ -123,29 +123,29 @@ public partial class Gst_GstAjax : System.Web.UI.Page
 
             DataSet ds = JsonConvert.DeserializeObject<DataSet>(clText);
 
-            Database seztodcs = new Function().GetDatabaseConnection(GSTExtLib.DB.ID, assYr);
-            DbCommand cmdinserteol = seztodcs.GetStoredProcCommand("usp_gst_addressDetail");
-            seztodcs.AddInParameter(cmdinserteol, "@codeno", DbType.String, codeno);
-            seztodcs.AddInParameter(cmdinserteol, "@AddressId", DbType.Int16, addressid);
-            seztodcs.AddInParameter(cmdinserteol, "@AddressType", DbType.Int16, addressType);
+            Database addressDb = new Function().GetDatabaseConnection(GSTExtLib.DB.ID, assYr);
+            DbCommand cmdinserteol = addressDb.GetStoredProcCommand("usp_gst_addressDetail");
+            addressDb.AddInParameter(cmdinserteol, "@codeno", DbType.String, codeno);
+            addressDb.AddInParameter(cmdinserteol, "@AddressId", DbType.Int16, addressid);
+            addressDb.AddInParameter(cmdinserteol, "@AddressType", DbType.Int16, addressType);
 
             string naturePremise = ds.Tables[0].Rows[0]["NaturePremises"].ToString();
             string bussAct = ds.Tables[0].Rows[0]["NatureBusActivity"].ToString().ToUpper();
 
             if (naturePremise.ToUpper() == "OWN")
-                seztodcs.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)1);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)1);
             else if (naturePremise.ToUpper() == "LEASED")
-                seztodcs.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)2);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)2);
             else if (naturePremise.ToUpper() == "RENTED")
-                seztodcs.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)3);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)3);
             else if (naturePremise.ToUpper() == "CONSENT")
-                seztodcs.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)4);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)4);
             else if (naturePremise.ToUpper() == "SHARED")
-                seztodcs.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)5);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)5);
 
             bussAct = bussAct.Replace('1', 'Y');
             bussAct = bussAct.Replace('0', 'N');
-            seztodcs.AddInParameter(cmdinserteol, "@NatureBusActivity", DbType.String, (object)bussAct);
+            addressDb.AddInParameter(cmdinserteol, "@NatureBusActivity", DbType.String, (object)bussAct);
 
             dataConnSQLGST dcgst = new dataConnSQLGST();
 
