@@ -133,19 +133,19 @@ public partial class Gst_GstAjax : System.Web.UI.Page
             string bussAct = ds.Tables[0].Rows[0]["NatureBusActivity"].ToString().ToUpper();
 
             if (naturePremise.ToUpper() == "OWN")
-                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)1);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, 1);
             else if (naturePremise.ToUpper() == "LEASED")
-                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)2);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, 2);
             else if (naturePremise.ToUpper() == "RENTED")
-                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)3);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, 3);
             else if (naturePremise.ToUpper() == "CONSENT")
-                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)4);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, 4);
             else if (naturePremise.ToUpper() == "SHARED")
-                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, (object)5);
+                addressDb.AddInParameter(cmdinserteol, "@NaturePremises", DbType.Int16, 5);
 
             bussAct = bussAct.Replace('1', 'Y');
             bussAct = bussAct.Replace('0', 'N');
-            addressDb.AddInParameter(cmdinserteol, "@NatureBusActivity", DbType.String, (object)bussAct);
+            addressDb.AddInParameter(cmdinserteol, "@NatureBusActivity", DbType.String, bussAct);
 
             dataConnSQLGST dcgst = new dataConnSQLGST();
 
