@@ -1180,8 +1180,8 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
             }
 
 
-            int QAGain = 1;
-            if ((credit < QAGain))
+            int minSmsCredit = 1;
+            if ((credit < minSmsCredit))
             {
                 s = "E01";
             }
