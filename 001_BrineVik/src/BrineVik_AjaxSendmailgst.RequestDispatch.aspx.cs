@@ -167,24 +167,24 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
 
             if (messageBody.Trim() != "") messageBody = messageBody.Replace("*~*", "<BR>");
 
-            Microsoft.Practices.EnterpriseLibrary.Data.Database DbomTrans = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
-            DbCommand DbcomTrans = DbomTrans.GetStoredProcCommand("usp_Mst_getSchedulemailgst");
-            DbomTrans.AddInParameter(DbcomTrans, "@qrytype", DbType.String, "insert");
+            Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            DbCommand cmd = db.GetStoredProcCommand("usp_Mst_getSchedulemailgst");
+            db.AddInParameter(cmd, "@qrytype", DbType.String, "insert");
 
-            DbomTrans.AddInParameter(DbcomTrans, "@mailsubject", DbType.String, subject);
-            DbomTrans.AddInParameter(DbcomTrans, "@MessageBody", DbType.String, messageBody);
-            DbomTrans.AddInParameter(DbcomTrans, "@formno", DbType.String, formno);
-            DbomTrans.AddInParameter(DbcomTrans, "@FinYear", DbType.Int16, fnyear);
-            DbomTrans.AddInParameter(DbcomTrans, "@repeatday", DbType.Int16, repdays);
-            DbomTrans.AddInParameter(DbcomTrans, "@sendtime", DbType.Int16, timeinmin);
+            db.AddInParameter(cmd, "@mailsubject", DbType.String, subject);
+            db.AddInParameter(cmd, "@MessageBody", DbType.String, messageBody);
+            db.AddInParameter(cmd, "@formno", DbType.String, formno);
+            db.AddInParameter(cmd, "@FinYear", DbType.Int16, fnyear);
+            db.AddInParameter(cmd, "@repeatday", DbType.Int16, repdays);
+            db.AddInParameter(cmd, "@sendtime", DbType.Int16, timeinmin);
 
 
-            DbomTrans.AddInParameter(DbcomTrans, "@ApplicableForm", DbType.Int16, qform);
-            DbomTrans.AddInParameter(DbcomTrans, "@mflag", DbType.Int16, mflag);
-            DbomTrans.AddInParameter(DbcomTrans, "@period", DbType.Int16, qfperiod);
+            db.AddInParameter(cmd, "@ApplicableForm", DbType.Int16, qform);
+            db.AddInParameter(cmd, "@mflag", DbType.Int16, mflag);
+            db.AddInParameter(cmd, "@period", DbType.Int16, qfperiod);
 
             dataConnSQLGST DbcsLc = new dataConnSQLGST();
-            DbcsLc.ExecuteNonQuery(99, 0, DbcomTrans);
+            DbcsLc.ExecuteNonQuery(99, 0, cmd);
 
             return;
 
@@ -199,18 +199,18 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
 
             if (messageBody.Trim() != "") messageBody = messageBody.Replace("*~*", "<BR>");
 
-            Microsoft.Practices.EnterpriseLibrary.Data.Database DbomTrans = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
-            DbCommand DbcomTrans = DbomTrans.GetStoredProcCommand("usp_Mst_getEmailTemplatedata");
-            DbomTrans.AddInParameter(DbcomTrans, "@qrytype", DbType.String, "insert");
+            Microsoft.Practices.EnterpriseLibrary.Data.Database db = new EvraNia.Function.Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
+            DbCommand cmd = db.GetStoredProcCommand("usp_Mst_getEmailTemplatedata");
+            db.AddInParameter(cmd, "@qrytype", DbType.String, "insert");
 
-            DbomTrans.AddInParameter(DbcomTrans, "@TemplateName", DbType.String, flnm);
-            DbomTrans.AddInParameter(DbcomTrans, "@TemplateDesc", DbType.String, subject);
-            DbomTrans.AddInParameter(DbcomTrans, "@EventId", DbType.String, 1);
-            DbomTrans.AddInParameter(DbcomTrans, "@MessageBody", DbType.String, messageBody);
-            DbomTrans.AddInParameter(DbcomTrans, "@softid", DbType.Int16, 16);
+            db.AddInParameter(cmd, "@TemplateName", DbType.String, flnm);
+            db.AddInParameter(cmd, "@TemplateDesc", DbType.String, subject);
+            db.AddInParameter(cmd, "@EventId", DbType.String, 1);
+            db.AddInParameter(cmd, "@MessageBody", DbType.String, messageBody);
+            db.AddInParameter(cmd, "@softid", DbType.Int16, 16);
 
             dataConnSQLGST DbcsLc = new dataConnSQLGST();
-            DbcsLc.ExecuteNonQuery(99, 0, DbcomTrans);
+            DbcsLc.ExecuteNonQuery(99, 0, cmd);
             return;
         }
 
