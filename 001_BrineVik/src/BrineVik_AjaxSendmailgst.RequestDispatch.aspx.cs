@@ -1367,10 +1367,10 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
         if (Request.QueryString["savemailmasterflag"] != null) savemailmasterflag = Request.QueryString["savemailmasterflag"].ToString();
         if (savemailmasterflag == "1")
         {
-            string sqlStatement111 = "update tbl_gst_SuppliersDtl set Emailid = '" + Emailid.Replace("'", "''") + "' where codeno = '" + code.Replace("'", "''") + "' and name = '" + sname.Replace("'", "''") + "'";
+            string updateSupplierEmailSql = "update tbl_gst_SuppliersDtl set Emailid = '" + Emailid.Replace("'", "''") + "' where codeno = '" + code.Replace("'", "''") + "' and name = '" + sname.Replace("'", "''") + "'";
             int finyear1 = int.Parse(formData["year"]);
             dataConnSQL dbconn = new dataConnSQL(GSTExtLib.DB.ID, finyear1);
-            dbconn.ExecNonQryText(sqlStatement111);
+            dbconn.ExecNonQryText(updateSupplierEmailSql);
             return;
         }
 
