@@ -527,14 +527,14 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             #region Delete notice
             if ((object)QueryParams["InterPeriodOption"] != null)
                 InterPeriodOption = QueryParams["InterPeriodOption"].ToString();
-            string IGoTlock = "0";
-            if ((object)QueryParams["consiflag"] != null) IGoTlock = QueryParams["consiflag"].ToString();
+            string consiFlag = "0";
+            if ((object)QueryParams["consiflag"] != null) consiFlag = QueryParams["consiflag"].ToString();
 
             iLine = 1;
 
             // The notice-deletion and re-total steps only run for the 2B report when consiflag is
             // "1". They edit worksheets 1 (invoice) and 2 (note) of the xls workbook.
-            if (ReportId.ToUpper() == "2B" && IGoTlock == "1")
+            if (ReportId.ToUpper() == "2B" && consiFlag == "1")
             {
                 int iROW2 = 6;
                 string c8888 = "B";
