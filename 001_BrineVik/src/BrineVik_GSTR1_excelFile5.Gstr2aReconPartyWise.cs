@@ -148,7 +148,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 #endregion
             }
             bool sendmail = false;
-            if ((object)QueryParams["sendmail"] != null && QueryParams["sendmail"].ToString() == "1")
+            if (QueryParams["sendmail"] != null && QueryParams["sendmail"].ToString() == "1")
                 sendmail = true;
 
             // Without sendmail=1 the first company's workbook is returned and Response.End stops
@@ -323,19 +323,19 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 	/// </summary>
 	private void print_GSTR_2A_Recon_partywise_Format2()
 	{
-		if ((object) QueryParams["mailBulk"] != null)
+		if (QueryParams["mailBulk"] != null)
 		{
 			print_GSTR_2A_Recon_partywise_Format2_mailbulk();
 			return;
 		}
 
         string sCheckTextforFilter = "b2b";
-        if ((object) QueryParams["nature"] != null) sCheckTextforFilter = QueryParams["nature"].ToString();
+        if (QueryParams["nature"] != null) sCheckTextforFilter = QueryParams["nature"].ToString();
 
         bool sendmail = false;
         // Mail mode is chosen when "sendmail" is present at all, whatever its value. The bulk path
         // instead requires the value "1".
-        if ((object)QueryParams["sendmail"] != null)
+        if (QueryParams["sendmail"] != null)
             sendmail = true;
 
 
@@ -383,7 +383,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
 		// for quarterly
 		int isMonthorQuat = 0; // 0 month, 1 quarter
-		if ((object)QueryParams["isQQ"] != null)
+		if (QueryParams["isQQ"] != null)
 			isMonthorQuat = int.Parse(QueryParams["isQQ"]);
 
 		if (iPeriod != 0)
@@ -394,8 +394,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 			// pFrom and pTo may arrive as the text "undefined" from the page. They count only when
 			// both are given as numbers, and a nonzero value of either switches the title from
 			// month to quarter.
-			if ((object)QueryParams["pFrom"] != null && QueryParams["pFrom"].ToString() != "undefined") iPfrom = int.Parse(QueryParams["pFrom"]);
-			if ((object)QueryParams["pTo"] != null && QueryParams["pTo"].ToString() != "undefined") iPto = int.Parse(QueryParams["pTo"]);
+			if (QueryParams["pFrom"] != null && QueryParams["pFrom"].ToString() != "undefined") iPfrom = int.Parse(QueryParams["pFrom"]);
+			if (QueryParams["pTo"] != null && QueryParams["pTo"].ToString() != "undefined") iPto = int.Parse(QueryParams["pTo"]);
 			if (iPfrom == 0 && iPto == 0)
 				sWhat = sWhat + "  Month : " + clspcommon2.Return_MonName(iPeriod);
 			else
@@ -525,10 +525,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             }
 
             #region Delete notice
-            if ((object)QueryParams["InterPeriodOption"] != null)
+            if (QueryParams["InterPeriodOption"] != null)
                 InterPeriodOption = QueryParams["InterPeriodOption"].ToString();
             string consiFlag = "0";
-            if ((object)QueryParams["consiflag"] != null) consiFlag = QueryParams["consiflag"].ToString();
+            if (QueryParams["consiflag"] != null) consiFlag = QueryParams["consiflag"].ToString();
 
             iLine = 1;
 
