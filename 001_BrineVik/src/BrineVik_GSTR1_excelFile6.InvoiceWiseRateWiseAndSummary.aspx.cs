@@ -297,10 +297,10 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page, IRequiresSe
         get
         {
             string webRoot = HttpContext.Current.Server.MapPath("~/");
-            string webengage = Path.Combine(webRoot, "BrineVik");
-            webengage = Path.Combine(webengage, "GSTR1");
-            if (!Directory.Exists(webengage)) Directory.CreateDirectory(webengage);
-            return webengage + @"\CheckLog.txt";
+            string logDirectory = Path.Combine(webRoot, "BrineVik");
+            logDirectory = Path.Combine(logDirectory, "GSTR1");
+            if (!Directory.Exists(logDirectory)) Directory.CreateDirectory(logDirectory);
+            return logDirectory + @"\CheckLog.txt";
         }
     }
 
