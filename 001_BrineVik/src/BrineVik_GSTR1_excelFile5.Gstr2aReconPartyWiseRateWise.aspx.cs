@@ -481,11 +481,11 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                 string RefreshPath1 = Server.MapPath("~/BrineVik");
                 string zipSuffix = "_" + Guid.NewGuid().ToString("N") + ".zip";
-                string rarpathcomp1 = System.IO.Path.Combine(RefreshPath1, "GSTR_2A_PARTYWISE" + zipSuffix);
-                if (ReportId.ToUpper() == "2B") rarpathcomp1 = System.IO.Path.Combine(RefreshPath1, "GSTR_2B_PARTYWISE" + zipSuffix);
+                string zipPath = System.IO.Path.Combine(RefreshPath1, "GSTR_2A_PARTYWISE" + zipSuffix);
+                if (ReportId.ToUpper() == "2B") zipPath = System.IO.Path.Combine(RefreshPath1, "GSTR_2B_PARTYWISE" + zipSuffix);
                 // The zip file gets a unique name per request and report type. It is written for
                 // this send and removed once read back.
-                if (File.Exists(rarpathcomp1)) File.Delete(rarpathcomp1);
+                if (File.Exists(zipPath)) File.Delete(zipPath);
 
                 Byte[] buffer = null;
                 MemoryStream objmst;
@@ -553,9 +553,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                 // The zip is written to disk and then read back, and those bytes are what get
                 // attached.
-                System.IO.File.WriteAllBytes(rarpathcomp1, buffero);
-                buffer = System.IO.File.ReadAllBytes(rarpathcomp1);
-                File.Delete(rarpathcomp1);
+                System.IO.File.WriteAllBytes(zipPath, buffero);
+                buffer = System.IO.File.ReadAllBytes(zipPath);
+                File.Delete(zipPath);
 
 
                 EvraNia.CoMailer.MailUtil mailObj = new EvraNia.CoMailer.MailUtil(sCodeNo);
