@@ -120,8 +120,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             string gstin = dr1["GSTIN"].ToString();
 
             // For example, year 2023 gives "F.Y.:2023-2024".
-            string SortyStartDate = "F.Y.:" + year.ToString() + "-" + Convert.ToString(year + 1);
-            clientname = clientname + " (" + SortyStartDate + ")";
+            string fyLabel = "F.Y.:" + year.ToString() + "-" + Convert.ToString(year + 1);
+            clientname = clientname + " (" + fyLabel + ")";
 
             book.Worksheets[sheetno].Name = stype;
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
