@@ -445,38 +445,38 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 // tt_val to tt_val7 are set to zero only once, before the supplier loop. Each
                 // yellow row is therefore a running total over every supplier written so far, not
                 // a subtotal for this supplier.
-                Color totollll = Color.Yellow;
+                Color totalRowColor = Color.Yellow;
                 aa = "H" + iiSno.ToString();
                 // Totals are written with two decimals and no thousands separator, for example
                 // 12345.6 becomes 12345.60.
                 eForm = tt_val7.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                
                 aa = "I" + iiSno.ToString();
                 eForm = tt_val6.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                 aa = "L" + iiSno.ToString();
                 eForm = tt_val5.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                 aa = "M" + iiSno.ToString();
                 eForm = tt_val4.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                 aa = "N" + iiSno.ToString();
                 eForm = tt_val3.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                 aa = "O" + iiSno.ToString();
                 eForm = tt_val2.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                 aa = "K" + iiSno.ToString();
                 eForm = tt_val.ToString("####0.00");
                 print_excelValueMultiplesheet(ref book, aa, eForm, 1, true, sheetno);
-                book.Worksheets[sheetno].Cells[aa].Interior.Color = totollll;
+                book.Worksheets[sheetno].Cells[aa].Interior.Color = totalRowColor;
                 iiSno = iiSno + 1;
              
             }
