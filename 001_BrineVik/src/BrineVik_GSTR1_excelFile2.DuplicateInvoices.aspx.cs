@@ -149,7 +149,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
         int MSno = 1;
         DataRow[] dr = null; DataRow[] dr1 = null;
         string fatctin = "", ffdt = "", fftdt = "", fatcname = "", fpname = "";
-        string fpdgetinname = "";
+        string partyGstinOrName = "";
         string cfind = "";
 
         // A duplicate row is written only when the current-period table also has the invoice. The
@@ -187,9 +187,9 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                 for (int j1 = 0; j1 < dr1.Length; j1++)
                 {
                     fftdt = Convert.ToDateTime(dr1[j1]["idt"].ToString()).ToString("dd/MM/yyyy");
-                    fpdgetinname = dr1[j1]["ctin"].ToString();
-                    if (fpdgetinname.Trim() == "")
-                        fpdgetinname = dr1[j1]["cname"].ToString();
+                    partyGstinOrName = dr1[j1]["ctin"].ToString();
+                    if (partyGstinOrName.Trim() == "")
+                        partyGstinOrName = dr1[j1]["cname"].ToString();
 
                     slab1 = return_monthFull(Convert.ToInt16(dr1[j1]["Period"].ToString())) + ", " + dr1[j1]["year"].ToString();
 
@@ -208,7 +208,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                          fpname + "~" +
                          dr[0]["nature"].ToString() + "~" +
                          slab1 + "~" + fftdt + "~" +
-                         fpdgetinname+ "~" + dr1[j1]["nature"].ToString(),
+                         partyGstinOrName+ "~" + dr1[j1]["nature"].ToString(),
                         "S~S~S~S~S~S~S~S~S~S", false);
 
                         book.Worksheets[sheetno].Range[RRR, 1, RRR, totcol].WrapText = true;
@@ -220,7 +220,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                         set_TableData2(ref book, ref RRR, sheetno,
                "~~~~~~" +
                slab1 + "~" + fftdt + "~" +
-               fpdgetinname + "~" + dr1[j1]["nature"].ToString(),
+               partyGstinOrName + "~" + dr1[j1]["nature"].ToString(),
               "S~S~S~S~S~S~S~S~S~S", false);
 
                         book.Worksheets[sheetno].Range[RRR, 1, RRR, totcol].WrapText = true;
@@ -330,7 +330,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             ii = 1;
             dr = null; dr1 = null;
 
-            fatctin = fatcname = fpdgetinname = ffdt = fftdt = "";
+            fatctin = fatcname = partyGstinOrName = ffdt = fftdt = "";
 
             for (int i = 0; i < dsDupCdn.Rows.Count; i++)
             {
@@ -362,9 +362,9 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                     for (int j1 = 0; j1 < dr1.Length; j1++)
                     {
                         fftdt = Convert.ToDateTime(dr1[j1]["nt_dt"].ToString()).ToString("dd/MM/yyyy");
-                        fpdgetinname = dr1[j1]["cgstin"].ToString();
-                        if (fpdgetinname.Trim() == "")
-                            fpdgetinname = dr1[j1]["cname"].ToString();
+                        partyGstinOrName = dr1[j1]["cgstin"].ToString();
+                        if (partyGstinOrName.Trim() == "")
+                            partyGstinOrName = dr1[j1]["cname"].ToString();
 
                         slab1 = return_monthFull(Convert.ToInt16(dr1[j1]["Period"].ToString())) + ", " + dr1[j1]["year"].ToString();
 
@@ -383,7 +383,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                              dr[0]["rsn"].ToString() + "~" +
                              slab1 + "~" +
                              fftdt + "~" +
-                              fpdgetinname + "~" +
+                              partyGstinOrName + "~" +
                              dr1[j1]["rsn"].ToString(),
                             "S~S~S~S~S~S~S~S~S~S", false);
 
@@ -396,7 +396,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
                             set_TableData2(ref book, ref RRR, sheetno,
                    "~~~~~~" +
                   slab1 + "~" + fftdt + "~" +
-                  fpdgetinname + "~" + dr1[j1]["rsn"].ToString(),
+                  partyGstinOrName + "~" + dr1[j1]["rsn"].ToString(),
                   "S~S~S~S~S~S~S~S~S~S", false);
 
                             book.Worksheets[sheetno].Range[RRR, 1, RRR, totcol].WrapText = true;
