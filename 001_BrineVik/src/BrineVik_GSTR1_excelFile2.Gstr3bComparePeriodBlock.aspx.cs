@@ -31,7 +31,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
         // Zero-pads single-digit periods for getMonthshort, so period 3 is passed as "03" and
         // period 12 as "12".
         if (period < 10) per = "0" + period.ToString(); else per = period.ToString();
-        string quun = "";
+        string periodLabel = "";
 
         // Int32.Parse throws if finyear is absent or not numeric, so the caller must always supply
         // it.
@@ -48,22 +48,22 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
         if (finyear < 2020)
             if (qtropt.ToLower() == "qtrly") {
             // A quarterly filer gets a quarter name only on quarter-end periods; any other period
-            // leaves quun empty and the heading cell blank.
-            if (period == 6) quun = "April-June";
-            else if (period == 9) quun = "July-September";
+            // leaves periodLabel empty and the heading cell blank.
+            if (period == 6) periodLabel = "April-June";
+            else if (period == 9) periodLabel = "July-September";
 
-            else if (period == 12) quun = "October-December";
-            else if (period == 3) quun = "January-March";
+            else if (period == 12) periodLabel = "October-December";
+            else if (period == 3) periodLabel = "January-March";
 
             // The 2017 year starts in July, so period 7 stands alone and period 9 covers only
             // August-September, overriding the label set just above.
             if (finyear == 2017) {
-                if (period == 7) quun = "July";
-                else if (period == 9) quun = "August-September";
+                if (period == 7) periodLabel = "July";
+                else if (period == 9) periodLabel = "August-September";
             }
         }
         else
-            quun = getMonthshort(per);
+            periodLabel = getMonthshort(per);
         else
             if (finyear == 2020) {
             // Periods 1 to 3 of 2020 take their quarterly choice from the stored Qtr4Opt flag
@@ -71,32 +71,32 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
             if (period >= 1 && period <= 3) {
                 // Reads row 0 of dsQRPM without a row check, so that table must hold at least one
                 // row for any year from 2020 on.
-                if (dsQRPM.Tables[0].Rows[0]["Qtr4Opt"].ToString().ToUpper() == "Q") quun = "January-March";
+                if (dsQRPM.Tables[0].Rows[0]["Qtr4Opt"].ToString().ToUpper() == "Q") periodLabel = "January-March";
                 else
-                    quun = getMonthshort(per);
+                    periodLabel = getMonthshort(per);
             } else if (qtropt.ToLower() == "qtrly") {
-                if (period == 6) quun = "April-June";
-                else if (period == 9) quun = "July-September";
-                else if (period == 12) quun = "October-December";
+                if (period == 6) periodLabel = "April-June";
+                else if (period == 9) periodLabel = "July-September";
+                else if (period == 12) periodLabel = "October-December";
             } else
-                quun = getMonthshort(per);
+                periodLabel = getMonthshort(per);
         } else {
             // From 2021 on, only the four quarter-end periods can show a quarter name; every other
             // period is always shown as a month.
             if (period == 6) {
-                if ( dsQRPM.Tables[0].Rows[0]["Qtr1Opt"].ToString().ToUpper()=="Q") quun = "April-June"; else
-                quun = getMonthshort(per);
+                if ( dsQRPM.Tables[0].Rows[0]["Qtr1Opt"].ToString().ToUpper()=="Q") periodLabel = "April-June"; else
+                periodLabel = getMonthshort(per);
             } else if (period == 9) {
-                if (dsQRPM.Tables[0].Rows[0]["Qtr2Opt"].ToString().ToUpper() == "Q") quun = "July-September"; else 
-                quun = getMonthshort(per);
+                if (dsQRPM.Tables[0].Rows[0]["Qtr2Opt"].ToString().ToUpper() == "Q") periodLabel = "July-September"; else 
+                periodLabel = getMonthshort(per);
             } else if (period == 12) {
-                if (dsQRPM.Tables[0].Rows[0]["Qtr3Opt"].ToString().ToUpper() == "Q") quun = "October-December";
+                if (dsQRPM.Tables[0].Rows[0]["Qtr3Opt"].ToString().ToUpper() == "Q") periodLabel = "October-December";
                 else
-                    quun = getMonthshort(per);
+                    periodLabel = getMonthshort(per);
             } else if (period == 3) {
-                if (dsQRPM.Tables[0].Rows[0]["Qtr4Opt"].ToString().ToUpper() == "Q") quun = "January-March"; else quun = getMonthshort(per);
+                if (dsQRPM.Tables[0].Rows[0]["Qtr4Opt"].ToString().ToUpper() == "Q") periodLabel = "January-March"; else periodLabel = getMonthshort(per);
             } else
-                quun = getMonthshort(per);
+                periodLabel = getMonthshort(per);
 
 
         }
@@ -105,7 +105,7 @@ public partial class BrineVik_GSTR1_excelFile2 : System.Web.UI.Page
         string celval = "A" + rrr.ToString();
         book.Worksheets[sheetno].Cells[celval].Font.Name = "Arial";
         book.Worksheets[sheetno].Cells[celval].Font.Size = (10);
-        book.Worksheets[sheetno].Cells[celval].Value = quun;
+        book.Worksheets[sheetno].Cells[celval].Value = periodLabel;
         book.Worksheets[sheetno].Cells[celval].Font.Bold = true;
         book.Worksheets[sheetno].Cells[celval].Font.Color = Color.White;
         book.Worksheets[sheetno].Cells[celval].Interior.Color = this.ColHeading;
