@@ -470,7 +470,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         {
             // Column letters come from the 1-based position, so item 0 goes to column 1 and item 1
             // to column 2.
-            rng = Return_excelcol((i + 1)) + rrr.ToString().ToString();
+            rng = Return_excelcol((i + 1)) + rrr.ToString();
             show_val = arr[i].ToString();
 
             if (sType_arr[i] == "N")
@@ -510,7 +510,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         {
             // Column letters come from the 1-based position, so item 0 goes to column 1 and item 1
             // to column 2.
-            rng = Return_excelcol((i + 1)) + rrr.ToString().ToString();
+            rng = Return_excelcol((i + 1)) + rrr.ToString();
             show_val = arr[i].ToString();
 
             if (sType_arr[i] == "N")

@@ -184,7 +184,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
             // Each distinct invid and period pair gets one block: a records row, a GSTR-2B row
             // and, unless matched, a difference row. Pairs with a blank key fall back to invid '0'
             // on this side.
-            if (dtInvoices.Rows[i]["period"].ToString().ToString() != "" && dtInvoices.Rows[i]["invid"].ToString().ToString() != "")
+            if (dtInvoices.Rows[i]["period"].ToString() != "" && dtInvoices.Rows[i]["invid"].ToString() != "")
                 drs = dset.Tables[0].Select("invid= '" + dtInvoices.Rows[i]["invid"].ToString() + "' and period = " + dtInvoices.Rows[i]["period"].ToString() + " and source = 'SOFT'", "");
             else
                 drs = dset.Tables[0].Select("invid= '0' and source = 'SOFT'", "");
@@ -265,7 +265,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
             // For a blank key, the GSTR-2B side instead looks for rows with a null invid, which
             // differs from the records-side fallback.
-            if (dtInvoices.Rows[i]["period"].ToString().ToString() != "" && dtInvoices.Rows[i]["invid"].ToString().ToString() != "")
+            if (dtInvoices.Rows[i]["period"].ToString() != "" && dtInvoices.Rows[i]["invid"].ToString() != "")
                 drs = dset.Tables[0].Select("invid= '" + dtInvoices.Rows[i]["invid"].ToString() + "' and period = " + dtInvoices.Rows[i]["period"].ToString() + " and source = 'gstn'","");
             else
                 drs = dset.Tables[0].Select("invid is null and source = 'gstn'", "");
