@@ -13,7 +13,7 @@ using System.Data;
 public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 {
     /// <summary>
-    /// PRINT Annual return GST in Excel
+    /// Export the GST service-code-wise details of services supplied and ITC paid to Excel
     /// </summary>
 
     private void PrintGSTservicecodewise()
