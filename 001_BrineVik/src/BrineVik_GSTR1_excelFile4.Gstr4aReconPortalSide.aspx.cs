@@ -557,7 +557,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 
     private DataSet Reconciliation_SummaryRecordWiseNew(string stype, string nature)
     {
-        DataSet dsInvertoryDoc = new DataSet();
+        DataSet dsRecon = new DataSet();
         try
         {
             // Defaults: ctin "All", empty cname and pos, passed through unchanged to the
@@ -581,25 +581,25 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 
             // The '~'-separated names pair with the object array by position: 11 names, 11 values.
             // Adding a parameter means inserting both at the same index.
-            dsInvertoryDoc = dConnObj.FillDataset("usp_gst_Report_GSTR4A_RecNew", "@action~@codeno~@nature~@period~@report~@type~@ctin~@cname~@pos~@filter~@ratewiseflag", new object[]{
+            dsRecon = dConnObj.FillDataset("usp_gst_Report_GSTR4A_RecNew", "@action~@codeno~@nature~@period~@report~@type~@ctin~@cname~@pos~@filter~@ratewiseflag", new object[]{
                                                                                     "period",
                                                                                         sCodeNo ,
                                                                                     nature,
                                                                                     period, 1, stype,ctin,cname,pos,queryParams["filter"].ToString() ,ratewiseflag});
-            dsInvertoryDoc.DataSetName = "Resultset";
-            dsInvertoryDoc.Tables[0].TableName = "GSTR2A";
+            dsRecon.DataSetName = "Resultset";
+            dsRecon.Tables[0].TableName = "GSTR2A";
         }
         catch (Exception ex)
         {
             // Any failure, including a missing year, period or filter, is swallowed and returns
             // null. Callers must check for null before reading tables.
-            dsInvertoryDoc = null;
+            dsRecon = null;
         }
-        return dsInvertoryDoc;
+        return dsRecon;
     }
     private DataSet Reconciliation_SummaryRecordWise(string stype, string nature)
     {
-        DataSet dsInvertoryDoc = new DataSet();
+        DataSet dsRecon = new DataSet();
         try
         {
             string ctin = "All";
@@ -618,18 +618,18 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 
             // Nine names pair positionally with nine values; unlike the New variant there is no
             // @report or @ratewiseflag.
-            dsInvertoryDoc = dConnObj.FillDataset("usp_Gst_GSTR4A_Reconciliation_Summary_Recordwise", "@action~@codeno~@nature~@period~@type~@ctin~@cname~@pos~@filter", new object[]{
+            dsRecon = dConnObj.FillDataset("usp_Gst_GSTR4A_Reconciliation_Summary_Recordwise", "@action~@codeno~@nature~@period~@type~@ctin~@cname~@pos~@filter", new object[]{
                                                                                     "period",
                                                                                         sCodeNo ,
                                                                                     nature,
                                                                                     period, stype,ctin,cname,pos,queryParams["filter"].ToString() });
-            dsInvertoryDoc.DataSetName = "Resultset";
-            dsInvertoryDoc.Tables[0].TableName = "GSTR4A";
+            dsRecon.DataSetName = "Resultset";
+            dsRecon.Tables[0].TableName = "GSTR4A";
         }
         catch (Exception ex)
         {
-            dsInvertoryDoc = null;
+            dsRecon = null;
         }
-        return dsInvertoryDoc;
+        return dsRecon;
     }
 }
