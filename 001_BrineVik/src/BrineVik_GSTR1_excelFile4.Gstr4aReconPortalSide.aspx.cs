@@ -309,17 +309,17 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
     /// </summary>
     private string Return_QuarterNameSalesSum(int nm)
     {
-        string dkj = "";
+        string quarterName = "";
         if (nm == 6 || nm == 21)
-            dkj = "Ist Quarter";
+            quarterName = "Ist Quarter";
         if (nm == 9 || nm == 22)
-            dkj = "IInd Quarter";
+            quarterName = "IInd Quarter";
         if (nm == 12 || nm == 23)
-            dkj = "IIIrd Quarter";
+            quarterName = "IIIrd Quarter";
         if (nm == 3 || nm == 24)
-            dkj = "IVth Quarter";
+            quarterName = "IVth Quarter";
 
-        return dkj;
+        return quarterName;
     }
     /// <summary>
     /// Builds invoice and note reconciliation sets, then sends either a workbook or CSV to the
