@@ -21,16 +21,16 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
 {
     /// <summary>
     /// Builds the "Part-VI" sheet from four tables in ds. Tables[1] holds the summary rows keyed by
-    /// pdesc. Tables[2] feeds point 17 (outward) and Tables[3] feeds point 18 (inward), despite the
-    /// dt16 and dt17 names. Sections are stacked one below another in a single pass, so their order
+    /// pdesc. Tables[2] feeds point 17 (outward) and Tables[3] feeds point 18 (inward).
+    /// Sections are stacked one below another in a single pass, so their order
     /// sets the layout.
     /// </summary>
     public void print_GSTR9PART6_xls(ref NativeExcel.IWorkbook book, DataSet ds, int AssYear, string extrapara, string codeno)
     {
         DataTable dt = ds.Tables[0];
         DataTable dtGSTR9 = ds.Tables[1];
-        DataTable dt16 = ds.Tables[2];
-        DataTable dt17 = ds.Tables[3];
+        DataTable dtPoint17 = ds.Tables[2];
+        DataTable dtPoint18 = ds.Tables[3];
         string rangeId = "";
         // rr is the row cursor for the whole sheet. Each row writer adds one before it writes, so
         // between sections rr points at the last row written. The sheet is always addressed by
@@ -181,25 +181,25 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         decimal cessamt = 0; decimal iamt = 0; decimal samt = 0; decimal camt = 0; decimal txvaltotal = 0;
         GstReporting.clspcommon clspcommon = new GstReporting.clspcommon();
         // With no rows, one blank row is left and no Total row is written.
-        if (dt16.Rows.Count == 0) rr++;
+        if (dtPoint17.Rows.Count == 0) rr++;
         else
         {
             cessamt = 0; iamt = 0; samt = 0; camt = 0; txvaltotal = 0;
-            for (s = 0; s < dt16.Rows.Count; s++)
+            for (s = 0; s < dtPoint17.Rows.Count; s++)
             {
                 s1++; rr++;
                 // Quantity and the amount columns go through FormatAmount. The tax rate is written
                 // exactly as stored.
-                set_TableData2(ref book, ref rr, sheet1, s1.ToString() + "~" + dt16.Rows[s]["HSNCode"].ToString() + "~" + dt16.Rows[s]["uqc"].ToString() + "~" + clspcommon.FormatAmount(dt16.Rows[s]["totQuantity"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt16.Rows[s]["txval"].ToString(), true, "") + "~" + dt16.Rows[s]["txrate"].ToString() + "~" + clspcommon.FormatAmount(dt16.Rows[s]["camt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt16.Rows[s]["samt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt16.Rows[s]["iamt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt16.Rows[s]["CessAmt"].ToString(), true, ""), "S~S~S~N~N~N~N~N~N~N", false);
+                set_TableData2(ref book, ref rr, sheet1, s1.ToString() + "~" + dtPoint17.Rows[s]["HSNCode"].ToString() + "~" + dtPoint17.Rows[s]["uqc"].ToString() + "~" + clspcommon.FormatAmount(dtPoint17.Rows[s]["totQuantity"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint17.Rows[s]["txval"].ToString(), true, "") + "~" + dtPoint17.Rows[s]["txrate"].ToString() + "~" + clspcommon.FormatAmount(dtPoint17.Rows[s]["camt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint17.Rows[s]["samt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint17.Rows[s]["iamt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint17.Rows[s]["CessAmt"].ToString(), true, ""), "S~S~S~N~N~N~N~N~N~N", false);
 
                 // Totals are summed from the raw column values, not from the formatted text
                 // written above. For example, rows with txval 1000.50 and 250 give a Total of
                 // 1250.50.
-                txvaltotal += CDec(dt16.Rows[s]["txval"].ToString());
-                camt += CDec(dt16.Rows[s]["camt"].ToString());
-                samt += CDec(dt16.Rows[s]["samt"].ToString());
-                iamt += CDec(dt16.Rows[s]["iamt"].ToString());
-                cessamt += CDec(dt16.Rows[s]["CessAmt"].ToString());
+                txvaltotal += CDec(dtPoint17.Rows[s]["txval"].ToString());
+                camt += CDec(dtPoint17.Rows[s]["camt"].ToString());
+                samt += CDec(dtPoint17.Rows[s]["samt"].ToString());
+                iamt += CDec(dtPoint17.Rows[s]["iamt"].ToString());
+                cessamt += CDec(dtPoint17.Rows[s]["CessAmt"].ToString());
             }
             rr++;
             // The Total row leaves Sno, UQC, quantity and rate empty. Only taxable value and the
@@ -242,20 +242,20 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         // Serials and sums are reset so that point 18 starts again from 1 and from zero.
         s = 0; s1 = 0;
         cessamt = 0; iamt = 0; samt = 0; camt = 0; txvaltotal = 0;
-         if (dt17.Rows.Count == 0) rr++;
+         if (dtPoint18.Rows.Count == 0) rr++;
         else
         {
             cessamt = 0; iamt = 0; samt = 0; camt = 0; txvaltotal = 0;
-            for (s = 0; s < dt17.Rows.Count; s++)
+            for (s = 0; s < dtPoint18.Rows.Count; s++)
             {
                 s1++; rr++;
-                set_TableData2(ref book, ref rr, sheet1, s1.ToString() + "~" + dt17.Rows[s]["HSNCode"].ToString() + "~" + dt17.Rows[s]["uqc"].ToString() + "~" + clspcommon.FormatAmount(dt17.Rows[s]["totQuantity"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt17.Rows[s]["txval"].ToString(), true, "") + "~" + dt17.Rows[s]["txrate"].ToString() + "~" + clspcommon.FormatAmount(dt17.Rows[s]["camt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt17.Rows[s]["samt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt17.Rows[s]["iamt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dt17.Rows[s]["CessAmt"].ToString(), true, ""), "S~S~S~N~N~N~N~N~N~N", false);
+                set_TableData2(ref book, ref rr, sheet1, s1.ToString() + "~" + dtPoint18.Rows[s]["HSNCode"].ToString() + "~" + dtPoint18.Rows[s]["uqc"].ToString() + "~" + clspcommon.FormatAmount(dtPoint18.Rows[s]["totQuantity"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint18.Rows[s]["txval"].ToString(), true, "") + "~" + dtPoint18.Rows[s]["txrate"].ToString() + "~" + clspcommon.FormatAmount(dtPoint18.Rows[s]["camt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint18.Rows[s]["samt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint18.Rows[s]["iamt"].ToString(), true, "") + "~" + clspcommon.FormatAmount(dtPoint18.Rows[s]["CessAmt"].ToString(), true, ""), "S~S~S~N~N~N~N~N~N~N", false);
 
-                txvaltotal += CDec(dt17.Rows[s]["txval"].ToString());
-                camt += CDec(dt17.Rows[s]["camt"].ToString());
-                samt += CDec(dt17.Rows[s]["samt"].ToString());
-                iamt += CDec(dt17.Rows[s]["iamt"].ToString());
-                cessamt += CDec(dt17.Rows[s]["CessAmt"].ToString());
+                txvaltotal += CDec(dtPoint18.Rows[s]["txval"].ToString());
+                camt += CDec(dtPoint18.Rows[s]["camt"].ToString());
+                samt += CDec(dtPoint18.Rows[s]["samt"].ToString());
+                iamt += CDec(dtPoint18.Rows[s]["iamt"].ToString());
+                cessamt += CDec(dtPoint18.Rows[s]["CessAmt"].ToString());
             }
             rr++;
             set_TableData2(ref book, ref rr, sheet1, "~Total~~~" + clspcommon.FormatAmount(txvaltotal, true, "") + "~~" + clspcommon.FormatAmount(camt, true, "") + "~" + clspcommon.FormatAmount(samt, true, "") + "~" + clspcommon.FormatAmount(iamt, true, "") + "~" + clspcommon.FormatAmount(cessamt, true, ""), "S~S~S~N~N~N~N~N~N~N", true);
