@@ -464,9 +464,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             else if (mn == 10) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Oct, " + yr.ToString(), 3, 7);
             else if (mn == 11) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Nov, " + yr.ToString(), 3, 7);
             else if (mn == 12) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Dec, " + yr.ToString(), 3, 7);
-            else if (mn == 1) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Jan, " + s2.ToString(), 3, 7);
-            else if (mn == 2) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Feb, " + s2.ToString(), 3, 7);
-            else if (mn == 3) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Mar, " + s2.ToString(), 3, 7);
+            else if (mn == 1) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Jan, " + s2, 3, 7);
+            else if (mn == 2) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Feb, " + s2, 3, 7);
+            else if (mn == 3) print_Comapre_3B_2b_books_SET_GRIDHeading(ref book, sheetno, i, "C" + i.ToString(), "Mar, " + s2, 3, 7);
 
             i++; xlCol = "A" + i.ToString();
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
