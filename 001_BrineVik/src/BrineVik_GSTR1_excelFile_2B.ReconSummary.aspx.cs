@@ -469,8 +469,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             }
             else
             {
-                EvraNia.CoMailer.MailUtil Mail = new EvraNia.CoMailer.MailUtil((string)sCodeNo);
-                Mail.Subject = getCompname((string)sCodeNo) + " : Please find GSTR2B Reconciliation Summary";
+                EvraNia.CoMailer.MailUtil Mail = new EvraNia.CoMailer.MailUtil(sCodeNo);
+                Mail.Subject = getCompname(sCodeNo) + " : Please find GSTR2B Reconciliation Summary";
                 Mail.Header = "Dear Sir/Madam,";
                 string strbody = " Please Check " + strFileName + " " + strFYString;
                 Mail.Body = strbody;
@@ -594,8 +594,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                 // written to that path.
                 AttachFile = System.IO.File.ReadAllBytes(filenameFull);
                 System.IO.File.Delete(filenameFull);
-                EvraNia.CoMailer.MailUtil Mail = new EvraNia.CoMailer.MailUtil((string)sCodeNo);
-                Mail.Subject = getCompname((string)sCodeNo) + " : Please find GSTR2B Reconciliation Summary Partywise";
+                EvraNia.CoMailer.MailUtil Mail = new EvraNia.CoMailer.MailUtil(sCodeNo);
+                Mail.Subject = getCompname(sCodeNo) + " : Please find GSTR2B Reconciliation Summary Partywise";
                 Mail.Header = "Dear Sir/Madam,";
                 string strbody = " Please Check " + strFileName + " " + strFYString;
 
