@@ -66,7 +66,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         string strpos = strddn, strpos_compare = strddn, stridt = strddn, stridt_compare = strddn;
         // There are 13 columns, A to M. Headings, merges, fills and borders all span this width.
         int colNum = 13;
-        System.Data.DataSet DSTCSMissingInvoiceRptRecordWise = Reconciliation_SummaryRecordWiseMAPINVOICE(type, nature);
+        System.Data.DataSet dsRecordWiseRecon = Reconciliation_SummaryRecordWiseMAPINVOICE(type, nature);
         string strData = "";
         book.Worksheets.Add();
 
@@ -99,7 +99,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         // Reset here and set again by getMAPINVOICE below. That call must come before the check on
         // printExFlag, or no invoice block is printed.
         printExFlag = false;
-        DataTable dt = DSTCSMissingInvoiceRptRecordWise.Tables[0];
+        DataTable dt = dsRecordWiseRecon.Tables[0];
        
         // Keeps only the invoices whose id appears in the manual match list.
         dt = getMAPINVOICE(dt,ismarkasMatched);
@@ -660,7 +660,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
     /// </summary>
     System.Data.DataSet Reconciliation_SummaryRecordWiseMAPINVOICE(string stype,string nature)
     {
-        System.Data.DataSet dsMissingInvoice = new System.Data.DataSet();
+        System.Data.DataSet dsRecordWiseRecon = new System.Data.DataSet();
         try
         {
             // A missing ctin parameter is sent as "All". A missing cname or pos is sent as an
@@ -686,10 +686,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             int period = Int32.Parse(QueryParams["period"]);
 
             EvraNia.CommFunctions.dataConnSQL objMissingInv = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, year);
-            dsMissingInvoice = objMissingInv.FillDataset("usp_Gst_GSTR2B_Reconciliation_Summary_Recordwise", "@action~@codeno~@period~@report~@type~@nature~@ctin~@cname~@pos~@filter",
+            dsRecordWiseRecon = objMissingInv.FillDataset("usp_Gst_GSTR2B_Reconciliation_Summary_Recordwise", "@action~@codeno~@period~@report~@type~@nature~@ctin~@cname~@pos~@filter",
             new object[] { "period", sCodeNo, period, 1, stype, nature, ctin, cname,pos,"0" });
-            dsMissingInvoice.DataSetName = "Resultset";
-            dsMissingInvoice.Tables[0].TableName = "GSTR2B";
+            dsRecordWiseRecon.DataSetName = "Resultset";
+            dsRecordWiseRecon.Tables[0].TableName = "GSTR2B";
 
 
         }
@@ -697,9 +697,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         {
             // Any failure, whether a bad year or period parameter or a database error, ends up
             // here and yields null.
-            dsMissingInvoice = null;
+            dsRecordWiseRecon = null;
         }
-        return dsMissingInvoice;
+        return dsRecordWiseRecon;
     }
 
 
