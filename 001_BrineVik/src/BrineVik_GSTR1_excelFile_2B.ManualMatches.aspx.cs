@@ -685,8 +685,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             int year = Int32.Parse(QueryParams["year"]);
             int period = Int32.Parse(QueryParams["period"]);
 
-            EvraNia.CommFunctions.dataConnSQL objMissingInv = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, year);
-            dsRecordWiseRecon = objMissingInv.FillDataset("usp_Gst_GSTR2B_Reconciliation_Summary_Recordwise", "@action~@codeno~@period~@report~@type~@nature~@ctin~@cname~@pos~@filter",
+            EvraNia.CommFunctions.dataConnSQL dConnObj = new EvraNia.CommFunctions.dataConnSQL(GSTExtLib.DB.ID, year);
+            dsRecordWiseRecon = dConnObj.FillDataset("usp_Gst_GSTR2B_Reconciliation_Summary_Recordwise", "@action~@codeno~@period~@report~@type~@nature~@ctin~@cname~@pos~@filter",
             new object[] { "period", sCodeNo, period, 1, stype, nature, ctin, cname,pos,"0" });
             dsRecordWiseRecon.DataSetName = "Resultset";
             dsRecordWiseRecon.Tables[0].TableName = "GSTR2B";
