@@ -87,7 +87,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
 
         string sofinvno = "", sofpos = "", sofInvDtTxt = "", sgstinvno = "", sgstpos = "", sgstInvDtTxt = "";
-        int ncolSrno = 17;
+        int colCount = 17;
         string sVal = "";
 
         book.Worksheets.Add();
@@ -105,9 +105,9 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
         book.Worksheets[sheetno].Cells.Font.Size = 9;
         book.Worksheets[sheetno].Cells[sWVRange].Value = Client_name1;
         book.Worksheets[sheetno].Cells[sWVRange].Font.Bold = true;
-        // Row 1 is merged across all 17 columns (A to Q), while row 2 is not merged. ncolSrno is
+        // Row 1 is merged across all 17 columns (A to Q), while row 2 is not merged. colCount is
         // the column count used for every merge, border and fill below.
-        book.Worksheets[sheetno].Range[1, 1, 1, ncolSrno].Merge();
+        book.Worksheets[sheetno].Range[1, 1, 1, colCount].Merge();
         sWVRange = "A2";
         book.Worksheets[sheetno].Cells.Font.Name = "Arial";
         book.Worksheets[sheetno].Cells.Font.Size = 9;
@@ -121,8 +121,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
         // Row 3 (the supplier line) is merged and centred. Column headings start at row 4.
         int j = 3;
-        book.Worksheets[sheetno].Range[j, 1, j, ncolSrno].Merge();
-        book.Worksheets[sheetno].Cells[j, 1, j, ncolSrno].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
+        book.Worksheets[sheetno].Range[j, 1, j, colCount].Merge();
+        book.Worksheets[sheetno].Cells[j, 1, j, colCount].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
         j++;
 
         book.Worksheets[sheetno].Cells["A1"].ColumnWidth = Convert.ToDouble(5);
@@ -202,12 +202,12 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
 
 
         book.Worksheets[sheetno].Cells[sWVRange].Font.Bold = true;
-        book.Worksheets[sheetno].Range[j, 1, j, ncolSrno].WrapText = true;
-        book.Worksheets[sheetno].Range[j, 1, j, ncolSrno].Interior.Color = ColHeadingGrid;
-        book.Worksheets[sheetno].Cells[j, 1, j, ncolSrno].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[j, 1, j, ncolSrno].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[j, 1, j, ncolSrno].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
-        book.Worksheets[sheetno].Cells[j, 1, j, ncolSrno].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Range[j, 1, j, colCount].WrapText = true;
+        book.Worksheets[sheetno].Range[j, 1, j, colCount].Interior.Color = ColHeadingGrid;
+        book.Worksheets[sheetno].Cells[j, 1, j, colCount].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[j, 1, j, colCount].Borders[NativeExcel.XlBordersIndex.xlEdgeRight].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[j, 1, j, colCount].Borders[NativeExcel.XlBordersIndex.xlEdgeTop].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
+        book.Worksheets[sheetno].Cells[j, 1, j, colCount].Borders[NativeExcel.XlBordersIndex.xlEdgeBottom].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
         // Panes are frozen below the heading row, so the title block and column names stay visible
         // while scrolling.
         book.Worksheets[sheetno].SplitRow = j;
@@ -354,7 +354,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     // Under filter 3 ("Not in GSTR-2A") the records row is left without the
                     // highlight colour. The fill stops one column before the remark column Q.
                     if (int.Parse(QueryParams["filter"]) != 3)
-                        book.Worksheets[sheetno].Range[j, 1, j, ncolSrno - 1].Interior.Color = highlight;
+                        book.Worksheets[sheetno].Range[j, 1, j, colCount - 1].Interior.Color = highlight;
                     j++;
 
 
@@ -475,7 +475,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                     sVal = rfiles[ir]["remark"].ToString();
                     print_excelValueMultiplesheet(ref book, sWVRange, sVal, 0, false, sheetno);
                     if (int.Parse(QueryParams["filter"]) != 4)
-                        book.Worksheets[sheetno].Range[j, 1, j, ncolSrno - 1].Interior.Color = highlightsoft;
+                        book.Worksheets[sheetno].Range[j, 1, j, colCount - 1].Interior.Color = highlightsoft;
                     j++;
 
 
