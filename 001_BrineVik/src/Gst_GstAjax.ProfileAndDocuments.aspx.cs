@@ -204,13 +204,13 @@ public partial class Gst_GstAjax : System.Web.UI.Page
             if (new ClsGSTAllForms().IsStrValExist(fieldName, new string[] { "StateVatRegDate", "CstRegDate", "ServiceTaxRegDate", "CentralExciseRegDate", "IecregDate", "CinRegDate", "LLPRegDate", "EntryTaxRegDate", "ETaxRegDate", "HotelRegDate", "ExciseDate", "BusComDt", "RegLiaDt", "RegFromDt", "RegToDt", "RegSEZunitDt", "RegSEZdevDt", "dtliabty","DDODob" }))
             {
                 if (fieldValue != "")
-                    db.AddInParameter(dbCmd, "@" + fieldName, DbType.DateTime, (object)fieldValue);
+                    db.AddInParameter(dbCmd, "@" + fieldName, DbType.DateTime, fieldValue);
             }
             else if (new ClsGSTAllForms().IsStrValExist(fieldName, new string[] { "GstStatusProof" , "GovtType", "regtype" }))
             {
                 if (fieldValue == "")
                     fieldValue = "0";
-                db.AddInParameter(dbCmd, "@" + fieldName, DbType.Int16, (object)fieldValue);
+                db.AddInParameter(dbCmd, "@" + fieldName, DbType.Int16, fieldValue);
             }
             else if (new ClsGSTAllForms().IsStrValExist(fieldName, new string[] { "IsStateVatReg", "IsCstReg", "IsServiceTax", "IsCentralExcise", "IsIecReg", "IsCinReg", "IsLLPReg", "IsEntryTaxReg", "IsETaxReg", "IsHotelReg", "IsExciseReg" }))
             {
@@ -220,7 +220,7 @@ public partial class Gst_GstAjax : System.Web.UI.Page
                     fieldValue = "0";
                 else
                     fieldValue = "-1";
-                db.AddInParameter(dbCmd, "@" + fieldName, DbType.Int16, (object)fieldValue);
+                db.AddInParameter(dbCmd, "@" + fieldName, DbType.Int16, fieldValue);
             }
             else if (new ClsGSTAllForms().IsStrValExist(fieldName, new string[] { "IsComposition", "IsRegCTP", "IsRegSEZunit", "IsRegSEZdev" }))
             {
