@@ -596,7 +596,7 @@ public partial class TempleteCommon
         {
             Microsoft.Practices.EnterpriseLibrary.Data.Database databaseConnection = new Function().GetDatabaseConnection(sSoftwares.OfficeDB, 0);
             DbCommand bankCommand = databaseConnection.GetSqlStringCommand("select bankid from pmbnk where CodeNo=@codeno and (isnull(changedt,'')='') ");
-            databaseConnection.AddInParameter(bankCommand, "@codeno", DbType.String, (object) codeno);
+            databaseConnection.AddInParameter(bankCommand, "@codeno", DbType.String, codeno);
             DataSet dataSet = databaseConnection.ExecuteDataSet(bankCommand);
             DataTable table = dataSet.Tables[0];
             if (table.Rows.Count > 0)
@@ -611,7 +611,7 @@ public partial class TempleteCommon
         string str2 = "Select UPI_id from tbl_gst_QRSetting where codeno = @codeno";
         Microsoft.Practices.EnterpriseLibrary.Data.Database databaseConnection = new Function().GetDatabaseConnection(GSTExtLib.DB.ID, finYear);
         DbCommand upiCommand = databaseConnection.GetSqlStringCommand(str2);
-        databaseConnection.AddInParameter(upiCommand, "@codeno", DbType.String, (object) codeno);
+        databaseConnection.AddInParameter(upiCommand, "@codeno", DbType.String, codeno);
         DataSet dataSet = databaseConnection.ExecuteDataSet(upiCommand);
         DataTable table = dataSet.Tables[0];
         if (table.Rows.Count > 0)
