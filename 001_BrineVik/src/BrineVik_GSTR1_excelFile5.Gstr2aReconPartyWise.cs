@@ -537,7 +537,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             if (ReportId.ToUpper() == "2B" && consiFlag == "1")
             {
                 int iROW2 = 6;
-                string c8888 = "B";
+                string cellAddress = "B";
                 string scheck2 = "";
                 string scheck1 = "";
                 string scheck3 = "";
@@ -545,7 +545,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 iLine = 1;
 
                 iROW2 = 6;
-                c8888 = "B";
+                cellAddress = "B";
                 scheck2 = "";
                 scheck1 = "";
                 scheck3 = "";
@@ -557,19 +557,19 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 // other row reads it from column D.
                 for (iROW2 = 6; iROW2 < MaxRowINvv; iROW2++)
                 {
-                    c8888 = "B" + iROW2;
-                    if ((Workbook.Worksheets[iLine].Cells[c8888].Value != null) && ((Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() != "")))
+                    cellAddress = "B" + iROW2;
+                    if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value != null) && ((Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() != "")))
                     {
-                        scheck3 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                        scheck3 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                         if ((scheck3.ToUpper() == "Not in Rec".ToUpper()))
                         {
-                            c8888 = "R" + iROW2;
-                            scheck1 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                            cellAddress = "R" + iROW2;
+                            scheck1 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                         }
                         else
                         {
-                            c8888 = "D" + iROW2;
-                            scheck1 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                            cellAddress = "D" + iROW2;
+                            scheck1 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                         }
                         if ((scheck3.ToUpper() == "Not in 2B".ToUpper()) || (scheck3.ToUpper() == "Not in Rec".ToUpper()))
                             if (iROW2 < MaxRowINvv)
@@ -583,10 +583,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                     // moves up into the deleted slot.
                     for (iROW2 = MaxRowINvv; iROW2 > 5; iROW2--)
                     {
-                        c8888 = "B" + iROW2;
-                        if ((Workbook.Worksheets[iLine].Cells[c8888].Value != null) && ((Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() != "")))
+                        cellAddress = "B" + iROW2;
+                        if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value != null) && ((Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() != "")))
                         {
-                            scheck3 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                            scheck3 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                             if ((scheck3.ToLower() == "deleted"))
                             {
                                 Workbook.Worksheets[iLine].Range[iROW2, 1].Select();
@@ -600,7 +600,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 //for Note Sheet 
 
                 iROW2 = 6;
-                c8888 = "B";
+                cellAddress = "B";
                 scheck2 = "";
                 scheck1 = "";
                 scheck3 = "";
@@ -611,22 +611,22 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 // text.
                 for (iROW2 = 6; iROW2 < maxRowCdn; iROW2++)
                 {
-                    c8888 = "B" + iROW2;
+                    cellAddress = "B" + iROW2;
                     // Unlike the invoice pass, a blank cell here is still processed because only
                     // null is excluded.
-                    if ((Workbook.Worksheets[iLine].Cells[c8888].Value != null))
+                    if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value != null))
                     {
-                        scheck3 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
-                        scheck2 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                        scheck3 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
+                        scheck2 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                         if ((scheck3.ToUpper() == "Not in Rec".ToUpper()))
                         {
-                            c8888 = "s" + iROW2;
-                            scheck1 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                            cellAddress = "s" + iROW2;
+                            scheck1 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                         }
                         else
                         {
-                            c8888 = "D" + iROW2;
-                            scheck1 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                            cellAddress = "D" + iROW2;
+                            scheck1 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                         }
                         if ((scheck3.ToUpper() == "Not in 2B".ToUpper()) || (scheck3.ToUpper() == "Not in Rec".ToUpper()))
                             if (iROW2 < maxRowCdn)
@@ -638,10 +638,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                     // Deletion again runs bottom up for the same reason as on the invoice sheet.
                     for (iROW2 = maxRowCdn; iROW2 > 5; iROW2--)
                     {
-                        c8888 = "B" + iROW2;
-                        if ((Workbook.Worksheets[iLine].Cells[c8888].Value != null))
+                        cellAddress = "B" + iROW2;
+                        if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value != null))
                         {
-                            scheck3 = Workbook.Worksheets[iLine].Cells[c8888].Value.ToString();
+                            scheck3 = Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString();
                             if ((scheck3.ToLower() == "deleted"))
                             {
                                 Workbook.Worksheets[iLine].Range[iROW2, 1].Select();
@@ -668,9 +668,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 decimal dblRevTax = 0;
                 for (iROW2 = 6; iROW2 < MaxRowINvv; iROW2++)
                 {
-                    c8888 = "A" + iROW2;
+                    cellAddress = "A" + iROW2;
                     temp = "A" + Convert.ToString(iROW2 - 1);
-                    if ((Workbook.Worksheets[iLine].Cells[c8888].Value == null) && (Workbook.Worksheets[iLine].Cells[temp].Value != null))
+                    if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value == null) && (Workbook.Worksheets[iLine].Cells[temp].Value != null))
                     {
                         strTochk = "G" + iROW2;
                         strTochkTaxble = "H" + iROW2;
@@ -690,49 +690,49 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                         // at once.
                         for (int l = iROW2 - 1; l > 5; l--)
                         {
-                            c8888 = "G" + l;
-                            if (Workbook.Worksheets[iLine].Cells[c8888].Value != null)
+                            cellAddress = "G" + l;
+                            if (Workbook.Worksheets[iLine].Cells[cellAddress].Value != null)
                             {
-                                if (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() == "Invoice Value")
+                                if (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() == "Invoice Value")
                                     break;
                                 // CDec turns the cell text into a decimal. With rows of 100 and
                                 // 250 under the header, the total cell becomes 350.
-                                dblProInv = dblProInv + CDec(Workbook.Worksheets[iLine].Cells[c8888].Value.ToString());
+                                dblProInv = dblProInv + CDec(Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString());
                             }
-                            c8888 = "H" + l;
-                            if (Workbook.Worksheets[iLine].Cells[c8888].Value != null)
+                            cellAddress = "H" + l;
+                            if (Workbook.Worksheets[iLine].Cells[cellAddress].Value != null)
                             {
-                                if (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() == "Taxable Value")
+                                if (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() == "Taxable Value")
                                     break;
-                                dblProtaxable = dblProtaxable + CDec(Workbook.Worksheets[iLine].Cells[c8888].Value.ToString());
+                                dblProtaxable = dblProtaxable + CDec(Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString());
                             }
-                            c8888 = "I" + l;
-                            if (Workbook.Worksheets[iLine].Cells[c8888].Value != null)
+                            cellAddress = "I" + l;
+                            if (Workbook.Worksheets[iLine].Cells[cellAddress].Value != null)
                             {
-                                if (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() == "TAX")
+                                if (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() == "TAX")
                                     break;
-                                dblProTax = dblProTax + CDec(Workbook.Worksheets[iLine].Cells[c8888].Value.ToString());
+                                dblProTax = dblProTax + CDec(Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString());
                             }
-                            c8888 = "U" + l;
-                            if (Workbook.Worksheets[iLine].Cells[c8888].Value != null)
+                            cellAddress = "U" + l;
+                            if (Workbook.Worksheets[iLine].Cells[cellAddress].Value != null)
                             {
-                                if (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() == "Invoice Value")
+                                if (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() == "Invoice Value")
                                     break;
-                                dblRevInv = dblRevInv + CDec(Workbook.Worksheets[iLine].Cells[c8888].Value.ToString());
+                                dblRevInv = dblRevInv + CDec(Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString());
                             }
-                            c8888 = "V" + l;
-                            if (Workbook.Worksheets[iLine].Cells[c8888].Value != null)
+                            cellAddress = "V" + l;
+                            if (Workbook.Worksheets[iLine].Cells[cellAddress].Value != null)
                             {
-                                if (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() == "Taxable Value")
+                                if (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() == "Taxable Value")
                                     break;
-                                dblRevTaxable = dblRevTaxable + CDec(Workbook.Worksheets[iLine].Cells[c8888].Value.ToString());
+                                dblRevTaxable = dblRevTaxable + CDec(Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString());
                             }
-                            c8888 = "W" + l;
-                            if (Workbook.Worksheets[iLine].Cells[c8888].Value != null)
+                            cellAddress = "W" + l;
+                            if (Workbook.Worksheets[iLine].Cells[cellAddress].Value != null)
                             {
-                                if (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim() == "TAX")
+                                if (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim() == "TAX")
                                     break;
-                                dblRevTax = dblRevTax + CDec(Workbook.Worksheets[iLine].Cells[c8888].Value.ToString());
+                                dblRevTax = dblRevTax + CDec(Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString());
                             }
                         }
                         Workbook.Worksheets[iLine].Cells[strTochk].Value = dblProInv;
@@ -752,16 +752,16 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                 // rows close up.
                 for (iROW2 = 6; iROW2 < MaxRowINvv; iROW2++)
                 {
-                    c8888 = "A" + iROW2;
-                    if ((Workbook.Worksheets[iLine].Cells[c8888].Value != null) && (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim().ToUpper() == "Sr".ToUpper()))
+                    cellAddress = "A" + iROW2;
+                    if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value != null) && (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim().ToUpper() == "Sr".ToUpper()))
                     {
                         iSrNo = 1;
                         for (iSrRow = iROW2 + 1; iSrRow < MaxRowINvv; iSrRow++)
                         {
-                            c8888 = "A" + iSrRow;
-                            if ((Workbook.Worksheets[iLine].Cells[c8888].Value == null) || (Workbook.Worksheets[iLine].Cells[c8888].Value.ToString().Trim().ToUpper() == "Sr".ToUpper()))
+                            cellAddress = "A" + iSrRow;
+                            if ((Workbook.Worksheets[iLine].Cells[cellAddress].Value == null) || (Workbook.Worksheets[iLine].Cells[cellAddress].Value.ToString().Trim().ToUpper() == "Sr".ToUpper()))
                                 break;
-                            Workbook.Worksheets[iLine].Cells[c8888].Value = iSrNo.ToString();
+                            Workbook.Worksheets[iLine].Cells[cellAddress].Value = iSrNo.ToString();
                             iSrNo++;
                         }
                         // The outer loop jumps to the row where numbering stopped. Its own
