@@ -638,25 +638,25 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             writeToEnd(dd1);
             return;
         }
-        DataSet dssss = new DataSet();
-        dssss.Tables.Add(dt_invoice_detail);
-        dssss.Tables.Add(dt_party_detail);
+        DataSet dsTallyExport = new DataSet();
+        dsTallyExport.Tables.Add(dt_invoice_detail);
+        dsTallyExport.Tables.Add(dt_party_detail);
         // When extra tables are present, tables 2 and 3 are copied together. This assumes a fourth
         // table exists whenever a third does.
         if (dsTemp.Tables.Count > 2)
         {
             DataTable dt = dsTemp.Tables[2];
             DataTable dt1 = dsTemp.Tables[3];
-            dssss.Tables.Add(dt.Copy());
-            dssss.Tables.Add(dt1.Copy());
+            dsTallyExport.Tables.Add(dt.Copy());
+            dsTallyExport.Tables.Add(dt1.Copy());
         }
         int formType = 0;
         if (formData["FormType"] != null)
             formType = int.Parse(formData["FormType"]);
         if (supplytype.ToUpper() == "OUT")
-            strRTFContent = objTEx.makexml_new2(folderName, gstcodeNo, cName, dssss, finyear);
+            strRTFContent = objTEx.makexml_new2(folderName, gstcodeNo, cName, dsTallyExport, finyear);
         else
-            strRTFContent = objTEx.CreateInvoice_Xml(folderName, gstcodeNo, arrr, dssss, finyear, 13,formType);
+            strRTFContent = objTEx.CreateInvoice_Xml(folderName, gstcodeNo, arrr, dsTallyExport, finyear, 13,formType);
         // The generated XML is kept in session under gtallyxml. Every failure path sets this key
         // to empty, so a previous export cannot be left behind.
         Session["gtallyxml"] = strRTFContent;
