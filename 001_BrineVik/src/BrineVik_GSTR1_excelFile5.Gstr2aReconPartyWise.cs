@@ -883,8 +883,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                     Mail.Subject = getCompname(sCodeNo) + " : Please find GSTR2A Reconciliation Summary Partywise";
                 Mail.Header = "Dear Sir/Madam,";
 
-                string b8888 = " Please Check " + sWhat + " " + period;
-                Mail.Body = b8888;
+                Mail.Body = " Please Check " + sWhat + " " + period;
                 Mail.Footer = "By BrineVik";
 
                 if (ReportId == "2B")
