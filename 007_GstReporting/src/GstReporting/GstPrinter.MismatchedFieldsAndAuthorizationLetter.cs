@@ -785,7 +785,7 @@ namespace GstReporting
         /// Maps 1 to 26 onto the letters A to Z; for example, 3 gives "C". Any other number,
         /// including 0 or 27, gives "".
         /// </summary>
-        private string GetSnooo(int sno)
+        private string GetSnoLetter(int sno)
         {
             string str ="";
 

@@ -103,7 +103,7 @@ namespace GstReporting
             this.rtfDocument.FontSize(ref this.FontSizeRTF, ref this.FontSizeDOS);
             int itemNo = 0;
             int sectionNo = 0;
-            string sectionLabel = this.GetSnooo(sectionNo);
+            string sectionLabel = this.GetSnoLetter(sectionNo);
             // Row labels are the section label, a space and the item number. For example, the
             // third missing field under label L prints as "L 3".
             string text = sectionLabel + " " + itemNo.ToString();
@@ -154,7 +154,7 @@ namespace GstReporting
                 // therefore stay consecutive over the printed sections, and a skipped Taxpayer
                 // Details section leaves no gap.
                 sectionNo++;
-                sectionLabel = this.GetSnooo(sectionNo);
+                sectionLabel = this.GetSnoLetter(sectionNo);
                 // This is the five-cell header form: bold centred label, bold left-aligned title,
                 // then three empty cells to fill the remaining columns.
                 RTFFunc.PrintInTable11(ref this.rtfDocument, new object[] { @"\B", @"\C", sectionLabel.ToString(), @"\B", @"\L", "Taxpayer Details", @"\B", @"\C", "", "", "" });
@@ -265,7 +265,7 @@ namespace GstReporting
                     // Every bank gets its own numbered section, whether or not any of its fields
                     // are missing.
                     sectionNo++;
-                    sectionLabel = this.GetSnooo(sectionNo);
+                    sectionLabel = this.GetSnoLetter(sectionNo);
                     this.FontSizeRTF = "9";
                     this.rtfDocument.FontSize(ref this.FontSizeRTF, ref this.FontSizeDOS);
                     // The bank header text joins the name, account number and branch address
@@ -384,7 +384,7 @@ namespace GstReporting
                     accountType = bankMasterTable.Rows[rowIndex]["banktype"].ToString();
                     ifscCode = bankMasterTable.Rows[rowIndex]["IFSCCode"].ToString();
                     sectionNo++;
-                    sectionLabel = this.GetSnooo(sectionNo);
+                    sectionLabel = this.GetSnoLetter(sectionNo);
                     this.FontSizeRTF = "9";
                     this.rtfDocument.FontSize(ref this.FontSizeRTF, ref this.FontSizeDOS);
                     RTFFunc.PrintInTable11(ref this.rtfDocument, new object[] { @"\B", @"\C", sectionLabel, @"\B", @"\L", "Details of Bank " + bankName + ", Account No: " + accountNo + ", " + branchAddress, @"\B", @"\C", "" });
@@ -465,7 +465,7 @@ namespace GstReporting
             this.rtfDocument.EndTable();
             itemNo = 0;
             sectionNo++;
-            sectionLabel = this.GetSnooo(sectionNo);
+            sectionLabel = this.GetSnoLetter(sectionNo);
             RTFFunc.DefineArray(ref this.Colwidth, new clspcommon().DArrwid(new object[] { 600, 0x26dc, 0x012c }));
             this.LeftBorder = this.RightBorder = true;
             this.BottomBorder = this.TopBorder = false;
@@ -698,7 +698,7 @@ namespace GstReporting
                         itemNo = 0;
                         // Each additional place found in pmadd adds one section number.
                         sectionNo++;
-                        sectionLabel = this.GetSnooo(sectionNo);
+                        sectionLabel = this.GetSnoLetter(sectionNo);
                         RTFFunc.DefineArray(ref this.TopLineDisplay, new object[] { 1, 2, 3 });
                         RTFFunc.DefineArray(ref this.Colwidth, new clspcommon().DArrwid(new object[] { 600, 0x26dc, 0x012c }));
                         this.rtfDocument.AddTable(ref this.Colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);
@@ -885,7 +885,7 @@ namespace GstReporting
             // The "Other (If Any)" section always gets a number and a header, even when none of
             // the three checks below adds a row.
             sectionNo++;
-            sectionLabel = this.GetSnooo(sectionNo);
+            sectionLabel = this.GetSnoLetter(sectionNo);
             RTFFunc.DefineArray(ref this.TopLineDisplay, new object[] { 1, 2, 3 });
             RTFFunc.DefineArray(ref this.Colwidth, new clspcommon().DArrwid(new object[] { 600, 0x26dc, 0x012c }));
             this.rtfDocument.AddTable(ref this.Colwidth, ref this.LeftLineRemove, ref this.RightLineRemove, ref this.TopLineDisplay, ref this.MergeCols1, ref this.MergeCols2, ref this.TopBorder, ref this.BottomBorder, ref this.LeftBorder, ref this.RightBorder, ref this.ColumnHeight, ref this.MergeRowNo, ref this.TableAlignment, ref this.ColDataAlignment, ref this.CellLeftMargin, ref this.CellRightMargin, ref this.CellTopMargin, ref this.CellBottomMargin, ref this.KeepRowtogether, this.inncol, ref this.MergeValue, ref this.TopBotBothBorder, ref this.CellAlignment, this.FontRotateOnMergeRow, ref this.strShowShadow);

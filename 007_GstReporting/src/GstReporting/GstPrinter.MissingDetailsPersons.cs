@@ -68,7 +68,7 @@ namespace GstReporting
                     snoMain = snoMain + 1;
                     // The main number string is built once per person and becomes the prefix of
                     // every item number for that person.
-                    strserialno = GetSnooo(snoMain);
+                    strserialno = GetSnoLetter(snoMain);
                     RTFFunc.DefineArray(ref TopLineDisplay, 1, 2, 3);
                     // Heading layout is 600 + 9900 + 300 = 10800. The item tables below use 600 +
                     // 4000 + 1000 + 4900 + 300, also 10800, so both kinds of table share the same

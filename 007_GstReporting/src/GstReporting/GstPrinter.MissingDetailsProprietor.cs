@@ -36,7 +36,7 @@ namespace GstReporting
                 // Increments before formatting, so the first heading uses the caller's value plus
                 // one.
                 snoMain = snoMain + 1;
-                snostr = GetSnooo(snoMain);
+                snostr = GetSnoLetter(snoMain);
 
                 // The heading is a three-column table: number, the wide name column, and a narrow
                 // end column.

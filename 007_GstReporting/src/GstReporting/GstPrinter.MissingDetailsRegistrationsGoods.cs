@@ -18,7 +18,7 @@ namespace GstReporting
             rtfDocument.EndTable();
             var isno = 0;
             snoMain = snoMain + 1;
-            var strSNo = GetSnooo(snoMain);
+            var strSNo = GetSnoLetter(snoMain);
             RTFFunc.DefineArray(ref TopLineDisplay, 1, 2, 3);
             // The caption widths total 600 + 9900 + 300 = 10800. This matches the body layout (600
             // + 4000 + 1000 + 3400 + 1500 + 300 = 10800), so the outer edges of both tables line
@@ -230,7 +230,7 @@ namespace GstReporting
             rtfDocument.EndTable();
             var isno = 0;
             snoMain = snoMain + 1;
-            var strSNo = GetSnooo(snoMain);
+            var strSNo = GetSnoLetter(snoMain);
             RTFFunc.DefineArray(ref TopLineDisplay, 1, 2, 3);
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(600, 9900, 300));
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay,
@@ -357,7 +357,7 @@ namespace GstReporting
             rtfDocument.EndTable();
             isno = 0;
             snoMain = snoMain + 1;
-            strSNo = GetSnooo(snoMain);
+            strSNo = GetSnoLetter(snoMain);
             // The services caption reuses the 600 + 9900 + 300 layout of the goods caption.
             RTFFunc.DefineArray(ref TopLineDisplay, 1, 2, 3);
             RTFFunc.DefineArray(ref RightLineRemove, 0);
