@@ -563,9 +563,9 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                 dtErr = clsXLobj.ImportXL(codeNo.ToString(), RequestParams["year"].ToString(), RequestParams["period"].ToString(), excelFormat, RequestParams["supply_type"].ToString(), Gst_XLimport.ClsXLimport.ExecutionSource.EXCEL_GST, isaddgs_ret, isimpHSN, isimpB2CS, false, RequestParams["year"].ToString(), isClearTax, isimpECOM);
                 if (isClearTax)
                 {
-                    var sss = new EvraNia.Function.Function().GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(RequestParams["year"].ToString()));
-                    clsXLobj.set_docissue_details_auto(RequestParams["year"].ToString(), codeNo.ToString(), RequestParams["period"].ToString(), RequestParams["supply_type"].ToString(), Gst_XLimport.ClsXLimport.ExecutionSource.EXCEL_GST, sss);
-                    clsXLobj.set_docissue_details_auto(RequestParams["year"].ToString(), codeNo.ToString(), RequestParams["period"].ToString(), RequestParams["supply_type"].ToString(), Gst_XLimport.ClsXLimport.ExecutionSource.EXCEL_GST, sss, "set_docissue_detailsAdv_auto1", "6");
+                    var connString = new EvraNia.Function.Function().GetDatabaseString(GSTExtLib.DB.ID, Convert.ToInt32(RequestParams["year"].ToString()));
+                    clsXLobj.set_docissue_details_auto(RequestParams["year"].ToString(), codeNo.ToString(), RequestParams["period"].ToString(), RequestParams["supply_type"].ToString(), Gst_XLimport.ClsXLimport.ExecutionSource.EXCEL_GST, connString);
+                    clsXLobj.set_docissue_details_auto(RequestParams["year"].ToString(), codeNo.ToString(), RequestParams["period"].ToString(), RequestParams["supply_type"].ToString(), Gst_XLimport.ClsXLimport.ExecutionSource.EXCEL_GST, connString, "set_docissue_detailsAdv_auto1", "6");
                 }
             }
             JsonSerializerSettings settings = new JsonSerializerSettings()
