@@ -140,9 +140,9 @@ namespace GstReporting
             string stateCodeGet = "";
             foreach (string statecode in ENum.Split('~'))
             {
-                string[] sss = statecode.Split('^');
-                if (sss[1].Trim() == stateid)
-                { stateCodeGet = sss[0].Trim(); break; }
+                string[] codeAndId = statecode.Split('^');
+                if (codeAndId[1].Trim() == stateid)
+                { stateCodeGet = codeAndId[0].Trim(); break; }
             }
             return stateCodeGet;
         }
