@@ -1236,17 +1236,17 @@ namespace GstReporting
         }
 
         /// <summary>
-        /// Writes the adbzdtls array, with one entry per row of adddetail. Ids run from 1 in row
+        /// Writes the adbzdtls array, with one entry per row of addlAddresses. Ids run from 1 in row
         /// order, and each address is looked up fresh by its AddressId and AddressType. pmadd is
         /// not read.
         /// </summary>
-        private void WritAddlAddress(string codeno, JsonWriter writer, DataTable pmadd, DataTable adddetail)
+        private void WritAddlAddress(string codeno, JsonWriter writer, DataTable pmadd, DataTable addlAddresses)
         {
             writer.WritePropertyName("adbzdtls");
             writer.WriteStartArray();
-            for (int i = 0; i < adddetail.Rows.Count; i++)
+            for (int i = 0; i < addlAddresses.Rows.Count; i++)
             {
-                DataRow drClientadd = (new Coffice()).GetClientDetailAddressDro("Address", codeno, Convert.ToInt32(adddetail.Rows[i]["AddressId"]), Convert.ToInt32(adddetail.Rows[i]["AddressType"]));
+                DataRow drClientadd = (new Coffice()).GetClientDetailAddressDro("Address", codeno, Convert.ToInt32(addlAddresses.Rows[i]["AddressId"]), Convert.ToInt32(addlAddresses.Rows[i]["AddressType"]));
 
                 writer.WriteStartObject();
                 writer.WritePropertyName("id");
@@ -1301,9 +1301,9 @@ namespace GstReporting
                 writer.WritePropertyName("psnt");
                 // Premises codes use the same mapping as the principal place. Unknown codes give
                 // an empty string, and blank gives null.
-                if (adddetail.Rows[i]["NaturePremises"].ToString() != "")
+                if (addlAddresses.Rows[i]["NaturePremises"].ToString() != "")
                 {
-                    switch (adddetail.Rows[i]["NaturePremises"].ToString())
+                    switch (addlAddresses.Rows[i]["NaturePremises"].ToString())
                     {
                         case "1": strduration = "OWN"; break;
                         case "2": strduration = "LES"; break;
@@ -1319,11 +1319,11 @@ namespace GstReporting
                 }
 
                 writer.WritePropertyName("ntbz");
-                if (adddetail.Rows[i]["NatureBusActivity"].ToString() != "")
+                if (addlAddresses.Rows[i]["NatureBusActivity"].ToString() != "")
                 {
                     // This uses the same positional Y/N flag layout as the principal place of
                     // business.
-                    strduration = (adddetail.Rows[i]["NatureBusActivity"].ToString()).PadRight(15, 'N');
+                    strduration = (addlAddresses.Rows[i]["NatureBusActivity"].ToString()).PadRight(15, 'N');
                 }
                 else
                 {
