@@ -27,8 +27,8 @@ namespace GstReporting
                 pmnamStatus = tblpmnam.Rows[0]["statu"].ToString();
             }
             DataTable tblgst = ds.Tables["tblgst"];
-            DataTable tbladddetail = ds.Tables["AddressDetail"];
-            DataTable tbladddetsecond = ds.Tables["AddressDetailAdd"];
+            DataTable tblAddressDetail = ds.Tables["AddressDetail"];
+            DataTable tblAddlAddress = ds.Tables["AddressDetailAdd"];
             DataTable tblbankdetail = ds.Tables["bankdetail"];
             DataTable tblgoods = ds.Tables["tblgoods"];
             DataTable tblservices = ds.Tables["tblservices"];
@@ -1005,7 +1005,7 @@ namespace GstReporting
             rtfDocument.MoveNextRow();
             // The table opened for item 16 is not ended before this call, so
             // Print_Principal_Place_of_BusinessReg1 starts inside an open table.
-            Print_Principal_Place_of_BusinessReg1(tbladddetail);
+            Print_Principal_Place_of_BusinessReg1(tblAddressDetail);
 
             RTFFunc.DefineArray(ref RightLineRemove, new object[] { 0 });
             RTFFunc.DefineArray(ref LeftLineRemove, new object[] { 0 });
@@ -1060,10 +1060,10 @@ namespace GstReporting
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
             // The count printed is the row count of AddressDetailAdd, the same table passed to the
             // helper below, so the number always matches the rows listed.
-            RTFFunc.PrintInTable11(ref rtfDocument, ("\\L"), ("Number of additional places"), ("\\L"), tbladddetsecond.Rows.Count.ToString());
+            RTFFunc.PrintInTable11(ref rtfDocument, ("\\L"), ("Number of additional places"), ("\\L"), tblAddlAddress.Rows.Count.ToString());
             rtfDocument.MoveNextRow();
             // As with the bank accounts, the count table is left open when the helper is called.
-            Print_Additional_Place_of_BusinessReg1(tbladddetsecond);
+            Print_Additional_Place_of_BusinessReg1(tblAddlAddress);
 
             RTFFunc.DefineArray(ref Colwidth, new clspcommon().DArrwid(new object[] { 500, 10300 }));
             rtfDocument.AddTable(ref Colwidth, ref LeftLineRemove, ref RightLineRemove, ref TopLineDisplay, ref MergeCols1, ref MergeCols2, ref TopBorder, ref BottomBorder, ref LeftBorder, ref RightBorder, ref ColumnHeight, ref MergeRowNo, ref TableAlignment, ref ColDataAlignment, ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin, ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
