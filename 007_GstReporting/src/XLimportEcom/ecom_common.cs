@@ -419,17 +419,17 @@ namespace XLimportEcom
             GSTINDetails gstObj = new GSTINDetails();
             string gstinDetail = gstObj.GetGSTINDetails(gstin, false);
             JObject jsnP = null;
-            bool errrJ = false;
+            bool jsonParseFailed = false;
             try
             {
                 jsnP = (JObject)JsonConvert.DeserializeObject(gstinDetail);
             }
             catch
             {
-                errrJ = true;
+                jsonParseFailed = true;
             }
 
-            if (!errrJ)
+            if (!jsonParseFailed)
             {
                 string supplerNm = JsV(jsnP, "lgnm");
                 string EntityType = GetStatusByName(JsV(jsnP, "ctb"));
