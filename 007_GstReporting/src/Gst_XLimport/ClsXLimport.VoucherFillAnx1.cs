@@ -839,11 +839,11 @@ namespace Gst_XLimport
                 else
                 {
                     string[] values1 = null;
-                    string vvv = "";
-                    dicVouhcVal.TryGetValue(intvocuherid, out vvv);
+                    string storedVoucherVal = "";
+                    dicVouhcVal.TryGetValue(intvocuherid, out storedVoucherVal);
                     // values1 is [amount, gstin, ledgername], as packed when the first row was
                     // stored.
-                    values1 = vvv.Split('~');
+                    values1 = storedVoucherVal.Split('~');
                     if (item.Table.Columns.Contains("InvValue"))
                     {
                         if (SupplyType == "out")
