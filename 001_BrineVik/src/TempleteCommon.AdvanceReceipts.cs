@@ -113,7 +113,7 @@ public partial class TempleteCommon
             // j first holds the default address type, then the default bank id. Each lookup uses j
             // before it is overwritten.
             j = this.GetClientDefAddType(finYear, codeno);
-            DataRow dradddtl = co.GetClientDetailAddressDro("Address", codeno, 0, j);
+            DataRow drAddressDetail = co.GetClientDetailAddressDro("Address", codeno, 0, j);
             j = this.GetDefaultBankid(finYear, codeno);
             DataRow drbankdtl = co.GetClientDetailAddressDro("Bank", codeno, j, 0);
 
@@ -203,7 +203,7 @@ public partial class TempleteCommon
                             // before each load because the previous load left it at its end.
                             s_Mem.Position = 0;
                             loopDoc = new Aspose.Words.Document(s_Mem);
-                            FillAdvRecv(loopDoc, drclntdtl, dradddtl, drbankdtl, ds);
+                            FillAdvRecv(loopDoc, drclntdtl, drAddressDetail, drbankdtl, ds);
                         }
                         // The column headers are replaced on every row. Only the first call finds
                         // the COL placeholders, and later calls leave the page unchanged.
@@ -262,7 +262,7 @@ public partial class TempleteCommon
             throw ex;
         }
     }
-    private void FillAdvRecv(Document doc, DataRow Drclntdtl, DataRow Dradddtl, DataRow Drbankdtl, DataSet ds)
+    private void FillAdvRecv(Document doc, DataRow Drclntdtl, DataRow DrAddressDetail, DataRow Drbankdtl, DataSet ds)
     {
         string cname = string.Empty;
         string caddress = string.Empty;
@@ -289,18 +289,18 @@ public partial class TempleteCommon
             cname = Convert.ToString(string.IsNullOrEmpty(businessnm) == true ? Drclntdtl["name"] : Drclntdtl["businessnm"]);
             cGstin = Convert.ToString(Drclntdtl["GSTIN"]);
         }
-        if (Dradddtl != null)
+        if (DrAddressDetail != null)
         {
-            caddress = Convert.ToString(Dradddtl["fulladdress"]);
+            caddress = Convert.ToString(DrAddressDetail["fulladdress"]);
 
             // A comma separator is added only when an address exists, so a blank address gives
             // just the mobile label.
             if (!string.IsNullOrEmpty(caddress.Trim()))
-                caddress = caddress + ", Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
+                caddress = caddress + ", Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
             else
-                caddress = caddress + "Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
+                caddress = caddress + "Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
             // The two mail ids are always joined with a comma, even when one or both are empty.
-            cemail = (Convert.ToString(Dradddtl["mailid1"]) + "," + Convert.ToString(Dradddtl["mailid2"]));
+            cemail = (Convert.ToString(DrAddressDetail["mailid1"]) + "," + Convert.ToString(DrAddressDetail["mailid2"]));
         }
         if (Drbankdtl != null)
         {

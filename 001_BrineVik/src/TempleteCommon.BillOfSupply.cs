@@ -119,7 +119,7 @@ public partial class TempleteCommon
     /// first page's carried-forward figure is whatever forward_grand_total holds on entry, because
     /// this method never resets it.
     /// </summary>
-    public Aspose.Words.Document PrintInvoiceBOFSTemplateNew(DataRow Drclntdtl, DataRow Dradddtl, DataRow DrBankdtl, DataSet ds, string codeno, System.IO.MemoryStream strm)
+    public Aspose.Words.Document PrintInvoiceBOFSTemplateNew(DataRow Drclntdtl, DataRow DrAddressDetail, DataRow DrBankdtl, DataSet ds, string codeno, System.IO.MemoryStream strm)
     {
         Aspose.Words.Document dcmMerge = null; ;
         Aspose.Words.Document dcm = null;
@@ -165,7 +165,7 @@ public partial class TempleteCommon
                         dcm = new Aspose.Words.Document(strm);
                         // The header fields are filled on every page, so each page repeats the
                         // client, bank and transport details.
-                        FillInvoiceBOFS(dcm, Drclntdtl, Dradddtl, DrBankdtl, ds);
+                        FillInvoiceBOFS(dcm, Drclntdtl, DrAddressDetail, DrBankdtl, ds);
                     }
                     FillInvoiceBOFSItems(dcm, countrow, ds.Tables["invoice_itmdtl"].Rows[j]);
                     countrow++;
@@ -216,7 +216,7 @@ public partial class TempleteCommon
     /// Replaces the header placeholders. Every field stays an empty string when its source row or
     /// table is missing.
     /// </summary>
-    private void FillInvoiceBOFS(Aspose.Words.Document doc, DataRow Drclntdtl, DataRow Dradddtl, DataRow Drbankdtl, DataSet ds)
+    private void FillInvoiceBOFS(Aspose.Words.Document doc, DataRow Drclntdtl, DataRow DrAddressDetail, DataRow Drbankdtl, DataSet ds)
     {
         string clientname = string.Empty;
         string clientaddress = string.Empty;
@@ -256,19 +256,19 @@ public partial class TempleteCommon
             clientname = System.Convert.ToString(string.IsNullOrEmpty(busnm) ? Drclntdtl["name"] : Drclntdtl["businessnm"]);
             clientgstin = System.Convert.ToString(Drclntdtl["GSTIN"]);
         }
-        if (Dradddtl != null)
+        if (DrAddressDetail != null)
         {
-            clientaddress = System.Convert.ToString(Dradddtl["fulladdress"]);
+            clientaddress = System.Convert.ToString(DrAddressDetail["fulladdress"]);
             // The ", " separator is added only when there is an address in front of it, so a blank
             // address gives just "Mob. No.: …".
             if (!string.IsNullOrEmpty(clientaddress.Trim()))
-                clientaddress += ", Mob. No.: " + System.Convert.ToString(Dradddtl["mobile"]);
+                clientaddress += ", Mob. No.: " + System.Convert.ToString(DrAddressDetail["mobile"]);
             else
-                clientaddress += "Mob. No.: " + System.Convert.ToString(Dradddtl["mobile"]);
+                clientaddress += "Mob. No.: " + System.Convert.ToString(DrAddressDetail["mobile"]);
             // Both mail ids are joined with a comma even when one or both are empty.
-            cline1 = System.Convert.ToString(Dradddtl["mailid1"]) + "," + System.Convert.ToString(Dradddtl["mailid2"]);
-            clientstate = System.Convert.ToString(Dradddtl["state"]);
-            clientstatecode = System.Convert.ToString(Dradddtl["statecode_gst"]);
+            cline1 = System.Convert.ToString(DrAddressDetail["mailid1"]) + "," + System.Convert.ToString(DrAddressDetail["mailid2"]);
+            clientstate = System.Convert.ToString(DrAddressDetail["state"]);
+            clientstatecode = System.Convert.ToString(DrAddressDetail["statecode_gst"]);
         }
         if (Drbankdtl != null)
         {

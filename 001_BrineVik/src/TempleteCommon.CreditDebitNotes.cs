@@ -190,7 +190,7 @@ public partial class TempleteCommon
         /// Fills the header placeholders. Every placeholder is replaced in both [Name] and «Name»
         /// form, so templates written either way are filled.
         /// </summary>
-        private void FillCDN(Aspose.Words.Document doc, DataRow Drclntdtl, DataRow Dradddtl, DataRow Drbankdtl, DataSet ds)
+        private void FillCDN(Aspose.Words.Document doc, DataRow Drclntdtl, DataRow DrAddressDetail, DataRow Drbankdtl, DataSet ds)
         {
             string OthChr = string.Empty;
             string ClientName = string.Empty;
@@ -231,14 +231,14 @@ public partial class TempleteCommon
                 ClientName = Convert.ToString(string.IsNullOrEmpty(businessname) ? Drclntdtl["name"] : Drclntdtl["businessnm"]);
                 ClientGSTIN = Convert.ToString(Drclntdtl["GSTIN"]);
             }
-            if (Dradddtl != null)
+            if (DrAddressDetail != null)
             {
-                ClientAddress = Convert.ToString(Dradddtl["fulladdress"]);
+                ClientAddress = Convert.ToString(DrAddressDetail["fulladdress"]);
                 if (!string.IsNullOrEmpty(ClientAddress.Trim()))
-                    ClientAddress = ClientAddress + ", Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
+                    ClientAddress = ClientAddress + ", Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
                 else
-                    ClientAddress = ClientAddress + "Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
-                ClientMailId = Convert.ToString(Dradddtl["mailid1"]) + "," + Convert.ToString(Dradddtl["mailid2"]);
+                    ClientAddress = ClientAddress + "Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
+                ClientMailId = Convert.ToString(DrAddressDetail["mailid1"]) + "," + Convert.ToString(DrAddressDetail["mailid2"]);
             }
             if (Drbankdtl != null)
             {

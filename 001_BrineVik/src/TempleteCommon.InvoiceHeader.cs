@@ -35,7 +35,7 @@ public partial class TempleteCommon
     /// the three rows may be null, and the matching fields then print as empty text. Also writes
     /// the class fields OtherChargeAmt, DiscountAmt and client_NameG.
     /// </summary>
-    private void FillInvoice(Document doc, DataRow Drclntdtl, DataRow Dradddtl, DataRow Drbankdtl, DataSet ds, string revchrgstatus, string upi_id)
+    private void FillInvoice(Document doc, DataRow Drclntdtl, DataRow DrAddressDetail, DataRow Drbankdtl, DataSet ds, string revchrgstatus, string upi_id)
     {
         string clnt_name = string.Empty;
         string clnt_add = string.Empty;
@@ -61,19 +61,19 @@ public partial class TempleteCommon
 
         }
 
-        if (Dradddtl != null)
+        if (DrAddressDetail != null)
         {
-            clnt_add = Convert.ToString(Dradddtl["fulladdress"]);
+            clnt_add = Convert.ToString(DrAddressDetail["fulladdress"]);
             // The comma separator is added only when an address exists, so a missing address
             // prints just "Mob. No.: ...".
-            if (!string.IsNullOrEmpty(clnt_add.Trim())) clnt_add = clnt_add + ", Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
-            else clnt_add = clnt_add + "Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
+            if (!string.IsNullOrEmpty(clnt_add.Trim())) clnt_add = clnt_add + ", Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
+            else clnt_add = clnt_add + "Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
 
             // The two mail ids are always joined by a comma, so a row with no second id ends in a
             // trailing comma.
-            clnt_mailId = Convert.ToString(Dradddtl["mailid1"]) + "," + Convert.ToString(Dradddtl["mailid2"]);
-            clnt_state = Convert.ToString(Dradddtl["state"]);
-            clnt_statecode = Convert.ToString(Dradddtl["statecode_gst"]);
+            clnt_mailId = Convert.ToString(DrAddressDetail["mailid1"]) + "," + Convert.ToString(DrAddressDetail["mailid2"]);
+            clnt_state = Convert.ToString(DrAddressDetail["state"]);
+            clnt_statecode = Convert.ToString(DrAddressDetail["statecode_gst"]);
 
         }
 

@@ -10,7 +10,7 @@ public partial class TempleteCommon
     /// 10800 for a bill of supply (printBillofSupply), the other 15800 for a tax invoice. Every
     /// table in one mode must keep the same total so the edges line up.
     /// </summary>
-    private void FillInvoiceRTF(System.Data.DataRow Drclntdtl, System.Data.DataRow Dradddtl, System.Data.DataRow Drbankdtl, System.Data.DataSet ds, string revchrgstatus)
+    private void FillInvoiceRTF(System.Data.DataRow Drclntdtl, System.Data.DataRow DrAddressDetail, System.Data.DataRow Drbankdtl, System.Data.DataSet ds, string revchrgstatus)
     {
 
         string tmpaddress = "";
@@ -69,20 +69,20 @@ public partial class TempleteCommon
         // keeping an earlier value.
         client_NameG = client_Name;
 
-        if (Dradddtl != null) //client address
+        if (DrAddressDetail != null) //client address
         {
-            client_Address = Convert.ToString(Dradddtl["fulladdress"]);
+            client_Address = Convert.ToString(DrAddressDetail["fulladdress"]);
             // The comma separator is added only when there is an address. With a blank address the
             // line begins with "Mob. No.:".
             if (!string.IsNullOrEmpty(client_Address.Trim()))
-                client_Address = client_Address + ", Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
+                client_Address = client_Address + ", Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
             else
-                client_Address = client_Address + "Mob. No.: " + Convert.ToString(Dradddtl["mobile"]);
+                client_Address = client_Address + "Mob. No.: " + Convert.ToString(DrAddressDetail["mobile"]);
             // Both mail ids are always joined with a comma, so one blank id still leaves the comma
             // in the output.
-            client_email = Convert.ToString(Dradddtl["mailid1"]) + "," + Convert.ToString(Dradddtl["mailid2"]);
-            client_State = Convert.ToString(Dradddtl["state"]);
-            client_StateID = Convert.ToString(Dradddtl["statecode_gst"]);
+            client_email = Convert.ToString(DrAddressDetail["mailid1"]) + "," + Convert.ToString(DrAddressDetail["mailid2"]);
+            client_State = Convert.ToString(DrAddressDetail["state"]);
+            client_StateID = Convert.ToString(DrAddressDetail["statecode_gst"]);
         }
 
         if (Drbankdtl != null) //bank details
