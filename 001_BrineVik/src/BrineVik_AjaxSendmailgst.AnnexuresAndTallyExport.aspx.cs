@@ -477,7 +477,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         EvraNia.Coffice objC = new EvraNia.Coffice();
         DataRow drClient = objC.GetClientDetailDro("Name", gstcodeNo, 0);
         String cName = drClient["Name"].ToString();
-        string[] arrr = { cName, drClient["GSTIN"].ToString() };
+        string[] clientdtl = { cName, drClient["GSTIN"].ToString() };
 
 
 
@@ -500,7 +500,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                     if (optionid == 1)
                         strRTFContent = objTEx.makexml_new(folderName, gstcodeNo, cName, dtableParty, dtable, finyear, 13);
                     else
-                        strRTFContent = objTEx.CreateInvoice_Xml(folderName, gstcodeNo, arrr, dsTemp, finyear, 13, 0);
+                        strRTFContent = objTEx.CreateInvoice_Xml(folderName, gstcodeNo, clientdtl, dsTemp, finyear, 13, 0);
                 else if (opsel == "drcr")
                 {
                     int formType = 0;
@@ -509,17 +509,17 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
                     if (optionid == 2)
                         strRTFContent = objTEx.makexml_DCnote(folderName, gstcodeNo, cName, dtableParty, dtable, finyear, 13);
                     else
-                        strRTFContent = objTEx.CreateDCNote_Xml(folderName, gstcodeNo, arrr, dsTemp, finyear, 13, formType);
+                        strRTFContent = objTEx.CreateDCNote_Xml(folderName, gstcodeNo, clientdtl, dsTemp, finyear, 13, formType);
                 }
                 else if (opsel == "rec")
                 {
                     if (optionid == 3)
-                        strRTFContent = objTEx.CreateAdvRcv_Xml(folderName, gstcodeNo, arrr, dsTemp, finyear, 13);
+                        strRTFContent = objTEx.CreateAdvRcv_Xml(folderName, gstcodeNo, clientdtl, dsTemp, finyear, 13);
                 }
                 else if (opsel == "adj")
                 {
                     if (optionid == 4)
-                        strRTFContent = objTEx.CreateAdvAdj_Xml(folderName, gstcodeNo, arrr, dsTemp, finyear, 13);
+                        strRTFContent = objTEx.CreateAdvAdj_Xml(folderName, gstcodeNo, clientdtl, dsTemp, finyear, 13);
                 }
         }
         // The return values of the export calls are discarded. The caller receives only the folder
@@ -626,7 +626,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         EvraNia.Coffice objC = new EvraNia.Coffice();
         DataRow drClient = objC.GetClientDetailDro("Name", gstcodeNo, 0);
         String cName = drClient["Name"].ToString();
-        string[] arrr = { cName, drClient["GSTIN"].ToString() };
+        string[] clientdtl = { cName, drClient["GSTIN"].ToString() };
         string folderName = CreateTallyExDir();
         // This check comes after Tables[0] and Tables[1] have already been read, so a DataSet with
         // no tables throws earlier and never reaches this reply.
@@ -656,7 +656,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (supplytype.ToUpper() == "OUT")
             strRTFContent = objTEx.makexml_new2(folderName, gstcodeNo, cName, dsTallyExport, finyear);
         else
-            strRTFContent = objTEx.CreateInvoice_Xml(folderName, gstcodeNo, arrr, dsTallyExport, finyear, 13,formType);
+            strRTFContent = objTEx.CreateInvoice_Xml(folderName, gstcodeNo, clientdtl, dsTallyExport, finyear, 13,formType);
         // The generated XML is kept in session under gtallyxml. Every failure path sets this key
         // to empty, so a previous export cannot be left behind.
         Session["gtallyxml"] = strRTFContent;
@@ -688,7 +688,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         EvraNia.Coffice objC = new EvraNia.Coffice();
         DataRow drClient = objC.GetClientDetailDro("Name", gstcodeNo, 0);
         String cName = drClient["Name"].ToString();
-        string[] arrr = { cName, drClient["GSTIN"].ToString() };
+        string[] clientdtl = { cName, drClient["GSTIN"].ToString() };
         string folderName = CreateTallyExDir();
         if (dsTemp.Tables.Count == 0)
         {
@@ -704,7 +704,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         if (supplytype.ToUpper() == "OUT")
             strRTFContent = objTEx.makexml_DCnote2(folderName, gstcodeNo, cName, dsTemp, finyear);
         else
-            strRTFContent = objTEx.CreateDCNote_Xml(folderName, gstcodeNo, arrr, dsTemp, finyear, 13, formType);
+            strRTFContent = objTEx.CreateDCNote_Xml(folderName, gstcodeNo, clientdtl, dsTemp, finyear, 13, formType);
         Session["gtallyxml"] = strRTFContent;
         strRTFContent = "Push file path at " + folderName;
         setpushpath.pushfpath = strRTFContent.Replace(@"\", @"\\");
