@@ -243,8 +243,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
             // These hold the current row's parsed amounts and are reset for each invoice on line
             // 277.
-            decimal tottt1 = 0; decimal tottt2 = 0; decimal tottt3 = 0; decimal tottt4 = 0; decimal tottt5 = 0; decimal tottt6 = 0;
-            tottt1 = 0; tottt2 = 0; tottt3 = 0; tottt4 = 0; tottt5 = 0; tottt6 = 0;
+            decimal cessAmt = 0; decimal sgstAmt = 0; decimal cgstAmt = 0; decimal igstAmt = 0; decimal taxableAmt = 0; decimal invoiceAmt = 0;
+            cessAmt = 0; sgstAmt = 0; cgstAmt = 0; igstAmt = 0; taxableAmt = 0; invoiceAmt = 0;
             // aa still points at column S here, so only that header cell is set bold explicitly.
             book.Worksheets[sheetno].Cells[aa].Font.Bold = true;
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].WrapText = true;
@@ -302,7 +302,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                     book.Worksheets[sheetno].Cells[aa].Value = serial.ToString();
 
 
-                    tottt1 = 0; tottt2 = 0; tottt3 = 0; tottt4 = 0; tottt5 = 0; tottt6 = 0;
+                    cessAmt = 0; sgstAmt = 0; cgstAmt = 0; igstAmt = 0; taxableAmt = 0; invoiceAmt = 0;
                     colt = 0;
                     nosb1 = 0;
                     // An empty period drops the period condition, so every row with that invoice
@@ -368,16 +368,16 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                             eForm = foundrow1[nosb1]["valGSTN"].ToString();
                             // The running totals are kept as decimals parsed by CDec, separate
                             // from the text written to the cell.
-                            tottt6 = CDec(foundrow1[nosb1]["valGSTN"].ToString());
-                            tt_val7 = tt_val7 + tottt6;
+                            invoiceAmt = CDec(foundrow1[nosb1]["valGSTN"].ToString());
+                            tt_val7 = tt_val7 + invoiceAmt;
 
                             print_excelValueMultiplesheet(ref book, aa, eForm, 1, false, sheetno);
 
 
                             aa = "I" + iiSno.ToString();
                             eForm = foundrow1[nosb1]["txvalGSTN"].ToString();
-                            tottt5 = CDec(foundrow1[nosb1]["txvalGSTN"].ToString());
-                            tt_val6 = tt_val6 + tottt5;
+                            taxableAmt = CDec(foundrow1[nosb1]["txvalGSTN"].ToString());
+                            tt_val6 = tt_val6 + taxableAmt;
 
                             print_excelValueMultiplesheet(ref book, aa, eForm, 1, false, sheetno);
                             aa = "J" + iiSno.ToString();
@@ -386,29 +386,29 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
                             aa = "L" + iiSno.ToString();
                             eForm = foundrow1[nosb1]["iamtGSTN"].ToString();
-                            tottt4 = CDec(foundrow1[nosb1]["iamtGSTN"].ToString());
-                            tt_val5 = tt_val5 + tottt4;
+                            igstAmt = CDec(foundrow1[nosb1]["iamtGSTN"].ToString());
+                            tt_val5 = tt_val5 + igstAmt;
                             print_excelValueMultiplesheet(ref book, aa, eForm, 1, false, sheetno);
                             aa = "M" + iiSno.ToString();
                             eForm = foundrow1[nosb1]["camtGSTN"].ToString();
-                            tottt3 = CDec(foundrow1[nosb1]["camtGSTN"].ToString());
-                            tt_val4 = tt_val4 + tottt3;
+                            cgstAmt = CDec(foundrow1[nosb1]["camtGSTN"].ToString());
+                            tt_val4 = tt_val4 + cgstAmt;
                             print_excelValueMultiplesheet(ref book, aa, eForm, 1, false, sheetno);
                             aa = "N" + iiSno.ToString();
                             eForm = foundrow1[nosb1]["samtGSTN"].ToString();
-                            tottt2 = CDec(foundrow1[nosb1]["samtGSTN"].ToString());
-                            tt_val3 = tt_val3 + tottt2;
+                            sgstAmt = CDec(foundrow1[nosb1]["samtGSTN"].ToString());
+                            tt_val3 = tt_val3 + sgstAmt;
                             print_excelValueMultiplesheet(ref book, aa, eForm, 1, false, sheetno);
                             aa = "O" + iiSno.ToString();
                             eForm = foundrow1[nosb1]["csamtGSTN"].ToString();
-                            tottt1 = CDec(foundrow1[nosb1]["csamtGSTN"].ToString());
-                            tt_val2 = tt_val2 + tottt1;
+                            cessAmt = CDec(foundrow1[nosb1]["csamtGSTN"].ToString());
+                            tt_val2 = tt_val2 + cessAmt;
                             print_excelValueMultiplesheet(ref book, aa, eForm, 1, false, sheetno);
 
                             // Column K is the sum of IGST, CGST, SGST and cess for the row. For
                             // example, 0 + 90 + 90 + 0 gives 180. It is computed after L to O are
                             // read, because it uses their parsed values.
-                            colt = tottt4 + tottt3 + tottt2 + tottt1;
+                            colt = igstAmt + cgstAmt + sgstAmt + cessAmt;
                             tt_val = tt_val + colt;
                             aa = "K" + iiSno.ToString();
                             eForm = colt.ToString();
