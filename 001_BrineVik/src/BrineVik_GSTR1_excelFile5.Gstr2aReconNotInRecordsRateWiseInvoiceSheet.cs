@@ -153,10 +153,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].HorizontalAlignment = NativeExcel.XlHAlign.xlHAlignCenter;
 
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Merge();
-            Color ssss = Color.FromArgb(47, 117, 181);
-            Color ffff = ColorTranslator.FromHtml("#ddebf7");
+            Color headerBlue = Color.FromArgb(47, 117, 181);
+            Color lightBlue = ColorTranslator.FromHtml("#ddebf7");
             Color gggg = System.Drawing.Color.LightYellow;
-            book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Interior.Color = ssss;
+            book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Interior.Color = headerBlue;
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Font.Color = Color.White;
             book.Worksheets[sheetno].Cells["A1"].ColumnWidth = Convert.ToDouble(4);
             book.Worksheets[sheetno].Cells["B1"].ColumnWidth = Convert.ToDouble(8);
@@ -238,7 +238,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             book.Worksheets[sheetno].Cells[aa].Value = "Remark/Matching Criteria";
 
 
-            book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Interior.Color = ssss;
+            book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Interior.Color = headerBlue;
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Font.Color = Color.White;
 
             // These hold the current row's parsed amounts and are reset for each invoice on line
@@ -430,13 +430,13 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
                             matchlevel_desc = foundrow1[nosb1]["matchlevel_descGSTN"].ToString();
 
-                            book.Worksheets[sheetno].Range[iiSno, 1, iiSno, 15].Interior.Color = ffff;
+                            book.Worksheets[sheetno].Range[iiSno, 1, iiSno, 15].Interior.Color = lightBlue;
                         }
                     }
                     // This runs even when no rows match. The serial number is still written and
                     // the row is shaded, but its value cells stay blank. Line 386 shades only
                     // columns A to O on each data row; this shades A to S on the group's last row.
-                    book.Worksheets[sheetno].Range[iiSno, 1, iiSno, 19].Interior.Color = ffff;
+                    book.Worksheets[sheetno].Range[iiSno, 1, iiSno, 19].Interior.Color = lightBlue;
                     // Moves to a fresh row so the next invoice group does not overwrite this one.
                     iiSno = iiSno + 1;
                 }
