@@ -29,7 +29,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
     private void print_GSTR_2A_Recon_partywise_Format222Detailratewise(ref NativeExcel.IWorkbook book, string stype, int sheetno, string nature, DataSet ds)
    {
 
-            Color bbbb = ColorTranslator.FromHtml("#fdd1da");
+            Color pink = ColorTranslator.FromHtml("#fdd1da");
             int year = int.Parse(QueryParams["year"]);
             int period = int.Parse(QueryParams["period"]);
 
@@ -140,8 +140,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             book.Worksheets[sheetno].Range[2, 1, 2, 10].Merge();
             iiSno = iiSno + 1;
        
-            Color tttt = Color.FromArgb(242, 242, 242);
-            Color uuuu = ColorTranslator.FromHtml("#fce4d6");
+            Color lightGrey = Color.FromArgb(242, 242, 242);
+            Color peach = ColorTranslator.FromHtml("#fce4d6");
             // Row 3 is left blank. The source banner from getAsper2a2b goes on row 4, centred and
             // filled blue.
             iiSno = iiSno + 1;
@@ -155,7 +155,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Merge();
             Color headerBlue = Color.FromArgb(47, 117, 181);
             Color lightBlue = ColorTranslator.FromHtml("#ddebf7");
-            Color gggg = System.Drawing.Color.LightYellow;
+            Color lightYellow = System.Drawing.Color.LightYellow;
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Interior.Color = headerBlue;
             book.Worksheets[sheetno].Range[iiSno, 1, iiSno, colcount].Font.Color = Color.White;
             book.Worksheets[sheetno].Cells["A1"].ColumnWidth = Convert.ToDouble(4);
