@@ -869,11 +869,11 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         for (int i = 0; i < dsjsonInfo.Tables.Count; i++)
         {
             Database dbInstance = new Function().GetDatabaseConnection(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0);
-            DbCommand dbCmdddo;
-            dbCmdddo = dbInstance.GetStoredProcCommand("usp_gst_DDO");
-            dbInstance.AddInParameter(dbCmdddo, "@qrytype", DbType.String, "savedata");
-            dbInstance.AddInParameter(dbCmdddo, "@codeno", DbType.String, codeNo);
-            dbInstance.AddInParameter(dbCmdddo, "@AssYear", DbType.Int16, AssYear);
+            DbCommand dbCmdDDO;
+            dbCmdDDO = dbInstance.GetStoredProcCommand("usp_gst_DDO");
+            dbInstance.AddInParameter(dbCmdDDO, "@qrytype", DbType.String, "savedata");
+            dbInstance.AddInParameter(dbCmdDDO, "@codeno", DbType.String, codeNo);
+            dbInstance.AddInParameter(dbCmdDDO, "@AssYear", DbType.Int16, AssYear);
 
             for (int j = 0; j < dsjsonInfo.Tables[i].Columns.Count; j++)
             {
@@ -883,13 +883,13 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                 if (new ClsGSTAllForms().IsStrValExist(keyname, new string[] { "DDODob" }))
                 {
                     if (valname != "")
-                        dbInstance.AddInParameter(dbCmdddo, "@" + keyname, DbType.DateTime, valname);
+                        dbInstance.AddInParameter(dbCmdDDO, "@" + keyname, DbType.DateTime, valname);
                 }
                 else if (new ClsGSTAllForms().IsStrValExist(keyname, new string[] { "DDOState", "DDOAuthorised", "DDOPrimary" }))
                 {
                     if (valname == "")
                         valname = "0";
-                    dbInstance.AddInParameter(dbCmdddo, "@" + keyname, DbType.Int16, valname);
+                    dbInstance.AddInParameter(dbCmdDDO, "@" + keyname, DbType.Int16, valname);
                 }
                 else
                 {
@@ -910,12 +910,12 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
                         if (valname.ToUpper() == "0")
                             valname = "N";
                     }
-                    dbInstance.AddInParameter(dbCmdddo, "@" + keyname, DbType.String, valname);
+                    dbInstance.AddInParameter(dbCmdDDO, "@" + keyname, DbType.String, valname);
                 }
             }
             try
             {
-                SqlManager.ExecuteNonQuery(dbInstance, dbCmdddo);
+                SqlManager.ExecuteNonQuery(dbInstance, dbCmdDDO);
                 if (!failed)
                 {
                     Response.Clear();
