@@ -15,7 +15,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 		// restarts at the row addNewSheet22_note returns. Every check sits before a row is
 		// written, so no sheet goes past 60000 data rows plus its headings.
 		int jj = 60000;
-		int ddd = 0;
+		int diffRow = 0;
 		System.Drawing.Color colh1 = System.Drawing.ColorTranslator.FromHtml("#fdd1da");
 
 
@@ -865,7 +865,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 				namecolor = "";
 				importantmtch = "";
 				found2a = 0;
-				ddd = xx;
+				diffRow = xx;
 
 				// The statement side is present whenever swperiodGSTN is non-empty. Unlike the
 				// records side, "0" here still counts as present.
@@ -873,7 +873,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 				{
 					found2a = 1;
 					t_per = dr["swperiodGSTN"].ToString();
-					ddd = xx;
+					diffRow = xx;
 					cell = "T" + xx.ToString();
 					sval = getMonthshortFirstThree(t_per) + "," + dr["source_yearGSTN"].ToString();
 					print_excelValueMultiplesheet(ref book, cell, sval, 0, false, sheetno);
@@ -1022,23 +1022,23 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 					sval = "";
 					// Compares the raw period codes, not the displayed month text.
 					if (t_per != r_per) sval = "Mismatch";
-					cell = "AJ" + ddd.ToString();
+					cell = "AJ" + diffRow.ToString();
 					print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
 					sval = "";
 					if (u_per != v_per) sval = "Mismatch";
-					cell = "AK" + ddd.ToString();
+					cell = "AK" + diffRow.ToString();
 					print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
 					sval = "";
 					// Compares the raw POS codes, not the state names shown in G and V.
 					if (t_pos != s_pos) sval = "Mismatch";
-					cell = "AL" + ddd.ToString();
+					cell = "AL" + diffRow.ToString();
 					print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
 					sval = "";
 					if (u_rdate != v_rdate) sval = "Mismatch";
-					cell = "AM" + ddd.ToString();
+					cell = "AM" + diffRow.ToString();
 					print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 				}
 				else
@@ -1058,37 +1058,37 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
 
 
-				cell = "AN" + ddd.ToString();
+				cell = "AN" + diffRow.ToString();
 				sval = notevaldiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
-				cell = "AO" + ddd.ToString();
+				cell = "AO" + diffRow.ToString();
 				sval = txdiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
-				cell = "AP" + ddd.ToString();
+				cell = "AP" + diffRow.ToString();
 				sval = taxdiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
-				cell = "AQ" + ddd.ToString();
+				cell = "AQ" + diffRow.ToString();
 				sval = IGSTdiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
-				cell = "AR" + ddd.ToString();
+				cell = "AR" + diffRow.ToString();
 				sval = csgstdiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
-				cell = "AS" + ddd.ToString();
+				cell = "AS" + diffRow.ToString();
 				sval = sgstdiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
 
-				cell = "AT" + ddd.ToString();
+				cell = "AT" + diffRow.ToString();
 				sval = cessdiffa.ToString();
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
 
-				cell = "AU" + ddd.ToString();
+				cell = "AU" + diffRow.ToString();
 				sval = "";
 				// The remark is filled only when both sides exist, the match level is not "ok" and
 				// namecolor is non-empty.
@@ -1098,7 +1098,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 				print_excelValueMultiplesheet(ref book, cell, sval, 1, false, sheetno);
 
 
-				cell = "B" + ddd.ToString();
+				cell = "B" + diffRow.ToString();
 				// Status is worked out from the match level and the two presence flags, and is
 				// written to column B.
 				sval = GetStatusF(importantmtch, found2a, foundData);
@@ -1106,10 +1106,10 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 
 
 
-				// ddd always equals xx here, so this colours the difference block of the current
+				// diffRow always equals xx here, so this colours the difference block of the current
 				// row only.
-				book.Worksheets[sheetno].Range[ddd, 36, xx, 47].Font.Color = System.Drawing.Color.Red;
-				book.Worksheets[sheetno].Range[ddd, 36, xx, 47].Interior.Color = colDifference;
+				book.Worksheets[sheetno].Range[diffRow, 36, xx, 47].Font.Color = System.Drawing.Color.Red;
+				book.Worksheets[sheetno].Range[diffRow, 36, xx, 47].Interior.Color = colDifference;
 
 
 				// Moves to the next row. The overflow check at the top of each pass reads this
