@@ -185,8 +185,8 @@ public partial class BrineVik_GSTR4_gstrh_ajax : System.Web.UI.Page
                             }
                         }
                     }
-                    string dddd = dsdata.GetXml();
-                    dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@Period~@xmlDt", new object[] { 101, sCodeNo, Period, dddd });
+                    string dataXml = dsdata.GetXml();
+                    dcn.ExecNonQry("usp_gst_GSTR4_Outward", "@QType~@codeno~@Period~@xmlDt", new object[] { 101, sCodeNo, Period, dataXml });
                     if (dcn.LastError == "")
                         SendResponse("SUCCESS");
                     else
