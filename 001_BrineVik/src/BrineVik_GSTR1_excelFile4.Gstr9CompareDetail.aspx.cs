@@ -295,22 +295,22 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         book.Worksheets[sheet].Cells[rcnt, 1, rcnt, merg].Borders[XlBordersIndex.xlEdgeLeft].LineStyle = XlLineStyle.xlContinuous;
         // The caption row is always row 3, so section data always starts on row 4.
         rcnt++;
-        DataRow[] dr999 = null;
+        DataRow[] compareRows = null;
         int ck = 0;
         // ShowResults is a comma-separated list of source codes, turned into an IN filter on
         // cSource. For example, "AUTO,DB" gives " cSource in ('AUTO','DB')". Single quotes are
         // doubled so a value cannot break the filter syntax. An empty setting gives ('') and
         // matches only rows with an empty cSource.
-        string[] sh999 = queryParams["ShowResults"].ToString().Split(',');
+        string[] showResults = queryParams["ShowResults"].ToString().Split(',');
         // The leading space keeps the IN clause separate from the "and" it is appended to at the
         // filter below.
         string wherecol = " cSource in (";
-        for (ck = 0; ck <= sh999.Length - 1; ck++)
+        for (ck = 0; ck <= showResults.Length - 1; ck++)
         {
             if (ck == 0)
-                wherecol = wherecol + "'" + sh999[ck].ToString().Replace("'", "''") + "'";
+                wherecol = wherecol + "'" + showResults[ck].ToString().Replace("'", "''") + "'";
             else
-                wherecol = wherecol + ",'" + sh999[ck].ToString().Replace("'", "''") + "'";
+                wherecol = wherecol + ",'" + showResults[ck].ToString().Replace("'", "''") + "'";
         }
         wherecol = wherecol + ")";
         for (ii = 0; ii <= dr.Length - 1; ii++)
@@ -329,13 +329,13 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             // Compare rows are matched by pdesc alone, not by Particular. Two summary rows that
             // share a pdesc will list the same source rows. Quotes are doubled for the same reason
             // as in the cSource list.
-            dr999 = TblCompare.Select("pdesc='" + getPdesc.Replace("'", "''") + "' and " + wherecol + "");
+            compareRows = TblCompare.Select("pdesc='" + getPdesc.Replace("'", "''") + "' and " + wherecol + "");
             // One output row per matching compare row. Their order comes from TblCompare, not from
             // the order in ShowResults. If nothing matches, the section heading is printed with no
             // amount rows under it.
-            for (ck = 0; ck <= dr999.Length - 1; ck++)
+            for (ck = 0; ck <= compareRows.Length - 1; ck++)
             {
-                getCsource = dr999[ck]["cSource"].ToString();
+                getCsource = compareRows[ck]["cSource"].ToString();
                 cell = "A" + rcnt.ToString();
                 // The label comes from the cSource code. A code that get_TotalAsPer does not know
                 // leaves the label cell empty while the amounts are still written.
@@ -347,35 +347,35 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 if (mstid != "8" && mstid != "9" && mstid != "14" && mstid != "15")
                 {
                     cell = "B" + rcnt.ToString();
-                    v = dr999[ck]["txval"].ToString();
+                    v = compareRows[ck]["txval"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "C" + rcnt.ToString();
-                    v = dr999[ck]["iamt"].ToString();
+                    v = compareRows[ck]["iamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "D" + rcnt.ToString();
-                    v = dr999[ck]["camt"].ToString();
+                    v = compareRows[ck]["camt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "E" + rcnt.ToString();
-                    v = dr999[ck]["samt"].ToString();
+                    v = compareRows[ck]["samt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "F" + rcnt.ToString();
-                    v = dr999[ck]["csamt"].ToString();
+                    v = compareRows[ck]["csamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                 }
                 else if (mstid=="8")
                 {
                     
                     cell = "B" + rcnt.ToString();
-                    v = dr999[ck]["iamt"].ToString();
+                    v = compareRows[ck]["iamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "C" + rcnt.ToString();
-                    v = dr999[ck]["camt"].ToString();
+                    v = compareRows[ck]["camt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);                    
                     cell = "D" + rcnt.ToString();
-                    v = dr999[ck]["samt"].ToString();
+                    v = compareRows[ck]["samt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);                    
                     cell = "E" + rcnt.ToString();
-                    v = dr999[ck]["csamt"].ToString();
+                    v = compareRows[ck]["csamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                 }
                 else if (mstid == "9")
@@ -383,55 +383,55 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                     cell = "B" + rcnt.ToString();
                     // Column names TaxPayble and Paycash must match TblCompare exactly as spelled
                     // here. Sections 9 and 14 both read them.
-                    v = dr999[ck]["TaxPayble"].ToString();
+                    v = compareRows[ck]["TaxPayble"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "C" + rcnt.ToString();
-                    v = dr999[ck]["Paycash"].ToString();
+                    v = compareRows[ck]["Paycash"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "D" + rcnt.ToString();
-                    v = dr999[ck]["iamt"].ToString();
+                    v = compareRows[ck]["iamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "E" + rcnt.ToString();
-                    v = dr999[ck]["camt"].ToString();
+                    v = compareRows[ck]["camt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "F" + rcnt.ToString();
-                    v = dr999[ck]["samt"].ToString();
+                    v = compareRows[ck]["samt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "G" + rcnt.ToString();
-                    v = dr999[ck]["csamt"].ToString();
+                    v = compareRows[ck]["csamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                 }
                 else if (mstid == "14")
                 {
                     cell = "B" + rcnt.ToString();
-                    v = dr999[ck]["TaxPayble"].ToString();
+                    v = compareRows[ck]["TaxPayble"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "C" + rcnt.ToString();
-                    v = dr999[ck]["Paycash"].ToString();
+                    v = compareRows[ck]["Paycash"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);                    
                 }
                 else if (mstid == "15")
                 {
                     cell = "B" + rcnt.ToString();
-                    v = dr999[ck]["iamt"].ToString();
+                    v = compareRows[ck]["iamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "C" + rcnt.ToString();
-                    v = dr999[ck]["camt"].ToString();
+                    v = compareRows[ck]["camt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "D" + rcnt.ToString();
-                    v = dr999[ck]["samt"].ToString();
+                    v = compareRows[ck]["samt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "E" + rcnt.ToString();
-                    v = dr999[ck]["csamt"].ToString();
+                    v = compareRows[ck]["csamt"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "F" + rcnt.ToString();
-                    v = dr999[ck]["Interest"].ToString();
+                    v = compareRows[ck]["Interest"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "G" + rcnt.ToString();
-                    v = dr999[ck]["Penalty"].ToString();
+                    v = compareRows[ck]["Penalty"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                     cell = "H" + rcnt.ToString();
-                    v = dr999[ck]["LateFees"].ToString();
+                    v = compareRows[ck]["LateFees"].ToString();
                     print_excelValueMultiplesheet(ref book, cell, v, 1, false, sheet);
                 }
                 // Each source row moves down one row. The next section label starts right after
