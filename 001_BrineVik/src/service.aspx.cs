@@ -669,51 +669,51 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
             GSTRJson.GSTR2B.Gstr2B userdata = new Gstr2B();
 
 
-            string ggg = "";
+            string gstr2bJson = "";
             if (Convert.ToInt16(prd) >= 1 && Convert.ToInt16(prd) <= 3)
-                ggg = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy) + 1, 0, typ);
+                gstr2bJson = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy) + 1, 0, typ);
             else
-                ggg = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy), 0, typ);
+                gstr2bJson = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy), 0, typ);
 
 
             for (int checkJson = 0; checkJson < 5; checkJson++)
             {
-                if (!ggg.EndsWith("}"))
+                if (!gstr2bJson.EndsWith("}"))
                 {
-                    ggg = "";
+                    gstr2bJson = "";
                     if (Convert.ToInt16(prd) >= 1 && Convert.ToInt16(prd) <= 3)
-                        ggg = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy) + 1, 0, typ);
+                        gstr2bJson = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy) + 1, 0, typ);
                     else
-                        ggg = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy), 0, typ);
+                        gstr2bJson = obj.GetGSTR2Bdata(prd, Convert.ToInt16(fy), 0, typ);
                 }
                 else
                     checkJson = 5;
 
             }
 
-            if (!ggg.EndsWith("}"))
+            if (!gstr2bJson.EndsWith("}"))
                 throw new Exception("GSTN site not providing proper data, try after some time..");
 
 
 
 
-            if (ggg.Contains("error"))
-                throw new Exception(ggg);
+            if (gstr2bJson.Contains("error"))
+                throw new Exception(gstr2bJson);
 
-            if (typ == "Q" && ggg.ToLower().Contains("m1sum"))
+            if (typ == "Q" && gstr2bJson.ToLower().Contains("m1sum"))
             {
                 GetGstr2BJsonWOTP_new();
                 return;
             }
             else
-                userdata = JsonConvert.DeserializeObject<Gstr2B>(ggg);
+                userdata = JsonConvert.DeserializeObject<Gstr2B>(gstr2bJson);
 
             string p9ctj_downPath = GSTExtLib.Utility.Util.GetPDataDirectory(gstn, fy);
             string saveFileName2b = "GSTR2B_Return_" + gstn + "_" + fy + "_" + prd + ".json";
             string p9ctj_FileName2b = System.IO.Path.Combine(p9ctj_downPath, saveFileName2b);
             if (System.IO.File.Exists(p9ctj_FileName2b)) System.IO.File.Delete(p9ctj_FileName2b);
 
-            System.IO.File.WriteAllText(p9ctj_FileName2b, ggg); //writing new json
+            System.IO.File.WriteAllText(p9ctj_FileName2b, gstr2bJson); //writing new json
 
             int fc = 0;
             fc = int.Parse(userdata.data.fc.ToString());
@@ -727,7 +727,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
 
             if (fc > 0)
             {
-                ggg = "";
+                gstr2bJson = "";
                 for (int fcIndex = 1; fcIndex <= fc; fcIndex++)
                 {
                     string resJson2 = "";
@@ -739,8 +739,8 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
                     if (resJson2.Contains("error"))
                         throw new Exception("Unable to get data. Please get data from API");
 
-                    if (fcIndex == 1) ggg = resJson2;
-                    else ggg = ggg + "~" + resJson2;
+                    if (fcIndex == 1) gstr2bJson = resJson2;
+                    else gstr2bJson = gstr2bJson + "~" + resJson2;
 
                     saveFileName2b = "GSTR2B_Return_" + gstn + "_" + fy + "_" + prd + "_" + fcIndex.ToString() + ".json";
                     p9ctj_FileName2b = System.IO.Path.Combine(p9ctj_downPath, saveFileName2b);
@@ -757,13 +757,13 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
 
             if (!string.IsNullOrEmpty(requestParams["issavejson"]))
             {
-                System.IO.File.WriteAllText(Server.MapPath("~/BrineVik/log/2bjson_" + Session["GstCodeNo"].ToString() + "_" + requestParams["period"].ToString() + requestParams["finyear"].ToString() + ".txt"), ggg);
+                System.IO.File.WriteAllText(Server.MapPath("~/BrineVik/log/2bjson_" + Session["GstCodeNo"].ToString() + "_" + requestParams["period"].ToString() + requestParams["finyear"].ToString() + ".txt"), gstr2bJson);
 
                 if (requestParams["issavejson"].ToString() == "1")
                 {
                     CommonFunctions = new GSTREFiling.ClsComnFunAll();
                     CommonFunctions.SaveJsonInGSTR1JSONTbl_Ex
-                        (int.Parse(requestParams["finyear"]), requestParams["period"], Session["GstCodeNo"].ToString(), "2b", "gstr2b", ggg);
+                        (int.Parse(requestParams["finyear"]), requestParams["period"], Session["GstCodeNo"].ToString(), "2b", "gstr2b", gstr2bJson);
 
 
                     if (fc > 1)
@@ -774,7 +774,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
             }
 
 
-            resStr = "{\"status\":\"success\",\"data\":" + ggg + "}";
+            resStr = "{\"status\":\"success\",\"data\":" + gstr2bJson + "}";
 
 
             Server.ScriptTimeout = srptTimeOut;
