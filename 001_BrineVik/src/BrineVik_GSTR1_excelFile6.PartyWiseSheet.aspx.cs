@@ -486,7 +486,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                 book.Worksheets[sheetno].Cells[loopRow, 1, loopRow, t].Borders[NativeExcel.XlBordersIndex.xlEdgeLeft].LineStyle = NativeExcel.XlLineStyle.xlContinuous;
                 loopRow++;
 
-                int ijjj = 0;
+                int rowIndex = 0;
                 int sn1 = 0;
                 int ijse = 0;
                 DataTable dtAdvTaxDt;
@@ -525,7 +525,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                 tot2A_dt = 0;
 
 
-                for (ijjj = 0; ijjj < dv2.Count; ijjj++)
+                for (rowIndex = 0; rowIndex < dv2.Count; rowIndex++)
                 {
                     sn1++;
                     cellRow = "A" + Convert.ToString(loopRow);
@@ -546,7 +546,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     period2B = "";
                     status2B = "";
                     flg2B = 1;
-                    DataRow dr = dv2[ijjj].Row;
+                    DataRow dr = dv2[rowIndex].Row;
 
                     // A 2B period that is blank or "0" marks the row as having no 2B side, and
                     // leaves the period cell blank.
