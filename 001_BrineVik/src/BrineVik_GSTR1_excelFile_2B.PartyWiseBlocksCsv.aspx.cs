@@ -260,7 +260,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         DataTable dtlist = dvv.ToTable(true, "ctin");
 
         DataView dv = ds.Tables[0].DefaultView; int sr = 0; int irow1 = 0; int sn = 0;
-        string mmm = ""; string invid = ""; string period = ""; string s_nly = "";
+        string invoiceFilter = ""; string invid = ""; string period = ""; string s_nly = "";
         string recPeriod = ""; string gstnPeriod = ""; string recDate = ""; string gstnDate = "";
         string recPos = ""; string gstnPos = ""; string recInum = ""; string gstnInum = "";
 
@@ -371,7 +371,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             sn = 0;
             j = 0;
             irow1 = 0;
-            period = string.Empty; mmm = string.Empty; invid = string.Empty;
+            period = string.Empty; invoiceFilter = string.Empty; invid = string.Empty;
             // Gives one output group per distinct invid and period pair for this supplier,
             // whichever side the rows come from.
             DataTable invoicelist = dv.ToTable(true, "invid", "period");
@@ -386,8 +386,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                 invid = invoicelist.Rows[irow1]["invid"].ToString();
                 period = invoicelist.Rows[irow1]["period"].ToString();
-                mmm = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
-                list1.RowFilter = mmm;
+                invoiceFilter = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
+                list1.RowFilter = invoiceFilter;
 
                 sn = sn + 1;
                 rows[0] = sn.ToString();
@@ -473,8 +473,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                 if (int.Parse(QueryParams["filter"]) != 3)
                 {
-                    mmm = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
-                    list2.RowFilter = mmm;
+                    invoiceFilter = "invid = " + invid + (period.Trim() != "" ? " and period = " + period : "");
+                    list2.RowFilter = invoiceFilter;
                     matchlevel = "";
                     remark = "";
 
