@@ -47,8 +47,8 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 string mth = q["period"];
                 string yr = q["year"];
                 dataConnSQL conN = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(yr));
-                DataSet oooRet;
-                oooRet = conN.FillDataset("usp_gst_getbasicdetails", "@Qtype~@codeno~@years", 1, codeno, yr + "-" + (Convert.ToInt32(yr) + 1).ToString());
+                DataSet dsBasicDetails;
+                dsBasicDetails = conN.FillDataset("usp_gst_getbasicdetails", "@Qtype~@codeno~@years", 1, codeno, yr + "-" + (Convert.ToInt32(yr) + 1).ToString());
 
                 string result = "";
                 int startmth = 0;
@@ -61,9 +61,9 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 startmth = startmth + 4;
                 result += startmth.ToString() + "~";
                 minm = startmth;
-                if (oooRet.Tables.Count > 0 && oooRet.Tables[0].Rows.Count > 0)
+                if (dsBasicDetails.Tables.Count > 0 && dsBasicDetails.Tables[0].Rows.Count > 0)
                 {
-                    object oret = oooRet.Tables[0].Compute("max(quarter)", "quarter>7 and quarter<" + startmth.ToString());
+                    object oret = dsBasicDetails.Tables[0].Compute("max(quarter)", "quarter>7 and quarter<" + startmth.ToString());
                     result += startmth.ToString() + "~";
                     startmth = 0;
                     System.Int32.TryParse(oret.ToString(), out startmth);
