@@ -9,7 +9,7 @@ public partial class BrineVik_GSTR1_excelFile5 : Page, IRequiresSessionState
         System.Drawing.ColorTranslator.FromHtml("#fdd1da");
         int x;
         int CD;
-        GstReporting.clspcommon ooo;
+        GstReporting.clspcommon objCommon;
         int this_month;
         int from_m;
         int to_m;
@@ -37,7 +37,7 @@ public partial class BrineVik_GSTR1_excelFile5 : Page, IRequiresSessionState
         // Period 0 means all months, so the month names are not looked up.
         if (month != 0)
         {
-            ooo = new GstReporting.clspcommon();
+            objCommon = new GstReporting.clspcommon();
             this_month = 0;
             from_m = 0;
             to_m = 0;
@@ -48,12 +48,12 @@ public partial class BrineVik_GSTR1_excelFile5 : Page, IRequiresSessionState
             // month is named.
             if (from_m == 0 && to_m == 0)
             {
-                headcaity[0] = "  Month : " + ooo.Return_MonName(month);
+                headcaity[0] = "  Month : " + objCommon.Return_MonName(month);
                 Title1 = Title1 + headcaity[0];
             }
             else
             {
-                headcaity[0] = "  Month : " + ooo.Return_MonName(from_m) + "-" + ooo.Return_MonName(to_m);
+                headcaity[0] = "  Month : " + objCommon.Return_MonName(from_m) + "-" + objCommon.Return_MonName(to_m);
                 Title1 = Title1 + headcaity[0];
             }
         }
