@@ -20,14 +20,14 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         var year = int.Parse(queryParams["year"]);
         var period = int.Parse(queryParams["period"]);
         var sh_caption = "GSTR-4A Reconciliation Details";
-        var sggg = "";
-        if (int.Parse(queryParams["filter"]) == 1) sggg = "Partly Matched";
-        if (int.Parse(queryParams["filter"]) == 2) sggg = "Matched";
-        if (int.Parse(queryParams["filter"]) == 5) sggg = "UnMatched";
-        if (int.Parse(queryParams["filter"]) == 3) sggg = "Not in GSTR-4A";
-        if (int.Parse(queryParams["filter"]) == 4) sggg = "Not in Records";
-        // A filter outside 1 to 5 leaves sggg empty, so the caption gets no status suffix.
-        if (sggg.Trim() != "") sh_caption += " (" + sggg + ")";
+        var filterText = "";
+        if (int.Parse(queryParams["filter"]) == 1) filterText = "Partly Matched";
+        if (int.Parse(queryParams["filter"]) == 2) filterText = "Matched";
+        if (int.Parse(queryParams["filter"]) == 5) filterText = "UnMatched";
+        if (int.Parse(queryParams["filter"]) == 3) filterText = "Not in GSTR-4A";
+        if (int.Parse(queryParams["filter"]) == 4) filterText = "Not in Records";
+        // A filter outside 1 to 5 leaves filterText empty, so the caption gets no status suffix.
+        if (filterText.Trim() != "") sh_caption += " (" + filterText + ")";
 
         // A period of 0 means all months, so no month name is looked up.
         if (period != 0)
@@ -103,13 +103,13 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         var year = int.Parse(queryParams["year"]);
         var period = int.Parse(queryParams["period"]);
         var sh_caption = "GSTR-4A Reconciliation Details";
-        var sggg = "";
-        if (int.Parse(queryParams["filter"]) == 1) sggg = "Partly Matched";
-        if (int.Parse(queryParams["filter"]) == 2) sggg = "Matched";
-        if (int.Parse(queryParams["filter"]) == 5) sggg = "UnMatched";
-        if (int.Parse(queryParams["filter"]) == 3) sggg = "Not in GSTR-4A";
-        if (int.Parse(queryParams["filter"]) == 4) sggg = "Not in Records";
-        if (sggg.Trim() != "") sh_caption += " (" + sggg + ")";
+        var filterText = "";
+        if (int.Parse(queryParams["filter"]) == 1) filterText = "Partly Matched";
+        if (int.Parse(queryParams["filter"]) == 2) filterText = "Matched";
+        if (int.Parse(queryParams["filter"]) == 5) filterText = "UnMatched";
+        if (int.Parse(queryParams["filter"]) == 3) filterText = "Not in GSTR-4A";
+        if (int.Parse(queryParams["filter"]) == 4) filterText = "Not in Records";
+        if (filterText.Trim() != "") sh_caption += " (" + filterText + ")";
 
         if (period != 0)
         {
