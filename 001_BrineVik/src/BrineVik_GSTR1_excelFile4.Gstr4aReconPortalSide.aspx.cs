@@ -435,11 +435,11 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             // Encoding.ASCII turns any non-ASCII character into '?'.
             if (!isSendMail)
             {
-                string strrr = "CSV " + File.ReadAllText(pth);
-                byte[] byrr = System.Text.Encoding.ASCII.GetBytes(strrr);
+                string invoiceCsv = "CSV " + File.ReadAllText(pth);
+                byte[] byrr = System.Text.Encoding.ASCII.GetBytes(invoiceCsv);
                 string strb64 = Convert.ToBase64String(byrr);
-                string strrr2 = File.ReadAllText(pth2);
-                byte[] byrr2 = System.Text.Encoding.ASCII.GetBytes(strrr2);
+                string noteCsv = File.ReadAllText(pth2);
+                byte[] byrr2 = System.Text.Encoding.ASCII.GetBytes(noteCsv);
                 string strb642 = Convert.ToBase64String(byrr2);
 
                 Response.Clear();
