@@ -444,16 +444,16 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             nalready_not1 = 0;
             stepnote = "";
             stepdesc = "";
-            string sttt = "";
+            string emptyText = "";
 
-            STPerioditc = sttt;
-            STPeriodgstr1 = sttt;
-            STInumitc = sttt;
-            STInumgstr1 = sttt;
-            STPIditc = sttt;
-            STPOSitc = sttt;
-            STPOSgstr1 = sttt;
-            STPIDgstr1 = sttt;
+            STPerioditc = emptyText;
+            STPeriodgstr1 = emptyText;
+            STInumitc = emptyText;
+            STInumgstr1 = emptyText;
+            STPIditc = emptyText;
+            STPOSitc = emptyText;
+            STPOSgstr1 = emptyText;
+            STPIDgstr1 = emptyText;
             nTaxamtA = 0;
             nTaxamtAll = 0;
             // Under filter 4 the records side is skipped. Records amounts then stay zero and the
