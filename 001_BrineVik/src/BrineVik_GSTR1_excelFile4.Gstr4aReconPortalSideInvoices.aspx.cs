@@ -294,8 +294,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
         if (period != 0)
         {
-            clspcommon xxx = new clspcommon();
-            title = title + "  Month : " + xxx.Return_MonName(period);
+            clspcommon objComm = new clspcommon();
+            title = title + "  Month : " + objComm.Return_MonName(period);
         }
         else title += "  Month : All";
 
@@ -434,8 +434,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
         if (period != 0)
         {
-            clspcommon xxx = new clspcommon();
-            title = title + "  Month : " + xxx.Return_MonName(period);
+            clspcommon objComm = new clspcommon();
+            title = title + "  Month : " + objComm.Return_MonName(period);
         }
         else title += "  Month : All";
 
