@@ -174,7 +174,7 @@ public partial class TempleteCommon
             string str1 = Convert.ToString(clientDetailDro1["businessnm"]);
             // The business name takes priority, and the personal name is used only when the
             // business name is null or empty.
-            empty1 = Convert.ToString(string.IsNullOrEmpty(str1) ? clientDetailDro1["name"] : (object) str1);
+            empty1 = Convert.ToString(string.IsNullOrEmpty(str1) ? clientDetailDro1["name"] : str1);
             empty2 = Convert.ToString(clientDetailDro1["GSTIN"]);
             empty20 = clientDetailDro1["namert"].ToString();
             empty21 = clientDetailDro1["desig"].ToString();
@@ -226,7 +226,7 @@ public partial class TempleteCommon
         EvraNia.CommFunctions.dataConnSQL dataConnSql1 = new EvraNia.CommFunctions.dataConnSQL(sSoftwares.SOFT_GST, finYear);
         string itemStr = "select";
         string empty27 = codeno;
-        DataSet dataSet = dataConnSql1.FillDataset("usp_gst_ginfo", "@qrytype~@codeno", (object) itemStr, (object) empty27);
+        DataSet dataSet = dataConnSql1.FillDataset("usp_gst_ginfo", "@qrytype~@codeno", itemStr, empty27);
         // Auditor details are filled only when a ginfo row exists and AuditorID parses to a
         // positive number. Otherwise the CA placeholders are replaced with empty strings.
         if (dataSet.Tables[0].Rows.Count > 0)
@@ -436,7 +436,7 @@ public partial class TempleteCommon
                     // Convert.ToInt32 limits a group to int range. Every branch reparses the full
                     // remaining string, so a group of up to nine digits fits.
                     num = Convert.ToInt32(src) / 10000000;
-                    Expression += string.Format(" {0} CRORE ", (object) this.SetDigit(num));
+                    Expression += string.Format(" {0} CRORE ", this.SetDigit(num));
                     // A remainder of 0 turns into "0", which is one character long. It goes to the
                     // last branch, and DigitWords[0] adds only a space. This is how round amounts
                     // such as 100000 end without a trailing word.
@@ -445,24 +445,24 @@ public partial class TempleteCommon
                 case 6:
                 case 7:
                     num = Convert.ToInt32(src) / 100000;
-                    Expression += string.Format(" {0} LAKH ", (object) this.SetDigit(num));
+                    Expression += string.Format(" {0} LAKH ", this.SetDigit(num));
                     src = Convert.ToString(Convert.ToInt32(src) % 100000);
                     break;
                 case 4:
                 case 5:
                     num = Convert.ToInt32(src) / 1000;
-                    Expression += string.Format(" {0} THOUSAND ", (object) this.SetDigit(num));
+                    Expression += string.Format(" {0} THOUSAND ", this.SetDigit(num));
                     src = Convert.ToString(Convert.ToInt32(src) % 1000);
                     break;
                 case 3:
                     num = Convert.ToInt32(src) / 100;
-                    Expression += string.Format(" {0} HUNDRED ", (object) this.SetDigit(num));
+                    Expression += string.Format(" {0} HUNDRED ", this.SetDigit(num));
                     src = Convert.ToString(Convert.ToInt32(src) % 100);
                     break;
                 case 2:
                 case 1:
                     num = Convert.ToInt16((object) src);
-                    Expression += string.Format(" {0} ", (object) this.SetDigit(num));
+                    Expression += string.Format(" {0} ", this.SetDigit(num));
                     src = "";
                     break;
                 default:
@@ -488,10 +488,10 @@ public partial class TempleteCommon
                 sqlConnection.Open();
                 SqlCommand command = new SqlCommand("usp_gst_RecipientsDtl", sqlConnection);
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add(new SqlParameter("@action", (object) 1));
-                command.Parameters.Add(new SqlParameter("@codeNo", (object) codeNo));
-                command.Parameters.Add(new SqlParameter("@dtlType", (object) str1));
-                command.Parameters.Add(new SqlParameter("@sorter", (object) sorter));
+                command.Parameters.Add(new SqlParameter("@action", 1));
+                command.Parameters.Add(new SqlParameter("@codeNo", codeNo));
+                command.Parameters.Add(new SqlParameter("@dtlType", str1));
+                command.Parameters.Add(new SqlParameter("@sorter", sorter));
                 new dataConnSQLGST().Fill(command, ds);
                 sqlConnection.Close();
             }
@@ -520,9 +520,9 @@ public partial class TempleteCommon
                 {
                     SqlCommand command = new SqlCommand("usp_gst_gettmpltfrmt", sqlConnection);
                     command.CommandType = CommandType.StoredProcedure;
-                    command.Parameters.Add(new SqlParameter("@tag_type", (object) tag_type));
-                    command.Parameters.Add(new SqlParameter("@codeno", (object) codeno));
-                    command.Parameters.Add(new SqlParameter("@action", (object) "get_currenttemplate"));
+                    command.Parameters.Add(new SqlParameter("@tag_type", tag_type));
+                    command.Parameters.Add(new SqlParameter("@codeno", codeno));
+                    command.Parameters.Add(new SqlParameter("@action", "get_currenttemplate"));
                     new dataConnSQLGST().Fill(command, dataSet);
                     if (dataSet.Tables[0].Rows.Count > 0)
                     {
@@ -571,9 +571,9 @@ public partial class TempleteCommon
             {
                 SqlCommand command = new SqlCommand("usp_gst_ginfo", sqlConnection2);
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add(new SqlParameter("@QryType", (object) "GETALLDATA"));
-                command.Parameters.Add(new SqlParameter("@codeno", (object) codeno));
-                command.Parameters.Add(new SqlParameter("@AssYear", (object) assyr));
+                command.Parameters.Add(new SqlParameter("@QryType", "GETALLDATA"));
+                command.Parameters.Add(new SqlParameter("@codeno", codeno));
+                command.Parameters.Add(new SqlParameter("@AssYear", assyr));
                 new dataConnSQLGST().Fill(command, ds);
             }
             catch (Exception ex)
@@ -633,8 +633,8 @@ public partial class TempleteCommon
                 {
                     SqlCommand command = new SqlCommand("usp_gst_getTmpltPrntData", sqlConnection);
                     command.CommandType = CommandType.StoredProcedure;
-                    command.Parameters.Add(new SqlParameter("@codeNo", (object) codeno));
-                    command.Parameters.Add(new SqlParameter("@action", (object) "Get_ClientDefAddType"));
+                    command.Parameters.Add(new SqlParameter("@codeNo", codeno));
+                    command.Parameters.Add(new SqlParameter("@action", "Get_ClientDefAddType"));
                     new dataConnSQLGST().Fill(command, dataSet);
                     // The method returns 0 when the procedure gives back no table or no rows.
                     if (dataSet.Tables.Count > 0 && dataSet.Tables[0].Rows.Count > 0)
