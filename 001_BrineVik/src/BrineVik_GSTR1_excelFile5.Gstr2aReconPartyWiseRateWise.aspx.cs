@@ -353,9 +353,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         // columns, whether "Invoice Value", "Taxable Value" or "TAX". That break
                         // ends the sums for all six columns at once, so they cover only the rows
                         // since the last header. The whole loop stays within row 6 and above.
-                        for (int iii = j - 1; iii > 5; iii--)
+                        for (int scanRow = j - 1; scanRow > 5; scanRow--)
                         {
-                            header = "G" + iii.ToString();
+                            header = "G" + scanRow.ToString();
                             if (ObjBook.Worksheets[i].Cells[header].Value != null)
                             {
 
@@ -364,35 +364,35 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                                 // is not a header is added in.
                                 tds1 = tds1 + CDec(ObjBook.Worksheets[i].Cells[header].Value.ToString());
                             }
-                            header = "H" + iii.ToString();
+                            header = "H" + scanRow.ToString();
                             if (ObjBook.Worksheets[i].Cells[header].Value != null)
                             {
 
                                 if (ObjBook.Worksheets[i].Cells[header].Value.ToString().Trim() == "Taxable Value") break;
                                 tds2 = tds2 + CDec(ObjBook.Worksheets[i].Cells[header].Value.ToString());
                             }
-                            header = "J" + iii.ToString();
+                            header = "J" + scanRow.ToString();
                             if (ObjBook.Worksheets[i].Cells[header].Value != null)
                             {
 
                                 if (ObjBook.Worksheets[i].Cells[header].Value.ToString().Trim() == "TAX") break;
                                 tds3 = tds3 + CDec(ObjBook.Worksheets[i].Cells[header].Value.ToString());
                             }
-                            header = "V" + iii.ToString();
+                            header = "V" + scanRow.ToString();
                             if (ObjBook.Worksheets[i].Cells[header].Value != null)
                             {
 
                                 if (ObjBook.Worksheets[i].Cells[header].Value.ToString().Trim() == "Invoice Value") break;
                                 tds4 = tds4 + CDec(ObjBook.Worksheets[i].Cells[header].Value.ToString());
                             }
-                            header = "W" + iii.ToString();
+                            header = "W" + scanRow.ToString();
                             if (ObjBook.Worksheets[i].Cells[header].Value != null)
                             {
 
                                 if (ObjBook.Worksheets[i].Cells[header].Value.ToString().Trim() == "Taxable Value") break;
                                 tds5 = tds5 + CDec(ObjBook.Worksheets[i].Cells[header].Value.ToString());
                             }
-                            header = "Y" + iii.ToString();
+                            header = "Y" + scanRow.ToString();
                             if (ObjBook.Worksheets[i].Cells[header].Value != null)
                             {
 
