@@ -154,7 +154,7 @@ public partial class BrineVik_EWay_EWayAjaxXL : System.Web.UI.Page
                 if (!System.IO.Directory.Exists(folderPath))
                     System.IO.Directory.CreateDirectory(folderPath);
 
-                string path = System.IO.Path.Combine(folderPath, "PartB_Exp_" + codeNo.ToString().ToString() + ".xls");
+                string path = System.IO.Path.Combine(folderPath, "PartB_Exp_" + codeNo.ToString() + ".xls");
                 string SourceFilePath = HttpContext.Current.Server.MapPath("~/BrineVik/Format/PartB.xls");
 
                 System.IO.File.Copy(SourceFilePath, path, true);
@@ -215,7 +215,7 @@ public partial class BrineVik_EWay_EWayAjaxXL : System.Web.UI.Page
                     objEC.FillTableInExcel(path, dtEmpty, "Sheet1", 1, 1);
 
 
-                    string flePath = "../excelFiles/PartB_Exp_" + codeNo.ToString().ToString() + ".xls";
+                    string flePath = "../excelFiles/PartB_Exp_" + codeNo.ToString() + ".xls";
                     json = "{ \"status\":\"success\", \"File\":\"" + flePath + "\"}";
 
                 }
@@ -318,9 +318,9 @@ public partial class BrineVik_EWay_EWayAjaxXL : System.Web.UI.Page
 
         string path = "";
         if (Request.Files[0].FileName.Contains(".xlsx"))
-            path = System.IO.Path.Combine(folderPath, "PartB_Exp_" + codeNo.ToString().ToString() + ".xlsx");
+            path = System.IO.Path.Combine(folderPath, "PartB_Exp_" + codeNo.ToString() + ".xlsx");
         else
-            path = System.IO.Path.Combine(folderPath, "PartB_Exp_" + codeNo.ToString().ToString() + ".xls");
+            path = System.IO.Path.Combine(folderPath, "PartB_Exp_" + codeNo.ToString() + ".xls");
 
 
         Request.Files[0].SaveAs(path);

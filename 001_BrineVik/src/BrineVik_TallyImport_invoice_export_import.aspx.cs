@@ -384,7 +384,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                     if (ds.Tables.Count > 8)
                     {
                         foreach (DataRow r in ds.Tables[9].Rows)
-                            r["ItemUnit"] = cls.GetUnitTextByValue(r["ItemUnit"] + "".ToString());
+                            r["ItemUnit"] = cls.GetUnitTextByValue(r["ItemUnit"] + "");
                         excelLib.FillTableInExcel(path, ds.Tables[9], "hsn", rows_HSN, 0);
                     }
                     excelLib.FillTableInExcel(path, ds.Tables[3], "CRDRNOTE", row_crdtnote, 0);
@@ -680,7 +680,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                         if (ds.Tables.Count > 8)
                         {
                             foreach (DataRow r in ds.Tables[9].Rows)
-                                r["ItemUnit"] = cls.GetUnitTextByValue(r["ItemUnit"] + "".ToString());
+                                r["ItemUnit"] = cls.GetUnitTextByValue(r["ItemUnit"] + "");
                             excelLib.FillTableInExcel(path, ds.Tables[9], "hsn", 3, 0);
                         }
                         excelLib.FillTableInExcel(path, ds.Tables[3], "CRDRNOTE", 4, 0);

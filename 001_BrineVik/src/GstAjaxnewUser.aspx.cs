@@ -406,7 +406,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
         dicParam.Add("@QryType", "6".ToString());
-        dicParam.Add("@codeno", Session["GstCodeNo"].ToString().ToString());
+        dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
         dicParam.Add("@QuestionId", Convert.ToInt32(Request.QueryString["QuestionId"]).ToString());
@@ -470,7 +470,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
         dicParam.Add("@QryType", "11".ToString());
-        dicParam.Add("@codeno", Session["GstCodeNo"].ToString().ToString());
+        dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@field", Request.QueryString["field"].ToString());
         dicParam.Add("@value", Request.QueryString["value"].ToString());
@@ -505,7 +505,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
         dicParam.Add("@QryType", "5".ToString());
-        dicParam.Add("@codeno", Session["GstCodeNo"].ToString().ToString());
+        dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.Params["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.Params["checklistid"]).ToString());
         dicParam.Add("@QuestionId", Convert.ToInt32(Request.Params["QuestionId"]).ToString());
@@ -560,10 +560,10 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
         dicParam.Add("@QryType", "3".ToString());
-        dicParam.Add("@codeno", Session["GstCodeNo"].ToString().ToString());
+        dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
-        dicParam.Add("@ipaddress", Request.ServerVariables["REMOTE_ADDR"].ToString().ToString());
+        dicParam.Add("@ipaddress", Request.ServerVariables["REMOTE_ADDR"].ToString());
         /** add parameter for store procedure **/
 
         /** impelement parameter here **/
@@ -592,7 +592,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
         dicParam.Add("@QryType", "2".ToString());
-        dicParam.Add("@codeno", Session["GstCodeNo"].ToString().ToString());
+        dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
         dicParam.Add("@field", Request.QueryString["field"].ToString());

@@ -215,20 +215,20 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
                 DataRow row = DsGstOnline.Tables[0].Rows[0];
                 if (!DBNull.Value.Equals(row["GSTIN"]))
                 {
-                    Session["GSTIN"] = row["GSTIN"].ToString().ToString();
+                    Session["GSTIN"] = row["GSTIN"].ToString();
                     if (row["GSTIN"].ToString().Length == 15 && !DBNull.Value.Equals(row["vGst"]) && row["vGst"].ToString() == "1")
                         Session[row["GSTIN"].ToString()] = "VALID";
                 }
                 if (!DBNull.Value.Equals(row["USERNAME"]))
-                    Session["GSTUID"] = row["USERNAME"].ToString().ToString();
+                    Session["GSTUID"] = row["USERNAME"].ToString();
                 if (!DBNull.Value.Equals(row["MobileNo"]))
-                    Session["GSTMOB"] = row["MobileNo"].ToString().ToString();
+                    Session["GSTMOB"] = row["MobileNo"].ToString();
                 if (!DBNull.Value.Equals(row["PARTYnAME"]))
-                    Session["GSTPARTYNAME"] = row["PARTYnAME"].ToString().ToString();
+                    Session["GSTPARTYNAME"] = row["PARTYnAME"].ToString();
                 if (!DBNull.Value.Equals(row["EWApiUser"]))
-                    Session["GSTEWBUID"] = row["EWApiUser"].ToString().ToString();
+                    Session["GSTEWBUID"] = row["EWApiUser"].ToString();
                 if (!DBNull.Value.Equals(row["EWApiPassword"]))
-                    Session["GSTEWBPWD"] = HttpUtility.UrlEncode(row["EWApiPassword"].ToString().ToString());
+                    Session["GSTEWBPWD"] = HttpUtility.UrlEncode(row["EWApiPassword"].ToString());
             }
         }
         switch (ActionType)
@@ -400,17 +400,17 @@ public class BrineVik_GstAjx : System.Web.UI.Page, System.Web.SessionState.IRequ
                 {
                     DataRow row = DsGstOnline.Tables[0].Rows[0];
                     if (!DBNull.Value.Equals(row["GSTIN"]))
-                        Session["GSTIN"] = row["GSTIN"].ToString().ToString();
+                        Session["GSTIN"] = row["GSTIN"].ToString();
                     if (!DBNull.Value.Equals(row["USERNAME"]))
-                        Session["GSTUID"] = row["USERNAME"].ToString().ToString();
+                        Session["GSTUID"] = row["USERNAME"].ToString();
                     if (!DBNull.Value.Equals(row["MobileNo"]))
-                        Session["GSTMOB"] = row["MobileNo"].ToString().ToString();
+                        Session["GSTMOB"] = row["MobileNo"].ToString();
                     if (!DBNull.Value.Equals(row["PARTYnAME"]))
-                        Session["GSTPARTYNAME"] = row["PARTYnAME"].ToString().ToString();
+                        Session["GSTPARTYNAME"] = row["PARTYnAME"].ToString();
                     if (!DBNull.Value.Equals(row["EWApiUser"]))
-                        Session["GSTEWBUID"] = row["EWApiUser"].ToString().ToString();
+                        Session["GSTEWBUID"] = row["EWApiUser"].ToString();
                     if (!DBNull.Value.Equals(row["EWApiPassword"]))
-                        Session["GSTEWBPWD"] = HttpUtility.UrlEncode(row["EWApiPassword"].ToString().ToString());
+                        Session["GSTEWBPWD"] = HttpUtility.UrlEncode(row["EWApiPassword"].ToString());
 
                     EvraNia.Coffice objcoset = new EvraNia.Coffice();
                     DataRow dr0 = objcoset.GetClientDetailDro("Name", CodeNo);

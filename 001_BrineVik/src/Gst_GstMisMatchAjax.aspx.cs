@@ -218,7 +218,7 @@ public partial class Gst_GstMisMatchAjax : System.Web.UI.Page
                     String CodeNo = codeNo;
                     int iAssYear = Convert.ToInt16(Request.QueryString["AssYear"]);
                     int iPeriod = Convert.ToInt32(Request.QueryString["period"].ToString());
-                    string SPeriod = iPeriod.ToString().ToString();
+                    string SPeriod = iPeriod.ToString();
                     string strPath = Util.GetPDataDirectory(codeNo, iAssYear.ToString());
                     string FileName = "GSTR1_Return_" + CodeNo + "_" + iAssYear + "_" + SPeriod + ".pdf";
                     string fileinPath = System.IO.Path.Combine(strPath, FileName);

@@ -366,7 +366,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
             dicParam = new Dictionary<string, string>();
             dicParam.Add("@action", "get_totsumm_g3b_g1_tillmnth_QRMP".ToString());
             dicParam.Add("@codeno", codeNo.ToString());
-            dicParam.Add("@year", nvc["finyear"].ToString().ToString());
+            dicParam.Add("@year", nvc["finyear"].ToString());
             dicParam.Add("@period", "3");
             dicParam.Add("@frmno", "2A");
             dicParam.Add("@supply_type", "out");
@@ -845,9 +845,9 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
             dicParam = new Dictionary<string, string>();
             dicParam.Add("@action", "get_ConsointrstXL".ToString());
             dicParam.Add("@codeno", codeNo.ToString());
-            dicParam.Add("@year", nvc["finyear"].ToString().ToString());
-            dicParam.Add("@isonNet", nvc["isonNet"].ToString().ToString());
-            dicParam.Add("@FormNo", nvc["FormNo"].ToString().ToString());
+            dicParam.Add("@year", nvc["finyear"].ToString());
+            dicParam.Add("@isonNet", nvc["isonNet"].ToString());
+            dicParam.Add("@FormNo", nvc["FormNo"].ToString());
 
             //Prepare Parameter and data
             strParm = "";

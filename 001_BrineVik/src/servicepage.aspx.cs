@@ -72,7 +72,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
             
             case "saveurlpath":
                 {
-                    string wloc = nvc["wloc"].ToString().ToString();
+                    string wloc = nvc["wloc"].ToString();
                     string path1 = Request.Url.LocalPath.Replace("servicepage.aspx", "taxableSupplies.htm");
                     path1 = path1.Replace("taxableSupplies.htm", "taxableSupplies.htm");
                     wloc = wloc.Replace("taxableSupplies.htm", "taxableSupplies.htm");
@@ -85,7 +85,7 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
 
             case "saveurlpath_itc01":
                 {
-                    string wloc = nvc["wloc"].ToString().ToString();
+                    string wloc = nvc["wloc"].ToString();
                     string path1 = Request.Url.LocalPath.Replace("AllForms.htm", "AllForms.htm");
                     path1 = path1.Replace("AllForms.htm", "AllForms.htm");
                     wloc = wloc.Replace("AllForms.htm", "AllForms.htm");
