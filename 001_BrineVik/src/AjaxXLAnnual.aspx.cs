@@ -225,9 +225,9 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             File.WriteAllText(Server.MapPath("xlerror.txt"), "codeNo=" + codeNo + ",Year=" + nvc["year"].ToString() + Environment.NewLine);
             string dispatch = nvc["dispatch"].ToLower().Trim();
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@QType", "showdownhistory".ToString());
+            dicParam.Add("@QType", "showdownhistory");
             dicParam.Add("@codeno", codeNo.ToString());
-            dicParam.Add("@supply_type", "out".ToString());
+            dicParam.Add("@supply_type", "out");
             dicParam.Add("@finyear", nvc["year"].ToString());
             strParm = "";
             string[] strVal = new string[dicParam.Count];
@@ -703,11 +703,11 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
 
             File.WriteAllText(Server.MapPath("xlerror.txt"), "codeNo=" + codeNo + ",Year=" + nvc["year"].ToString() + Environment.NewLine);
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@QType", "CheckdataTransInTempdb".ToString());
+            dicParam.Add("@QType", "CheckdataTransInTempdb");
             dicParam.Add("@codeno", codeNo.ToString());
-            dicParam.Add("@period", "13".ToString());
-            dicParam.Add("@FORMNO", "1".ToString());
-            dicParam.Add("@supply_type", "out".ToString());
+            dicParam.Add("@period", "13");
+            dicParam.Add("@FORMNO", "1");
+            dicParam.Add("@supply_type", "out");
             dicParam.Add("@finyear", nvc["year"].ToString());
             strParm = "";
             string[] strVal = new string[dicParam.Count];
@@ -743,7 +743,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
         {
             string formno = "PMT-6";
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@QryType", "6".ToString());
+            dicParam.Add("@QryType", "6");
             dicParam.Add("@DrCode", codeNo.ToString());
             dicParam.Add("@Period", nvc["to_period"].ToString());
             dicParam.Add("@FormNo", formno.ToString());
@@ -786,17 +786,17 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             string dispatch = nvc["dispatch"].ToLower().Trim();
             dicParam = new Dictionary<string, string>();
             if (dispatch == "deletebooksdata")
-                dicParam.Add("@QType", "DeleteBooksData".ToString());
+                dicParam.Add("@QType", "DeleteBooksData");
             else if (dispatch == "getmissingmonths_einv")
-                dicParam.Add("@QType", "showdownhistory".ToString());
+                dicParam.Add("@QType", "showdownhistory");
             else
                 dicParam.Add("@QType", dispatch);
             dicParam.Add("@codeno", codeNo.ToString());
-            dicParam.Add("@period", "13".ToString());
-            dicParam.Add("@FORMNO", "1".ToString());
+            dicParam.Add("@period", "13");
+            dicParam.Add("@FORMNO", "1");
             dicParam.Add("@gstjson", "");
-            dicParam.Add("@showopt", "ShowCP".ToString());
-            dicParam.Add("@supply_type", "out".ToString());
+            dicParam.Add("@showopt", "ShowCP");
+            dicParam.Add("@supply_type", "out");
             dicParam.Add("@finyear", nvc["year"].ToString());
             dicParam.Add("ReportFlag", nvc["ReportFlag"].ToString());
             strParm = "";
@@ -2034,10 +2034,10 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             int output = 0;
 
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@purpose", "SaveAction".ToString());
+            dicParam.Add("@purpose", "SaveAction");
             dicParam.Add("@codeno", codeNo.ToString());
             dicParam.Add("@period", period.ToString());
-            dicParam.Add("@supplytype", "out".ToString());
+            dicParam.Add("@supplytype", "out");
             dicParam.Add("@finyear", nvc["year"].ToString());
             dicParam.Add("@CallFromTallyAddon", CallFromTallyAddon.ToString());
             strParm = "";
@@ -2111,7 +2111,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             dicParam = new Dictionary<string, string>();
             dicParam.Add("@codeno", codeNo.ToString());
             dicParam.Add("@period", period.ToString());
-            dicParam.Add("@supply_type", "out".ToString());
+            dicParam.Add("@supply_type", "out");
             dicParam.Add("@onlycheckdiff", true.ToString());
             dicParam.Add("@FORMNO", formno.ToString());
             strParm = "";
@@ -2249,11 +2249,11 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             dicParam = new Dictionary<string, string>();
             dicParam.Add("@QType", "");
             dicParam.Add("@codeno", codeNo.ToString());
-            dicParam.Add("@period", "13".ToString());
-            dicParam.Add("@FORMNO", "1".ToString());
+            dicParam.Add("@period", "13");
+            dicParam.Add("@FORMNO", "1");
             dicParam.Add("@gstjson", "");
-            dicParam.Add("@showopt", "ShowCP".ToString());
-            dicParam.Add("@supply_type", "out".ToString());
+            dicParam.Add("@showopt", "ShowCP");
+            dicParam.Add("@supply_type", "out");
             dicParam.Add("@finyear", nvc["year"].ToString());
             dicParam.Add("@ReportFlag", nvc["ReportFlag"].ToString());
             dicParam.Add("@filterPrd", nvc["filterPrd"].ToString());
@@ -2785,14 +2785,14 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
     {
         DataSet dsdt2 = new DataSet();
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@purpose", "createXLMismatch".ToString());
+        dicParam.Add("@purpose", "createXLMismatch");
         dicParam.Add("@codeno", codeNo.ToString());
         dicParam.Add("@finyear", nvc["Year"].ToString());
         dicParam.Add("@period", nvc["Period"].ToString());
         dicParam.Add("@supplytype", nvc["supply_type"].ToString());
         dicParam.Add("@type", type.ToString());
         dicParam.Add("@gstStateCode", statecode.ToString());
-        dicParam.Add("@BranchId", "0".ToString());
+        dicParam.Add("@BranchId", "0");
         dicParam.Add("@AmdYear", nvc["Year"].ToString());
         dicParam.Add("@isDeleteOldData", true.ToString());
         dicParam.Add("@src", src.ToString());
@@ -2820,13 +2820,13 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
     void updateInvoiceNature(string type)
     {
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@action", "22".ToString());
+        dicParam.Add("@action", "22");
         dicParam.Add("@codeno", codeNo.ToString());
         dicParam.Add("@year", nvc["Year"].ToString());
         dicParam.Add("@period", nvc["Period"].ToString());
         dicParam.Add("@supplytype", nvc["supply_type"].ToString());
         dicParam.Add("@type", type.ToString());
-        dicParam.Add("@BranchId", "0".ToString());
+        dicParam.Add("@BranchId", "0");
         strParm = "";
         string[] strVal = new string[dicParam.Count];
         lpi = 0;

@@ -370,7 +370,7 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
                         {
                             for (int c = 0; c < ds1.Tables[0].Columns.Count; c++)
                             {
-                                if (ds1.Tables[0].Rows[r][c].ToString().ToLower().Replace(" ", "") == "Total Meesho commission (Incl. GST)".ToString().ToLower().Replace(" ", ""))
+                                if (ds1.Tables[0].Rows[r][c].ToString().ToLower().Replace(" ", "") == "Total Meesho commission (Incl. GST)".ToLower().Replace(" ", ""))
                                 {
                                     rowindex = r;
                                     headingrowfound = true;

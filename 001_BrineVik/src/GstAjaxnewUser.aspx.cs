@@ -405,7 +405,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         fYear = Convert.ToInt32(Request.QueryString["finYear"]);
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "6".ToString());
+        dicParam.Add("@QryType", "6");
         dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
@@ -469,7 +469,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         fYear = Convert.ToInt32(Request.QueryString["finYear"]);
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "11".ToString());
+        dicParam.Add("@QryType", "11");
         dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@field", Request.QueryString["field"].ToString());
@@ -504,7 +504,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "5".ToString());
+        dicParam.Add("@QryType", "5");
         dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.Params["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.Params["checklistid"]).ToString());
@@ -559,7 +559,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         fYear = Convert.ToInt32(Request.QueryString["finYear"]);
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "3".ToString());
+        dicParam.Add("@QryType", "3");
         dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
@@ -591,7 +591,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
         fYear = Convert.ToInt32(Request.QueryString["finYear"]);
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "2".ToString());
+        dicParam.Add("@QryType", "2");
         dicParam.Add("@codeno", Session["GstCodeNo"].ToString());
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
@@ -654,7 +654,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "45".ToString());
+        dicParam.Add("@QryType", "45");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
         /** add parameter for store procedure **/
@@ -684,7 +684,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "44".ToString());
+        dicParam.Add("@QryType", "44");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@value", Request.QueryString["value"].ToString());
         /** add parameter for store procedure **/
@@ -714,7 +714,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "56".ToString());
+        dicParam.Add("@QryType", "56");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Request.QueryString["checklistid"].ToString());
         dicParam.Add("@QuestionId", Request.QueryString["QuestionId"].ToString());
@@ -745,7 +745,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "55".ToString());
+        dicParam.Add("@QryType", "55");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Request.QueryString["checklistid"].ToString());
         dicParam.Add("@QuestionId", Request.QueryString["QuestionId"].ToString());
@@ -787,7 +787,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
 
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "7".ToString());
+        dicParam.Add("@QryType", "7");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Request.QueryString["checklistid"].ToString());
         dicParam.Add("@QuestionId", Request.QueryString["QuestionId"].ToString());
@@ -819,7 +819,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "6".ToString());
+        dicParam.Add("@QryType", "6");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
         dicParam.Add("@QuestionId", Convert.ToInt32(Request.QueryString["QuestionId"]).ToString());
@@ -856,7 +856,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "5".ToString());
+        dicParam.Add("@QryType", "5");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checklistid", Convert.ToInt32(Request.QueryString["checklistid"]).ToString());
         /** add parameter for store procedure
@@ -892,7 +892,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "1".ToString());
+        dicParam.Add("@QryType", "1");
         /** add parameter for store procedure **/
 
         /** impelement parameter here **/
@@ -924,7 +924,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "0".ToString());
+        dicParam.Add("@QryType", "0");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         /** add parameter for store procedure **/
 
@@ -960,7 +960,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "3".ToString());
+        dicParam.Add("@QryType", "3");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         /** add parameter for store procedure **/
 
@@ -989,7 +989,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "2".ToString());
+        dicParam.Add("@QryType", "2");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@field", Request.QueryString["field"].ToString());
         dicParam.Add("@value", Request.QueryString["value"].ToString());
@@ -1020,7 +1020,7 @@ public partial class BrineVik_Setup_GstAjaxnewUser : System.Web.UI.Page
     {
         /** add parameter for store procedure **/
         dicParam = new Dictionary<string, string>();
-        dicParam.Add("@QryType", "4".ToString());
+        dicParam.Add("@QryType", "4");
         dicParam.Add("@templateid", Convert.ToInt32(Request.QueryString["templateid"]).ToString());
         dicParam.Add("@checkListId", Convert.ToInt32(Request.QueryString["checkListId"]).ToString());
         dicParam.Add("@field", Request.QueryString["field"].ToString());

@@ -716,7 +716,7 @@ public class BrineVik_GSTR1_excelFile_3b2Agstr1 : System.Web.UI.Page, System.Web
             // is what the printer checks to make the row bold.
             drCum["Period"] = "13";
             drCum["PeriodName"] = "Total";
-            drCum1["Period"] = "13".ToString();
+            drCum1["Period"] = "13";
             drCum1["PeriodName"] = "Total";
 
             drCum["tot_txval"] = cumm_txval_1.ToString();

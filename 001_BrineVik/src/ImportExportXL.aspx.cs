@@ -364,7 +364,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
             DataSet dsCond = new DataSet();
             string spcon = "usp_gst_Gstr_3B_cmprG1";
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action", "get_totsumm_g3b_g1_tillmnth_QRMP".ToString());
+            dicParam.Add("@action", "get_totsumm_g3b_g1_tillmnth_QRMP");
             dicParam.Add("@codeno", codeNo.ToString());
             dicParam.Add("@year", nvc["finyear"].ToString());
             dicParam.Add("@period", "3");
@@ -843,7 +843,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
             DataSet dsCond = new DataSet();
             string spcon = "usp_gst_g3bIntrst_reports";
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action", "get_ConsointrstXL".ToString());
+            dicParam.Add("@action", "get_ConsointrstXL");
             dicParam.Add("@codeno", codeNo.ToString());
             dicParam.Add("@year", nvc["finyear"].ToString());
             dicParam.Add("@isonNet", nvc["isonNet"].ToString());
@@ -1093,10 +1093,10 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
         {
             string spcon = "Usp_Gst_XL_ExportLatest";
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action_id", "5".ToString());
+            dicParam.Add("@action_id", "5");
             dicParam.Add("@client_Id", codeNo.ToString());
             dicParam.Add("@finyear", nvc["year"].ToString());
-            dicParam.Add("@period", "13".ToString());
+            dicParam.Add("@period", "13");
             dicParam.Add("@supplytype", nvc["supply_type"].ToString());
 
             //Prepare Parameter and data

@@ -88,7 +88,7 @@ public partial class TempleteCommon
                 // The export and SEZ test is applied only when getChecktaxinvoice() is true.
                 // Otherwise such invoices with no tax also print as bills of supply.
                 if (getChecktaxinvoice())
-                    if (p_nature.ToUpper() == "EXP".ToString() || p_nature_disp.ToUpper() == "DEX".ToString() || p_ctype.ToUpper() == "SEZ".ToString()) IsExpSez = true;
+                    if (p_nature.ToUpper() == "EXP" || p_nature_disp.ToUpper() == "DEX" || p_ctype.ToUpper() == "SEZ") IsExpSez = true;
 
 
                 // All five amounts are added together, so a negative amount on one item can cancel
@@ -365,7 +365,7 @@ public partial class TempleteCommon
             string nature = ds_invoice.Tables["invoice_dtl"].Rows[0]["nature"].ToString();
             bool IsExpSez = false;
             if (getChecktaxinvoice())
-                if (nature.ToUpper() == "EXP".ToString() || nature_disp.ToUpper() == "DEX".ToString() || ctype.ToUpper() == "SEZ".ToString()) IsExpSez = true;
+                if (nature.ToUpper() == "EXP" || nature_disp.ToUpper() == "DEX" || ctype.ToUpper() == "SEZ") IsExpSez = true;
 
 
             if ((GSTCessAmount + GSTIntraAmount + GSTInterAmount + GSTStAmount + MaterialAmount) <= 0 && IsExpSez == false)

@@ -557,7 +557,7 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                         {
                             for (int bb = 0; bb < dt.Tables[0].Columns.Count; bb++)
                             {
-                                if (dt.Tables[0].Rows[aa][bb].ToString().ToLower().Replace(" ", "") == "Total Meesho commission (Incl. GST)".ToString().ToLower().Replace(" ", ""))
+                                if (dt.Tables[0].Rows[aa][bb].ToString().ToLower().Replace(" ", "") == "Total Meesho commission (Incl. GST)".ToLower().Replace(" ", ""))
                                 {
                                     rowrel = aa; flagfindrelease = true; break;
                                 }

@@ -615,7 +615,7 @@ namespace Gst_XLimport
             // The master procedure runs even when no rows were copied, so it is always called for
             // the code and period.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action", "set_docissu_mastrtbldata_xl".ToString());
+            dicParam.Add("@action", "set_docissu_mastrtbldata_xl");
             dicParam.Add("@codeno", codeNo.ToString());
             dicParam.Add("@period", Period.ToString());
             strParm = "";

@@ -71,7 +71,7 @@ namespace Gst_XLimport
             }
             dicParam = new Dictionary<string, string>();
 
-            dicParam.Add("@action_type", "FindDuplicate".ToString());
+            dicParam.Add("@action_type", "FindDuplicate");
             dicParam.Add("@codeno", codeNo.ToString());
             dicParam.Add("@year", year.ToString());
             dicParam.Add("@period", Period.ToString());
@@ -124,7 +124,7 @@ namespace Gst_XLimport
             dicParam = new Dictionary<string, string>();
             // Action 6 clears the staging data for this client, year, period and supply type
             // before a new import.
-            dicParam.Add("@action_id", "6".ToString());
+            dicParam.Add("@action_id", "6");
             dicParam.Add("@client_Id", codeNo.ToString());
             dicParam.Add("@finyear", year.ToString());
             dicParam.Add("@period", Period.ToString());

@@ -738,7 +738,7 @@ namespace Gst_XLimport
 
 
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action_type", "SaveMatchMisMatchBulk".ToString());
+            dicParam.Add("@action_type", "SaveMatchMisMatchBulk");
             dicParam.Add("@period", Period.ToString());
             dicParam.Add("@client_Id", codeNo.ToString());
             dicParam.Add("@finyear", year.ToString());

@@ -2476,7 +2476,7 @@ namespace Gst_XLimport
 
                 
                 Dictionary<string, string> htParam_Value_Pair1 = new Dictionary<string, string>();
-                htParam_Value_Pair1.Add("@QryTyp", "1".ToString());
+                htParam_Value_Pair1.Add("@QryTyp", "1");
                 htParam_Value_Pair1.Add("@codeno", codeNo.ToString());
                 htParam_Value_Pair1.Add("@Year", year.ToString());
                 htParam_Value_Pair1.Add("@formid", FormId.ToString());
@@ -2547,7 +2547,7 @@ namespace Gst_XLimport
                 else
                 {
                     Dictionary<string, string> htParam_Value_Pair2= new Dictionary<string, string>();
-                    htParam_Value_Pair2.Add("@QryTyp", "2".ToString());
+                    htParam_Value_Pair2.Add("@QryTyp", "2");
                     htParam_Value_Pair2.Add("@codeno", codeNo.ToString());
                     htParam_Value_Pair2.Add("@Year", year.ToString());
                     htParam_Value_Pair2.Add("@formid", FormId.ToString());

@@ -376,7 +376,7 @@ namespace XLimportEcom
             // The import procedure is called with action 6 before the bulk load. Parameter names
             // are joined with '~' and the values are kept in the same order as the names.
             dicParam = new Dictionary<string, string>();
-            dicParam.Add("@action_id", "6".ToString());
+            dicParam.Add("@action_id", "6");
             dicParam.Add("@client_Id", _CodeNo.ToString());
             dicParam.Add("@finyear", _Year.ToString());
             dicParam.Add("@period", _Period.ToString());
@@ -387,7 +387,7 @@ namespace XLimportEcom
             else
             {
                 // Monthly imports always pass "out" even when only a purchase file was loaded.
-                dicParam.Add("@supplytype", "out".ToString());
+                dicParam.Add("@supplytype", "out");
             }
             dicParam.Add("@BranchId", _BranchId.ToString());
             // An annual period is only sent when it is set and differs from the period.
@@ -397,7 +397,7 @@ namespace XLimportEcom
             }
             if (_Period == "13")
             {
-                dicParam.Add("@caller", "annual".ToString());
+                dicParam.Add("@caller", "annual");
             }
             strParm = "";
             arrVal = new string[dicParam.Count];

@@ -57,7 +57,7 @@ namespace XLimportEcom
                     {
                         // Both sides are lower-cased and stripped of spaces, so a header matches
                         // whatever its spacing or case in the sheet.
-                        if (dst.Tables["3.B2B"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Invoice Value ( ₹ )*".ToString().ToLower().Replace(" ", ""))
+                        if (dst.Tables["3.B2B"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Invoice Value ( ₹ )*".ToLower().Replace(" ", ""))
                         {
                             index_tbl3_B2B = i;
                             break;
@@ -127,7 +127,7 @@ namespace XLimportEcom
                 {
                     for (int j = 0; j < dst.Tables["6B CDN"].Columns.Count; j++)
                     {
-                        if (dst.Tables["6B CDN"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Original invoice number ".ToString().ToLower().Replace(" ", ""))
+                        if (dst.Tables["6B CDN"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Original invoice number ".ToLower().Replace(" ", ""))
                         {
                             index_tbl3_B2B = i;
                             break;
@@ -186,7 +186,7 @@ namespace XLimportEcom
                 {
                     for (int j = 0; j < dst.Tables["6C. CDNA"].Columns.Count; j++)
                     {
-                        if (dst.Tables["6C. CDNA"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Original invoice number ".ToString().ToLower().Replace(" ", ""))
+                        if (dst.Tables["6C. CDNA"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Original invoice number ".ToLower().Replace(" ", ""))
                         {
                             index_tbl3_B2B = i;
                             break;
@@ -249,7 +249,7 @@ namespace XLimportEcom
                 {
                     for (int j = 0; j < dst.Tables["5,8 Distribution of ITC"].Columns.Count; j++)
                     {
-                        if (dst.Tables["5,8 Distribution of ITC"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "isd credit note number".ToString().ToLower().Replace(" ", ""))
+                        if (dst.Tables["5,8 Distribution of ITC"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "isd credit note number".ToLower().Replace(" ", ""))
                         {
                             index_tbl3_B2B = i;
                             break;
@@ -525,7 +525,7 @@ namespace XLimportEcom
                 {
                     for (int j = 0; j < dst.Tables["9. Amend of Distribution of ITC"].Columns.Count; j++)
                     {
-                        if (dst.Tables["9. Amend of Distribution of ITC"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "isd credit note number".ToString().ToLower().Replace(" ", ""))
+                        if (dst.Tables["9. Amend of Distribution of ITC"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "isd credit note number".ToLower().Replace(" ", ""))
                         {
                             index_tbl3_B2B = i;
                             break;
@@ -805,7 +805,7 @@ namespace XLimportEcom
                 {
                     for (int j = 0; j < dst.Tables["6A. ITC received (B2BA)"].Columns.Count; j++)
                     {
-                        if (dst.Tables["6A. ITC received (B2BA)"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Invoice Date* (DD-MM-YYYY)".ToString().ToLower().Replace(" ", ""))
+                        if (dst.Tables["6A. ITC received (B2BA)"].Rows[i][j].ToString().ToLower().Replace(" ", "") == "Invoice Date* (DD-MM-YYYY)".ToLower().Replace(" ", ""))
                         {
                             index_tbl3_B2B = i;
                             break;
