@@ -158,8 +158,8 @@ public class BrineVik_CorrectRetfileStatus :System.Web.UI.Page
                 objCommand.Parameters.AddWithValue("@deductorcode", cdeno);
                 objCommand.CommandType = CommandType.Text;
                 objCommand.CommandTimeout = 240;
-                dataConnSQLGST objCommFunctionsounctionsounctions = new dataConnSQLGST();
-                objCommFunctionsounctionsounctions.ExecuteNonQuery(0, 0, objCommand);
+                dataConnSQLGST objCommFunctions = new dataConnSQLGST();
+                objCommFunctions.ExecuteNonQuery(sSoftwares.OfficeDB, 0, objCommand);
 
             }
             catch (Exception ex)
