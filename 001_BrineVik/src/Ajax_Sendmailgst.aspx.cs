@@ -397,7 +397,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         dataConnSQLGST datacon1 = new dataConnSQLGST();
         // Returns the count that ExecuteNonQuery reports as a string. "0" means no reminder
         // matched.
-        doDl = datacon1.ExecuteNonQuery(99, 0, commd);
+        doDl = datacon1.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, commd);
         return doDl.ToString();
     }
 

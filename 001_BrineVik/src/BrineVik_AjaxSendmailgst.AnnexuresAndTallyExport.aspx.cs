@@ -339,7 +339,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         DB1.AddInParameter(DC, "@qrytype", DbType.String, "removebyname");
         DB1.AddInParameter(DC, "@TemplateName", DbType.String, strTName);
         DB1.AddInParameter(DC, "@softid", DbType.Int16, 16);
-        new dataConnSQLGST().ExecuteNonQuery(99, 0, DC);
+        new dataConnSQLGST().ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, DC);
     }
     /// <summary>
     /// The recipient and supplier list loaded here into dtable is not used by the filter below. The

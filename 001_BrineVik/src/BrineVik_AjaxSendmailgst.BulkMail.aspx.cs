@@ -132,7 +132,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
             cmdt.CommandTimeout = int.MaxValue;
 
             dataConnSQLGST ds = new dataConnSQLGST();
-            ds.ExecuteNonQuery(99, 0, cmdt);
+            ds.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmdt);
 
         }
 

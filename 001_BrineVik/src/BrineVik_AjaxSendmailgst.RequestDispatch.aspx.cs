@@ -184,7 +184,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
             db.AddInParameter(cmd, "@period", DbType.Int16, qfperiod);
 
             dataConnSQLGST DbcsLc = new dataConnSQLGST();
-            DbcsLc.ExecuteNonQuery(99, 0, cmd);
+            DbcsLc.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
 
             return;
 
@@ -210,7 +210,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
             db.AddInParameter(cmd, "@softid", DbType.Int16, 16);
 
             dataConnSQLGST DbcsLc = new dataConnSQLGST();
-            DbcsLc.ExecuteNonQuery(99, 0, cmd);
+            DbcsLc.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
             return;
         }
 
@@ -1433,7 +1433,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
         {
             dbomTrans.AddInParameter(dbcomTrans, "@Templatename", DbType.String, templatename);
             dataConnSQLGST dbcompasschg = new dataConnSQLGST();
-            dbcompasschg.ExecuteNonQuery(99, 0, dbcomTrans);
+            dbcompasschg.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, dbcomTrans);
             Response.Clear();
             Response.Write(s);
             Response.End();
@@ -1466,7 +1466,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, IRequiresSes
             dbomTrans.AddInParameter(dbcomTrans, "@Templatename", DbType.String, templatename);
         }
         dataConnSQLGST dbc = new dataConnSQLGST();
-        dbc.ExecuteNonQuery(99, 0, dbcomTrans);
+        dbc.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, dbcomTrans);
 
         Response.Clear();
         Response.Write(s);

@@ -132,7 +132,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         dbCmd = db.GetStoredProcCommand("usp_EW_gst_pinfo");
         db.AddInParameter(dbCmd, "@QType", DbType.Int16, 7);
         db.AddInParameter(dbCmd, "@Codeno", DbType.String, code);
-        int result = new dataConnSQLGST().ExecuteNonQuery(99, 0, dbCmd);
+        int result = new dataConnSQLGST().ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, dbCmd);
         Response.Write(result.ToString());
     }
 
@@ -237,7 +237,7 @@ public partial class BrineVik_AjaxSendmailgst : System.Web.UI.Page, System.Web.S
         db.AddInParameter(dbCmd, "@Codeno", DbType.String, codeno);
         db.AddInParameter(dbCmd, "@CmpLogo", DbType.Binary, CmpLogo);
         db.AddInParameter(dbCmd, "@CmpLogoName", DbType.String, FileNm);
-        new dataConnSQLGST().ExecuteNonQuery(99, 0, dbCmd);
+        new dataConnSQLGST().ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, dbCmd);
     }
 
     /// <summary>

@@ -84,7 +84,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
         try
         {
             dataConnSQLGST objCommFunctions = new dataConnSQLGST();
-            objCommFunctions.ExecuteNonQuery(99, 0, cmd);
+            objCommFunctions.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
             Response.Clear();
             Response.Write("{\"OK\":1}");
         }
@@ -126,7 +126,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
         try
         {
             dataConnSQLGST objCommFunctions = new dataConnSQLGST();
-            objCommFunctions.ExecuteNonQuery(99, 0, cmd);
+            objCommFunctions.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
             Response.Clear();
             Response.Write("{\"OK\":1}");
         }
@@ -167,7 +167,7 @@ public class BrineVik_EWayActivity : System.Web.UI.Page, IRequiresSessionState
         try
         {
             dataConnSQLGST objCommFunctions = new dataConnSQLGST();
-            objCommFunctions.ExecuteNonQuery(99, 0, cmd);
+            objCommFunctions.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
             Response.Clear();
             Response.Write("{\"OK\":1}");
         }

@@ -1212,7 +1212,7 @@ public partial class BrineVik_EWayAjax : System.Web.UI.Page, System.Web.SessionS
                 cm.Parameters.AddWithValue("@passwor ", jsonObject.Property("passwor").Value.ToString());
                 cm.Parameters.AddWithValue("@Verification ", jsonObject.Property("Verification").Value.ToString());
                 var da = new dataConnSQLGST();
-                da.ExecuteNonQuery(99, 0, cm);
+                da.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cm);
                 json = "{\"status\":\"success\"}";
             }
         }

@@ -852,7 +852,7 @@ public class InvoiceHandler
             cmd.Parameters.Add(new SqlParameter("@month", _InvoiceDate.Month.ToString().PadLeft(2, '0')));
             cmd.Parameters.Add(new SqlParameter("@invoiceFlag", invoiceFlag));
             cmd.Parameters.Add(new SqlParameter("@supply_type", supply_type));
-            new dataConnSQLGST().ExecuteNonQuery(99, 0, cmd);
+            new dataConnSQLGST().ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
         }
     }
     /// <summary>

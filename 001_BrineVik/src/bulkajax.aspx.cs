@@ -199,7 +199,7 @@ public partial class BrineVik_bulkajax : System.Web.UI.Page
                         sqlCommand.Parameters.Add(new SqlParameter("@MessageBody", nvc["MessageBody"]));
                         sqlCommand.Parameters.Add(new SqlParameter("@softid",nvc["softid"]));
                         sqlCommand.Parameters.Add(new SqlParameter("@nType", nvc["nType"]));
-                        new dataConnSQLGST().ExecuteNonQuery(99, 0, sqlCommand); 
+                        new dataConnSQLGST().ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, sqlCommand); 
                         json = "{\"status\":\"success\"}";
                     }
                 }

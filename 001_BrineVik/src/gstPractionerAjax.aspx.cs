@@ -101,7 +101,7 @@ public partial class BrineVik_masterDtl_gstPractionerAjax : System.Web.UI.Page
                 cmd.Parameters.Add(new SqlParameter("@Pro_Address", nav["Pro_Address"]));
                 cmd.Parameters.Add(new SqlParameter("@Enrolment_dt", nav["Enrolment_dt"]));
 
-                new dataConnSQLGST().ExecuteNonQuery(99, 0, cmd);
+                new dataConnSQLGST().ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
                 json = "{\"status\":\"success\"}";
             }
         }

@@ -406,7 +406,7 @@ public class Gst_GstAjaxnewUser : System.Web.UI.Page, System.Web.SessionState.IR
                 regdb.AddInParameter(cmd, "@MainCommodity", DbType.String, drnewuser["MainCommodity"].ToString());
                 regdb.AddInParameter(cmd, "@FirstEmployee", DbType.String, drnewuser["FirstEmployee"].ToString());
                 regdb.AddInParameter(cmd, "@PersonalMobileNo", DbType.String, drnewuser["PersonalMobileNo"].ToString());
-                new dataConnSQLGST().ExecuteNonQuery(0, 0, cmd);
+                new dataConnSQLGST().ExecuteNonQuery(sSoftwares.OfficeDB, 0, cmd);
 
                 Response.Write("{\"OK\":1}");
             }

@@ -257,7 +257,7 @@ namespace GSTWEB
                 cmd.CommandTimeout = 900;
 
                 dataConnSQLGST dConnSql = new dataConnSQLGST();
-                dConnSql.ExecuteNonQuery(99, 0, cmd);
+                dConnSql.ExecuteNonQuery(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0, cmd);
                 Response.Write("{\"OK\":1}");
             }
             catch (Exception ex)
