@@ -1,6 +1,6 @@
 // GSTR9CComman.Conv9CSummJsonToTable, which GSTR9CComman.FileImport.cs and the 9C page of the web
-// app call. It turns a GSTR-9C JSON (an uploaded file, flag
-// "J", or the return read from the portal, flag "G") into the "auditdata" and "certificatedata"
+// app call. It turns a GSTR-9C JSON (an uploaded file, flag "J", or the return read from the
+// portal, flag "G") into the "auditdata" and "certificatedata"
 // tables that Insert9CdataInTables saves: the reverse of GetSaveJson9C, filling the master rows of
 // each part as ConvertExlDataInto9CTbl does for the Excel files. Rate, expense and head lines are
 // found by their label (GetTblLikeDescripFrom9CJson on the master rows' "descrip").

@@ -2182,8 +2182,8 @@ namespace Gst_XLimport
             }
 
             // The amendment tables are built and inserted separately, through the connection
-            // string from GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0), into tbl_GST_XLVoucher and tbl_GST_XLInvoice,
-            // not the tempdb tables.
+            // string from GetDatabaseString(sSoftwares.SOFTWARE_ID_PRO_QSYS, 0), into
+            // tbl_GST_XLVoucher and tbl_GST_XLInvoice, not the tempdb tables.
             if (tbl_amend != null || tbl_crdr_amend != null)
             {
                 DataTable tbl_gst_tally_amdvchs = new DataTable("tbl_GST_XLVoucher");

@@ -1,7 +1,8 @@
-// The GSTR9 members that the annual return handler (GSTR9_ashx.cs) calls, each a usp_Gst_GSTR9 query with its arguments as parameters under the names the other
-// queries give them. The 4X comparison is query 46 and the point-wise comparison query 49, as the
-// comparison pages pass them; the others are numbers no code sends (Query_Types). A member answering
-// JSON answers the procedure's tables as the handler answers the return: {"status","data"}.
+// The GSTR9 members that the annual return handler (GSTR9_ashx.cs) calls, each a usp_Gst_GSTR9
+// query with its arguments as parameters under the names the other queries give them. The 4X
+// comparison is query 46 and the point-wise comparison query 49, as the comparison pages pass
+// them; the others are numbers no code sends (Query_Types). A member answering JSON answers the
+// procedure's tables as the handler answers the return: {"status","data"}.
 using System.Collections.Specialized;
 using System.Data;
 

@@ -1,7 +1,7 @@
-// GSTR9 members that its other pieces call (value conversions,
-// the summary-row and error-row helpers, the usp_Gst_GSTR9 query numbers, the GSTR-9A JSON
-// reader); worked out from the callers in GSTR9.cs, GSTR9.ReadJson.cs, GSTR9.GenerateJson.cs,
-// GSTR9.ExcelImport.cs, GSTR9.Import4XAnd8A.cs, GSTR9_2020.cs and GSTR9_Pro.cs.
+// GSTR9 members that its other pieces call (value conversions, the summary-row and error-row
+// helpers, the usp_Gst_GSTR9 query numbers, the GSTR-9A JSON reader); worked out from the callers
+// in GSTR9.cs, GSTR9.ReadJson.cs, GSTR9.GenerateJson.cs, GSTR9.ExcelImport.cs,
+// GSTR9.Import4XAnd8A.cs, GSTR9_2020.cs and GSTR9_Pro.cs.
 using System;
 using System.Data;
 using Newtonsoft.Json.Linq;

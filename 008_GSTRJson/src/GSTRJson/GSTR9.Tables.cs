@@ -1,5 +1,6 @@
-// The GSTR-9 return JSON (auto-calculated and detailed records) that ReadJsonGstr9AutoCal
-// and ReadJsonGstr9Detailed deserialize and ReadTable4..ReadTable18 read. Field names are the JSON keys, as the readers use them.
+// The GSTR-9 return JSON (auto-calculated and detailed records) that ReadJsonGstr9AutoCal and
+// ReadJsonGstr9Detailed deserialize and ReadTable4..ReadTable18 read. Field names are the JSON
+// keys, as the readers use them.
 namespace GSTRJson
 {
     public partial class GSTR9 : GSTR

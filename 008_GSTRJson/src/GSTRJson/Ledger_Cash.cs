@@ -235,9 +235,9 @@ namespace GSTRJson
         {
             string ret = "";
 
-            // The connection string comes from GetDatabaseString(sSoftwares.SOFT_GST, yr). This connection is only
-            // opened; the actual write goes through dataConnSQL(sSoftwares.SOFT_GST, yr), so the two must point to
-            // the same database.
+            // The connection string comes from GetDatabaseString(sSoftwares.SOFT_GST, yr). This
+            // connection is only opened; the actual write goes through
+            // dataConnSQL(sSoftwares.SOFT_GST, yr), so the two must point to the same database.
             string strdbstr = new EvraNia.Function.Function().GetDatabaseString(sSoftwares.SOFT_GST, yr);
             try
             {
