@@ -769,10 +769,10 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                         print_excelValueMultiplesheet(ref book, cellId, value, 0, false, sheetno);
                         land = thisRow["matchlevel_desc"].ToString();
 
-                        if (int.Parse(QueryParams["filter"]) != 4) book.Worksheets[sheetno].Range[pr, 19, pr, 34].Interior.Color = records;
+                        if (int.Parse(QueryParams["filter"]) != 4) book.Worksheets[sheetno].Range[pr, 19, pr, 35].Interior.Color = records;
                     }
 
-                    if (int.Parse(QueryParams["filter"]) != 4) book.Worksheets[sheetno].Range[pr, 19, pr, 34].Interior.Color = records;
+                    if (int.Parse(QueryParams["filter"]) != 4) book.Worksheets[sheetno].Range[pr, 19, pr, 35].Interior.Color = records;
 
 
 
@@ -799,22 +799,22 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                         // note_p and note_p2 are raw period codes from swperiodGSTN and swperiod.
                         // Comparing them compares the month codes, not the formatted text.
                         if (note_p2 != note_p) value = "Mismatch";
-                        cellId = "AI" + l2.ToString();
-                        print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
-
-                        value = "";
-                        if (note_inum2 != inum2) value = "Mismatch";
                         cellId = "AJ" + l2.ToString();
                         print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
                         value = "";
-                        if (note_pos2 != pos2) value = "Mismatch";
+                        if (note_inum2 != inum2) value = "Mismatch";
                         cellId = "AK" + l2.ToString();
                         print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
                         value = "";
-                        if (note_date2 != date2) value = "Mismatch";
+                        if (note_pos2 != pos2) value = "Mismatch";
                         cellId = "AL" + l2.ToString();
+                        print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
+
+                        value = "";
+                        if (note_date2 != date2) value = "Mismatch";
+                        cellId = "AM" + l2.ToString();
                         print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
                     }
@@ -824,54 +824,54 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                         // When no flags apply, the flag cells are written as empty strings so the
                         // row still gets its cell formatting.
                         value = "";
-                        cellId = "AI" + pr.ToString();
-                        print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
                         cellId = "AJ" + pr.ToString();
                         print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
                         cellId = "AK" + pr.ToString();
                         print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
                         cellId = "AL" + pr.ToString();
                         print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
+                        cellId = "AM" + pr.ToString();
+                        print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
                     }
 
-                    cellId = "AM" + l2.ToString();
+                    cellId = "AN" + l2.ToString();
                     // A difference is printed only when the match is not "ok" and the amount
                     // actually differs. An exact zero or an "ok" match leaves the cell blank.
                     if (land.Trim().Trim().ToLower() != "ok" && vdiff != 0) value = vdiff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AN" + l2.ToString();
+                    cellId = "AO" + l2.ToString();
                     if (land.Trim().Trim().ToLower() != "ok" && txdiff != 0) value = txdiff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AO" + l2.ToString();
+                    cellId = "AP" + l2.ToString();
                     if (land.Trim().Trim().ToLower() != "ok" && rt_diff != 0) value = rt_diff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AP" + l2.ToString();
+                    cellId = "AQ" + l2.ToString();
                     if (land.Trim().Trim().ToLower() != "ok" && idiff != 0) value = idiff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AQ" + l2.ToString();
+                    cellId = "AR" + l2.ToString();
                     if (land.Trim().Trim().ToLower() != "ok" && cdiff != 0) value = cdiff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AR" + l2.ToString();
+                    cellId = "AS" + l2.ToString();
                     if (land.Trim().Trim().ToLower() != "ok" && sdiff != 0) value = sdiff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AS" + l2.ToString();
+                    cellId = "AT" + l2.ToString();
                     if (land.Trim().Trim().ToLower() != "ok" && cesdiff != 0) value = cesdiff.ToString();
                     else value = "";
                     print_excelValueMultiplesheet(ref book, cellId, value, 1, false, sheetno);
 
-                    cellId = "AT" + l2.ToString();
+                    cellId = "AU" + l2.ToString();
                     value = "";
                     // The matching-criteria text needs both sides, a non-"ok" status and a
                     // non-empty match level. Otherwise the cell stays blank.
@@ -887,8 +887,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
 
                     // The red text and light yellow fill on this row's difference area are applied
                     // to every row, whatever its match status.
-                    book.Worksheets[sheetno].Range[l2, 35, l2, 46].Font.Color = System.Drawing.Color.Red;
-                    book.Worksheets[sheetno].Range[l2, 35, l2, 46].Interior.Color = mismatchcol;
+                    book.Worksheets[sheetno].Range[l2, 36, l2, 47].Font.Color = System.Drawing.Color.Red;
+                    book.Worksheets[sheetno].Range[l2, 36, l2, 47].Interior.Color = mismatchcol;
                 }
 
                 // Each note takes one sheet row, with both sides and their differences printed
