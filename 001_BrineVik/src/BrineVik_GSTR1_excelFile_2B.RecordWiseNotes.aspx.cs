@@ -617,7 +617,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page, System.We
                         sVal = "";
                         print_excelValueMultiplesheet(ref book, sWVRange, sVal, 0, false, sheetno);
 
-                        sWVRange = "P" + j.ToString();
+                        sWVRange = "Q" + j.ToString();
                         sVal = sMatchLTxt;
                         print_excelValueMultiplesheet(ref book, sWVRange, sVal, 1, false, sheetno);
                         book.Worksheets[sheetno].Cells[sWVRange].Font.Color = System.Drawing.Color.Red;
