@@ -124,36 +124,38 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
             #region data_to_excel
             // Each block writes only when its Select found a row. A missing category leaves the
             // template cells untouched rather than writing zero.
+            // The overall supplier counts go to the row under each block: row 9 under the invoice
+            // rows 5 to 8 and row 16 under the note rows 12 to 15.
             if (src_soft.Length > 0)
             {
-                ColumnNo="C8";
+                ColumnNo="C9";
                 workbook.Worksheets[1].Cells[ColumnNo].Value = CDec(src_soft[0]["suppliers"].ToString());
             }
             
             
             if (src_gstn.Length > 0)
             {
-                ColumnNo="H8";
+                ColumnNo="H9";
                 workbook.Worksheets[1].Cells[ColumnNo].Value = CDec(src_gstn[0]["suppliers"].ToString());
             }
             if (src_unmatch.Length > 0)
             {
-                ColumnNo="M8";
+                ColumnNo="M9";
                 workbook.Worksheets[1].Cells[ColumnNo].Value = CDec(src_unmatch[0]["suppliers"].ToString());
             }
             if (srcct_soft.Length > 0)
             {
-                ColumnNo="C14";
+                ColumnNo="C16";
                 workbook.Worksheets[1].Cells[ColumnNo].Value = CDec(srcct_soft[0]["suppliers"].ToString());
             }
             if (srcct_gstn.Length > 0)
             {
-                ColumnNo="H14";
+                ColumnNo="H16";
                 workbook.Worksheets[1].Cells[ColumnNo].Value = CDec(srcct_gstn[0]["suppliers"].ToString());
             }
             if (srcct_unmatch.Length > 0)
             {
-                ColumnNo="M14";
+                ColumnNo="M16";
                 workbook.Worksheets[1].Cells[ColumnNo].Value = CDec(srcct_unmatch[0]["suppliers"].ToString());
             }
 
