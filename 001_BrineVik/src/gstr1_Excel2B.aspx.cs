@@ -106,8 +106,8 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             DataRow[] uploadedIsdCdneCmReconSumry100pertMatchGstn = uploadedIsdCdnReconSumryTbl.Select("source='gstn' and type = 'note'", "");
             DataRow[] uploadedIsdCdneCmReconSumryPartialMathch = uploadedIsdCdnReconSumryTbl.Select("source='unmatch' and type = 'note'", "");
 
-            // The overall table fills only the supplier counts in columns C, H and M of rows 8 and
-            // 14.
+            // The overall table fills only the supplier counts in columns C, H and M of rows 9 and
+            // 16.
             DataRow[] uploadedReconSumrySoft = uploadedReconSumryTbl.Select("source='soft' and type = 'invoice'", "");
             DataRow[] uploadedReconSumryGstn = uploadedReconSumryTbl.Select("source='gstn' and type = 'invoice'", "");
             DataRow[] uploadedReconSumryUnmatch = uploadedReconSumryTbl.Select("source='unmatch' and type = 'invoice'", "");
@@ -119,41 +119,39 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             // reassigned.
             String cell = "B5";
 
-            // Order matters here. C8, H8 and M8 are written again by the code "3" invoice blocks
-            // further down, and C14, H14 and M14 by the code "4" note blocks. The later write wins
-            // when both have data. The overall supplier count survives only where the later slice
-            // has no matching row.
+            // The overall supplier counts go to the row under each block: row 9 under the invoice
+            // rows 5 to 8 and row 16 under the note rows 12 to 15.
             if (uploadedReconSumrySoft.Length > 0)
             {
-                cell = "C8";
+                cell = "C9";
                 // Only the first matching row is used. Any extra rows for the same source and type
                 // are ignored.
                 wb.Worksheets[1].Cells[cell].Value = CDec(uploadedReconSumrySoft[0]["suppliers"].ToString());
             }
             if (uploadedReconSumryGstn.Length > 0)
             {
-                cell = "H8";
+                cell = "H9";
                 wb.Worksheets[1].Cells[cell].Value = CDec(uploadedReconSumryGstn[0]["suppliers"].ToString());
             }
             if (uploadedReconSumryUnmatch.Length > 0)
             {
-                cell = "M8";
+                cell = "M9";
                 wb.Worksheets[1].Cells[cell].Value = CDec(uploadedReconSumryUnmatch[0]["suppliers"].ToString());
             }
 
             if (uploadedNoteReconSumrySoft.Length > 0)
             {
-                cell = "C14";
+                cell = "C16";
                 wb.Worksheets[1].Cells[cell].Value = CDec(uploadedNoteReconSumrySoft[0]["suppliers"].ToString());
             }
             if (uploadedNoteReconSumryGstn.Length > 0)
             {
-                cell = "H14";
+                cell = "H16";
                 wb.Worksheets[1].Cells[cell].Value = CDec(uploadedNoteReconSumryGstn[0]["suppliers"].ToString());
             }
             if (uploadedNoteReconSumryUnmatch.Length > 0)
             {
-                cell = "M14";
+                cell = "M16";
                 wb.Worksheets[1].Cells[cell].Value = CDec(uploadedNoteReconSumryUnmatch[0]["suppliers"].ToString());
             }
             #region Main Invoice Summary
@@ -287,8 +285,6 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             }
             #endregion
             #region ISD Cdn Invoice Summary
-            // This block overwrites C8 and M8, which were set from the overall table above. H8 is
-            // overwritten by the next block.
             if (uploadedIsdCdnReconSumry100pertMatchSoft.Length > 0)
             {
                 cell = "B8";
@@ -409,8 +405,6 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
             }
             #endregion
             #region ISD Ecm Sumary
-            // This block overwrites C14 with the code "4" note figures. H14 and M14 are
-            // overwritten by the two blocks that follow.
             if (uploadedIsdInvceCmReconSumry100pertMatchSoft.Length > 0)
             {
                 cell = "B14";
