@@ -131,7 +131,7 @@ public class GSTR3
         DataTable dt = dv.ToTable();
         GSTR3Summary _summary = GSTR3Utility.ToSummary(dt, "soft");
         _summary.gstin = _drClient["GSTIN"].ToString();
-        _summary.ret_period = _year + "-" + (_year + 1).ToString().Substring(2);
+        _summary.ret_period = _period.ToString().PadLeft(2, '0') + (_period < 4 ? _year + 1 : _year).ToString();
 
         DataView dv1 = dsSummary.Tables[0].DefaultView;
         DataRow dr = null;
