@@ -431,9 +431,9 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     // found for this row.
                     string s1 = GetStatusF(cStatus, cFound, wFound);
                     invoice_details[1] = s1;
-                    // Rows are written only inside the status != 3 branch.
-                    write_csvfile(invoice_details, mpath);
                 }
+                // Every row is written, status 3 rows with their 2B columns only.
+                write_csvfile(invoice_details, mpath);
             }
 
         }
