@@ -273,7 +273,7 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
                     print_excelValueMultiplesheet(ref book, cellname, period1B2A, 0, false, sheetno);
                     cellname = "e" + rw.ToString();
                     period1B2A = rows[cntrper]["inum"].ToString();
-                    nature2Bprint = period1B2A;
+                    invnum2Bprint = period1B2A;
                     print_excelValueMultiplesheet(ref book, cellname, period1B2A, 0, false, sheetno);
                     cellname = "F" + rw.ToString();
                     period1B2A = rows[cntrper]["idt"].ToString();
@@ -372,13 +372,14 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
 
 
                     periodperchaser2A = nature.ToUpper();
+                    nature2Aprint = periodperchaser2A;
                     print_excelValueMultiplesheet(ref book, cellname, periodperchaser2A, 0, false, sheetno);
                     cellname = "E" + rw.ToString();
 
 
                     periodperchaser2A = rows[cntrper]["inum"].ToString();
 
-                    nature2Aprint = periodperchaser2A;
+                    invnum2Aprint = periodperchaser2A;
                     print_excelValueMultiplesheet(ref book, cellname, periodperchaser2A, 0, false, sheetno);
                     cellname = "F" + rw.ToString();
 
