@@ -861,6 +861,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                         // recorded one taken earlier, and that value drives both the status text
                         // and the difference logic.
                         strMyMsg = dr["matchlevel_descGSTN"].ToString();
+                        itype = dr["matchlevelGSTN"].ToString();
                         book.Worksheets[sheetno].Range[row, 19, row, 35].Interior.Color = clrH2Bsh;
                     }
 
