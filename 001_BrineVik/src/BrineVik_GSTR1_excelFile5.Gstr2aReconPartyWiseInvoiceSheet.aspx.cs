@@ -780,6 +780,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         // records-side one. The status and the difference gating below then follow
                         // the portal's value.
                         CTCODEValue = drsort["matchlevel_descGSTN"].ToString();
+                        ctcode = drsort["matchlevelGSTN"].ToString();
                         book.Worksheets[sheetno].Range[r4, 17, r4, 31].Interior.Color = BC62;
                     }
                 }
@@ -905,7 +906,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     aline = "";
                     // The narration is filled only when both sides are present, the row is not
                     // "ok" and ctcode is non-empty. ctcode is reset to empty at the start of every
-                    // row.
+                    // row and takes the portal side's match level.
                     if (Consider2AB > 0 && ConsiderRecords > 0 && CTCODEValue.Trim().Trim().ToLower() != "ok" && ctcode.Trim() != "") { aline = fnMatchLevelText(ctcode); }
                     print_excelValueMultiplesheet(ref book, t4, aline, 1, false, sheetno);
                     //'--Status
