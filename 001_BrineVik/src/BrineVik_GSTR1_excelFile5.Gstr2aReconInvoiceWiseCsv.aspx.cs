@@ -371,6 +371,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                     ccol = dr2B["remarkGSTN"].ToString();
                     dr1["RemarkGSTN"] = ccol;
                     matchCriteria = dr2B["matchlevel_descGSTN"].ToString();
+                    remark = dr2B["matchlevelGSTN"].ToString();
 
                     ccol = cname;
                     dr1["Party"] = ccol;
@@ -881,6 +882,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                     ccol = dr2B["remarkGSTN"].ToString();
                     cols[34] = ccol;
                     matchCriteria = dr2B["matchlevel_descGSTN"].ToString();
+                    remark = dr2B["matchlevelGSTN"].ToString();
 
                     ccol = cname;
                     cols[2] = ccol;

@@ -1137,6 +1137,7 @@ public partial class BrineVik_GSTR1_excelFile5 :System.Web.UI.Page, System.Web.S
                     print_excelValueMultiplesheet(ref book, cel, _gstr_string, 0, false, sheetno);
 
                     matchleveltext = drow["matchlevel_descGSTN"].ToString();
+                    _noRemark = drow["matchlevelGSTN"].ToString();
 
                     cel = "c" + j.ToString();
                     _gstr_string = party;

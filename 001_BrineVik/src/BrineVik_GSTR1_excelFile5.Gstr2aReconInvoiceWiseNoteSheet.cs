@@ -987,6 +987,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 					// shown. A value of "ok", compared case-insensitively and trimmed, suppresses
 					// them.
 					importantmtch = dr["matchlevel_descGSTN"].ToString();
+					namecolor = dr["matchlevelGSTN"].ToString();
 
 					// Party and GSTIN are written again with the same values already placed in C
 					// and D.

@@ -1103,6 +1103,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     this.print_excelValueMultiplesheet(ref book, colno, data, 0, false, sheetno);
 
                     matchdesc = dr1["matchlevel_descGSTN"].ToString();
+                    matchlevel = dr1["matchlevelGSTN"].ToString();
 
                     // Party and GSTIN are written again with the same values already placed at the
                     // start of the row.

@@ -763,6 +763,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     scell = "AK" + myrow.ToString(); str_records = drc1["remarkGSTN"].ToString();
                     print_excelValueMultiplesheet(ref book, scell, str_records, 0, false, sheetno);
                     DataErrMsg = drc1["matchlevel_descGSTN"].ToString();
+                    DataErrMsgSub = drc1["matchlevelGSTN"].ToString();
 
 
                     // Party name and GSTIN are written again so that the identity columns are

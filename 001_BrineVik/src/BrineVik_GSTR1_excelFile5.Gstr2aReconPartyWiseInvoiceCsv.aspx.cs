@@ -400,6 +400,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         strar[30] = idesc;
 
                         cstatus = dr1["matchlevel_descGSTN"].ToString();
+                        kindofMatch = dr1["matchlevelGSTN"].ToString();
                     }
                 }
 
@@ -469,7 +470,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                     idesc = "";
                     // The remark column is filled only when both sides exist, the status is not
                     // "ok" and kindofMatch is non-empty. kindofMatch is reset to empty for each
-                    // row.
+                    // row and takes the portal side's match level.
                     if (nhavGSTNRecords > 0 && nhavRecords > 0 && cstatus.Trim().Trim().ToLower() != "ok" && kindofMatch.Trim() != "")
                         idesc = fnMatchLevelText(kindofMatch);
                     strar[42] = idesc;
@@ -846,6 +847,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         strar[32] = idesc;
 
                         cstatus = dr1["matchlevel_descGSTN"].ToString();
+                        kindofMatch = dr1["matchlevelGSTN"].ToString();
                     }
                 }
 

@@ -370,6 +370,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                         vararray[32] = strVal;
 
                         varMatchLevel = vrowss["matchlevel_descGSTN"].ToString();
+                        stand = vrowss["matchlevelGSTN"].ToString();
                     }
                 }
                 // Each difference is portal minus records. For example, portal tax 100 against
@@ -448,8 +449,8 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                         strVal = "";
                     vararray[43] = strVal;
                     strVal = "";
-                    // stand is cleared for each row and never set in between, so this remark
-                    // column stays empty as written.
+                    // stand is cleared for each row and takes the portal side's match level, so
+                    // this remark column names the matching criteria of a note on both sides.
                     if (isPreExists > 0 && isCurExists > 0)
                     {
                         if(varMatchLevel.Trim().Trim().ToLower() != "ok")
@@ -818,6 +819,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                         vararray[34] = strVal;
 
                         varMatchLevel = vrowss["matchlevel_descGSTN"].ToString();
+                        stand = vrowss["matchlevelGSTN"].ToString();
                     }
                 }
                 // Differences are portal minus records. A missing side counts as zero.
@@ -896,7 +898,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
                         strVal = "";
                     vararray[45] = strVal;
                     strVal = "";
-                    // stand stays empty here, so column 46 is always blank.
+                    // stand holds the portal side's match level, which column 46 names.
                     if (isPreExists > 0 && isCurExists > 0)
                     {
                         if(varMatchLevel.Trim().Trim().ToLower() != "ok")

@@ -707,6 +707,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, System.Web.
 						sval = oitem["remarkGSTN"].ToString();
 						print_excelValueMultiplesheet(ref book, xrange, sval, 0, false, sheetno);
 						clsPrintStatus = oitem["matchlevel_descGSTN"].ToString();
+						lvl = oitem["matchlevelGSTN"].ToString();
 						// Row colouring is applied again after this branch, so both blocks are
 						// tinted even when the portal side is empty.
 						book.Worksheets[sheetno].Range[rw, 18, rw, 33].Interior.Color = rowclr3BGSTN;

@@ -975,6 +975,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
                         // When present, the statement's match level overrides the records' value.
                         // This value decides the "ok" tests below.
                         totaltax = dr["matchlevel_descGSTN"].ToString();
+                        str7 = dr["matchlevelGSTN"].ToString();
                         book.Worksheets[sheetno].Range[row, 18, row, 33].Interior.Color = col5;
                     }
                 }

@@ -310,9 +310,9 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                 prev_matchstatus = dr["matchlevel_desc"].ToString();
                 string matchlevel = "";
-                // Both values are blanked on purpose. prev_matchstatus stays empty unless the GSTN
-                // block sets it, and matchlevel is never set, so the criteria column (col 47)
-                // always ends up empty.
+                // Both values are blanked on purpose. prev_matchstatus and matchlevel stay empty
+                // unless the GSTN block sets them, so the criteria column (col 47) can be filled
+                // only for a note found on both sides.
                 matchlevel = ""; prev_matchstatus = "";
                 if(int.Parse(QueryParams["filter"])!=3)
                     {
@@ -381,6 +381,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page
 
                         col[35] = dr["remarkGSTN"].ToString();
                         prev_matchstatus = dr["matchlevel_descGSTN"].ToString();
+                        matchlevel = dr["matchlevelGSTN"].ToString();
 
                         tx2 = party; col[2] = tx2;
                         tx2 = gst; col[3] = tx2;

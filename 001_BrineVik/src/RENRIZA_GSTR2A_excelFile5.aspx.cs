@@ -368,6 +368,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                         txinvdate = dr["remarkGSTN"].ToString();
                         row[34] = txinvdate;
                         compare = dr["matchlevel_descGSTN"].ToString();                        
+                        rem1 = dr["matchlevelGSTN"].ToString();
                         // Party name and tax number are written again after the portal fields are
                         // filled. Both values come from the current supplier group, so the cells
                         // read the same on either side.
@@ -764,6 +765,7 @@ public partial class BrineVik_GSTR1_excelFile5 : System.Web.UI.Page, IRequiresSe
                         txinvdate = dr["remarkGSTN"].ToString();
                         row[32] = txinvdate;
                         compare = dr["matchlevel_descGSTN"].ToString();                        
+                        rem1 = dr["matchlevelGSTN"].ToString();
                         txinvdate = cname; //overide
                         row[2] = txinvdate;
                         txinvdate = gstnno; //overide
