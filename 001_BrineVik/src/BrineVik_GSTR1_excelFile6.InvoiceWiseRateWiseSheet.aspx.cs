@@ -554,6 +554,7 @@ public partial class BrineVik_GSTR1_excelFile6 : Page, IRequiresSessionState
         cellValue = row["remark2B"].ToString();
         this.print_excelValueMultiplesheet(ref book, sCellname1, cellValue, 0, false, sheetno);
         matchStatus = row["matchstatus2B"].ToString();
+        matchLevel = row["matchlevel2B"].ToString();
         book.Worksheets[sheetno].Range[rowNo, 1, rowNo, 17].Interior.Color = rowColor;
         book.Worksheets[sheetno].Range[rowNo, 1, rowNo, 4].Interior.Color = lightBlueColor;
         in2A = 0;
@@ -629,9 +630,8 @@ public partial class BrineVik_GSTR1_excelFile6 : Page, IRequiresSessionState
           sCellname1 = "d" + rowNo.ToString();
           cellValue = partyGstin;
           this.print_excelValueMultiplesheet(ref book, sCellname1, cellValue, 0, false, sheetno);
-          // The 2B status wins when present. The 2A status and match level are only used when 2B
-          // gave none, so matchLevel stays empty for rows whose status came from 2B, and AQ then
-          // stays blank.
+          // The 2B status and match level win when present. The 2A status and match level are
+          // only used when 2B gave no status.
           if (matchStatus.Trim() == "")
           {
             matchStatus = row["matchstatus2A"].ToString();

@@ -432,6 +432,8 @@ public partial class BrineVik_GSTR1_excelFile6 : System.Web.UI.Page
 
                     cellname = "P" + rw.ToString();
                     periodperchaser2A = rows[cntrper]["remark"].ToString();
+                    source = rows[cntrper]["matchstatus"].ToString();
+                    narration_2A = rows[cntrper]["matchlevel"].ToString();
                     print_excelValueMultiplesheet(ref book, cellname, periodperchaser2A, 0, false, sheetno);
 
                     // The green fill is skipped for status 4, mirroring the 2B rule above.
