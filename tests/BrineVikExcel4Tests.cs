@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using System.Reflection;
+using System.Text;
 using Xunit;
+using static Tests.BrineVikSite;
 
 namespace Tests
 {
@@ -42,6 +46,33 @@ namespace Tests
             Assert.Equal("Feeded in GSTR-9", Call(page, "get_TotalAsPer", "DB"));
             Assert.Equal("Apr,2019", Call(page, "getMonthYearL2", "042019"));
             Assert.Equal("January ,2020", Call(page, "getPeriodQRMP_selfAss", 2019, "02", 1));
+        }
+    }
+
+    public class BrineVikExcel4PageTests : IClassFixture<BrineVikSite>
+    {
+        readonly BrineVikSite site;
+        public BrineVikExcel4PageTests(BrineVikSite site) { this.site = site; }
+
+        // GSTR-4A party-wise exports in CSV answer the invoice CSV and keep the note CSV in the
+        // client's folder; the same request with printnote=1 answers that note CSV, for the
+        // Format2 rate-wise layout and the portal-side layout as for the portal-side rate-wise one.
+        [Fact]
+        public void Gstr4APartywiseNoteRequest_AnswersTheKeptNoteCsv()
+        {
+            var cookies = site.DemoSession();
+            string dir = Path.Combine(site.SiteDir, "BrineVik", "Format", "TMP_10000379_1");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "10000379_tmp_note.csv"), "Note No,Note Date\r\nCN1,01/04/2023\r\n");
+            try
+            {
+                foreach (string action in new[] { "GSTR_4A_Recon_partywise&tmptype=1&ratewiseflag=1", "GSTR_4A_Recon_partywise4a", "GSTR_4A_Recon_partywise4a&ratewiseflag=1" })
+                {
+                    string body = Body(site.Get("/BrineVik/GSTR1_excelFile4.aspx?action=" + action + "&printnote=1&year=2023&period=0&filter=1&nature=b2b", cookies));
+                    Assert.Equal("CSV Note No,Note Date\r\nCN1,01/04/2023\r\n", Encoding.ASCII.GetString(Convert.FromBase64String(body)));
+                }
+            }
+            finally { Directory.Delete(dir, true); }
         }
     }
 }

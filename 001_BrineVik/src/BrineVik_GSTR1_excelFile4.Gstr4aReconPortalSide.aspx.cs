@@ -431,8 +431,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
                 print_GSTR_4A_partywise4A_Note("note", pth2, "cdn", dsnote);
             else
                 print_GSTR_4A_partywise4A_Note("note", pth2, "cdna", dsnote);
-            // Only the invoice CSV reaches the browser, as Base64 text prefixed with "CSV ".
-            // Encoding.ASCII turns any non-ASCII character into '?'.
+            // This answer carries the invoice CSV, as Base64 text prefixed with "CSV "; the note
+            // CSV stays in the folder for the printnote request. Encoding.ASCII turns any non-ASCII
+            // character into '?'.
             if (!isSendMail)
             {
                 string invoiceCsv = "CSV " + File.ReadAllText(pth);

@@ -386,7 +386,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
                 if (isNewFormatPrint)
                 {
 
-                    // These CSV names are fixed inside tempPath, not keyed by session or client.
+                    // The invoice CSV name is fixed inside tempPath, not keyed by session or client.
+                    // The note CSV goes to the client's folder, where the printnote request reads it.
                     mpath = Path.Combine(tempPath, "tmp_Invoice.csv");
                     if (File.Exists(mpath))
                         File.Delete(mpath);
@@ -395,7 +396,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
                     // writer.
                     print_GSTR_4A_Recon_partywise_Format222DetailCSV(oDs, mpath);
 
-                    mpathnote = Path.Combine(tempPath, "tmp_note.csv");
+                    mpathnote = Path.Combine(HttpContext.Current.Server.MapPath("~/BrineVik/Format/TMP_" + sCodeNo + "_" + get_REMOTE_ADDR()), sCodeNo + "_tmp_note.csv");
+                    Directory.CreateDirectory(Path.GetDirectoryName(mpathnote));
                     if (File.Exists(mpathnote))
                         File.Delete(mpathnote);
                     print_GSTR_4A_Recon_partywise_Format222DetailCSV(oDs1, mpathnote);
@@ -448,7 +450,8 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, IRequiresSe
 
                     print_GSTR_4A_Recon_partywise_Format22DetailCSV(oDs, mpath);
 
-                    mpathnote = Path.Combine(tempPath, "tmp_note.csv");
+                    mpathnote = Path.Combine(HttpContext.Current.Server.MapPath("~/BrineVik/Format/TMP_" + sCodeNo + "_" + get_REMOTE_ADDR()), sCodeNo + "_tmp_note.csv");
+                    Directory.CreateDirectory(Path.GetDirectoryName(mpathnote));
                     if (File.Exists(mpathnote))
                         File.Delete(mpathnote);
                     print_GSTR_4A_Recon_partywise_Format22DetailCSV(oDs1, mpathnote);

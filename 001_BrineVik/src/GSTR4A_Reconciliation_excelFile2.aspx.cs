@@ -176,7 +176,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 }
 
                 print_GSTR_4A_Recon_partywise_Format2DetailNew(dssEx, sPath);
-                sNotePath =  System.IO.Path.Combine(tempPath, "tmp_note_" + Session.SessionID.ToString() + ".csv");
+                // The note CSV goes to the client's folder, where the printnote request reads it.
+                sNotePath =  System.IO.Path.Combine(Server.MapPath("~/BrineVik/Format/TMP_" + sCodeNo + "_" + get_REMOTE_ADDR()), sCodeNo + "_tmp_note.csv");
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(sNotePath));
                 if (System.IO.File.Exists(sNotePath))
                 {
                     System.IO.File.Delete(sNotePath);

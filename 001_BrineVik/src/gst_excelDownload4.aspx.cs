@@ -118,6 +118,9 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page
         // test further down must match it. A rewritten name no longer equals the partywise4a name,
         // so the plain party-wise branch is skipped.
         if (identifier.ToUpper() == "GSTR_4A_Recon_partywise4a".ToUpper() && rate == 1) identifier = "GSTR_4A_Recon_partywise4aRateWise";
+        // A printnote request on either party-wise action, in any layout, takes the same name, so
+        // it answers the note CSV that the CSV export of that action left in the client's folder.
+        if ((identifier.ToUpper() == "GSTR_4A_Recon_partywise4a".ToUpper() || identifier == "GSTR_4A_Recon_partywise") && queryParams["printnote"] != null && queryParams["printnote"].ToString() != "0") identifier = "GSTR_4A_Recon_partywise4aRateWise";
 
 
 
