@@ -31,7 +31,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
         // Each call returns one summary table for a different code. The code decides which row
         // block of the sheet the table fills: "2" goes to rows 5 and 12, "1" to rows 6 and 13, "4"
-        // to rows 7 and 14, and "3" to rows 8 and 15. "" also writes to rows 8 and 14, in the
+        // to rows 7 and 14, and "3" to rows 8 and 15. "" writes to rows 9 and 16, in the
         // supplier columns only.
         DataTable dt_D = Reconciliation_Summary("");
         DataTable dt_E = Reconciliation_Summary("1");
@@ -142,10 +142,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
 
 
-            // These supplier counts are written before the row 8 and row 14 blocks. Those later
-            // blocks overwrite C8, H8, M8, C14, H14 and M14 whenever they have a matching row. The
-            // values written here therefore survive only when that later selection is empty, and
-            // moving these writes further down would change which value wins.
             DataRow[] obj_dt_D112 = dt_D.Select("source='soft' and type = 'invoice'", ""); //invoice
             DataRow[] obj_dt_D122 = dt_D.Select("source='gstn' and type = 'invoice'", ""); //invoice
             DataRow[] obj_dt_D132 = dt_D.Select("source='unmatch' and type = 'invoice'", ""); //invoice
@@ -160,22 +156,24 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             string cel1 = "B5";
 
 
-            // Empty selections leave the cell untouched. They do not write zero.
+            // Empty selections leave the cell untouched. They do not write zero. The overall supplier
+            // counts go to the row under each block: row 9 under the invoice rows 5 to 8 and row 16
+            // under the note rows 12 to 15.
             if (obj_dt_D112.Length > 0)
             {
-                cel1 = "C8";
+                cel1 = "C9";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_D112[0]["suppliers"].ToString());
             }
 
             if (obj_dt_D122.Length > 0)
             {
-                cel1 = "H8";
+                cel1 = "H9";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_D122[0]["suppliers"].ToString());
             }
 
             if (obj_dt_D132.Length > 0)
             {
-                cel1 = "M8";
+                cel1 = "M9";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_D132[0]["suppliers"].ToString());
             }
 
@@ -183,19 +181,19 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
 
             if (obj_dt_D2112.Length > 0)
             {
-                cel1 = "C14";
+                cel1 = "C16";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_D2112[0]["suppliers"].ToString());
             }
 
             if (obj_dt_D2122.Length > 0)
             {
-                cel1 = "H14";
+                cel1 = "H16";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_D2122[0]["suppliers"].ToString());
             }
 
             if (obj_dt_D2132.Length > 0)
             {
-                cel1 = "M14";
+                cel1 = "M16";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_D2132[0]["suppliers"].ToString());
             }
 
@@ -353,8 +351,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             }
 
 
-            // This row 8 block runs after the supplier counts from the "" table, so whenever it
-            // has a matching row its C8, H8 and M8 values replace those counts.
             if (obj_dt_ECN11.Length > 0)
             {
                 cel1 = "B8";
@@ -510,8 +506,6 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                 cel1 = "P13";
                 newWorkbook.Worksheets[1].Cells[cel1].Value = CDec(obj_dt_E323[0]["iamt"].ToString()) + CDec(obj_dt_E323[0]["camt"].ToString()) + CDec(obj_dt_E323[0]["samt"].ToString()) + CDec(obj_dt_E323[0]["csamt"].ToString());
             }
-            // This row 14 block replaces the C14, H14 and M14 supplier counts written earlier from
-            // the "" table whenever it has a matching row.
             if (obj_dt_E3211A.Length > 0)
             {
                 cel1 = "B14";
