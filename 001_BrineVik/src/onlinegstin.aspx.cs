@@ -1536,7 +1536,8 @@ public partial class BrineVik_onlinegstin : System.Web.UI.Page, System.Web.Sessi
         string response = "";
         try
         {
-            codeNo = nvc["codeno"];
+            if (nvc["codeno"] != null && Session["GstCodeNo"] == null)
+                codeNo = nvc["codeno"];
             string sendMail = nvc["sendMail"];
             var DocList = nvc["DocList"].ToString();
             string[] docs = DocList.Split(',');
