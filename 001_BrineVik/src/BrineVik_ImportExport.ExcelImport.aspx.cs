@@ -589,7 +589,9 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page, System.Web.Sess
                 DataSet _dsette = new DataSet();
                 _dsette.Tables.Add(dtErr);
                 json = JsonConvert.SerializeObject(_dsette, settings);
-                File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                string respDir = Server.MapPath("~/App_Data");
+                Directory.CreateDirectory(respDir);
+                File.WriteAllText(Path.Combine(respDir, "responsedata_" + codeNo + ".txt"), json);
                 json = "{\"status\":\"invalid\", \"data\": " + json + ", \"isimpHSN\": " + isimpHSN.ToString().ToLower() + ", \"NoofErrors\": " + dtErr.Rows.Count.ToString() + "}";
             }
             else

@@ -754,7 +754,9 @@ public partial class BrineVik_ImportExport_New : System.Web.UI.Page
                 DataSet ds = new DataSet();
                 ds.Tables.Add(tblError);
                 json = JsonConvert.SerializeObject(ds, settings);
-                File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                string respDir = Server.MapPath("~/App_Data");
+                Directory.CreateDirectory(respDir);
+                File.WriteAllText(Path.Combine(respDir, "responsedata_" + codeNo + ".txt"), json);
                 json = "{\"status\":\"invalid\", \"data\": " + json + ", \"isimpHSN\": \"false\"}";
             }
             else

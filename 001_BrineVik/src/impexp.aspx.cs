@@ -246,9 +246,11 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                 System.Data.DataSet dsx = new System.Data.DataSet();
                 dsx.Tables.Add(dtResp);
                 json = JsonConvert.SerializeObject(dsx, settings_def);
-                // The last rejected-rows response is also written to a single file in the page
-                // folder. Concurrent requests overwrite one another's copy.
-                System.IO.File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                // The last rejected-rows response is also written to the client's own file in
+                // App_Data, which the web server does not serve.
+                string respDir = Server.MapPath("~/App_Data");
+                Directory.CreateDirectory(respDir);
+                File.WriteAllText(Path.Combine(respDir, "responsedata_" + codeNo + ".txt"), json);
                 json = "{\"status\":\"invalid\", \"data\": " + json + ", \"isimpHSN\": \"false\"}";
             }
             else
@@ -602,7 +604,9 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                 System.Data.DataSet dsx = new System.Data.DataSet();
                 dsx.Tables.Add(dtResp);
                 json = JsonConvert.SerializeObject(dsx, settings_def);
-                System.IO.File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                string respDir = Server.MapPath("~/App_Data");
+                Directory.CreateDirectory(respDir);
+                File.WriteAllText(Path.Combine(respDir, "responsedata_" + codeNo + ".txt"), json);
                 json = "{\"status\":\"invalid\", \"data\": " + json + ", \"isimpHSN\": \"false\"}";
             }
             else
@@ -707,7 +711,9 @@ public partial class BrineVik_ImportExport : System.Web.UI.Page
                 System.Data.DataSet dsx = new System.Data.DataSet();
                 dsx.Tables.Add(dtResp);
                 json = JsonConvert.SerializeObject(dsx, settings_def);
-                System.IO.File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                string respDir = Server.MapPath("~/App_Data");
+                Directory.CreateDirectory(respDir);
+                File.WriteAllText(Path.Combine(respDir, "responsedata_" + codeNo + ".txt"), json);
                 json = "{\"status\":\"invalid\", \"data\": " + json + ", \"isimpHSN\": \"false\"}";
             }
             else
