@@ -2070,7 +2070,9 @@ public partial class BrineVik_OnLineForms_AjaxPage1 : System.Web.UI.Page, IRequi
                 _dsTmp.Tables.Add(_dtblEway);
                 json = JsonConvert.SerializeObject(_dsTmp, _setting);
 
-                System.IO.File.WriteAllText(Server.MapPath("responsedata.txt"), json);
+                string respDir = Server.MapPath("~/App_Data");
+                System.IO.Directory.CreateDirectory(respDir);
+                System.IO.File.WriteAllText(System.IO.Path.Combine(respDir, "responsedata_" + _nC["codeno"] + ".txt"), json);
                 json = "{\"status\":\"success\", \"data\": " + json + "}";
             }
             else
