@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using Xunit;
 
 namespace Tests
@@ -46,6 +48,28 @@ namespace Tests
                 if (Directory.Exists(files) && Directory.GetFileSystemEntries(files).Length == 0)
                     Directory.Delete(files);
             }
+        }
+
+        // The template zip of the xlsx export is saved as the bytes the server sent: no padding,
+        // and an archive over a megabyte whole.
+        [Fact]
+        public void TemplateZipDownload_SavesTheBytesSent()
+        {
+            MethodInfo fetch = typeof(BrineVik_TallyImport_invoice_export_import).GetMethod("getzipfilepath", BindingFlags.Instance | BindingFlags.NonPublic);
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tally-template-" + Guid.NewGuid().ToString("N") + ".zip");
+            foreach (string sent in new[] { "PK small template", new string('x', 1200000) })
+                using (var server = new LocalWebApp(r => sent))
+                {
+                    try
+                    {
+                        fetch.Invoke(new BrineVik_TallyImport_invoice_export_import(), new object[] { server.Url + "gst/GSTR.zip", file });
+                        Assert.Equal(sent, File.ReadAllText(file));
+                    }
+                    finally
+                    {
+                        File.Delete(file);
+                    }
+                }
         }
     }
 }

@@ -872,7 +872,9 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
             if (readed == 0) { break; }
             bytesLeftToRead -= readed;
             ContentLength += readed;
+            if (bytesLeftToRead == 0) { Array.Resize(ref buffer, buffer.Length * 2); bytesLeftToRead = buffer.Length - ContentLength; }
         }
+        Array.Resize(ref buffer, ContentLength);
         if (File.Exists(loacalzipfilepath))
         {
             File.SetAttributes(loacalzipfilepath, FileAttributes.Normal);
