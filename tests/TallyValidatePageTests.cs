@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Reflection;
 using Xunit;
+using static Tests.BrineVikSite;
 
 namespace Tests
 {
@@ -47,6 +48,22 @@ namespace Tests
                 string files = Path.GetDirectoryName(year);
                 if (Directory.Exists(files) && Directory.GetFileSystemEntries(files).Length == 0)
                     Directory.Delete(files);
+            }
+        }
+
+        // The Tally invoice export answers its failure instead of the page's own markup: without
+        // a database the export's data set holds no table.
+        [Fact]
+        public void InvoiceExport_AnswersItsFailure()
+        {
+            try
+            {
+                Assert.Equal("{ \"status\":\"failed\", \"data\":\"Cannot find table 0.\"}",
+                    Body(site.Get("/BrineVik/TallyImport_invoice_export_import.aspx?dispatch=excelExport&year=2019&period=7&supply_type=out", site.DemoSession())));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(site.SiteDir, "BrineVik", "log", "log_10000379.txt"));   // the page's own log
             }
         }
 

@@ -169,6 +169,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
         catch (Exception ex)
         {
             string o = "{ \"status\":\"failed\", \"data\":\"" + ex.Message + "\"}";
+            if (!(ex is System.Threading.ThreadAbortException)) writeToEnd(o, 200);
         }
     }
     private void expratewise9c()
@@ -217,6 +218,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
         catch (Exception ex)
         {
             string o = "{ \"status\":\"failed\", \"data\":\"" + ex.Message + "\"}";
+            if (!(ex is System.Threading.ThreadAbortException)) writeToEnd(o, 200);
         }
     }
     private void excelexport_gstr1_annual()
@@ -424,6 +426,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
         catch (Exception ex)
         {
             string o = "{ \"status\":\"failed\", \"data\":\"" + ex.Message + "\"}";
+            if (!(ex is System.Threading.ThreadAbortException)) writeToEnd(o, 200);
         }
     }
     private void excelExport() { excelExport(0); }
@@ -737,6 +740,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
         catch (Exception ex)
         {
             string o = "{ \"status\":\"failed\", \"data\":\"" + ex.Message + "\"}";
+            if (!(ex is System.Threading.ThreadAbortException)) writeToEnd(o, 200);
         }
     }
     private void ImportRecipientSuppliers()
