@@ -159,5 +159,26 @@ namespace Tests
             }
             finally { File.Delete(file); }
         }
+
+        // The GSTR-1 JSON file of a signed-in client is kept under that client's code, whatever
+        // code the query names.
+        [Fact]
+        public void Gstr1CompareJsonImport_SignedIn_KeepsTheFileUnderTheSessionClient()
+        {
+            string files = Path.Combine(site.SiteDir, "BrineVik", "JsonFiles");
+            try
+            {
+                BrineVikSite.Body(site.PostForm("/BrineVik/GSTR1_ajax_gstr1compare.aspx?jsonimport=1&codeno=10000380&year=2024&period=04&FORMNO=1",
+                    session, new[] { "file1", "b2b.json", "{\"b2b\":[]}" }));
+                Assert.True(File.Exists(Path.Combine(files, "10000379", "b2b.json")));
+                Assert.False(Directory.Exists(Path.Combine(files, "10000380")));
+            }
+            finally
+            {
+                foreach (string code in new[] { "10000379", "10000380" })
+                    if (Directory.Exists(Path.Combine(files, code))) Directory.Delete(Path.Combine(files, code), true);
+                File.Delete(Path.Combine(site.SiteDir, "BrineVik", "responserr.txt"));   // the page's own error log
+            }
+        }
     }
 }

@@ -18,7 +18,7 @@ public class BrineVik_GSTR1_ajax_gstr1compare : System.Web.UI.Page, System.Web.S
     {
         get
         {
-            if (Request.QueryString["codeno"] != null)
+            if (Request.QueryString["codeno"] != null && Session["gstCodeNo"] == null)
             {
                 return Request.QueryString["codeno"].ToString();
             }
