@@ -34,7 +34,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 if (q["retstatus"] == "1")
                 {
                     dataConnSQL con2 = new dataConnSQL(sSoftwares.SOFT_GST, Convert.ToInt32(q["year"]));
-                    i = con2.ExecNonQry("usp_gst_apicall", "@QType~@returnperiod~@form~@CodeNO", 505, q["period"], q["formno"], q["codeno"].ToString());
+                    i = con2.ExecNonQry("usp_gst_apicall", "@QType~@returnperiod~@form~@CodeNO", 505, q["period"], q["formno"], Session["GstCodeNo"] != null ? Session["GstCodeNo"].ToString() : q["codeno"].ToString());
                 }
 
                 Response.Clear();
@@ -523,7 +523,7 @@ public class BrineVik_GSTApi_saveref : System.Web.UI.Page, System.Web.SessionSta
                 string dtx = Request.Form["dt"];
                 DataSet result = (DataSet) JsonConvert.DeserializeObject(dtx, typeof(DataSet));
                 string Codeno = "";
-                if (!String.IsNullOrEmpty(q["CodeNO"])) Codeno = q["CodeNO"];
+                if (!String.IsNullOrEmpty(q["CodeNO"]) && Session["GstCodeNo"] == null) Codeno = q["CodeNO"];
                 else if (Session["GstCodeNo"] != null) Codeno = Session["GstCodeNo"].ToString();
                 if (!String.IsNullOrEmpty(q["from"]))
                     if (q["from"] == "api" || q["from"] == "WOTP")
