@@ -797,7 +797,7 @@ public partial class BrineVik_servicepage : Page, System.Web.SessionState.IRequi
     {
         string resStr = string.Empty;
         string codeno = "", mode = "M";
-        if (!string.IsNullOrEmpty(requestParams["codeno"])) codeno = requestParams["codeno"].ToString();
+        if (!string.IsNullOrEmpty(requestParams["codeno"]) && Session["GstCodeNo"] == null) codeno = requestParams["codeno"].ToString();
         else codeno = Session["GstCodeNo"].ToString();
 
         if (!string.IsNullOrEmpty(requestParams["typ"])) mode = requestParams["typ"].ToString();
