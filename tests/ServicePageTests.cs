@@ -42,4 +42,34 @@ namespace Tests
             act.GetGSTR2Bdata("1", 2024, 2, "M");
         }
     }
+
+    /// <summary>The 3B/2B service page on the started site.</summary>
+    public class ServicePageSiteTests : IClassFixture<BrineVikSite>
+    {
+        readonly BrineVikSite site;
+        public ServicePageSiteTests(BrineVikSite site) { this.site = site; }
+
+        // A mailed sheet import asked for by a signed-in client unpacks into that client's folder,
+        // whatever code the request names (the zip path itself needs the database).
+        [Theory]
+        [InlineData("gstr3bxlimport")]
+        [InlineData("XLSImport")]
+        public void MailedSheetImport_SignedIn_UsesTheSessionClient(string action)
+        {
+            var cookies = new System.Net.CookieContainer();
+            string postxls = System.IO.Path.Combine(site.SiteDir, "Postxls");
+            try
+            {
+                Assert.Equal("10000379", BrineVikSite.Body(site.Get("/BrineVik/bulkajax.aspx?ActionType=SETCODE&codeno=10000379&YearId=2024", cookies)));
+                BrineVikSite.Body(site.Get("/BrineVik/servicepage.aspx?action=" + action + "&codeno=10000380&period=04&finyear=2024&emailUniqueId=1&ReturnType=GSTR1", cookies));
+                Assert.True(System.IO.Directory.Exists(System.IO.Path.Combine(postxls, "10000379")));
+                Assert.False(System.IO.Directory.Exists(System.IO.Path.Combine(postxls, "10000380")));
+            }
+            finally
+            {
+                if (System.IO.Directory.Exists(postxls)) System.IO.Directory.Delete(postxls, true);
+                System.IO.File.Delete(System.IO.Path.Combine(site.SiteDir, "BrineVik", "bulkajax.txt"));   // the page's own log
+            }
+        }
+    }
 }

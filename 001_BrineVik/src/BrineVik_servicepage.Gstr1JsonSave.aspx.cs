@@ -33,7 +33,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
         string CodeNo = "";
         try
         {
-            if (!string.IsNullOrEmpty(requestParams["codeno"])) CodeNo = requestParams["codeno"].ToString(); else CodeNo = Session["GstCodeNo"].ToString();
+            if (!string.IsNullOrEmpty(requestParams["codeno"]) && Session["GstCodeNo"] == null) CodeNo = requestParams["codeno"].ToString(); else CodeNo = Session["GstCodeNo"].ToString();
 
             string result = string.Empty;
             using (var sr = new StreamReader(Request.InputStream))

@@ -418,7 +418,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
 
             if (requestParams["codeno"] != null)      //Get Json GetApi
             {
-                codeno = requestParams["codeno"];
+                codeno = Session["GstCodeNo"] != null ? Session["GstCodeNo"].ToString() : requestParams["codeno"];
 
                 emailUniqueId = Convert.ToInt32(requestParams["emailUniqueId"]);
                 filePath = MapPath("");
@@ -601,11 +601,12 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
         string retMsg = "OK";
         try
         {
+            string codeno = Session["GstCodeNo"] != null ? Session["GstCodeNo"].ToString() : requestParams["codeno"];
             ClsServCommon ccm = new ClsServCommon();
             string zipfile = ccm.GetEmailZipFilePath(Convert.ToInt32(requestParams["emailUniqueid"]), Convert.ToInt32(requestParams["finYear"]), Server.MapPath(""));
 
             string pBase = MapPath("") + "\\Postxls";
-            string pSource = pBase + "\\" + requestParams["codeno"];
+            string pSource = pBase + "\\" + codeno;
             if (!IsUnderFolder(pBase, pSource))
                 throw new InvalidOperationException("Invalid code number.");
             GSTExtLib.Utility.Util.ExtractZip(zipfile, pSource);
@@ -621,7 +622,7 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
             }
 
             Gst_XLimport.ClsXLimport ClsXLimport = new Gst_XLimport.ClsXLimport();
-            ClsXLimport.XLImport(requestParams["codeno"], requestParams["finyear"], requestParams["period"], requestParams["ReturnType"] == "GSTR1" ? "out" : "in", pFullFileName, Ext, Gst_XLimport.ClsXLimport.ExecutionSource.Web);
+            ClsXLimport.XLImport(codeno, requestParams["finyear"], requestParams["period"], requestParams["ReturnType"] == "GSTR1" ? "out" : "in", pFullFileName, Ext, Gst_XLimport.ClsXLimport.ExecutionSource.Web);
 
             retMsg = "{ \"status\":\"Complete\", \"data\":\"\"}";
         }
