@@ -180,5 +180,27 @@ namespace Tests
                 File.Delete(Path.Combine(site.SiteDir, "BrineVik", "responserr.txt"));   // the page's own error log
             }
         }
+
+        // Removing an attached online-form file without a signed-in client is refused, and the
+        // file of the client the request names stays.
+        [Fact]
+        public void AllFormsGrid_DeleteFileWithoutSession_Refused()
+        {
+            string dir = Path.Combine(site.SiteDir, "pdata", "BrineVik", "2024", "10000380");
+            string file = Path.Combine(dir, "OF_10000380_2024_11_1_4_1_0.json");
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(file, "{}");
+            try
+            {
+                Assert.Equal("{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}", BrineVikSite.Body(site.Get(
+                    "/BrineVik/OnLineForms_AjaxAllFormsGrid.aspx?RequestID=10&CodeNo=10000380&FormId=11&SrNo=1&PId=4&PTyp=1&ParentId=0&FY=2024")));
+                Assert.True(File.Exists(file));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                File.Delete(Path.Combine(site.SiteDir, "BrineVik", "logg.txt"));   // the page's own log
+            }
+        }
     }
 }

@@ -588,7 +588,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
         }
         catch
         {
-            codeNo = nvc["CodeNo"];
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
         }
 
         try
@@ -1161,7 +1162,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
         }
         catch
         {
-            codeNo = nvc["CodeNo"];
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
         }
 
         try
@@ -1209,7 +1211,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
         }
         catch
         {
-            codeNo = nvc["CodeNo"];
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
         }
 
         try
@@ -1260,7 +1263,8 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
         }
         catch
         {
-            codeNo = nvc["CodeNo"];
+            json = "{ \"status\":\"failed\", \"data\":\"Invalid use of Url !\"}";
+            WriteToEnd(json);
         }
 
         int formId = Convert.ToInt32(nvc["FormId"].ToString());
