@@ -55,5 +55,23 @@ namespace Tests
             Assert.StartsWith("{ \"status\":\"failed\", \"data\":\"Snix_Connect", Body(site.Get("/BrineVik/ImportExport.aspx?dispatch=ledgeritem&year=2024&period=4", cookies)));
             File.Delete(Path.Combine(site.SiteDir, "BrineVik", "log", "logImp_10000379.txt"));
         }
+
+        // The challan export of the bulk challan page keeps the session's client: the paid
+        // challan file read next is that client's, whatever code the export named.
+        [Fact]
+        public void ChallanExport_BulkPath_KeepsTheSessionClient()
+        {
+            var cookies = site.DemoSession();
+            string gst = Path.Combine(site.SiteDir, "tempdata", "ChallanRegister", "GST");
+            Directory.CreateDirectory(Path.Combine(gst, "10000379"));
+            File.WriteAllText(Path.Combine(gst, "10000379", "ChallanPaidJSON.json"), "[]");
+            try
+            {
+                Body(site.Post("/BrineVik/XLimport_ImportExportXL.aspx?dispatch=exportdwnchallan&retpath=bulkChallanImp.htm&codeno=10000380",
+                    "text/plain", System.Text.Encoding.UTF8.GetBytes("{\"t\":[]}"), cookies));
+                Assert.Equal("{\"status\":\"success\",\"data\":[]}", Body(site.Get("/BrineVik/XLimport_ImportExportXL.aspx?dispatch=get_gstnpaidchallanbulkfile", cookies)));
+            }
+            finally { Directory.Delete(Path.Combine(site.SiteDir, "tempdata", "ChallanRegister"), true); }
+        }
     }
 }

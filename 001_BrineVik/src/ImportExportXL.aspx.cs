@@ -684,7 +684,7 @@ public partial class BrineVik_XLimport_ImportExportXL : System.Web.UI.Page
         {
             if (!string.IsNullOrEmpty(nvc["retpath"]))
             {
-                if (nvc["retpath"].ToString() == "bulkChallanImp.htm")
+                if (nvc["retpath"].ToString() == "bulkChallanImp.htm" && Session["GstCodeNo"] == null)
                     Session["GstCodeNo"] = nvc["codeno"];
                 codeNo = Session["GstCodeNo"].ToString();
             }
