@@ -770,7 +770,7 @@ public partial class BrineVik_OnLineForms_AjaxAllFormsGrid : System.Web.UI.Page
             }
             catch
             {
-                codeNo = nvc["CodeNo"];
+                throw new Exception("Invalid use of Url !");
             }
 
             this.checkMendatoryValues("year");
