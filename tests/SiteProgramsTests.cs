@@ -35,7 +35,7 @@ namespace Tests
             var upload = new MemoryStream();
             book.SaveAs(upload, NativeExcel.XlFileFormat.xlOpenXMLWorkbook);
 
-            Assert.Equal("{ \"status\":\"failed\", \"data\":\"There is no row at position 2.\"}", Body(site.PostForm("/BrineVik/OnLineForms_AjaxAllFormsGrid.aspx?RequestID=4", null,
+            Assert.Equal("{ \"status\":\"failed\", \"data\":\"There is no row at position 2.\"}", Body(site.PostForm("/BrineVik/OnLineForms_AjaxAllFormsGrid.aspx?RequestID=4", site.DemoSession(),
                 new[] { "FormId", "11" }, new[] { "TemplateType", "Govt" }, new[] { "SheetNo", "Table 5" }, new[] { "RowStart", "2" }, new[] { "RowEnd", "4" },
                 new[] { "SrNo", "1" }, new[] { "Id", "1" }, new[] { "PId", "4" }, new[] { "PTyp", "1" }, new[] { "SoftIdMap", "1" }, new[] { "ExcelColMap", "A" },
                 new[] { "year", "2018" }, new[] { "CodeNo", "10000379" }, new object[] { "file", "govt-template.xlsx", upload.ToArray() })));
