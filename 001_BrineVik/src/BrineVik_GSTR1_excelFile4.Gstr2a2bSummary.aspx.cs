@@ -156,7 +156,7 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             // for output.
             string colName = "B5";
 
-            // Sheet layout: rows 5-8 hold b2b and rows 12-15 hold cdn. Columns B-F take the 2A
+            // Sheet layout: rows 5-9 hold b2b and rows 12-16 hold cdn. Columns B-F take the 2A
             // figures, G-K the 2B figures and L-P the UR figures. Each five-column group is count,
             // suppliers, val, txval, then the combined tax. A cell gets a value only when its
             // status block runs and its row array is non-empty. Otherwise it keeps whatever the
@@ -343,42 +343,42 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
                     excelbook.Worksheets[1].Cells[colName].Value = (CDec(b2b_bothun_2a[0]["iamt"].ToString()) + CDec(b2b_bothun_2a[0]["camt"].ToString()) + CDec(b2b_bothun_2a[0]["samt"].ToString()) + CDec(b2b_bothun_2a[0]["csamt"].ToString()));
                 }
             }
-            // Status 5 writes the matched 2B and UR figures into row 15 and, further down, into
-            // row 8.
+            // Status 5 writes its 2B and UR figures into row 16 and, further down, into row 9,
+            // the rows under the status 3 rows 15 and 8.
             if (status == 0 || status == 5)
             {
                 if (cdn_m_2b.Length > 0)
                 {
-                    colName = "G15";
+                    colName = "G16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_2b[0]["count"].ToString());
 
-                    colName = "H15";
+                    colName = "H16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_2b[0]["suppliers"].ToString());
 
-                    colName = "I15";
+                    colName = "I16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_2b[0]["val"].ToString());
 
-                    colName = "J15";
+                    colName = "J16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_2b[0]["txval"].ToString());
 
-                    colName = "K15";
+                    colName = "K16";
                     excelbook.Worksheets[1].Cells[colName].Value = (CDec(cdn_m_2b[0]["iamt"].ToString()) + CDec(cdn_m_2b[0]["camt"].ToString()) + CDec(cdn_m_2b[0]["samt"].ToString()) + CDec(cdn_m_2b[0]["csamt"].ToString()));
                 }
                 if (cdn_m_ur.Length > 0)
                 {
-                    colName = "L15";
+                    colName = "L16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_ur[0]["count"].ToString());
 
-                    colName = "M15";
+                    colName = "M16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_ur[0]["suppliers"].ToString());
 
-                    colName = "N15";
+                    colName = "N16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_ur[0]["val"].ToString());
 
-                    colName = "O15";
+                    colName = "O16";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(cdn_m_ur[0]["txval"].ToString());
 
-                    colName = "P15";
+                    colName = "P16";
                     excelbook.Worksheets[1].Cells[colName].Value = (CDec(cdn_m_ur[0]["iamt"].ToString()) + CDec(cdn_m_ur[0]["camt"].ToString()) + CDec(cdn_m_ur[0]["samt"].ToString()) + CDec(cdn_m_ur[0]["csamt"].ToString()));
                 }
             }
@@ -427,37 +427,37 @@ public partial class BrineVik_GSTR1_excelFile4 : System.Web.UI.Page, System.Web.
             {
                 if (b2b_m_2b.Length > 0)
                 {
-                    colName = "G8";
+                    colName = "G9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_2b[0]["count"].ToString());
 
-                    colName = "H8";
+                    colName = "H9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_2b[0]["suppliers"].ToString());
 
-                    colName = "I8";
+                    colName = "I9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_2b[0]["val"].ToString());
 
-                    colName = "J8";
+                    colName = "J9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_2b[0]["txval"].ToString());
 
-                    colName = "K8";
+                    colName = "K9";
                     excelbook.Worksheets[1].Cells[colName].Value = (CDec(b2b_m_2b[0]["iamt"].ToString()) + CDec(b2b_m_2b[0]["camt"].ToString()) + CDec(b2b_m_2b[0]["samt"].ToString()) + CDec(b2b_m_2b[0]["csamt"].ToString()));
                 }
 
                 if (b2b_m_ur.Length > 0)
                 {
-                    colName = "L8";
+                    colName = "L9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_ur[0]["count"].ToString());
 
-                    colName = "M8";
+                    colName = "M9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_ur[0]["suppliers"].ToString());
 
-                    colName = "N8";
+                    colName = "N9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_ur[0]["val"].ToString());
 
-                    colName = "O8";
+                    colName = "O9";
                     excelbook.Worksheets[1].Cells[colName].Value = CDec(b2b_m_ur[0]["txval"].ToString());
 
-                    colName = "P8";
+                    colName = "P9";
                     excelbook.Worksheets[1].Cells[colName].Value = (CDec(b2b_m_ur[0]["iamt"].ToString()) + CDec(b2b_m_ur[0]["camt"].ToString()) + CDec(b2b_m_ur[0]["samt"].ToString()) + CDec(b2b_m_ur[0]["csamt"].ToString()));
                 }
             }
