@@ -90,6 +90,26 @@ namespace Tests
             Assert.Equal("GSTR4", CtrlComman._formName);
         }
 
+        // Job: registration details posted by the browser helper are saved field by field as
+        // procedure parameters; the constitution of business goes as its code, and a record
+        // without one is saved without it.
+        [Fact]
+        public void PermanentInfo_SavedWithOrWithoutConstitutionOfBusiness()
+        {
+            System.Func<string, System.Data.SqlClient.SqlCommand> save = pi =>
+            {
+                var o = Newtonsoft.Json.JsonConvert.DeserializeObject<GstHandler.Repository.RootPermanentInfo>("{\"dty\":\"Regular\",\"PI\":" + pi + "}");
+                o.PI.RegOpt = o.dty;
+                var cmd = new System.Data.SqlClient.SqlCommand("usp_gst_pinfo");
+                HandlerCommon.ClassToSQlParemeter(o.PI, ref cmd);
+                return cmd;
+            };
+            Assert.Equal("14", save("{\"TradeName\":\"Asha Traders\",\"GstStatus\":\"pvt\"}").Parameters["@GstStatus"].Value);
+            var without = save("{\"TradeName\":\"Asha Traders\"}");
+            Assert.Equal(System.DBNull.Value, without.Parameters["@GstStatus"].Value);
+            Assert.Equal("Asha Traders", without.Parameters["@TradeName"].Value);
+        }
+
         // Job: reports are exported as RTF: title, heading row and a serial number per row.
         [Fact]
         public void Report_RtfExportHoldsTitleHeadingsAndNumberedRows()

@@ -237,15 +237,14 @@ namespace GstHandler.Repository
         /// <summary>
         /// Maps the constitution of business, given as a short code or a full name and matched
         /// without regard to case, to a numeric code. For example, "pvt" and "Private Limited
-        /// Company" both give "14". Text with no match is returned unchanged. A null value throws
-        /// on ToUpper.
+        /// Company" both give "14". Text with no match, or null, is returned unchanged.
         /// </summary>
         public string GstStatus
         {
             get
             {
                 string retVal = _GstStatus;
-                switch (_GstStatus.ToUpper())
+                switch (_GstStatus?.ToUpper())
                 {
                     case "PRO":
                     case "PROPRIETORSHIP":
