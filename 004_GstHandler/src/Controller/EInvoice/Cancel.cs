@@ -69,7 +69,7 @@ namespace GstHandler.Controller.EInvoice
                     cdo.EwbCancel.cancelRmrk = dr["CnlRem"].ToString();
                     // Reason code and remark are reused from the e-invoice cancellation.
                     cdo.EwbCancel.cancelRsnCode = Convert.ToInt32(dr["CnlRsn"].ToString());
-                    cdo.EwbCancel.ewbNo = Convert.ToInt32(dr["ewbNo"].ToString());
+                    cdo.EwbCancel.ewbNo = Convert.ToInt64(dr["ewbNo"].ToString());
                 }
                 Edo.Add(cdo);
             }

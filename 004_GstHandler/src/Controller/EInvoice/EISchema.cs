@@ -574,7 +574,7 @@ namespace GstHandler.Controller.EInvoice
         public class EwbCancels
         {
             [FieldRequired(Message = "EwayBill Number is Mandatory.")]
-            public int ewbNo;
+            public long ewbNo;
             [FieldRequired(Message = "Cancel Reason is Mandatory.")]
             [FieldFixValues(FixValue = "1|2|3|4", Message = "Invalid Cancel Reason")]
             public int cancelRsnCode;
