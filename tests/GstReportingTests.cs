@@ -110,6 +110,24 @@ namespace Tests
             Assert.Contains("\\b 20.00}", text);
         }
 
+        // Job: the GSTR-1 report. Notes to unregistered persons (CDNUR) and their amendments
+        // (CDNURA) are printed.
+        [Fact]
+        public void Gstr1Report_PrintsUnregisteredNotes()
+        {
+            string[] cols = { "src", "nt_num", "nt_dtstr", "ntty", "rsn", "val", "flag", "updby", "ActionToFile" };
+            var cdnur = new DataSet();
+            cdnur.Tables.Add(Rows("cdnur", cols, new object[] { "G", "UCN-5", "2019-05-12", "C", "01", "590", "", "R", "" }));
+            var cdnura = new DataSet();
+            cdnura.Tables.Add(Rows("cdnura", cols, new object[] { "G", "UCN-6", "2019-05-14", "D", "01", "236", "", "R", "" }));
+
+            string text = new GstPrintReport().print_GSTR1A(ReportPath(), "Alpha Traders", null, null, null, null, null, null, null, null, null, null, null, null,
+                null, null, null, cdnur, cdnura, null, null, "Alpha Traders", "2019-2020", "");
+
+            Assert.Contains("UCN-5", text);
+            Assert.Contains("UCN-6", text);
+        }
+
         // Job: the counter-party (GSTR-2A / GSTR-4) report. Amended notes found only in the
         // second CDNA table are listed, and a TDS data set of a single table prints.
         [Fact]

@@ -743,6 +743,16 @@ namespace GstReporting
             {
                 print_GSTR1A_CDNA(ref rtfDocument, dsDataCDNA);
             }
+            if (dsDataCDNUR != null)
+            {
+                // Unregistered notes and their amendment go through the CDNUR printer, which
+                // has no GSTIN column.
+                print_GSTR1A_CDNA(ref rtfDocument, dsDataCDNUR);
+            }
+            if (dsDataCDNURA != null)
+            {
+                print_GSTR1A_CDNA(ref rtfDocument, dsDataCDNURA);
+            }
             if (dsDataB2CL != null)
             {
                 // B2CL and its amendment share one printer and differ only in the label passed in.
