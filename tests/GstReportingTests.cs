@@ -204,6 +204,22 @@ namespace Tests
         }
     
 
+        // Job: the purchase register printed as RTF. The name row shows the taxpayer's legal
+        // name, not the GSTIN.
+        [Fact]
+        public void PurchaseRegisterPrintsTaxpayerName()
+        {
+            var ds = new DataSet();
+            ds.Tables.Add(Rows("PINFO", new[] { "GSTIN", "LegalNamePAN", "TradeName" }, new object[] { "27AAACB1234C1Z5", "Brine Traders Pvt Ltd", "Brine" }));
+
+            var rtf = new RTF();
+            new PurchReg(ds, 2019, "04").PrintRTF(rtf);
+            byte page = 0, copies = 0; bool cut = false, last = true;
+            string text = rtf.closeRTFWeb(ref page, ref copies, ref cut, ref last);
+
+            Assert.Contains("Brine Traders Pvt Ltd", text);
+        }
+
         // Job: the GSTR-2 return printed as RTF. A period of 24 (January-March) prints, and a 6D
         // amended note row shows its invoice number, original note number and eligibility.
         [Fact]

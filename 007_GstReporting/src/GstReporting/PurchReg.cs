@@ -117,8 +117,8 @@ namespace GstReporting
 
             string GSTIN = "", sgstin, returnMon, returnYear;
             returnMon = returnYear = GSTIN = "";
-            // Requires data.Tables[0] to have at least one row with a "GSTIN" column; an empty
-            // table throws here.
+            // Requires data.Tables[0] to have at least one row with "GSTIN" and "LegalNamePAN"
+            // columns (the name row below); an empty table throws here.
             sgstin = data.Tables[0].Rows[0]["GSTIN"].ToString();
             returnMon = sPeriod;
             returnYear = iyear.ToString();
@@ -149,8 +149,7 @@ namespace GstReporting
                           ref CellLeftMargin, ref CellRightMargin, ref CellTopMargin, ref CellBottomMargin,
                           ref KeepRowtogether, inncol, ref MergeValue, ref TopBotBothBorder, ref CellAlignment, FontRotateOnMergeRow, ref strShowShadow);
             rtfFunc.PrintInTable(ref mrtf, "\\C", "\\B", "1.", "\\L", "\\B", "GSTIN:", "\\L", sgstin);
-            // The name row prints sgstin in the value cell, the same value as the GSTIN row.
-            rtfFunc.PrintInTable(ref mrtf, "\\C", "\\B", "2.", "\\L", "\\B", "Name of the Taxable Person:", "\\L", sgstin);
+            rtfFunc.PrintInTable(ref mrtf, "\\C", "\\B", "2.", "\\L", "\\B", "Name of the Taxable Person:", "\\L", data.Tables[0].Rows[0]["LegalNamePAN"].ToString());
             mrtf.EndTable();
 
             fontbold = false; fontsize = "10";
