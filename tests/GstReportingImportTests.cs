@@ -194,5 +194,31 @@ namespace Tests
             Assert.Empty(tcsBook.Tables["TCS"].Select());
             Assert.Empty(tcsBook.Tables["TCSA"].Select());
         }
+
+        /// <summary>
+        /// Sales report import (impexp.aspx, a "sales Report" sheet without "Event Sub Type"):
+        /// a row with Cgst 90 and Scgst 90 on a taxable value of 1000 is rated 9% CGST and 9%
+        /// SGST. The staging that follows needs a signed-in session and the database, so only the
+        /// rated rows are read.
+        /// </summary>
+        [Fact]
+        public void SalesReportImportRatesCgstFromItsOwnAmount()
+        {
+            DataSet dst = new DataSet();
+            DataTable sheet = dst.Tables.Add("sales Report");
+            foreach (string c in new[] { "Invoice Number", "Invoice Date", "State", "Customer Name", "Product Name", "Taxable Value", "Igst", "Scgst", "Cgst" }) sheet.Columns.Add(c);
+            sheet.Rows.Add("S/001", "05/04/2024", "Maharashtra", "Asha", "Soap", "1000", "0", "90", "90");
+            var imp = (XLimportEcom.ClsXLimportEcom)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(XLimportEcom.ClsXLimportEcom));
+            imp.Codeno = "101"; imp.FinYear = 2024; imp.Period = "4"; imp.supplyType = "out";
+            Type context = Type.GetType("System.Web.HttpContext, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true);
+            System.Reflection.PropertyInfo current = context.GetProperty("Current");
+            current.SetValue(null, Activator.CreateInstance(context, Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpRequest"), "", "http://localhost/", ""),
+                Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpResponse"), TextWriter.Null)));
+            try { Assert.ThrowsAny<Exception>(() => imp.importsalesReportXLData(dst, -1, 0)); }
+            finally { current.SetValue(null, null); }
+
+            Assert.Equal("9.00", imp.dtsale.Rows[0]["CGST_Rate"].ToString());
+            Assert.Equal("9.00", imp.dtsale.Rows[0]["SGST_Rate"].ToString());
+        }
     }
 }

@@ -199,11 +199,11 @@ namespace XLimportEcom
                     decimal.TryParse(dr["IGST_Amt"].ToString(), out igstamt);
 
                     // The CGST rate is the CGST amount as a percentage of the taxable value,
-                    // halved and rounded to two places, and SGST takes the same rate. For example,
-                    // taxable 1000 with Cgst 90 gives 9.00, then 4.5 for each.
+                    // rounded to two places, and SGST takes the same rate. For example, taxable
+                    // 1000 with Cgst 90 gives 9.00 for each.
                     if (cgstamt > 0 && invtaxval != 0)
                     {
-                        cgstper = (Math.Round(Math.Round((cgstamt / invtaxval) * 100, 2) / 2, 2));
+                        cgstper = Math.Round((cgstamt / invtaxval) * 100, 2);
                         sgstper = cgstper;
                     }
                     // Worked example: IGST 180 on taxable 1000 gives a rate of 18.00.
