@@ -409,8 +409,8 @@ namespace Gst_XLimport
             bool is_tbl1b2bList = false;
             // This is how many rows are searched for the "S.No" heading: 5 for .xls and 6 for
             // .xlsx. The search starts at row 1, so row 0 is never taken as the heading. If no
-            // match is found, cnt1 stays 0. The table must have more than maxCnt rows and at least
-            // two columns, or the indexing fails.
+            // match is found, cnt1 stays 0. Rows past the end of the table and a missing second
+            // column are not searched.
             int maxCnt = 5;
             if (fileExt == ".xlsx")
             {
@@ -424,9 +424,9 @@ namespace Gst_XLimport
             int cnt3 = 0;
             for (int i = 1; i <= maxCnt; i++)
             {
-                if (tbl1b2b.Rows.Count > 0)
+                if (tbl1b2b.Rows.Count > i)
                 {
-                    if (tbl1b2b.Rows[i][0].ToString().Trim().ToLower() == "S.No".ToLower() || tbl1b2b.Rows[i][1].ToString().Trim().ToLower() == "S.No".ToLower() || tbl1b2b.Rows[i][0].ToString().Trim().ToLower() == "S.No.".ToLower() || tbl1b2b.Rows[i][1].ToString().Trim().ToLower() == "S.No.".ToLower())
+                    if (tbl1b2b.Rows[i][0].ToString().Trim().ToLower() == "S.No".ToLower() || (tbl1b2b.Columns.Count > 1 && tbl1b2b.Rows[i][1].ToString().Trim().ToLower() == "S.No".ToLower()) || tbl1b2b.Rows[i][0].ToString().Trim().ToLower() == "S.No.".ToLower() || (tbl1b2b.Columns.Count > 1 && tbl1b2b.Rows[i][1].ToString().Trim().ToLower() == "S.No.".ToLower()))
                     {
                         cnt1 = i;
                         break;
