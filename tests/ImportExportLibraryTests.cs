@@ -186,6 +186,27 @@ namespace Tests
         }
 
         [Fact]
+        public void FillExcelInDs_OfTheFirstSheets_WithBlankRowTrim_DropsTheBlankRowsOfTheLastSheetRead()
+        {
+            string file = NewFile("sheets.xls");
+            NativeExcel.IWorkbook book = NativeExcel.Factory.CreateWorkbook();
+            for (int n = 1; n <= 2; n++)
+            {
+                NativeExcel.IWorksheet sheet = book.Worksheets.Add();
+                sheet.Name = "Sheet" + n;
+                sheet.Cells["A1"].Value = "27AAACB1234C1Z5";
+                sheet.Cells["A3"].Value = "07AAACC9999D1Z" + n;
+            }
+            book.SaveAs(file);
+            ExcelLib lib = new ExcelLib();
+
+            DataSet ds = lib.FillExcelInDs(file, 2, true);
+
+            Assert.Null(lib.ErrMessage);
+            Assert.Equal(new object[] { "27AAACB1234C1Z5", "07AAACC9999D1Z2" }, ds.Tables[1].Rows.Cast<DataRow>().Select(r => r[0]).ToArray());
+        }
+
+        [Fact]
         public void FillExcelInDs_OfAMissingFile_GivesNullAndTheMessage()
         {
             ExcelLib lib = new ExcelLib();

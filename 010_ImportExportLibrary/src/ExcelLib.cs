@@ -854,8 +854,8 @@ namespace ImportExportLibrary
 		}
 
 		/// <summary>
-		/// Loads sheets 1..WorkSheets. Trimming uses i-1 after the loop, which is the table of
-		/// sheet WorkSheets.
+		/// Loads sheets 1..WorkSheets. Blank rows are trimmed from the table of sheet WorkSheets
+		/// only.
 		/// </summary>
 		public DataSet FillExcelInDs(string sFileName, int WorkSheets, bool BlankRowTrim)
 		{
@@ -874,14 +874,14 @@ namespace ImportExportLibrary
 					}
 					if (BlankRowTrim)
 					{
-						int lastRow = dataSet.Tables[i - 1].Rows.Count - 1;
+						int lastRow = dataSet.Tables[WorkSheets - 1].Rows.Count - 1;
 						for (int j = 0; j <= lastRow; j++)
 						{
 							bool isBlank = true;
-							int lastColumn = dataSet.Tables[i - 1].Columns.Count - 1;
+							int lastColumn = dataSet.Tables[WorkSheets - 1].Columns.Count - 1;
 							for (int k = 0; k <= lastColumn; k++)
 							{
-								if (Operators.CompareString(dataSet.Tables[i - 1].Rows[j][k].ToString(), "", false) != 0)
+								if (Operators.CompareString(dataSet.Tables[WorkSheets - 1].Rows[j][k].ToString(), "", false) != 0)
 								{
 									isBlank = false;
 									break;
@@ -889,10 +889,10 @@ namespace ImportExportLibrary
 							}
 							if (isBlank)
 							{
-								dataSet.Tables[i - 1].Rows[j].Delete();
+								dataSet.Tables[WorkSheets - 1].Rows[j].Delete();
 							}
 						}
-						dataSet.Tables[i - 1].AcceptChanges();
+						dataSet.Tables[WorkSheets - 1].AcceptChanges();
 					}
 					result = dataSet;
 				}
