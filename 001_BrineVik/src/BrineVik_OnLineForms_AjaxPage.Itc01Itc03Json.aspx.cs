@@ -53,12 +53,13 @@ public partial class BrineVik_OnLineForms_AjaxPage : Page, IRequiresSessionState
                         string date = dr["ElementData"].ToString().Replace('/', '-');
                         string[] dat = date.Split('-');
                         int rmnt = Convert.ToInt32(dat[1].ToString()) - 1;
+                        if (rmnt == 0) { rmnt = 12; dat[2] = (Convert.ToInt32(dat[2]) - 1).ToString(); }
                         if (rmnt < 10)
                             dat[1] = "0" + rmnt.ToString();
                         else
                             dat[1] = rmnt.ToString();
 
-                        string fp = "04" + dat[2].ToString();
+                        string fp = dat[1] + dat[2].ToString();
                         jsonText = jsonText.Replace("#fp#", fp);
                     }
                     else if (sectionName == "itc01_18d")
