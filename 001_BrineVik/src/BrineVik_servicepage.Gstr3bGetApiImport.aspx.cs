@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using EvraNia;
 using System.Data;
+using System.Transactions;
 using Ionic.Zip;
 using System.Data.OleDb;
 using System.Security.Cryptography;
@@ -232,8 +233,12 @@ public partial class BrineVik_servicepage : System.Web.UI.Page
         try
         {
             CommonFunctions = new ClsComnFunAll();
-            CommonFunctions.ExecNonQry_Comm("usp_gst_Gstr_3B", GSTExtLib.DB.ID, finYear, new object[,] { { "period", period }, { "codeno", codeno }, { "action", "delete_Gstr3B_jsondata" } });
-            BulkInsert_jsonImp(finYear, convtedXlDs, offsetlib);
+            using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+            {
+                CommonFunctions.ExecNonQry_Comm("usp_gst_Gstr_3B", GSTExtLib.DB.ID, finYear, new object[,] { { "period", period }, { "codeno", codeno }, { "action", "delete_Gstr3B_jsondata" } });
+                BulkInsert_jsonImp(finYear, convtedXlDs, offsetlib);
+                scope.Complete();
+            }
         }
         catch (Exception)
         {

@@ -17,6 +17,7 @@ using System.Xml.Serialization.Advanced;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using System.Data;
+using System.Transactions;
 using RTFDoc;
 using Newtonsoft.Json;
 using GSTRJsonGet;
@@ -560,7 +561,8 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
 
     /// <summary>
     /// Replaces the stored return data for one period. The stored rows for this period and codeno
-    /// are deleted first, and then the converted tables and the offset tables are bulk inserted.
+    /// are deleted first, and then the converted tables and the offset tables are bulk inserted,
+    /// in one transaction: when the insert fails, the delete is rolled back.
     /// </summary>
     void DeleteInsertBulkData(DataSet convtedXlDs, int finYear, int period, string codeno, DataSet offsetlib)
     {
@@ -570,10 +572,14 @@ public partial class BrineVik_servicepage : System.Web.UI.Page, IRequiresSession
             // Each pair is a parameter name and its value for the stored procedure. The action
             // value selects the delete branch.
             object[,] cfo = { { "period", period }, { "codeno", codeno }, { "action", "delete_Gstr3B_GETdata" } };
-            CommonFunctions.ExecNonQry_Comm("usp_gst_Gstr_3B", GSTExtLib.DB.ID, finYear, cfo);
-            // The insert has to come after the delete. In the reverse order, the rows just
-            // inserted would be removed along with the old ones.
-            BulkInsert(finYear, convtedXlDs, offsetlib);
+            using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+            {
+                CommonFunctions.ExecNonQry_Comm("usp_gst_Gstr_3B", GSTExtLib.DB.ID, finYear, cfo);
+                // The insert has to come after the delete. In the reverse order, the rows just
+                // inserted would be removed along with the old ones.
+                BulkInsert(finYear, convtedXlDs, offsetlib);
+                scope.Complete();
+            }
             
         }
         catch (Exception)

@@ -3,6 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
+using System.Transactions;
 using System.Collections.Generic;
 using System.Web.UI.HtmlControls;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -1810,8 +1811,12 @@ public partial class BrineVik_GSTR1_servicepage : System.Web.UI.Page
         {
             cfa = new ClsComnFunAll();
             object[,] paramsAdd = new object[,] { { "period", period }, { "codeno", codeno }, { "action", "delete_Gstr3B_GETdata_g1" } };
-            cfa.ExecNonQry_Comm("usp_gst_Gstr_3B_cmprG1", DB.ID, finYear, paramsAdd);
-            BulkInsert(finYear, convtedXlDs, offsetlib);
+            using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+            {
+                cfa.ExecNonQry_Comm("usp_gst_Gstr_3B_cmprG1", DB.ID, finYear, paramsAdd);
+                BulkInsert(finYear, convtedXlDs, offsetlib);
+                scope.Complete();
+            }
         }
         catch (Exception)
         {
