@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Transactions;
 using GSTExtLib.Sql;
 using GSTExtLib.GST;
 using GSTExtLib.Utility;
@@ -201,10 +202,16 @@ namespace GSTExtLib.Tally
                 // mappings of other clients stay.
                 string sql = "DELETE FROM " + tableName + " WHERE " + filter;
                 SqlManager con = new SqlManager(DB.ID, _year);
-                con.ExecuteNonQuery(sql, CommandType.Text, null, null);
-                // Column names map to themselves, so every column in the XML must also exist in
-                // the target table.
-                con.BulkCopy(d1, tableName, d);
+                // The delete and the copy run in one transaction, so a failed copy leaves the
+                // stored mappings as they were.
+                using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+                {
+                    con.ExecuteNonQuery(sql, CommandType.Text, null, null);
+                    // Column names map to themselves, so every column in the XML must also exist in
+                    // the target table.
+                    con.BulkCopy(d1, tableName, d);
+                    scope.Complete();
+                }
             }
         }
 
