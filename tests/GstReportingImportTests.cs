@@ -210,12 +210,7 @@ namespace Tests
             sheet.Rows.Add("S/001", "05/04/2024", "Maharashtra", "Asha", "Soap", "1000", "0", "90", "90");
             var imp = (XLimportEcom.ClsXLimportEcom)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(XLimportEcom.ClsXLimportEcom));
             imp.Codeno = "101"; imp.FinYear = 2024; imp.Period = "4"; imp.supplyType = "out";
-            Type context = Type.GetType("System.Web.HttpContext, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true);
-            System.Reflection.PropertyInfo current = context.GetProperty("Current");
-            current.SetValue(null, Activator.CreateInstance(context, Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpRequest"), "", "http://localhost/", ""),
-                Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpResponse"), TextWriter.Null)));
-            try { Assert.ThrowsAny<Exception>(() => imp.importsalesReportXLData(dst, -1, 0)); }
-            finally { current.SetValue(null, null); }
+            GstReportingTests.InRequest(() => { Assert.ThrowsAny<Exception>(() => imp.importsalesReportXLData(dst, -1, 0)); return ""; });
 
             Assert.Equal("9.00", imp.dtsale.Rows[0]["CGST_Rate"].ToString());
             Assert.Equal("9.00", imp.dtsale.Rows[0]["SGST_Rate"].ToString());

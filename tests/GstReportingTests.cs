@@ -258,7 +258,7 @@ namespace Tests
 
         // The form printers log through HttpContext.Current.Server.MapPath; a bare request
         // context (no application) maps every path to "", so no log or file is written.
-        private static string InRequest(Func<string> print)
+        internal static string InRequest(Func<string> print)
         {
             Type context = Type.GetType("System.Web.HttpContext, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true);
             object request = Activator.CreateInstance(context.Assembly.GetType("System.Web.HttpRequest"), "", "http://localhost/", "");
