@@ -121,6 +121,8 @@ public partial class TallyExport
                 xml += GetXMLedgerICSgst("advrcv", "CGST", "Duties & Taxes", "Central Tax");
                 xml += GetXMLedgerICSgst("advrcv", "SGST", "Duties & Taxes", "State Tax");
             }
+            // The journal below posts the cess of the receipt's items to this ledger.
+            xml += GetXMLedgerICSgst("advrcv", "CESS", "Duties & Taxes", "Cess");
             // The party ledger's name, mailing name and NAME entry must equal PARTYLEDGERNAME and
             // LEDGERNAME in both vouchers.
             xml += "<LEDGER NAME=\"" + cname_bname + "\" RESERVEDNAME=\"\">" + Convert.ToChar(13);
@@ -640,7 +642,8 @@ public partial class TallyExport
             xml += "<ISLASTDEEMEDPOSITIVE>Yes</ISLASTDEEMEDPOSITIVE>" + Convert.ToChar(13);
             xml += "<ISCAPVATTAXALTERED>No</ISCAPVATTAXALTERED>" + Convert.ToChar(13);
             // The party line in the journal carries only the tax portion, negated. For example,
-            // 1180 - 1000 = 180 gives -180. That portion includes cess as well.
+            // 1180 - 1000 = 180 gives -180. That portion includes cess as well, which the CESS
+            // lines below post.
             xml += "<AMOUNT>" + (bill_amount - ival) * -1 + "</AMOUNT>" + Convert.ToChar(13);
             xml += "<VATEXPAMOUNT>" + (bill_amount - ival) * -1 + "</VATEXPAMOUNT>" + Convert.ToChar(13);
             xml += "<SERVICETAXDETAILS.LIST>       </SERVICETAXDETAILS.LIST>" + Convert.ToChar(13);
@@ -668,7 +671,8 @@ public partial class TallyExport
                 decimal cessrate = GetValidDecimal(item["cessrate"], true);
                 // There is one tax ledger line per item, chosen by that item's raw irt. Integrated
                 // items post iamt to IGST; the others post camt to CGST and samt to SGST, each
-                // with the taxable value as the assessable value.
+                // with the taxable value as the assessable value. An item with cess also posts
+                // cessamt to CESS, so the lines add up to the party line.
                 if (igst > 0)
                 {
                     xml += "<ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
@@ -724,6 +728,26 @@ public partial class TallyExport
                     xml += "<AMOUNT>" + samt + "</AMOUNT>" + Convert.ToChar(13);
                     xml += "<GSTASSESSABLEVALUE>" + itemrate + "</GSTASSESSABLEVALUE>" + Convert.ToChar(13);
                     xml += "<VATEXPAMOUNT>" + samt + "</VATEXPAMOUNT>" + Convert.ToChar(13);
+                    xml += "</ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
+                }
+                if (cessamt != 0)
+                {
+                    xml += "<ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
+                    xml += "<OLDAUDITENTRYIDS.LIST TYPE=\"Number\">" + Convert.ToChar(13);
+                    xml += "<OLDAUDITENTRYIDS>-1</OLDAUDITENTRYIDS>" + Convert.ToChar(13);
+                    xml += "</OLDAUDITENTRYIDS.LIST>" + Convert.ToChar(13);
+                    xml += "<LEDGERNAME>CESS</LEDGERNAME>" + Convert.ToChar(13);
+                    xml += "<GSTCLASS/>" + Convert.ToChar(13);
+                    xml += "<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>" + Convert.ToChar(13);
+                    xml += "<LEDGERFROMITEM>No</LEDGERFROMITEM>" + Convert.ToChar(13);
+                    xml += "<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>" + Convert.ToChar(13);
+                    xml += "<ISPARTYLEDGER>No</ISPARTYLEDGER>" + Convert.ToChar(13);
+                    xml += "<ISLASTDEEMEDPOSITIVE>No</ISLASTDEEMEDPOSITIVE>" + Convert.ToChar(13);
+                    xml += "<ISCAPVATTAXALTERED>No</ISCAPVATTAXALTERED>" + Convert.ToChar(13);
+                    xml += "<GSTTAXRATE> " + cessrate + "</GSTTAXRATE>" + Convert.ToChar(13);
+                    xml += "<AMOUNT>" + cessamt + "</AMOUNT>" + Convert.ToChar(13);
+                    xml += "<GSTASSESSABLEVALUE>" + itemrate + "</GSTASSESSABLEVALUE>" + Convert.ToChar(13);
+                    xml += "<VATEXPAMOUNT>" + cessamt + "</VATEXPAMOUNT>" + Convert.ToChar(13);
                     xml += "</ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
                 }
             }
