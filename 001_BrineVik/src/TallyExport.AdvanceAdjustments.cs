@@ -170,6 +170,8 @@ public partial class TallyExport
 				xmldata = xmldata + GetXMLedgerICSgst("advadj", "CGST", "Duties & Taxes", "Central Tax");
 				xmldata = xmldata + GetXMLedgerICSgst("advadj", "SGST", "Duties & Taxes", "State Tax");
 			}
+			// The vouchers below post the cess of the advance rows to this ledger.
+			xmldata = xmldata + GetXMLedgerICSgst("advadj", "CESS", "Duties & Taxes", "Cess");
 
 			xmldata = xmldata + "<VOUCHERTYPE NAME=\"Journal\" RESERVEDNAME=\"Journal\">" + Convert.ToChar(13);
 			// The voucher type's GUID and the voucher REMOTEID/VCHKEY are derived from the invoice
@@ -375,6 +377,29 @@ public partial class TallyExport
 					xmldata = xmldata + "</ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
 				}
 
+				// A row with cess posts it to CESS, as the party amount below includes it.
+				if (cessamt != 0)
+				{
+					xmldata = xmldata + "<ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
+					xmldata = xmldata + "<OLDAUDITENTRYIDS.LIST TYPE=\"Number\">" + Convert.ToChar(13);
+					xmldata = xmldata + "<OLDAUDITENTRYIDS>-1</OLDAUDITENTRYIDS>" + Convert.ToChar(13);
+					xmldata = xmldata + "</OLDAUDITENTRYIDS.LIST>" + Convert.ToChar(13);
+					xmldata = xmldata + "<LEDGERNAME>CESS</LEDGERNAME>" + Convert.ToChar(13);
+					xmldata = xmldata + "<GSTCLASS/>" + Convert.ToChar(13);
+					xmldata = xmldata + "<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>" + Convert.ToChar(13);
+					xmldata = xmldata + "<LEDGERFROMITEM>No</LEDGERFROMITEM>" + Convert.ToChar(13);
+					xmldata = xmldata + "<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>" + Convert.ToChar(13);
+					xmldata = xmldata + "<ISPARTYLEDGER>No</ISPARTYLEDGER>" + Convert.ToChar(13);
+					xmldata = xmldata + "<ISLASTDEEMEDPOSITIVE>No</ISLASTDEEMEDPOSITIVE>" + Convert.ToChar(13);
+					xmldata = xmldata + "<ISCAPVATTAXALTERED>No</ISCAPVATTAXALTERED>" + Convert.ToChar(13);
+					xmldata = xmldata + "<GSTTAXRATE> " + cesspct + "</GSTTAXRATE>" + Convert.ToChar(13);
+					xmldata = xmldata + "<AMOUNT>" + cessamt * (-1) + "</AMOUNT>" + Convert.ToChar(13);
+					xmldata = xmldata + "<GSTASSESSABLEVALUE>" + totalassamt * (-1) + "</GSTASSESSABLEVALUE>" +
+					          Convert.ToChar(13);
+					xmldata = xmldata + "<VATEXPAMOUNT>" + cessamt * (-1) + "</VATEXPAMOUNT>" + Convert.ToChar(13);
+					xmldata = xmldata + "</ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
+				}
+
 				xmldata = xmldata + "<ALLLEDGERENTRIES.LIST>" + Convert.ToChar(13);
 				xmldata = xmldata + "<OLDAUDITENTRYIDS.LIST TYPE=\"Number\">" + Convert.ToChar(13);
 				xmldata = xmldata + "<OLDAUDITENTRYIDS>-1</OLDAUDITENTRYIDS>" + Convert.ToChar(13);
@@ -391,7 +416,7 @@ public partial class TallyExport
 				xmldata = xmldata + "<ISCAPVATTAXALTERED>No</ISCAPVATTAXALTERED>" + Convert.ToChar(13);
 				// The party amount is the total less the assessable value, which is the tax alone.
 				// In the example, 1180 - 1000 = 180. It is positive, while the tax entries carry
-				// the same amounts negated (IGST -180).
+				// the same amounts negated (IGST -180, and CESS its cess).
 				xmldata = xmldata + "<AMOUNT>" + (tot_taxable_amt - totalassamt) + "</AMOUNT>" + Convert.ToChar(13);
 				xmldata = xmldata + "<VATEXPAMOUNT>" + (tot_taxable_amt - totalassamt) + "</VATEXPAMOUNT>" +
 				          Convert.ToChar(13);
