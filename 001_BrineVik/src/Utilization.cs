@@ -207,12 +207,17 @@ public class Utilization
 
             // SUM with no GROUP BY always returns exactly one row. When no challan matches, each
             // total is 0 through ISNULL. The challan columns map in order to IGST, CGST, SGST and
-            // CESS. Only undeleted PMT-6 challans that have a CPIN are counted.
-            string cmdStr4 = "SELECT ISNULL(SUM(AmountOfTax),0) AS IGST, ISNULL(SUM(EduCess),0) AS CGST, ISNULL(SUM(HEduCess),0) AS SGST,ISNULL(SUM(SBCess),0) AS Cess FROM dbo.tbl_cr_ChallanRegister WHERE deductorcode=@CodeNo AND FormNo='PMT-6' AND ISNULL(isDeleted, 0) = 0 AND ISNULL( CPIN,'') <> ''";
+            // CESS. Only undeleted PMT-6 challans that have a CPIN and are dated in this period's
+            // month are counted; earlier deposits are already in the opening balance. Periods 1
+            // to 3 fall in the year after FinYear.
+            string cmdStr4 = "SELECT ISNULL(SUM(AmountOfTax),0) AS IGST, ISNULL(SUM(EduCess),0) AS CGST, ISNULL(SUM(HEduCess),0) AS SGST,ISNULL(SUM(SBCess),0) AS Cess FROM dbo.tbl_cr_ChallanRegister WHERE deductorcode=@CodeNo AND FormNo='PMT-6' AND ISNULL(isDeleted, 0) = 0 AND ISNULL( CPIN,'') <> '' AND ChallanDate >= @FromDate AND ChallanDate < @UptoDate";
             SqlCommand cmd4 = new SqlCommand(cmdStr4, conn);
             cmd4.CommandType = CommandType.Text;
             cmd4.CommandTimeout = 120;
             cmd4.Parameters.Add(new SqlParameter("@CodeNo", _codeNo));
+            DateTime periodStart = new DateTime(_period < 4 ? _finyear + 1 : _finyear, _period, 1);
+            cmd4.Parameters.Add(new SqlParameter("@FromDate", periodStart));
+            cmd4.Parameters.Add(new SqlParameter("@UptoDate", periodStart.AddMonths(1)));
 
             SqlDataAdapter dt4 = new SqlDataAdapter(cmd4);
             dt4.Fill(dtPMT6);
