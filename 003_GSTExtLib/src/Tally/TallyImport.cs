@@ -609,9 +609,10 @@ namespace GSTExtLib.Tally
 
         /// <summary>
         /// Stages payment vouchers from the given XML files into three tempdb tables. Each table is
-        /// dropped and created again on every call, so rows from an earlier run are always
-        /// replaced. Vouchers, ledger entries and bill allocations are linked by the VOUCHER_ID and
-        /// LEDGER_ID counters, which run across all files.
+        /// created when missing, and this code's rows from an earlier run are deleted on every
+        /// call, so they are always replaced while other codes' rows stay. Vouchers, ledger
+        /// entries and bill allocations are linked by the VOUCHER_ID and LEDGER_ID counters, which
+        /// run across all files.
         /// </summary>
         public void ProcessPaymentVoucherFile(string[] XmlFiles)
         {
@@ -687,18 +688,20 @@ namespace GSTExtLib.Tally
                     } //switch
                 } //foreach column
 
-                string createStatement = "CREATE TABLE [" + tbl.TableName + "] ( " + columndefinition + " )";
+                string createStatement = "IF OBJECT_ID('" + tbl.TableName + "') IS NULL CREATE TABLE [" + tbl.TableName + "] ( " + columndefinition + " )";
 
                 SqlManager manager = new SqlManager(DB.ID, _year);
                 using (SqlConnection cn = new SqlConnection(manager.ConnectionString))
                 {
                     cn.Open();
-                    // The table names have no schema or database prefix, so the drop and the
-                    // create run against tempdb after this switch.
+                    // The table names have no schema or database prefix, so the delete and the
+                    // create run against tempdb after this switch. The tables are shared by all
+                    // codes, so only this code's rows are deleted.
                     cn.ChangeDatabase("tempdb");
 
-                    string dropStatement = "IF OBJECT_ID('" + tbl.TableName + "') IS NOT NULL BEGIN DROP TABLE [" + tbl.TableName + "] END";
-                    SqlCommand command = new SqlCommand(dropStatement, cn);
+                    string deleteStatement = "IF OBJECT_ID('" + tbl.TableName + "') IS NOT NULL BEGIN DELETE FROM [" + tbl.TableName + "] WHERE [CODENO]=@CodeNo END";
+                    SqlCommand command = new SqlCommand(deleteStatement, cn);
+                    command.Parameters.Add(new SqlParameter("@CodeNo", _codeNo));
                     command.ExecuteNonQuery();
 
 
@@ -745,8 +748,8 @@ namespace GSTExtLib.Tally
                                 if (column.DataType.ToString().ToLower() == "system.int32")
                                 {
                                     // Convert.ToInt64 throws on text that is not a number. Any
-                                    // parse error stops the whole staging run, after the tables
-                                    // have already been recreated.
+                                    // parse error stops the whole staging run, after this code's
+                                    // rows have already been deleted.
                                     if (!string.IsNullOrEmpty(element.InnerText)) dRow[column.ColumnName] = Convert.ToInt64(element.InnerText);
                                 }
                                 else if (column.DataType.ToString().ToLower() == "system.datetime")
