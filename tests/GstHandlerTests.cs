@@ -110,6 +110,23 @@ namespace Tests
             Assert.Equal("Asha Traders", without.Parameters["@TradeName"].Value);
         }
 
+        // Job: the same save of a record that names no registration type, with a bank account
+        // that names no account type: the record saves as a regular taxpayer, the bank without
+        // a type.
+        [Fact]
+        public void PermanentInfo_SavedWithoutRegistrationTypeOrBankAccountType()
+        {
+            var o = Newtonsoft.Json.JsonConvert.DeserializeObject<GstHandler.Repository.RootPermanentInfo>("{\"PI\":{\"TradeName\":\"Asha Traders\"},\"Bank\":[{\"bank\":\"Union Bank\",\"bankno\":\"1234\"}]}");
+            o.PI.RegOpt = o.dty;
+            var cmd = new System.Data.SqlClient.SqlCommand("usp_gst_pinfo");
+            HandlerCommon.ClassToSQlParemeter(o.PI, ref cmd);
+            Assert.Equal("Regular_Taxpayer", cmd.Parameters["@RegOpt"].Value);
+            var bank = new System.Data.SqlClient.SqlCommand("UspBank");
+            HandlerCommon.ClassToSQlParemeter(o.Bank[0], ref bank);
+            Assert.Equal(System.DBNull.Value, bank.Parameters["@banktype"].Value);
+            Assert.Equal("1234", bank.Parameters["@bankno"].Value);
+        }
+
         // Job: reports are exported as RTF: title, heading row and a serial number per row.
         [Fact]
         public void Report_RtfExportHoldsTitleHeadingsAndNumberedRows()

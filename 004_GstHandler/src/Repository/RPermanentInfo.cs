@@ -479,17 +479,17 @@ namespace GstHandler.Repository
 
         private string _RegOpt;
         /// <summary>
-        /// Every value that is not one of the four listed options maps to "Regular_Taxpayer". The
-        /// comparison ignores case, but a null value throws on ToLower.
+        /// Every value that is not one of the four listed options, null included, maps to
+        /// "Regular_Taxpayer". The comparison ignores case.
         /// </summary>
         public string RegOpt
         {
             get
             {
-                if (_RegOpt.ToLower() == "composition") { return "Composition_Scheme"; }
-                if (_RegOpt.ToLower() == "tax deductor") { return "TDS"; }
-                if (_RegOpt.ToLower() == "tax collector") { return "TCS"; }
-                if (_RegOpt.ToLower() == "input service distributor (isd)") { return "ISD"; }   
+                if (_RegOpt?.ToLower() == "composition") { return "Composition_Scheme"; }
+                if (_RegOpt?.ToLower() == "tax deductor") { return "TDS"; }
+                if (_RegOpt?.ToLower() == "tax collector") { return "TCS"; }
+                if (_RegOpt?.ToLower() == "input service distributor (isd)") { return "ISD"; }   
                 return "Regular_Taxpayer";
             }
             set
@@ -747,19 +747,19 @@ namespace GstHandler.Repository
         /// Expands the one-letter codes C, S and T, in either case, to full names. Other values
         /// pass through unchanged. The getter also overwrites the stored field, so after a read the
         /// original code is gone. Reading again returns the same name, because a full name never
-        /// matches a single letter. A null value throws on ToUpper.
+        /// matches a single letter. A null value reads as null.
         /// </summary>
         public string banktype {
             get {
-                if (_banktype.ToUpper() == "C")
+                if (_banktype?.ToUpper() == "C")
                 {
                     _banktype = "Current";
                 }
-                else if (_banktype.ToUpper() == "S")
+                else if (_banktype?.ToUpper() == "S")
                 {
                     _banktype = "Saving";
                 }
-                else if (_banktype.ToUpper() == "T")
+                else if (_banktype?.ToUpper() == "T")
                 {
                     _banktype = "Cash Credit";
                 }
