@@ -202,6 +202,32 @@ namespace Tests
             foreach (string amount in new[] { "1111.11", "2222.22", "5555.55", "77.77" })
                 Assert.Equal(1, text.Split(new[] { amount }, System.StringSplitOptions.None).Length - 1);
         }
+
+        // Job: the same 7.4 with revised invoices of two suppliers in one state: each row shows
+        // its own supplier and month.
+        [Fact]
+        public void Gstr3PrintsEachRevisedInvoiceWithItsSupplier()
+        {
+            var soft = new DataTable();
+            foreach (string c in ("detail_type ty ex_tp state_cd state_nm mon gstin gstin_nm gstin_ec docty num desc val txval " +
+                "iamt camt samt csamt cess irt crt srt csrt txrt tx_r itx ctx stx cstx aval i_int c_int s_int ce_int iint cint sint csint " +
+                "itc_i itc_c itc_s itc_cs tc_i tc_c tc_s tc_cs ret_period bankacc debitno tax int fee pen oth").Split(' '))
+                soft.Columns.Add(c);
+            soft.Rows.Add("isup.rev_inv.dt", "G", "", "27", "Maharashtra", "042019", "27AAACA1234A1Z5", "Alpha Traders", "", "INV");
+            soft.Rows.Add("isup.rev_inv.dt", "G", "", "27", "Maharashtra", "052019", "27BBBCB5678B1Z3", "Beta Stores", "", "INV");
+            var info = new DataTable();
+            foreach (string c in new[] { "GSTIN", "Name", "Address", "Month", "Year" })
+                info.Columns.Add(c);
+            info.Rows.Add("27AAACA1234A1Z5", "Alpha Traders", "Pune", "4", "2019");
+
+            var rtf = new RTF();
+            new ClsGSTR3(new GSTRJson.GSTR3Summary(), soft, null, info).PrintRTF(rtf);
+            byte page = 0, copies = 0; bool cut = false, last = true;
+            string text = rtf.closeRTFWeb(ref page, ref copies, ref cut, ref last);
+
+            foreach (string value in new[] { "27BBBCB5678B1Z3", "Beta Stores", "052019" })
+                Assert.Contains(value, text);
+        }
     
 
         // Job: the purchase register printed as RTF. The name row shows the taxpayer's legal

@@ -147,22 +147,19 @@ namespace GstReporting
                     {
                         for (int j = 0; j < dt.Rows.Count; j++)
                         {
-                            // Month, GSTIN, name and state print only on the first row of each
-                            // state group and are blank on the rest, so the group reads as one
-                            // block. These come from the first row of the state group, not from
-                            // each row.
+                            // Month, GSTIN and name print on every row, as the rows of one
+                            // state may come from different suppliers and months. The state
+                            // prints only on the first row of each state group and is blank on
+                            // the rest, so the group reads as one block.
+                            z1 = dt.Rows[j]["mon"].ToString();
+                            z2 = dt.Rows[j]["gstin"].ToString();
+                            z3 = dt.Rows[j]["gstin_nm"].ToString();
                             if (j == 0)
                             {
-                                z1 = dt.Rows[j]["mon"].ToString();
-                                z2 = dt.Rows[j]["gstin"].ToString();
-                                z3 = dt.Rows[j]["gstin_nm"].ToString();
                                 z4 = dt.Rows[j]["state_nm"].ToString();
                             }
                             else
                             {
-                                z1 = "";
-                                z2 = "";
-                                z3 = "";
                                 z4 = "";
                             }
 
@@ -254,18 +251,15 @@ namespace GstReporting
                     {
                         for (int j = 0; j < dt.Rows.Count; j++)
                         {
+                            z1 = dt.Rows[j]["mon"].ToString();
+                            z2 = dt.Rows[j]["gstin"].ToString();
+                            z3 = dt.Rows[j]["gstin_nm"].ToString();
                             if (j == 0)
                             {
-                                z1 = dt.Rows[j]["mon"].ToString();
-                                z2 = dt.Rows[j]["gstin"].ToString();
-                                z3 = dt.Rows[j]["gstin_nm"].ToString();
                                 z4 = dt.Rows[j]["state_nm"].ToString();
                             }
                             else
                             {
-                                z1 = "";
-                                z2 = "";
-                                z3 = "";
                                 z4 = "";
                             }
 
@@ -337,18 +331,15 @@ namespace GstReporting
                     {
                         for (int j = 0; j < dt.Rows.Count; j++)
                         {
+                            z1 = dt.Rows[j]["mon"].ToString();
+                            z2 = dt.Rows[j]["gstin"].ToString();
+                            z3 = dt.Rows[j]["gstin_nm"].ToString();
                             if (j == 0)
                             {
-                                z1 = dt.Rows[j]["mon"].ToString();
-                                z2 = dt.Rows[j]["gstin"].ToString();
-                                z3 = dt.Rows[j]["gstin_nm"].ToString();
                                 z4 = dt.Rows[j]["state_nm"].ToString();
                             }
                             else
                             {
-                                z1 = "";
-                                z2 = "";
-                                z3 = "";
                                 z4 = "";
                             }
 
@@ -422,18 +413,15 @@ namespace GstReporting
                     {
                         for (int j = 0; j < dt.Rows.Count; j++)
                         {
+                            z1 = dt.Rows[j]["mon"].ToString();
+                            z2 = dt.Rows[j]["gstin"].ToString();
+                            z3 = dt.Rows[j]["gstin_nm"].ToString();
                             if (j == 0)
                             {
-                                z1 = dt.Rows[j]["mon"].ToString();
-                                z2 = dt.Rows[j]["gstin"].ToString();
-                                z3 = dt.Rows[j]["gstin_nm"].ToString();
                                 z4 = dt.Rows[j]["state_nm"].ToString();
                             }
                             else
                             {
-                                z1 = "";
-                                z2 = "";
-                                z3 = "";
                                 z4 = "";
                             }
 
