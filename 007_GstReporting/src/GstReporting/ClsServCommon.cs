@@ -5,6 +5,7 @@ using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.IO.Compression;
+using System.Transactions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -796,23 +797,28 @@ namespace GstReporting
         /// <summary>
         /// The order matters: existing rows for this client and period are deleted, then the new
         /// rows are inserted, then duplicate place-of-supply rows are removed. Re-importing a month
-        /// therefore replaces its data instead of adding to it.
+        /// therefore replaces its data instead of adding to it. The three run in one transaction:
+        /// when a step fails, the delete is rolled back and the month keeps its data.
         /// </summary>
         int DeleteandInsertBulkData(DataSet convtedXlDs, int finYear, int period, string codeno)
         {
             errpoint = "Check Delete :-";
             try
             {
-                dataConnSQL db = new dataConnSQL(DB.ID, finYear);
-                string ParameterName = "@action~@codeno~@period";
-                Object[] ParameterValue = { "deletebulk_Gstr_3B_Data", codeno, period };
-                int result = db.ExecNonQry("usp_gst_Gstr_3B", ParameterName, ParameterValue);
+                using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+                {
+                    dataConnSQL db = new dataConnSQL(DB.ID, finYear);
+                    string ParameterName = "@action~@codeno~@period";
+                    Object[] ParameterValue = { "deletebulk_Gstr_3B_Data", codeno, period };
+                    int result = db.ExecNonQry("usp_gst_Gstr_3B", ParameterName, ParameterValue);
 
-                BulkInsert(convtedXlDs, finYear);
+                    BulkInsert(convtedXlDs, finYear);
 
-                DeleteDuplicateGSTR3B3_2Data(finYear, period, codeno);
+                    DeleteDuplicateGSTR3B3_2Data(finYear, period, codeno);
 
-                return result;
+                    scope.Complete();
+                    return result;
+                }
             }
             catch (Exception)
             {
