@@ -1502,16 +1502,26 @@ namespace GstReporting
                         ClsXLimport oCls = new ClsXLimport();
                         string dbconn = new Function().GetDatabaseString(DB.ID, finYear);
 
+                        // Each delete and its bulk insert run in one transaction, so a failed
+                        // insert leaves the stored summary as it was.
                         if (Request.Params["formno"] != null)
                         {
-                            DeleteHsnSummryData(finYear, period, codeno, supply_type, Convert.ToInt32(Request.Params["mst_id"]), Request.Params["formno"].ToString() == "gstr9" ? "9" : "9A");
-                            oCls.bulkinsertdatainvoucherledgerinv(dbconn, dtConvrtdHsn, "tbl_gst_AnnualGSTR9Details");
+                            using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+                            {
+                                DeleteHsnSummryData(finYear, period, codeno, supply_type, Convert.ToInt32(Request.Params["mst_id"]), Request.Params["formno"].ToString() == "gstr9" ? "9" : "9A");
+                                oCls.bulkinsertdatainvoucherledgerinv(dbconn, dtConvrtdHsn, "tbl_gst_AnnualGSTR9Details");
+                                scope.Complete();
+                            }
                         }
                         else
                         {
                             File.AppendAllText(HttpContext.Current.Server.MapPath("log.txt"), "step 12");
-                            DeleteHsnSummryData(finYear, period, codeno, supply_type);
-                            oCls.bulkinsertdatainvoucherledgerinv(dbconn, dtConvrtdHsn, "tbl_gst_hsnwissumry");
+                            using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+                            {
+                                DeleteHsnSummryData(finYear, period, codeno, supply_type);
+                                oCls.bulkinsertdatainvoucherledgerinv(dbconn, dtConvrtdHsn, "tbl_gst_hsnwissumry");
+                                scope.Complete();
+                            }
                             oCls.validatehsnsummary(codeno, period.ToString(), finYear.ToString(), supply_type, dbconn, ClsXLimport.ExecutionSource.Software);
                             File.AppendAllText(HttpContext.Current.Server.MapPath("log.txt"), "step 13");
                         }
@@ -2394,17 +2404,22 @@ namespace GstReporting
 
         /// <summary>
         /// This loads the rows kept in session by the last failed gstr9 check after deleting the
-        /// stored data. The session entry is removed afterwards, so a second call finds nothing.
+        /// stored data, in one transaction, so a failed load leaves the stored data as it was. The
+        /// session entry is removed afterwards, so a second call finds nothing.
         /// </summary>
         public void IgnoreImportHSN(int finYear, int period, string codeno, string supply_type, int mst_id, string FormType)
         {
             string dbconn = new Function().GetDatabaseString(DB.ID, finYear);
 
-            DeleteHsnSummryData(finYear, period, codeno, supply_type, mst_id, FormType);
+            using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+            {
+                DeleteHsnSummryData(finYear, period, codeno, supply_type, mst_id, FormType);
 
-            ClsXLimport oCls = new ClsXLimport();
+                ClsXLimport oCls = new ClsXLimport();
 
-            oCls.bulkinsertdatainvoucherledgerinv(dbconn, (DataTable)HttpContext.Current.Session["convtedXlDt"], "tbl_gst_AnnualGSTR9Details");
+                oCls.bulkinsertdatainvoucherledgerinv(dbconn, (DataTable)HttpContext.Current.Session["convtedXlDt"], "tbl_gst_AnnualGSTR9Details");
+                scope.Complete();
+            }
             HttpContext.Current.Session.Remove("convtedXlDt");
         }
         #endregion
