@@ -217,5 +217,19 @@ namespace Tests
             Assert.IsType<FileNotFoundException>(lib.ErrException);
             Assert.NotNull(lib.ErrMessage);
         }
+
+        // HideExcelColumn with one column number hides that column in the saved file.
+        [Fact]
+        public void HideExcelColumn_OfOneColumn_HidesThatColumnInTheFile()
+        {
+            string file = MakeTemplate("hide.xls");
+            ExcelLib lib = new ExcelLib();
+
+            Assert.True(lib.HideExcelColumn(file, (short)1, (short)2));
+
+            NativeExcel.IWorksheet sheet = NativeExcel.Factory.OpenWorkbook(file).Worksheets[1];
+            Assert.True(sheet.Cells[1, 2].EntireColumn.Hidden);
+            Assert.False(sheet.Cells[1, 4].EntireColumn.Hidden);
+        }
     }
 }

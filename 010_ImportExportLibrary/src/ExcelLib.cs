@@ -1254,14 +1254,14 @@ namespace ImportExportLibrary
 					WorkSheetNo
 				}, null, null, null), null, "columns", new object[]
 				{
-					4
+					ColNo
 				}, null, null, null), null, "Hidden", new object[]
 				{
 					true
 				}, null, null, false, true);
 				NewLateBinding.LateCall(NewLateBinding.LateGet(this.objXL, null, "ActiveWorkbook", new object[0], null, null, null), null, "CLOSE", new object[]
 				{
-					false
+					true
 				}, null, null, null, true);
 				NewLateBinding.LateCall(NewLateBinding.LateGet(this.objXL, null, "Workbooks", new object[0], null, null, null), null, "Close", new object[0], null, null, null, true);
 				NewLateBinding.LateCall(this.objXL, null, "quit", new object[0], null, null, null, true);
