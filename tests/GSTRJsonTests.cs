@@ -296,5 +296,21 @@ namespace Tests
             Assert.Equal(new[] { "Capital", "Input" }, new[] { items[0]["elg"].ToString(), items[1]["elg"].ToString() });
             Assert.Equal("5", items[1]["tx_i"].ToString());
         }
+
+        // GSTR-1 annexure 1 amended B2B credit note (B2BA) read into the invoice rows: the row
+        // keeps the revised note number and the original note number it amends.
+        [Fact]
+        public void Anx1_B2baNote_KeepsTheOriginalNoteNumber()
+        {
+            var anx1 = (GSTRAnnx1)System.Activator.CreateInstance(typeof(GSTRAnnx1), "C1", new System.Collections.Specialized.NameValueCollection(), null, 16);
+            typeof(GSTRAnnx1).GetMethod("CreateTableJson", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, null);
+
+            typeof(GSTRAnnx1).GetMethod("ReadB2ba", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, new object[] {
+                "{\"b2ba\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"doctyp\":\"C\",\"pos\":\"33\",\"doc\":{\"num\":\"CN-02\",\"dt\":\"2019-07-10\",\"val\":1050},"
+                + "\"odoc\":{\"num\":\"CN-01\",\"dt\":\"2019-06-10\"},\"items\":[{\"txval\":1000,\"rate\":5,\"igst\":50}]}]}]}" });
+
+            var inv = (DataTable)typeof(GSTRAnnx1).GetField("TblInvoice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(anx1);
+            Assert.Equal(new object[] { "CN-02", "CN-01" }, new[] { inv.Rows[0]["nt_num"], inv.Rows[0]["ont_num"] });
+        }
     }
 }

@@ -1932,6 +1932,8 @@ namespace GSTRJson
                     new DataColumn("ntty",typeof(string)),
                     new DataColumn("nt_num",typeof(string)),
                     new DataColumn("nt_dt",typeof(DateTime)),
+                    new DataColumn("ont_num",typeof(string)),
+                    new DataColumn("ont_dt",typeof(DateTime)),
                     new DataColumn("csamt",typeof(decimal)),                    
                     new DataColumn("amended",typeof(string)),
                     new DataColumn("aprd",typeof(string)),
@@ -2054,9 +2056,11 @@ namespace GSTRJson
             DtInvTypeB2B.Columns.Remove("ntty");
             DtInvTypeB2B.Columns.Remove("nt_num");
             DtInvTypeB2B.Columns.Remove("nt_dt");
+            DtInvTypeB2B.Columns.Remove("ont_num");
+            DtInvTypeB2B.Columns.Remove("ont_dt");
 
             // Credit and debit notes, doctyp 'C' or 'D', go to the note table. They keep ntty,
-            // nt_num and nt_dt.
+            // nt_num and nt_dt, and an amended note's ont_num and ont_dt.
             dvInvoice.RowFilter = "doctyp='C' or doctyp='D'";
             DataTable DtInvTypeCdnr = dvInvoice.ToTable();
             DtInvTypeCdnr.Columns.Remove("doctyp");
@@ -2288,8 +2292,6 @@ namespace GSTRJson
                         dInv["nt_num"] = refer.doc.num;
                         dInv["nt_dt"] = refer.doc.dt;
 
-                        // ont_num and ont_dt are not among the columns CreateTableJson adds, so
-                        // DataRow indexing by these names throws unless the columns exist.
                         dInv["ont_num"] = refer.odoc.num;
                         dInv["ont_dt"] = refer.odoc.dt;
                     }
