@@ -312,5 +312,22 @@ namespace Tests
             var inv = (DataTable)typeof(GSTRAnnx1).GetField("TblInvoice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(anx1);
             Assert.Equal(new object[] { "CN-02", "CN-01" }, new[] { inv.Rows[0]["nt_num"], inv.Rows[0]["ont_num"] });
         }
+
+        // Amended SEZ credit notes (SEZWOPA, SEZWPA) read into the invoice rows: the original
+        // note date is the date of the original note, not of the revised one.
+        [Fact]
+        public void Anx1_SezAmendedNotes_KeepTheOriginalNoteDate()
+        {
+            var anx1 = (GSTRAnnx1)System.Activator.CreateInstance(typeof(GSTRAnnx1), "C1", new System.Collections.Specialized.NameValueCollection(), null, 16);
+            typeof(GSTRAnnx1).GetMethod("CreateTableJson", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, null);
+            string docs = "[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"doctyp\":\"C\",\"pos\":\"33\",\"doc\":{\"num\":\"CN-02\",\"dt\":\"2019-07-10\",\"val\":1050},"
+                + "\"odoc\":{\"num\":\"CN-01\",\"dt\":\"2019-06-10\"},\"items\":[{\"txval\":1000,\"rate\":5,\"igst\":50}]}]}]";
+
+            typeof(GSTRAnnx1).GetMethod("ReadSezWopa", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, new object[] { "{\"sezwopa\":" + docs + "}" });
+            typeof(GSTRAnnx1).GetMethod("ReadSezWpa", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, new object[] { "{\"sezwpa\":" + docs + "}" });
+
+            var inv = (DataTable)typeof(GSTRAnnx1).GetField("TblInvoice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(anx1);
+            Assert.Equal(new object[] { new System.DateTime(2019, 6, 10), new System.DateTime(2019, 6, 10) }, new[] { inv.Rows[0]["ont_dt"], inv.Rows[1]["ont_dt"] });
+        }
     }
 }

@@ -3461,8 +3461,7 @@ namespace GSTRJson
                         dInv["nt_num"] = refer.doc.num;
                         dInv["nt_dt"] = refer.doc.dt;
                         dInv["ont_num"] = refer.odoc.num;
-                        // For notes, ont_dt is taken from doc.dt, not odoc.dt.
-                        dInv["ont_dt"] = refer.doc.dt;
+                        dInv["ont_dt"] = refer.odoc.dt;
                     }
                     dInv["val"] = refer.doc.val;
                     dInv["octin"] = refer.octin;
@@ -3671,7 +3670,7 @@ namespace GSTRJson
                         dInv["nt_num"] = refer.doc.num;
                         dInv["nt_dt"] = refer.doc.dt;
                         dInv["ont_num"] = refer.odoc.num;
-                        dInv["ont_dt"] = refer.doc.dt;
+                        dInv["ont_dt"] = refer.odoc.dt;
                     }
 
                     dInv["val"] = refer.doc.val;
