@@ -329,5 +329,21 @@ namespace Tests
             var inv = (DataTable)typeof(GSTRAnnx1).GetField("TblInvoice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(anx1);
             Assert.Equal(new object[] { new System.DateTime(2019, 6, 10), new System.DateTime(2019, 6, 10) }, new[] { inv.Rows[0]["ont_dt"], inv.Rows[1]["ont_dt"] });
         }
+
+        // GSTR-1 annexure 1 B2B invoice read into the invoice rows: the portal's day-month-year
+        // date is read day first.
+        [Fact]
+        public void Anx1_B2b_DateIsReadDayFirst()
+        {
+            var anx1 = (GSTRAnnx1)System.Activator.CreateInstance(typeof(GSTRAnnx1), "C1", new System.Collections.Specialized.NameValueCollection(), null, 16);
+            typeof(GSTRAnnx1).GetMethod("CreateTableJson", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, null);
+
+            typeof(GSTRAnnx1).GetMethod("ReadB2b", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(anx1, new object[] {
+                "{\"b2b\":[{\"ctin\":\"33GSPTN0661G1ZC\",\"docs\":[{\"doctyp\":\"I\",\"pos\":\"33\",\"doc\":{\"num\":\"B2B-01\",\"dt\":\"25-06-2019\",\"val\":1050},"
+                + "\"items\":[{\"txval\":1000,\"rate\":5,\"igst\":50}]}]}]}" });
+
+            var inv = (DataTable)typeof(GSTRAnnx1).GetField("TblInvoice", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(anx1);
+            Assert.Equal(new System.DateTime(2019, 6, 25), inv.Rows[0]["idt"]);
+        }
     }
 }

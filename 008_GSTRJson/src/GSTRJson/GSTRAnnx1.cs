@@ -1898,6 +1898,8 @@ namespace GSTRJson
         /// </summary>
         private void CreateTableJson()
         {
+            // The portal writes dates as dd-MM-yyyy; the date columns read that text day first.
+            TblInvoice.Locale = System.Globalization.CultureInfo.GetCultureInfo("en-GB");
             TblInvoice.Columns.AddRange(new DataColumn[]
                 {
                     new DataColumn("codeno",typeof(string)),
