@@ -893,12 +893,11 @@ namespace GSTRJson.GSTR4Import
                                 entryRow["RecName"] = "Small Customer Bulk Entry";
                                 entryRow["StateCode"] = getgststateCode((inVal.sply_ty == "INTER" ? (inVal.pos == "07" ? "08" : "07") : inVal.pos.ToString()));
                                 entryRow["Pos_code"] = getgststateCode(inVal.pos.ToString());
-                                // The generated number uses the current invId and the period code.
-                                // invId does not change inside this loop, so every b2bura row in
-                                // one run gets the same generated number.
-                                entryRow["inum"] = "b2csA-" + invId.ToString() + "/" + period.ToString();
+                                // The generated number uses this entry's invAddId and the period
+                                // code, so each b2bura row gets its own number.
+                                entryRow["inum"] = "b2csA-" + invAddId.ToString() + "/" + period.ToString();
                                 entryRow["idt"] = inVal.idt;
-                                entryRow["OrgInum"] = "b2bura-" + invId.ToString();
+                                entryRow["OrgInum"] = "b2bura-" + invAddId.ToString();
                                 entryRow["Orgidt"] = inVal.oidt;
 
                                 entryRow["Reccat"] = "Regular";
@@ -914,7 +913,7 @@ namespace GSTRJson.GSTR4Import
                                     itmRow["period"] = looginmonth.ToString();
                                     itmRow["finyear"] = Convert.ToString(Year);
                                     itmRow["VOUCHER_Id"] = Convert.ToString(invAddId);
-                                    itmRow["inum"] = "b2csA-" + invId.ToString() + "/" + period.ToString();
+                                    itmRow["inum"] = "b2csA-" + invAddId.ToString() + "/" + period.ToString();
                                     itmRow["desc"] = "Other";
 
 
