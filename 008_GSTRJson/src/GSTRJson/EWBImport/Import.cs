@@ -407,9 +407,9 @@ namespace GSTRJson.EWBImport
                     // item with an error.
                     foreach (GSTRJson.EWBImport.JSClass.ItemList item in bill.itemList)
                     {
-                        // HSN length is counted on the integer, so leading zeros are lost; 0123
-                        // arrives as 123 and fails the 4-or-8 digit rule.
-                        error += (item.hsnCode == 0) ? "<br/>hsnCode is mandatory ...!!!" : (item.hsnCode.ToString().Length == 4 || item.hsnCode.ToString().Length == 8) ? "" : "<br/>hsnCode should be 4 or 8 digits number ...!!!";
+                        // HSN digits are counted on the text as sent, so a leading zero counts;
+                        // 0401 passes the 4-or-8 digit rule.
+                        error += string.IsNullOrEmpty(item.hsnCode) ? "<br/>hsnCode is mandatory ...!!!" : Regex.IsMatch(item.hsnCode, "^([0-9]{4}|[0-9]{8})$") ? "" : "<br/>hsnCode should be 4 or 8 digits number ...!!!";
                         error += item.taxableAmount <= 0 ? "<br/>taxableAmount is mandatory ...!!!" : "";
                         error += !string.IsNullOrEmpty(item.productName) && (!regAN2.IsMatch(item.productName)) ? "<br/>productName only Alphanumeric with -,/,.,@,#,&,,, are allowed ...!!!" : (item.productName != null && item.productName.Length > 100) ? "<br/>productName cannot be more than 100 charaters ...!!!" : "";
                         error += !string.IsNullOrEmpty(item.productDesc) && (!regAN2.IsMatch(item.productDesc)) ? "<br/>productDesc only Alphanumeric with -,/,.,@,#,&,,, are allowed ...!!!" : (item.productDesc != null && item.productDesc.Length > 100) ? "<br/>productDesc cannot be more than 100 charaters ...!!!" : "";

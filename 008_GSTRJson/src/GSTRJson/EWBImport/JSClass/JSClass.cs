@@ -11,9 +11,9 @@ namespace GSTRJson.EWBImport.JSClass
         public string productName { get; set; }
         public string productDesc { get; set; }
         /// <summary>
-        /// An integer, so leading zeros from the source are dropped before the digit-count check.
+        /// Text, so a leading zero from the source is kept for the digit-count check.
         /// </summary>
-        public int hsnCode { get; set; }
+        public string hsnCode { get; set; }
         public double quantity { get; set; }
         public string qtyUnit { get; set; }
         public double taxableAmount { get; set; }
