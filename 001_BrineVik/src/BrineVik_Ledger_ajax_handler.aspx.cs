@@ -705,6 +705,7 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
     private void getPY(int isjson)
     {
         int year = int.Parse(nvc["year"]);
+        int period = 0; int.TryParse(nvc["period"], out period);
         try
         {
             string sqlstr = new Function().GetDatabaseString(GSTExtLib.DB.ID, year);
