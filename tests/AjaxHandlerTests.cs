@@ -120,6 +120,19 @@ namespace Tests
             Assert.StartsWith("Snix_Connect", (string)answer["data"]);
         }
 
+        // The ledger steps that read or mark the client's ledger (previous year, registration date,
+        // period before registration) answer their failure (here: no database) as failed, not as done.
+        [Fact]
+        public void LedgerSteps_Failure_AnswerFailed()
+        {
+            foreach (string action in new[] { "getPY&year=2023&period=4", "getRegdate&year=2023", "checkPeriodBeforeRegDate&year=2023&period=4" })
+            {
+                var answer = Newtonsoft.Json.Linq.JObject.Parse(Body("/BrineVik/Ledger_ajax_handler.aspx?action=" + action));
+                Assert.Equal("failed", (string)answer["status"]);
+                Assert.StartsWith("Snix_Connect", (string)answer["data"]);
+            }
+        }
+
         // A GSTR-1 JSON file whose data cannot be stored (no database here) is answered as not
         // imported.
         [Fact]

@@ -711,7 +711,7 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
             string sqlstr = new Function().GetDatabaseString(GSTExtLib.DB.ID, year);
             dataConnSQL x = new dataConnSQL(GSTExtLib.DB.ID, year);
             // QryTyp 17 runs against the database for the requested year. The success reply below
-            // is written either way, replacing any failure text.
+            // is written only when no failure text was set here.
             x.ExecNonQry("usp_gst_CashLedger", "@QryTyp~@codeNo~@period", 17, codeNo, period);
         }
         catch (Exception e)
@@ -720,7 +720,7 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
         }
         if (isjson == 1)
         {
-            json = "{ \"status\":\"success\"}";
+            if (json == string.Empty) json = "{ \"status\":\"success\"}";
             writeToEnd(json);
         }
 
@@ -796,9 +796,9 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
             json = "{\"status\":\"failed\", \"data\":\"" + e.Message + "\"}";
         }
 
-        // This always overwrites json with success, so a caught exception leaves "data" at the
-        // default 01-07-2017.
-        json = "{ \"status\":\"success\", \"data\":\"" + dt + "\", \"totaldays\":\"" + ts.TotalDays + "\", \"noofrows\":\"" + noofrows + "\", \"GSTIN_Date\":\"" + GSTIN_Date + "\", \"todate\":\"" + dt_now + "\"}";
+        // Success is written only when no failure text was set above, so a caught exception is
+        // answered as failed.
+        if (json == string.Empty) json = "{ \"status\":\"success\", \"data\":\"" + dt + "\", \"totaldays\":\"" + ts.TotalDays + "\", \"noofrows\":\"" + noofrows + "\", \"GSTIN_Date\":\"" + GSTIN_Date + "\", \"todate\":\"" + dt_now + "\"}";
         writeToEnd(json);
     }
 
@@ -861,8 +861,8 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
         {
             json = "{\"status\":\"failed\", \"data\":\"" + e.Message + "\"}";
         }
-        // This overwrites any failure text, so callers always see status success.
-        json = "{ \"status\":\"success\", \"data\":\"" + ts.TotalDays + "\", \"GSTIN_Date\":\"" + GSTIN_Date + "\"}";
+        // Success is written only when no failure text was set above.
+        if (json == string.Empty) json = "{ \"status\":\"success\", \"data\":\"" + ts.TotalDays + "\", \"GSTIN_Date\":\"" + GSTIN_Date + "\"}";
         writeToEnd(json);
     }
 
