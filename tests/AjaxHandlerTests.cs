@@ -121,11 +121,13 @@ namespace Tests
         }
 
         // The ledger steps that read or mark the client's ledger (previous year, registration date,
-        // period before registration) answer their failure (here: no database) as failed, not as done.
+        // period before registration, ledger import) answer their failure (here: no database) as
+        // failed, not as done.
         [Fact]
         public void LedgerSteps_Failure_AnswerFailed()
         {
-            foreach (string action in new[] { "getPY&year=2023&period=4", "getRegdate&year=2023", "checkPeriodBeforeRegDate&year=2023&period=4" })
+            foreach (string action in new[] { "getPY&year=2023&period=4", "getRegdate&year=2023", "checkPeriodBeforeRegDate&year=2023&period=4",
+                "ImportCashGrdDtl&year=2023&period=4&ledgerType=Cash&lliabilityType=Tax&isimp=1" })
             {
                 var answer = Newtonsoft.Json.Linq.JObject.Parse(Body("/BrineVik/Ledger_ajax_handler.aspx?action=" + action));
                 Assert.Equal("failed", (string)answer["status"]);

@@ -915,8 +915,10 @@ public class BrineVik_Ledger_ajax_handler : System.Web.UI.Page, IRequiresSession
         }
         catch (Exception e)
         {
-            // An error answers with status success and the SQL text in "data".
-            json = "{ \"status\":\"success\", \"data\":\"" + sqry + "\"}";
+            // The grid reply of getCashGrdDtl ends the response by aborting the thread, which
+            // lands here and answers status success with the SQL text in "data"; any other error
+            // is answered as failed.
+            json = e is System.Threading.ThreadAbortException ? "{ \"status\":\"success\", \"data\":\"" + sqry + "\"}" : "{\"status\":\"failed\", \"data\":\"" + e.Message + "\"}";
             writeToEnd(json);
         }
     }
