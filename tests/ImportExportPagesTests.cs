@@ -56,6 +56,25 @@ namespace Tests
             File.Delete(Path.Combine(site.SiteDir, "BrineVik", "log", "logImp_10000379.txt"));
         }
 
+        // Marking a year's Tally JSON files unread turns a month's read file back into its unread
+        // one, also when a copy of the unread file is still beside it.
+        [Fact]
+        public void TallyMarkUnread_UnreadFileStillThere_MarksTheReadOneUnread()
+        {
+            string client = Path.Combine(site.SiteDir, "BrineVik", "JSONAnnualFiles", "10000379");
+            string month = Path.Combine(client, "2023", "04");
+            Directory.CreateDirectory(month);
+            File.WriteAllText(Path.Combine(month, "R1_read.json"), "{\"b2b\":[]}");
+            File.WriteAllText(Path.Combine(month, "R1.json"), "{\"b2b\":[]}");
+            try
+            {
+                Assert.Equal("{\"codeNo\":\"10000379\" }", Body(site.Get("/BrineVik/TDLRedirect.aspx?GSTIN=27AAAAA0000A1Z5&Assyear=2023&codeno=10000379")));
+                Assert.Equal("{\"b2b\":[]}", File.ReadAllText(Path.Combine(month, "R1.json")));
+                Assert.False(File.Exists(Path.Combine(month, "R1_read.json")));
+            }
+            finally { Directory.Delete(client, true); }
+        }
+
         // The challan export of the bulk challan page keeps the session's client: the paid
         // challan file read next is that client's, whatever code the export named.
         [Fact]

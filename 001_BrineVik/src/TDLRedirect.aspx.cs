@@ -222,7 +222,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
 
                 if (File.Exists(oldFilePath))
                 {
-                    File.Copy(oldFilePath, newFilePath);
+                    File.Copy(oldFilePath, newFilePath, true);
                     File.Delete(oldFilePath);
                 }
                 shortFileName = "2A_read.json";
@@ -232,7 +232,7 @@ public partial class BrineVik_TDLRedirect : System.Web.UI.Page
                 newFilePath = Path.Combine(JsonResponseFileDirectory, RenameFileName);
                 if (File.Exists(oldFilePath))
                 {
-                    File.Copy(oldFilePath, newFilePath);
+                    File.Copy(oldFilePath, newFilePath, true);
                     File.Delete(oldFilePath);
                 }
             }
