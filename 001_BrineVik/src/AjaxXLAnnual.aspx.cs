@@ -1567,7 +1567,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             {
                 content = File.ReadAllText(salespath);
                 duplpath = salespath.Replace(exten, "_read" + exten);
-                File.Copy(salespath, duplpath);
+                File.Copy(salespath, duplpath, true);
                 File.Delete(salespath);
             }
             else
@@ -1580,7 +1580,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
                 {
                     content = File.ReadAllText(salespath);
                     duplpath = salespath.Replace(exten, "_read" + exten);
-                    File.Copy(salespath, duplpath);
+                    File.Copy(salespath, duplpath, true);
                     File.Delete(salespath);
                 }
             }
@@ -1723,7 +1723,7 @@ public partial class BrineVik_GSTR1_AjaxXLAnnual : System.Web.UI.Page
             {
                 content = File.ReadAllText(salespath);
                 string duplpath = salespath.Replace(".json", "_read.json");
-                File.Copy(salespath, duplpath);
+                File.Copy(salespath, duplpath, true);
                 File.Delete(salespath);
             }
 
