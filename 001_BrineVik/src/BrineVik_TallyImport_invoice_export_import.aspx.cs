@@ -381,16 +381,16 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                     excelLib.FillTableInExcel(path, ds.Tables[1], "Outward Supply", row_OutwardSuppy, 0);
                     excelLib.FillTableInExcel(path, ds.Tables[5], "Advance Received InvoicePending", row_Advance, 0);
                     excelLib.FillTableInExcel(path, ds.Tables[7], "Earlier Advance Invoice Issued", row_AdvanceInvoice, 0);
-                    if (ds.Tables.Count > 7)
-                        excelLib.FillTableInExcel(path, ds.Tables[8], "DocumentIssued", row_DOC, 0);
                     if (ds.Tables.Count > 8)
+                        excelLib.FillTableInExcel(path, ds.Tables[8], "DocumentIssued", row_DOC, 0);
+                    if (ds.Tables.Count > 9)
                     {
                         foreach (DataRow r in ds.Tables[9].Rows)
                             r["ItemUnit"] = cls.GetUnitTextByValue(r["ItemUnit"] + "");
                         excelLib.FillTableInExcel(path, ds.Tables[9], "hsn", rows_HSN, 0);
                     }
                     excelLib.FillTableInExcel(path, ds.Tables[3], "CRDRNOTE", row_crdtnote, 0);
-                    if (ds.Tables.Count > 9)
+                    if (ds.Tables.Count > 10)
                         excelLib.FillTableInExcel(path, ds.Tables[10], "b2cs", row_b2cs, 0);
 
 
@@ -399,9 +399,9 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                     row_crdtnote = row_crdtnote + ds.Tables[3].Rows.Count;
                     row_Advance = row_Advance + ds.Tables[5].Rows.Count;
                     row_AdvanceInvoice = row_AdvanceInvoice + ds.Tables[7].Rows.Count;
-                    row_DOC = row_DOC + ds.Tables[8].Rows.Count;
-                    rows_HSN = rows_HSN + ds.Tables[9].Rows.Count;
-                    row_b2cs = row_b2cs + ds.Tables[10].Rows.Count;
+                    if (ds.Tables.Count > 8) row_DOC = row_DOC + ds.Tables[8].Rows.Count;
+                    if (ds.Tables.Count > 9) rows_HSN = rows_HSN + ds.Tables[9].Rows.Count;
+                    if (ds.Tables.Count > 10) row_b2cs = row_b2cs + ds.Tables[10].Rows.Count;
                 }
 
 
@@ -678,16 +678,16 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                         excelLib.FillTableInExcel(path, ds.Tables[4], "Amendment_CRDRNOTES", 4, 0);
                         excelLib.FillTableInExcel(path, ds.Tables[5], "Advance Received InvoicePending", 4, 0);
                         excelLib.FillTableInExcel(path, ds.Tables[7], "Earlier Advance Invoice Issued", 4, 0);
-                        if (ds.Tables.Count > 7)
-                            excelLib.FillTableInExcel(path, ds.Tables[8], "DocumentIssued", 4, 0);
                         if (ds.Tables.Count > 8)
+                            excelLib.FillTableInExcel(path, ds.Tables[8], "DocumentIssued", 4, 0);
+                        if (ds.Tables.Count > 9)
                         {
                             foreach (DataRow r in ds.Tables[9].Rows)
                                 r["ItemUnit"] = cls.GetUnitTextByValue(r["ItemUnit"] + "");
                             excelLib.FillTableInExcel(path, ds.Tables[9], "hsn", 3, 0);
                         }
                         excelLib.FillTableInExcel(path, ds.Tables[3], "CRDRNOTE", 4, 0);
-                        if (ds.Tables.Count > 9)
+                        if (ds.Tables.Count > 10)
                             excelLib.FillTableInExcel(path, ds.Tables[10], "b2cs", 3, 0);
 
                     }
@@ -1000,7 +1000,7 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
 
             excelLib.FillTableInExcel(path, ds.Tables[5], "Advance Received InvoicePending", 4, 0);
             excelLib.FillTableInExcel(path, ds.Tables[3], "CRDRNOTE", 4, 0);
-            if (ds.Tables.Count > 9)
+            if (ds.Tables.Count > 10)
                 excelLib.FillTableInExcel(path, ds.Tables[10], "b2cs", 3, 0);
             if (ds.Tables[0].Rows.Count > 3)
             {
