@@ -127,7 +127,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         // counterpart.
         if (int.Parse(QueryParams["filter"]) != 3)
         {
-            cellId = "R3";
+            cellId = "S3";
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
             book.Worksheets[sheetno].Cells.Font.Size = 9;
             book.Worksheets[sheetno].Cells[cellId].Value = "As per GSTR-2B";
@@ -142,7 +142,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
         // filters 3 and 4.
         if (int.Parse(QueryParams["filter"]) != 3 && int.Parse(QueryParams["filter"]) != 4)
         {
-            cellId = "AG3";
+            cellId = "AJ3";
             book.Worksheets[sheetno].Cells.Font.Name = "Arial";
             book.Worksheets[sheetno].Cells.Font.Size = 9;
             book.Worksheets[sheetno].Cells[cellId].Value = "Difference";
@@ -685,7 +685,7 @@ public partial class BrineVik_GSTR1_excelFile_2B : System.Web.UI.Page
                     if (thisRow["swperiodGSTN"].ToString() != "")
                     {
                         // matchlevel is kept in gets so it can be turned into the
-                        // matching-criteria text in column AT.
+                        // matching-criteria text in column AU.
                         gets = thisRow["matchlevel"].ToString();
                         outer = 1;
                         l2 = pr;
