@@ -49,6 +49,35 @@ namespace Tests
         }
     }
 
+    public class BrineVikPortalImportTests
+    {
+        // The Bihar VAT dealer import takes two accounts at the same branch: the page is read
+        // through and the import goes on to the database (absent here) instead of stopping at the
+        // second account's branch. The page's import is called on its own (the site's request
+        // validation refuses a form field holding markup).
+        [Fact]
+        public void BiharVatImport_TwoAccountsAtOneBranch()
+        {
+            string row = "<tr><td>Main Road</td><td>1</td><td>{0}</td><td>Current</td><td>SBI</td><td>SBI Main Road Patna</td></tr>";
+            string html = "<table border=0><tbody><tr><td>Father</td><td>X</td></tr></tbody></table>"
+                + "<table border=0><tbody><tr><td>Since</td><td>01/04/2010</td></tr></tbody></table>"
+                + "<table border=0><tbody><tr><td>Address</td><td>Road 1, Patna</td></tr></tbody></table><table border=0></table><table border=0></table>"
+                + "<table border=0><tbody><tr><td>Name</td><td>Dealer</td><td>Mobile</td><td>9000000000</td></tr><tr><td>Locality</td><td>Patna</td><td>Code</td><td>P1</td></tr>"
+                + "<tr><td></td><td></td><td>TIN</td><td>10AAAAA0000A1Z5</td></tr><tr><td>Email</td><td>d@x.in</td></tr></tbody></table><table border=0></table><table border=0></table>"
+                + "<table border=0><tbody><tr><th>Branch</th></tr>" + string.Format(row, "111") + string.Format(row, "222") + "</tbody></table>"
+                + "<table border=0></table><table border=0><tbody><tr><th>TIN</th></tr></tbody></table>";
+            var page = new BrineVik_PostFile_ImportPortalData();
+            var output = new StringWriter();
+            BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+            Type pageType = typeof(BrineVik_PostFile_ImportPortalData).BaseType;   // System.Web.UI.Page
+            pageType.GetField("_response", field).SetValue(page, Activator.CreateInstance(pageType.Assembly.GetType("System.Web.HttpResponse"), output));
+            typeof(BrineVik_PostFile_ImportPortalData).GetField("nvc", field).SetValue(page, new System.Collections.Specialized.NameValueCollection { { "data", html }, { "year", "2019" } });
+            typeof(BrineVik_PostFile_ImportPortalData).GetField("CodeNo", field).SetValue(page, "10000379");
+            typeof(BrineVik_PostFile_ImportPortalData).GetMethod("ImportBRVatRegistrationDetail", field).Invoke(page, null);
+            Assert.StartsWith("<br/><br/><br/><center><h3>Failed to import details from portal<br />Unable to import data<br />", output.ToString());
+        }
+    }
+
     public class BrineVikExcel4PageTests : IClassFixture<BrineVikSite>
     {
         readonly BrineVikSite site;

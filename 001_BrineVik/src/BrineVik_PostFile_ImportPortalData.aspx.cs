@@ -658,7 +658,7 @@ public partial class BrineVik_PostFile_ImportPortalData : System.Web.UI.Page
                     var bankName = doc.DocumentNode.SelectNodes("//table[@id='table9']/tbody/tr[" + i + "]/td[5]")[0].InnerText;
                     var longName = doc.DocumentNode.SelectNodes("//table[@id='table9']/tbody/tr[" + i + "]/td[6]")[0].InnerText;
 
-                    banks.Add(branchName, new BiharVatRegistrationDetails.BankAccountDetails(acctNo, accType, bankName, longName));
+                    banks.Add((i - 1).ToString(), new BiharVatRegistrationDetails.BankAccountDetails(acctNo, accType, bankName, longName));
                 }
 
                 len = doc.DocumentNode.SelectNodes("//table[@id='table11']/tbody/tr").Count;
