@@ -709,11 +709,11 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                 }
                 if (ds.Tables[0].Rows.Count > 3)
                 {
-                    if (ds.Tables[0].Rows[3][0].ToString().ToLower() == "Yes".ToLower() || ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower())
+                    if (ds.Tables[0].Rows[3][0].ToString().ToLower() == "Yes".ToLower() || (ds.Tables[0].Rows.Count > 4 && ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower()))
                     {
                         IWorkbook workbook = NativeExcel.Factory.OpenWorkbook(path);
                         if (ds.Tables[0].Rows[3][0].ToString().ToLower() == "Yes".ToLower()) { workbook.Worksheets["hsn"].Visible = XlSheetVisibility.xlSheetHidden; }
-                        if (ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower()) { workbook.Worksheets["b2cs"].Visible = XlSheetVisibility.xlSheetHidden; }
+                        if (ds.Tables[0].Rows.Count > 4 && ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower()) { workbook.Worksheets["b2cs"].Visible = XlSheetVisibility.xlSheetHidden; }
                         workbook.SaveAs(path);
                     }
 
@@ -1004,11 +1004,11 @@ public partial class BrineVik_TallyImport_invoice_export_import : System.Web.UI.
                 excelLib.FillTableInExcel(path, ds.Tables[10], "b2cs", 3, 0);
             if (ds.Tables[0].Rows.Count > 3)
             {
-                if (ds.Tables[0].Rows[3][0].ToString().ToLower() == "Yes".ToLower() || ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower())
+                if (ds.Tables[0].Rows[3][0].ToString().ToLower() == "Yes".ToLower() || (ds.Tables[0].Rows.Count > 4 && ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower()))
                 {
                     IWorkbook workbook = NativeExcel.Factory.OpenWorkbook(path);
                     if (ds.Tables[0].Rows[3][0].ToString().ToLower() == "Yes".ToLower()) { workbook.Worksheets["hsn"].Visible = XlSheetVisibility.xlSheetHidden; }
-                    if (ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower()) { workbook.Worksheets["b2cs"].Visible = XlSheetVisibility.xlSheetHidden; }
+                    if (ds.Tables[0].Rows.Count > 4 && ds.Tables[0].Rows[4][0].ToString().ToLower() == "Yes".ToLower()) { workbook.Worksheets["b2cs"].Visible = XlSheetVisibility.xlSheetHidden; }
                     workbook.SaveAs(path);
                 }
 
