@@ -297,6 +297,25 @@ namespace Tests
             Assert.Equal("5", items[1]["tx_i"].ToString());
         }
 
+        // GSTR-1 CDNR in the invoice-based layout (notes under each invoice): an invoice with an
+        // empty note list gives no row, and every note of the next invoice gives its own row.
+        [Fact]
+        public void Gstr1_CdnrNotesUnderInvoices_EachNoteIsRead()
+        {
+            string cdnr = "{\"cdnr\":[{\"inv\":[{\"ctin\":\"27AAAAA0000A1Z5\",\"nt\":[]},{\"ctin\":\"27AAAAA0000A1Z5\",\"nt\":["
+                + "{\"ntty\":\"C\",\"nt_num\":\"CN1\",\"inum\":\"I1\",\"val\":118,\"itms\":[{\"num\":1,\"itm_det\":{\"rt\":18,\"txval\":100,\"iamt\":18}}]},"
+                + "{\"ntty\":\"C\",\"nt_num\":\"CN2\",\"inum\":\"I1\",\"val\":59,\"itms\":[{\"num\":1,\"itm_det\":{\"rt\":18,\"txval\":50,\"iamt\":9}}]}]}]}]}";
+            var reader = new ReadGSTR1("", "", "", "", "", "", cdnr, "", "", "", "", "", "", "", "", "C001", 7, "1",
+                "", "", "", "", "", "", "", "", "", "");
+
+            DataSet ds = reader.GetChkSumDs();
+
+            DataTable cdn = ds.Tables["tblcdn"];
+            Assert.Equal(new[] { "CN1", "CN2" }, new[] { cdn.Rows[0]["nt_num"].ToString(), cdn.Rows[1]["nt_num"].ToString() });
+            Assert.Equal(50.0, System.Convert.ToDouble(cdn.Rows[1]["txval"]));
+            Assert.Equal(2, ds.Tables["tblitem"].Select("inv_type='cdn'").Length);
+        }
+
         // GSTR-1 annexure 1 amended B2B credit note (B2BA) read into the invoice rows: the row
         // keeps the revised note number and the original note number it amends.
         [Fact]

@@ -487,95 +487,97 @@ namespace GSTRJson
                 {
                     for (int j = 0; j < cdnClass.cdnr[i].inv.Count; j++)
                     {
-                        csamt = samt = camt = iamt = txval = 0;
-                        DataRow row = tblcdn.NewRow();
-                        invid++;
-                        row["codeno"] = Codeno;
-                        row["period"] = Period;
-                        // The party number is read from the invoice, not from the party.
-                        row["ctin"] = cdnClass.cdnr[i].inv[j].ctin;
-                        // Status and date fields are read from cdnClass1, the first parse of the
-                        // same text, indexed by the same party position, not from the CdnClass1Ext
-                        // result.
-                        if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].cfs3b))
+                        for (int n = 0; n < cdnClass.cdnr[i].inv[j].nt.Count; n++)
                         {
-                            row["cfs3b"] = cdnClass1.cdnr[i].cfs3b;
-                        }
-                        if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].dtcancel))
-                        {
-                            row["dtcancel"] = cdnClass1.cdnr[i].dtcancel;
-                        }
-                        if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].fldtr1))
-                        {
-                            row["fldtr1"] = cdnClass1.cdnr[i].fldtr1;
-                        }
-                        if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].flprdr1))
-                        {
-                            row["flprdr1"] = cdnClass1.cdnr[i].flprdr1;
-                        }
-                        row["invtype"] = "CDN";
-                        // Only the first note of each invoice is imported; any further notes under
-                        // the same invoice are ignored, and an invoice with an empty note list
-                        // would fail on this index.
-                        row["flag"] = cdnClass.cdnr[i].inv[j].nt[0].flag;
-                        row["chksum"] = cdnClass.cdnr[i].inv[j].nt[0].chksum;
-                        row["ntty"] = cdnClass.cdnr[i].inv[j].nt[0].ntty;
-                        row["nt_num"] = cdnClass.cdnr[i].inv[j].nt[0].nt_num;
-                        row["nt_dt"] = cdnClass.cdnr[i].inv[j].nt[0].nt_dt;
-                        row["inum"] = cdnClass.cdnr[i].inv[j].nt[0].inum;
-                        row["idt"] = cdnClass.cdnr[i].inv[j].nt[0].idt;
-                        row["val"] = cdnClass.cdnr[i].inv[j].nt[0].val;
-                        row["p_gst"] = cdnClass.cdnr[i].inv[j].nt[0].p_gst;
-                        if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[0].pos)) { row["pos"] = cdnClass.cdnr[i].inv[j].nt[0].pos; }
-                        if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[0].rchrg)) { row["rchrg"] = cdnClass.cdnr[i].inv[j].nt[0].rchrg; }
-                        if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[0].inv_typ)) { row["typ"] = new GSTR().GetInvNatureForDB(cdnClass.cdnr[i].inv[j].nt[0].inv_typ); }
-                        if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[0].d_flag)) { row["d_flag"] = cdnClass.cdnr[i].inv[j].nt[0].d_flag; }
-                        if (cdnClass.cdnr[i].inv[j].nt[0].itms != null && cdnClass.cdnr[i].inv[j].nt[0].itms.Count > 0)
-                        {
-                            for (int k = 0; k < cdnClass.cdnr[i].inv[j].nt[0].itms.Count; k++)
+                            csamt = samt = camt = iamt = txval = 0;
+                            DataRow row = tblcdn.NewRow();
+                            invid++;
+                            row["codeno"] = Codeno;
+                            row["period"] = Period;
+                            // The party number is read from the invoice, not from the party.
+                            row["ctin"] = cdnClass.cdnr[i].inv[j].ctin;
+                            // Status and date fields are read from cdnClass1, the first parse of the
+                            // same text, indexed by the same party position, not from the CdnClass1Ext
+                            // result.
+                            if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].cfs3b))
                             {
-                                DataRow trow = tblitems.NewRow();
-                                trow["codeno"] = Codeno;
-                                trow["period"] = Period;
-                                trow["invid"] = invid;
-                                trow["inv_type"] = "cdn";
-                                trow["num"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].num;
-                                trow["inum"] = cdnClass.cdnr[i].inv[j].nt[0].inum;
-                                trow["srno"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].num;
-                                trow["supp_type"] = supp_type;
-                                trow["ctin"] = cdnClass.cdnr[i].inv[j].ctin;
-                                trow["txval"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.txval.ToString();
-                                txval += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.txval);
-                                if (cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt != 0 && cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt > 0)
-                                {
-                                    trow["irt"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt.ToString();
-                                }
-                                else if (cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt != 0)
-                                {
-                                    trow["crt"] = Convert.ToString(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt / 2);
-                                    trow["srt"] = Convert.ToString(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt / 2);
-                                }
-                                trow["iamt"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt;
-                                iamt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt);
-                                trow["camt"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.camt;
-                                camt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.camt);
-                                trow["samt"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.samt;
-                                samt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.samt);
-                                trow["csamt"] = cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.csamt;
-                                csamt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[0].itms[k].itm_det.csamt);
-                                // No input-credit or eligibility columns are set in this layout,
-                                // whatever supp_type is.
-                                tblitems.Rows.Add(trow);
+                                row["cfs3b"] = cdnClass1.cdnr[i].cfs3b;
                             }
+                            if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].dtcancel))
+                            {
+                                row["dtcancel"] = cdnClass1.cdnr[i].dtcancel;
+                            }
+                            if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].fldtr1))
+                            {
+                                row["fldtr1"] = cdnClass1.cdnr[i].fldtr1;
+                            }
+                            if (!string.IsNullOrEmpty(cdnClass1.cdnr[i].flprdr1))
+                            {
+                                row["flprdr1"] = cdnClass1.cdnr[i].flprdr1;
+                            }
+                            row["invtype"] = "CDN";
+                            // Each note of the invoice gives its own row; an invoice with an empty
+                            // note list gives none.
+                            row["flag"] = cdnClass.cdnr[i].inv[j].nt[n].flag;
+                            row["chksum"] = cdnClass.cdnr[i].inv[j].nt[n].chksum;
+                            row["ntty"] = cdnClass.cdnr[i].inv[j].nt[n].ntty;
+                            row["nt_num"] = cdnClass.cdnr[i].inv[j].nt[n].nt_num;
+                            row["nt_dt"] = cdnClass.cdnr[i].inv[j].nt[n].nt_dt;
+                            row["inum"] = cdnClass.cdnr[i].inv[j].nt[n].inum;
+                            row["idt"] = cdnClass.cdnr[i].inv[j].nt[n].idt;
+                            row["val"] = cdnClass.cdnr[i].inv[j].nt[n].val;
+                            row["p_gst"] = cdnClass.cdnr[i].inv[j].nt[n].p_gst;
+                            if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[n].pos)) { row["pos"] = cdnClass.cdnr[i].inv[j].nt[n].pos; }
+                            if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[n].rchrg)) { row["rchrg"] = cdnClass.cdnr[i].inv[j].nt[n].rchrg; }
+                            if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[n].inv_typ)) { row["typ"] = new GSTR().GetInvNatureForDB(cdnClass.cdnr[i].inv[j].nt[n].inv_typ); }
+                            if (!string.IsNullOrEmpty(cdnClass.cdnr[i].inv[j].nt[n].d_flag)) { row["d_flag"] = cdnClass.cdnr[i].inv[j].nt[n].d_flag; }
+                            if (cdnClass.cdnr[i].inv[j].nt[n].itms != null && cdnClass.cdnr[i].inv[j].nt[n].itms.Count > 0)
+                            {
+                                for (int k = 0; k < cdnClass.cdnr[i].inv[j].nt[n].itms.Count; k++)
+                                {
+                                    DataRow trow = tblitems.NewRow();
+                                    trow["codeno"] = Codeno;
+                                    trow["period"] = Period;
+                                    trow["invid"] = invid;
+                                    trow["inv_type"] = "cdn";
+                                    trow["num"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].num;
+                                    trow["inum"] = cdnClass.cdnr[i].inv[j].nt[n].inum;
+                                    trow["srno"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].num;
+                                    trow["supp_type"] = supp_type;
+                                    trow["ctin"] = cdnClass.cdnr[i].inv[j].ctin;
+                                    trow["txval"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.txval.ToString();
+                                    txval += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.txval);
+                                    if (cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt != 0 && cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt > 0)
+                                    {
+                                        trow["irt"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt.ToString();
+                                    }
+                                    else if (cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt != 0)
+                                    {
+                                        trow["crt"] = Convert.ToString(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt / 2);
+                                        trow["srt"] = Convert.ToString(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt / 2);
+                                    }
+                                    trow["iamt"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt;
+                                    iamt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt);
+                                    trow["camt"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.camt;
+                                    camt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.camt);
+                                    trow["samt"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.samt;
+                                    samt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.samt);
+                                    trow["csamt"] = cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.csamt;
+                                    csamt += ConvertTodbl(cdnClass.cdnr[i].inv[j].nt[n].itms[k].itm_det.csamt);
+                                    // No input-credit or eligibility columns are set in this layout,
+                                    // whatever supp_type is.
+                                    tblitems.Rows.Add(trow);
+                                }
+                            }
+                            row["txval"] = txval;
+                            row["iamt"] = iamt;
+                            row["camt"] = camt;
+                            row["samt"] = samt;
+                            row["csamt"] = csamt;
+                            row["supp_type"] = supp_type;
+                            row["invid"] = invid;
+                            tblcdn.Rows.Add(row);
                         }
-                        row["txval"] = txval;
-                        row["iamt"] = iamt;
-                        row["camt"] = camt;
-                        row["samt"] = samt;
-                        row["csamt"] = csamt;
-                        row["supp_type"] = supp_type;
-                        row["invid"] = invid;
-                        tblcdn.Rows.Add(row);
                     }
                 }
             }
