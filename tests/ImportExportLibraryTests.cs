@@ -118,6 +118,24 @@ namespace Tests
             Assert.Equal("200", read.Rows[2][1]);
         }
 
+        // The data set and data row fills through Excel save the written rows into the file.
+        [Fact]
+        public void FillDsInExcel_AndFillDataRowInExcel_SaveTheRowsIntoTheFile()
+        {
+            string dsFile = MakeTemplate("ds.xls");
+            string rowFile = MakeTemplate("rows.xls");
+            DataSet ds = new DataSet();
+            ds.Tables.Add(Invoices());
+            ExcelLib lib = new ExcelLib();
+
+            lib.FillDsInExcel(dsFile, ds, (short)1);
+            lib.FillDataRowInExcel(rowFile, Invoices().Select(), (short)1);
+
+            Assert.Null(lib.ErrMessage);
+            Assert.Equal("07AAACC9999D1Z1", lib.FillExcelInTable(dsFile, "Data", true).Rows[2][0]);
+            Assert.Equal("07AAACC9999D1Z1", lib.FillExcelInTable(rowFile, "Data", true).Rows[2][0]);
+        }
+
         [Fact]
         public void FillExcelInTable_TakesHeadersFromTheFirstRow_SkipsRowFromLessOneRows_AndDropsBlankRows()
         {

@@ -123,11 +123,10 @@ namespace ImportExportLibrary
 					}, null, null, null)), RowFrom);
 					tableIndex += 1;
 				}
-				// Closing with false discards the edits, so the written cells are not saved to the
-				// file.
+				// Closing with true saves the workbook to sFileName before Excel quits.
 				NewLateBinding.LateCall(NewLateBinding.LateGet(this.objXL, null, "ActiveWorkbook", new object[0], null, null, null), null, "CLOSE", new object[]
 				{
-					false
+					true
 				}, null, null, null, true);
 				NewLateBinding.LateCall(NewLateBinding.LateGet(this.objXL, null, "Workbooks", new object[0], null, null, null), null, "Close", new object[0], null, null, null, true);
 				NewLateBinding.LateCall(this.objXL, null, "quit", new object[0], null, null, null, true);
@@ -1219,7 +1218,7 @@ namespace ImportExportLibrary
 				}, null, null, null)), RowFrom);
 				NewLateBinding.LateCall(NewLateBinding.LateGet(this.objXL, null, "ActiveWorkbook", new object[0], null, null, null), null, "CLOSE", new object[]
 				{
-					false
+					true
 				}, null, null, null, true);
 				NewLateBinding.LateCall(NewLateBinding.LateGet(this.objXL, null, "Workbooks", new object[0], null, null, null), null, "Close", new object[0], null, null, null, true);
 				NewLateBinding.LateCall(this.objXL, null, "quit", new object[0], null, null, null, true);
