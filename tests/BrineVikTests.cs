@@ -264,6 +264,23 @@ namespace Tests
             Assert.Equal("Invalid use of url !", Body(site.Get("/BrineVik/utilization.aspx")));
         }
 
+        // The state VAT import keeps the posted table as XML; it drops the "91 " country code
+        // before a mobile number, and no "91 " elsewhere in the text.
+        [Fact]
+        public void SaveImportData_DropsOnlyThePhoneCountryCode()
+        {
+            var cookies = site.DemoSession();
+            string html = "<table><tr><td>Since 1991 </td><td>Plot 91 Sector 4</td><td>91 9876543210</td></tr></table>";
+            Body(site.Post("/BrineVik/PostFile_frmSaveImportData.aspx?typ=HRVat_GST_Test&AssYear=2018", "text/plain", Encoding.UTF8.GetBytes(Uri.EscapeDataString(html)), cookies));
+            string saved = Path.Combine(site.SiteDir, "PData", "BrineVik", "2018", "10000379", "ViewFrom_HRVat_GST_Test");
+            string xml = File.ReadAllText(saved + ".xml");
+            File.Delete(saved + ".xml");
+            File.Delete(saved + ".htm");
+            Assert.Contains(">Since 1991<", xml);
+            Assert.Contains(">Plot 91 Sector 4<", xml);
+            Assert.Contains(">9876543210<", xml);
+        }
+
         [Fact]
         public void FileUploadPage_WithoutDispatch_AnswersFailedJson()
         {

@@ -7,6 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
+using System.Text.RegularExpressions;
 using EvraNia;
 using EvraNia.CommFunctions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -198,7 +199,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
         strHTMLDataTmp = strHTMLDataTmp.Replace("</th>", "</td>");
         strHTMLDataTmp = strHTMLDataTmp.Replace("<TH", "<TD");
         strHTMLDataTmp = strHTMLDataTmp.Replace("</TH>;", "</TD>");
-        strHTMLDataTmp = strHTMLDataTmp.Replace("91 ", "");
+        strHTMLDataTmp = Regex.Replace(strHTMLDataTmp, @"\b91 (?=\d{10}\b)", "");
 
         HtmlDocument document1 = new HtmlDocument();
 
@@ -305,7 +306,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
         strHTMLDataTmp = strHTMLDataTmp.Replace("</th>", "</td>");
         strHTMLDataTmp = strHTMLDataTmp.Replace("<TH", "<TD");
         strHTMLDataTmp = strHTMLDataTmp.Replace("</TH>;", "</TD>");
-        strHTMLDataTmp = strHTMLDataTmp.Replace("91 ", "");
+        strHTMLDataTmp = Regex.Replace(strHTMLDataTmp, @"\b91 (?=\d{10}\b)", "");
         HtmlDocument document1 = new HtmlDocument();
 
 
@@ -395,7 +396,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
         strHTMLDataTmp = strHTMLDataTmp.Replace("</th>", "</td>");
         strHTMLDataTmp = strHTMLDataTmp.Replace("<TH", "<TD");
         strHTMLDataTmp = strHTMLDataTmp.Replace("</TH>;", "</TD>");
-        strHTMLDataTmp = strHTMLDataTmp.Replace("91 ", "");
+        strHTMLDataTmp = Regex.Replace(strHTMLDataTmp, @"\b91 (?=\d{10}\b)", "");
         HtmlDocument document1 = new HtmlDocument();
 
 
@@ -499,7 +500,7 @@ public partial class BrineVik_PostFile_frmSaveImportData : System.Web.UI.Page
         strHTMLDataTmp = strHTMLDataTmp.Replace("</th>", "</td>");
         strHTMLDataTmp = strHTMLDataTmp.Replace("<TH", "<TD");
         strHTMLDataTmp = strHTMLDataTmp.Replace("</TH>;", "</TD>");
-        strHTMLDataTmp = strHTMLDataTmp.Replace("91 ", "");
+        strHTMLDataTmp = Regex.Replace(strHTMLDataTmp, @"\b91 (?=\d{10}\b)", "");
         HtmlDocument document1 = new HtmlDocument();
 
         document1.LoadHtml(strHTMLDataTmp);
