@@ -52,5 +52,22 @@ namespace Tests
             Assert.Equal("", u.getSubSupplyType("I", 3));
             Assert.Equal("Import", u.getSubSupplyType("I", 2));
         }
+
+        // An e-way bill answer that holds the words "request" or "auth" comes back as it is; only
+        // the service's "request auth" asks for the EWB login again.
+        [Fact]
+        public void GetResponse_KeepsBillHoldingRequestOrAuth()
+        {
+            string bill = "{\"status\":\"1\",\"data\":{\"ewayBillNo\":331001234567,\"itemList\":[{\"productDesc\":\"request forms, auth copy\"}]}}";
+            using (LocalWebApp api = new LocalWebApp(r => r.QueryString["q"] == "bill" ? bill : "error: request auth"))
+            {
+                // the web request classes read their settings once, which they cannot in a bare request context
+                System.Net.WebRequest.Create(api.Url + "?q=bill").GetResponse().Close();
+                GSTEWBApis ewb = new GSTEWBApis("29AAAAA0000A1Z5");
+                Assert.Equal(bill, GstReportingTests.InRequest(() => ewb.GetResponse(api.Url + "?q=bill")));
+                Assert.False(ewb.responseModified);
+                Assert.Equal("EWBLOGIN", GstReportingTests.InRequest(() => ewb.GetResponse(api.Url + "?q=login")));
+            }
+        }
     }
 }

@@ -352,7 +352,7 @@ public class GSTEWBApis
             sData = "LOGINCMS";
             responseModified = true;
         }
-        else if (sData.Contains("request") || sData.Contains("auth"))
+        else if (sData.Contains("request auth"))
         {
             sData = "EWBLOGIN";
             responseModified = true;
