@@ -4,6 +4,7 @@ using System.Linq;
 using System.Web;
 using System.Data;
 using System.Data.SqlClient;
+using System.Transactions;
 using System.IO;
 using System.Text;
 using System.Data.OleDb;
@@ -413,41 +414,48 @@ public class Invoice : IHttpHandler, System.Web.SessionState.IReadOnlySessionSta
                 cmd.Parameters.AddWithValue("@nature", nature);
                 cmd.Parameters.AddWithValue("@docnature", jsonObject.Property("nature").Value.ToString().ToLower().Trim());
                 new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, year, cmd);
-                query = "Delete from dbo.tbl_gst_VoucherItemList where [codeno]=@codeno and [period]=@period and [invid]=@invid;";
-                cmd = new SqlCommand(query, cn);
-                cmd.Parameters.AddWithValue("@codeno", codeno);
-                cmd.Parameters.AddWithValue("@invid", invid);
-                cmd.Parameters.AddWithValue("@period", period);
-                new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, year, cmd);
+                using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+                {
+                    // The delete of the items and their bulk copy run in one transaction (cn, opened
+                    // before it, joins it by hand), so a failed copy leaves the stored items as they were.
+                    cn.EnlistTransaction(Transaction.Current);
+                    query = "Delete from dbo.tbl_gst_VoucherItemList where [codeno]=@codeno and [period]=@period and [invid]=@invid;";
+                    cmd = new SqlCommand(query, cn);
+                    cmd.Parameters.AddWithValue("@codeno", codeno);
+                    cmd.Parameters.AddWithValue("@invid", invid);
+                    cmd.Parameters.AddWithValue("@period", period);
+                    new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, year, cmd);
 
-                items.Columns.Add("vchtype", typeof(string));
-                foreach (DataRow dr in items.Rows)
-                    dr["vchtype"] = vchType;
-                items.AcceptChanges();
-                string tableName = "tbl_gst_VoucherItemList";
-                SqlBulkCopy bulkCopy = new SqlBulkCopy(cn) {
-                    ColumnMappings = {
-                        { "codeno", "codeno" },
-                        { "invid", "invid" },
-                        { "hsn_sac", "hsn_sc" },
-                        { "desc", "desc" },
-                        { "unit", "itemunit" },
-                        { "txval", "txval" },
-                        { "irt", "irt" },
-                        { "iamt", "iamt" },
-                        { "crt", "crt" },
-                        { "camt", "camt" },
-                        { "srt", "srt" },
-                        { "samt", "samt" },
-                        { "csamt", "csamt" },
-                        { "type", "itemtype" },
-                        { "period", "period" },
-                        { "supplytype", "supply_type" },
-                        { "autoid", "autoid" },
-                        { "vchtype", "type" }},
-                    DestinationTableName = tableName
-                };
-                bulkCopy.WriteToServer(items);
+                    items.Columns.Add("vchtype", typeof(string));
+                    foreach (DataRow dr in items.Rows)
+                        dr["vchtype"] = vchType;
+                    items.AcceptChanges();
+                    string tableName = "tbl_gst_VoucherItemList";
+                    SqlBulkCopy bulkCopy = new SqlBulkCopy(cn) {
+                        ColumnMappings = {
+                            { "codeno", "codeno" },
+                            { "invid", "invid" },
+                            { "hsn_sac", "hsn_sc" },
+                            { "desc", "desc" },
+                            { "unit", "itemunit" },
+                            { "txval", "txval" },
+                            { "irt", "irt" },
+                            { "iamt", "iamt" },
+                            { "crt", "crt" },
+                            { "camt", "camt" },
+                            { "srt", "srt" },
+                            { "samt", "samt" },
+                            { "csamt", "csamt" },
+                            { "type", "itemtype" },
+                            { "period", "period" },
+                            { "supplytype", "supply_type" },
+                            { "autoid", "autoid" },
+                            { "vchtype", "type" }},
+                        DestinationTableName = tableName
+                    };
+                    bulkCopy.WriteToServer(items);
+                    scope.Complete();
+                }
                 if (summary == "Y") {
                     cmd = new SqlCommand("usp_gst_CreateSummarized", cn);
                     cmd.CommandType = CommandType.StoredProcedure;
@@ -642,73 +650,80 @@ public class Invoice : IHttpHandler, System.Web.SessionState.IReadOnlySessionSta
                     new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, year, cmd);
                 }
 
-                if (doctyp.ToUpper() == "I")
-                    if (revised)
-                        query = "Delete from dbo.tbl_gst_InvoiceItem_Amendment where [codeno]=@codeno and [invid]=@invid and [period]=@period;";
+                using (TransactionScope scope = new TransactionScope(TransactionScopeOption.Required, new TransactionOptions { IsolationLevel = System.Transactions.IsolationLevel.ReadCommitted, Timeout = TransactionManager.MaximumTimeout }))
+                {
+                    // The delete of the items and their bulk copy run in one transaction (cn, opened
+                    // before it, joins it by hand), so a failed copy leaves the stored items as they were.
+                    cn.EnlistTransaction(Transaction.Current);
+                    if (doctyp.ToUpper() == "I")
+                        if (revised)
+                            query = "Delete from dbo.tbl_gst_InvoiceItem_Amendment where [codeno]=@codeno and [invid]=@invid and [period]=@period;";
+                        else
+                            query = "Delete from dbo.tbl_gst_InvoiceItem_" + period.ToString().PadLeft(2, '0') + " where [codeno]=@codeno and [invid]=@invid;";
                     else
-                        query = "Delete from dbo.tbl_gst_InvoiceItem_" + period.ToString().PadLeft(2, '0') + " where [codeno]=@codeno and [invid]=@invid;";
-                else
-                    if (revised)
-                    query = "Delete from dbo.tbl_gst_InvoiceDCNoteItem_Amendment where [codeno]=@codeno and [period]=@period and [noteid]=@invid;";
-                else
-                    query = "Delete from dbo.tbl_gst_InvoiceDCNoteItem where [codeno]=@codeno and [period]=@period and [noteid]=@invid;";
-                cmd = new SqlCommand(query, cn);
-                cmd.Parameters.AddWithValue("@codeno", codeno);
-                cmd.Parameters.AddWithValue("@invid", invid);
-                cmd.Parameters.AddWithValue("@period", period);
-                new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, year, cmd);
-                string tableName = null;
-                if (doctyp.ToUpper() == "I") {
-                    tableName = "tbl_gst_InvoiceItem_" + period.ToString().PadLeft(2, '0');
-                    if (revised)
-                        tableName = "tbl_gst_InvoiceItem_Amendment";
-                } else {
-                    tableName = "tbl_gst_InvoiceDCNoteItem";
-                    if (revised)
-                        tableName = "tbl_gst_InvoiceDCNoteItem_Amendment";
-                }
-                if (doctyp.ToUpper() == "I") {
-                    SqlBulkCopy copy = new SqlBulkCopy(cn);
-                    copy.ColumnMappings.Add("codeno", "codeno");
-                    copy.ColumnMappings.Add("invid", "invId");
-                    copy.ColumnMappings.Add("hsn_sac", "hsn_sc");
-                    copy.ColumnMappings.Add("desc", "desc");
-                    copy.ColumnMappings.Add("unit", "ItemUnit");
-                    copy.ColumnMappings.Add("txval", "txval");
-                    copy.ColumnMappings.Add("irt", "irt");
-                    copy.ColumnMappings.Add("iamt", "iamt");
-                    copy.ColumnMappings.Add("crt", "crt");
-                    copy.ColumnMappings.Add("camt", "camt");
-                    copy.ColumnMappings.Add("srt", "srt");
-                    copy.ColumnMappings.Add("samt", "samt");
-                    copy.ColumnMappings.Add("csamt", "CessAmt");
-                    copy.ColumnMappings.Add("type", "itemtype");
-                    if (revised)
-                        copy.ColumnMappings.Add("period", "period");
-                    copy.DestinationTableName = tableName;
-                    copy.WriteToServer(items);
-                } else {
-                    SqlBulkCopy copy = new SqlBulkCopy(cn) {
-                        ColumnMappings = {
-                            { "codeno", "codeno" },
-                            { "period", "period" },
-                            { "supplytype", "supply_Type" },
-                            { "invid", "noteid" },
-                            { "hsn_sac", "hsn_sc" },
-                            { "desc", "desc" },
-                            { "unit", "itemUnit" },
-                            { "txval", "val" },
-                            { "irt", "irt" },
-                            { "iamt", "iamt" },
-                            { "crt", "crt" },
-                            { "camt", "camt" },
-                            { "srt", "srt" },
-                            { "samt", "samt" },
-                            { "csamt", "csamt" },
-                            { "type", "itemtype" }},
-                        DestinationTableName = tableName
-                    };
-                    copy.WriteToServer(items);
+                        if (revised)
+                        query = "Delete from dbo.tbl_gst_InvoiceDCNoteItem_Amendment where [codeno]=@codeno and [period]=@period and [noteid]=@invid;";
+                    else
+                        query = "Delete from dbo.tbl_gst_InvoiceDCNoteItem where [codeno]=@codeno and [period]=@period and [noteid]=@invid;";
+                    cmd = new SqlCommand(query, cn);
+                    cmd.Parameters.AddWithValue("@codeno", codeno);
+                    cmd.Parameters.AddWithValue("@invid", invid);
+                    cmd.Parameters.AddWithValue("@period", period);
+                    new dataConnSQLGST().ExecuteNonQuery(GSTExtLib.DB.ID, year, cmd);
+                    string tableName = null;
+                    if (doctyp.ToUpper() == "I") {
+                        tableName = "tbl_gst_InvoiceItem_" + period.ToString().PadLeft(2, '0');
+                        if (revised)
+                            tableName = "tbl_gst_InvoiceItem_Amendment";
+                    } else {
+                        tableName = "tbl_gst_InvoiceDCNoteItem";
+                        if (revised)
+                            tableName = "tbl_gst_InvoiceDCNoteItem_Amendment";
+                    }
+                    if (doctyp.ToUpper() == "I") {
+                        SqlBulkCopy copy = new SqlBulkCopy(cn);
+                        copy.ColumnMappings.Add("codeno", "codeno");
+                        copy.ColumnMappings.Add("invid", "invId");
+                        copy.ColumnMappings.Add("hsn_sac", "hsn_sc");
+                        copy.ColumnMappings.Add("desc", "desc");
+                        copy.ColumnMappings.Add("unit", "ItemUnit");
+                        copy.ColumnMappings.Add("txval", "txval");
+                        copy.ColumnMappings.Add("irt", "irt");
+                        copy.ColumnMappings.Add("iamt", "iamt");
+                        copy.ColumnMappings.Add("crt", "crt");
+                        copy.ColumnMappings.Add("camt", "camt");
+                        copy.ColumnMappings.Add("srt", "srt");
+                        copy.ColumnMappings.Add("samt", "samt");
+                        copy.ColumnMappings.Add("csamt", "CessAmt");
+                        copy.ColumnMappings.Add("type", "itemtype");
+                        if (revised)
+                            copy.ColumnMappings.Add("period", "period");
+                        copy.DestinationTableName = tableName;
+                        copy.WriteToServer(items);
+                    } else {
+                        SqlBulkCopy copy = new SqlBulkCopy(cn) {
+                            ColumnMappings = {
+                                { "codeno", "codeno" },
+                                { "period", "period" },
+                                { "supplytype", "supply_Type" },
+                                { "invid", "noteid" },
+                                { "hsn_sac", "hsn_sc" },
+                                { "desc", "desc" },
+                                { "unit", "itemUnit" },
+                                { "txval", "val" },
+                                { "irt", "irt" },
+                                { "iamt", "iamt" },
+                                { "crt", "crt" },
+                                { "camt", "camt" },
+                                { "srt", "srt" },
+                                { "samt", "samt" },
+                                { "csamt", "csamt" },
+                                { "type", "itemtype" }},
+                            DestinationTableName = tableName
+                        };
+                        copy.WriteToServer(items);
+                    }
+                    scope.Complete();
                 }
                 if (!revised) {
                     cmd = new SqlCommand("usp_ngst_documents", cn);
