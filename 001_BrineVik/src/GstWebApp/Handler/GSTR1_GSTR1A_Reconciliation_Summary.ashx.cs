@@ -299,15 +299,15 @@ namespace GstWebApp.Handler
                 if (source == "gstn")
                 {
                     if (type == "invoice")
-                        sb.Append("UPDATE [dbo].[tbl_gst_invoiceb2b_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + period + " AND autoid = " + uid + " AND supp_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_invoiceb2b_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + period + " AND autoid = " + uid + " AND supp_type = 'out';");
                     else if (type == "note")
-                        sb.Append("UPDATE [dbo].[tbl_gst_cdnr_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + period + " AND autoid = " + uid + " AND supp_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_cdnr_json] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + period + " AND autoid = " + uid + " AND supp_type = 'out';");
                 }
                 else if (source == "soft")
                     if (type == "invoice")
-                        sb.Append("UPDATE [dbo].[tbl_gst_invoice_" + period.ToString().PadLeft(2, '0') + "] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND invid = " + uid + " AND supply_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_invoice_" + period.ToString().PadLeft(2, '0') + "] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND invid = " + uid + " AND supply_type = 'out';");
                     else if (type == "note")
-                        sb.Append("UPDATE [dbo].[tbl_gst_InvoiceDCNote] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + period + " AND noteid = " + uid + " AND supply_type = 'in';");
+                        sb.Append("UPDATE [dbo].[tbl_gst_InvoiceDCNote] SET [gstr2a_recon_smry_rmk] = @mrk WHERE codeno = @codeno AND period = " + period + " AND noteid = " + uid + " AND supply_type = 'out';");
 
                 sb.Append(Environment.NewLine);
                 sb.Append("UPDATE [tempdb].[dbo].[tbl_Gst_GSTR1A_Recon] SET [remark] = @mrk WHERE codeno = @codeno AND period = " + period + " AND [unique_id] = " + uid + " AND [source] = @source AND [type] = @type;");
