@@ -1218,6 +1218,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
         try
         {
             int FinYear = Convert.ToInt32(nvc["finyear"]);
+            int finYearPy = Convert.ToInt32(nvc["finYearPy"]);
             string codeno = Session["GstCodeNo"].ToString();
             int part = Convert.ToInt32(nvc["part"]);
             string liable_to_audit = nvc["liable_to_audit"];
@@ -1250,7 +1251,7 @@ public partial class BrineVik_GSTR9C_ServicePageGstr9c : System.Web.UI.Page, Sys
             else
                 args = cfa.Reset2DArray(args, new object[1, 2]{{ "query_action", "get_cretiaddbyaddtype"}});
 
-            DataSet ds = cfa.FillDataset_Comm("usp_gst_gstr9c", DB.ID, FinYear, args);
+            DataSet ds = cfa.FillDataset_Comm("usp_gst_gstr9c", DB.ID, finYearPy, args);
 
             if (ds.Tables.Count > 0)
                 ds.Tables[0].TableName = "tbl_selectedadd";
