@@ -299,98 +299,101 @@ namespace GSTRJson
                 {
                     for (int j = 0; j < GetcdnrV1.cdnr[i].inv.Count; j++)
                     {
-                        txval=iamt = camt = samt = csamt = 0;
-
-                        DataRow dr = tblcdn.NewRow();
-                        invid++;
-                        dr["codeno"] = Codeno;
-                        dr["period"] = Period;
-                        dr["ctin"] = GetcdnrV1.cdnr[i].inv[j].ctin;
-
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].cfs3b)) dr["cfs3b"] = GetcdnrV1.cdnr[i].inv[j].cfs3b;
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].dtcancel)) dr["dtcancel"] = GetcdnrV1.cdnr[i].inv[j].dtcancel;
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].fldtr1)) dr["fldtr1"] = GetcdnrV1.cdnr[i].inv[j].fldtr1;
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].flprdr1)) dr["flprdr1"] = GetcdnrV1.cdnr[i].inv[j].flprdr1;
-
-                        dr["invtype"] = "CDN";
-
-                        // In the older layout only the first note under each inv entry is read.
-                        // Any further notes are ignored, and an empty nt list throws here.
-                        dr["flag"] = GetcdnrV1.cdnr[i].inv[j].nt[0].flag;
-                        dr["chksum"] = GetcdnrV1.cdnr[i].inv[j].nt[0].chksum;
-                        dr["ntty"] = GetcdnrV1.cdnr[i].inv[j].nt[0].ntty;
-                        dr["nt_num"] = GetcdnrV1.cdnr[i].inv[j].nt[0].nt_num;
-                        dr["nt_dt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].nt_dt;
-                        dr["inum"] = GetcdnrV1.cdnr[i].inv[j].nt[0].inum;
-                        dr["idt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].idt;
-                        dr["val"] = GetcdnrV1.cdnr[i].inv[j].nt[0].val;
-                        dr["p_gst"] = GetcdnrV1.cdnr[i].inv[j].nt[0].p_gst;
-
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[0].pos))
-                            dr["pos"] = GetcdnrV1.cdnr[i].inv[j].nt[0].pos;
-
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[0].rchrg))
-                            dr["rchrg"] = GetcdnrV1.cdnr[i].inv[j].nt[0].rchrg;
-
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[0].inv_typ))
-                            dr["typ"] = new GSTR().GetInvNatureForDB(GetcdnrV1.cdnr[i].inv[j].nt[0].inv_typ);
-
-                        if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[0].d_flag))
-                            dr["d_flag"] = GetcdnrV1.cdnr[i].inv[j].nt[0].d_flag;
-
-                        if (GetcdnrV1.cdnr[i].inv[j].nt[0].itms != null && GetcdnrV1.cdnr[i].inv[j].nt[0].itms.Count > 0)
+                        for (int n = 0; n < GetcdnrV1.cdnr[i].inv[j].nt.Count; n++)
                         {
-                            for (int k = 0; k < GetcdnrV1.cdnr[i].inv[j].nt[0].itms.Count; k++)
+                            txval=iamt = camt = samt = csamt = 0;
+
+                            DataRow dr = tblcdn.NewRow();
+                            invid++;
+                            dr["codeno"] = Codeno;
+                            dr["period"] = Period;
+                            dr["ctin"] = GetcdnrV1.cdnr[i].inv[j].ctin;
+
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].cfs3b)) dr["cfs3b"] = GetcdnrV1.cdnr[i].inv[j].cfs3b;
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].dtcancel)) dr["dtcancel"] = GetcdnrV1.cdnr[i].inv[j].dtcancel;
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].fldtr1)) dr["fldtr1"] = GetcdnrV1.cdnr[i].inv[j].fldtr1;
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].flprdr1)) dr["flprdr1"] = GetcdnrV1.cdnr[i].inv[j].flprdr1;
+
+                            dr["invtype"] = "CDN";
+
+                            // In the older layout each note under an inv entry gives its own row; an
+                            // empty nt list gives none.
+                            dr["flag"] = GetcdnrV1.cdnr[i].inv[j].nt[n].flag;
+                            dr["chksum"] = GetcdnrV1.cdnr[i].inv[j].nt[n].chksum;
+                            dr["ntty"] = GetcdnrV1.cdnr[i].inv[j].nt[n].ntty;
+                            dr["nt_num"] = GetcdnrV1.cdnr[i].inv[j].nt[n].nt_num;
+                            dr["nt_dt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].nt_dt;
+                            dr["inum"] = GetcdnrV1.cdnr[i].inv[j].nt[n].inum;
+                            dr["idt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].idt;
+                            dr["val"] = GetcdnrV1.cdnr[i].inv[j].nt[n].val;
+                            dr["p_gst"] = GetcdnrV1.cdnr[i].inv[j].nt[n].p_gst;
+
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[n].pos))
+                                dr["pos"] = GetcdnrV1.cdnr[i].inv[j].nt[n].pos;
+
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[n].rchrg))
+                                dr["rchrg"] = GetcdnrV1.cdnr[i].inv[j].nt[n].rchrg;
+
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[n].inv_typ))
+                                dr["typ"] = new GSTR().GetInvNatureForDB(GetcdnrV1.cdnr[i].inv[j].nt[n].inv_typ);
+
+                            if (!string.IsNullOrEmpty(GetcdnrV1.cdnr[i].inv[j].nt[n].d_flag))
+                                dr["d_flag"] = GetcdnrV1.cdnr[i].inv[j].nt[n].d_flag;
+
+                            if (GetcdnrV1.cdnr[i].inv[j].nt[n].itms != null && GetcdnrV1.cdnr[i].inv[j].nt[n].itms.Count > 0)
                             {
-                                DataRow _dr = tblitems.NewRow();
-                                _dr["codeno"] = Codeno;
-                                _dr["period"] = Period;
-                                _dr["invid"] = invid;
-                                _dr["inv_type"] = "cdn";
-
-                                _dr["num"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].num;
-                                _dr["inum"] = GetcdnrV1.cdnr[i].inv[j].nt[0].inum;
-                                _dr["srno"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].num;
-                                _dr["supp_type"] = supp_type;
-                                _dr["ctin"] = GetcdnrV1.cdnr[i].inv[j].ctin;
-                                _dr["txval"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.txval.ToString();
-                                txval = txval + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.txval);
-                                // This follows the same rate rule. When rt is 0 and iamt is not
-                                // positive, none of irt, crt or srt is set.
-                                if (GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt != 0 && GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt > 0)
+                                for (int k = 0; k < GetcdnrV1.cdnr[i].inv[j].nt[n].itms.Count; k++)
                                 {
-                                    _dr["irt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt.ToString();
+                                    DataRow _dr = tblitems.NewRow();
+                                    _dr["codeno"] = Codeno;
+                                    _dr["period"] = Period;
+                                    _dr["invid"] = invid;
+                                    _dr["inv_type"] = "cdn";
+
+                                    _dr["num"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].num;
+                                    _dr["inum"] = GetcdnrV1.cdnr[i].inv[j].nt[n].inum;
+                                    _dr["srno"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].num;
+                                    _dr["supp_type"] = supp_type;
+                                    _dr["ctin"] = GetcdnrV1.cdnr[i].inv[j].ctin;
+                                    _dr["txval"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.txval.ToString();
+                                    txval = txval + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.txval);
+                                    // This follows the same rate rule. When rt is 0 and iamt is not
+                                    // positive, none of irt, crt or srt is set.
+                                    if (GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt != 0 && GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt > 0)
+                                    {
+                                        _dr["irt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt.ToString();
+                                    }
+                                    else if (GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt != 0)
+                                    {
+                                        _dr["crt"] = Convert.ToString(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt / 2);
+                                        _dr["srt"] = Convert.ToString(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.rt / 2);
+                                    }
+
+                                    _dr["iamt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt;
+                                    iamt = iamt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.iamt);
+
+                                    _dr["camt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.camt;
+                                    camt = camt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.camt);
+
+                                    _dr["samt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.samt;
+                                    samt = samt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.samt);
+
+                                    _dr["csamt"] = GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.csamt;
+                                    csamt = csamt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[n].itms[k].itm_det.csamt);
+
+                                    tblitems.Rows.Add(_dr);
                                 }
-                                else if (GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt != 0)
-                                {
-                                    _dr["crt"] = Convert.ToString(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt / 2);
-                                    _dr["srt"] = Convert.ToString(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.rt / 2);
-                                }
-
-                                _dr["iamt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt;
-                                iamt = iamt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.iamt);
-
-                                _dr["camt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.camt;
-                                camt = camt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.camt);
-
-                                _dr["samt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.samt;
-                                samt = samt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.samt);
-
-                                _dr["csamt"] = GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.csamt;
-                                csamt = csamt + ConvertTodbl(GetcdnrV1.cdnr[i].inv[j].nt[0].itms[k].itm_det.csamt);
-
-                                tblitems.Rows.Add(_dr);
                             }
-                        }
-                        dr["txval"] = txval;
-                        dr["iamt"] = iamt;
-                        dr["camt"] = camt;
-                        dr["samt"] = samt;
-                        dr["csamt"] = csamt;
+                            dr["txval"] = txval;
+                            dr["iamt"] = iamt;
+                            dr["camt"] = camt;
+                            dr["samt"] = samt;
+                            dr["csamt"] = csamt;
 
-                        dr["supp_type"] = supp_type;
-                        dr["invid"] = invid;                        
-                        tblcdn.Rows.Add(dr);
+                            dr["supp_type"] = supp_type;
+                            dr["invid"] = invid;                        
+                            tblcdn.Rows.Add(dr);
+                        }
                     }
                 }
             }
