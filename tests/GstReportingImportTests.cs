@@ -215,5 +215,58 @@ namespace Tests
             Assert.Equal("9.00", imp.dtsale.Rows[0]["CGST_Rate"].ToString());
             Assert.Equal("9.00", imp.dtsale.Rows[0]["SGST_Rate"].ToString());
         }
+
+        /// <summary>
+        /// An e-commerce importer as its page leaves it, built without its constructor (which
+        /// reads units.json through the web context): its own tables empty, its texts "", and
+        /// the database of soft id 16 and year 2031 named, so that an import runs up to its
+        /// first database step.
+        /// </summary>
+        private static T EcomImporter<T>()
+        {
+            var names = (System.Collections.Concurrent.ConcurrentDictionary<string, string>)typeof(EvraNia.Function.Function)
+                .GetField("dbNames", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            names["16_2031"] = "GstTests";
+            var imp = (T)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(T));
+            foreach (var f in typeof(T).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if (f.FieldType == typeof(DataTable)) f.SetValue(imp, new DataTable());
+                else if (f.FieldType == typeof(string)) f.SetValue(imp, "");
+                else if (f.FieldType == typeof(XLimportEcom.ecom_common)) f.SetValue(imp, new XLimportEcom.ecom_common());
+            }
+            return imp;
+        }
+
+        /// <summary>
+        /// ClearTax CSV import (impexp.aspx) of an invoice file and a note file, as the page
+        /// splits them into lines, up to its first database step; gives the invoice and note
+        /// tables it built.
+        /// </summary>
+        private static XLimportEcom.ClsXLimportEcom ClearTaxImport(string[] invoices, string[] notes)
+        {
+            var imp = EcomImporter<XLimportEcom.ClsXLimportEcom>();
+            imp.Codeno = "101"; imp.FinYear = 2031; imp.Period = "4"; imp.supplyType = "out";
+            Exception e = Assert.ThrowsAny<Exception>(() => imp.importClearTax_CSV(invoices, notes));
+            Assert.IsNotType<IndexOutOfRangeException>(e);
+            return imp;
+        }
+
+        /// <summary>
+        /// ClearTax CSV import: a quoted header holding commas ("Type of Import (Goods, Services,
+        /// SEZ)") is one column, so the values after it stay under their own headers.
+        /// </summary>
+        [Fact]
+        public void ClearTaxCsvQuotedHeaderWithCommasIsOneColumn()
+        {
+            string head = "\"Invoice Number\",\"Type of Import (Goods, Services, SEZ)\",\"Item Taxable Value\",\"CGST Amount\",\"SGST Amount\",\"IGST Amount\",\"CESS Amount\"";
+            string noteHead = "\"Credit/Debit Note Number\",\"Type of Import (Goods, Services, SEZ)\",\"Item Taxable Value\",\"CGST Amount\",\"SGST Amount\",\"IGST Amount\",\"CESS Amount\"";
+            var imp = ClearTaxImport(
+                new[] { head, "\"INV-1\",\"Goods\",\"1000\",\"90\",\"90\",\"0\",\"0\"" },
+                new[] { noteHead, "\"CN-1\",\"Goods\",\"100\",\"9\",\"9\",\"0\",\"0\"" });
+
+            Assert.Equal("Goods", imp.dtsale.Rows[0]["BillDes"].ToString());
+            Assert.Equal("1180", imp.dtsale.Rows[0]["InvValue"].ToString());
+            Assert.Equal("118", imp.dtcr.Rows[0]["InvValue"].ToString());
+        }
     }
 }

@@ -19,10 +19,9 @@ public DataTable importClearTax_CSV(string[] arr,string[] arrNote)
         // has no effect.
         int lenNote = arr.Length;
 string[] rowvalue;
-        // Headers are split on a plain comma, but data rows are split on the quote-comma pair. A
-        // header that contains a comma inside quotes would therefore produce more columns than its
-        // data rows, and values would shift out of line.
-        rowvalue = arr[0].Split(',');
+        // Headers are split on the quote-comma pair, as the data rows are below, so a quoted
+        // header that contains commas stays one column and lines up with its data fields.
+        rowvalue = arr[0].Replace("\",", "~").Split('~');
 isClearTaxCSV=true;
 // The switch has only a default branch, so every header width takes the same path.
 switch (rowvalue.Length)
@@ -372,7 +371,7 @@ switch (rowvalue.Length)
                 string[] rowvalueNotehd = null;
                 if (lenNote > 1)
                 {
-                    rowvalueNotehd = arrNote[0].Split(',');
+                    rowvalueNotehd = arrNote[0].Replace("\",", "~").Split('~');
                 }
                 if (lenNote > 1)
                 {
