@@ -251,6 +251,21 @@ namespace Tests
             return imp;
         }
 
+        private const string ClearTaxHead = "\"Invoice Date\",\"Invoice Number\",\"Customer Billing GSTIN\",\"Customer Billing Name\",\"Item Taxable Value\",\"CGST Rate\",\"CGST Amount\",\"SGST Rate\",\"SGST Amount\",\"IGST Rate\",\"IGST Amount\",\"CESS Amount\"";
+        private const string ClearTaxNoteHead = "\"Credit/Debit Note Number\",\"Invoice Number\",\"Item Taxable Value\",\"CGST Rate\",\"CGST Amount\",\"SGST Rate\",\"SGST Amount\",\"IGST Rate\",\"IGST Amount\",\"CESS Amount\"";
+
+        /// <summary>ClearTax CSV import: an empty IGST rate of an invoice or a note is rated 0.</summary>
+        [Fact]
+        public void ClearTaxCsvEmptyRateIsZero()
+        {
+            var imp = ClearTaxImport(
+                new[] { ClearTaxHead, "\"05/04/2031\",\"INV-1\",\"27AAACB1234C1Z5\",\"Asha\",\"1000\",\"9\",\"90\",\"9\",\"90\",\"\",\"0\",\"0\"" },
+                new[] { ClearTaxNoteHead, "\"CN-1\",\"INV-1\",\"100\",\"9\",\"9\",\"9\",\"9\",\"\",\"0\",\"0\"" });
+
+            Assert.Equal("0", imp.dtsale.Rows[0]["IGST_Rate"].ToString());
+            Assert.Equal("0", imp.dtcr.Rows[0]["IGST_Rate"].ToString());
+        }
+
         /// <summary>
         /// ClearTax CSV import: a quoted header holding commas ("Type of Import (Goods, Services,
         /// SEZ)") is one column, so the values after it stay under their own headers.

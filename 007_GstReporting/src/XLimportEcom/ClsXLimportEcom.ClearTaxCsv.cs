@@ -319,12 +319,14 @@ switch (rowvalue.Length)
 
                             if (dr.Table.Columns[j].ColumnName == "IGST_Rate" || dr.Table.Columns[j].ColumnName == "CGST_Rate" || dr.Table.Columns[j].ColumnName == "SGST_Rate")
                             {
-                                // An empty rate becomes 0. No bounds check is made here, so a row
+                                // An empty rate, quoted or not, becomes 0, which the branches
+                                // below then leave alone. No bounds check is made here, so a row
                                 // shorter than the header throws IndexOutOfRange at any rate
                                 // column.
-                                if (strarr[j] == "")
+                                if (strarr[j].Replace("\"", "") == "")
                                 {
                                     dr[j] = 0;
+                                    continue;
                                 }
                             }
                             if (dr.Table.Columns[j].ColumnName == "InvNo")
@@ -657,9 +659,10 @@ switch (rowvalue.Length)
 
                                 if (dr.Table.Columns[j].ColumnName == "IGST_Rate" || dr.Table.Columns[j].ColumnName == "CGST_Rate" || dr.Table.Columns[j].ColumnName == "SGST_Rate")
                                 {
-                                    if (strarr[j] == "")
+                                    if (strarr[j].Replace("\"", "") == "")
                                     {
                                         dr[j] = 0;
+                                        continue;
                                     }
                                 }
                                 // Apostrophes are stripped from both invoice and note numbers,
