@@ -283,5 +283,21 @@ namespace Tests
             Assert.Equal("1180", imp.dtsale.Rows[0]["InvValue"].ToString());
             Assert.Equal("118", imp.dtcr.Rows[0]["InvValue"].ToString());
         }
+
+        /// <summary>
+        /// ClearTax CSV import: an invoice or note row that leaves out its trailing empty fields
+        /// (IGST rate, IGST and cess amounts) is taken, its missing rate as 0.
+        /// </summary>
+        [Fact]
+        public void ClearTaxCsvRowWithoutItsTrailingFieldsIsTaken()
+        {
+            var imp = ClearTaxImport(
+                new[] { ClearTaxHead, "\"05/04/2031\",\"INV-1\",\"27AAACB1234C1Z5\",\"Asha\",\"1000\",\"9\",\"90\",\"9\",\"90\"" },
+                new[] { ClearTaxNoteHead, "\"CN-1\",\"INV-1\",\"100\",\"9\",\"9\",\"9\",\"9\"" });
+
+            Assert.Equal("1180", Assert.Single(imp.dtsale.Select())["InvValue"].ToString());
+            Assert.Equal("0", imp.dtsale.Rows[0]["IGST_Rate"].ToString());
+            Assert.Equal("118", Assert.Single(imp.dtcr.Select())["InvValue"].ToString());
+        }
     }
 }

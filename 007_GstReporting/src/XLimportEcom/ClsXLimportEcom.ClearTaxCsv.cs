@@ -319,28 +319,27 @@ switch (rowvalue.Length)
 
                             if (dr.Table.Columns[j].ColumnName == "IGST_Rate" || dr.Table.Columns[j].ColumnName == "CGST_Rate" || dr.Table.Columns[j].ColumnName == "SGST_Rate")
                             {
-                                // An empty rate, quoted or not, becomes 0, which the branches
-                                // below then leave alone. No bounds check is made here, so a row
-                                // shorter than the header throws IndexOutOfRange at any rate
-                                // column.
-                                if (strarr[j].Replace("\"", "") == "")
+                                // An empty rate, quoted or not, or one that a row shorter than
+                                // the header leaves out, becomes 0, which the branches below then
+                                // leave alone.
+                                if (j >= strarr.Length || strarr[j].Replace("\"", "") == "")
                                 {
                                     dr[j] = 0;
                                     continue;
                                 }
                             }
-                            if (dr.Table.Columns[j].ColumnName == "InvNo")
+                            if (j < strarr.Length && dr.Table.Columns[j].ColumnName == "InvNo")
                             {
                                 // Apostrophes are stripped from invoice numbers. This keeps them
                                 // from breaking the quoted RowFilter strings used in the duplicate
                                 // lookup further down.
                                 dr[j] = strarr[j].Replace("'", "").Replace("\"", "");
                             }
-                            else if (dr.Table.Columns[j].ColumnName == "Pos")
+                            else if (j < strarr.Length && dr.Table.Columns[j].ColumnName == "Pos")
                             {
                                 // The place-of-supply value is normalised by financial year
-                                // through getcorrectPos. Like the InvNo branch, it indexes strarr
-                                // without the length check that the final branch uses.
+                                // through getcorrectPos. Like every branch here, it reads only a
+                                // field that the row has, so a short row leaves the rest empty.
                                 dr[j] = common.getcorrectPos(strarr[j].ToString().Replace("\"", ""), FinYear.ToString());
                             }
                             else if (j < strarr.Length)
@@ -659,7 +658,7 @@ switch (rowvalue.Length)
 
                                 if (dr.Table.Columns[j].ColumnName == "IGST_Rate" || dr.Table.Columns[j].ColumnName == "CGST_Rate" || dr.Table.Columns[j].ColumnName == "SGST_Rate")
                                 {
-                                    if (strarr[j].Replace("\"", "") == "")
+                                    if (j >= strarr.Length || strarr[j].Replace("\"", "") == "")
                                     {
                                         dr[j] = 0;
                                         continue;
@@ -667,12 +666,12 @@ switch (rowvalue.Length)
                                 }
                                 // Apostrophes are stripped from both invoice and note numbers,
                                 // because both are later used inside quoted RowFilter strings.
-                                if (dr.Table.Columns[j].ColumnName == "InvNo"
-                                    || dr.Table.Columns[j].ColumnName == "NoteNo")
+                                if (j < strarr.Length && (dr.Table.Columns[j].ColumnName == "InvNo"
+                                    || dr.Table.Columns[j].ColumnName == "NoteNo"))
                                 {
                                     dr[j] = strarr[j].Replace("'", "").Replace("\"", "");
                                 }
-                                else if (dr.Table.Columns[j].ColumnName == "Pos")
+                                else if (j < strarr.Length && dr.Table.Columns[j].ColumnName == "Pos")
                                 {
                                     dr[j] = common.getcorrectPos(strarr[j].ToString().Replace("\"", ""), FinYear.ToString());
                                 }
