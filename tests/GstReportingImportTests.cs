@@ -299,5 +299,56 @@ namespace Tests
             Assert.Equal("0", imp.dtsale.Rows[0]["IGST_Rate"].ToString());
             Assert.Equal("118", Assert.Single(imp.dtcr.Select())["InvValue"].ToString());
         }
+
+        /// <summary>
+        /// Amazon tax report import (impexp.aspx): a sale of 590 (500 taxable, IGST 90) and a
+        /// refund of -118 (-100 taxable, IGST -18) make a summary total of 472 (400, IGST 72):
+        /// the refund, kept as an unsigned credit note, comes off the sales. The import is run
+        /// in a request with a session up to the summary's log folder, which a bare request
+        /// context cannot map.
+        /// </summary>
+        [Fact]
+        public void AmazonImportSummaryTakesRefundsOffTheSales()
+        {
+            var imp = EcomImporter<XLimportEcom.EcomImport>();
+            imp.Codeno = "101"; imp.FinYear = 2031; imp.Period = "4"; imp.supplyType = "out";
+            var summary = (DataTable)typeof(XLimportEcom.EcomImport).GetField("dtSummary", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(imp);
+            foreach (string c in new[] { "InvValue", "InvTaxValue", "IGST_Amt", "CGST_Amt", "SGST_Amt", "Cess_Amt" }) summary.Columns.Add(c, typeof(decimal));
+            string[] lines =
+            {
+                "Seller Gstin\",\"Invoice Number\",\"Invoice Date\",\"Transaction Type\",\"Order Id\",\"Invoice Amount\",\"Principal Amount Basis\",\"Igst Tax\",\"Cgst Tax\",\"Sgst Tax\",\"Compensatory Cess Tax\",\"Tax Exclusive Gross",
+                "27AAACB1234C1Z5\",\"S-1\",\"05/04/2031\",\"Shipment\",\"O-1\",\"590\",\"500\",\"90\",\"0\",\"0\",\"0\",\"500",
+                "27AAACB1234C1Z5\",\"S-1\",\"10/04/2031\",\"Refund\",\"O-1\",\"-118\",\"-100\",\"-18\",\"0\",\"0\",\"0\",\"-100",
+            };
+
+            InRequestWithSession(() => Assert.ThrowsAny<Exception>(() => imp.importAmazondata(lines)));
+
+            Assert.Equal(472m, (decimal)summary.Rows[0]["InvValue"]);
+            Assert.Equal(400m, (decimal)summary.Rows[0]["InvTaxValue"]);
+            Assert.Equal(72m, (decimal)summary.Rows[0]["IGST_Amt"]);
+        }
+
+        // A bare request context (no application) with an empty session, as the importers read
+        // the soft id from it. Mono's web configuration, which System.Web puts in place, fails
+        // to read appSettings (the database names) in a request without an application, so the
+        // program's own configuration is put back for the run.
+        private static void InRequestWithSession(Action run)
+        {
+            System.Reflection.Assembly web = Type.GetType("System.Web.HttpContext, System.Web, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true).Assembly;
+            Type context = web.GetType("System.Web.HttpContext");
+            object ctx = Activator.CreateInstance(context, Activator.CreateInstance(web.GetType("System.Web.HttpRequest"), "", "http://localhost/", ""),
+                Activator.CreateInstance(web.GetType("System.Web.HttpResponse"), TextWriter.Null));
+            System.Reflection.FieldInfo config = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+            object webConfig = config.GetValue(null);
+            config.SetValue(null, Activator.CreateInstance(typeof(System.Configuration.ConfigurationManager).Assembly.GetType("System.Configuration.ClientConfigurationSystem"), true));
+            object session = Activator.CreateInstance(web.GetType("System.Web.SessionState.HttpSessionStateContainer"), "test",
+                Activator.CreateInstance(web.GetType("System.Web.SessionState.SessionStateItemCollection")), Activator.CreateInstance(web.GetType("System.Web.HttpStaticObjectsCollection")),
+                20, true, Enum.ToObject(web.GetType("System.Web.HttpCookieMode"), 1), Enum.ToObject(web.GetType("System.Web.SessionState.SessionStateMode"), 1), false);
+            web.GetType("System.Web.SessionState.SessionStateUtility").GetMethod("AddHttpSessionStateToContext").Invoke(null, new[] { ctx, session });
+            System.Reflection.PropertyInfo current = context.GetProperty("Current");
+            current.SetValue(null, ctx);
+            try { run(); }
+            finally { current.SetValue(null, null); config.SetValue(null, webConfig); }
+        }
     }
 }

@@ -1045,15 +1045,15 @@ namespace XLimportEcom
                 decimal.TryParse(dtcr.Compute("sum(SGST_Amt)", "").ToString(), out deccr5);
                 decimal.TryParse(dtcr.Compute("sum(Cess_Amt)", "").ToString(), out deccr6);
 
-                // The summary gross adds credit-note amounts to the sale amounts and does not
-                // subtract them. Because notes are stored unsigned, a 500 sale and a 100 refund
-                // give 600.
-                decsale1 = decsale1 + deccr1;
+                // The summary gross takes the credit-note amounts off the sale amounts. The refund
+                // rows above are stored unsigned, so a 590 sale and a 118 refund give 472; only
+                // their taxable value keeps its sign, so it is added, 500 and -100 giving 400.
+                decsale1 = decsale1 - deccr1;
                 decsale2 = decsale2 + deccr2;
-                decsale3 = decsale3 + deccr3;
-                decsale4 = decsale4 + deccr4;
-                decsale5 = decsale5 + deccr5;
-                decsale6 = decsale6 + deccr6;
+                decsale3 = decsale3 - deccr3;
+                decsale4 = decsale4 - deccr4;
+                decsale5 = decsale5 - deccr5;
+                decsale6 = decsale6 - deccr6;
 
                 drSummary = dtSummary.Rows[0];
                 drSummary["InvValue"] = decsale1.ToString();
@@ -1164,8 +1164,7 @@ namespace XLimportEcom
 
                     // Net equals the gross total less the cancelled-found total. For example, with
                     // a gross InvValue of 1000 and 200 cancelled, InvValue_Net is 800. The gross
-                    // figure already includes credit-note sums, which are added with their sign
-                    // stripped.
+                    // figure already has the credit-note sums taken off.
                     drSummary["InvValue_Net"] = (Convert.ToDecimal(drSummary["InvValue"].ToString()) - decsale1).ToString();
                     drSummary["InvTaxValue_Net"] = (Convert.ToDecimal(drSummary["InvTaxValue"].ToString()) - decsale2).ToString();
                     drSummary["IGST_Amt_Net"] = (Convert.ToDecimal(drSummary["IGST_Amt"].ToString()) - decsale3).ToString();
