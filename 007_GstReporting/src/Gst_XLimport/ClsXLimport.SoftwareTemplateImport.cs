@@ -2129,12 +2129,12 @@ namespace Gst_XLimport
             {
                 insertgstr4Sales_amd(year, codeNo, Period, tbl_amd_proporionate, src);
             }
-            // With _isGSTR4 on, both tests use tbl_amd_proporionate, so the sales insert depends
-            // on the amendment table having columns. Before period 21 this is the only path to
-            // these inserts. From period 21 it runs in addition to the inserts above.
+            // With _isGSTR4 on, each table goes through its insert when it has columns. Before
+            // period 21 this is the only path to these inserts. From period 21 it runs in
+            // addition to the inserts above.
             if (_isGSTR4 == 1)
             {
-                if (tbl_amd_proporionate.Columns.Count > 0)
+                if (tbl_tax_pa_sales.Columns.Count > 0)
                 {
                     insertouwardetailsofgstr4(year, codeNo, Period, tbl_tax_pa_sales, src);
                 }
