@@ -745,8 +745,8 @@ namespace GstReporting
             }
             if (dsDataCDNUR != null)
             {
-                // Unregistered notes and their amendment go through the CDNUR printer, which
-                // has no GSTIN column.
+                // Unregistered notes and their amendment go through print_GSTR1A_CDNA, whose
+                // section is headed CDNUR and has no GSTIN column.
                 print_GSTR1A_CDNA(ref rtfDocument, dsDataCDNUR);
             }
             if (dsDataCDNURA != null)
